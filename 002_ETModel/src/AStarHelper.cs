@@ -1,0 +1,18 @@
+using System;
+using System.Numerics;
+
+namespace ETModel
+{
+    public enum AStarType
+    {
+        None,
+        Hexagon,
+    }
+
+    public enum AStarNodeType
+    {
+        None,
+        Obstacle,   //障碍物
+        Index,      //寻路出来的结果
+    }
+}

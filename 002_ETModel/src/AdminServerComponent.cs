@@ -1,0 +1,9 @@
+namespace ETModel
+{
+    /// <summary>
+    /// 后台组件
+    /// </summary>
+    public class AdminServerComponent : SingleComponent<AdminServerComponent>
+    {
+    }
+}

@@ -1,0 +1,32 @@
+namespace ETModel
+{
+    /// <summary>
+    /// 城池巅峰玩法副本
+    /// </summary>
+    public class CastlePeakProfile : AGameplayObject
+    {
+        /// <summary>
+        /// Version and State are read from the block stored under "p1".
+        /// </summary>
+        public override string DataKey => "p1";
+        
+        /// <summary>
+        /// 当次玩法副本版本
+        /// </summary>
+        public long Version
+        { get => GetLong("p1"); set => SetLong("p1", value); }
+        
+        /// <summary>
+        /// 当前状态
+        /// </summary>
+        public int State
+        {
+            get => GetInt("p2");
+            set => SetInt("p2", value);
+        }
+
+        public CastlePeakProfile(DDomain domain, DData db) : base(domain, db)
+        {
+        }
+    }
+}

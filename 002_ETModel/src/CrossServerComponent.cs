@@ -1,0 +1,9 @@
+namespace ETModel
+{
+    /// <summary>
+    /// Marker single-instance component with no data of its own.
+    /// </summary>
+    public class CrossServerComponent: SingleComponent<CrossServerComponent>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ETModel
+{
+    public enum EquipAttrType
+    {
+        Base,
+        Group,
+        Other,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ETModel
+{
+    internal interface IAsyncETMoveNextRunner
+    {
+        System.Action MoveNext { get; }
+        void Dispose();
+    }
+}

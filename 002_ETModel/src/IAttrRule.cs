@@ -1,0 +1,11 @@
+using System;
+
+namespace ETModel
+{
+    public interface IAttrRule : IDisposable
+    {
+        int Value { get; }
+
+        bool IsMatchRule(int value);
+    }
+}

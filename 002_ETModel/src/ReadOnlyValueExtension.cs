@@ -1,0 +1,61 @@
+using System.ComponentModel;
+using System;
+namespace ETModel
+{
+	
+	/// <summary>
+	/// Factories for read-only values computed from a getter on every read.
+	/// </summary>
+	public static class ReadOnlyValueExtension
+	{
+		static public IReadOnlyValue Create(Func<Fix64> valueGetter,out Action callOnChange)
+		{
+			return DerivedReadOnlyValue.Create(valueGetter, out callOnChange);
+		}
+		/// <summary>
+		/// Drops the trigger, so the resulting value never notifies listeners.
+		/// </summary>
+		static public IReadOnlyValue Create(Func<Fix64> f)
+		{
+			return DerivedReadOnlyValue.Create(f, out var callOnChange);
+		}
+		
+		/// <summary>
+		/// Holds no cached value; every read of Value runs the getter again.
+		/// </summary>
+		internal class DerivedReadOnlyValue: Pool<DerivedReadOnlyValue>, IReadOnlyValue
+		{
+			private Func<Fix64>						m_ValueGetter;
+
+			static public DerivedReadOnlyValue Create(Func<Fix64> valueGetter,out Action callOnChange)
+			{
+				var ret = Pool<DerivedReadOnlyValue>.Take(true);
+				ret.m_ValueGetter = valueGetter;
+				callOnChange = ret.OnChange;
+				return ret;
+			}
+
+			public Fix64 Value
+			{
+				get
+				{
+					return m_ValueGetter();
+				}
+			}
+			public event PropertyChangedEventHandler PropertyChanged;
+			static private PropertyChangedEventArgs eventArgs = PropertyChangedEventArgsPool.I.Get("Value");
+			
+			protected virtual void OnChange()
+			{
+				PropertyChanged?.Invoke(this, eventArgs);
+			}
+
+			public override void Dispose()
+			{
+				PropertyChanged = null;
+				m_ValueGetter = null;
+				base.Dispose();
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
+
+namespace ETModel
+{
+}

@@ -1,0 +1,23 @@
+using System;
+using ETModel;
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace ETHotfix 
+{
+	[Config(AppType.ClientM | AppType.GateM | AppType.ManagerM | AppType.DemoM)]
+	public class ActivityFFishConfigCategory: ActivityConfigCategory
+	{
+		public static ActivityFFishConfigCategory Instance;
+		public override Type ConfigType { get { return typeof(ActivityFFishConfig); } }
+		public override string ConfigFile { get { return @"Activity/ActivityFFishConfig"; } }
+		/// <summary>
+		/// Instance is assigned after base.EndInit, so it is null before the load completes and a
+		/// reload replaces it.
+		/// </summary>
+		public override void EndInit()
+		{
+			base.EndInit();
+			Instance = this;
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using ETModel;
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace ETHotfix 
+{
+	[Config(AppType.ClientM | AppType.GateM | AppType.ManagerM | AppType.DemoM)]
+	public class ActivityFTitleStaskConfigCategory: ActivityTaskConfigCategory
+	{
+		public static ActivityFTitleStaskConfigCategory Instance;
+		public override Type ConfigType { get { return typeof(ActivityFTitleStaskConfig); } }
+		public override string ConfigFile { get { return @"Activity/ActivityFTitleStaskConfig"; } }
+		/// <summary>
+		/// Instance is set only after base.EndInit completes. It is null before that and replaced
+		/// on reload.
+		/// </summary>
+		public override void EndInit()
+		{
+			base.EndInit();
+			Instance = this;
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using ETModel;
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace ETHotfix 
+{
+	[Config(AppType.ClientM | AppType.GateM | AppType.ManagerM | AppType.DemoM)]
+	public class ActivityFTowerConfigCategory: ActivityConfigCategory
+	{
+		public static ActivityFTowerConfigCategory Instance;
+		public override Type ConfigType { get { return typeof(ActivityFTowerConfig); } }
+		public override string ConfigFile { get { return @"Activity/ActivityFTowerConfig"; } }
+		/// <summary>
+		/// Instance is assigned after base.EndInit, so it is null until loaded and is replaced on
+		/// reload.
+		/// </summary>
+		public override void EndInit()
+		{
+			base.EndInit();
+			Instance = this;
+		}
+	}
+}

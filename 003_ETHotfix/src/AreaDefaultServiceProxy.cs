@@ -1,0 +1,16 @@
+using ETModel;
+
+namespace ETHotfix
+{
+    [PlayServiceProxy(AppType.LOGIC, 1)]
+    public class AreaDefaultServiceProxy : AreaPlayServiceProxy
+    {
+        protected AreaDefaultService self;
+        public override IPlayService Provider => self;
+
+        protected override void OnInitialized()
+        {
+            self = PlayServiceSystem.GetOrNewService<AreaDefaultService>(SingleComponent<AreaPlayServiceComponent>.Instance, this.Id);
+        }
+    }
+}

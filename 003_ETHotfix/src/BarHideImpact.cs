@@ -1,0 +1,17 @@
+using System;
+namespace ETHotfix
+{
+    public class BarHideImpact : AImpactEffect
+    {
+        protected override async ETModel.ETTask<bool> Execute(BaseBattleField battleField, long releaseID, SubUnit target)
+        {
+            if (battleField.UnAvailableSkill(releaseID))
+                return false;
+
+            // Acts on the caster's bar, not on the target's.
+            battleField.SkillRelease.Get(releaseID).Query<SkillData>("SkillData").Unit.BarComponent?.ShowBar(false);
+            await ETModel.ETTask.CompletedTask;
+            return true;
+        }
+    }
+}

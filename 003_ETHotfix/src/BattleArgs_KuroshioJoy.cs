@@ -1,0 +1,39 @@
+using ETModel;
+
+namespace ETHotfix
+{
+    /// <summary>
+    /// 愉悦副本
+    /// </summary>
+    public class BattleArgs_KuroshioJoy : BaseBattleArgs
+    {
+        public override bool NeedLog
+        {
+            get { return false; }
+        }
+
+        protected override bool PreCheck()
+        {
+            return base.PreCheck();
+        }
+
+        protected override BattleCheckKind GetCheckKind()
+        {
+            return BattleCheckKind.Direct;
+        }
+
+        protected override int GetMaxTime()
+        {
+            return 90;
+        }
+
+        protected override DData FillData(DData battleDb)
+        {
+            var data = new DData();
+            data.SetInt("boss", player.Role.SerProfile.KuroshioBossID);
+            data.SetLong("damage", args.QueryLong("Damage"));
+            data.SetInt("theme", args.QueryInt("Theme"));
+            return data;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ETHotfix
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    public class BitFlag
+    {
+    }
+}

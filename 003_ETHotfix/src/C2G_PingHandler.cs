@@ -1,0 +1,16 @@
+using System;
+using ETModel;
+
+namespace ETHotfix
+{
+    [MessageHandler(AppType.Gate)]
+    public class C2G_PingHandler : AMRpcHandler<C2G_Ping, G2C_Ping>
+    {
+        protected override async ETTask Run(Session session, C2G_Ping request, G2C_Ping response, Action reply)
+        {
+            response.Time = DateMgr.Game.GetRealMillisecond();
+            reply();
+            await ETTask.CompletedTask;
+        }
+    }
+}

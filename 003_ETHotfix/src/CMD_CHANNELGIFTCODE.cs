@@ -1,0 +1,16 @@
+using CenterModel;
+using ETModel;
+
+namespace ETHotfix;
+
+public class CMD_CHANNELGIFTCODE : RoleCommand
+{
+    public override ushort GetMsgID() => 1010;
+
+    public override async ETTask<DData> ProcessCommand(Role role, DData args)
+    {
+        var code = args.QueryString("code");
+        if (string.IsNullOrEmpty(code)) return ResponseUtil.CommonError("Code_FormatInvalid");
+        return await DataCenterSystem.TryExchangeChannelCode(SingleComponent<DataCenterComponent>.Instance, role, code);
+    }
+}

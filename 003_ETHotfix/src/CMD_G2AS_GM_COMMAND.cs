@@ -1,0 +1,14 @@
+using ETModel;
+namespace ETHotfix
+{
+  [ResponseType(nameof (DData))]
+  public class CMD_G2AS_GM_COMMAND : AInnerCommand
+  {
+    public override ushort MsgID => 104;
+
+    /// <summary>
+    /// Inner message 104, handled by the debug component.
+    /// </summary>
+    public override ETTask<DData> Handle(DData args) => DebugComponentSystem.CMD_G2AS_GM_COMMAND(SingleComponent<DebugComponent>.Instance, args);
+  }
+}

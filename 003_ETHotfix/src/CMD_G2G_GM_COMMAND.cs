@@ -1,0 +1,14 @@
+using ETModel;
+namespace ETHotfix
+{
+  [ResponseType(nameof (DData))]
+  public class CMD_G2G_GM_COMMAND : AInnerCommand
+  {
+    public override ushort MsgID => 103;
+
+    /// <summary>
+    /// Inner message 103, handled by the debug component.
+    /// </summary>
+    public override ETTask<DData> Handle(DData args) => DebugComponentSystem.CMD_G2G_GM_COMMAND(SingleComponent<DebugComponent>.Instance, args);
+  }
+}

@@ -1,0 +1,18 @@
+using ETModel;
+using ETModel.Serializer;
+
+namespace ETHotfix
+{
+    /// <summary>
+    /// Runs the role's title recovery and always reports success.
+    /// </summary>
+    public class CMD_RECOVERY_APPELLATION : RoleCommand
+    {
+        public override ushort GetMsgID() { return 1215; }
+        public override async ETTask<DData> ProcessCommand(Player player, DData args)
+        {
+            player.Role.TryRecoveryAppellation();
+            return ResponseUtil.Success;
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ETModel;
+using dr;
+using MongoDB.Bson;
+
+namespace ETHotfix
+{
+    public class CMD_UNIT_QUICK_QUALITY : RoleCommand
+    {
+        public override ushort GetMsgID()
+        {
+            return CommandID.CMD_UNIT_QUICK_QUALITY;
+        }
+
+        public override async ETTask<DData> ProcessCommand(Player player, DData args)
+        {
+            DData result = new DData();
+            if (args == null || args.Count <= 0 || args.Count > 15)
+                return ResponseUtil.CommonError(Lang.Data_Error);
+            Dictionary<long, bool> check = new Dictionary<long, bool>();
+            foreach (var kv in args)
+            {
+                long iid = long.Parse(kv.Key);
+                if (check.ContainsKey(iid)) return ResponseUtil.CommonError(Lang.Data_Error);
+                check[iid] = true;
+                if (!player.ContainsUnit(iid))
+                    return ResponseUtil.CommonError(Lang.Unit_NoFound);
+                UnitEns unit = player.GetUnit(iid);
+                if (!unit.CanDevelop())
+                    return ResponseUtil.CommonError(Lang.Data_Error);
+                if (unit.IsMaxQuality()) return ResponseUtil.CommonError(Lang.Unit_RiseQuality_MaxLevel);
+                UnitQualityConfig config = UnitQualityConfigCategory.Instance.GetConfig(unit.Config().GetUnitForce(),
+                    unit.Quality);
+                if (config.UpLimit.Length == 2 && config.UpLimit[1] > player.UnitContainer.GetHerosCountByLevel(config.UpLimit[0]))
+                    return ResponseUtil.CommonError(Lang.Data_Error);
+                DData qualityresult = unit.CanQualityUp(kv.Value as DData);
+                if (qualityresult != null) return qualityresult;
+            }
+
+            foreach (var kv in args)
+            {
+                long iid = long.Parse(kv.Key);
+                DData mat = kv.Value as DData;
+                List<long> tickHero = new List<long>();
+                for (int i = 0; i < mat.Count; i++)
+                {
+                    List<long> list = mat.QueryLongList($"{i}list");
+                    if (list != null)
+                    {
+                        for (int m = 0; m < list.Count; m++)
+                        {
+                            if (tickHero.Contains(list[m]))
+                                return ResponseUtil.CommonError(Lang.Data_Error);
+                            tickHero.Add(list[m]);
+                        }
+                    }
+                }
+
+                for (int i = 0; i < tickHero.Count; i++)
+                {
+                    player.RemoveUnit(tickHero[i], "单位一键升品");
+                }
+
+                UnitEns unit = player.GetUnit(iid);
+                player.Role.AddUnitQuality(unit);
+
+                if (unit.Config().UnitType == UnitType.Guard)
+                {
+                    if (player.GetRecord(RecordType.LinkerLinkLevel, unit.UnitId).IsQualitySmaller(unit.Quality))
+                    {
+                        player.SetRecord(RecordType.LinkerLinkLevel, unit.UnitId, unit.Quality);
+                        player.Role.ResonanceInfo.RefreshLevelLimit();
+                    }
+                }
+                else if (unit.Config().UnitType == UnitType.Charger)
+                {
+                    if (player.GetRecord(RecordType.RevivalLinkLevel, unit.UnitId).IsQualitySmaller(unit.Quality))
+                    {
+                        player.SetRecord(RecordType.RevivalLinkLevel, unit.UnitId, unit.Quality);
+                        player.Role.ResonanceInfo.RefreshLevelLimit();
+                    }
+                }
+
+                var unitlink = player.GetUnit(unit.Linked);
+               
+                if (unitlink != null)
+                {
+                    UnitType unitType = unitlink.Config().UnitType;
+                    if(unitType == UnitType.Guard)
+                    {
+                        if (player.GetRecord(RecordType.LinkerLinkLevel, unitlink.UnitId).IsQualitySmaller(unit.Quality))
+                        {
+                            player.SetRecord(RecordType.LinkerLinkLevel, unitlink.UnitId, unit.Quality);
+                            player.Role.ResonanceInfo.RefreshLevelLimit();
+                        }
+                    }
+                    else if (unitType == UnitType.Charger)
+                    {
+                        if (player.GetRecord(RecordType.RevivalLinkLevel, unitlink.UnitId).IsQualitySmaller(unit.Quality))
+                        {
+                            player.SetRecord(RecordType.RevivalLinkLevel, unitlink.UnitId, unit.Quality);
+                            player.Role.ResonanceInfo.RefreshLevelLimit();
+                        }
+                    }
+                }
+
+                player.Role.AddWeeklyTaskProg(2002);
+            }
+
+            player.Role.TeamUpWhenEmpty();
+            result.Set("bonus", player.Role.ExportBonus());
+            return result;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using ETModel;
+
+namespace ETHotfix
+{
+	[ConfigAttribute(-1073741568)]
+	public class ChainGiftConfig_2016Category : ChainGiftConfigCategory
+	{
+		public static ChainGiftConfig_2016Category Instance;
+
+		public override Type ConfigType
+		{
+			get
+			{
+				return typeof(ChainGiftConfig_2016);
+			}
+		}
+
+		public override string ConfigFile
+		{
+			get
+			{
+				return "Theme/ChainGiftConfig_2016";
+			}
+		}
+
+		public override void EndInit()
+		{
+			base.EndInit();
+			// Published only after base.EndInit() returns, so Instance stays null or stale until
+			// loading finishes.
+			Instance = this;
+		}
+	}
+}

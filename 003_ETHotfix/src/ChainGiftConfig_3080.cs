@@ -1,0 +1,354 @@
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// The flags are combined with |, so this category is marked for client, server, game tool and
+	/// robot together.
+	/// </summary>
+	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	public class ChainGiftConfig_3080Category : ChainGiftConfigCategory
+	{
+		/// <summary>
+		/// Null until EndInit runs. Each later EndInit of this category overwrites it.
+		/// </summary>
+		public static ChainGiftConfig_3080Category Instance;
+
+		/// <summary>
+		/// Ties this category to its row class. It must agree with the table that ConfigFile points
+		/// at.
+		/// </summary>
+		public override System.Type ConfigType { get { return typeof(ChainGiftConfig_3080); } }
+		/// <summary>
+		/// The number in this path matches the row class returned by ConfigType.
+		/// </summary>
+		public override string ConfigFile { get { return "Theme/ChainGiftConfig_3080"; } }
+
+		public override void EndInit()
+		{
+			// Runs before Instance is assigned, so readers never see a category whose base setup
+			// is unfinished.
+			base.EndInit();
+			Instance = this;
+		}
+	}
+
+	/// <summary>
+	/// Row class. All its fields are filled at once by the first getter call.
+	/// </summary>
+	public class ChainGiftConfig_3080 : ChainGiftConfig
+	{
+		// Group
+		protected int m_Group;
+		// Loops
+		protected int m_Loops;
+		// No
+		protected int m_No;
+		// Name
+		protected string m_Name;
+		// Cond
+		protected int m_Cond;
+		// UnlockType
+		protected int m_UnlockType;
+		// Product
+		protected string m_Product;
+		// Price
+		protected int m_Price;
+		// Icon
+		protected string m_Icon;
+		// BonusId1
+		protected int m_BonusId1;
+		// BonusNum1
+		protected int m_BonusNum1;
+		// BonusId2
+		protected int m_BonusId2;
+		// BonusNum2
+		protected int m_BonusNum2;
+		// BonusId3
+		protected int m_BonusId3;
+		// BonusNum3
+		protected int m_BonusNum3;
+		// BonusId4
+		protected int m_BonusId4;
+		// BonusNum4
+		protected int m_BonusNum4;
+		// BonusId5
+		protected int m_BonusId5;
+		// BonusNum5
+		protected int m_BonusNum5;
+
+		public override int Group
+		{
+			get
+			{
+				// Triggers the one-time load. The bool it returns is not used here.
+				Initialize();
+				return m_Group;
+			}
+			// Never calls Initialize, so Initialize may assign through it without recursion.
+			protected set
+			{
+				m_Group = value;
+			}
+		}
+		public override int Loops
+		{
+			get
+			{
+				Initialize();
+				return m_Loops;
+			}
+			protected set
+			{
+				m_Loops = value;
+			}
+		}
+		public override int No
+		{
+			get
+			{
+				Initialize();
+				return m_No;
+			}
+			protected set
+			{
+				m_No = value;
+			}
+		}
+		public override string Name
+		{
+			get
+			{
+				Initialize();
+				return m_Name;
+			}
+			protected set
+			{
+				m_Name = value;
+			}
+		}
+		public override int Cond
+		{
+			get
+			{
+				Initialize();
+				return m_Cond;
+			}
+			protected set
+			{
+				m_Cond = value;
+			}
+		}
+		public override int UnlockType
+		{
+			get
+			{
+				Initialize();
+				return m_UnlockType;
+			}
+			protected set
+			{
+				m_UnlockType = value;
+			}
+		}
+		public override string Product
+		{
+			get
+			{
+				Initialize();
+				return m_Product;
+			}
+			protected set
+			{
+				m_Product = value;
+			}
+		}
+		public override int Price
+		{
+			get
+			{
+				Initialize();
+				return m_Price;
+			}
+			protected set
+			{
+				m_Price = value;
+			}
+		}
+		public override string Icon
+		{
+			get
+			{
+				Initialize();
+				return m_Icon;
+			}
+			protected set
+			{
+				m_Icon = value;
+			}
+		}
+		/// <summary>
+		/// Not an override. The five numbered BonusId/BonusNum pairs are declared on this class
+		/// only.
+		/// </summary>
+		public int BonusId1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId1;
+			}
+			protected set
+			{
+				m_BonusId1 = value;
+			}
+		}
+		public int BonusNum1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum1;
+			}
+			protected set
+			{
+				m_BonusNum1 = value;
+			}
+		}
+		public int BonusId2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId2;
+			}
+			protected set
+			{
+				m_BonusId2 = value;
+			}
+		}
+		public int BonusNum2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum2;
+			}
+			protected set
+			{
+				m_BonusNum2 = value;
+			}
+		}
+		public int BonusId3
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId3;
+			}
+			protected set
+			{
+				m_BonusId3 = value;
+			}
+		}
+		public int BonusNum3
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum3;
+			}
+			protected set
+			{
+				m_BonusNum3 = value;
+			}
+		}
+		public int BonusId4
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId4;
+			}
+			protected set
+			{
+				m_BonusId4 = value;
+			}
+		}
+		public int BonusNum4
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum4;
+			}
+			protected set
+			{
+				m_BonusNum4 = value;
+			}
+		}
+		public int BonusId5
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId5;
+			}
+			protected set
+			{
+				m_BonusId5 = value;
+			}
+		}
+		public int BonusNum5
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum5;
+			}
+			protected set
+			{
+				m_BonusNum5 = value;
+			}
+		}
+
+		/// <summary>
+		/// Set before any field is loaded.
+		/// </summary>
+		public ChainGiftConfig_3080() {
+			m_HasBonus = true;
+		}
+
+		public override bool Initialize()
+		{
+			// After the first full load, this returns false without querying.
+			if (m_Initialized)
+			{
+				return false;
+			}
+			// Assigns through setters, never getters, because a getter would call Initialize
+			// again.
+			Group = QueryInt("Group");
+			Loops = QueryInt("Loops");
+			No = QueryInt("No");
+			Name = QueryString("Name");
+			Cond = QueryInt("Cond");
+			UnlockType = QueryInt("UnlockType");
+			Product = QueryString("Product");
+			Price = QueryInt("Price");
+			Icon = QueryString("Icon");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			BonusId4 = QueryInt("BonusId4");
+			BonusNum4 = QueryInt("BonusNum4");
+			BonusId5 = QueryInt("BonusId5");
+			BonusNum5 = QueryInt("BonusNum5");
+			// Called last, so base.Initialize runs with every field already set.
+			return base.Initialize();
+		}
+	}
+}

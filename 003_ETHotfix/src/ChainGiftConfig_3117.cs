@@ -1,0 +1,351 @@
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// The flags are joined with |, so one category serves client, server, game tool and robot.
+	/// </summary>
+	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	public class ChainGiftConfig_3117Category : ChainGiftConfigCategory
+	{
+		/// <summary>
+		/// Stays null until EndInit completes. A later EndInit of this category replaces it.
+		/// </summary>
+		public static ChainGiftConfig_3117Category Instance;
+
+		/// <summary>
+		/// Must be the row class whose rows ConfigFile holds.
+		/// </summary>
+		public override System.Type ConfigType { get { return typeof(ChainGiftConfig_3117); } }
+		/// <summary>
+		/// The number in this path matches ChainGiftConfig_3117 from ConfigType.
+		/// </summary>
+		public override string ConfigFile { get { return "Theme/ChainGiftConfig_3117"; } }
+
+		public override void EndInit()
+		{
+			// Called first, so Instance is set only once base setup has returned. An exception
+			// here leaves Instance unchanged.
+			base.EndInit();
+			Instance = this;
+		}
+	}
+
+	/// <summary>
+	/// Row class. Its fields are loaded together on the first getter call.
+	/// </summary>
+	public class ChainGiftConfig_3117 : ChainGiftConfig
+	{
+		// Group
+		protected int m_Group;
+		// Loops
+		protected int m_Loops;
+		// No
+		protected int m_No;
+		// Name
+		protected string m_Name;
+		// Cond
+		protected int m_Cond;
+		// UnlockType
+		protected int m_UnlockType;
+		// Product
+		protected string m_Product;
+		// Price
+		protected int m_Price;
+		// Icon
+		protected string m_Icon;
+		// BonusId1
+		protected int m_BonusId1;
+		// BonusNum1
+		protected int m_BonusNum1;
+		// BonusId2
+		protected int m_BonusId2;
+		// BonusNum2
+		protected int m_BonusNum2;
+		// BonusId3
+		protected int m_BonusId3;
+		// BonusNum3
+		protected int m_BonusNum3;
+		// BonusId4
+		protected int m_BonusId4;
+		// BonusNum4
+		protected int m_BonusNum4;
+		// BonusId5
+		protected int m_BonusId5;
+		// BonusNum5
+		protected int m_BonusNum5;
+
+		public override int Group
+		{
+			get
+			{
+				// Loads everything once. The returned bool is ignored.
+				Initialize();
+				return m_Group;
+			}
+			// Does not call Initialize, so Initialize can write through it without recursion.
+			protected set
+			{
+				m_Group = value;
+			}
+		}
+		public override int Loops
+		{
+			get
+			{
+				Initialize();
+				return m_Loops;
+			}
+			protected set
+			{
+				m_Loops = value;
+			}
+		}
+		public override int No
+		{
+			get
+			{
+				Initialize();
+				return m_No;
+			}
+			protected set
+			{
+				m_No = value;
+			}
+		}
+		public override string Name
+		{
+			get
+			{
+				Initialize();
+				return m_Name;
+			}
+			protected set
+			{
+				m_Name = value;
+			}
+		}
+		public override int Cond
+		{
+			get
+			{
+				Initialize();
+				return m_Cond;
+			}
+			protected set
+			{
+				m_Cond = value;
+			}
+		}
+		public override int UnlockType
+		{
+			get
+			{
+				Initialize();
+				return m_UnlockType;
+			}
+			protected set
+			{
+				m_UnlockType = value;
+			}
+		}
+		public override string Product
+		{
+			get
+			{
+				Initialize();
+				return m_Product;
+			}
+			protected set
+			{
+				m_Product = value;
+			}
+		}
+		public override int Price
+		{
+			get
+			{
+				Initialize();
+				return m_Price;
+			}
+			protected set
+			{
+				m_Price = value;
+			}
+		}
+		public override string Icon
+		{
+			get
+			{
+				Initialize();
+				return m_Icon;
+			}
+			protected set
+			{
+				m_Icon = value;
+			}
+		}
+		/// <summary>
+		/// Declared on this class, not overridden. There are five BonusId/BonusNum pairs, numbered
+		/// 1 to 5.
+		/// </summary>
+		public int BonusId1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId1;
+			}
+			protected set
+			{
+				m_BonusId1 = value;
+			}
+		}
+		public int BonusNum1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum1;
+			}
+			protected set
+			{
+				m_BonusNum1 = value;
+			}
+		}
+		public int BonusId2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId2;
+			}
+			protected set
+			{
+				m_BonusId2 = value;
+			}
+		}
+		public int BonusNum2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum2;
+			}
+			protected set
+			{
+				m_BonusNum2 = value;
+			}
+		}
+		public int BonusId3
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId3;
+			}
+			protected set
+			{
+				m_BonusId3 = value;
+			}
+		}
+		public int BonusNum3
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum3;
+			}
+			protected set
+			{
+				m_BonusNum3 = value;
+			}
+		}
+		public int BonusId4
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId4;
+			}
+			protected set
+			{
+				m_BonusId4 = value;
+			}
+		}
+		public int BonusNum4
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum4;
+			}
+			protected set
+			{
+				m_BonusNum4 = value;
+			}
+		}
+		public int BonusId5
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId5;
+			}
+			protected set
+			{
+				m_BonusId5 = value;
+			}
+		}
+		public int BonusNum5
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum5;
+			}
+			protected set
+			{
+				m_BonusNum5 = value;
+			}
+		}
+
+		/// <summary>
+		/// Set before any field is loaded.
+		/// </summary>
+		public ChainGiftConfig_3117() {
+			m_HasBonus = true;
+		}
+
+		public override bool Initialize()
+		{
+			// Returns false without querying once the row has been loaded.
+			if (m_Initialized)
+			{
+				return false;
+			}
+			// Uses setters only. A getter would re-enter Initialize.
+			Group = QueryInt("Group");
+			Loops = QueryInt("Loops");
+			No = QueryInt("No");
+			Name = QueryString("Name");
+			Cond = QueryInt("Cond");
+			UnlockType = QueryInt("UnlockType");
+			Product = QueryString("Product");
+			Price = QueryInt("Price");
+			Icon = QueryString("Icon");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			BonusId4 = QueryInt("BonusId4");
+			BonusNum4 = QueryInt("BonusNum4");
+			BonusId5 = QueryInt("BonusId5");
+			BonusNum5 = QueryInt("BonusNum5");
+			// Called last, so base.Initialize sees all fields filled.
+			return base.Initialize();
+		}
+	}
+}

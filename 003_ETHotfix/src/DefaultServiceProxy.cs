@@ -1,0 +1,18 @@
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// Role commands declared in this proxy are registered under Command.Game.
+	/// </summary>
+	[PlayServiceProxy(AppType.Game, (int)AreaType.Default)]
+	public class DefaultServiceProxy : GamePlayServiceProxy
+	{
+		protected class CommandAttribute : RoleCommandAttribute
+		{
+			public CommandAttribute(ushort msgId) : base((ushort)Command.Game, msgId)
+			{
+			}
+		}
+	}
+}

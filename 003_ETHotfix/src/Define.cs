@@ -1,0 +1,17 @@
+using ETModel;
+using MongoDB.Driver;
+
+namespace ETHotfix
+{
+    public class Define
+    {
+        // 当前是否是编辑器模式
+        public static bool IsEditorMode;
+
+        public static bool CheckBattle;
+
+        public static bool NoCheckBattle;
+
+        public static bool CheckTeam;
+    }
+}

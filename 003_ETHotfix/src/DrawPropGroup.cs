@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using ETModel;
+
+namespace ETHotfix
+{
+    /// <summary>
+    /// 奖池
+    /// </summary>
+   public class DrawPropGroup : IGroupData<DData>
+    {
+        public int Id { get; private set; }
+        private List<DData> m_Datas = new List<DData>();
+        public List<DData> Datas => m_Datas;
+
+        /// <summary>
+        /// The pool starts empty; entries are appended through Add.
+        /// </summary>
+        public static DrawPropGroup Create(int id)
+        {
+            return new DrawPropGroup { Id = id };
+        }
+
+        public void Add(int itemId, int amount, string rate)
+        {
+            // Each entry is stored under the keys "id", "amount" and "rate"; rate stays a string.
+            m_Datas.Add(new DData("id", itemId, "amount", amount, "rate", rate));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ETHotfix
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    public class DrawRaceAccuPropConfigCategory
+    {
+    }
+}

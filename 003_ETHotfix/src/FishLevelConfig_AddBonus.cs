@@ -1,0 +1,6 @@
+namespace ETHotfix
+{
+	public partial class FishLevelConfig
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using ETModel;
+using MongoDB.Bson;
+
+namespace ETHotfix
+{
+    public class FloatInfoItemComponent
+    {
+        public static void ShowText(string info)
+        {
+        }
+    }
+}

@@ -1,0 +1,32 @@
+namespace ETHotfix
+{
+	public class GiftPackFirstFailConfig: GiftPackConfig
+	{
+		protected int m_Stage;
+		/// <summary>
+		/// Getters call Initialize first, so any first read loads every field.
+		/// </summary>
+		public override int Stage { get { Initialize(); return this.m_Stage; } protected set { this.m_Stage = value; } }
+		protected int m_Rank;
+		public override int Rank { get { Initialize(); return this.m_Rank; } protected set { this.m_Rank = value; } }
+		protected int m_Cond;
+		public override int Cond { get { Initialize(); return this.m_Cond; } protected set { this.m_Cond = value; } }
+		protected int m_Bonus;
+		public override int Bonus { get { Initialize(); return this.m_Bonus; } protected set { this.m_Bonus = value; } }
+		protected int[] m_Custom;
+		public override int[] Custom { get { Initialize(); return this.m_Custom; } protected set { this.m_Custom = value; } }
+		public GiftPackFirstFailConfig() { this.m_HasBonus = false; }
+		public override bool Initialize()
+		{
+			// Once initialized, this returns false at once, so later getter reads run no queries.
+			if (this.m_Initialized) { return false; } 
+			// Setters skip Initialize, so these assignments cannot recurse.
+			this.Stage = this.QueryInt("Stage");
+			this.Rank = this.QueryInt("Rank");
+			this.Cond = this.QueryInt("Cond");
+			this.Bonus = this.QueryInt("Bonus");
+			this.Custom = this.QueryIntArrayS("Custom");
+			return base.Initialize();
+		}
+	}
+}

@@ -1,0 +1,128 @@
+using System;
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// Ranks are split by Group; the category builds on RankGroupBonusConfigCategory and passes an
+	/// explicit value to Config.
+	/// </summary>
+	[Config(1073742080)]
+	public class HalloweenBubbleRankConfigCategory : RankGroupBonusConfigCategory
+	{
+		public static HalloweenBubbleRankConfigCategory Instance;
+		
+	    public override Type ConfigType { get { return typeof (HalloweenBubbleRankConfig); } }
+
+	    public override string ConfigFile { get { return "Theme/HalloweenBubbleRankConfig"; } }
+	    
+        public override void EndInit()
+        {
+			base.EndInit();
+            Instance = this;
+        }
+    }
+
+    /// <summary>
+    /// Rows are keyed by Group plus a Min to Max rank span and pay up to five id and count rewards.
+    /// </summary>
+    public class HalloweenBubbleRankConfig : RankBonusConfig
+    {
+		protected int m_Group;
+		protected int m_Max;
+		protected int m_Min;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+		protected int m_BonusId4;
+		protected int m_BonusNum4;
+		protected int m_BonusId5;
+		protected int m_BonusNum5;
+		public override int Group {
+			get { Initialize(); return m_Group; }
+			protected set { m_Group = value; }
+		}
+		public override int Max {
+			get { Initialize(); return m_Max; }
+			protected set { m_Max = value; }
+		}
+		public override int Min {
+			get { Initialize(); return m_Min; }
+			protected set { m_Min = value; }
+		}
+		public int BonusId1 {
+			get { Initialize(); return m_BonusId1; }
+			protected set { m_BonusId1 = value; }
+		}
+		public int BonusNum1 {
+			get { Initialize(); return m_BonusNum1; }
+			protected set { m_BonusNum1 = value; }
+		}
+		public int BonusId2 {
+			get { Initialize(); return m_BonusId2; }
+			protected set { m_BonusId2 = value; }
+		}
+		public int BonusNum2 {
+			get { Initialize(); return m_BonusNum2; }
+			protected set { m_BonusNum2 = value; }
+		}
+		public int BonusId3 {
+			get { Initialize(); return m_BonusId3; }
+			protected set { m_BonusId3 = value; }
+		}
+		public int BonusNum3 {
+			get { Initialize(); return m_BonusNum3; }
+			protected set { m_BonusNum3 = value; }
+		}
+		public int BonusId4 {
+			get { Initialize(); return m_BonusId4; }
+			protected set { m_BonusId4 = value; }
+		}
+		public int BonusNum4 {
+			get { Initialize(); return m_BonusNum4; }
+			protected set { m_BonusNum4 = value; }
+		}
+		public int BonusId5 {
+			get { Initialize(); return m_BonusId5; }
+			protected set { m_BonusId5 = value; }
+		}
+		public int BonusNum5 {
+			get { Initialize(); return m_BonusNum5; }
+			protected set { m_BonusNum5 = value; }
+		}
+		
+        public HalloweenBubbleRankConfig():base()
+        {
+			// Reward fields are present, so HasBonus is true.
+			m_HasBonus = true;
+        }
+		
+		public override bool Initialize()
+		{
+            if (m_Initialized == true)
+            {
+                return false;
+			}
+			
+			// Group is read before the rank bounds, but no step here relies on that order.
+			Group = QueryInt("Group");
+			Max = QueryInt("Max");
+			Min = QueryInt("Min");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			BonusId4 = QueryInt("BonusId4");
+			BonusNum4 = QueryInt("BonusNum4");
+			BonusId5 = QueryInt("BonusId5");
+			BonusNum5 = QueryInt("BonusNum5");
+
+            return base.Initialize();
+		}
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// Theme task table whose rows are read through the shared ThemeTaskConfigCategory.
+	/// </summary>
+	[Config]
+	public class HalloweenBubbleTaskConfigCategory : ThemeTaskConfigCategory
+	{
+		public static HalloweenBubbleTaskConfigCategory Instance;
+		
+	    public override Type ConfigType { get { return typeof (HalloweenBubbleTaskConfig); } }
+
+	    public override string ConfigFile { get { return "Theme/HalloweenBubbleTaskConfig"; } }
+	    
+        public override void EndInit()
+        {
+			base.EndInit();
+            Instance = this;
+        }
+    }
+
+    /// <summary>
+    /// Group, TaskId and Cond override ThemeTaskConfig so shared task code can use them; three
+    /// rewards are specific to this table.
+    /// </summary>
+    public class HalloweenBubbleTaskConfig : ThemeTaskConfig
+    {
+		protected int m_Group;
+		protected int m_TaskId;
+		protected int m_Cond;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+		public override int Group {
+			get { Initialize(); return m_Group; }
+			protected set { m_Group = value; }
+		}
+		public override int TaskId {
+			get { Initialize(); return m_TaskId; }
+			protected set { m_TaskId = value; }
+		}
+		public override int Cond {
+			get { Initialize(); return m_Cond; }
+			protected set { m_Cond = value; }
+		}
+		public int BonusId1 {
+			get { Initialize(); return m_BonusId1; }
+			protected set { m_BonusId1 = value; }
+		}
+		public int BonusNum1 {
+			get { Initialize(); return m_BonusNum1; }
+			protected set { m_BonusNum1 = value; }
+		}
+		public int BonusId2 {
+			get { Initialize(); return m_BonusId2; }
+			protected set { m_BonusId2 = value; }
+		}
+		public int BonusNum2 {
+			get { Initialize(); return m_BonusNum2; }
+			protected set { m_BonusNum2 = value; }
+		}
+		public int BonusId3 {
+			get { Initialize(); return m_BonusId3; }
+			protected set { m_BonusId3 = value; }
+		}
+		public int BonusNum3 {
+			get { Initialize(); return m_BonusNum3; }
+			protected set { m_BonusNum3 = value; }
+		}
+		
+        public HalloweenBubbleTaskConfig():base()
+        {
+			m_HasBonus = true;
+        }
+		
+		public override bool Initialize()
+		{
+            if (m_Initialized == true)
+            {
+                return false;
+			}
+			
+			Group = QueryInt("Group");
+			TaskId = QueryInt("TaskId");
+			// Cond is stored as a plain int with no range check here.
+			Cond = QueryInt("Cond");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+
+            return base.Initialize();
+		}
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using ETModel;
+
+
+namespace ETHotfix
+{
+	[Config(-0x3FFFFF00)]
+	public class HalloweenPassConfigCategory : ThemeConfigCategory
+	{
+		public static HalloweenPassConfigCategory Instance;
+		public override Type ConfigType
+		{
+			get { return typeof (HalloweenPassConfig); }
+		}
+
+		/// <summary>
+		/// Path of the config file this category loads; each row becomes one HalloweenPassConfig.
+		/// </summary>
+		public override string ConfigFile { get { return "Theme/HalloweenPassConfig"; } }
+		
+		/// <summary>
+		/// Instance is assigned only after base.EndInit returns, so readers of Instance see the
+		/// loaded rows.
+		/// </summary>
+		public override void EndInit(){
+			base.EndInit();
+			Instance = this;
+		}
+		
+	}
+}

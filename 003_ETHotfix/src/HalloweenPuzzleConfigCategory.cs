@@ -1,0 +1,31 @@
+using System;
+using ETModel;
+
+
+namespace ETHotfix
+{
+	[Config(-0x3FFFFF00)]
+	public class HalloweenPuzzleConfigCategory : ThemeConfigCategory
+	{
+		public static HalloweenPuzzleConfigCategory Instance;
+		public override Type ConfigType
+		{
+			get { return typeof (HalloweenPuzzleConfig); }
+		}
+
+		/// <summary>
+		/// Path of the config file this category loads; each row becomes one HalloweenPuzzleConfig.
+		/// </summary>
+		public override string ConfigFile { get { return "Theme/HalloweenPuzzleConfig"; } }
+		
+		/// <summary>
+		/// Instance is assigned only after base.EndInit returns, so readers of Instance see the
+		/// loaded rows.
+		/// </summary>
+		public override void EndInit(){
+			base.EndInit();
+			Instance = this;
+		}
+		
+	}
+}

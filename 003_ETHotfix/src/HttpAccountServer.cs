@@ -1,0 +1,8 @@
+using ETModel;
+
+namespace ETHotfix
+{
+    public class HttpAccountServer : AHttpHandler
+    {
+    }
+}

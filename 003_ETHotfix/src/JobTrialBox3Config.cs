@@ -1,0 +1,81 @@
+using System;
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// Shares the common Config attribute value.
+	/// </summary>
+	[ETModel.Config(-1073741568)]
+	public class JobTrialBox3ConfigCategory : ETModel.ACategory<JobTrialBox3Config>
+	{
+		/// <summary>
+		/// Null until EndInit has run.
+		/// </summary>
+		public static JobTrialBox3ConfigCategory Instance;
+		
+		public override Type ConfigType
+		{
+			get { return typeof(JobTrialBox3Config); }
+		}
+		
+		public override string ConfigFile
+		{
+			get { return "JobTrial/JobTrialBox3Config"; }
+		}
+
+		public override void EndInit()
+		{
+			base.EndInit();
+			// Set only after base.EndInit has finished.
+			Instance = this;
+		}
+	}
+	
+	/// <summary>
+	/// A reward box row that holds only three id and count pairs.
+	/// </summary>
+	public class JobTrialBox3Config : ETModel.IConfig
+	{
+		protected int m_BonusId1;
+		public int BonusId1 { get { Initialize (); return m_BonusId1; } protected set { m_BonusId1 = value; } }
+		
+		protected int m_BonusNum1;
+		public int BonusNum1 { get { Initialize (); return m_BonusNum1; } protected set { m_BonusNum1 = value; } }
+		
+		protected int m_BonusId2;
+		public int BonusId2 { get { Initialize (); return m_BonusId2; } protected set { m_BonusId2 = value; } }
+		
+		protected int m_BonusNum2;
+		public int BonusNum2 { get { Initialize (); return m_BonusNum2; } protected set { m_BonusNum2 = value; } }
+		
+		protected int m_BonusId3;
+		public int BonusId3 { get { Initialize (); return m_BonusId3; } protected set { m_BonusId3 = value; } }
+		
+		protected int m_BonusNum3;
+		public int BonusNum3 { get { Initialize (); return m_BonusNum3; } protected set { m_BonusNum3 = value; } }
+		
+		public JobTrialBox3Config()
+		{
+			// Flags the row as reward-bearing.
+			m_HasBonus = true;
+		}
+		
+		public override bool Initialize()
+		{
+			// An already-initialized row returns false, so getters skip the queries.
+			if (m_Initialized)
+			{
+				return false;
+			}
+			// The setters write the fields directly, so these assignments do not recurse.
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			return base.Initialize();
+		}
+	}
+}

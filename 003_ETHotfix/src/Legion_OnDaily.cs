@@ -1,0 +1,18 @@
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// Daily upkeep runs only on the realm server.
+	/// </summary>
+	[Event("Daily")]
+	public class Legion_OnDaily : AEvent
+	{
+		public override void Run()
+		{
+			if (!AppTypeHelper.Is(App.AppType, AppType.Realm))
+				return;
+			LegionSystem.OnDaily(SingleComponent<LegionComponent>.Instance);
+		}
+	}
+}

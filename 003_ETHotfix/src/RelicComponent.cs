@@ -1,0 +1,5 @@
+using ETModel;
+
+namespace ETHotfix
+{
+}

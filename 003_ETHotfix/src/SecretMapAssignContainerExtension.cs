@@ -1,0 +1,18 @@
+using ETModel;
+
+namespace ETHotfix
+{
+    public static class SecretMapAssignContainerExtension
+    {
+        /// <summary>
+        /// Awakens every assignment entry loaded into the container.
+        /// </summary>
+        public static void Awake(this SecretMapAssignContainer self)
+        {
+            foreach (var item in self.Values)
+            {
+                item.Awake();
+            }
+        }
+    }
+}

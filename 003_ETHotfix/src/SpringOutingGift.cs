@@ -1,0 +1,110 @@
+using System;
+
+namespace ETHotfix
+{
+	[ETModel.ConfigAttribute(-1073741568)]
+	public class SpringOutingGiftConfigCategory: ThemeConfigCategory
+	{
+		public SpringOutingGiftConfigCategory(){}
+		
+		/// <summary>
+		/// Null until this category's EndInit has run.
+		/// </summary>
+		public static SpringOutingGiftConfigCategory Instance;
+		
+		public override Type ConfigType => typeof(SpringOutingGiftConfig);
+		public override string ConfigFile => "Theme/SpringOutingGiftConfig";
+		public override void EndInit()
+		{
+		    base.EndInit();
+		    // Assigned after the base has loaded the rows.
+		    Instance = this;
+		}
+	}
+	
+	/// <summary>
+	/// Gift pack row: Loops and No identify it, Product and Price describe the purchase, and up to
+	/// five reward pairs are granted.
+	/// </summary>
+	public class SpringOutingGiftConfig : ThemeConfig
+	{
+		protected int m_Loops;
+		protected int m_No;
+		protected string m_Name;
+		protected int m_Reset;
+		protected int m_Cond;
+		protected string m_Product;
+		protected int m_Price;
+		protected string m_Icon;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+		protected int m_BonusId4;
+		protected int m_BonusNum4;
+		protected int m_BonusId5;
+		protected int m_BonusNum5;
+		
+		public override int Loops { get { Initialize(); return m_Loops; } protected set { m_Loops = value; } }
+		public override int No { get { Initialize(); return m_No; } protected set { m_No = value; } }
+		public override string Name { get { Initialize(); return m_Name; } protected set { m_Name = value; } }
+		public override int Reset { get { Initialize(); return m_Reset; } protected set { m_Reset = value; } }
+		public override int Cond { get { Initialize(); return m_Cond; } protected set { m_Cond = value; } }
+		public override string Product { get { Initialize(); return m_Product; } protected set { m_Product = value; } }
+		public override int Price { get { Initialize(); return m_Price; } protected set { m_Price = value; } }
+		public override string Icon { get { Initialize(); return m_Icon; } protected set { m_Icon = value; } }
+		public int BonusId1 { get { Initialize(); return m_BonusId1; } protected set { m_BonusId1 = value; } }
+		public int BonusNum1 { get { Initialize(); return m_BonusNum1; } protected set { m_BonusNum1 = value; } }
+		public int BonusId2 { get { Initialize(); return m_BonusId2; } protected set { m_BonusId2 = value; } }
+		public int BonusNum2 { get { Initialize(); return m_BonusNum2; } protected set { m_BonusNum2 = value; } }
+		public int BonusId3 { get { Initialize(); return m_BonusId3; } protected set { m_BonusId3 = value; } }
+		public int BonusNum3 { get { Initialize(); return m_BonusNum3; } protected set { m_BonusNum3 = value; } }
+		public int BonusId4 { get { Initialize(); return m_BonusId4; } protected set { m_BonusId4 = value; } }
+		public int BonusNum4 { get { Initialize(); return m_BonusNum4; } protected set { m_BonusNum4 = value; } }
+		public int BonusId5 { get { Initialize(); return m_BonusId5; } protected set { m_BonusId5 = value; } }
+		public int BonusNum5 { get { Initialize(); return m_BonusNum5; } protected set { m_BonusNum5 = value; } }
+		
+		/// <summary>
+		/// True so the five BonusId/BonusNum pairs are read as the pack's rewards.
+		/// </summary>
+		public SpringOutingGiftConfig() { m_HasBonus = true; }
+
+		public override bool Initialize()
+		{
+		    // Skip reloading once the row is initialized.
+		    if (m_Initialized)
+		    {
+		        return false;
+		    }
+
+		    Loops = QueryInt("Loops");
+		    No = QueryInt("No");
+		    // String columns go through QueryString; Name, Product and Icon are the row's only
+		    // text fields.
+		    Name = QueryString("Name");
+		    Reset = QueryInt("Reset");
+		    Cond = QueryInt("Cond");
+		    // Product is kept as text, separate from the integer Price.
+		    Product = QueryString("Product");
+		    Price = QueryInt("Price");
+		    Icon = QueryString("Icon");
+		    // Reward slots are read in Id then Num order for each index from 1 to 5.
+		    BonusId1 = QueryInt("BonusId1");
+		    BonusNum1 = QueryInt("BonusNum1");
+		    BonusId2 = QueryInt("BonusId2");
+		    BonusNum2 = QueryInt("BonusNum2");
+		    BonusId3 = QueryInt("BonusId3");
+		    BonusNum3 = QueryInt("BonusNum3");
+		    BonusId4 = QueryInt("BonusId4");
+		    BonusNum4 = QueryInt("BonusNum4");
+		    BonusId5 = QueryInt("BonusId5");
+		    BonusNum5 = QueryInt("BonusNum5");
+
+		    // Base marks the row initialized so later reads are cached.
+		    return base.Initialize();
+		}
+
+	}
+}

@@ -1,0 +1,93 @@
+using System;
+using ETModel;
+
+namespace ETHotfix
+{
+    /// <summary>
+    /// Derives from the task category base, unlike the non-task spring tables.
+    /// </summary>
+    [Config(-1073741568)]
+    public class SpringPuzzleTaskConfigCategory : ThemeTaskConfigCategory
+    {
+        /// <summary>
+        /// Assigned in EndInit; null before the table finishes loading.
+        /// </summary>
+        public static SpringPuzzleTaskConfigCategory Instance;
+
+        public override Type ConfigType => typeof(SpringPuzzleTaskConfig);
+        public override string ConfigFile => "Theme/SpringPuzzleTaskConfig";
+
+        /// <summary>
+        /// Base loading completes before Instance is exposed.
+        /// </summary>
+        public override void EndInit()
+        {
+			base.EndInit();
+			Instance = this;
+        }
+    }
+
+    /// <summary>
+    /// Puzzle task row: task id, condition, task argument, reset and three reward slots, loaded
+    /// lazily.
+    /// </summary>
+    public class SpringPuzzleTaskConfig : ThemeTaskConfig
+    {
+		protected int m_No;
+		protected int m_TaskId;
+		protected int m_Cond;
+		protected int m_TaskArg;
+		protected int m_Reset;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+		
+		public override int No { get { Initialize(); return m_No; } protected set { m_No = value; }}
+		public override int TaskId { get { Initialize(); return m_TaskId; } protected set { m_TaskId = value; }}
+		public override int Cond { get { Initialize(); return m_Cond; } protected set { m_Cond = value; }}
+		public override int TaskArg { get { Initialize(); return m_TaskArg; } protected set { m_TaskArg = value; }}
+		public override int Reset { get { Initialize(); return m_Reset; } protected set { m_Reset = value; }}
+		public int BonusId1 { get { Initialize(); return m_BonusId1; } protected set { m_BonusId1 = value; }}
+		public int BonusNum1 { get { Initialize(); return m_BonusNum1; } protected set { m_BonusNum1 = value; }}
+		public int BonusId2 { get { Initialize(); return m_BonusId2; } protected set { m_BonusId2 = value; }}
+		public int BonusNum2 { get { Initialize(); return m_BonusNum2; } protected set { m_BonusNum2 = value; }}
+		public int BonusId3 { get { Initialize(); return m_BonusId3; } protected set { m_BonusId3 = value; }}
+		public int BonusNum3 { get { Initialize(); return m_BonusNum3; } protected set { m_BonusNum3 = value; }}
+
+		/// <summary>
+		/// Tells the base class this row carries rewards.
+		/// </summary>
+		public SpringPuzzleTaskConfig()
+		{
+			m_HasBonus = true;
+		}
+
+        /// <summary>
+        /// Runs once per row; later calls see the flag and return false.
+        /// </summary>
+        public override bool Initialize()
+        {
+			if(m_Initialized)
+			{
+				return false;
+			}
+			No = QueryInt("No");
+			TaskId = QueryInt("TaskId");
+			Cond = QueryInt("Cond");
+			// TaskArg is stored as read; its meaning depends on the task named by TaskId.
+			TaskArg = QueryInt("TaskArg");
+			Reset = QueryInt("Reset");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+            // The base call comes after every field so it never sees a partly read row.
+            return base.Initialize();
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using ETModel;
+
+namespace ETHotfix
+{
+	/// <summary>
+	/// Row type for this charged table, with up to four reward slots. Each public getter loads the
+	/// whole row on first read, so callers never need to call Initialize themselves.
+	/// </summary>
+	public class ThemeChargedConfig_1003 : ThemeConfig
+	{
+		protected int m_Loops;
+		protected int m_No;
+		protected int m_Cond;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+		protected int m_BonusId4;
+		protected int m_BonusNum4;
+		/// <summary>
+		/// Reading any property triggers Initialize, which fills every field at once. Later reads
+		/// only return the cached value.
+		/// </summary>
+		public override int Loops
+		{
+			get { Initialize(); return m_Loops; }
+			// The setter writes the field directly and never calls Initialize, so Initialize can
+			// assign through it without recursing.
+			protected set { m_Loops = value; }
+		}
+		public override int No
+		{
+			get { Initialize(); return m_No; }
+			protected set { m_No = value; }
+		}
+		public override int Cond
+		{
+			get { Initialize(); return m_Cond; }
+			protected set { m_Cond = value; }
+		}
+		public int BonusId1
+		{
+			get { Initialize(); return m_BonusId1; }
+			protected set { m_BonusId1 = value; }
+		}
+		public int BonusNum1
+		{
+			get { Initialize(); return m_BonusNum1; }
+			protected set { m_BonusNum1 = value; }
+		}
+		public int BonusId2
+		{
+			get { Initialize(); return m_BonusId2; }
+			protected set { m_BonusId2 = value; }
+		}
+		public int BonusNum2
+		{
+			get { Initialize(); return m_BonusNum2; }
+			protected set { m_BonusNum2 = value; }
+		}
+		public int BonusId3
+		{
+			get { Initialize(); return m_BonusId3; }
+			protected set { m_BonusId3 = value; }
+		}
+		public int BonusNum3
+		{
+			get { Initialize(); return m_BonusNum3; }
+			protected set { m_BonusNum3 = value; }
+		}
+		public int BonusId4
+		{
+			get { Initialize(); return m_BonusId4; }
+			protected set { m_BonusId4 = value; }
+		}
+		public int BonusNum4
+		{
+			get { Initialize(); return m_BonusNum4; }
+			protected set { m_BonusNum4 = value; }
+		}
+		public ThemeChargedConfig_1003()
+		{
+			// Marks the row as carrying bonus slots before any field is read.
+			m_HasBonus = true;
+		}
+		/// <summary>
+		/// Returns false when the row is already loaded, so repeated getter calls stay cheap.
+		/// m_Initialized is not set here, so that early return depends on base.Initialize.
+		/// </summary>
+		public override bool Initialize()
+		{
+			if (m_Initialized)
+			{
+				return false;
+			}
+			Loops = QueryInt("Loops");
+			No = QueryInt("No");
+			Cond = QueryInt("Cond");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			BonusId4 = QueryInt("BonusId4");
+			BonusNum4 = QueryInt("BonusNum4");
+			// The base step runs last, after every field is assigned.
+			return base.Initialize();
+		}
+	}
+}

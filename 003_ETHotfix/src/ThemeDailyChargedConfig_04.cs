@@ -1,0 +1,62 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Row of the daily top-up table. Every property read calls Initialize first, so the first
+	/// access to any one of them loads all eleven values together.
+	/// </summary>
+	public class ThemeDailyChargedConfig_04: ThemeConfig
+	{
+        protected int m_Loops;
+        protected int m_No;
+        protected int m_Cond;
+        protected int m_BonusId1;
+        protected int m_BonusNum1;
+        protected int m_BonusId2;
+        protected int m_BonusNum2;
+        protected int m_BonusId3;
+        protected int m_BonusNum3;
+        protected int m_BonusId4;
+        protected int m_BonusNum4;
+        public override int Loops { get {Initialize();return m_Loops;} protected set {m_Loops = value;} }
+        public override int No { get {Initialize();return m_No;} protected set {m_No = value;} }
+        public override int Cond { get {Initialize();return m_Cond;} protected set {m_Cond = value;} }
+        public int BonusId1 { get {Initialize();return m_BonusId1;} protected set {m_BonusId1 = value;} }
+        public int BonusNum1 { get {Initialize();return m_BonusNum1;} protected set {m_BonusNum1 = value;} }
+        public int BonusId2 { get {Initialize();return m_BonusId2;} protected set {m_BonusId2 = value;} }
+        public int BonusNum2 { get {Initialize();return m_BonusNum2;} protected set {m_BonusNum2 = value;} }
+        public int BonusId3 { get {Initialize();return m_BonusId3;} protected set {m_BonusId3 = value;} }
+        public int BonusNum3 { get {Initialize();return m_BonusNum3;} protected set {m_BonusNum3 = value;} }
+        public int BonusId4 { get {Initialize();return m_BonusId4;} protected set {m_BonusId4 = value;} }
+        public int BonusNum4 { get {Initialize();return m_BonusNum4;} protected set {m_BonusNum4 = value;} }
+
+        public ThemeDailyChargedConfig_04()
+        {
+        	m_HasBonus = true;
+		}
+		
+		/// <summary>
+		/// Returns false when the row is already loaded; otherwise returns the result of
+		/// base.Initialize, which runs only after every field is filled.
+		/// </summary>
+		public override bool Initialize()
+        {
+            if (m_Initialized) return false;
+
+            // Assign only through the setters. The getters call Initialize, and reading one here
+            // before loading completes would re-enter this method.
+            Loops = QueryInt("Loops");
+            No = QueryInt("No");
+            Cond = QueryInt("Cond");
+            BonusId1 = QueryInt("BonusId1");
+            BonusNum1 = QueryInt("BonusNum1");
+            BonusId2 = QueryInt("BonusId2");
+            BonusNum2 = QueryInt("BonusNum2");
+            BonusId3 = QueryInt("BonusId3");
+            BonusNum3 = QueryInt("BonusNum3");
+            BonusId4 = QueryInt("BonusId4");
+            BonusNum4 = QueryInt("BonusNum4");
+            
+            return base.Initialize();
+        }
+	}
+}

@@ -1,0 +1,89 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Category for this season. It is bound to its row type through ConfigType and to its data
+	/// file through ConfigFile.
+	/// </summary>
+	[ETModel.Config(-1073741568)]
+	public class ThemeDailyChargedConfig_06Category : ThemeConfigCategory
+	{
+		public static ThemeDailyChargedConfig_06Category Instance;
+		public override System.Type ConfigType
+        {
+            get { return typeof(ThemeDailyChargedConfig_06); }
+        }
+        public override string ConfigFile
+        {
+        	get{return "Theme/ThemeDailyChargedConfig_06";}
+        }
+
+		/// <summary>
+		/// The static Instance is published only after base.EndInit finishes, so it is null before
+		/// loading. Calling EndInit again overwrites it.
+		/// </summary>
+		public override void EndInit()
+		{
+			base.EndInit();
+			Instance = this;
+		}
+	}
+
+	/// <summary>
+	/// Row type. Any property read triggers Initialize, so the first access to any field loads all
+	/// of them. BonusId and BonusNum are declared only here and are not reachable through
+	/// ThemeConfig.
+	/// </summary>
+	public class ThemeDailyChargedConfig_06: ThemeConfig
+	{
+        protected int m_Loops;
+        protected int m_No;
+        protected int m_Cond;
+        protected int m_BonusId1;
+        protected int m_BonusNum1;
+        protected int m_BonusId2;
+        protected int m_BonusNum2;
+        protected int m_BonusId3;
+        protected int m_BonusNum3;
+        protected int m_BonusId4;
+        protected int m_BonusNum4;
+        public override int Loops { get {Initialize();return m_Loops;} protected set {m_Loops = value;} }
+        public override int No { get {Initialize();return m_No;} protected set {m_No = value;} }
+        public override int Cond { get {Initialize();return m_Cond;} protected set {m_Cond = value;} }
+        public int BonusId1 { get {Initialize();return m_BonusId1;} protected set {m_BonusId1 = value;} }
+        public int BonusNum1 { get {Initialize();return m_BonusNum1;} protected set {m_BonusNum1 = value;} }
+        public int BonusId2 { get {Initialize();return m_BonusId2;} protected set {m_BonusId2 = value;} }
+        public int BonusNum2 { get {Initialize();return m_BonusNum2;} protected set {m_BonusNum2 = value;} }
+        public int BonusId3 { get {Initialize();return m_BonusId3;} protected set {m_BonusId3 = value;} }
+        public int BonusNum3 { get {Initialize();return m_BonusNum3;} protected set {m_BonusNum3 = value;} }
+        public int BonusId4 { get {Initialize();return m_BonusId4;} protected set {m_BonusId4 = value;} }
+        public int BonusNum4 { get {Initialize();return m_BonusNum4;} protected set {m_BonusNum4 = value;} }
+
+        public ThemeDailyChargedConfig_06()
+        {
+        	m_HasBonus = true;
+		}
+		
+		public override bool Initialize()
+        {
+            // Guard against repeat loads: after the first load this returns false and leaves the
+            // fields as they are.
+            if (m_Initialized) return false;
+
+            // Only setters are used below. A getter would call Initialize again before
+            // base.Initialize has run.
+            Loops = QueryInt("Loops");
+            No = QueryInt("No");
+            Cond = QueryInt("Cond");
+            BonusId1 = QueryInt("BonusId1");
+            BonusNum1 = QueryInt("BonusNum1");
+            BonusId2 = QueryInt("BonusId2");
+            BonusNum2 = QueryInt("BonusNum2");
+            BonusId3 = QueryInt("BonusId3");
+            BonusNum3 = QueryInt("BonusNum3");
+            BonusId4 = QueryInt("BonusId4");
+            BonusNum4 = QueryInt("BonusNum4");
+            
+            return base.Initialize();
+        }
+	}
+}

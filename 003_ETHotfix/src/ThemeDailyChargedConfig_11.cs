@@ -1,0 +1,86 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Category for this season. It is tied to its row class by ConfigType and to its data file by
+	/// ConfigFile.
+	/// </summary>
+	[ETModel.Config(-1073741568)]
+	public class ThemeDailyChargedConfig_11Category : ThemeConfigCategory
+	{
+		public static ThemeDailyChargedConfig_11Category Instance;
+		public override System.Type ConfigType
+        {
+            get { return typeof(ThemeDailyChargedConfig_11); }
+        }
+        public override string ConfigFile
+        {
+        	get{return "Theme/ThemeDailyChargedConfig_11";}
+        }
+
+		/// <summary>
+		/// base.EndInit must finish before Instance is set, so the shared reference is null until
+		/// loading ends. Any later EndInit call replaces it.
+		/// </summary>
+		public override void EndInit()
+		{
+			base.EndInit();
+			Instance = this;
+		}
+	}
+
+	/// <summary>
+	/// Row type. Reading any property calls Initialize, so the first access loads every column. The
+	/// bonus id and amount pairs are not on ThemeConfig and need this class.
+	/// </summary>
+	public class ThemeDailyChargedConfig_11: ThemeConfig
+	{
+        protected int m_Loops;
+        protected int m_No;
+        protected int m_Cond;
+        protected int m_BonusId1;
+        protected int m_BonusNum1;
+        protected int m_BonusId2;
+        protected int m_BonusNum2;
+        protected int m_BonusId3;
+        protected int m_BonusNum3;
+        protected int m_BonusId4;
+        protected int m_BonusNum4;
+        public override int Loops { get {Initialize();return m_Loops;} protected set {m_Loops = value;} }
+        public override int No { get {Initialize();return m_No;} protected set {m_No = value;} }
+        public override int Cond { get {Initialize();return m_Cond;} protected set {m_Cond = value;} }
+        public int BonusId1 { get {Initialize();return m_BonusId1;} protected set {m_BonusId1 = value;} }
+        public int BonusNum1 { get {Initialize();return m_BonusNum1;} protected set {m_BonusNum1 = value;} }
+        public int BonusId2 { get {Initialize();return m_BonusId2;} protected set {m_BonusId2 = value;} }
+        public int BonusNum2 { get {Initialize();return m_BonusNum2;} protected set {m_BonusNum2 = value;} }
+        public int BonusId3 { get {Initialize();return m_BonusId3;} protected set {m_BonusId3 = value;} }
+        public int BonusNum3 { get {Initialize();return m_BonusNum3;} protected set {m_BonusNum3 = value;} }
+        public int BonusId4 { get {Initialize();return m_BonusId4;} protected set {m_BonusId4 = value;} }
+        public int BonusNum4 { get {Initialize();return m_BonusNum4;} protected set {m_BonusNum4 = value;} }
+
+        public ThemeDailyChargedConfig_11()
+        {
+        	m_HasBonus = true;
+		}
+		
+		public override bool Initialize()
+        {
+            // Loaded rows return false immediately and keep their current values.
+            if (m_Initialized) return false;
+
+            // Use the setters only. The getters call Initialize and would re-enter it mid-load.
+            Loops = QueryInt("Loops");
+            No = QueryInt("No");
+            Cond = QueryInt("Cond");
+            BonusId1 = QueryInt("BonusId1");
+            BonusNum1 = QueryInt("BonusNum1");
+            BonusId2 = QueryInt("BonusId2");
+            BonusNum2 = QueryInt("BonusNum2");
+            BonusId3 = QueryInt("BonusId3");
+            BonusNum3 = QueryInt("BonusNum3");
+            BonusId4 = QueryInt("BonusId4");
+            BonusNum4 = QueryInt("BonusNum4");
+            
+            return base.Initialize();
+        }
+	}
+}

@@ -1,0 +1,159 @@
+namespace ETHotfix
+{
+	[ETModel.ConfigAttribute(-1073741568)]
+	public class ThemeExploreTaskConfig_07Category : ThemeTaskConfigCategory
+	{
+		/// <summary>
+		/// Set only in EndInit, after base loading; a newly loaded instance replaces the previous
+		/// one.
+		/// </summary>
+		public static ThemeExploreTaskConfig_07Category Instance;
+
+		public override System.Type ConfigType { get { return typeof(ThemeExploreTaskConfig_07); } }
+
+		public override string ConfigFile { get { return "Theme/ThemeExploreTaskConfig_07"; } }
+
+		public override void EndInit()
+		{
+			base.EndInit();
+			Instance = this;
+		}
+	}
+
+	public class ThemeExploreTaskConfig_07 : ThemeTaskConfig
+	{
+		protected int m_No;
+
+		protected int m_TaskId;
+
+		protected int m_Cond;
+
+		protected int m_TaskArg;
+		/// <summary>
+		/// 奖励物品Id1
+		/// </summary>
+		protected int m_BonusId1;
+		/// <summary>
+		/// 奖励物品数量1
+		/// </summary>
+		protected int m_BonusNum1;
+		/// <summary>
+		/// 奖励物品Id2
+		/// </summary>
+		protected int m_BonusId2;
+		/// <summary>
+		/// 奖励物品数量2
+		/// </summary>
+		protected int m_BonusNum2;
+
+		public override int No
+		{
+			get
+			{
+				// Reading any property fills every field of the row first.
+				Initialize();
+				return m_No;
+			}
+			protected set { m_No = value; }
+		}
+
+		public override int TaskId
+		{
+			get
+			{
+				Initialize();
+				return m_TaskId;
+			}
+			protected set { m_TaskId = value; }
+		}
+
+		public override int Cond
+		{
+			get
+			{
+				Initialize();
+				return m_Cond;
+			}
+			protected set { m_Cond = value; }
+		}
+
+		public override int TaskArg
+		{
+			get
+			{
+				Initialize();
+				return m_TaskArg;
+			}
+			protected set { m_TaskArg = value; }
+		}
+
+		/// <summary>
+		/// Not an override, so a ThemeTaskConfig reference must be cast to this type to read it.
+		/// </summary>
+		public int BonusId1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId1;
+			}
+			protected set { m_BonusId1 = value; }
+		}
+
+		public int BonusNum1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum1;
+			}
+			protected set { m_BonusNum1 = value; }
+		}
+
+		public int BonusId2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId2;
+			}
+			protected set { m_BonusId2 = value; }
+		}
+
+		public int BonusNum2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum2;
+			}
+			protected set { m_BonusNum2 = value; }
+		}
+
+		public ThemeExploreTaskConfig_07()
+		{
+			m_HasBonus = true;
+		}
+
+		public override bool Initialize()
+		{
+			// Calling a getter here would re-enter Initialize before m_Initialized changes; assign
+			// through setters only.
+			if (m_Initialized)
+			{
+				return false;
+			}
+
+			// Strings must match the column headers; this table has two reward pairs, not three.
+			No = QueryInt("No");
+			TaskId = QueryInt("TaskId");
+			Cond = QueryInt("Cond");
+			TaskArg = QueryInt("TaskArg");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			return base.Initialize();
+		}
+	}
+}

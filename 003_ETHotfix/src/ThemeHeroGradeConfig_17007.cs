@@ -1,0 +1,317 @@
+namespace ETHotfix
+{
+    /// <summary>
+    /// Category for one event's table. It loads Theme/ThemeHeroGradeConfig_17007 as
+    /// ThemeHeroGradeConfig_17007 rows and exposes itself through Instance.
+    /// </summary>
+    [ETModel.Config(-1073741568)]
+    public class ThemeHeroGradeConfig_17007Category : ThemeConfigCategory
+    {
+        /// <summary>
+        /// Stays null until EndInit has run. A later category of this type that reaches EndInit
+        /// replaces it.
+        /// </summary>
+        public static ThemeHeroGradeConfig_17007Category Instance;
+
+        /// <summary>
+        /// ConfigType and ConfigFile must name the same event, because rows from this file are
+        /// built as this type.
+        /// </summary>
+        public override System.Type ConfigType
+        {
+            get
+            {
+                return typeof(ThemeHeroGradeConfig_17007);
+            }
+        }
+
+        public override string ConfigFile
+        {
+            get
+            {
+                return "Theme/ThemeHeroGradeConfig_17007";
+            }
+        }
+
+        /// <summary>
+        /// base.EndInit runs first, so Instance is assigned only after the base end step has
+        /// completed.
+        /// </summary>
+        public override void EndInit()
+        {
+            base.EndInit();
+            Instance = this;
+        }
+    }
+
+    /// <summary>
+    /// One reward row of event table 17007. Any getter loads the whole row on its first read, so
+    /// callers never see the default value of a column that was not yet queried.
+    /// </summary>
+    public class ThemeHeroGradeConfig_17007 : ThemeConfig
+    {
+        protected int m_Loops;
+        protected int m_No;
+        protected int m_Cond;
+        protected int m_Cond2;
+        protected string m_Product;
+        protected int m_BonusId1;
+        protected int m_BonusNum1;
+        protected int m_BonusId2;
+        protected int m_BonusNum2;
+        protected int m_BonusId3;
+        protected int m_BonusNum3;
+        protected int m_BonusId4;
+        protected int m_BonusNum4;
+        protected int m_BonusId5;
+        protected int m_BonusNum5;
+
+        /// <summary>
+        /// The first read of any column runs Initialize, which fills all fifteen fields together.
+        /// Later reads stop at its early return.
+        /// </summary>
+        public override int Loops
+        {
+            get
+            {
+                Initialize();
+                return m_Loops;
+            }
+            // The setter only writes the field. Initialize assigns through it while m_Initialized
+            // is still false, so calling Initialize from here would recurse.
+            protected set
+            {
+                m_Loops = value;
+            }
+        }
+
+        public override int No
+        {
+            get
+            {
+                Initialize();
+                return m_No;
+            }
+            protected set
+            {
+                m_No = value;
+            }
+        }
+
+        public override int Cond
+        {
+            get
+            {
+                Initialize();
+                return m_Cond;
+            }
+            protected set
+            {
+                m_Cond = value;
+            }
+        }
+
+        public override int Cond2
+        {
+            get
+            {
+                Initialize();
+                return m_Cond2;
+            }
+            protected set
+            {
+                m_Cond2 = value;
+            }
+        }
+
+        public override string Product
+        {
+            get
+            {
+                Initialize();
+                return m_Product;
+            }
+            protected set
+            {
+                m_Product = value;
+            }
+        }
+
+        /// <summary>
+        /// BonusId1 goes with BonusNum1, and likewise for pairs 2 to 5. Each value is read from the
+        /// column of the same name.
+        /// </summary>
+        public int BonusId1
+        {
+            get
+            {
+                Initialize();
+                return m_BonusId1;
+            }
+            protected set
+            {
+                m_BonusId1 = value;
+            }
+        }
+
+        public int BonusNum1
+        {
+            get
+            {
+                Initialize();
+                return m_BonusNum1;
+            }
+            protected set
+            {
+                m_BonusNum1 = value;
+            }
+        }
+
+        public int BonusId2
+        {
+            get
+            {
+                Initialize();
+                return m_BonusId2;
+            }
+            protected set
+            {
+                m_BonusId2 = value;
+            }
+        }
+
+        public int BonusNum2
+        {
+            get
+            {
+                Initialize();
+                return m_BonusNum2;
+            }
+            protected set
+            {
+                m_BonusNum2 = value;
+            }
+        }
+
+        public int BonusId3
+        {
+            get
+            {
+                Initialize();
+                return m_BonusId3;
+            }
+            protected set
+            {
+                m_BonusId3 = value;
+            }
+        }
+
+        public int BonusNum3
+        {
+            get
+            {
+                Initialize();
+                return m_BonusNum3;
+            }
+            protected set
+            {
+                m_BonusNum3 = value;
+            }
+        }
+
+        public int BonusId4
+        {
+            get
+            {
+                Initialize();
+                return m_BonusId4;
+            }
+            protected set
+            {
+                m_BonusId4 = value;
+            }
+        }
+
+        public int BonusNum4
+        {
+            get
+            {
+                Initialize();
+                return m_BonusNum4;
+            }
+            protected set
+            {
+                m_BonusNum4 = value;
+            }
+        }
+
+        public int BonusId5
+        {
+            get
+            {
+                Initialize();
+                return m_BonusId5;
+            }
+            protected set
+            {
+                m_BonusId5 = value;
+            }
+        }
+
+        public int BonusNum5
+        {
+            get
+            {
+                Initialize();
+                return m_BonusNum5;
+            }
+            protected set
+            {
+                m_BonusNum5 = value;
+            }
+        }
+
+        /// <summary>
+        /// m_HasBonus is set at construction, so it holds even while no column has been loaded.
+        /// </summary>
+        public ThemeHeroGradeConfig_17007()
+        {
+            m_HasBonus = true;
+        }
+
+        /// <summary>
+        /// Loads the row once. It returns false if already loaded. Otherwise it returns
+        /// base.Initialize's result after filling every field.
+        /// </summary>
+        public override bool Initialize()
+        {
+            // m_Initialized is never set in this method. The queries below repeat on every getter
+            // call until it becomes true.
+            if (m_Initialized == true)
+            {
+                return false;
+            }
+
+            // The keys must match the column names in the file exactly. Product alone is read as a
+            // string.
+            Loops = QueryInt("Loops");
+            No = QueryInt("No");
+            Cond = QueryInt("Cond");
+            Cond2 = QueryInt("Cond2");
+            Product = QueryString("Product");
+            BonusId1 = QueryInt("BonusId1");
+            BonusNum1 = QueryInt("BonusNum1");
+            BonusId2 = QueryInt("BonusId2");
+            BonusNum2 = QueryInt("BonusNum2");
+            BonusId3 = QueryInt("BonusId3");
+            BonusNum3 = QueryInt("BonusNum3");
+            BonusId4 = QueryInt("BonusId4");
+            BonusNum4 = QueryInt("BonusNum4");
+            BonusId5 = QueryInt("BonusId5");
+            BonusNum5 = QueryInt("BonusNum5");
+
+            // The base step runs only after every field of the row is assigned.
+            return base.Initialize();
+        }
+    }
+}

@@ -1,0 +1,254 @@
+using ETModel;
+namespace ETHotfix
+{
+	/// <summary>
+	/// Same layout and lazy loading as ThemeHeroGradeConfig_17035, but read from its own file.
+	/// </summary>
+	public class ThemeHeroGradeConfig_17036: ThemeConfig
+	{
+		protected int m_Loops;
+		public override int Loops
+		{
+			get 
+			{ 
+				Initialize();
+				return m_Loops; 
+			}
+			protected set
+			{
+				m_Loops = value;
+			}
+		}
+
+		protected int m_No;
+		public override int No
+		{
+			get 
+			{ 
+				Initialize();
+				return m_No; 
+			}
+			protected set
+			{
+				m_No = value;
+			}
+		}
+
+		protected int m_Cond;
+		public override int Cond
+		{
+			get 
+			{ 
+				Initialize();
+				return m_Cond; 
+			}
+			protected set
+			{
+				m_Cond = value;
+			}
+		}
+
+		protected int m_Cond2;
+		public override int Cond2
+		{
+			get 
+			{ 
+				Initialize();
+				return m_Cond2; 
+			}
+			protected set
+			{
+				m_Cond2 = value;
+			}
+		}
+
+		protected string m_Product;
+		public override string Product
+		{
+			get 
+			{ 
+				Initialize();
+				return m_Product; 
+			}
+			protected set
+			{
+				m_Product = value;
+			}
+		}
+
+		protected int m_BonusId1;
+		public int BonusId1
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusId1; 
+			}
+			protected set
+			{
+				m_BonusId1 = value;
+			}
+		}
+
+		protected int m_BonusNum1;
+		public int BonusNum1
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusNum1; 
+			}
+			protected set
+			{
+				m_BonusNum1 = value;
+			}
+		}
+
+		protected int m_BonusId2;
+		public int BonusId2
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusId2; 
+			}
+			protected set
+			{
+				m_BonusId2 = value;
+			}
+		}
+
+		protected int m_BonusNum2;
+		public int BonusNum2
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusNum2; 
+			}
+			protected set
+			{
+				m_BonusNum2 = value;
+			}
+		}
+
+		protected int m_BonusId3;
+		public int BonusId3
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusId3; 
+			}
+			protected set
+			{
+				m_BonusId3 = value;
+			}
+		}
+
+		protected int m_BonusNum3;
+		public int BonusNum3
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusNum3; 
+			}
+			protected set
+			{
+				m_BonusNum3 = value;
+			}
+		}
+
+		protected int m_BonusId4;
+		public int BonusId4
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusId4; 
+			}
+			protected set
+			{
+				m_BonusId4 = value;
+			}
+		}
+
+		protected int m_BonusNum4;
+		public int BonusNum4
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusNum4; 
+			}
+			protected set
+			{
+				m_BonusNum4 = value;
+			}
+		}
+
+		protected int m_BonusId5;
+		public int BonusId5
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusId5; 
+			}
+			protected set
+			{
+				m_BonusId5 = value;
+			}
+		}
+
+		protected int m_BonusNum5;
+		public int BonusNum5
+		{
+			get 
+			{ 
+				Initialize();
+				return m_BonusNum5; 
+			}
+			protected set
+			{
+				m_BonusNum5 = value;
+			}
+		}
+
+		public ThemeHeroGradeConfig_17036()
+		{
+			// Marks the five BonusId and BonusNum pairs as this row's rewards.
+			m_HasBonus = true;
+		}
+
+		/// <summary>
+		/// Reads each column once. The early return keeps later getter calls from reading the row
+		/// again.
+		/// </summary>
+		public override bool Initialize()
+		{
+			if (m_Initialized) return false;
+		
+			Loops = QueryInt("Loops");
+			No = QueryInt("No");
+			Cond = QueryInt("Cond");
+			Cond2 = QueryInt("Cond2");
+			Product = QueryString("Product");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			BonusId4 = QueryInt("BonusId4");
+			BonusNum4 = QueryInt("BonusNum4");
+			BonusId5 = QueryInt("BonusId5");
+			BonusNum5 = QueryInt("BonusNum5");
+
+			// The base call comes after all columns are stored, so the row counts as loaded only
+			// when its fields are filled.
+			return base.Initialize();
+		}
+	}
+}

@@ -1,0 +1,62 @@
+using ETModel;
+using MongoDB.Bson.Serialization.Attributes;
+using MongoDB.Bson.Serialization;
+using System;
+
+namespace ETHotfix
+{
+	[ConfigAttribute(-1073741568)]
+	public class ThemeTrainConfig_06Category : ThemeConfigCategory
+	{
+		/// <summary>
+		/// Null until base.EndInit() finishes, and after that it points at this category.
+		/// </summary>
+		public static ThemeTrainConfig_06Category Instance;
+        public override Type ConfigType { get { return typeof(ThemeTrainConfig_06); } }
+        public override string ConfigFile { get { return "Theme/ThemeTrainConfig_06"; } }
+
+        public override void EndInit()
+		{
+            base.EndInit();
+            Instance = this;
+		}
+	}
+	
+	/// <summary>
+	/// Getters call Initialize first, so the first read of any property fills all four columns.
+	/// </summary>
+	public class ThemeTrainConfig_06: ThemeConfig
+	{		
+				
+		protected int m_No;
+		protected int m_Cond;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+				
+				
+		public override int No { get { Initialize(); return m_No; } protected set { m_No = value; } }
+		public override int Cond { get { Initialize(); return m_Cond; } protected set { m_Cond = value; } }
+		public int BonusId1 { get { Initialize(); return m_BonusId1; } protected set { m_BonusId1 = value; } }
+		public int BonusNum1 { get { Initialize(); return m_BonusNum1; } protected set { m_BonusNum1 = value; } }
+		
+		public ThemeTrainConfig_06() : base()
+		{
+			// Applies whatever BonusId1 and BonusNum1 hold.
+			m_HasBonus = true;
+		}
+			
+		public override bool Initialize()
+		{
+			if (m_Initialized)
+				return false;
+
+            // Use setters only, because a getter here would call Initialize again mid-load.
+            No = this.QueryInt("No");
+            Cond = this.QueryInt("Cond");
+            BonusId1 = this.QueryInt("BonusId1");
+            BonusNum1 = this.QueryInt("BonusNum1");
+
+            return base.Initialize();
+		}  
+	}
+}

@@ -1,0 +1,85 @@
+using ETModel;
+using MongoDB.Bson.Serialization.Attributes;
+using MongoDB.Bson.Serialization;
+using System;
+
+namespace ETHotfix
+{
+	[ConfigAttribute(-1073741568)]
+	public class ThemeTrainTaskConfig_02Category : ThemeTaskConfigCategory
+	{
+		/// <summary>
+		/// Null until base.EndInit() has completed for this category.
+		/// </summary>
+		public static ThemeTrainTaskConfig_02Category Instance;
+        public override Type ConfigType { get { return typeof(ThemeTrainTaskConfig_02); } }
+        public override string ConfigFile { get { return "Theme/ThemeTrainTaskConfig_02"; } }
+
+        public override void EndInit()
+		{
+            base.EndInit();
+            Instance = this;
+		}
+	}
+	
+	/// <summary>
+	/// Same ten columns as ThemeTrainTaskConfig, read from its own file. Every getter runs
+	/// Initialize first, so the row fills on the first property read.
+	/// </summary>
+	public class ThemeTrainTaskConfig_02: ThemeTaskConfig
+	{		
+				
+		protected int m_Group;
+		protected int m_TaskId;
+		protected int m_Cond;
+		protected int m_TaskArg;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+				
+				
+		public override int Group { get { Initialize(); return m_Group; } protected set { m_Group = value; } }
+		public override int TaskId { get { Initialize(); return m_TaskId; } protected set { m_TaskId = value; } }
+		public override int Cond { get { Initialize(); return m_Cond; } protected set { m_Cond = value; } }
+		public override int TaskArg { get { Initialize(); return m_TaskArg; } protected set { m_TaskArg = value; } }
+		public int BonusId1 { get { Initialize(); return m_BonusId1; } protected set { m_BonusId1 = value; } }
+		public int BonusNum1 { get { Initialize(); return m_BonusNum1; } protected set { m_BonusNum1 = value; } }
+		public int BonusId2 { get { Initialize(); return m_BonusId2; } protected set { m_BonusId2 = value; } }
+		public int BonusNum2 { get { Initialize(); return m_BonusNum2; } protected set { m_BonusNum2 = value; } }
+		public int BonusId3 { get { Initialize(); return m_BonusId3; } protected set { m_BonusId3 = value; } }
+		public int BonusNum3 { get { Initialize(); return m_BonusNum3; } protected set { m_BonusNum3 = value; } }
+		
+		public ThemeTrainTaskConfig_02() : base()
+		{
+			// Marks the row as carrying bonuses regardless of its bonus values.
+			m_HasBonus = true;
+		}
+			
+		/// <summary>
+		/// Repeat calls return false and keep the values already read.
+		/// </summary>
+		public override bool Initialize()
+		{
+			if (m_Initialized)
+				return false;
+
+            // Assign via setters, because a getter here would call Initialize again before it
+            // returns.
+            Group = this.QueryInt("Group");
+            TaskId = this.QueryInt("TaskId");
+            Cond = this.QueryInt("Cond");
+            TaskArg = this.QueryInt("TaskArg");
+            BonusId1 = this.QueryInt("BonusId1");
+            BonusNum1 = this.QueryInt("BonusNum1");
+            BonusId2 = this.QueryInt("BonusId2");
+            BonusNum2 = this.QueryInt("BonusNum2");
+            BonusId3 = this.QueryInt("BonusId3");
+            BonusNum3 = this.QueryInt("BonusNum3");
+
+            return base.Initialize();
+		}  
+	}
+}

@@ -1,0 +1,310 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Registered for loading by the config attribute; rows come from the file named by ConfigFile
+	/// and are typed as ConfigType.
+	/// </summary>
+	[ETModel.Config]
+	public class ThemeWishDrawConfig_140Category: ThemeConfigCategory
+	{
+		public static ThemeWishDrawConfig_140Category Instance;
+		
+		public override System.Type ConfigType
+		{
+			get { return typeof(ThemeWishDrawConfig_140); }
+		}
+
+		public override string ConfigFile
+		{
+			get { return "Theme/ThemeWishDrawConfig_140"; }
+		}
+
+		public override void EndInit()
+		{
+			base.EndInit();
+			// Instance is assigned only after base.EndInit has finished, so readers never see a
+			// category whose rows are still being set up.
+			Instance = this;
+		}
+	}
+
+	public class ThemeWishDrawConfig_140: ThemeConfig
+	{
+		#region Property
+		
+		/// <summary>
+		/// Every getter calls Initialize first, so the row's fields are filled the first time any
+		/// property is read.
+		/// </summary>
+		public override int Loops
+		{
+			get
+			{
+				Initialize();
+				return m_Loops;
+			}
+			protected set
+			{
+				m_Loops = value;
+			}
+		}
+
+		public override int No
+		{
+			get
+			{
+				Initialize();
+				return m_No;
+			}
+			protected set
+			{
+				m_No = value;
+			}
+		}
+
+		public override string Name
+		{
+			get
+			{
+				Initialize();
+				return m_Name;
+			}
+			protected set
+			{
+				m_Name = value;
+			}
+		}
+
+		public override int Reset
+		{
+			get
+			{
+				Initialize();
+				return m_Reset;
+			}
+			protected set
+			{
+				m_Reset = value;
+			}
+		}
+
+		public override int Cond
+		{
+			get
+			{
+				Initialize();
+				return m_Cond;
+			}
+			protected set
+			{
+				m_Cond = value;
+			}
+		}
+
+		public override string Product
+		{
+			get
+			{
+				Initialize();
+				return m_Product;
+			}
+			protected set
+			{
+				m_Product = value;
+			}
+		}
+
+		public override int Price
+		{
+			get
+			{
+				Initialize();
+				return m_Price;
+			}
+			protected set
+			{
+				m_Price = value;
+			}
+		}
+
+		public override string Icon
+		{
+			get
+			{
+				Initialize();
+				return m_Icon;
+			}
+			protected set
+			{
+				m_Icon = value;
+			}
+		}
+
+		public int BonusId1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId1;
+			}
+			protected set
+			{
+				m_BonusId1 = value;
+			}
+		}
+
+		public int BonusNum1
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum1;
+			}
+			protected set
+			{
+				m_BonusNum1 = value;
+			}
+		}
+
+		public int BonusId2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId2;
+			}
+			protected set
+			{
+				m_BonusId2 = value;
+			}
+		}
+
+		public int BonusNum2
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum2;
+			}
+			protected set
+			{
+				m_BonusNum2 = value;
+			}
+		}
+
+		public int BonusId3
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId3;
+			}
+			protected set
+			{
+				m_BonusId3 = value;
+			}
+		}
+
+		public int BonusNum3
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum3;
+			}
+			protected set
+			{
+				m_BonusNum3 = value;
+			}
+		}
+
+		public int BonusId4
+		{
+			get
+			{
+				Initialize();
+				return m_BonusId4;
+			}
+			protected set
+			{
+				m_BonusId4 = value;
+			}
+		}
+
+		public int BonusNum4
+		{
+			get
+			{
+				Initialize();
+				return m_BonusNum4;
+			}
+			protected set
+			{
+				m_BonusNum4 = value;
+			}
+		}
+
+		#endregion
+		
+		protected int m_Loops;
+		protected int m_No;
+		protected string m_Name;
+		protected int m_Reset;
+		protected int m_Cond;
+		protected string m_Product;
+		protected int m_Price;
+		protected string m_Icon;
+		protected int m_BonusId1;
+		protected int m_BonusNum1;
+		protected int m_BonusId2;
+		protected int m_BonusNum2;
+		protected int m_BonusId3;
+		protected int m_BonusNum3;
+		protected int m_BonusId4;
+		protected int m_BonusNum4;
+
+		/// <summary>
+		/// Marks this row as carrying bonus columns; the four BonusId/BonusNum pairs below hold
+		/// them.
+		/// </summary>
+		public ThemeWishDrawConfig_140()
+		{
+			m_HasBonus = true;
+		}
+		
+		/// <summary>
+		/// Fills all fields from the row once; a second call returns false at once and leaves the
+		/// values unchanged.
+		/// </summary>
+		public override bool Initialize()
+		{
+			if (m_Initialized)
+			{
+				return false;
+			}
+
+			// Setters are used here rather than getters, because a getter would call Initialize
+			// again before m_Initialized is set.
+			Loops = QueryInt("Loops");
+			No = QueryInt("No");
+			Name = QueryString("Name");
+			Reset = QueryInt("Reset");
+			Cond = QueryInt("Cond");
+			Product = QueryString("Product");
+			Price = QueryInt("Price");
+			Icon = QueryString("Icon");
+			BonusId1 = QueryInt("BonusId1");
+			BonusNum1 = QueryInt("BonusNum1");
+			BonusId2 = QueryInt("BonusId2");
+			BonusNum2 = QueryInt("BonusNum2");
+			BonusId3 = QueryInt("BonusId3");
+			BonusNum3 = QueryInt("BonusNum3");
+			BonusId4 = QueryInt("BonusId4");
+			BonusNum4 = QueryInt("BonusNum4");
+			
+			// The base call is last so that the initialized state is recorded only after every
+			// column has been read.
+			return base.Initialize();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace ETHotfix
+{
+    public class Transform
+    {}
+}

@@ -1,0 +1,55 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Replay storage for TrialTowerSingle that uses only the time-ordered table.
+	/// </summary>
+	public class TrialTowerSingleRecordHandler : ABattleRecordHandler
+	{
+		protected override BattleType BattleType => BattleType.TrialTowerSingle;
+
+		public TrialTowerSingleRecordHandler() : base()
+		{
+			KeyForPower = null;
+			KeyForTime = null;
+		}
+
+		/// <summary>
+		/// A group of 0 is replaced by the guid's UID. The power value is stored as the record's
+		/// time.
+		/// </summary>
+		public override string Insert(string guid, int group, ETModel.DData data, long power)
+		{
+			return InsertByTime(group == 0 ? ETModel.RadixHelper.UID(guid) : group, Filter(data).ToBytes(), power);
+		}
+
+		protected override ETModel.DData Filter(ETModel.DData data)
+		{
+			return new ETModel.DData("r", data, "v", 16L);
+		}
+
+		protected override void ClearByPower()
+		{
+
+		}
+
+		protected override void ClearByTime()
+		{
+			ETModel.BattleLog.Clear<ETModel.BattleLog_TrialTowerSingle>();
+		}
+
+		protected override string InsertByTime(long group, byte[] bytes, long time)
+		{
+			return ETModel.BattleLog.Save<ETModel.BattleLog_TrialTowerSingle>(group, bytes, time);
+		}
+
+		protected override ETModel.ETTask<byte[]> QueryByPower(long group, string id)
+		{
+			return null;
+		}
+
+		protected override ETModel.ETTask<byte[]> QueryByTime(long group, string id)
+		{
+			return ETModel.BattleLog.QueryAsBinAsync<ETModel.BattleLog_TrialTowerSingle>(group, id);
+		}
+	}
+}
