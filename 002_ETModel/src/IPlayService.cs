@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface IPlayService
+	{
+		int Id { get; init; }
+	}
+}

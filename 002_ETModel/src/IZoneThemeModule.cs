@@ -1,0 +1,6 @@
+namespace ETModel
+{
+	public interface IZoneThemeModule
+	{
+	}
+}
