@@ -1,0 +1,6 @@
+namespace ETModel
+{
+	public static class Security
+	{
+	}
+}
