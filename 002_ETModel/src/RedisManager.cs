@@ -1,6 +1,0 @@
-namespace ETModel
-{
-	public static class RedisManager
-	{
-	}
-}
