@@ -1,0 +1,140 @@
+// Stands in for a MongoDB server's query engine, for the filters and updates the model sends: equality, $eq, $in, $and and $set.
+using System;
+using System.Linq;
+using MongoDB.Bson;
+
+namespace MongoServer
+{
+	public static class Query
+	{
+		public static bool Matches(BsonDocument document, BsonDocument filter)
+		{
+			foreach (BsonElement e in filter)
+			{
+				if (e.Name == "$and")
+				{
+					if (!e.Value.AsBsonArray.All(f => Matches(document, f.AsBsonDocument)))
+						return false;
+				}
+				else if (e.Name.StartsWith("$"))
+					throw new NotSupportedException($"query operator {e.Name} is not supported");
+				else if (!MatchesValue(GetPath(document, e.Name), e.Value))
+					return false;
+			}
+			return true;
+		}
+
+		private static bool MatchesValue(BsonValue actual, BsonValue condition)
+		{
+			if (!IsOperators(condition))
+				return Equal(actual, condition);
+			foreach (BsonElement op in condition.AsBsonDocument)
+			{
+				bool hit = op.Name switch
+				{
+					"$eq" => Equal(actual, op.Value),
+					"$in" => op.Value.AsBsonArray.Any(v => Equal(actual, v)),
+					_ => throw new NotSupportedException($"query operator {op.Name} is not supported"),
+				};
+				if (!hit)
+					return false;
+			}
+			return true;
+		}
+
+		private static bool IsOperators(BsonValue value) => value is BsonDocument d && d.ElementCount > 0 && d.GetElement(0).Name.StartsWith("$");
+
+		/// <summary>
+		/// Equality as the server compares: numbers by value whatever their BSON type, a missing
+		/// field equal to null, and an array field equal to each of its elements.
+		/// </summary>
+		public static bool Equal(BsonValue actual, BsonValue expected)
+		{
+			if (actual == null)
+				return expected.IsBsonNull;
+			if (actual is BsonArray array && !(expected is BsonArray) && array.Any(v => Equal(v, expected)))
+				return true;
+			if (actual.IsNumeric && expected.IsNumeric)
+			{
+				if ((actual.IsInt32 || actual.IsInt64) && (expected.IsInt32 || expected.IsInt64))
+					return actual.ToInt64() == expected.ToInt64();
+				return actual.ToDouble() == expected.ToDouble();
+			}
+			return actual.Equals(expected);
+		}
+
+		/// <summary>The value at a dotted path, or null where the path leads nowhere.</summary>
+		private static BsonValue GetPath(BsonDocument document, string path)
+		{
+			BsonValue value = document;
+			foreach (string name in path.Split('.'))
+			{
+				if (!(value is BsonDocument d) || !d.TryGetValue(name, out value))
+					return null;
+			}
+			return value;
+		}
+
+		private static void SetPath(BsonDocument document, string path, BsonValue value)
+		{
+			string[] names = path.Split('.');
+			for (int i = 0; i < names.Length - 1; i++)
+			{
+				if (!(document.GetValue(names[i], null) is BsonDocument inner))
+					document[names[i]] = inner = new BsonDocument();
+				document = inner;
+			}
+			document[names[^1]] = value;
+		}
+
+		/// <summary>A copy of document with the update applied: operators ($set), or a whole replacement that keeps the _id.</summary>
+		public static BsonDocument Apply(BsonDocument document, BsonValue update)
+		{
+			if (!(update is BsonDocument u))
+				throw new NotSupportedException("update pipelines are not supported");
+			if (!IsOperators(u))
+			{
+				BsonDocument replacement = u.DeepClone().AsBsonDocument;
+				return document.Contains("_id") ? WithId(replacement, document["_id"], true) : replacement;
+			}
+			BsonDocument result = document.DeepClone().AsBsonDocument;
+			foreach (BsonElement op in u)
+			{
+				if (op.Name != "$set")
+					throw new NotSupportedException($"update operator {op.Name} is not supported");
+				foreach (BsonElement field in op.Value.AsBsonDocument)
+					SetPath(result, field.Name, field.Value);
+			}
+			return result;
+		}
+
+		/// <summary>The start of an upserted document: the fields the filter pins by equality.</summary>
+		public static BsonDocument Seed(BsonDocument filter)
+		{
+			var document = new BsonDocument();
+			foreach (BsonElement e in filter)
+			{
+				if (e.Name == "$and")
+				{
+					foreach (BsonValue f in e.Value.AsBsonArray)
+						document.Merge(Seed(f.AsBsonDocument), true);
+				}
+				else if (!IsOperators(e.Value))
+					SetPath(document, e.Name, e.Value);
+				else if (e.Value.AsBsonDocument.Contains("$eq"))
+					SetPath(document, e.Name, e.Value["$eq"]);
+			}
+			return document;
+		}
+
+		/// <summary>The document with _id as its first field; id is used only where it has none, unless replace.</summary>
+		public static BsonDocument WithId(BsonDocument document, BsonValue id, bool replace = false)
+		{
+			if (document.Contains("_id") && !replace)
+				id = document["_id"];
+			document.Remove("_id");
+			document.InsertAt(0, new BsonElement("_id", id));
+			return document;
+		}
+	}
+}
