@@ -19,7 +19,8 @@ namespace ServiceStack.Redis
 		public PooledRedisClientManager(string[] readWriteHosts, string[] readOnlyHosts, object config, long? initialDb, int? poolSizeMultiplier, int? poolTimeOutSeconds)
 		{
 			string host = readWriteHosts[0];
-			var options = new ConfigurationOptions { AllowAdmin = true };
+			// Not connecting yet is no failure: the connection keeps trying, as a pool would.
+			var options = new ConfigurationOptions { AllowAdmin = true, AbortOnConnectFail = false };
 			int at = host.LastIndexOf('@');
 			if (at >= 0)
 			{
