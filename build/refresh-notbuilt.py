@@ -24,7 +24,7 @@ def write(proj, files):
 
 def build(proj):
     r = subprocess.run(["dotnet", "build", os.path.join(root, proj), "-nologo", "-v", "q",
-                        "-clp:NoSummary", "-p:BuildProjectReferences=false" if proj != "Model" else "-p:X=1"],
+                        "-clp:NoSummary"],
                        capture_output=True, text=True)
     bad, other = set(), []
     for line in r.stdout.splitlines():
