@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface IDeserializeSystem
+	{
+		void Run(object o);
+	}
+}

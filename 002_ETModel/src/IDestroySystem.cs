@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface IDestroySystem
+	{
+		void Run(object o);
+	}
+}

@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface IFixedUpdateSystem
+	{
+		void Run(object o);
+	}
+}

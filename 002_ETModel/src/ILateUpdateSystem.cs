@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface ILateUpdateSystem
+	{
+		void Run(object o);
+	}
+}

@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface ILoadSystem
+	{
+		void Run(object o);
+	}
+}

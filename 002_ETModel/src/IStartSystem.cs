@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface IStartSystem
+	{
+		void Run(object o);
+	}
+}

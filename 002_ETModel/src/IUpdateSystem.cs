@@ -1,0 +1,7 @@
+namespace ETModel
+{
+	public interface IUpdateSystem
+	{
+		void Run(object o);
+	}
+}
