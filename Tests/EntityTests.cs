@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	public class EntityProbe : Component
+	{
+		public readonly List<string> Calls = new List<string>();
+	}
+
+	public class EntityProbeHolder : Entity
+	{
+	}
+
+	[ObjectSystem]
+	public class EntityProbeAwakeSystem : AwakeSystem<EntityProbe, string>
+	{
+		public override void Awake(EntityProbe self, string a) => self.Calls.Add("awake " + a);
+	}
+
+	[ObjectSystem]
+	public class EntityProbeStartSystem : StartSystem<EntityProbe>
+	{
+		public override void Start(EntityProbe self) => self.Calls.Add("start");
+	}
+
+	[ObjectSystem]
+	public class EntityProbeUpdateSystem : UpdateSystem<EntityProbe>
+	{
+		public override void Update(EntityProbe self) => self.Calls.Add("update");
+	}
+
+	[ObjectSystem]
+	public class EntityProbeLateUpdateSystem : LateUpdateSystem<EntityProbe>
+	{
+		public override void LateUpdate(EntityProbe self) => self.Calls.Add("lateupdate");
+	}
+
+	[ObjectSystem]
+	public class EntityProbeLoadSystem : LoadSystem<EntityProbe>
+	{
+		public override void Load(EntityProbe self) => self.Calls.Add("load");
+	}
+
+	[ObjectSystem]
+	public class EntityProbeDestroySystem : DestroySystem<EntityProbe>
+	{
+		public override void Destroy(EntityProbe self) => self.Calls.Add("destroy");
+	}
+
+	[Event("EntityTests.Hourly")]
+	public class EntityHourlyProbe : AEvent<long, int>
+	{
+		public static readonly List<string> Calls = new List<string>();
+		public override void Run(long now, int hour) => Calls.Add($"hourly {now} {hour}");
+	}
+
+	[Event("EntityTests.Hourly")]
+	[Event("EntityTests.Daily")]
+	public class EntityDailyProbe : AEvent
+	{
+		public static readonly List<string> Calls = new List<string>();
+		public override void Run() => Calls.Add("daily");
+	}
+
+	[AsyncEvent]
+	public class EntityUnloadFirst : AAsyncEvent<ETModel.AsyncEvent.AppUnload>
+	{
+		public static ETTask Gate;
+		public static readonly List<string> Calls = new List<string>();
+		protected override async ETTask Run(ETModel.AsyncEvent.AppUnload arg)
+		{
+			Calls.Add("first begins");
+			await Gate;
+			Calls.Add("first ends");
+		}
+	}
+
+	[AsyncEvent]
+	public class EntityUnloadSecond : AAsyncEvent<ETModel.AsyncEvent.AppUnload>
+	{
+		protected override async ETTask Run(ETModel.AsyncEvent.AppUnload arg)
+		{
+			EntityUnloadFirst.Calls.Add("second");
+			await ETTask.CompletedTask;
+		}
+	}
+
+	[Collection("Game")]
+	public class EntityTests
+	{
+		public EntityTests()
+		{
+			Game.EventSystem.Add("ETModel", typeof(Game).Assembly);
+			Game.EventSystem.Add("Tests", typeof(EntityTests).Assembly);
+		}
+
+		[Fact]
+		public void SceneComponentsAwakeOnceThenStartUpdateLoadOnReloadAndDestroy()
+		{
+			EntityProbe probe = Game.Scene.AddSingleton<EntityProbe, string>("x");
+			Assert.Same(probe, Game.Scene.AddSingleton<EntityProbe, string>("again"));
+			Assert.Same(probe, Game.Scene.GetComponent<EntityProbe>());
+
+			Game.Update();
+			Game.LateUpdate();
+			Game.FrameUpdate();
+			// a second Add, as a hotfix reload does, runs the load handlers of live components
+			Game.EventSystem.Add("Tests", typeof(EntityTests).Assembly);
+			Game.Scene.RemoveComponent<EntityProbe>();
+			Game.Update();
+
+			Assert.Equal(new[] { "awake x", "start", "update", "lateupdate", "load", "destroy" }, probe.Calls);
+			Assert.True(probe.IsDisposed);
+			Assert.Null(Game.Scene.GetComponent<EntityProbe>());
+		}
+
+		[Fact]
+		public void DisposingAnEntityDestroysItsComponents()
+		{
+			EntityProbeHolder holder = ComponentFactory.Create<EntityProbeHolder>();
+			EntityProbe probe = holder.AddComponent<EntityProbe, string>("y");
+			Assert.Same(holder, probe.Entity);
+			Assert.ThrowsAny<System.Exception>(() => holder.AddComponent<EntityProbe, string>("z"));
+
+			holder.Dispose();
+
+			Assert.Equal(new[] { "awake y", "destroy" }, probe.Calls);
+			Assert.True(probe.IsDisposed);
+			Assert.Null(Game.EventSystem.Get(holder.Id));
+		}
+
+		[Fact]
+		public void EventsReachOnlyHandlersOfTheirIdAndExactArgumentTypes()
+		{
+			EntityHourlyProbe.Calls.Clear();
+			EntityDailyProbe.Calls.Clear();
+
+			Game.EventSystem.Run("EntityTests.Hourly", 3600L, 1);
+			Game.EventSystem.Run("EntityTests.Hourly", 7200, 2);
+			Game.EventSystem.Run("EntityTests.Daily");
+
+			Assert.Equal(new[] { "hourly 3600 1" }, EntityHourlyProbe.Calls);
+			Assert.Equal(new[] { "daily" }, EntityDailyProbe.Calls);
+		}
+
+		[Fact]
+		public void PublishStartsEveryHandlerBeforeAwaitingAny()
+		{
+			EntityUnloadFirst.Calls.Clear();
+			EntityUnloadFirst.Gate = ETTask.Create();
+
+			ETTask published = ETModel.AsyncEvent.AppUnload.Publish();
+			Assert.False(published.IsCompleted);
+			Assert.Contains("second", EntityUnloadFirst.Calls);
+
+			EntityUnloadFirst.Gate.SetResult();
+			Assert.True(published.IsCompleted);
+			Assert.Equal("first ends", EntityUnloadFirst.Calls[^1]);
+		}
+	}
+}
