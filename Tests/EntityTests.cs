@@ -64,12 +64,16 @@ namespace Tests
 		public override void Run() => Calls.Add("daily");
 	}
 
+	public class EntityTestEvent
+	{
+	}
+
 	[AsyncEvent]
-	public class EntityUnloadFirst : AAsyncEvent<ETModel.AsyncEvent.AppUnload>
+	public class EntityPublishFirst : AAsyncEvent<EntityTestEvent>
 	{
 		public static ETTask Gate;
 		public static readonly List<string> Calls = new List<string>();
-		protected override async ETTask Run(ETModel.AsyncEvent.AppUnload arg)
+		protected override async ETTask Run(EntityTestEvent arg)
 		{
 			Calls.Add("first begins");
 			await Gate;
@@ -78,11 +82,11 @@ namespace Tests
 	}
 
 	[AsyncEvent]
-	public class EntityUnloadSecond : AAsyncEvent<ETModel.AsyncEvent.AppUnload>
+	public class EntityPublishSecond : AAsyncEvent<EntityTestEvent>
 	{
-		protected override async ETTask Run(ETModel.AsyncEvent.AppUnload arg)
+		protected override async ETTask Run(EntityTestEvent arg)
 		{
-			EntityUnloadFirst.Calls.Add("second");
+			EntityPublishFirst.Calls.Add("second");
 			await ETTask.CompletedTask;
 		}
 	}
@@ -90,9 +94,13 @@ namespace Tests
 	[Collection("Game")]
 	public class EntityTests
 	{
-		public EntityTests()
+		/// <summary>
+		/// As Program.Main registers the model and the hotfix, with the tests' handlers beside them.
+		/// </summary>
+		static EntityTests()
 		{
 			Game.EventSystem.Add("ETModel", typeof(Game).Assembly);
+			Game.EventSystem.Add("ETHotfix", DllHelper.LoadHotfixAssembly());
 			Game.EventSystem.Add("Tests", typeof(EntityTests).Assembly);
 		}
 
@@ -148,16 +156,16 @@ namespace Tests
 		[Fact]
 		public void PublishStartsEveryHandlerBeforeAwaitingAny()
 		{
-			EntityUnloadFirst.Calls.Clear();
-			EntityUnloadFirst.Gate = ETTask.Create();
+			EntityPublishFirst.Calls.Clear();
+			EntityPublishFirst.Gate = ETTask.Create();
 
-			ETTask published = ETModel.AsyncEvent.AppUnload.Publish();
+			ETTask published = Game.EventSystem.Publish(new EntityTestEvent());
 			Assert.False(published.IsCompleted);
-			Assert.Contains("second", EntityUnloadFirst.Calls);
+			Assert.Contains("second", EntityPublishFirst.Calls);
 
-			EntityUnloadFirst.Gate.SetResult();
+			EntityPublishFirst.Gate.SetResult();
 			Assert.True(published.IsCompleted);
-			Assert.Equal("first ends", EntityUnloadFirst.Calls[^1]);
+			Assert.Equal("first ends", EntityPublishFirst.Calls[^1]);
 		}
 	}
 }
