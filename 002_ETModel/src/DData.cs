@@ -607,7 +607,7 @@ namespace ETModel {
 				return Fix64.New(vInt);
 		    }
 		    if (r is long vLong) {
-			    return Fix64.New(vLong);
+			    return Fix64.New((double)vLong);
 		    }
 		    if (r is Fix64 vLc) {
 				return vLc;

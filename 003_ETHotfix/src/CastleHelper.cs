@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using ETModel;
 using UnityEngine;
+using FP = global::Fix64;
+using FP3 = global::Fix3;
 
 namespace ETHotfix
 {
