@@ -36,7 +36,7 @@ namespace ETHotfix
                     break;
                 }
                 default:
-                    NPBehave.Log.Error($"SetTargetBlackboardUseBlackboardValue: {blackboardValue.ValueType} not support!");
+                    Log.Error($"SetTargetBlackboardUseBlackboardValue: {blackboardValue.ValueType} not support!");
                     break;
             }
         }
@@ -55,7 +55,7 @@ namespace ETHotfix
                 case "Fix3":
                     return SharedValueHelper.SetValue<T>(new SharedFix3(), value);
                 default:
-                    NPBehave.Log.Error($"AutoCreateBlackboardValueFromTValue: {blackboardValueTypeStr} not support!");
+                    Log.Error($"AutoCreateBlackboardValueFromTValue: {blackboardValueTypeStr} not support!");
                     return null;
             }
         }

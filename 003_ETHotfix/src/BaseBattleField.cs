@@ -1,5 +1,6 @@
 using ETModel;
 using NPBehave;
+using Action = System.Action;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

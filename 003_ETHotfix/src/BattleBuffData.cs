@@ -82,7 +82,7 @@ namespace ETHotfix
             // and dropped rather than truncated by the cast below.
             if (refBuff.Id >= int.MaxValue)
             {
-                NPBehave.Log.Error("尝试添加没有唯一ID的永久Buff: " + (refBuff.Config?.ToString() ?? refBuff.Id.ToString()));
+                Log.Error("尝试添加没有唯一ID的永久Buff: " + (refBuff.Config?.ToString() ?? refBuff.Id.ToString()));
                 return;
             }
             if (AllBuff == null)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ETModel;
 using NPBehave;
+using Action = System.Action;
 
 namespace ETHotfix
 {
@@ -58,7 +59,7 @@ namespace ETHotfix
 				// before use.
 				if (targets.Array == null)
 				{
-					NPBehave.Log.Error($"[{runtimeTree.SkillConfig?.Id ?? 0}]尝试使用释放的数组 ");
+					Log.Error($"[{runtimeTree.SkillConfig?.Id ?? 0}]尝试使用释放的数组 ");
 					return true;
 				}
 				if (UnAvailable) return false;
@@ -83,7 +84,7 @@ namespace ETHotfix
 			{
 				if (targets.Array == null)
 				{
-					NPBehave.Log.Error($"[{RuntimeTree?.SkillConfig?.Id ?? 0}]尝试使用释放的数组 ");
+					Log.Error($"[{RuntimeTree?.SkillConfig?.Id ?? 0}]尝试使用释放的数组 ");
 					return true;
 				}
 				if (UnAvailable) return false;
@@ -103,7 +104,7 @@ namespace ETHotfix
 			{
 				if (targets.Array == null)
 				{
-					NPBehave.Log.Error($"[{RuntimeTree?.SkillConfig?.Id ?? 0}]尝试使用释放的数组 ");
+					Log.Error($"[{RuntimeTree?.SkillConfig?.Id ?? 0}]尝试使用释放的数组 ");
 					return true;
 				}
 				if (UnAvailable) return false;
@@ -162,7 +163,7 @@ namespace ETHotfix
 			}
 			if (target.UnitData == null)
 			{
-				NPBehave.Log.Error(
+				Log.Error(
 					$"[{SingleComponent<UnitHelper>.Instance.GetUnitTopName(RuntimeTree.SubUnit.UnitId)}]尝试复活等待后，复活没有UnitData的单位[{SingleComponent<UnitHelper>.Instance.GetUnitTopName(target.UnitId)}]");
 				return false;
 			}

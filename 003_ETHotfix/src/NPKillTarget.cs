@@ -1,5 +1,6 @@
 using System;
 using ETModel;
+using NPBehave;
 
 namespace ETHotfix
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ETModel;
+using NPBehave;
 using EnumTriggerType = ETHotfix.RefTriggerType;
 
 namespace ETHotfix

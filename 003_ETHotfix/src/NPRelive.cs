@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ETModel;
+using NPBehave;
+using Action = System.Action;
 
 namespace ETHotfix
 {
@@ -71,7 +73,7 @@ namespace ETHotfix
 
             if(target.UnitData == null)
             {
-                NPBehave.Log.Error($"[{SingleComponent<UnitHelper>.Instance.GetUnitTopName(RuntimeTree.SubUnit.UnitId)}]尝试复活等待后，复活没有UnitData的单位[{SingleComponent<UnitHelper>.Instance.GetUnitTopName(target.UnitId)}]");
+                Log.Error($"[{SingleComponent<UnitHelper>.Instance.GetUnitTopName(RuntimeTree.SubUnit.UnitId)}]尝试复活等待后，复活没有UnitData的单位[{SingleComponent<UnitHelper>.Instance.GetUnitTopName(target.UnitId)}]");
                 startRelive?.Invoke();
                 return false;
             }

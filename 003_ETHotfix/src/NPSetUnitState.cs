@@ -1,4 +1,5 @@
 using NPBehave;
+using Action = System.Action;
 using System;
 using ETModel;
 

@@ -1,6 +1,7 @@
 using System;
 using ETModel;
 using NPBehave;
+using Action = NPBehave.Action;
 using UnityEngine;
 
 namespace ETHotfix

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ETModel;
 using NPBehave;
+using Action = System.Action;
 using UnityEngine;
 
 namespace ETHotfix

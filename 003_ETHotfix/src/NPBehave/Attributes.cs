@@ -28,7 +28,7 @@ namespace NPBehave
         public PopupAttribute(string[] values, string[] options = null) {}
         public PopupAttribute(int[] values, string[] options = null) {}
         public PopupAttribute(float[] values, string[] options = null) {}
-        public PopupAttribute(string valuesSource, bool autoUpdate = true) {}
+        public PopupAttribute(string valuesSource, bool isNotEnum = true) {}
     }
 
     public class ConditionalAttribute : Attribute

@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using ETHotfix;
+using NPBehave;
+using Newtonsoft.Json;
+using Xunit;
+using Action = NPBehave.Action;
+
+namespace Tests
+{
+	/// <summary>
+	/// A task of a test tree: answers its queued results one per step (the last one for ever) and
+	/// writes each step and stop into the shared journal.
+	/// </summary>
+	public class JournalStep : ANPActionData
+	{
+		public string Name;
+		public List<Action.Result> Answers = new List<Action.Result>();
+		[JsonIgnore]
+		public List<string> Journal;
+		private int m_Step;
+
+		public override System.Func<bool, Action.Result> GetFunc2ToBeDone()
+		{
+			Func2 = isStop =>
+			{
+				if (isStop)
+				{
+					Journal.Add(Name + " stop");
+					m_Step = 0;
+					return Action.Result.Failed;
+				}
+				Journal.Add(Name);
+				Action.Result answer = Answers[System.Math.Min(m_Step++, Answers.Count - 1)];
+				if (answer != Action.Result.Progress)
+				{
+					m_Step = 0;
+				}
+				return answer;
+			};
+			return Func2;
+		}
+	}
+
+	/// <summary>
+	/// The behaviour-tree runtime that runs the battle's skill trees, driven through the tree
+	/// file's node data (root, sequence, selector, parallel, blackboard condition, service) the
+	/// way a battle builds and ticks them: RuntimeTreeHelper builds the nodes, the battle's clock
+	/// is stepped by 0.2 per update. The battle entry itself (BaseBattleField) does not compile
+	/// yet, so no fight is run here.
+	/// </summary>
+	public class BattleTests
+	{
+		private readonly List<string> m_Journal = new List<string>();
+		private readonly Clock m_Clock = new Clock(() => 0f);
+		private NPBehaveData m_Data = new NPBehaveData();
+		private int m_NextId;
+
+		private int Add(ANPNodeDataBase node, NodeType type, params int[] children)
+		{
+			node.NodeType = type;
+			node.linkedIds.AddRange(children);
+			m_Data.allNode[++m_NextId] = node;
+			return m_NextId;
+		}
+
+		private int Step(string name, params Action.Result[] answers)
+		{
+			var step = new JournalStep { Name = name, Journal = m_Journal };
+			step.Answers.AddRange(answers);
+			return Add(new NPActionNodeData { actionData = step }, NodeType.Task);
+		}
+
+		private RuntimeTree Start(int mainNode)
+		{
+			Add(new NPRootNodeData(), NodeType.Decorator, mainNode);
+			var tree = new RuntimeTree("test", m_Data, m_Clock);
+			RuntimeTreeHelper.SetupRuntimeTree(tree);
+			tree.Start();
+			return tree;
+		}
+
+		private void Tick(int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				m_Clock.Update(0.2f);
+			}
+		}
+
+		[Fact]
+		public void SequenceStopsAtTheFirstFailureAndTheRootRunsTheTreeAgainNextUpdate()
+		{
+			RuntimeTree tree = Start(Add(new NPSequenceNodeData(), NodeType.Composite,
+				Step("a", Action.Result.Success), Step("b", Action.Result.Failed), Step("c", Action.Result.Success)));
+			Assert.Equal(new[] { "a", "b" }, m_Journal);
+
+			Tick();
+			Assert.Equal(new[] { "a", "b", "a", "b" }, m_Journal);
+
+			tree.Stop();
+			Tick();
+			Assert.Equal(Root.RootState.INACTIVE, tree.GetRoot().CurrentState);
+			Assert.Equal(4, m_Journal.Count);
+		}
+
+		[Fact]
+		public void SelectorEndsAtTheFirstSuccessAndAProgressingTaskIsSteppedEachUpdateUntilItAnswers()
+		{
+			RuntimeTree tree = Start(Add(new NPSelectorNodeData(), NodeType.Composite,
+				Step("a", Action.Result.Failed), Step("b", Action.Result.Progress, Action.Result.Progress, Action.Result.Success),
+				Step("c", Action.Result.Success)));
+			Assert.Equal(new[] { "a", "b" }, m_Journal);
+
+			Tick(2);
+			Assert.Equal(new[] { "a", "b", "b", "b" }, m_Journal);
+
+			// The root starts the tree again on the next update; stopping the tree while a task
+			// runs calls its step function with isStop.
+			m_Journal.Clear();
+			Tick();
+			tree.Stop();
+			Assert.Equal(new[] { "a", "b", "b stop" }, m_Journal);
+		}
+
+		[Theory]
+		[InlineData(Parallel.Policy.One, Parallel.Policy.All, 1, "p f p end")]
+		[InlineData(Parallel.Policy.All, Parallel.Policy.One, 0, "p f p stop")]
+		[InlineData(Parallel.Policy.All, Parallel.Policy.All, 1, "p f p")]
+		public void ParallelEndsAsItsPoliciesSay(Parallel.Policy success, Parallel.Policy failure, int ticks, string journal)
+		{
+			int parallel = Add(new NPParallelNodeData { successPolicy = success, failurePolicy = failure }, NodeType.Composite,
+				Step("p", Action.Result.Progress, Action.Result.Success), Step("f", Action.Result.Failed));
+			// The sequence runs "end" only when the parallel succeeded.
+			Start(Add(new NPSequenceNodeData(), NodeType.Composite, parallel, Step("end", Action.Result.Success)));
+			Tick(ticks);
+			Assert.Equal(journal, string.Join(" ", m_Journal));
+		}
+
+		[Fact]
+		public void ConditionOnTheBlackboardSwitchesBranchesWhenItsValueChanges()
+		{
+			// Selector: the condition branch first, an idle branch below it.
+			int guarded = Add(new NPBlackboardConditionNodeData
+			{
+				op = Operator.IsGreater, stop = Stops.ImmediateRestart,
+				condition = new NPBlackBoardHandleData { blackBoardKey = "Rage", blackBoardValue = 2L },
+			}, NodeType.Decorator, Step("skill", Action.Result.Progress));
+			RuntimeTree tree = Start(Add(new NPSelectorNodeData(), NodeType.Composite, guarded, Step("idle", Action.Result.Progress)));
+			Assert.Equal(new[] { "idle" }, m_Journal);
+
+			// Observers hear of the change on the next update: the idle branch is cut and the
+			// condition branch runs at once.
+			tree.GetBlackboard().Set("Rage", 3);
+			Assert.Single(m_Journal);
+			Tick();
+			Assert.Equal(new[] { "idle", "idle stop", "skill" }, m_Journal);
+
+			// Once the value no longer passes, the running branch is stopped and the selector
+			// falls back to the idle branch.
+			m_Journal.Clear();
+			tree.GetBlackboard().Set("Rage", 2);
+			Tick();
+			Assert.Equal(new[] { "skill stop", "idle" }, m_Journal);
+		}
+
+		[Fact]
+		public void ServiceRunsAtStartAndEveryIntervalWhileItsChildRuns()
+		{
+			var service = new JournalStep { Name = "service", Journal = m_Journal };
+			service.Answers.Add(Action.Result.Success);
+			Start(Add(new NPServiceNodeData { interval = 0.4f, actionData = service }, NodeType.Decorator,
+				Step("work", Action.Result.Progress, Action.Result.Progress, Action.Result.Progress, Action.Result.Progress, Action.Result.Failed)));
+			// The fifth step fails the work, which ends the service with it.
+			Tick(4);
+			Assert.Equal(new[] { "service", "work", "work", "service", "work", "work", "service", "work" }, m_Journal);
+		}
+
+		[Fact]
+		public void TreeFileFillsTheRootBlackboardFromItsSharedValues()
+		{
+			SharedValueHelper.RegisterSharedValueHandle(new AdditionalSharedValueHandle());
+			// A tree file: nodes by key, each with its kind and children, polymorphic types by name.
+			string json = @"{'id':'t','allNode':{
+				'1':{'$type':'NPBehave.NPRootNodeData, Hotfix','NodeType':1,'linkedIds':[2],
+					'blackboardValues':{'Speed':{'$type':'ETHotfix.SharedFix64, Hotfix','m_Fix64Value':1.5}}},
+				'2':{'$type':'NPBehave.NPBlackboardConditionNodeData, Hotfix','NodeType':1,'linkedIds':[3],'op':0,
+					'condition':{'blackBoardKey':'Speed'}},
+				'3':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,
+					'actionData':{'$type':'Tests.JournalStep, Tests','Name':'run','Answers':[2]}}}}";
+			NPBehaveData data = JsonConvert.DeserializeObject<NPBehaveData>(json,
+				new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
+			((JournalStep)((NPActionNodeData)data.allNode[3]).actionData).Journal = m_Journal;
+
+			var tree = new RuntimeTree("t", data, m_Clock);
+			RuntimeTreeHelper.SetupRuntimeTree(tree);
+			tree.Start();
+			Assert.Equal(Fix64.New(1.5), tree.GetBlackboard().Get<Fix64>("Speed"));
+			Assert.Equal(new[] { "run" }, m_Journal);
+		}
+	}
+}
