@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	public class UtilTests
+	{
+		[Fact]
+		public void ChecksumIsStableAndChangesWithAnyValue()
+		{
+			// the auth check recomputes the checksum from the same values and compares
+			Assert.Equal(Security.MakeChecksum(7, 1000L, 42, "salt"), Security.MakeChecksum(7, 1000L, 42, "salt"));
+			Assert.NotEqual(Security.MakeChecksum(7, 1000L, 42, "salt"), Security.MakeChecksum(7, 1001L, 42, "salt"));
+			Assert.NotEqual(Security.MakeChecksum("1", "23"), Security.MakeChecksum("12", "3"));
+			Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Security.MD5("abc"));
+		}
+
+		[Fact]
+		public void Encrypt64RoundTripsOnlyWithTheSameKey()
+		{
+			string text = Security.Encrypt64("10.0.0.5:20001");
+			Assert.NotEqual("10.0.0.5:20001", text);
+			Assert.Equal("10.0.0.5:20001", Security.Decrypt64(text));
+			Assert.Equal("10.0.0.5:20001", Security.Decrypt64(Security.Encrypt64("10.0.0.5:20001", "k"), "k"));
+			Assert.ThrowsAny<Exception>(() => Security.Decrypt64(text, "other"));
+		}
+
+		[Fact]
+		public void CompressReservesHeaderBytesAndDecompressRestores()
+		{
+			byte[] data = Enumerable.Range(0, 1000).Select(i => (byte)(i % 7)).ToArray();
+			ArraySegment<byte> packed = CompressHelper.SharpZipCompress(new ArraySegment<byte>(data), 1);
+			Assert.Equal(0, packed.Offset);
+			Assert.True(packed.Count < data.Length);
+			byte[] bytes = packed.ToArray();
+			ArraySegment<byte> unpacked = CompressHelper.SharpZipDecompress(new ArraySegment<byte>(bytes, 1, bytes.Length - 1));
+			Assert.Equal(data, unpacked.ToArray());
+		}
+
+		[Fact]
+		public void WordFilterChecksListsAndRegexesAndMasksWords()
+		{
+			var filter = new WordFilter();
+			filter.BanWord.Init("bad\r\nworse");
+			filter.BanName.Init("admin|gm");
+			filter.RegexFraud.Init(@"qq\d{5,}");
+			Assert.False(filter.CheckWord("so BAD"));
+			Assert.True(filter.CheckWord(null));
+			Assert.False(filter.CheckName("TheAdmin"));
+			Assert.False(filter.CheckName("badguy"));
+			Assert.False(filter.CheckFraud("add qq123456"));
+			Assert.Equal("a *** and *****", filter.Filter("a bad and worse"));
+			// stored filter text is validated by compiling it
+			Assert.ThrowsAny<ArgumentException>(() => new RegexFilter().Init("a|(b"));
+		}
+	}
+}
