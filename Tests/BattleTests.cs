@@ -197,5 +197,32 @@ namespace Tests
 			Assert.Equal(Fix64.New(1.5), tree.GetBlackboard().Get<Fix64>("Speed"));
 			Assert.Equal(new[] { "run" }, m_Journal);
 		}
+
+		[Fact]
+		public void BattleMessagesDropAnEventRepublishedByItsOwnHandlerUnlessExceptedAndKeepOneKeyedSubscriptionPerId()
+		{
+			var messages = new ETModel.MsgManager();
+			var heard = new List<string>();
+			int cures = 0, deaths = 0;
+			// A cure that cures again would feed itself; a death that kills again is a real chain.
+			messages.Subscribe(1, "Cure", (System.Action)(() => { cures++; messages.Publish("Cure"); }));
+			messages.Subscribe(1, "UnitDie", (System.Action)(() => { if (++deaths < 3) messages.Publish("UnitDie"); }));
+			messages.ExceptEvent.Add("UnitDie");
+			messages.Publish("Cure");
+			messages.Publish("UnitDie");
+			Assert.Equal(1, cures);
+			Assert.Equal(3, deaths);
+
+			// Keyed subscriptions hear every publish; a second one under the same owner and id
+			// replaces the first, and unsubscribing the id ends it.
+			messages.Once.Subscribe(2, "Hit", (System.Action<long>)(id => heard.Add("a" + id)), 7);
+			messages.Publish("Hit", 1L);
+			messages.Publish("Hit", 2L);
+			messages.Once.Subscribe(2, "Hit", (System.Action<long>)(id => heard.Add("b" + id)), 7);
+			messages.Publish("Hit", 3L);
+			messages.Once.Unsubscribe(2, 7);
+			messages.Publish("Hit", 4L);
+			Assert.Equal(new[] { "a1", "a2", "b3" }, heard);
+		}
 	}
 }

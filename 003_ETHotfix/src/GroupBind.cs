@@ -41,7 +41,7 @@ namespace ETHotfix
         /// <summary>
         /// Maps each shield buff kind to its buff id.
         /// </summary>
-        public static Dictionary<ETModel.BuffType, int> Shields = new Dictionary<ETModel.BuffType, int>
+        public static Dictionary<BuffType, int> Shields = new Dictionary<BuffType, int>
         {
             { BuffType.HpShield,322},
             { BuffType.Dedicate,401},
@@ -50,7 +50,7 @@ namespace ETHotfix
         /// <summary>
         /// Shield buffs handled apart from the ordinary shields above.
         /// </summary>
-        public static Dictionary<ETModel.BuffType, int> SpecialShields = new Dictionary<ETModel.BuffType, int>
+        public static Dictionary<BuffType, int> SpecialShields = new Dictionary<BuffType, int>
         {
             { BuffType.SkyShield,438},
             { BuffType.MagicShield,656},

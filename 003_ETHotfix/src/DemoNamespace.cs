@@ -1,0 +1,5 @@
+// Some files import Demo (4 of them); the types they use from it live in ETHotfix and ETModel,
+// so the namespace is only declared here for those imports to resolve.
+namespace Demo
+{
+}

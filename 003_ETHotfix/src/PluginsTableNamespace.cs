@@ -1,0 +1,5 @@
+// Some files import Plugins.Table (2 of them); the types they use from it live in ETHotfix and ETModel,
+// so the namespace is only declared here for those imports to resolve.
+namespace Plugins.Table
+{
+}
