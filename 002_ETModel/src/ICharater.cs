@@ -1,0 +1,9 @@
+namespace ETModel
+{
+    /// <summary>
+    /// A holder of a hero's stats.
+    /// </summary>
+    public interface ICharater
+    {
+    }
+}
