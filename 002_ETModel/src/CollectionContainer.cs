@@ -10,7 +10,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return CollectionEns.Create(this, index, entityDB);
+            return CollectionEns.Create(this, index, entityDB, isDirty);
         }
 
         public CollectionEns Get(int id)

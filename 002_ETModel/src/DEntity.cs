@@ -19,7 +19,7 @@ namespace ETModel
         /// </summary>
         public bool Removed { get; private set; }
 
-        protected DEntity(DContainer container, string index, DData db, bool isDirty) : base(container.Domain, db, isDirty, false)
+        protected DEntity(DContainer container, string index, DData db, bool isDirty) : base(container?.Domain, db, isDirty, false)
         {
             m_Container = container;
             m_Index = index;

@@ -10,7 +10,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return FishEns.Create(this, index, entityDB);
+            return FishEns.Create(this, index, entityDB, isDirty);
         }
 
         public FishEns Get(int id)

@@ -74,7 +74,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return HeroSpiritEns.Create(this, index, entityDB);
+            return HeroSpiritEns.Create(this, index, entityDB, isDirty);
         }
 
         public HeroSpiritEns Get(int id)

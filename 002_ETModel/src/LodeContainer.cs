@@ -10,7 +10,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return LodeEns.Create(this, index, entityDB);
+            return LodeEns.Create(this, index, entityDB, isDirty);
         }
 
         public LodeEns Get(int lodeId)

@@ -10,7 +10,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return ShapeEns.Create(this, index, entityDB);
+            return ShapeEns.Create(this, index, entityDB, isDirty);
         }
 
         public ShapeEns Get(int id)

@@ -41,7 +41,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return UnitEns.Create(this, index, entityDB);
+            return UnitEns.Create(this, index, entityDB, isDirty);
         }
 
         /// <summary>
