@@ -374,7 +374,7 @@ public class ArrayX<T> : Pool<ArrayX<T>>, IList<T>
 
 	public void Refresh()
 	{
-		Filter(null);
+		Filter();
 	}
 
 	/// <summary>
