@@ -4,7 +4,8 @@ namespace ETModel
     /// Kinds of items and rewards. The code tests them as bit sets (CompareUtil.Is is a &amp; b != 0,
     /// and masks are built with |), so each kind has a bit of its own; Chips and Random cover
     /// their kinds, and MinValue is the top bit. The first commit holds no numbers for them, so
-    /// the bits are given here in order.
+    /// the bits are given here in order; Collection, which CMD_DRAW_RUINS compares as an int, lies
+    /// in the low 32 bits.
     /// </summary>
     public enum ItemType : long
     {
@@ -29,19 +30,19 @@ namespace ETModel
         Equipment = 1L << 17,
         Part = 1L << 18,
         Unit = 1L << 19,
-        Hero = 1L << 20,
-        HeroPiece = 1L << 21,
-        UNIT_PIECE = 1L << 22,
-        SOUL_STONE = 1L << 23,
-        SoulStone = 1L << 24,
-        UnitDress = 1L << 25,
-        UnitComponent = 1L << 26,
-        Skin = 1L << 27,
-        Figure = 1L << 28,
-        Throne = 1L << 29,
-        Relic = 1L << 30,
-        Artifact = 1L << 31,
-        Collection = 1L << 32,
+        Collection = 1L << 20,
+        Hero = 1L << 21,
+        HeroPiece = 1L << 22,
+        UNIT_PIECE = 1L << 23,
+        SOUL_STONE = 1L << 24,
+        SoulStone = 1L << 25,
+        UnitDress = 1L << 26,
+        UnitComponent = 1L << 27,
+        Skin = 1L << 28,
+        Figure = 1L << 29,
+        Throne = 1L << 30,
+        Relic = 1L << 31,
+        Artifact = 1L << 32,
         Shape = 1L << 33,
         Emblem = 1L << 34,
         EmblemBox = 1L << 35,
