@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Text;
-using Serializer;
+using static ETModel.Serializer;
 
 namespace ETModel
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Serializer;
+using static ETModel.Serializer;
 using ServiceStack.Redis;
 
 namespace ETModel

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using ServiceStack.Redis;
-using Serializer;
+using static ETModel.Serializer;
 
 namespace ETModel
 {

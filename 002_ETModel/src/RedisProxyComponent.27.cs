@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using Serializer;
+using static ETModel.Serializer;
 using ServiceStack.Redis;
 using ServiceStack.Redis.Pipeline;
 

@@ -1,5 +1,5 @@
 using ETModel;
-using ETModel.Serializer;
+using static ETModel.Serializer;
 
 namespace ETHotfix
 {

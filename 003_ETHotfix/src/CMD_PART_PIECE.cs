@@ -1,5 +1,5 @@
 using ETModel;
-using ETModel.Serializer;
+using static ETModel.Serializer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ETModel;
-using ETModel.Serializer;
+using static ETModel.Serializer;
 
 namespace ETHotfix
 {

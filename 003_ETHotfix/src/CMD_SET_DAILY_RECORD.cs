@@ -1,6 +1,6 @@
 using System;
 using ETModel;
-using ETModel.Serializer;
+using static ETModel.Serializer;
 
 namespace ETHotfix
 {

@@ -8,7 +8,7 @@ namespace ETHotfix
     {
         protected override async ETTask Run(Session session, InnerPing message)
         {
-            session.Send(new InnerPing {Value = message.Value}, true);
+            session.Send(new InnerPong {Value = message.Value}, true);
             await ETTask.CompletedTask;
         }
     }

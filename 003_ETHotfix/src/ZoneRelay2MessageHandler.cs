@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ETModel;
-using ETModel.Serializer;
+using static ETModel.Serializer;
 
 namespace ETHotfix
 {

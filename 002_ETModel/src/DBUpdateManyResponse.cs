@@ -1,0 +1,17 @@
+namespace ETModel
+{
+	/// <summary>
+	/// The number of documents changed.
+	/// </summary>
+	[Message(30112)]
+	public class DBUpdateManyResponse : IResponse, IMessage
+	{
+		public int RpcId { get; set; }
+
+		public int Error { get; set; }
+
+		public string Message { get; set; }
+
+		public long Result { get; set; }
+	}
+}
