@@ -32,13 +32,15 @@ namespace ETModel
 		public abstract void Start();
 
 		/// <summary>
+		/// The channel's own stream, which a session fills with each message it sends.
+		/// </summary>
+		public abstract MemoryStream Stream { get; }
+
+		/// <summary>
 		/// Sends the stream's bytes from 0 to its length as one packet; they are copied before
 		/// this returns, so the caller may reuse the stream.
 		/// </summary>
-		public virtual void Send(MemoryStream stream)
-		{
-			throw new NotSupportedException($"{this.GetType().Name} does not send packets");
-		}
+		public abstract void Send(MemoryStream stream);
 
 		/// <summary>
 		/// A pooled stream of at least the given capacity; disposing it gives it back.

@@ -170,7 +170,7 @@ namespace ETModel
 				Log.Debug($"send {message.GetType().Name}({opcode}) to {this.RemoteAddress}");
 			}
 
-			MemoryStream stream = this.Channel.GetStream("message", 256);
+			MemoryStream stream = this.Channel.Stream;
 			this.WriteToStream(opcode, message, stream);
 			int maxLength = this.Network.MaxPacketLength;
 			if (stream.Length > maxLength && this.Network.MultiPacketHandler != null)
@@ -181,7 +181,6 @@ namespace ETModel
 			{
 				this.Send(stream);
 			}
-			stream.Dispose();
 		}
 
 		/// <summary>

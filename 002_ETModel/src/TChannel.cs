@@ -64,9 +64,12 @@ namespace ETModel
 			this.RemoteAddress = ipEndPoint;
 		}
 
+		public override MemoryStream Stream { get; } = AService.MemoryStreamManager.GetStream("message", ushort.MaxValue);
+
 		protected override void OnDisposed()
 		{
 			base.OnDisposed();
+			this.Stream.Dispose();
 			this.m_Socket.Close();
 			this.m_Socket = null;
 			this.m_InnArgs.Dispose();

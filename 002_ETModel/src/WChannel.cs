@@ -45,9 +45,12 @@ namespace ETModel
 			this.RemoteAddress = NetworkHelper.ToIPEndPoint(uri.Host, uri.Port);
 		}
 
+		public override MemoryStream Stream { get; } = AService.MemoryStreamManager.GetStream("message", ushort.MaxValue);
+
 		protected override void OnDisposed()
 		{
 			base.OnDisposed();
+			this.Stream.Dispose();
 			this.m_WebSocket.Abort();
 			this.m_WebSocket.Dispose();
 		}
