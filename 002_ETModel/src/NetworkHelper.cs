@@ -5,7 +5,8 @@ namespace ETModel
 	public static class NetworkHelper
 	{
 		/// <summary>
-		/// The host may be an address or a name; a name resolves to its first address.
+		/// Endpoint of an IP address in text form, such as "127.0.0.1", and a port; a host name
+		/// resolves to its first address.
 		/// </summary>
 		public static IPEndPoint ToIPEndPoint(string host, int port)
 		{
