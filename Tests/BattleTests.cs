@@ -224,5 +224,45 @@ namespace Tests
 			messages.Publish("Hit", 4L);
 			Assert.Equal(new[] { "a1", "a2", "b3" }, heard);
 		}
+
+		[Fact]
+		public void TweenRunsAlongItsCurveToItsEndOnceAndACancelledTokenKillsIt()
+		{
+			float now = 0f;
+			var steps = new List<string>();
+			ETModel.Tween tween = ETModel.TweenHandle.TweenType(ETModel.Tween.Take(false).TweenTime(() => now), ETModel.AnimationType.HitBackSpeed)
+				.From(0f).To(2f).Duration(1f).UpdateAction((percent, value) => steps.Add($"{percent} {value}"));
+			tween.Start();
+			now = 0.5f;
+			tween.Update();
+			now = 1.2f;
+			tween.Update();
+			tween.Update();
+			// A push slows down: half the time covers three quarters of the way.
+			Assert.Equal(new[] { "0.5 1.5", "1 2" }, steps);
+			Assert.True(tween.IsCompleted);
+
+			// Stepped by its own frame waits; the token is cancelled after the second step.
+			var token = ETModel.ETCancellationToken.Create(false);
+			steps.Clear();
+			now = 0f;
+			tween = ETModel.TweenHandle.TweenType(ETModel.Tween.Take(false).TweenTime(() => now), ETModel.AnimationType.Line)
+				.TweenTimeInterval(t =>
+				{
+					now += 0.25f;
+					if (steps.Count == 2)
+					{
+						t.Cancel();
+					}
+					var wait = ETModel.ETTask.Create<bool>();
+					wait.SetResult(true);
+					return wait;
+				})
+				.From(0f).To(1f).Duration(1f).CancelToken(token).UpdateAction((percent, value) => steps.Add($"{value}"));
+			ETModel.ETTask<bool> run = tween.AsyncStart();
+			Assert.True(run.IsCompleted);
+			Assert.False(run.GetResult());
+			Assert.Equal(new[] { "0.25", "0.5" }, steps);
+		}
 	}
 }

@@ -110,5 +110,9 @@ namespace ETModel
         Clerp,
         PingPong,
         Sin,
+        HitBackSpeed, //击退
+        HitFly, //击飞
+        Line, //匀速
+        Adsorb, //吸附
     }
 }
