@@ -1,5 +1,0 @@
-// Some files import Model (45 of them); the types they use from it live in ETHotfix and ETModel,
-// so the namespace is only declared here for those imports to resolve.
-namespace Model
-{
-}
