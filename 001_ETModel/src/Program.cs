@@ -204,7 +204,7 @@ namespace ETModel
         /// </summary>
         private static void LoadLocationServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Location) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.LocationServer) == false)
                 return;
             Game.Scene.AddSingleton<LocationComponent>();
         }
@@ -218,7 +218,7 @@ namespace ETModel
 
         private static void LoadProxyServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Proxy) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.ProxyServer) == false)
                 return;
             Game.Scene.AddSingleton<HttpComponent>();
         }

@@ -14,6 +14,10 @@ namespace ETModel
         {
             this.Type = (AppType) type;
         }
+
+        public ConfigAttribute(AppType type) : this((int) type)
+        {
+        }
     }
 
     public static class AppTypeHelper

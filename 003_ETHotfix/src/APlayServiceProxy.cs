@@ -126,7 +126,7 @@ namespace ETHotfix
             // Role commands are wired only when this process is a role server. On any other app
             // type m_Commands stays empty, and the role Invoke overload answers every msgId with
             // Server_Command_Missing.
-            var isRoleServer = AppTypeHelper.Is(App.AppType, AppType.Role);
+            var isRoleServer = AppTypeHelper.Is(App.AppType, AppType.GameServer);
 
             var invoker = typeof(Func<DData, ETTask<DData>>);
             var command = typeof(Func<Role, DData, ETTask<DData>>);

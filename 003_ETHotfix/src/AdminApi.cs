@@ -495,7 +495,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.SetMaintainTips, AppType.RouterServer)]
+        [AdminApi(AdminOper.SetMaintainTips, AppType.DistServer)]
         public async ETTask<DData> SetMaintainTips(DData args)
         {
             // The tip is stored in static App state on the router process and is not persisted by
@@ -509,7 +509,7 @@ namespace ETHotfix
 
         #region 充值/日志/背包
 
-        [AdminApi(AdminOper.QueryOrder, AppType.ChargeTransit)]
+        [AdminApi(AdminOper.QueryOrder, AppType.ChargeServer)]
         public async ETTask<DData> QueryOrder(DData args)
         {
             string role = args.QueryString("role");

@@ -73,7 +73,7 @@ namespace ETHotfix
 		/// </summary>
 		public static async ETTask<DData> Request(this AdminComponent self, string cmd, DData args)
 		{
-			DData result = await InnerCommand.Send(AppType.AuthServer, 1006, new DData { { "cmd", cmd }, { "args", args } });
+			DData result = await InnerCommand.Send(AppType.ManagerServer, 1006, new DData { { "cmd", cmd }, { "args", args } });
 			return ErrType.IsSuccess(result) ? result : AdminResult.Error(AdminResult.Code.ServerError, ErrType.GetErrorDesc(result));
 		}
 

@@ -291,7 +291,7 @@ namespace ETHotfix
             Log.Info("DistServer全部关闭。");
             await Shutdown(self, AppType.CenterServer);
             Log.Info("CenterServer全部关闭。");
-            await Shutdown(self, AppType.DBServer);
+            await Shutdown(self, AppType.MongoServer);
             Log.Info("MongoServer全部关闭。");
             return null;
         }

@@ -142,7 +142,7 @@ namespace ETHotfix
 
         private async ETTask UnloadProxyServer()
         {
-            if (!App.AppType.Is(AppType.ProxyWorker))
+            if (!App.AppType.Is(AppType.ProxyServer))
             {
                 return;
             }

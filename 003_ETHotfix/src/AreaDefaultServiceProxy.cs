@@ -2,7 +2,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [PlayServiceProxy(AppType.LOGIC, 1)]
+    [PlayServiceProxy(AppType.RegionServer, 1)]
     public class AreaDefaultServiceProxy : AreaPlayServiceProxy
     {
         protected AreaDefaultService self;

@@ -5,7 +5,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [PlayServiceProxy(AppType.AreaGateServer, (int)PlayServiceType.AreaGodFall)]
+    [PlayServiceProxy(AppType.RegionServer, (int)PlayServiceType.AreaGodFall)]
 	public class AreaGodFallServiceProxy : AreaPlayServiceProxy
 	{
 		#region AreaGodFallService

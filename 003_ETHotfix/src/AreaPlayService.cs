@@ -43,7 +43,7 @@ namespace ETHotfix
                     if(attr == null) continue;
                     // Only proxies tagged for the area role are kept here; game-role proxies are
                     // registered by the other component.
-                    if(attr.AppType != AppType.AreaPlay) continue;
+                    if(attr.AppType != AppType.RegionServer) continue;
                     // Dictionary Add throws if two area proxy types declare the same service, so
                     // each service may have only one area proxy.
                     self.ProxyTypes.Add(attr.Service, type);

@@ -327,7 +327,7 @@ namespace ETHotfix
         }
     }
 
-    [HttpHandler(AppType.HiveSDKServer, "/hive/")]
+    [HttpHandler(AppType.ProxyServer, "/hive/")]
     public class HttpHiveSDKServer : AHttpHandler
     {
         protected readonly string SUCCESS = new DData("code", 100, "message", "success").ToString();

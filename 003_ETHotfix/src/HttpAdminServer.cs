@@ -2,7 +2,7 @@ using System.Net;
 
 namespace ETHotfix
 {
-    [HttpHandler((int)AppType.AdminConsole, "/admin/")]
+    [HttpHandler((int)AppType.ManagerServer, "/admin/")]
     public class HttpAdminServer : AHttpHandler
     {
         [Get("login")]

@@ -5,7 +5,7 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary> Hive 网页支付服务器 </summary>
-    [HttpHandler(AppType.Gate, "/krmall/")]
+    [HttpHandler(AppType.ProxyServer, "/krmall/")]
     public class HttpKRMallService : HttpEmallService
     {
         protected const string AppSecret = "YOUR_HIVE_IAP_BEARER_TOKEN";

@@ -6,7 +6,7 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary> QQ 手游服务器 </summary>
-    [HttpHandler(AppType.Gate, "/webpay/")]
+    [HttpHandler(AppType.ProxyServer, "/webpay/")]
     public class HttpQQMallService : HttpEmallService
     {
         protected override string Channel => ChannelHelper.Foramt(GameChannel.QQMall);

@@ -5,7 +5,7 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary> 7ka 手游服务器(Web) </summary>
-    [HttpHandler(AppType.Gate, "/zkmall/")]
+    [HttpHandler(AppType.ProxyServer, "/zkmall/")]
     public class HttpZKMallService : HttpEmallService
     {
         protected override string Channel => ChannelHelper.Foramt(GameChannel.ZhuoKa);

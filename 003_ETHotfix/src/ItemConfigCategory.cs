@@ -4,7 +4,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)ModelType.Server | (int)AppType.ALL)]
+	[Config((int)ModelType.Server | (int)AppType.AllServer)]
 	public class ItemConfigCategory : ACategory<ItemConfig>
 	{
         private List<int> m_UseItems;

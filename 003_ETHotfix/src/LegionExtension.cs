@@ -1281,7 +1281,7 @@ namespace ETHotfix
 		private static DData ExportToClient(this LegionWarTeam self)
 		{
 			DData data = new DData(5);
-			if (App.AppType.Is(AppType.LegionWarLobby))
+			if (App.AppType.Is(AppType.GameServer))
 			{
 				Legion legion = SingleComponent<LegionComponent>.Instance.GetZoneLegion(self.Guid);
 				if (legion != null)

@@ -14,7 +14,7 @@ namespace ETHotfix
             var msg_user = new DData("account", account, "userId", args.Query("userId"), "token", args.QueryString("token", null));
             if (!App.Options.IsStressMode)
             {
-                var reply_user = await InnerCommand.Send(AppType.Login, 2001, msg_user);
+                var reply_user = await InnerCommand.Send(AppType.AccountServer, 2001, msg_user);
                 if (!ErrType.IsSuccess(reply_user)) return ErrType.GetErrorDesc(reply_user);
                 user.Copy(reply_user.QueryData("user"));
             }
@@ -28,7 +28,7 @@ namespace ETHotfix
         {
             if (App.EnableAntiAddiction)
             {
-                InnerCommand.Post(AppType.Login, 2002, new DData("account", player.Account, "uid", player.ActorId, "dist", App.DistId));
+                InnerCommand.Post(AppType.AccountServer, 2002, new DData("account", player.Account, "uid", player.ActorId, "dist", App.DistId));
             }
         }
 
@@ -36,7 +36,7 @@ namespace ETHotfix
         {
             if (App.EnableAntiAddiction)
             {
-                InnerCommand.Post(AppType.Login, 2003, new DData("account", player.Account, "uid", player.ActorId));
+                InnerCommand.Post(AppType.AccountServer, 2003, new DData("account", player.Account, "uid", player.ActorId));
             }
         }
 
@@ -44,7 +44,7 @@ namespace ETHotfix
         {
             if (App.EnableAntiAddiction)
             {
-                InnerCommand.Post(AppType.Login, 2004, new DData("account", player.Account, "amount", amount));
+                InnerCommand.Post(AppType.AccountServer, 2004, new DData("account", player.Account, "amount", amount));
             }
         }
     }

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[MailboxHandler(AppType.AllServer, nameof(AppType.Dispatcher))]
+	[MailboxHandler(AppType.AllServer, "Dispatcher")]
 	public class MailboxMessageDispatcherHandler: IMailboxHandler
 	{
         public async ETTask Handle(Session session, Entity entity, object actorMessage)

@@ -28,7 +28,7 @@ namespace ETHotfix
                     if(attr == null) continue;
                     // Only game-role proxies are registered here, which keeps this table separate
                     // from the area component's.
-                    if(attr.AppType != AppType.GamePlay) continue;
+                    if(attr.AppType != AppType.GameServer) continue;
                     self.ProxyTypes.Add(attr.Service, type);
                 }
             }

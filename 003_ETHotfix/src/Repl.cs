@@ -378,8 +378,8 @@ namespace ETHotfix
         {
             VersionComponentSystem.Load(SingleComponent<VersionComponent>.Instance);
             // Config and gift codes are reloaded only on a process whose AppType includes
-            // ManagerCluster.
-            if (AppTypeHelper.Is(App.AppType, AppType.ManagerCluster))
+            // ManagerServer.
+            if (AppTypeHelper.Is(App.AppType, AppType.ManagerServer))
             {
                 ConfigComponentHelper.Load(SingleComponent<ConfigComponent>.Instance);
                 GiftCodeComponentSystem.Load(SingleComponent<GiftCodeComponent>.Instance);

@@ -280,7 +280,7 @@ namespace ETHotfix
             var args = new DData(nameof(value), value);
             if (dist)
             {
-                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.Gate)), oper, args);
+                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.DistServer)), oper, args);
             }
             else
             {
@@ -315,7 +315,7 @@ namespace ETHotfix
                 var args = new DData("value", key);
                 if (dist)
                 {
-                    await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.Gate)), oper, args);
+                    await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.DistServer)), oper, args);
                 }
                 else
                 {
@@ -341,7 +341,7 @@ namespace ETHotfix
             var managerConfig = App.Config.ManagerServer;
             if (dist)
             {
-                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.Gate)), oper, new DData());
+                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.DistServer)), oper, new DData());
             }
             else
             {

@@ -97,7 +97,7 @@ namespace ETHotfix
             self.SetFilterWord(type, content);
 
             var args = new DData("key", type, "value", content);
-            await WebAdminApi.Post(App.Config.ManagerServer.GetServers(AppType.AdminChat), AdminOper.SetFilterWord, args);
+            await WebAdminApi.Post(App.Config.ManagerServer.GetServers(AppType.GameServer), AdminOper.SetFilterWord, args);
 
             return AdminResult.Success();
         }

@@ -330,7 +330,7 @@ namespace ETHotfix
             {
                 // Only the zone theme center holds packet data, so other app types skip the daily
                 // clear.
-                if (!AppTypeHelper.Is(App.AppType, AppType.ZoneThemeCenter))
+                if (!AppTypeHelper.Is(App.AppType, AppType.CrossServer))
                 {
                     return;
                 }

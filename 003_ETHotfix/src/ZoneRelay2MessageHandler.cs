@@ -5,7 +5,7 @@ using ETModel.Serializer;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.ZoneRelay)]
+    [MessageHandler(AppType.CrossServer)]
     public class ZoneRelay2MessageHandler: AMHandler<ZoneRelay2Message>
     {
         protected override async ETTask Run(Session session, ZoneRelay2Message message)

@@ -11,7 +11,7 @@ namespace ETHotfix
             {
                 // Only the "normal" type is forwarded to the arena server as inner message 8002;
                 // any other type succeeds without doing anything.
-                await InnerCommand.Send(AppType.Arena, 8002, args);
+                await InnerCommand.Send(AppType.BattleServer, 8002, args);
             }
             return await ResponseUtil.SuccessTask();
         }
