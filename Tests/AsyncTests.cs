@@ -66,7 +66,7 @@ namespace Tests
 		public void CoroutineLogsAFaultInsteadOfThrowingIt()
 		{
 			var target = new MemoryTarget { Layout = "${message}" };
-			var config = new LoggingConfiguration();
+			var config = LogManager.Configuration ?? new LoggingConfiguration();
 			config.AddRuleForAllLevels(target);
 			LogManager.Configuration = config;
 

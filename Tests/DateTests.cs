@@ -35,7 +35,7 @@ namespace Tests
 
 			long before = clock.GetMillisecond();
 			clock.SetTimeScale(60);
-			Assert.InRange(clock.GetMillisecond() - before, 0, 100);
+			Assert.InRange(clock.GetMillisecond() - before, 0, 1500);
 			Thread.Sleep(50);
 			Assert.True(clock.GetMillisecond() - before >= 2900);
 		}

@@ -152,7 +152,7 @@ namespace ETModel
         /// </summary>
         private static void LoadManagerServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Manager) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.ManagerServer) == false)
                 return;
             Game.Scene.AddSingleton<DBComponent>();
             Game.Scene.AddSingleton<ManagerServerComponent>();
@@ -165,7 +165,7 @@ namespace ETModel
 
         private static void LoadDistServer()
         {
-            if(AppTypeHelper.Is(App.AppType, AppType.Dist) == false)
+            if(AppTypeHelper.Is(App.AppType, AppType.DistServer) == false)
                 return;
             Game.Scene.AddSingleton<DistServerComponent>();
             Game.Scene.AddSingleton<HttpComponent>();
@@ -174,7 +174,7 @@ namespace ETModel
 
         private static void LoadAccountServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Account) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.AccountServer) == false)
                 return;
             Game.Scene.AddSingleton<AccountServerComponent>();
             Game.Scene.AddSingleton<AccountUserComponent>();
@@ -193,7 +193,7 @@ namespace ETModel
         
         private static void LoadCenterServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Center) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.CenterServer) == false)
                 return;
             Game.Scene.AddSingleton<DataCenterServerComponent>();
             Game.Scene.AddSingleton<GiftCodeComponent>();
@@ -211,7 +211,7 @@ namespace ETModel
 
         private static void LoadMongoServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Mongo) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.MongoServer) == false)
                 return;
             Game.Scene.AddSingleton<DBComponent>();
         }
@@ -225,7 +225,7 @@ namespace ETModel
 
         private static void LoadChargeServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Charge) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.ChargeServer) == false)
                 return;
             Game.Scene.AddSingleton<DBComponent>();
             Game.Scene.AddSingleton<ChargeServerComponent>();
@@ -235,7 +235,7 @@ namespace ETModel
 
         private static void LoadLoginServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Login) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.LoginServer) == false)
                 return;
             Game.Scene.AddSingleton<LoginServerComponent>();
             Game.Scene.AddSingleton<ChannelComponent>();
@@ -249,7 +249,7 @@ namespace ETModel
         /// </summary>
         private static void LoadGameServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Game) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.GameServer) == false)
                 return;
             // 添加Actor消息分发组件
             Game.Scene.AddSingleton<ActorMessageDispatcherComponent>();
@@ -362,7 +362,7 @@ namespace ETModel
         /// </summary>
         private static void LoadRegionServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Region) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.RegionServer) == false)
                 return;
             Game.Scene.AddSingleton<InformationComponent>();
             // 消息发送跟踪组件
@@ -383,7 +383,7 @@ namespace ETModel
         /// </summary>
         private static void LoadCrossServer()
         {
-            if (AppTypeHelper.Is(App.AppType, AppType.Cross) == false)
+            if (AppTypeHelper.Is(App.AppType, AppType.CrossServer) == false)
                 return;
             Game.Scene.AddSingleton<CrossServerComponent>();
             // 消息发送跟踪组件
@@ -427,7 +427,7 @@ namespace ETModel
         /// </summary>
         private static void LoadBattleServer()
         {
-            if(AppTypeHelper.Is(App.AppType, AppType.Battle) == false)
+            if(AppTypeHelper.Is(App.AppType, AppType.BattleServer) == false)
                 return;
             Game.Scene.AddSingleton<InformationComponent>();
         }

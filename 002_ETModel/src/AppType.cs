@@ -51,58 +51,5 @@ namespace ETModel
         /// This is a combination of three roles: Game, Cross and Region.
         /// </summary>
         LogicServer = GameServer | CrossServer | RegionServer,
-
-        // Short names of the single roles, as Program.cs and the hotfix code test them.
-        Manager = ManagerServer,
-        Account = AccountServer,
-        Center = CenterServer,
-        Dist = DistServer,
-        Mongo = MongoServer,
-        Charge = ChargeServer,
-        Login = LoginServer,
-        Game = GameServer,
-        Cross = CrossServer,
-        Battle = BattleServer,
-        Region = RegionServer,
-        // The game server: client gate (C2G handlers), role/realm admin operations, legion and red
-        // packet upkeep, cup ranks, analytics tasks, payment-side (P2G) commands, its config tables.
-        Gate = GameServer,
-        Realm = GameServer,
-        RealmServer = GameServer,
-        PublicServer = GameServer,
-        Cup = GameServer,
-        ExistService = GameServer,
-        HA = GameServer,
-        Parallel = GameServer,
-        GameSvr = GameServer,
-        Server = GameServer,
-        Main = GameServer,
-        GateM = GameServer,
-        // The cross server: zone handlers, zone daily events and zone rank settlement.
-        Zone = CrossServer,
-        ZoneInit = CrossServer,
-        RankServer = CrossServer,
-        // The region server: area handlers and area play-service proxies, and the region Redis.
-        Area = RegionServer,
-        Gameplay = RegionServer,
-        OuterServer = RegionServer,
-        // The login server (client login, the 4000 block); the center server (data-center requests);
-        // the mongo server (DB requests); the charge server (rebate, 5005); the manager's config.
-        LoginRealm = LoginServer,
-        Global = LoginServer,
-        DataCenter = CenterServer,
-        DB = MongoServer,
-        AccountR = ChargeServer,
-        ManagerM = ManagerServer,
-        // Config tables for every server role.
-        All = AllServer,
-        // Config tables for client and tool builds only; no server role loads them.
-        Client = ClientH,
-        GameTool = ClientH,
-        LogTest = ClientH,
-        DemoM = ClientM,
-        // Every role but the game server, and the roles that keep the white and black lists.
-        NonGame = AllServer & ~GameServer,
-        PartitionComponents = DistServer | LoginServer,
     }
 }

@@ -137,7 +137,7 @@ namespace ETHotfix
             lData.Set("orderId", orderId);
             lData.Set("sandbox", isSandbox);
             // Command 5001 to the charge server allocates the bill.
-            DData dData = await InnerCommand.Send(AppType.Charge, (ushort) 5001, lData);
+            DData dData = await InnerCommand.Send(AppType.ChargeServer, (ushort) 5001, lData);
             return dData;
         }
 

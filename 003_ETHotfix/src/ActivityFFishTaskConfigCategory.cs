@@ -4,7 +4,7 @@ using MongoDB.Bson.Serialization.Attributes;
 
 namespace ETHotfix 
 {
-	[Config(AppType.ClientM | AppType.GateM | AppType.ManagerM | AppType.DemoM)]
+	[Config(AppType.ClientM | AppType.GameServer | AppType.ManagerServer | AppType.ClientM)]
 	public class ActivityFFishTaskConfigCategory: ActivityTaskConfigCategory
 	{
 		public static ActivityFFishTaskConfigCategory Instance;

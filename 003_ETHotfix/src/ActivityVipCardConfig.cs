@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Loaded for client, game server and robot, so all three read the same card table.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class ActivityVipCardConfigCategory : ActivityConfigCategory
     {
         public static ActivityVipCardConfigCategory Instance;

@@ -6,7 +6,7 @@ namespace ETHotfix
     /// Loaded by client, game server and robot alike, so a column rename has to be made in the data
     /// for all three.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class ActivityWeekendConfigCategory : ActivityConfigCategory
     {
         public static ActivityWeekendConfigCategory Instance;

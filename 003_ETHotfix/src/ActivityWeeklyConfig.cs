@@ -2,7 +2,7 @@ using System;
 
 namespace ETHotfix
 {
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class ActivityWeeklyConfigCategory : ActivityConfigCategory
     {
         public static ActivityWeeklyConfigCategory Instance;

@@ -81,13 +81,13 @@ namespace ETHotfix
 
         #region 角色相关
 
-        [AdminApi(AdminOper.AddBlackRole, AppType.RealmServer)] 
+        [AdminApi(AdminOper.AddBlackRole, AppType.GameServer)] 
         public ETTask<DData> AddBlackRole(DData args)
         {
             return AdminSystem.BlockRole(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), args.QueryInt("time"), args.QueryString("reason"));
         }
 
-        [AdminApi(AdminOper.DelBlackRole, AppType.RealmServer)] 
+        [AdminApi(AdminOper.DelBlackRole, AppType.GameServer)] 
         public ETTask<DData> DelBlackRole(DData args)
         {
             // A time of 0 is how every Del operation in this region lifts the block or ban,
@@ -95,37 +95,37 @@ namespace ETHotfix
             return AdminSystem.BlockRole(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), 0);
         }
 
-        [AdminApi(AdminOper.AddBlackRoleChat, AppType.RealmServer)]
+        [AdminApi(AdminOper.AddBlackRoleChat, AppType.GameServer)]
         public ETTask<DData> AddBlackRoleChat(DData args)
         {
             return AdminSystem.BanRoleChat(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), args.QueryInt("time"), args.QueryString("reason"));
         }
 
-        [AdminApi(AdminOper.DelBlackRoleChat, AppType.RealmServer)]
+        [AdminApi(AdminOper.DelBlackRoleChat, AppType.GameServer)]
         public ETTask<DData> DelBlackRoleChat(DData args)
         {
             return AdminSystem.BanRoleChat(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), 0);
         }
 
-        [AdminApi(AdminOper.AddBlackUserByRole, AppType.RealmServer)] 
+        [AdminApi(AdminOper.AddBlackUserByRole, AppType.GameServer)] 
         public ETTask<DData> AddBlackUserByRole(DData args)
         {
             return AdminSystem.BlockUserByRole(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), args.QueryInt("time"), args.QueryString("reason"));
         }
 
-        [AdminApi(AdminOper.DelBlackUserByRole, AppType.RealmServer)] 
+        [AdminApi(AdminOper.DelBlackUserByRole, AppType.GameServer)] 
         public ETTask<DData> DelBlackUserByRole(DData args)
         {
             return AdminSystem.BlockUserByRole(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), 0);
         }
 
-        [AdminApi(AdminOper.AddBlackChatByRole, AppType.RealmServer)] 
+        [AdminApi(AdminOper.AddBlackChatByRole, AppType.GameServer)] 
         public ETTask<DData> AddBlackChatByRole(DData args)
         {
             return AdminSystem.BanChatByRole(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), args.QueryInt("time"), args.QueryString("reason"));
         }
 
-        [AdminApi(AdminOper.DelBlackChatByRole, AppType.RealmServer)] 
+        [AdminApi(AdminOper.DelBlackChatByRole, AppType.GameServer)] 
         public ETTask<DData> DelBlackChatByRole(DData args)
         {
             return AdminSystem.BanChatByRole(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), 0);
@@ -135,7 +135,7 @@ namespace ETHotfix
 
         #region 活动黑白名单
 
-        [AdminApi(AdminOper.AddBlackIp, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.AddBlackIp, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> AddBlackIp(DData args)
         {
             BlackIp data = args.Query<BlackIp>("value");
@@ -146,7 +146,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.DelBlackIp, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.DelBlackIp, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> DelBlackIp(DData args)
         {
             string value = args.QueryString("value");
@@ -155,7 +155,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.ClearBlackIp, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.ClearBlackIp, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> ClearBlackIp(DData args)
         {
             WhiteListSystem.ClearBlackIp(SingleComponent<WhiteListComponent>.Instance);
@@ -163,7 +163,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.AddWhiteIp, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.AddWhiteIp, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> AddWhiteIp(DData args)
         {
             WhiteIp data = args.Query<WhiteIp>("value");
@@ -172,7 +172,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.DelWhiteIp, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.DelWhiteIp, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> DelWhiteIp(DData args)
         {
             string value = args.QueryString("value");
@@ -181,7 +181,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.ClearWhiteIp, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.ClearWhiteIp, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> ClearWhiteIp(DData args)
         {
             WhiteListSystem.ClearWhiteIp(SingleComponent<WhiteListComponent>.Instance);
@@ -189,7 +189,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.AddBlackUser, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.AddBlackUser, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> AddBlackUser(DData args)
         {
             BlackUser data = args.Query<BlackUser>("value");
@@ -203,7 +203,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.DelBlackUser, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.DelBlackUser, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> DelBlackUser(DData args)
         {
             string value = args.QueryString("value");
@@ -212,7 +212,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.ClearBlackUser, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.ClearBlackUser, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> ClearBlackUser(DData args)
         {
             WhiteListSystem.ClearBlackUser(SingleComponent<WhiteListComponent>.Instance);
@@ -220,7 +220,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.AddWhiteUser, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.AddWhiteUser, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> AddWhiteUser(DData args)
         {
             WhiteUser data = args.Query<WhiteUser>("value");
@@ -229,7 +229,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.DelWhiteUser, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.DelWhiteUser, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> DelWhiteUser(DData args)
         {
             string value = args.QueryString("value");
@@ -238,7 +238,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.ClearWhiteUser, AppType.PartitionComponents)]
+        [AdminApi(AdminOper.ClearWhiteUser, (AppType.DistServer | AppType.LoginServer))]
         public async ETTask<DData> ClearWhiteUser(DData args)
         {
             WhiteListSystem.ClearWhiteUser(SingleComponent<WhiteListComponent>.Instance);
@@ -283,7 +283,7 @@ namespace ETHotfix
 
         #region 屏蔽字
 
-        [AdminApi(AdminOper.SetFilterWord, AppType.RealmServer)]
+        [AdminApi(AdminOper.SetFilterWord, AppType.GameServer)]
         public async ETTask<DData> SetFilterWord(DData args)
         {
             WordFilterSystem.SetFilterWord(SingleComponent<WordFilterComponent>.Instance, args.QueryString("key"), args.QueryString("value"));
@@ -295,13 +295,13 @@ namespace ETHotfix
 
         #region 队伍相关
 
-        [AdminApi(AdminOper.SetRoleName, AppType.RealmServer)]
+        [AdminApi(AdminOper.SetRoleName, AppType.GameServer)]
         public ETTask<DData> SetRoleName(DData args)
         {
             return AdminSystem.SetRoleName(SingleComponent<AdminComponent>.Instance, args.QueryString("role"), args.QueryString("name"));
         }
 
-        [AdminApi(AdminOper.SetPartyProfile, AppType.RealmServer)]
+        [AdminApi(AdminOper.SetPartyProfile, AppType.GameServer)]
         public ETTask<DData> SetPartyProfile(DData args)
         {
             return AdminSystem.SetPartyProfile(
@@ -313,13 +313,13 @@ namespace ETHotfix
                 args.QueryString("slogan"));
         }
 
-        [AdminApi(AdminOper.PartyQuit, AppType.RealmServer)]
+        [AdminApi(AdminOper.PartyQuit, AppType.GameServer)]
         public ETTask<DData> PartyQuit(DData args)
         {
             return AdminSystem.PartyQuit(SingleComponent<AdminComponent>.Instance, args.QueryString("party"), args.QueryString("target"));
         }
 
-        [AdminApi(AdminOper.PartySetPost, AppType.RealmServer)]
+        [AdminApi(AdminOper.PartySetPost, AppType.GameServer)]
         public ETTask<DData> PartySetPost(DData args)
         {
             return AdminSystem.PartySetPost(SingleComponent<AdminComponent>.Instance, args.QueryString("party"), args.QueryString("target"), args.QueryInt("post"));
@@ -329,7 +329,7 @@ namespace ETHotfix
 
         #region 邮件
         
-        [AdminApi(AdminOper.SendFakeMoney, AppType.RealmServer)] // 出现在chat 伪蛋神特效的信息
+        [AdminApi(AdminOper.SendFakeMoney, AppType.GameServer)] // 出现在chat 伪蛋神特效的信息
         public async ETTask<DData> SendFakeMoney(DData args)
         {
             string name = args.QueryString("name");
@@ -357,7 +357,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.ExportRole, AppType.RealmServer)]
+        [AdminApi(AdminOper.ExportRole, AppType.GameServer)]
         public async ETTask<DData> ExportRole(DData args)
         {
             string role = args.QueryString("role");
@@ -379,7 +379,7 @@ namespace ETHotfix
             return AdminResult.Success(data);
         }
 
-        [AdminApi(AdminOper.GetRoleName, AppType.RealmServer)]
+        [AdminApi(AdminOper.GetRoleName, AppType.GameServer)]
         public async ETTask<DData> GetRoleName(DData args)
         {
             string role = args.QueryString("role");
@@ -392,7 +392,7 @@ namespace ETHotfix
             return AdminResult.Success(new DData(role, name));
         }
 
-        [AdminApi(AdminOper.GetRoleGuid, AppType.RealmServer)]
+        [AdminApi(AdminOper.GetRoleGuid, AppType.GameServer)]
         public async ETTask<DData> GetRoleGuid(DData args)
         {
             string name = args.QueryString("role");
@@ -407,7 +407,7 @@ namespace ETHotfix
             return AdminResult.Success(data);
         }
 
-        [AdminApi(AdminOper.SendMailRole, AppType.RealmServer)]
+        [AdminApi(AdminOper.SendMailRole, AppType.GameServer)]
         public async ETTask<DData> SendMailRole(DData args)
         {
             MailComponentSystem.WriteMail(SingleEntity<MailComponent>.Instance, args.QueryString("target"), args.QueryData("mail"));
@@ -415,14 +415,14 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.SendMailDist, AppType.RealmServer)]
+        [AdminApi(AdminOper.SendMailDist, AppType.GameServer)]
         public async ETTask<DData> SendMailDist(DData args)
         {
             await MailComponentSystem.WriteEveryoneAsync(SingleEntity<MailComponent>.Instance, args);
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.SendMailConfig, AppType.RealmServer)]
+        [AdminApi(AdminOper.SendMailConfig, AppType.GameServer)]
         public async ETTask<DData> SendMailConfig(DData args)
         {
             int configId = args.QueryInt("id");
@@ -450,7 +450,7 @@ namespace ETHotfix
 
         #region 广播
 
-        [AdminApi(AdminOper.SendHornRole, AppType.RealmServer)]
+        [AdminApi(AdminOper.SendHornRole, AppType.GameServer)]
         public async ETTask<DData> SendHornRole(DData args)
         {
             Api.Horn.Send(HornType.Notice, args.QueryString("role"), args.QueryString("content"));
@@ -458,7 +458,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.SendHornDist, AppType.RealmServer)]
+        [AdminApi(AdminOper.SendHornDist, AppType.GameServer)]
         public async ETTask<DData> SendHornDist(DData args)
         {
             Api.Horn.SendDist(HornType.Notice, args.QueryString("content"));
@@ -567,7 +567,7 @@ namespace ETHotfix
             return AdminResult.Success(result);
         }
 
-        [AdminApi(AdminOper.RefundOrder, AppType.RealmServer)]
+        [AdminApi(AdminOper.RefundOrder, AppType.GameServer)]
         public async ETTask<DData> RefundOrder(DData args)
         {
             DData result = await ChargeComponentSystem.CMD_P2G_STORE_REFUND(SingleComponent<ChargeComponent>.Instance, args);
@@ -595,7 +595,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.RepayOrder, AppType.RealmServer)]
+        [AdminApi(AdminOper.RepayOrder, AppType.GameServer)]
         public async ETTask<DData> RepayOrder(DData args)
         {
             DData result = await ChargeComponentSystem.CMD_P2G_STORE_REPAY(SingleComponent<ChargeComponent>.Instance, args);
@@ -616,7 +616,7 @@ namespace ETHotfix
             return AdminResult.Success();
         }
 
-        [AdminApi(AdminOper.GetRoleBag, AppType.RealmServer)]
+        [AdminApi(AdminOper.GetRoleBag, AppType.GameServer)]
         public async ETTask<DData> GetRoleBag(DData args)
         {
             string role = args.QueryString("role");
@@ -685,7 +685,7 @@ namespace ETHotfix
             }
         }
 
-        [AdminApi(AdminOper.QueryItem, AppType.RealmServer)]
+        [AdminApi(AdminOper.QueryItem, AppType.GameServer)]
         public async ETTask<DData> QueryItem(DData args)
         {
             string role = args.QueryString("role");
@@ -702,7 +702,7 @@ namespace ETHotfix
             }
         }
 
-        [AdminApi(AdminOper.SetItem, AppType.RealmServer)]
+        [AdminApi(AdminOper.SetItem, AppType.GameServer)]
         public async ETTask<DData> SetItem(DData args)
         {
             string role = args.QueryString("role");
@@ -749,7 +749,7 @@ namespace ETHotfix
             return result;
         }
 
-        [AdminApi(AdminOper.KickoutRole, AppType.RealmServer)]
+        [AdminApi(AdminOper.KickoutRole, AppType.GameServer)]
         public async ETTask<DData> KickoutRole(DData args)
         {
             string role = args.QueryString("role");
@@ -758,7 +758,7 @@ namespace ETHotfix
             return AdminResult.Success(data);
         }
 
-        [AdminApi(AdminOper.ExportRoleLowData, AppType.RealmServer)]
+        [AdminApi(AdminOper.ExportRoleLowData, AppType.GameServer)]
         public async ETTask<DData> ExportRoleLowData(DData args)
         {
             string role = args.QueryString("role");
@@ -866,7 +866,7 @@ namespace ETHotfix
             return AdminResult.Success(data);
         }
         
-        [AdminApi(AdminOper.ExportLegionLowData, AppType.RealmServer)]
+        [AdminApi(AdminOper.ExportLegionLowData, AppType.GameServer)]
         public async ETTask<DData> ExportLegionLowData(DData args)
         {
             string legion = args.QueryString("legion");
@@ -914,7 +914,7 @@ namespace ETHotfix
         /// <summary>
         /// 获取礼包类型
         /// </summary>
-        [AdminApi(AdminOper.QueryGiftType, AppType.RealmServer)]
+        [AdminApi(AdminOper.QueryGiftType, AppType.GameServer)]
         public async ETTask<DData> QueryGiftType(DData args)
         {
             DData results = new DData();

@@ -273,7 +273,7 @@ namespace ETHotfix
 
             await Shutdown(self, AppType.GameServer);
             Log.Info("GameServer全部关闭。");
-            await Shutdown(self, AppType.LoginRealm);
+            await Shutdown(self, AppType.LoginServer);
             Log.Info("LoginServer全部关闭。");
             await Shutdown(self, AppType.CrossServer);
             Log.Info("CrossServer全部关闭");

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Category for adventure stat bonuses, loaded from the Attr folder.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class AdventureAttrConfigCategory : BaseAttrConfigCategory
     {
         public static AdventureAttrConfigCategory Instance;

@@ -104,12 +104,12 @@ namespace ETHotfix
         /// </summary>
         private static ALogRecordApi CreateLogRecordApi()
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
             {
                 return new GameLogRecordApi();
             }
 
-            if (App.AppType.Is(AppType.NonGame))
+            if (App.AppType.Is((AppType.AllServer & ~AppType.GameServer)))
             {
                 return new NonGameLogRecordApi();
             }
@@ -130,17 +130,17 @@ namespace ETHotfix
         /// </summary>
         private static AHornApi CreateHornApi()
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
             {
                 return new GameHornApi();
             }
 
-            if (App.AppType.Is(AppType.Zone))
+            if (App.AppType.Is(AppType.CrossServer))
             {
                 return new ZoneHornApi();
             }
             
-            if (App.AppType.Is(AppType.Area))
+            if (App.AppType.Is(AppType.RegionServer))
             {
                 return new AreaHornApi();
             }
@@ -156,17 +156,17 @@ namespace ETHotfix
 
         private static IFigureApi CreateFigureApi()
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
             {
                 return new GameFigureApi();
             }
 
-            if (App.AppType.Is(AppType.Zone))
+            if (App.AppType.Is(AppType.CrossServer))
             {
                 return new ZoneFigureApi();
             }
             
-            if (App.AppType.Is(AppType.Area))
+            if (App.AppType.Is(AppType.RegionServer))
             {
                 return new AreaFigureApi();
             }
@@ -186,12 +186,12 @@ namespace ETHotfix
         /// </summary>
         private static ILegionApi CreateLegionApi()
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
             {
                 return new GameLegionApi();
             }
 
-            if (App.AppType.Is(AppType.Zone))
+            if (App.AppType.Is(AppType.CrossServer))
             {
                 return new ZoneLegionApi();
             }
@@ -207,12 +207,12 @@ namespace ETHotfix
 
         private static IPlayerApi CreatePlayApi()
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
             {
                 return new GamePlayerApi();
             }
 
-            if (App.AppType.Is(AppType.NonGame))
+            if (App.AppType.Is((AppType.AllServer & ~AppType.GameServer)))
             {
                 return new NonGamePlayerApi();
             }
@@ -231,17 +231,17 @@ namespace ETHotfix
         /// </summary>
         private static IRankApi CreateRankApi()
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
             {
                 return new GameRankApi();
             }
             
-            if (App.AppType.Is(AppType.Zone))
+            if (App.AppType.Is(AppType.CrossServer))
             {
                 return new ZoneRankApi();
             }
             
-            if (App.AppType.Is(AppType.Area))
+            if (App.AppType.Is(AppType.RegionServer))
             {
                 return new AreaRankApi();
             }
@@ -280,7 +280,7 @@ namespace ETHotfix
             /// </summary>
             public static ETTask<DData> SendDist(int distId, ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     // A game server that is itself the target handles the message in-process, with
                     // no network hop.
@@ -372,7 +372,7 @@ namespace ETHotfix
             /// </summary>
             public static void PostDist(int distId, ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     // Local delivery is synchronous through Handle; remote delivery goes through
                     // the region relay.
@@ -429,7 +429,7 @@ namespace ETHotfix
             /// </summary>
             public static void PostDists(ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     PostDistsFromGame(msgId, args);
                     return;
@@ -792,7 +792,7 @@ namespace ETHotfix
             {
                 // Roles other than Zone are treated as Area here. Creation allows any non-game
                 // role, so some other non-game role would take the area path.
-                if (App.AppType.Is(AppType.Zone))
+                if (App.AppType.Is(AppType.CrossServer))
                 {
                     Zone.PostDistsFromZone(LogRecord_ServerSend, MsgArgs.BuildLogRecordSendArgs(type, args));
                 }
@@ -1532,7 +1532,7 @@ namespace ETHotfix
             /// <summary>发送所有分区中心服消息(带分服自定义分区版本)</summary>
             public static ETTask<Dictionary<int, DData>> SendDists(long version, ushort msgId, DData args, int skip = 0)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     return SendDistsFromGame(version, msgId, args, skip);
                 }
@@ -1576,7 +1576,7 @@ namespace ETHotfix
             /// <summary>推送所有分区中心服消息(带分服自定义分区版本)</summary>
             public static void PostDists(long version, ushort msgId, DData args, int skip = 0)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     PostDistsFromGame(version, msgId, args, skip);
                     return;
@@ -1679,7 +1679,7 @@ namespace ETHotfix
             {
                 // On a game server the local dist is handled in-process, and every other dist goes
                 // through the hub relay.
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     if (distId == App.DistId)
                         return InnerCommand.HandleAsync(msgId, args);
@@ -1715,7 +1715,7 @@ namespace ETHotfix
             /// <summary>发送所有分布运营服消息</summary>
             public static ETTask<Dictionary<int, DData>> SendDists(ushort msgId, DData args, int skip = 0)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     return SendDistsFromGame(msgId, args, skip);
                 }
@@ -1795,7 +1795,7 @@ namespace ETHotfix
             /// <summary>发送指定分布运营服消息</summary>
             public static ETTask<Dictionary<int, DData>> SendDists(IEnumerable<int> dists, ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     return SendDistsFromGame(dists, msgId, args);
                 }
@@ -1982,7 +1982,7 @@ namespace ETHotfix
             /// <summary>推送分布运营服消息</summary>
             public static void PostDist(int distId, ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     // On a game server, distId 0 is handled locally as well as the server's own
                     // distId, because the guid and actorId overloads fall back to 0 when the
@@ -2027,7 +2027,7 @@ namespace ETHotfix
             /// <summary>推送所有分布运营服消息</summary>
             public static void PostDists(ushort msgId, DData args, int skip = 0)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     PostDistsFromGame(msgId, args, skip);
                     return;
@@ -2073,7 +2073,7 @@ namespace ETHotfix
             /// <summary>推送指定分布运营服消息</summary>
             public static void PostDists(IEnumerable<int> dists, ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     PostDistsFromGame(dists, msgId, args);
                     return;
@@ -2171,7 +2171,7 @@ namespace ETHotfix
             /// </summary>
             public static void SendMessage(TrackerMessage message, int appId, ushort msgId, DData args)
             {
-                if (App.AppType.Is(AppType.Game))
+                if (App.AppType.Is(AppType.GameServer))
                 {
                     if (App.Config.CrossServer.Contains(appId))
                     {

@@ -20,7 +20,7 @@ namespace ETHotfix
         {
             // Only game servers hold online players and a version component; every other server
             // type skips this step.
-            if (!App.AppType.Is(AppType.Game))
+            if (!App.AppType.Is(AppType.GameServer))
                 return;
             
             // Each online player's Repair runs after the code reload, so player state matches the

@@ -44,7 +44,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask InitLogicServer(AppInit arg)
         {
-            if (App.AppType.Is(AppType.Game | AppType.Cross | AppType.Region))
+            if (App.AppType.Is(AppType.GameServer | AppType.CrossServer | AppType.RegionServer))
             {
                 await GameplaySystem.Init(SingleComponent<GameplayComponent>.Instance);
                 await MessageTrackerSystem.Init(SingleComponent<MessageTrackerComponent>.Instance);
@@ -57,7 +57,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask InitGameServer(AppInit arg)
         {
-            if (!App.AppType.Is(AppType.Game))
+            if (!App.AppType.Is(AppType.GameServer))
             {
                 return;
             }
@@ -84,7 +84,7 @@ namespace ETHotfix
 
         private async ETTask InitCrossServer(AppInit arg)
         {
-            if (!App.AppType.Is(AppType.Cross))
+            if (!App.AppType.Is(AppType.CrossServer))
             {
                 return;
             }
@@ -103,7 +103,7 @@ namespace ETHotfix
 
         private async ETTask InitRegionServer(AppInit arg)
         {
-            if (!App.AppType.Is(AppType.Region))
+            if (!App.AppType.Is(AppType.RegionServer))
             {
                 return;
             }
@@ -113,7 +113,7 @@ namespace ETHotfix
 
         private async ETTask InitLoginServer(AppInit arg)
         {
-            if (!App.AppType.Is(AppType.Login))
+            if (!App.AppType.Is(AppType.LoginServer))
             {
                 return;
             }
@@ -122,7 +122,7 @@ namespace ETHotfix
 
         private async ETTask InitManagerServer(AppInit arg)
         {
-            if (!App.AppType.Is(AppType.Manager))
+            if (!App.AppType.Is(AppType.ManagerServer))
             {
                 return;
             }
@@ -134,7 +134,7 @@ namespace ETHotfix
 
         private async ETTask InitChargeServer(AppInit arg)
         {
-            if (!App.AppType.Is(AppType.Charge))
+            if (!App.AppType.Is(AppType.ChargeServer))
             {
                 return;
             }

@@ -28,7 +28,7 @@ namespace ETHotfix
 
 		private async ETTask ReadyManagerServer()
 		{
-			if (!App.AppType.Is(AppType.Manager))
+			if (!App.AppType.Is(AppType.ManagerServer))
 			{
 				return;
 			}
@@ -40,7 +40,7 @@ namespace ETHotfix
 
 		private async ETTask ReadyDistServer()
 		{
-			if (!App.AppType.Is(AppType.Dist))
+			if (!App.AppType.Is(AppType.DistServer))
 			{
 				return;
 			}
@@ -49,7 +49,7 @@ namespace ETHotfix
 
 		private async ETTask ReadyLoginServer()
 		{
-			if (!App.AppType.Is(AppType.Login))
+			if (!App.AppType.Is(AppType.LoginServer))
 			{
 				return;
 			}
@@ -60,7 +60,7 @@ namespace ETHotfix
 
 		private async ETTask ReadyChargeServer()
 		{
-			if (!App.AppType.Is(AppType.Charge))
+			if (!App.AppType.Is(AppType.ChargeServer))
 			{
 				return;
 			}
@@ -73,7 +73,7 @@ namespace ETHotfix
 		/// </summary>
 		private async ETTask ReadyGameServer()
 		{
-			if (!App.AppType.Is(AppType.Game))
+			if (!App.AppType.Is(AppType.GameServer))
 			{
 				return;
 			}
@@ -83,17 +83,17 @@ namespace ETHotfix
 			await WordFilterSystem.SyncRemote(SingleComponent<WordFilterComponent>.Instance);
 			// Announces this dist to the zones and to the charge server.
 			Api.Zone.PostZones(9001, new DData("dist", App.DistId));
-			InnerCommand.Post(AppType.Charge, 5004, new DData("dist", App.DistId));
+			InnerCommand.Post(AppType.ChargeServer, 5004, new DData("dist", App.DistId));
 			// Opens sessions to Center, Battle and Mongo ahead of time.
-			App.GetSession(AppType.Center);
-			App.GetSession(AppType.Battle);
-			App.GetSession(AppType.Mongo);
+			App.GetSession(AppType.CenterServer);
+			App.GetSession(AppType.BattleServer);
+			App.GetSession(AppType.MongoServer);
 			ServerStateComponentSystem.SyncOpenTime(SingleComponent<ServerStateComponent>.Instance);
 		}
 
 		private async ETTask ReadyCrossServer()
 		{
-			if (!App.AppType.Is(AppType.Cross))
+			if (!App.AppType.Is(AppType.CrossServer))
 			{
 				return;
 			}
@@ -110,7 +110,7 @@ namespace ETHotfix
 
 		private async ETTask ReadyRegionServer()
 		{
-			if (!App.AppType.Is(AppType.Region))
+			if (!App.AppType.Is(AppType.RegionServer))
 			{
 				return;
 			}

@@ -22,7 +22,7 @@ namespace ETHotfix
 
 		private async ETTask StartGameServer()
 		{
-			if (!App.AppType.Is(AppType.Game))
+			if (!App.AppType.Is(AppType.GameServer))
 			{
 				return;
 			}
@@ -31,14 +31,14 @@ namespace ETHotfix
 
 		private async ETTask StartLoginServer()
 		{
-			if (!App.AppType.Is(AppType.Login))
+			if (!App.AppType.Is(AppType.LoginServer))
 			{
 				return;
 			}
 			// In stress mode the login server opens the account session ahead of time.
 			if (App.Options.IsStressMode)
 			{
-				App.GetSession(AppType.Account);
+				App.GetSession(AppType.AccountServer);
 			}
 			await ETTask.CompletedTask;
 		}

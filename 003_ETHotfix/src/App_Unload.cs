@@ -42,7 +42,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask UnloadLogicServer()
         {
-            if (App.AppType.Is(AppType.Game | AppType.Cross | AppType.Region))
+            if (App.AppType.Is(AppType.GameServer | AppType.CrossServer | AppType.RegionServer))
             {
                 await GameplaySystem.Unload(SingleComponent<GameplayComponent>.Instance);
                 await MessageTrackerSystem.Unload(SingleComponent<MessageTrackerComponent>.Instance);
@@ -51,7 +51,7 @@ namespace ETHotfix
 
         private async ETTask UnloadGameServer()
         {
-            if (!App.AppType.Is(AppType.Game))
+            if (!App.AppType.Is(AppType.GameServer))
             {
                 return;
             }
@@ -81,7 +81,7 @@ namespace ETHotfix
 
         private async ETTask UnloadCrossServer()
         {
-            if (!App.AppType.Is(AppType.Cross))
+            if (!App.AppType.Is(AppType.CrossServer))
             {
                 return;
             }
@@ -98,7 +98,7 @@ namespace ETHotfix
 
         private async ETTask UnloadRegionServer()
         {
-            if (!App.AppType.Is(AppType.Region))
+            if (!App.AppType.Is(AppType.RegionServer))
             {
                 return;
             }
@@ -111,7 +111,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask UnloadBattleServer()
         {
-            if (!App.AppType.Is(AppType.Battle))
+            if (!App.AppType.Is(AppType.BattleServer))
             {
                 return;
             }
@@ -120,7 +120,7 @@ namespace ETHotfix
 
         private async ETTask UnloadLoginServer()
         {
-            if (!App.AppType.Is(AppType.Login))
+            if (!App.AppType.Is(AppType.LoginServer))
             {
                 return;
             }
@@ -132,7 +132,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask UnloadChargeServer()
         {
-            if (!App.AppType.Is(AppType.Charge))
+            if (!App.AppType.Is(AppType.ChargeServer))
             {
                 return;
             }
@@ -151,7 +151,7 @@ namespace ETHotfix
 
         private async ETTask UnloadDistServer()
         {
-            if (!App.AppType.Is(AppType.Dist))
+            if (!App.AppType.Is(AppType.DistServer))
             {
                 return;
             }
@@ -160,7 +160,7 @@ namespace ETHotfix
 
         private async ETTask UnloadAccountServer()
         {
-            if (!App.AppType.Is(AppType.Account))
+            if (!App.AppType.Is(AppType.AccountServer))
             {
                 return;
             }
@@ -169,7 +169,7 @@ namespace ETHotfix
 
         private async ETTask UnloadCenterServer()
         {
-            if (!App.AppType.Is(AppType.Center))
+            if (!App.AppType.Is(AppType.CenterServer))
             {
                 return;
             }
@@ -182,7 +182,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask UnloadMongoServer()
         {
-            if (!App.AppType.Is(AppType.Mongo))
+            if (!App.AppType.Is(AppType.MongoServer))
             {
                 return;
             }
@@ -195,7 +195,7 @@ namespace ETHotfix
         /// </summary>
         private async ETTask UnloadManagerServer()
         {
-            if (!App.AppType.Is(AppType.Manager))
+            if (!App.AppType.Is(AppType.ManagerServer))
             {
                 return;
             }

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Loaded by client, game server and robot; Instance is set after the base finishes EndInit.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class AreaGodFallChildRankConfigCategory : RankBonusConfigCategory
     {
         public static AreaGodFallChildRankConfigCategory Instance;

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Same loading rules as the child rank table, but reads its own file.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class AreaGodFallRankConfigCategory : RankBonusConfigCategory
     {
         public static AreaGodFallRankConfigCategory Instance;

@@ -2,7 +2,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[MessageHandler(AppType.Area)]
+	[MessageHandler(AppType.RegionServer)]
 	public class AreaServiceMessageHandler : AMHandler<AreaServiceMessage>
 	{
 		/// <summary>
@@ -39,7 +39,7 @@ namespace ETHotfix
 		}
 	}
 
-	[MessageHandler(AppType.Area)]
+	[MessageHandler(AppType.RegionServer)]
 	public class AreaServiceRelayMessageHandler : AMHandler<AreaServiceRelayMessage>
 	{
 		protected override async ETTask Run(Session session, AreaServiceRelayMessage message)

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[MessageHandler(AppType.Area)]
+	[MessageHandler(AppType.RegionServer)]
 	public class AreaRelayMessageHandler : AMHandler<AreaRelayMessage>
 	{
 		protected override async ETTask Run(Session session, AreaRelayMessage message)
@@ -66,7 +66,7 @@ namespace ETHotfix
 		}
 	}
 
-	[MessageHandler(AppType.Area)]
+	[MessageHandler(AppType.RegionServer)]
 	public class AreaRelayRequestHandler : AMRpcHandler<AreaRelayRequest, InnerResponse>
 	{
 		protected override async ETTask Run(Session session, AreaRelayRequest request, InnerResponse response, Action reply)

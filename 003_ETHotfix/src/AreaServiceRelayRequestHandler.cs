@@ -7,7 +7,7 @@ namespace ETHotfix
     /// <summary>
     /// 跨服服务跨服转发请求
     /// </summary>
-    [MessageHandler(AppType.Area)]
+    [MessageHandler(AppType.RegionServer)]
     public class AreaServiceRelayRequestHandler : AMRpcHandler<AreaServiceRelayRequest, InnerResponse>
     {
         protected override async ETTask Run(Session session, AreaServiceRelayRequest request, InnerResponse response, Action reply)

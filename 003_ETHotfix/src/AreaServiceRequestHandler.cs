@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.Area)]
+    [MessageHandler(AppType.RegionServer)]
     public class AreaServiceRequestHandler : AMRpcHandler<AreaServiceRequest, InnerResponse>
     {
         protected override async ETTask Run(Session session, AreaServiceRequest request, InnerResponse response, Action reply)

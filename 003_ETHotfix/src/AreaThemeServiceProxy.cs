@@ -7,7 +7,7 @@ namespace ETHotfix
     /// Registered as play service 2 on the Area app. All theme handlers live in the shared
     /// AreaThemeService, which this proxy looks up or creates by Id.
     /// </summary>
-    [PlayServiceProxy(AppType.Area, 2)]
+    [PlayServiceProxy(AppType.RegionServer, 2)]
     public class AreaThemeServiceProxy: AreaPlayServiceProxy
     {
         override public IPlayService Provider

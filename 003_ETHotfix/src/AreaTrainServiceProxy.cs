@@ -6,16 +6,16 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [PlayServiceProxy(AppType.Gameplay, 11)]
-    [PlayServiceProxy(AppType.Gameplay, 12)]
-    [PlayServiceProxy(AppType.Gameplay, 13)]
-    [PlayServiceProxy(AppType.Gameplay, 14)]
-    [PlayServiceProxy(AppType.Gameplay, 15)]
-    [PlayServiceProxy(AppType.Gameplay, 16)]
-    [PlayServiceProxy(AppType.Gameplay, 17)]
-    [PlayServiceProxy(AppType.Gameplay, 18)]
-    [PlayServiceProxy(AppType.Gameplay, 19)]
-    [PlayServiceProxy(AppType.Gameplay, 20)]
+    [PlayServiceProxy(AppType.RegionServer, 11)]
+    [PlayServiceProxy(AppType.RegionServer, 12)]
+    [PlayServiceProxy(AppType.RegionServer, 13)]
+    [PlayServiceProxy(AppType.RegionServer, 14)]
+    [PlayServiceProxy(AppType.RegionServer, 15)]
+    [PlayServiceProxy(AppType.RegionServer, 16)]
+    [PlayServiceProxy(AppType.RegionServer, 17)]
+    [PlayServiceProxy(AppType.RegionServer, 18)]
+    [PlayServiceProxy(AppType.RegionServer, 19)]
+    [PlayServiceProxy(AppType.RegionServer, 20)]
     public class AreaTrainServiceProxy : AreaPlayServiceProxy
     {
         protected AreaTrainService self;

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Arena shop category, loaded from the Shop folder for client, game server and robot.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class ArenaShopConfigCategory : PlayShopConfigCategory
     {
         public static ArenaShopConfigCategory Instance;

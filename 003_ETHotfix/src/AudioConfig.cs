@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Loaded only on the client; servers and robots get no Instance for this table.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client)]
+    [ETModel.Config(ETModel.AppType.ClientH)]
     public class AudioConfigCategory : ETModel.ACategory<AudioConfig>
     {
         public static AudioConfigCategory Instance;

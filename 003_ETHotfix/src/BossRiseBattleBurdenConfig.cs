@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Table of boss battle burden settings, loaded for client, game server and robot.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class BossRiseBattleBurdenConfigCategory : ETModel.ACategory<BossRiseBattleBurdenConfig>
     {
         public static BossRiseBattleBurdenConfigCategory Instance;

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// Boss lineup table, loaded from the Theme folder.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Client | ETModel.AppType.GameSvr | ETModel.AppType.Robot)]
+    [ETModel.Config(ETModel.AppType.ClientH | ETModel.AppType.GameServer | ETModel.AppType.Robot)]
     public class BossRiseBattleConfigCategory : ETModel.ACategory<BossRiseBattleConfig>
     {
         public static BossRiseBattleConfigCategory Instance;

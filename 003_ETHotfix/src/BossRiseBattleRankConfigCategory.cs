@@ -3,10 +3,10 @@ using System;
 namespace ETHotfix
 {
     /// <summary>
-    /// Loaded only for AppType.Server, unlike the other boss tables; clients and robots get no
+    /// Loaded only for AppType.GameServer, unlike the other boss tables; clients and robots get no
     /// Instance.
     /// </summary>
-    [ETModel.Config(ETModel.AppType.Server)]
+    [ETModel.Config(ETModel.AppType.GameServer)]
     public class BossRiseBattleRankConfigCategory : RankGroupBonusConfigCategory
     {
         public static BossRiseBattleRankConfigCategory Instance;

@@ -213,7 +213,7 @@ namespace ETHotfix
     {
         public override void Run(long now, int hour)
         {
-            if (!AppTypeHelper.Is(App.AppType, AppType.ZoneInit))
+            if (!AppTypeHelper.Is(App.AppType, AppType.CrossServer))
             {
                 return;
             }
@@ -226,7 +226,7 @@ namespace ETHotfix
     {
         public override void Run()
         {
-            if (!AppTypeHelper.Is(App.AppType, AppType.ZoneInit))
+            if (!AppTypeHelper.Is(App.AppType, AppType.CrossServer))
             {
                 return;
             }

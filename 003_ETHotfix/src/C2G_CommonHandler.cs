@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.Gate)]
+    [MessageHandler(AppType.GameServer)]
     public class C2G_CommonHandler : AMRpcHandler<C2G_Common, G2C_Common>
     {
         protected override async ETTask Run(Session session, C2G_Common request, G2C_Common response, Action reply)

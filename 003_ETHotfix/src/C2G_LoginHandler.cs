@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.Gate)]
+    [MessageHandler(AppType.GameServer)]
     public class C2G_LoginHandler : AMRpcHandler<C2G_Login, G2C_Login>
     {
         protected override async ETTask Run(Session session, C2G_Login request, G2C_Login response, Action reply)

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.Gate)]
+    [MessageHandler(AppType.GameServer)]
     public class C2G_LogoutHandler : AMHandler<C2G_Logout>
     {
         protected override async ETTask Run(Session session, C2G_Logout message)

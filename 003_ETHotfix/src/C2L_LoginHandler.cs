@@ -3,7 +3,7 @@ using System.Net;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.LoginRealm)]
+    [MessageHandler(AppType.LoginServer)]
     public class C2L_LoginHandler : AMRpcHandler<C2L_Login, L2C_Login>
     {
         protected override async ETTask Run(Session session, C2L_Login request, L2C_Login response, Action reply)

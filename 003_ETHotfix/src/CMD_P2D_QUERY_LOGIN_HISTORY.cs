@@ -6,7 +6,7 @@ namespace ETHotfix
     /// This handler is registered only on Dist servers and forwards the login history query to the
     /// dist component singleton.
     /// </summary>
-    [MessageHandler(AppType.Dist)]
+    [MessageHandler(AppType.DistServer)]
     public class CMD_P2D_QUERY_LOGIN_HISTORY : AInnerCommand
     {
         public override ushort MsgID => 3001;

@@ -7,7 +7,7 @@ namespace ETHotfix
 	/// Registered for the client app type only, so this table is loaded in the client and not in
 	/// other app types.
 	/// </summary>
-	[ConfigAttribute(AppType.Client)]
+	[ConfigAttribute(AppType.ClientH)]
 	public class CarnivalHeroConfig_01Category : ThemeConfigCategory
 	{
 		/// <summary>

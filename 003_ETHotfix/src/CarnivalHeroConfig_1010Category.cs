@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// <summary>
 	/// Registered for the client app type only.
 	/// </summary>
-	[ConfigAttribute(AppType.Client)]
+	[ConfigAttribute(AppType.ClientH)]
 	public class CarnivalHeroConfig_1010Category : ThemeConfigCategory
 	{
 		/// <summary>

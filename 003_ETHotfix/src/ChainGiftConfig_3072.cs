@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// The flags are combined with |, so this one category is marked for client, server, game tool
 	/// and robot alike.
 	/// </summary>
-	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	[Config(AppType.ClientH | AppType.GameServer | AppType.ClientH | AppType.Robot)]
 	public class ChainGiftConfig_3072Category : ChainGiftConfigCategory
 	{
 		/// <summary>

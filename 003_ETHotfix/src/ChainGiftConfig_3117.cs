@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// <summary>
 	/// The flags are joined with |, so one category serves client, server, game tool and robot.
 	/// </summary>
-	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	[Config(AppType.ClientH | AppType.GameServer | AppType.ClientH | AppType.Robot)]
 	public class ChainGiftConfig_3117Category : ChainGiftConfigCategory
 	{
 		/// <summary>

@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// <summary>
 	/// Flags joined with | mark this category for client, server, game tool and robot together.
 	/// </summary>
-	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	[Config(AppType.ClientH | AppType.GameServer | AppType.ClientH | AppType.Robot)]
 	public class ChainGiftConfig_3120Category : ChainGiftConfigCategory
 	{
 		/// <summary>

@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// The flags are combined with |, marking this category for client, server, game tool and
 	/// robot.
 	/// </summary>
-	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	[Config(AppType.ClientH | AppType.GameServer | AppType.ClientH | AppType.Robot)]
 	public class ChainGiftConfig_3160Category : ChainGiftConfigCategory
 	{
 		/// <summary>

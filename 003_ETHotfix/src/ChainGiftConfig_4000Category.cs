@@ -2,7 +2,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config(AppType.Client | AppType.Server | AppType.GameTool | AppType.Robot)]
+	[Config(AppType.ClientH | AppType.GameServer | AppType.ClientH | AppType.Robot)]
 	public class ChainGiftConfig_4000Category : ChainGiftConfigCategory
 	{
 		public static ChainGiftConfig_4000Category Instance;

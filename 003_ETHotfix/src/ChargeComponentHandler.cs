@@ -6,7 +6,7 @@ namespace ETHotfix
     /// These two commands register under the Login app type, while the rest of this file registers
     /// under Parallel.
     /// </summary>
-    [MessageHandler(AppType.Login)]
+    [MessageHandler(AppType.LoginServer)]
 	public class CMD_C2G_NOTIFY_CHARGED : AInnerCommand
 	{
 		public override ushort MsgID => 7005;
@@ -18,7 +18,7 @@ namespace ETHotfix
 		}
     }
 
-    [MessageHandler(AppType.Login)]
+    [MessageHandler(AppType.LoginServer)]
     public class CMD_C2G_REQUEST_REWARD : AInnerCommand
     {
         public override ushort MsgID => 7017;
@@ -34,7 +34,7 @@ namespace ETHotfix
     /// This command calls LoginComponentSystem.CMD_L2G_QUERY_LOGIN_ROLE, which is the same code
     /// path as message 4011, not the 4008 role info query.
     /// </summary>
-    [MessageHandler(AppType.Parallel)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_P2G_QUERY_ROLE_INFO : AInnerCommand
     {
         public override ushort MsgID => 3008;
@@ -50,7 +50,7 @@ namespace ETHotfix
     /// This handler and the next two route shop charge checks, order building and refunds to the
     /// shared charge component singleton.
     /// </summary>
-    [MessageHandler(AppType.Parallel)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_P2G_EMALL_CHECK_CHARGE : AInnerCommand
     {
         public override ushort MsgID => 3003;
@@ -62,7 +62,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.Parallel)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_P2G_EMALL_BUILD_ORDER : AInnerCommand
     {
         public override ushort MsgID => 3004;
@@ -77,7 +77,7 @@ namespace ETHotfix
     /// <summary>
     /// The refund is a command, not a notice, so the caller receives the charge system's result.
     /// </summary>
-    [MessageHandler(AppType.Parallel)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_P2G_STORE_REFUND : AInnerCommand
     {
         public override ushort MsgID => 3007;

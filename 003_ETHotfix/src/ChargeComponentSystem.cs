@@ -721,7 +721,7 @@ namespace ETHotfix
                 return;
             }
 
-            var ret = await InnerCommand.Send(AppType.AccountR, 5005, new DData
+            var ret = await InnerCommand.Send(AppType.ChargeServer, 5005, new DData
             {
                 ["role"] = role.Guid,
                 ["id"] = config.Id
@@ -771,7 +771,7 @@ namespace ETHotfix
 
         internal static async ETVoid OnOrderConsumed(Role role, string billNo, string orderId)
         {
-            var ret = await InnerCommand.Send(AppType.AccountR, 5006, new DData("billNo", billNo));
+            var ret = await InnerCommand.Send(AppType.ChargeServer, 5006, new DData("billNo", billNo));
 
             if (!ErrType.IsSuccess(ret))
             {
@@ -1002,7 +1002,7 @@ namespace ETHotfix
                     }
                 }
 
-            return await InnerCommand.Send(AppType.AccountR, 5007, args);
+            return await InnerCommand.Send(AppType.ChargeServer, 5007, args);
         }
 
         /// <summary>
@@ -1068,7 +1068,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            return await InnerCommand.Send(AppType.AccountR, 5008, args);
+            return await InnerCommand.Send(AppType.ChargeServer, 5008, args);
         }
 
 

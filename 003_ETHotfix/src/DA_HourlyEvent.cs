@@ -11,7 +11,7 @@ namespace ETHotfix
     {
         public override void Run(long now, int hour)
         {
-            if (hour == 1 && AppTypeHelper.Is(App.AppType, AppType.Game))
+            if (hour == 1 && AppTypeHelper.Is(App.AppType, AppType.GameServer))
             {
             }
         }

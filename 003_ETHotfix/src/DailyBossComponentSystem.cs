@@ -17,7 +17,7 @@ namespace ETHotfix
         public override void Run()
         {
             // Only zone processes handle the daily roll.
-            if (!App.AppType.Is(AppType.Zone))
+            if (!App.AppType.Is(AppType.CrossServer))
                 return;
             DailyBossComponent.Instance.OnDailyEvent();
         }

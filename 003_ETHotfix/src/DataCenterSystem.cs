@@ -14,7 +14,7 @@ namespace ETHotfix
         /// <returns></returns>
         public static async ETTask<DData> TrySetName(this DataCenterComponent self, string guid, string name)
         {
-            var ret = await InnerCommand.Send(AppType.DataCenter, ErrCode.IC_SetName, new DData("guid", guid, "name", name));
+            var ret = await InnerCommand.Send(AppType.CenterServer, ErrCode.IC_SetName, new DData("guid", guid, "name", name));
 
             if (ErrType.IsSuccess(ret))
             {
@@ -33,7 +33,7 @@ namespace ETHotfix
         {
             // Sends the same command code as the name-to-guid lookup, told apart only by passing
             // "guid" instead of "name".
-            var ret = await InnerCommand.Send(AppType.DataCenter, ErrCode.IC_GetGuidByName, new DData("guid", guid));
+            var ret = await InnerCommand.Send(AppType.CenterServer, ErrCode.IC_GetGuidByName, new DData("guid", guid));
             if (!ErrType.IsSuccess(ret))
             {
                 // Null means the lookup failed, not that the player has no name.
@@ -49,7 +49,7 @@ namespace ETHotfix
         /// <returns></returns>
         public static async ETTask<string> GetGuidByName(this DataCenterComponent self, string name)
         {
-            var ret = await InnerCommand.Send(AppType.DataCenter, ErrCode.IC_GetGuidByName, new DData("name", name));
+            var ret = await InnerCommand.Send(AppType.CenterServer, ErrCode.IC_GetGuidByName, new DData("name", name));
             if (!ErrType.IsSuccess(ret))
             {
                 return null;
@@ -85,7 +85,7 @@ namespace ETHotfix
             reqArgs.Set("time", DateMgr.Game.Now);
             reqArgs.Set("group", App.GetConfig<GameServerConfig>().Group);
             //请求数据中心激活兑换码
-            var ret = await InnerCommand.Send(AppType.DataCenter, ErrCode.IC_ExchangeGiftCode, reqArgs);
+            var ret = await InnerCommand.Send(AppType.CenterServer, ErrCode.IC_ExchangeGiftCode, reqArgs);
             if (!ErrType.IsSuccess(ret))
             {
                 return ret;
@@ -126,7 +126,7 @@ namespace ETHotfix
             reqArgs.Set("group", App.GetConfig<GameServerConfig>().Group);
             reqArgs.Set("share", isShare);
             //请求数据中心激活兑换码
-            var ret = await InnerCommand.Send(AppType.DataCenter, ErrCode.IC_ExchangeChannelCode, reqArgs);
+            var ret = await InnerCommand.Send(AppType.CenterServer, ErrCode.IC_ExchangeChannelCode, reqArgs);
             if (!ErrType.IsSuccess(ret))
             {
                 return ret;

@@ -206,14 +206,14 @@ namespace ETHotfix
 
 		public static async ETTask Init(this DebugComponent self)
 		{
-			if (!AppTypeHelper.Is(App.AppType, AppType.PublicServer | AppType.CrossServer | AppType.OuterServer))
+			if (!AppTypeHelper.Is(App.AppType, AppType.GameServer | AppType.CrossServer | AppType.RegionServer))
 				return;
 			// Restoring only happens at DebugLevel 4; each app type reads its own Redis instance,
 			// so saved times don't mix between public, cross and region servers.
 			if (self.DebugLevel >= 4)
 			{
 				string time;
-				if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+				if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 					time = await Redis.COMMON.GetHashAsync(HASH_KEY, "time");
 				else if (AppTypeHelper.Is(App.AppType, AppType.CrossServer))
 					time = await Redis.CROSS.GetHashAsync(HASH_KEY, "time");
@@ -241,11 +241,11 @@ namespace ETHotfix
 		/// </summary>
 		public static async ETTask Unload(this DebugComponent self)
 		{
-			if (!AppTypeHelper.Is(App.AppType, AppType.PublicServer | AppType.CrossServer | AppType.OuterServer))
+			if (!AppTypeHelper.Is(App.AppType, AppType.GameServer | AppType.CrossServer | AppType.RegionServer))
 				return;
 			if (self.DebugLevel >= 4)
 			{
-				if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+				if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 					await Redis.COMMON.SafeSetHashAsync(HASH_KEY, "time", DateMgr.Game.GetMillisecond().ToString());
 				else if (AppTypeHelper.Is(App.AppType, AppType.CrossServer))
 					await Redis.CROSS.SafeSetHashAsync(HASH_KEY, "time", DateMgr.Game.GetMillisecond().ToString());
@@ -261,9 +261,9 @@ namespace ETHotfix
 		/// </summary>
 		public static async ETTask SaveTimeAsync(this DebugComponent self)
 		{
-			if (AppTypeHelper.Is(App.AppType, AppType.PublicServer | AppType.CrossServer | AppType.OuterServer))
+			if (AppTypeHelper.Is(App.AppType, AppType.GameServer | AppType.CrossServer | AppType.RegionServer))
 			{
-				if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+				if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 					await Redis.COMMON.SafeSetHashAsync(HASH_KEY, "time", DateMgr.Game.GetMillisecond().ToString());
 				else if (AppTypeHelper.Is(App.AppType, AppType.CrossServer))
 					await Redis.CROSS.SafeSetHashAsync(HASH_KEY, "time", DateMgr.Game.GetMillisecond().ToString());
@@ -489,7 +489,7 @@ namespace ETHotfix
 		{
 			if (second != 0)
 			{
-				if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+				if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 				{
 					self.AddShiftTime(second);
 				}
@@ -505,7 +505,7 @@ namespace ETHotfix
 
 		public static ETTask<DData> SetAllShiftTime(this DebugComponent self, long second)
 		{
-			if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+			if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 			{
 				self.SetShiftTime(second);
 			}
@@ -520,7 +520,7 @@ namespace ETHotfix
 
 		public static ETTask<DData> SetAllTimeScale(this DebugComponent self, int scale)
 		{
-			if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+			if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 			{
 				self.SetTimeScale(scale);
 			}
@@ -538,7 +538,7 @@ namespace ETHotfix
 		/// </summary>
 		public static ETTask<DData> ResetAllTime(this DebugComponent self)
 		{
-			if (AppTypeHelper.Is(App.AppType, AppType.PublicServer))
+			if (AppTypeHelper.Is(App.AppType, AppType.GameServer))
 			{
 				self.ResetTime();
 			}

@@ -36,7 +36,7 @@ namespace ETHotfix
 
         private void ReloadGame()
         {
-            if (!App.AppType.Is(AppType.Game))
+            if (!App.AppType.Is(AppType.GameServer))
                 return;
             
             SingleComponent<PlayServiceComponent>.Instance.Load();
@@ -44,7 +44,7 @@ namespace ETHotfix
 
         private void ReloadRegion()
         {
-            if (!App.AppType.Is(AppType.Region))
+            if (!App.AppType.Is(AppType.RegionServer))
                 return;
             
             SingleComponent<AreaPlayServiceComponent>.Instance.Load();

@@ -9,7 +9,7 @@ namespace ETHotfix
         {
             // The Daily event fires in every process, but this reset is only meant for zone
             // servers.
-            if (!App.AppType.Is(AppType.Zone))
+            if (!App.AppType.Is(AppType.CrossServer))
             {
                 return;
             }

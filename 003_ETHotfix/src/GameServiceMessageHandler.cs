@@ -6,7 +6,7 @@ namespace ETHotfix
     /// <summary>
     /// 游戏服服务消息
     /// </summary>
-    [MessageHandler(AppType.Gate)]
+    [MessageHandler(AppType.GameServer)]
     public class GameServiceMessageHandler : AMHandler<GameServiceMessage>
     {
         protected override async ETTask Run(Session session, GameServiceMessage message)

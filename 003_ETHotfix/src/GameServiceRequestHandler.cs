@@ -6,7 +6,7 @@ namespace ETHotfix
     /// <summary>
     /// 游戏服务器服务请求
     /// </summary>
-    [MessageHandler(AppType.Gate)]
+    [MessageHandler(AppType.GameServer)]
     public class GameServiceRequestHandler : AMRpcHandler<GameServiceRequest, InnerResponse>
     {
         protected override async ETTask Run(Session session, GameServiceRequest request, InnerResponse response, Action reply)

@@ -4,7 +4,7 @@ using ETModel;
 namespace ETHotfix
 {
 	// ReSharper disable once InconsistentNaming
-	[PlayServiceProxy(AppType.Game, (int) AreaType.GodFall)]
+	[PlayServiceProxy(AppType.GameServer, (int) AreaType.GodFall)]
 	public class GodFallServiceProxy : GamePlayServiceProxy
 	{
 		/// <summary>

@@ -14,7 +14,7 @@ namespace ETHotfix
 		{
 			if (hour == 1)
 			{
-				if (App.AppType.Is(AppType.HA))
+				if (App.AppType.Is(AppType.GameServer))
 				{
 					DoAction(now);
 				}

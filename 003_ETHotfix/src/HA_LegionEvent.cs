@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// <summary>
 	/// Registered as a scheduled task only for HA apps.
 	/// </summary>
-	[TimeTask(AppType.HA)]
+	[TimeTask(AppType.GameServer)]
 	public class HA_LegionEvent: ATimeTask
 	{
 		public override string Name => nameof(HA_LegionEvent);

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)(AppType.Client))]
+	[Config((int)(AppType.ClientH))]
 	public partial class HandBookTaskConfigCategory: ACategory<HandBookTaskConfig>
 	{
         public override System.Type ConfigType { get { return typeof(HandBookTaskConfig); } }

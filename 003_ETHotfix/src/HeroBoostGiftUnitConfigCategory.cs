@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)(AppType.Client))]
+	[Config((int)(AppType.ClientH))]
 	public partial class HeroBoostGiftUnitConfigCategory: ACategory<HeroBoostGiftUnitConfig>
 	{
         public override System.Type ConfigType { get { return typeof(HeroBoostGiftUnitConfig); } }

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)(AppType.Client))]
+	[Config((int)(AppType.ClientH))]
 	public partial class HeroSpiritConfigCategory: ACategory<HeroSpiritConfig>
 	{
         public override System.Type ConfigType { get { return typeof(HeroSpiritConfig); } }

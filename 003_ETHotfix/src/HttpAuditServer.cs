@@ -7,7 +7,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [HttpHandler(AppType.Manager, "/audit/")]
+    [HttpHandler(AppType.ManagerServer, "/audit/")]
     public class HttpAuditServer : AHttpHandler
     {
         public const string AppSecret = "YOUR_APP_SECRET";

@@ -9,7 +9,7 @@ namespace ETHotfix
 	/// channel means one more route with its store name.
 	/// </summary>
 	[Obsolete("充值回调调整为通过代理服转发，请使用HttpChargeService")]
-	[HttpHandler(AppType.Charge, "/charge/")]
+	[HttpHandler(AppType.ChargeServer, "/charge/")]
 	public class HttpChargeServer : AHttpHandler
 	{
 		[Get("fake"), Post("fake")]

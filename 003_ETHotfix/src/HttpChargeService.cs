@@ -13,7 +13,7 @@ namespace ETHotfix
     /// <summary>
     /// 充值服务器
     /// </summary>
-    [HttpHandler(AppType.Charge, "/store/")]
+    [HttpHandler(AppType.ChargeServer, "/store/")]
     public class HttpChargeService : AHttpHandler
     {
         #region Fake

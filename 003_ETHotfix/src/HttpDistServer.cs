@@ -10,7 +10,7 @@ namespace ETHotfix
     /// <summary>
     /// HTTP分服器
     /// </summary>
-    [HttpHandler(AppType.Dist, "/Dist/")]
+    [HttpHandler(AppType.DistServer, "/Dist/")]
     public class HttpDistServer: AHttpHandler
     {
         private static readonly string[] lua_LoginKeys = new []

@@ -6,7 +6,7 @@ namespace ETHotfix
     /// <summary>
     /// HTTP版本服
     /// </summary>
-    [HttpHandler(AppType.Dist, "/Version/")]
+    [HttpHandler(AppType.DistServer, "/Version/")]
     public class HttpVersionServer: AHttpHandler
     {
         [Get]

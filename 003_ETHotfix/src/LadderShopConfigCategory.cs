@@ -2,7 +2,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [Config((int)(AppType.Main))]
+    [Config((int)(AppType.GameServer))]
     public class LadderShopConfigCategory : PlayShopConfigCategory
     {
         protected override void OnInitialized()

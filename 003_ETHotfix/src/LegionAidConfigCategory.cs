@@ -4,7 +4,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)(AppType.Main))]
+	[Config((int)(AppType.GameServer))]
 	public class LegionAidConfigCategory : ACategory<LegionAidConfig>
 	{
         /// <summary>

@@ -3,7 +3,7 @@ using ETModel;
 using System.Linq;
 namespace ETHotfix
 {
-	[Config((int)(AppType.Main))]
+	[Config((int)(AppType.GameServer))]
 	public class LegionBossBuffConfigCategory : ACategory<LegionBossBuffConfig>
 	{
 		/// <summary>

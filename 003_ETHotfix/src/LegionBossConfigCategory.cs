@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)(AppType.Main))]
+	[Config((int)(AppType.GameServer))]
 	public class LegionBossConfigCategory : ACategory<LegionBossConfig>
 	{
 		//获取关卡配置

@@ -40,7 +40,7 @@ namespace ETHotfix
 		}
 	}
 
-	[Config((int)AppType.Main)]
+	[Config((int)AppType.GameServer)]
 	public class LegionMemberBoxConfigCategory : ACategory<LegionMemberBoxConfig>
 	{
 		/// <summary>

@@ -10,7 +10,7 @@ namespace ETHotfix
 	{
 		public override void Run()
 		{
-			if (!AppTypeHelper.Is(App.AppType, AppType.Realm))
+			if (!AppTypeHelper.Is(App.AppType, AppType.GameServer))
 				return;
 			LegionSystem.OnDaily(SingleComponent<LegionComponent>.Instance);
 		}

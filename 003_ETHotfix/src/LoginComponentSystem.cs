@@ -59,7 +59,7 @@ namespace ETHotfix
 		public static async ETTask<DData> CMD_G2L_UNBIND_ROLE(this LoginComponent self, Role role)
         {
 			DData args = new DData("account", role.SerProfile.Account, "dist", role.Figure.DistId, "role", role.Guid);
-			return await InnerCommand.Send(AppType.Login, InnerOperation.LOGIN_AUTH_UNBIND_ROLE, args);
+			return await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_UNBIND_ROLE, args);
 		}
 
 		public static async ETTask<DData> CMD_ACCOUNT_BIND(this LoginComponent self, Role role, DData args)
@@ -71,7 +71,7 @@ namespace ETHotfix
 			}
 			ChannelHelper.FormatAccount(account, App.Options.Channel);
 			DData addition = new DData("account", account, "role", role.Guid, "dist", role.Figure.DistId);
-			DData result = await InnerCommand.Send(AppType.Login, InnerOperation.LOGIN_AUTH_BIND_ACCOUNT, addition);
+			DData result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_BIND_ACCOUNT, addition);
 			return result;
 		}
 
@@ -87,7 +87,7 @@ namespace ETHotfix
 			ChannelHelper.FormatAccount(account, App.Options.Channel);
 			//第一步：解除绑定
 			DData addition = new DData("account", account, "dist", args.QueryInt("dist"), "role", args.QueryString("role"));
-			DData result = await InnerCommand.Send(AppType.Login, InnerOperation.LOGIN_AUTH_UNBIND_ROLE, addition);
+			DData result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_UNBIND_ROLE, addition);
 			// Step two only runs if the unbind succeeded, and the local account changes only after
 			// both steps succeed.
 			if (!ErrType.IsSuccess(result))//失败
@@ -96,7 +96,7 @@ namespace ETHotfix
             }
 			//第二步：绑定
 			addition = new DData("account", role.Player.Account, "target", account, "role", role.Guid, "dist", role.Figure.DistId);
-			result = await InnerCommand.Send(AppType.Login, InnerOperation.LOGIN_AUTH_BIND_TRANSFER, addition);
+			result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_BIND_TRANSFER, addition);
 			if (!ErrType.IsSuccess(result))
 			{
 				return result;
@@ -125,7 +125,7 @@ namespace ETHotfix
 			}
 			ChannelHelper.FormatAccount(account, App.Options.Channel);
 			DData addition = new DData("account", sender, "target", account, "role", role.Guid, "dist", role.Figure.DistId);
-			DData result = await InnerCommand.Send(AppType.Login, InnerOperation.LOGIN_AUTH_BIND_TRANSFER, addition);
+			DData result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_BIND_TRANSFER, addition);
 			if (!ErrType.IsSuccess(result))
 			{
 				return result;

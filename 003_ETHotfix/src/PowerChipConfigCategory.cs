@@ -8,7 +8,7 @@ using ETModel;
 	/// Grouped by Attr when loaded, so summing one attribute over levels never scans the whole
 	/// table.
 	/// </summary>
-	[ConfigAttribute((int) AppType.All | (int) AppType.Robot)]
+	[ConfigAttribute((int) AppType.AllServer | (int) AppType.Robot)]
     public class PowerChipConfigCategory : ACategory<PowerChipConfig>
     {
 	    private Dictionary<string, List<PowerChipConfig>> m_Dictionary;

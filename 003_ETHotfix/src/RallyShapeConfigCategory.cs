@@ -7,7 +7,7 @@ namespace ETHotfix
     /// <summary>
     /// Rows are indexed by Group and then No so that one lookup picks a shape.
     /// </summary>
-    [ConfigAttribute((int) AppType.All | (int) AppType.Robot)]
+    [ConfigAttribute((int) AppType.AllServer | (int) AppType.Robot)]
     public class RallyShapeConfigCategory : ACategory<RallyShapeConfig>
     {
         private Dictionary<int, Dictionary<int, RallyShapeConfig>> m_Groups;

@@ -8,7 +8,7 @@ namespace ETHotfix
     /// <summary>
     /// Indexes ranks by label, and keeps a list of ranks that have achievements.
     /// </summary>
-    [ConfigAttribute((int) AppType.All | (int) AppType.Robot)]
+    [ConfigAttribute((int) AppType.AllServer | (int) AppType.Robot)]
     public class RankConfigCategory : ACategory<RankConfig>
     {
         public static RankConfigCategory Instance;

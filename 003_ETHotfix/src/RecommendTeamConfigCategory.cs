@@ -4,7 +4,7 @@ using ETModel;
 
  namespace ETHotfix
 {
-	[ConfigAttribute((int) AppType.All | (int) AppType.Robot)]
+	[ConfigAttribute((int) AppType.AllServer | (int) AppType.Robot)]
     public class RecommendTeamConfigCategory : ACategory<RecommendTeamConfig>
     {
         private Dictionary<int, RecommendTeamConfig> m_RecommendTeamDict;

@@ -245,7 +245,7 @@ namespace ETHotfix
         {
             public override void Run()
             {
-                if (!AppTypeHelper.Is(App.AppType, AppType.Gate))
+                if (!AppTypeHelper.Is(App.AppType, AppType.GameServer))
                 {
                     return;
                 }

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[ConfigAttribute((int) AppType.All | (int) AppType.Robot)]
+	[ConfigAttribute((int) AppType.AllServer | (int) AppType.Robot)]
 	public class RedPacketConfigCategory : ACategory<RedPacketConfig>
 	{
 		public static RedPacketConfigCategory Instance;

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.Zone)]
+    [MessageHandler(AppType.CrossServer)]
     public class RelayMessageHandler: AMHandler<RelayMessage>
     {
         protected override async ETTask Run(Session session, RelayMessage message)

@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.Zone)]
+    [MessageHandler(AppType.CrossServer)]
     public class RelayRequestHandler: AMRpcHandler<RelayRequest,RelayResponse>
     {
         protected override async ETTask Run(Session session, RelayRequest request, RelayResponse response, Action reply)

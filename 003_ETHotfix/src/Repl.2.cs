@@ -232,7 +232,7 @@ namespace ETHotfix
             };
             // Sent to the Login server as inner command 4012. The account is formatted with the
             // channel first, so the same raw account on different channels maps to different keys.
-            return InnerCommand.Send(AppType.Login, 4012, args);
+            return InnerCommand.Send(AppType.LoginServer, 4012, args);
         }
         public ETTask CreateCopyRole(string account, string password, string name, string copyName)
         {

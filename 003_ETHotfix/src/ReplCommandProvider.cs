@@ -346,7 +346,7 @@ namespace ETHotfix
             ServerResources.Initialize();
             ConfigComponentHelper.Load(SingleComponent<ConfigComponent>.Instance);
 
-            if (AppTypeHelper.Is(App.AppType, AppType.Manager))
+            if (AppTypeHelper.Is(App.AppType, AppType.ManagerServer))
             {
                 GiftCodeComponentSystem.Load(SingleComponent<GiftCodeComponent>.Instance);
             }
@@ -2257,7 +2257,7 @@ namespace ETHotfix
             if (config.IsZone)
             {
                 desc = "跨服";
-                if (!AppTypeHelper.Is(App.AppType, AppType.RankServer))
+                if (!AppTypeHelper.Is(App.AppType, AppType.CrossServer))
                 {
                     context.Print($"指定排行类型 [{config.Name}-{config.Id}] 不是{desc}排行");
                     return;
@@ -2383,7 +2383,7 @@ namespace ETHotfix
             }
 
             // Theme settlement requires a RankServer and a theme whose rank type is a zone rank.
-            if (!AppTypeHelper.Is(App.AppType, AppType.RankServer) || !RankConfig.IsZoneRank(config.Theme.RankType))
+            if (!AppTypeHelper.Is(App.AppType, AppType.CrossServer) || !RankConfig.IsZoneRank(config.Theme.RankType))
             {
                 context.Print($"活动[{themeId}-{config.Name}]排行结算仅支持战区结算");
                 return;
@@ -2426,7 +2426,7 @@ namespace ETHotfix
                 return;
             }
 
-            if (!AppTypeHelper.Is(App.AppType, AppType.RankServer) || !RankConfig.IsZoneRank(config.Theme.RankType))
+            if (!AppTypeHelper.Is(App.AppType, AppType.CrossServer) || !RankConfig.IsZoneRank(config.Theme.RankType))
             {
                 context.Print($"活动[{themeId}-{config.Name}]排行结算仅支持战区结算");
                 return;

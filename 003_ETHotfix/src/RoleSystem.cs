@@ -54,7 +54,7 @@ namespace ETHotfix
         public static async ETTask<int> GetRegistered()
         {
             DData d = new DData("dist", App.DistId);
-            DData reply = await InnerCommand.Send(AppType.Global, Opcode.I4007_AccountNum, d);
+            DData reply = await InnerCommand.Send(AppType.LoginServer, Opcode.I4007_AccountNum, d);
             return reply.QueryInt("num", 0);
         }
 
@@ -431,7 +431,7 @@ namespace ETHotfix
             d.Set("account", account.FormatAccount(GameChannel.Default));
             d.Set("dist", distId);
             d.Set("guid", guid);
-            DData res = await InnerCommand.Send(AppType.Global, Opcode.I4002_AccountGuid, d);
+            DData res = await InnerCommand.Send(AppType.LoginServer, Opcode.I4002_AccountGuid, d);
             if (!res.IsSuccess())
             {
                 Log.Warning($"创建账号({account})失败，原因：{res.GetErrorDesc()}");
@@ -449,7 +449,7 @@ namespace ETHotfix
             d.Set("idCard", App.TestIDCard);
             // Each account gets a freshly generated name so names differ.
             d.Set("name", BattleHelper.GetRobotName(IdGenerater.GenerateId())); // 王八的名字要不一样
-            DData res = await InnerCommand.Send(AppType.Account, Opcode.I2005_AccountCreate, d);
+            DData res = await InnerCommand.Send(AppType.AccountServer, Opcode.I2005_AccountCreate, d);
             if (!res.IsSuccess())
             {
                 Log.Warning($"创建账号({account})失败，原因：{res.GetErrorDesc()}");
@@ -463,7 +463,7 @@ namespace ETHotfix
             DData req = new DData(2);
             req.Set("account", account.FormatAccount(GameChannel.Default));
             req.Set("dist", App.DistId);
-            DData reply = await InnerCommand.Send(AppType.Global, Opcode.I4002_AccountGuid, req);
+            DData reply = await InnerCommand.Send(AppType.LoginServer, Opcode.I4002_AccountGuid, req);
             if (!reply.IsSuccess())
             {
                 Log.Warning($"创建账号({account})失败，原因：{reply.GetErrorDesc()}");

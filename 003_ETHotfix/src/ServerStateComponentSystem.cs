@@ -40,7 +40,7 @@ namespace ETHotfix
             var report = new ProgressReport("AppReload", 0, 100);
             report.Report(0.0D, "Begin");
 
-            if (App.AppType.Is(AppType.Battle))
+            if (App.AppType.Is(AppType.BattleServer))
             {
                 SingleComponent<BattleServerComponent>.Instance?.RefreshTask(0, true);
                 if (SingleEntity<BattleMgr>.Instance != null)
@@ -74,7 +74,7 @@ namespace ETHotfix
             await self.SetState(3);
             Log.Event("********* 正在停止相关服务 *********");
 
-            if (App.AppType.Is(AppType.Battle))
+            if (App.AppType.Is(AppType.BattleServer))
             {
                 SingleComponent<BattleServerComponent>.Instance?.RefreshTask(0, true);
                 if (SingleEntity<BattleMgr>.Instance != null)
@@ -107,13 +107,13 @@ namespace ETHotfix
         /// </summary>
         public static async ETTask SetOpenTime(this ServerStateComponent self, long time, bool open = false)
         {
-            if (!App.AppType.Is(AppType.Game)) return;
+            if (!App.AppType.Is(AppType.GameServer)) return;
             GameWorldSystem.SetOpenTime(GameWorld.I, time);
             await AsyncEvent.AppOpenTime.Publish();
 
             // The Login server is told the new opening time, and the state moves to 1 only when
             // open is set.
-            InnerCommand.Post(AppType.Login, 4001, new DData("dist", App.DistId, "time", App.OpenTime));
+            InnerCommand.Post(AppType.LoginServer, 4001, new DData("dist", App.DistId, "time", App.OpenTime));
 
             self.SyncOpenTime();
 
@@ -129,7 +129,7 @@ namespace ETHotfix
 
         public static void NotifyState(this ServerStateComponent self, int state)
         {
-            if (App.AppType.Is(AppType.Game))
+            if (App.AppType.Is(AppType.GameServer))
                 self.NotifyStateToLogin(state);
 
             self.NotifyStateToManager(state);
@@ -138,14 +138,14 @@ namespace ETHotfix
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static void NotifyStateToManager(this ServerStateComponent self, int state)
         {
-            InnerCommand.Post(AppType.Manager, 1001,
+            InnerCommand.Post(AppType.ManagerServer, 1001,
                 new DData("id", App.Config.AppId, "state", state));
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static void NotifyStateToLogin(this ServerStateComponent self, int state)
         {
-            InnerCommand.Post(AppType.Login, 4001,
+            InnerCommand.Post(AppType.LoginServer, 4001,
                 new DData("dist", App.DistId, "state", state, "time", App.OpenTime));
         }
 

@@ -11,7 +11,7 @@ namespace ETHotfix
 			// report runs once a day on one process.
 			if (hour == 1)
 			{
-				if(!App.AppType.Is(AppType.ExistService)) return;
+				if(!App.AppType.Is(AppType.GameServer)) return;
 				DoAction(now);
 			}
 		}

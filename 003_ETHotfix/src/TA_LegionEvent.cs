@@ -2,7 +2,7 @@ using System.Diagnostics;
 using ETModel;
 namespace ETHotfix
 {
-	[TimeTask(AppType.ExistService)]
+	[TimeTask(AppType.GameServer)]
 	public class TA_LegionEvent : ATimeTask
 	{
 		public override string Name

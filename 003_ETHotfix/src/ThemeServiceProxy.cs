@@ -2,7 +2,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[PlayServiceProxy(AppType.Game, (int)AreaType.Theme)]
+	[PlayServiceProxy(AppType.GameServer, (int)AreaType.Theme)]
 	public class ThemeServiceProxy : GamePlayServiceProxy
 	{
 		/// <summary>

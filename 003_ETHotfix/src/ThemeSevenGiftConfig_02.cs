@@ -7,7 +7,7 @@ namespace ETHotfix
 	/// The attribute registers this table for the client only. ConfigType and ConfigFile decide
 	/// which row type is built and which theme file it is loaded from.
 	/// </summary>
-	[Config(AppType.Client)]
+	[Config(AppType.ClientH)]
 	public	class ThemeSevenGiftConfig_02Category : ThemeConfigCategory
 	{
 		/// <summary>

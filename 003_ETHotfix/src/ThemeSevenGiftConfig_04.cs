@@ -7,7 +7,7 @@ namespace ETHotfix
 	/// Registered for the client only. ConfigType and ConfigFile pick the row type and the theme
 	/// file it loads from.
 	/// </summary>
-	[Config(AppType.Client)]
+	[Config(AppType.ClientH)]
 	public	class ThemeSevenGiftConfig_04Category : ThemeConfigCategory
 	{
 		/// <summary>

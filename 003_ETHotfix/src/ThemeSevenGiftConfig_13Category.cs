@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// <summary>
 	/// Registered for the client only. It loads the theme file named by ConfigFile.
 	/// </summary>
-	[Config(AppType.Client)]
+	[Config(AppType.ClientH)]
 	public	class ThemeSevenGiftConfig_13Category : ThemeConfigCategory
 	{
 		/// <summary>

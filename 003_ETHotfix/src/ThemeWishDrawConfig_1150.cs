@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// <summary>
 	/// Marked for both Server and ClientM app types, so column changes reach both.
 	/// </summary>
-	[Config(AppType.Server | AppType.ClientM)]
+	[Config(AppType.GameServer | AppType.ClientM)]
 	public class ThemeWishDrawConfig_1150Category : ThemeConfigCategory
 	{
 		/// <summary>

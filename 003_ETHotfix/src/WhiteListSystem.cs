@@ -280,11 +280,11 @@ namespace ETHotfix
             var args = new DData(nameof(value), value);
             if (dist)
             {
-                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.DistServer)), oper, args);
+                await WebAdminApi.Post(managerConfig.GetServers(AppType.LoginServer).Concat(managerConfig.GetServers(AppType.DistServer)), oper, args);
             }
             else
             {
-                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login), oper, args);
+                await WebAdminApi.Post(managerConfig.GetServers(AppType.LoginServer), oper, args);
             }
 
             return AdminResult.Success();
@@ -315,11 +315,11 @@ namespace ETHotfix
                 var args = new DData("value", key);
                 if (dist)
                 {
-                    await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.DistServer)), oper, args);
+                    await WebAdminApi.Post(managerConfig.GetServers(AppType.LoginServer).Concat(managerConfig.GetServers(AppType.DistServer)), oper, args);
                 }
                 else
                 {
-                    await WebAdminApi.Post(managerConfig.GetServers(AppType.Login), oper, args);
+                    await WebAdminApi.Post(managerConfig.GetServers(AppType.LoginServer), oper, args);
                 }
             }
             return result ?? AdminResult.Success();
@@ -341,11 +341,11 @@ namespace ETHotfix
             var managerConfig = App.Config.ManagerServer;
             if (dist)
             {
-                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login).Concat(managerConfig.GetServers(AppType.DistServer)), oper, new DData());
+                await WebAdminApi.Post(managerConfig.GetServers(AppType.LoginServer).Concat(managerConfig.GetServers(AppType.DistServer)), oper, new DData());
             }
             else
             {
-                await WebAdminApi.Post(managerConfig.GetServers(AppType.Login), oper, new DData());
+                await WebAdminApi.Post(managerConfig.GetServers(AppType.LoginServer), oper, new DData());
             }
 
             return AdminResult.Success();
@@ -610,7 +610,7 @@ namespace ETHotfix
             while (true)
             {
                 // DData.Empty is sent because the handler ignores its arguments.
-                result = await InnerCommand.Send(AppType.Manager, (ushort)InnerOpcode.CMD_A2M_LOAD_WHITELIST, DData.Empty);
+                result = await InnerCommand.Send(AppType.ManagerServer, (ushort)InnerOpcode.CMD_A2M_LOAD_WHITELIST, DData.Empty);
                 if (ErrType.IsSuccess(result))
                 {
                     break;

@@ -508,7 +508,7 @@ namespace ETHotfix
             DData datas;
             while (true)
             {
-                datas = await InnerCommand.Send(AppType.Manager, 1009, DData.Empty);
+                datas = await InnerCommand.Send(AppType.ManagerServer, 1009, DData.Empty);
                 if (ErrType.IsSuccess(datas))
                 {
                     break;

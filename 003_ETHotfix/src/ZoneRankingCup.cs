@@ -14,7 +14,7 @@ namespace ETHotfix
 		protected override long GetDefaultRankDate()
 		{
 			// On cup servers the local match timer is used; elsewhere the zone cup timer.
-			if (App.AppType.Is(AppType.Cup))
+			if (App.AppType.Is(AppType.GameServer))
 			{
 				return SingleComponent<CupMatchComponent>.Instance.Timer.StartTime;
 			}

@@ -33,7 +33,7 @@ namespace ETHotfix
 
 		protected override long GetDefaultRankDate()
 		{
-			if (App.AppType.Is(AppType.Cup))
+			if (App.AppType.Is(AppType.GameServer))
 			{
 				return SingleComponent<DailyBossComponent>.Instance.Version;
 			}

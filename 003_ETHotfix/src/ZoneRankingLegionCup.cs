@@ -13,7 +13,7 @@ namespace ETHotfix
 		protected string m_RankTitle = App.ToLocalize("Mail_LegionCupRankTitle");
 		protected override long GetDefaultRankDate()
 		{
-			if (App.AppType.Is(AppType.Cup))
+			if (App.AppType.Is(AppType.GameServer))
 			{
 				return SingleComponent<LegionCupMatchComponent>.Instance.Timer.StartTime;
 			}

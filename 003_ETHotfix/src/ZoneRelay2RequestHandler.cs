@@ -8,7 +8,7 @@ namespace ETHotfix
 	/// Fans one request out to a chosen list of districts and answers with a map from district id
 	/// to each district's reply or error.
 	/// </summary>
-	[MessageHandler(AppType.Zone)]
+	[MessageHandler(AppType.CrossServer)]
 	public class ZoneRelay2RequestHandler : AMRpcHandler<ZoneRelay2Request, ZoneRelayResponse>
 	{
 		protected override async ETTask Run(Session session, ZoneRelay2Request request, ZoneRelayResponse response, Action reply)

@@ -7,7 +7,7 @@ namespace ETHotfix
 	/// Fire-and-forget relay: DistId 0 broadcasts to every district in the zone, otherwise only the
 	/// named district receives it.
 	/// </summary>
-	[MessageHandler(AppType.Zone)]
+	[MessageHandler(AppType.CrossServer)]
 	public class ZoneRelayMessageHandler : AMHandler<ZoneRelayMessage>
 	{
 		protected override async ETTask Run(Session session, ZoneRelayMessage message)

@@ -8,7 +8,7 @@ namespace ETHotfix
 	/// Relays a request to one district, or with DistId 0 to all districts, and returns their
 	/// answers.
 	/// </summary>
-	[MessageHandler(AppType.Zone)]
+	[MessageHandler(AppType.CrossServer)]
 	public class ZoneRelayRequestHandler : AMRpcHandler<ZoneRelayRequest, ZoneRelayResponse>
 	{
 		protected override async ETTask Run(Session session, ZoneRelayRequest request, ZoneRelayResponse response, Action reply)

@@ -6,7 +6,7 @@ namespace ETHotfix
     /// Each handler class binds one numeric MsgID to one service call, and the attribute limits
     /// registration to the Zone app type. Two handlers must not share a MsgID on the same app type.
     /// </summary>
-    [MessageHandler(AppType.Zone)]
+    [MessageHandler(AppType.CrossServer)]
     public class CMD_G2CS_THEME_VOIDCLASH_QUERY_SCORE : AInnerCommand
     {
         public override ushort MsgID => 12022;
@@ -24,7 +24,7 @@ namespace ETHotfix
     /// <summary>
     /// This handler has the same shape as the score query, with its own MsgID.
     /// </summary>
-    [MessageHandler(AppType.Zone)]
+    [MessageHandler(AppType.CrossServer)]
     public class CMD_G2CS_THEME_VOIDCLASH_SETOLD : AInnerCommand
     {
         public override ushort MsgID => 12023;
