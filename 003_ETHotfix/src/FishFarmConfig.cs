@@ -1,6 +1,6 @@
 namespace ETHotfix
 {
-	public partial class FishFarmConfig: ETModel.IntGroupConfig
+	public partial class FishFarmConfig: IntGroupConfig
 	{
 		/// <summary>
 		/// A quality above 10 is stored with an extra digit, and dividing by 10 drops it. For

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// </summary>
     public class Shop_Common : AShopHandler
     {
-        public Shop_Common(ETModel.ShopsConfig config) : base(config)
+        public Shop_Common(ShopsConfig config) : base(config)
         {
         }
     }
