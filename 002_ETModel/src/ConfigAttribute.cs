@@ -14,6 +14,13 @@ namespace ETModel
         {
             this.Type = (AppType) type;
         }
+
+        /// <summary>
+        /// A bare [Config] table loads on every server role.
+        /// </summary>
+        public ConfigAttribute() : this((int)AppType.AllServer)
+        {
+        }
     }
 
     public static class AppTypeHelper
