@@ -272,7 +272,7 @@ namespace ETModel
         public static BonusInfo Build(DData data, string ktype = "BonusType", string kamount = "BonusNum", string kclassId = "BonusId", string kseed = "Seed", string kprop = "BonusProp")
         {
             return new BonusInfo(
-                data.QueryHEnum<ItemType>(ktype),
+                data.QueryEnum<ItemType>(ktype),
                 data.QueryInt(kamount, 0),
                 data.QueryInt(kclassId, 0),
                 data.QueryLong(kseed, 0),
@@ -303,7 +303,7 @@ namespace ETModel
                     continue;
                 }
 
-                ItemType type = data.QueryHEnum<ItemType>(ktype + index.ToString());
+                ItemType type = data.QueryEnum<ItemType>(ktype + index.ToString());
                 int classId = data.QueryInt(kclassId + index.ToString(), 0);
                 // An entry needs either a positive class id or a type; either one alone is
                 // accepted.
@@ -323,7 +323,7 @@ namespace ETModel
         public static BonusInfo Restore(DData data)
         {
             return new BonusInfo(
-                data.QueryHEnum<ItemType>("t"),
+                data.QueryEnum<ItemType>("t"),
                 data.QueryInt("num", 0),
                 data.QueryInt("id", 0),
                 data.QueryLong("s", 0),

@@ -281,7 +281,7 @@ namespace ETModel
 
         public T QueryEnum<T>(string key)
         {
-            return DB.QueryHEnum<T>(key);
+            return DB.QueryEnum<T>(key);
         }
 
 
