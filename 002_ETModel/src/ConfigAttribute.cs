@@ -10,16 +10,16 @@ namespace ETModel
             get;
         }
         
-        public ConfigAttribute(int type)
-        {
-            this.Type = (AppType) type;
-        }
-
         /// <summary>
         /// A bare [Config] table loads on every server role.
         /// </summary>
         public ConfigAttribute() : this((int)AppType.AllServer)
         {
+        }
+
+        public ConfigAttribute(int type)
+        {
+            this.Type = (AppType) type;
         }
     }
 

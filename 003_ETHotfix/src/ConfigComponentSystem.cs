@@ -45,7 +45,7 @@ namespace ETHotfix
 			AppType configAppType = App.AppType;
             // Battle and activity servers also load the game-server tables, because these roles
             // share game-server configuration.
-            if (configAppType.Is(AppType.BattleServer) || configAppType.Is(AppType.RegionServer))
+            if (configAppType.Is(AppType.BattleServer) || configAppType.Is(AppType.ActivityServer))
             {
                 configAppType = configAppType | AppType.GameServer;
             }
