@@ -21,6 +21,10 @@ namespace ETModel
         {
             this.Type = (AppType) type;
         }
+
+        public ConfigAttribute(AppType type) : this((int) type)
+        {
+        }
     }
 
     public static class AppTypeHelper
