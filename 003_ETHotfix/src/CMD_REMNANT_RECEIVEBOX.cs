@@ -1,4 +1,3 @@
-using Api;
 using ETModel;
 
 namespace ETHotfix

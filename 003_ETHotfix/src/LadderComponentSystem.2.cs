@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ETModel;
-using ETModel.API;
 using System.Diagnostics;
 using System.Linq;
 

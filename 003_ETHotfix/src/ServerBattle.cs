@@ -3,7 +3,6 @@ using ETModel;
 using Model;
 using MongoDB.Driver;
 using Newtonsoft.Json;
-using Result=ETModel.Result;
 
 namespace ETHotfix
 {
