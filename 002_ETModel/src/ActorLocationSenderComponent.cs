@@ -1,0 +1,9 @@
+namespace ETModel
+{
+    /// <summary>
+    /// Sends the game server's actor messages to entities found through the location server.
+    /// </summary>
+    public class ActorLocationSenderComponent : SingleComponent<ActorLocationSenderComponent>
+    {
+    }
+}
