@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using ETModel;
-using ETModel.Serializer;
+using static ETModel.Serializer;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.ZoneRelay)]
+    [MessageHandler(AppType.CrossServer)]
     public class ZoneRelay2MessageHandler: AMHandler<ZoneRelay2Message>
     {
         protected override async ETTask Run(Session session, ZoneRelay2Message message)
