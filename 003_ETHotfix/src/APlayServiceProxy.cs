@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Api;
+using MsgArgs = ETHotfix.Api.MsgArgs;
 
 
 namespace ETHotfix

@@ -1,0 +1,17 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Daily task ids; members matching a TaskPoolConfig daily entry take its id.
+	/// </summary>
+	public static class DailyTaskType
+	{
+		public const int Remnant = 19; // TaskPoolConfig.DailyRemnant
+		public const int e_GoldGiftMax = 20; // TaskPoolConfig.DailyGoldPresent
+		public const int CommonTask = 1;
+		public const int GlobalTower = 15; // TaskPoolConfig.DailyTower
+		public const int Trial = 2;
+		public const int Skill = 3;
+		public const int Formation = 4;
+		public const int TinyOrder = 5;
+	}
+}

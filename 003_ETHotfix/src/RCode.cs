@@ -1,0 +1,14 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Ark and shape draw ids: item ids, a daily record, a record and a task.
+	/// </summary>
+	public static class RCode
+	{
+		public const int ArkExp = 1;
+		public const int ShapeDrawToken = 2;
+		public const int ShapeMagicDrawTimes = 1015; // RecordKey.DailyShapeDrawCount
+		public const int TutorialShapeDraw = 3;
+		public const int DrawShape = 1081; // TaskPoolConfig.TotalShapeDraw
+	}
+}

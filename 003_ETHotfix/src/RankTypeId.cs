@@ -1,0 +1,10 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Rank type id of the zone legion war.
+	/// </summary>
+	public static class RankTypeId
+	{
+		public const int LegionWar = 1006; // RankConfig.ZoneLegionWar
+	}
+}

@@ -1,0 +1,13 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Figure item kinds.
+	/// </summary>
+	public enum eFigureItemType
+	{
+		HeadIcon = 1,
+		HeadFrame = 2,
+		ChatFrame = 3,
+		LegionIcon = 4,
+	}
+}

@@ -1,0 +1,13 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Record ids of the race tower; TotalPassLevel is the task id refreshed after a pass.
+	/// </summary>
+	public static class eRoleRecordType
+	{
+		public const int TotalPassLevel = 1002; // TaskPoolConfig.TotalPass
+		public const int RaceTowerLevel = 1516; // RecordKey.RaceTower
+		public const int RaceTowerDailyReset = 1056; // RecordKey.RaceTowerRefreshTime
+		public const int RaceTowerBattleNum = 1;
+	}
+}
