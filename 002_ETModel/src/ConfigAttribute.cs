@@ -10,9 +10,20 @@ namespace ETModel
             get;
         }
         
+        /// <summary>
+        /// A bare [Config] table loads on every server role.
+        /// </summary>
+        public ConfigAttribute() : this((int)AppType.AllServer)
+        {
+        }
+
         public ConfigAttribute(int type)
         {
             this.Type = (AppType) type;
+        }
+
+        public ConfigAttribute(AppType type) : this((int) type)
+        {
         }
     }
 

@@ -273,7 +273,7 @@ namespace ETHotfix
 
             await Shutdown(self, AppType.GameServer);
             Log.Info("GameServer全部关闭。");
-            await Shutdown(self, AppType.LoginRealm);
+            await Shutdown(self, AppType.LoginServer);
             Log.Info("LoginServer全部关闭。");
             await Shutdown(self, AppType.CrossServer);
             Log.Info("CrossServer全部关闭");
@@ -291,7 +291,7 @@ namespace ETHotfix
             Log.Info("DistServer全部关闭。");
             await Shutdown(self, AppType.CenterServer);
             Log.Info("CenterServer全部关闭。");
-            await Shutdown(self, AppType.DBServer);
+            await Shutdown(self, AppType.MongoServer);
             Log.Info("MongoServer全部关闭。");
             return null;
         }

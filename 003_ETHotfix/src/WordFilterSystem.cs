@@ -97,7 +97,7 @@ namespace ETHotfix
             self.SetFilterWord(type, content);
 
             var args = new DData("key", type, "value", content);
-            await WebAdminApi.Post(App.Config.ManagerServer.GetServers(AppType.AdminChat), AdminOper.SetFilterWord, args);
+            await WebAdminApi.Post(App.Config.ManagerServer.GetServers(AppType.GameServer), AdminOper.SetFilterWord, args);
 
             return AdminResult.Success();
         }
@@ -508,7 +508,7 @@ namespace ETHotfix
             DData datas;
             while (true)
             {
-                datas = await InnerCommand.Send(AppType.Manager, 1009, DData.Empty);
+                datas = await InnerCommand.Send(AppType.ManagerServer, 1009, DData.Empty);
                 if (ErrType.IsSuccess(datas))
                 {
                     break;
