@@ -208,7 +208,7 @@ namespace ETHotfix
             ETTask<bool> task = ETTask.Create<bool>(true); 
             Timer timer = Timer.Create(TimerType.WaitOneTimer, tillMs, task, null, BattleField.IDGenerater.Get(), true);
             AddTimer(tillMs, timer);
-            ActionWrapper remove = cancellationToken != null ? ActionWrapper.Create<ETTask<bool>, long>(m_CancelAction, ref task, ref timer.InstanceId) : null;
+            IAction remove = cancellationToken != null ? ActionWrapper.Create<ETTask<bool>, long>(m_CancelAction, ref task, ref timer.InstanceId) : null;
             cancellationToken?.Register(remove);
             try
             {
@@ -230,7 +230,7 @@ namespace ETHotfix
             long time = Now + delayMs;
             Timer timer = Timer.Create(TimerType.WaitOneTimer, delayMs, task, null, BattleField.IDGenerater.Get(), true);
             AddTimer(time, timer);
-            ActionWrapper remove = cancellationToken != null ? ActionWrapper.Create<ETTask<bool>, long>(m_CancelAction, ref task, ref timer.InstanceId) : null;
+            IAction remove = cancellationToken != null ? ActionWrapper.Create<ETTask<bool>, long>(m_CancelAction, ref task, ref timer.InstanceId) : null;
             cancellationToken?.Register(remove);
             try
             {
