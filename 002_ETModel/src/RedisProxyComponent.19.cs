@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ServiceStack;
 using ServiceStack.Redis;
 using System.Threading;
 using CommandLine;

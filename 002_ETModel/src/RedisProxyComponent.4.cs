@@ -345,11 +345,6 @@ namespace ETModel
         }
 
         /// <summary>
-        /// Keyed by script text; read through GetRedisLua by the Eval methods below.
-        /// </summary>
-        private Dictionary<string, ARedisLua> LuaSha1Dict = new Dictionary<string, ARedisLua>();
-
-        /// <summary>
         /// Returns the SHA1 the server assigns to the script; later calls pass that value as sha1.
         /// </summary>
         public string LoadLuaScript(string luaScript)
@@ -728,7 +723,7 @@ namespace ETModel
                 string s = await redisAsync.GetValueFromHashAsync(hashId, key, token);
                 // A fresh T is used only as the parser; the returned object is whatever
                 // FromRedisText produces, cast back to T.
-                return (T)new T().FromRedisText(s);
+                return Redis.FromText<T>(s);
             }
         }
 
@@ -741,7 +736,7 @@ namespace ETModel
             {
                 var textHash = await redisAsync.GetAllEntriesFromHashAsync(hashId, token);
                 // The new T serves only as the converter for the whole field-to-text map.
-                return new T().ToObject(textHash);
+                return Redis.FromHashText<T>(textHash);
             }
         }
 
@@ -768,7 +763,7 @@ namespace ETModel
                 List<T> list = new List<T>();
                 foreach (var item in ss)
                 {
-                    list.Add((T)new T().FromRedisText(item));
+                    list.Add(Redis.FromText<T>(item));
                 }
 
                 return list;

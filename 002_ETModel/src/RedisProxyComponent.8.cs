@@ -8,31 +8,6 @@ namespace ETModel
     public partial class RedisProxyComponent : Component
     {
         /// <summary>
-        /// Borrows a pooled client for one enqueue and always hands it back, even when the enqueue
-        /// or the cancellation token throws.
-        /// </summary>
-        public async ETTask EnqueueItemOnListAsync(string listId, string value, CancellationToken token)
-        {
-            IRedisClientAsync? client = null;
-            try
-            {
-                client = await Manager.GetClientAsync(token);
-                await client.EnqueueItemOnListAsync(listId, value, token);
-            }
-            finally
-            {
-                // GetClientAsync may throw before a client is assigned; the null check keeps the
-                // finally from disposing nothing.
-                if (client != null)
-                {
-                    // Disposing returns the client to the pool rather than closing it; skipping
-                    // this would leak pooled connections.
-                    await client.DisposeAsync();
-                }
-            }
-        }
-
-        /// <summary>
         /// Runs a stored script by hash with keys and args and returns an integer reply, loading
         /// the script once if the store reports NOSCRIPT.
         /// </summary>
@@ -205,29 +180,6 @@ namespace ETModel
                 catch (Exception)
                 {
                     throw;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Executes by hash only and does not load the script; a NOSCRIPT reply surfaces to the
-        /// caller, which the ExecLua wrappers rely on to trigger their single load.
-        /// </summary>
-        public async ETTask<long> ExecLuaShaAsIntAsync(string sha1, string[] keys, string[] args, CancellationToken token)
-        {
-            IRedisClientAsync? client = null;
-            try
-            {
-                client = await Manager.GetClientAsync(token);
-                return await client.ExecLuaShaAsIntAsync(sha1, keys, args, token);
-            }
-            finally
-            {
-                // Dispose only a client actually obtained, so a failed borrow does not mask the
-                // original exception.
-                if (client != null)
-                {
-                    await client.DisposeAsync();
                 }
             }
         }

@@ -26,7 +26,7 @@ namespace ETModel
         {
             // One script call fetches every hash, so the result costs a single round trip however
             // many ids are asked for.
-            var jsonStr = await EvalAsStringAsync("RedisLua_BatchGetHashAll", token, hashIds);
+            var jsonStr = await EvalAsStringAsync("RedisLua_BatchGetHashAll", hashIds, token);
             return ParseHashAll(hashIds, jsonStr);
         }
         
@@ -358,7 +358,7 @@ namespace ETModel
 
         public async ETTask<bool> ContainsKeyAsync(string key, CancellationToken token = default)
         {
-            return await CheckKeyExistAsync(key, token);
+            return await AHExistsKeyAsync(key, token);
         }
 
         public async ETTask<List<string>> GetAllKeysAsync(CancellationToken token = default)
@@ -374,17 +374,17 @@ namespace ETModel
             // h[ae]llo	matches hello and hallo, but not hillo	
             // h[^e]llo	matches hallo, hbllo, ... but not hello	
             // h[a-b]llo	matches hallo and hbllo
-            return await GetAsync(pattern, token);
+            return await SearchKeys(pattern, token);
         }
 
         public async ETTask<string> GetValueAsync(string key, CancellationToken token = default)
         {
-            return await GetAsync(key, token);
+            return await Get(key, token);
         }
 
         public async ETTask<List<string>> GetValuesAsync(List<string> keys, CancellationToken token = default)
         {
-            return await GetAsync(keys, token);
+            return await Get(keys, token);
         }
 
         public async ETTask<long> IncrementValueAsync(string key, CancellationToken token = default)
@@ -409,14 +409,14 @@ namespace ETModel
 
         public async ETTask<bool> RemoveKeyAsync(string key, CancellationToken token = default)
         {
-            return await DelAsync(key, token);
+            return await Remove(key, token);
         }
 
         public async ETTask RemoveKeysAsync(IEnumerable<string> keys, CancellationToken token = default)
         {
             // A List is passed on as is; any other sequence is copied to a list first. A null keys
             // stays null.
-            await DelAsync(keys as List<string> ?? keys?.ToList(), token);
+            await RemoveAll(keys as List<string> ?? keys?.ToList(), token);
         }
 
         public async ETTask RemoveByPatternAsync(string pattern, CancellationToken token = default)
@@ -494,7 +494,7 @@ namespace ETModel
             // The source is checked first, so a missing key returns false instead of dumping
             // nothing. The check and the dump are two separate calls, so the key can still vanish
             // between them.
-            if (await CheckKeyExistAsync(fromKey , token))
+            if (await AHExistsKeyAsync(fromKey , token))
             {
                 var dumpValue = await DumpAsync(fromKey, token);
                 return await RestoreAsync(toKey, dumpValue,token);
@@ -505,7 +505,7 @@ namespace ETModel
 
         public async ETTask<bool> CopyAsync(string fromKey, string toKey, long expireMs, CancellationToken token = default)
         {
-            if (await CheckKeyExistAsync(fromKey, token))
+            if (await AHExistsKeyAsync(fromKey, token))
             {
                 var dumpValue = await DumpAsync(fromKey, token);
                 // expireMs is passed to the restore as the lifetime of the copy.
@@ -520,7 +520,7 @@ namespace ETModel
         {
             // Runs a preloaded script by name, so it depends on "RedisKeysTypeLua" being
             // registered by Load.
-            return await ExecLuaAsStringAsync("RedisKeysTypeLua", token, key);
+            return await ExecLuaAsStringAsync("RedisKeysTypeLua", new[] { key }, token);
         }
 
         public async ETTask RenameKeyAsync(string fromName, string toName, CancellationToken token = default)
@@ -540,17 +540,17 @@ namespace ETModel
         /// <param name="value"></param>
         public async ETTask<bool> SetHashAsync(string hashId, string key, string value, CancellationToken token = default)
         {
-            return await HSetAsync(hashId, key, value, token);
+            return await SetEntryInHashAsync(hashId, key, value, token);
         }
 
         public async ETTask<bool> SetHashIfNotExistsAsync(string hashId, string key, string value, CancellationToken token = default)
         {
-            return await HSetNXAsync(hashId, key, value, token);
+            return await SetEntryInHashIfNotExistsAsync(hashId, key, value, token);
         }
 
         public async ETTask SetMultiHashAsync(string hashId, IEnumerable<KeyValuePair<string, string>> keyValuePairs, CancellationToken token = default)
         {
-            await HMSetAsync(hashId, keyValuePairs, token);
+            await SetRangeInHashAsync(hashId, keyValuePairs, token);
         }
 
         public async ETTask<List<string>> GetHashKeysAsync(string hashId, CancellationToken token = default)
@@ -565,7 +565,7 @@ namespace ETModel
 
         public async ETTask<string> GetHashAsync(string hashId, string key, CancellationToken token = default)
         {
-            return await HGetAsync(hashId, key, token);
+            return await GetHashValue(hashId, key, token);
         }
 
         public async ETTask<List<string>> GetMultiHashAsync(string hashId, string[] keys, CancellationToken token = default)
@@ -585,19 +585,19 @@ namespace ETModel
 
         public async ETTask<bool> ContainsHashEntryAsync(string hashId, string key, CancellationToken token = default)
         {
-            return await HExistsAsync(hashId, key, token);
+            return await AHExistsEntryAsync(hashId, key, token);
         }
 
         public async ETTask<long> IncrementHashAsync(string hashId, string key, int incrementBy, CancellationToken token = default)
         {
-            return await HIncrbyAsync(hashId, key, incrementBy, token);
+            return await Incr(hashId, key, incrementBy, token);
         }
 
         public async ETTask<double> IncrementHashAsync(string hashId, string key, double incrementBy, CancellationToken token = default)
         {
             // The float overload gives back the new value as a double; the int overload above
             // returns a long.
-            return await HIncrbyFloatAsync(hashId, key, incrementBy, token);
+            return await Incr(hashId, key, incrementBy, token);
         }
         #endregion
     }
