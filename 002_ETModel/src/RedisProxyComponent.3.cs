@@ -166,55 +166,38 @@ namespace ETModel
         }
 
         /// <summary>
-        /// The Eval overloads send the full script body on every call instead of a cached SHA1.
+        /// The Eval overloads run the script registered under the name redisLua (see Load) by its
+        /// SHA1, through ExecLuaAs*Async, which loads it again once when the server answers NOSCRIPT.
         /// </summary>
         public async ETTask<long> EvalAsIntAsync(string redisLua, string[] keys, string[] args, CancellationToken token = default(CancellationToken))
         {
-            using (IRedisClient client = this.Manager.GetClient())
-            {
-                return await client.EvalAsIntAsync(redisLua, keys, args);
-            }
+            return await this.ExecLuaAsIntAsync(redisLua, keys, args, token);
         }
 
         public async ETTask<long> EvalAsIntAsync(string redisLua, string[] args, CancellationToken token = default(CancellationToken))
         {
-            using (IRedisClient client = this.Manager.GetClient())
-            {
-                return await client.EvalAsIntAsync(redisLua, args);
-            }
+            return await this.ExecLuaAsIntAsync(redisLua, args, token);
         }
 
         public async ETTask<string> EvalAsStringAsync(string redisLua, string[] keys, string[] args, CancellationToken token = default(CancellationToken))
         {
-            using (IRedisClient client = this.Manager.GetClient())
-            {
-                return await client.EvalAsStringAsync(redisLua, keys, args);
-            }
+            return await this.ExecLuaAsStringAsync(redisLua, keys, args, token);
         }
 
         public async ETTask<string> EvalAsStringAsync(string redisLua, string[] args, CancellationToken token = default(CancellationToken))
         {
-            using (IRedisClient client = this.Manager.GetClient())
-            {
-                return await client.EvalAsStringAsync(redisLua, args);
-            }
+            return await this.ExecLuaAsStringAsync(redisLua, args, token);
         }
 
         public async ETTask<List<string>> EvalAsListAsync(string redisLua, string[] keys, string[] args, CancellationToken token = default(CancellationToken))
         {
-            using (IRedisClient client = this.Manager.GetClient())
-            {
-                return await client.EvalAsListAsync(redisLua, keys, args);
-            }
+            return await this.ExecLuaAsListAsync(redisLua, keys, args, token);
         }
 
         
         public async ETTask<List<string>> EvalAsListAsync(string redisLua, string[] args, CancellationToken token = default(CancellationToken))
         {
-            using (IRedisClient client = this.Manager.GetClient())
-            {
-                return await client.EvalAsListAsync(redisLua, args);
-            }
+            return await this.ExecLuaAsListAsync(redisLua, args, token);
         }
         
         // Manage Commands

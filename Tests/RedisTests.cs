@@ -1,0 +1,66 @@
+using System;
+using System.Threading.Tasks;
+using ETModel;
+using StackExchange.Redis;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Against the redis-server on 127.0.0.1:6379 (.ci/run starts it), through the connection the
+	/// server's RedisComponent registers for a RedisConfig; database 9, under keys of this run.
+	/// </summary>
+	[Collection("MainLoop")]
+	public class RedisTests
+	{
+		private static readonly string Run = Guid.NewGuid().ToString("N");
+
+		static RedisTests()
+		{
+			Game.EventSystem.Add("ETModel", typeof(Game).Assembly);
+			App.Redis["Test"] = new RedisConfig { Type = "Test", Host = "127.0.0.1", Port = 6379, DbNo = 9, PoolSize = 4 };
+			Game.Scene.AddSingleton<RedisComponent>();
+		}
+
+		private static RedisProxyComponent Test => Redis.GetConnection("Test");
+
+		[Fact]
+		public async Task ADDataSavedAsAHashLoadsBackAndAnUpdateDeletesItsNullFields()
+		{
+			string id = Run + ":profile";
+			await Test.SaveDDataAsync(id, new DData("gold", 5L, "name", "a"));
+			await Test.UpdateDDataAsync(id, new DData("gold", 7L, "name", null));
+
+			DData loaded = await Test.LoadDDataAsync(id);
+			Assert.Equal(7L, loaded.QueryLong("gold"));
+			Assert.False(loaded.ContainsKey("name"));
+			Assert.Null(await Test.LoadDDataAsync(id, "name"));
+		}
+
+		[Fact]
+		public async Task TheBatchReadGivesOneDDataPerHashInOrderAndNullForAMissingOne()
+		{
+			await Test.SaveDDataAsync(Run + ":a", new DData("n", 1));
+			await Test.SaveDDataAsync(Run + ":b", new DData("n", 2));
+
+			DData[] datas = await Test.LoadDDatasAsync(new[] { Run + ":a", Run + ":none", Run + ":b" });
+			Assert.Equal(1, datas[0].QueryInt("n"));
+			Assert.Null(datas[1]);
+			Assert.Equal(2, datas[2].QueryInt("n"));
+		}
+
+		[Fact]
+		public async Task AScriptTheServerNoLongerHoldsIsLoadedAgainAndRun()
+		{
+			await Test.SaveDDataAsync(Run + ":c", new DData("n", 3));
+			await Test.LoadDDatasAsync(new[] { Run + ":c" });
+			using (var admin = await ConnectionMultiplexer.ConnectAsync("127.0.0.1:6379,allowAdmin=true"))
+			{
+				await admin.GetServer("127.0.0.1", 6379).ScriptFlushAsync();
+			}
+
+			DData[] datas = await Test.LoadDDatasAsync(new[] { Run + ":c" });
+			Assert.Equal(3, datas[0].QueryInt("n"));
+		}
+	}
+}
