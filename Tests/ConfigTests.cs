@@ -44,8 +44,7 @@ namespace Tests
 				Write("ItemRow_a", Row(2, "a2"), Row(3, "a3"));
 				Write("ItemRowX", Row(3, "x3"), Row(4, "x4"));
 				Write("BadRow", Row(1, "ok"), Row("one", "bad"));
-				App.Options = new Options { TempRoot = Path.GetFullPath("ConfigTestsTemp") };
-				ServerResources.Initialize();
+				App.Prepare(new Options { TempRoot = Path.GetFullPath("ConfigTestsTemp") });
 				new ConfigComponent();
 				s_Ready = true;
 			}
