@@ -1,0 +1,59 @@
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	[HttpHandler(AppType.ManagerServer, "/dispatch/")]
+	public class DispatchHttpProbe : AHttpHandler
+	{
+		[Get("echo/")]
+		public DData Echo(string rest, HttpListenerRequest request, CpuProfiler profiler)
+		{
+			DData data = GetRequestData(request);
+			data.Set("rest", rest);
+			return data;
+		}
+	}
+
+	[Collection("Game")]
+	public class DispatchTests
+	{
+		static DispatchTests()
+		{
+			Game.EventSystem.Add("ETModel", typeof(Game).Assembly);
+			Game.EventSystem.Add("ETHotfix", DllHelper.LoadHotfixAssembly());
+			Game.EventSystem.Add("Tests", typeof(DispatchTests).Assembly);
+		}
+
+		[Fact]
+		public async Task HttpRequestReachesTheMethodOfItsPathPrefixAndOtherPathsAnswer404()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			string url = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/";
+			free.Stop();
+			AppType appType = App.AppType;
+			App.AppType = AppType.ManagerServer;
+			App.HttpUrls.Add(url);
+			Game.Scene.AddSingleton<HttpComponent>();
+			try
+			{
+				using HttpClient client = new HttpClient();
+				DData data = DData.RestoreJson(await client.GetStringAsync(url + "dispatch/echo/abc?x=1"));
+				Assert.Equal("abc", data.QueryString("rest"));
+				Assert.Equal("1", data.QueryString("x"));
+				Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync(url + "dispatch/none")).StatusCode);
+			}
+			finally
+			{
+				Game.Scene.RemoveComponent<HttpComponent>();
+				App.HttpUrls.Remove(url);
+				App.AppType = appType;
+			}
+		}
+	}
+}
