@@ -20,7 +20,7 @@ namespace Tests
 	}
 
 	[Collection("Game")]
-	public class DispatchTests
+	public partial class DispatchTests
 	{
 		static DispatchTests()
 		{
