@@ -99,7 +99,7 @@ namespace ETHotfix
 				else
 					argTypes[i + 1] = args[i].GetType();
 			}
-            return Reflection.MatchMethod(extensions, argTypes, Reflection.MatchMode.EXACT) ?? Reflection.MatchMethod(extensions, argValues, argTypes, mode);
+            return Reflection.MatchMethod(extensions, argTypes, Reflection.MatchMode.None) ?? Reflection.MatchMethod(extensions, argValues, argTypes, mode);
 		}
 
 		/// <summary>
