@@ -46,6 +46,14 @@ namespace ETModel
         }
 
         /// <summary>
+        /// Records the time since the previous step under the step's name.
+        /// </summary>
+        protected void Sample(CpuProfiler profiler, string step)
+        {
+            profiler.Record(step);
+        }
+
+        /// <summary>
         /// Reads a request body; by default it is JSON.
         /// </summary>
         protected virtual DData GetFormData(string rawData, Encoding encoding)
