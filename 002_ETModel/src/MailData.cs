@@ -14,6 +14,10 @@ namespace ETModel
         public const int Charge = 2;        // 充值
         public const int Admin = 9;         // 系统消息（ 置顶 不可删除 有时效性 ）
 
+        // 邮件发送指令(CMD_MAIL_SEND)的目标类型
+        public const int Everyone = 10;     // 群邮
+        public const int Personalized = 11; // 个人
+
         /// <summary>
         /// 是否失效（有效时间）
         /// </summary>

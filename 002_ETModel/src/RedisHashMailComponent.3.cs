@@ -81,7 +81,7 @@ namespace ETModel
 		/// Returns only entries whose version is greater than fromVer, together with the mailbox's
 		/// current version.
 		/// </summary>
-		public override async ETTask<RedisMailData> ReadRangeAsync(string mailbox, long fromVer)
+		public override async ETTask<RedisMailData> ReadRangeAsync(string mailbox, long fromVer = 0)
 		{
             string[] args = new string[] { this.GetHashId(mailbox), GetVersionHash(mailbox), fromVer.ToString() };
 			string text = await Redis.EvalAsStringAsync(nameof(RedisLua_LoadHashMail), this.lua_ReadKeys, args);

@@ -44,7 +44,7 @@ namespace ETHotfix
                 // The title variant depends on whether "f" is positive, not on any success flag.
                 if (_Quan > 0)
                 {
-                    Mail _Mail = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle1, this.Mail_GodRegionBlessingSettlContent1, null);
+                    var _Mail = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle1, this.Mail_GodRegionBlessingSettlContent1, null);
                     _Mail.SetAttach(_BonusArray, "跨服神域", false);
                     // The time is read as an int and widened, so only values that fit in an int
                     // arrive intact.
@@ -53,7 +53,7 @@ namespace ETHotfix
                 }
                 else
                 {
-                    Mail _Mail2 = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle2, this.Mail_GodRegionBlessingSettlContent2, null);
+                    var _Mail2 = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle2, this.Mail_GodRegionBlessingSettlContent2, null);
                     _Mail2.SetAttach(_BonusArray, "跨服神域", false);
                     _Mail2.SetSendTime((long)args.QueryInt("time"));
                     MailComponentSystem.Post(_Mail2, role.Guid);

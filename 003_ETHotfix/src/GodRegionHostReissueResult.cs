@@ -35,7 +35,7 @@ namespace ETHotfix
                 _BonusArray = new DData[1];
                 _BonusArray[0] = BonusInfo.Export(1131, _Quan);
             }
-            Mail mail = Mail.Personal.Create(this.Mail_GodRegionHostReissue, this.Mail_GodRegionHostReissueContent, null);
+            var mail = Mail.Personal.Create(this.Mail_GodRegionHostReissue, this.Mail_GodRegionHostReissueContent, null);
             mail.SetAttach(_BonusArray, "跨服神域", false);
             mail.SetSendTime(args.QueryLong("time"));
             MailComponentSystem.Post(mail, role.Guid);

@@ -46,7 +46,7 @@ namespace ETHotfix
                 bool _Success = args.QueryBoolean("s");
                 string _Title = _Success ? this.Mail_GodRegionBlessingSettle1 : this.Mail_GodRegionBlessingSettle2;
                 string _Content = _Success ? this.Mail_GodRegionBlessingSettlContent1 : this.Mail_GodRegionBlessingSettlContent2;
-                Mail mail = Mail.Personal.Create(_Title, _Content, null);
+                var mail = Mail.Personal.Create(_Title, _Content, null);
                 mail.SetAttach(_BonusArray, "跨服神域", false);
                 mail.SetSendTime(args.QueryLong("time"));
                 MailComponentSystem.Post(mail, role.Guid);

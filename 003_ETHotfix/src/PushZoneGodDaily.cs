@@ -21,7 +21,7 @@ namespace ETHotfix
             GodRegionDailyRewardConfig myGodRegionDailyRewardConfig = GodRegionDailyRewardConfigCategory.Instance.Get(num);
             if (myGodRegionDailyRewardConfig != null)
             {
-                Mail mail = Mail.Personal.Create(this.Mail_GodRegionDailyRewardTitle, Mail.Localize(this.Mail_GodRegionDailyRewardContent, num), null);
+                var mail = Mail.Personal.Create(this.Mail_GodRegionDailyRewardTitle, Mail.Localize(this.Mail_GodRegionDailyRewardContent, num), null);
                 mail.SetAttach(myGodRegionDailyRewardConfig.GetBonusList(), "跨服神域", false);
                 mail.SetSendTime(time);
                 MailComponentSystem.Post(mail, role.Guid);

@@ -35,7 +35,7 @@ namespace ETHotfix
                     {
                         BonusInfo.Export(1138, _Glod)
                     };
-                    Mail mail = Mail.Personal.Create(this.Mail_GodRegionHostRewardTitle, Mail_GodRegionHostRewardContent, null);
+                    var mail = Mail.Personal.Create(this.Mail_GodRegionHostRewardTitle, Mail_GodRegionHostRewardContent, null);
                     mail.SetAttach(_BonusArray, "跨服神域", false);
                     mail.SetSendTime(time);
                     MailComponentSystem.Post(mail, role.Guid);
@@ -64,7 +64,7 @@ namespace ETHotfix
             }
             if (_BonusArray2 != null)
             {
-                Mail mail2 = Mail.Personal.Create(this.Mail_GodRegionHostReissue, this.Mail_GodRegionHostReissueContent, null);
+                var mail2 = Mail.Personal.Create(this.Mail_GodRegionHostReissue, this.Mail_GodRegionHostReissueContent, null);
                 mail2.SetAttach(_BonusArray2, "跨服神域", false);
                 mail2.SetSendTime(time);
                 MailComponentSystem.Post(mail2, role.Guid);

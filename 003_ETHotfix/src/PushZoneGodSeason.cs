@@ -23,7 +23,7 @@ namespace ETHotfix
             {
                 // The content key is localized per call with the rank as its argument, while the
                 // title is localized once when the handler is built.
-                Mail mail = Mail.Personal.Create(this.Mail_GodRegionSeasonRewardTitle, Mail.Localize(this.Mail_GodRegionSeasonRewardContent, num), null);
+                var mail = Mail.Personal.Create(this.Mail_GodRegionSeasonRewardTitle, Mail.Localize(this.Mail_GodRegionSeasonRewardContent, num), null);
                 mail.SetAttach(myGodRegionSeasonRewardConfig.GetBonusList(), "跨服神域", false);
                 // The send time comes from the pusher, so the mail is dated at settlement rather
                 // than on arrival.

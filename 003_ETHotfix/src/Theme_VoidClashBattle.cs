@@ -109,7 +109,7 @@ namespace ETHotfix
                 if (rankBonusConfig != null)
                 {
                     //排行奖励
-                    Mail mail = Mail.Personal.Create(Mail_VoidClashTitle1, Mail.Localize(Mail_VoidClashRankContent1, stage, data.Rank));
+                    var mail = Mail.Personal.Create(Mail_VoidClashTitle1, Mail.Localize(Mail_VoidClashRankContent1, stage, data.Rank));
                     mail.SetAttach(rankBonusConfig.GetBonusList(), Name);
                     mail.SetSendTime(time);
                     MailComponentSystem.Post(mail, data.Guid);
@@ -122,7 +122,7 @@ namespace ETHotfix
                     if (data.Score >= danConfig.NeedScore)
                     {
                         //段位发奖
-                        Mail mail = Mail.Personal.Create(Mail_VoidClashTitle2, Mail.Localize(Mail_VoidClashRankContent2, stage, Mail.Localize($"VC_RankId{danConfig.Id}")));
+                        var mail = Mail.Personal.Create(Mail_VoidClashTitle2, Mail.Localize(Mail_VoidClashRankContent2, stage, Mail.Localize($"VC_RankId{danConfig.Id}")));
                         mail.SetAttach(danConfig.GetBonusInfos(), Name);
                         mail.SetSendTime(time);
                         MailComponentSystem.Post(mail, data.Guid);
