@@ -13,5 +13,25 @@ namespace ETModel
         ShopTimeBox, // 限时商城宝箱
         RandomBox, //配置随机
         SpecialRandomBox ,//中文设定配置随机宝箱
+        Random,
+        Random2,
+        NewRandom1,
+        NewRandom2,
+        Obtain,
+        TimeBox2,
+        CoinBox,
+        UnitExpBox,
+        ExpBox,
+        DustBox,
+        CoreBox,
+        GoldRollBox,
+        Title,
+        Annral,
+        Equip,
+        EquipRandom,
+        Option,
+        GoldOption,
+        OptionalBox,
+        OptionalLimitBox,
     }
 }

@@ -12,5 +12,7 @@ namespace ETModel
         ShapeChip,//神器模型碎片
         EquipChip,//装备碎片
         EquipRare,//装备碎片(通用)
+        Weapon,
+        Common,
     }
 }

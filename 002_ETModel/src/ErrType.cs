@@ -44,6 +44,17 @@ namespace ETModel
 		/// 模拟断线
 		/// </summary>
 		public const int SIMU_DISCONNECT = 6;
+
+		// Error keys that callers pass as the message of CommonError; each value is its own name.
+		public const string Data_Error = "Data_Error";
+		public const string Activity_Over = "Activity_Over";
+		public const string Activity_Bonused = "Activity_Bonused";
+		public const string Battle_NotMatch = "Battle_NotMatch";
+		public const string NotEnough_Item = "NotEnough_Item";
+		public const string Unit_NoFound = "Unit_NoFound";
+		public const string Unit_UnLink = "Unit_UnLink";
+		public const string UnitInLinkCannotTakeOn = "UnitInLinkCannotTakeOn";
+		public const string LockedFunctionForPlayer = "LockedFunctionForPlayer";
 		
 		/// <summary>
 		/// 成功

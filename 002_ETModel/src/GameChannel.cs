@@ -6,6 +6,8 @@ namespace ETModel
 
         YS = 1, //1-ios应用商店 2-安卓官方渠道 3-QQ渠道 4-360渠道 5-百度渠道  6-腾讯应用宝渠道
         
+        Official = 2, // 安卓官方渠道, the number the comment on YS gives it
+
         DorneTra = 3,
         
         Hive = 4,
@@ -13,6 +15,22 @@ namespace ETModel
         ZK = 5,
         
         DorneTra2 = 6,//新签名下的2区
+
+        Union = 7,
+
+        ChannelTest = 8,
+
+        RenmeDor = 9,
+
+        Qian = 10,
+
+        Qian2 = 11,
+
+        QianQuick = 12,
+
+        KRMall = 13,
+
+        QQMall = 14,
         
         /// <summary>
         /// Values from 101 to 999 are reserved for custom channels, and these numbers are stored,

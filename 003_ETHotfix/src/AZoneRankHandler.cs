@@ -469,7 +469,7 @@ namespace ETHotfix
 		{
 			if (!(VER.IsSupportZone && score > 0)) { return false; }
 			// Besides zone support and a positive score, the role must have unlocked zone ranks.
-			return role.IsUnlock(UnlockType.ZoneRank);
+			return role.IsUnlock(UnlockKind.ZoneRank);
 		}
 	}
 }

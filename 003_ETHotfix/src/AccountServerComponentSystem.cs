@@ -171,7 +171,7 @@ namespace ETHotfix
         public static async ETTask<DData> VerifyLogin(this AccountServerComponent self, string gameAccount, string userId, string token)
         {
             var channel = ChannelHelper.GetChannelType(gameAccount);
-            if (channel == GameChannel.User_None)
+            if (channel == GameChannel.None)
             {
                 return await self.VerifyLoginNone(gameAccount, userId, token);
             }

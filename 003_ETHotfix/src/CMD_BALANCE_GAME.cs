@@ -160,19 +160,19 @@ namespace ETHotfix
 				
 				var unlockList = new List<int>();
 
-				var list = await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int) UnlockType.EventLevel);
+				var list = await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int) UnlockType.MapLevel);
 				if (list != null)
 				{
 					unlockList.AddRange(list);
 				}
 
-				list = await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int) UnlockType.RoleLevel);
+				list = await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int) UnlockType.Level);
 				if (list != null)
 				{
 					unlockList.AddRange(list);
 				}
 
-				list = await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int) UnlockType.BattleLevel);
+				list = await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int) UnlockType.PassLevel);
 				if (list != null)
 				{
 					unlockList.AddRange(list);

@@ -154,7 +154,7 @@ namespace ETHotfix
             if (!abort)
             {
                 matryEvent = DiceMapRandomEventConfigCategory.Instance.Get((int) DiceMapRandomEvent.Shop);
-                if (txNode.Type != (int) DiceMapNodeType.NormalGuarden &&
+                if (txNode.Type != (int) DiceMapNodeType.Guarden &&
                     player.DiceMapInfo.TryMysteryType(DiceMapMysteryType.Again, isMatch: true) &&
                     matryEvent.SubArgs[0] == rollVal)
                 {

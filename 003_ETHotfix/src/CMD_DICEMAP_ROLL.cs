@@ -165,7 +165,7 @@ namespace ETHotfix
             matryEvent = DiceMapRandomEventConfigCategory.Instance.Get((int) DiceMapRandomEvent.Shop);
             // On a roll equal to the Shop event's SubArgs[0], the landing node is marked
             // MapReplenish so the next roll from it is free.
-            if (txNode.Type != (int) DiceMapNodeType.NormalGuarden &&
+            if (txNode.Type != (int) DiceMapNodeType.Guarden &&
                 player.DiceMapInfo.TryMysteryType(DiceMapMysteryType.Again) &&
                 matryEvent.SubArgs[0] == rollVal)
             {

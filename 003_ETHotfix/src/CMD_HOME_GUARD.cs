@@ -131,7 +131,7 @@ namespace ETHotfix
                 if (!isEndless && !player.HomeGuardInfo.CheckUnlockLevel())
                     return ResponseUtil.CommonError(ErrCode.HomeGuard_Battle_Lock);
 
-                if (isEndless && !player.IsUnlock(UnlockType.HomeGuardEndless))
+                if (isEndless && !player.IsUnlock(UnlockKind.HomeGuardEndless))
                     return ResponseUtil.CommonError(ErrCode.HomeGuard_Battle_Lock);
 
                 player.HomeGuardInfo.UnitLevel = new DData();

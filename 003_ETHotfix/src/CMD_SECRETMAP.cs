@@ -431,7 +431,7 @@ namespace ETHotfix
             if (mapConfig == null)
                 return ResponseUtil.CommonError("Data_Error");
 
-            if (mapConfig.Type != (int)SecretMapEventType.Resource && mapConfig.Type != (int)SecretMapEventType.GoldRes)
+            if (mapConfig.Type != (int)SecretMapEventType.Res && mapConfig.Type != (int)SecretMapEventType.GoldRes)
                 return ResponseUtil.CommonError("Data_Error");
 
             if (!mapConfig.CheckPrePoint(player, mapInfo.Chapter, map))

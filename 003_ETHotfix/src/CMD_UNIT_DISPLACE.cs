@@ -15,7 +15,7 @@ namespace ETHotfix
         //请求处理消息抽象方法
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
-            if (!player.IsUnlock((int) UnlockType.HeroDisplace))
+            if (!player.IsUnlock((int) UnlockKind.Displace))
             {
                 return ResponseUtil.CommonError("Data_Error");
             }

@@ -161,7 +161,7 @@ namespace ETHotfix
                 {
                     //推送限时礼包
                     GiftPackComponentSystem.TryPushHeroLevelOnce(GiftPackComponent.Instance, role, ens, preLevel, ens.Level);
-                    await SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.HeroResonance);//解锁共鸣
+                    await SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.MaxHeroLevel);//解锁共鸣
                 }
 
                 switch (unitType)

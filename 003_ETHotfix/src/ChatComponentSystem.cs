@@ -116,7 +116,7 @@ namespace ETHotfix
                 {
                     // Party boxes are keyed by legion guid, so they go to that legion only; every
                     // other channel goes to all online players.
-                    if (box.Channel == ChatType.Party)
+                    if (box.Channel == ChatChannel.Party)
                         LegionSystem.Broadcast(SingleComponent<LegionComponent>.Instance, box.Name, (ushort)ChatOpCode.S2C_Chat, Pack(self.Buffer));
                     else
                         SingleComponent<PlayerComponent>.Instance.Broadcast((ushort)ChatOpCode.S2C_Chat, Pack(self.Buffer));
@@ -250,7 +250,7 @@ namespace ETHotfix
             if (handler == null) return ResponseUtil.CommonError();
             // Channel level and charge gates apply only to text and share messages, while other
             // types go straight to the handler check.
-            if (chat.Type == ChatType.Text || chat.Type == ChatType.Share)
+            if (chat.Type == ChatType.Normal || chat.Type == ChatType.ShareDraw)
             {
                 var limitMsg = SingleComponent<ChatComponent>.Instance.CheckChannelLimit(role, chat.Channel);
                 if (limitMsg != null) return ResponseUtil.CommonError(limitMsg);
@@ -263,7 +263,7 @@ namespace ETHotfix
             role.LastChatTime = DateMgr.Game.Now;
             // The weekly flag limits the 10-draw share bonus to once per week, though the send
             // itself is not limited.
-            if (chat.Type == ChatType.TenDrawShare && !role.Weekly.IsDrawShared)
+            if (chat.Type == ChatType.ShareNormalDraw && !role.Weekly.IsDrawShared)
             {
                 role.Weekly.IsDrawShared = true;
                 role.GiveBonus(1002, 100, "十连分享");
@@ -339,7 +339,7 @@ namespace ETHotfix
         public static async ETTask MSG_G2G_CROSS_CHAT(this ChatComponent self, DData args)
         {
             var chat = args.Query<Chat>("c");
-            self.GetHandler(ChatType.Cross)?.Receive(chat);
+            self.GetHandler(ChatChannel.Cross)?.Receive(chat);
             await ETTask.CompletedTask;
         }
 
@@ -365,9 +365,9 @@ namespace ETHotfix
 
             switch (channel)
             {
-                case ChatType.World:
+                case ChatChannel.World:
                     return Check(role, 6, 55, "Chat_WorldLimit");
-                case ChatType.Cross:
+                case ChatChannel.Cross:
                     return Check(role, 30, 75, "Chat_CrossLimit");
                 default:
                     return null;

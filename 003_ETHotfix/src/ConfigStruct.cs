@@ -321,6 +321,9 @@ namespace ETHotfix
 		GamePoint = 10,
 		Toggle = 11,
 		Turret = 12,
+		EnterLayer = 13,
+		EndCondition = 14,
+		GoldRes = 15,
 }
 	public enum SecretMapMoveType {
 		None = 0,
@@ -335,6 +338,8 @@ namespace ETHotfix
 		TransmitExit = 4,
 		Exit = 5,
 		Event = 9,
+		None = -1,
+		ObstacleEvent = 10,
 }
 	public enum SecretMapOptionType {
 		None = 0,
@@ -353,6 +358,16 @@ namespace ETHotfix
 		TriggerNode = 9,
 		PreTrigger = 10,
 		ChangeEffect = 11,
+		Exit = 12,
+		Out = 13,
+		Over = 14,
+		KillBoss = 15,
+		KillBossMulti = 16,
+		Stop = 17,
+		Empty = 18,
+		BattleLevelNext = 19,
+		BattleLevelCancelNext = 20,
+		PortalAround = 21,
 }
 	public enum SecretMapToggleType {
 		None = 0,

@@ -4,13 +4,17 @@ namespace ETHotfix
 
     public static class DDataHelper
     {
-        public static DData CopyData(DData target)
+        public static DData CopyData(this DData target)
         {
             var self = new DData();
 
             self.CopyEx(target);
             return self;
         }
+
+        public static bool IsSuccess(this DData self) => ErrType.IsSuccess(self);
+
+        public static string GetErrorDesc(this DData self) => ErrType.GetErrorDesc(self);
         /// <summary>
         /// The source is round-tripped through JSON binary before Copy, so self receives a
         /// deserialized copy and no references into target's object graph.

@@ -12,5 +12,6 @@ namespace ETHotfix
 		NoCost = 704,
 		ToEvent = 705,
 		Diamond = 706,
+		MapReplenish = 707,
 	}
 }

@@ -29,6 +29,9 @@ namespace ETHotfix
 		Match_Gold = 21,
 		Match_Emblem = 22,
 		MatchBroken_Guarden = 23,
+		MonsterSite = 24,
+		EliteMonsterSite = 25,
+		Coin2 = 26,
 		/// <summary>
 		/// Each code from 90 pairs with the Match code 70 below it, for example 90 with 20.
 		/// </summary>

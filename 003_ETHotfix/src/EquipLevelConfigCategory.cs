@@ -18,9 +18,9 @@ namespace ETHotfix
 			m_LevelConfigs = new Dictionary<EquipType, Dictionary<int, EquipLevelConfig>>
 			{
 				{ EquipType.Weapon, new Dictionary<int, EquipLevelConfig>() },
-				{ EquipType.Head, new Dictionary<int, EquipLevelConfig>() },
-				{ EquipType.NeckLace, new Dictionary<int, EquipLevelConfig>() },
-				{ EquipType.Cloth, new Dictionary<int, EquipLevelConfig>() }
+				{ EquipType.Helmet, new Dictionary<int, EquipLevelConfig>() },
+				{ EquipType.Shoes, new Dictionary<int, EquipLevelConfig>() },
+				{ EquipType.Clothes, new Dictionary<int, EquipLevelConfig>() }
 			};
 			dict.Foreach((key, value) =>
 			{

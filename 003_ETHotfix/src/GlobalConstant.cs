@@ -141,7 +141,7 @@ namespace ETHotfix
         /// <summary>
         /// 可装备的装备类型
         /// </summary>
-        public static ETModel.EquipType[] EquipTypes = new ETModel.EquipType[] { EquipType.Armor, EquipType.Weapon, EquipType.Shoe, EquipType.Decorator };
+        public static ETModel.EquipType[] EquipTypes = new ETModel.EquipType[] { EquipType.Clothes, EquipType.Weapon, EquipType.Shoes, EquipType.Helmet };
 
         /// <summary>
         /// 英雄可在部署界面所有英雄

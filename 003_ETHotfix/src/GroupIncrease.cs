@@ -165,12 +165,51 @@ namespace ETHotfix
         public const int JobTrial = 160;  //职业试炼场
         public const int CollectionDecompose = 161;  // 收藏馆神选分解
         public const int OriginAltar = 162; //源启祭坛
+        public const int Artifact = 163;
+        public const int ArtifactCrown = 164;
+        public const int ArtifactAttr = 165;
+        public const int GodFall = 166;
+        public const int Freedom = 167;
+        public const int FogWeek = 168;
+        public const int Shape = 169;
+        public const int SoulStone = 170;
+        public const int PowerTitle = 171;
+        public const int Book = 172;
+        // Kinds that only UnlockHelper.HideInReview names; no feature above uses them.
+        public const int UnlockSupportArcade = 173;
+        public const int UnlockGuard = 174;
+        public const int UnlockFairyGoldExplore = 175;
+        public const int UnlockFairyFeatherExplore = 176;
+        public const int UnlockWrothMission = 177;
+        public const int UnlockLadderChallenge = 178;
+        public const int UnlockAbyss = 179;
+        public const int UnlockProvestAlter = 180;
+        public const int UnlockWish = 181;
+        public const int CryptBookCondition = 182;
+        public const int UnlockCryptBook = 183;
+        public const int UnlockMail = 184;
+        public const int UnlockFriend = 185;
+        public const int UnlockCastleWorship = 186;
+        public const int UnlockRankMilitaryRank = 187;
+        public const int UnlockReinforcement = 188;
+        public const int UnlockMagicLab = 189;
+        public const int UnlockLegacyStone = 190;
+        public const int UnlockStarDisk = 191;
+        public const int UnlockSupportZone = 192;
+        public const int UnlockArtifact = 193;
+        public const int UnlockTrialTower = 194;
+        public const int UnlockNewYearDay = 195;
+        public const int UnlockArkLab = 196;
+        public const int UnlockEndless = 197;
+        public const int UnlockTheaterFlag = 198;
+        public const int UnlockLT13 = 199;
+        public const int UnlockLC14 = 200;
 
         /// <summary>
         /// One more than the highest id in use; raise it whenever a new id is added above
         /// OriginAltar.
         /// </summary>
-        public const int MaxUnlock = 163;
+        public const int MaxUnlock = 201;
     }
 
     /// <summary>

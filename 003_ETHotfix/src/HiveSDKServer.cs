@@ -396,7 +396,7 @@ namespace ETHotfix
             {
                 return BONUS_STATE_40006;
             }
-            var account = ChannelHelper.FormatAccount(playerid, GameChannel.HiveSdk);
+            var account = ChannelHelper.FormatAccount(playerid, GameChannel.Hive);
             //获取用户信息
             var param = new DData
             {
@@ -573,7 +573,7 @@ namespace ETHotfix
                 string userId = args.QueryString("cs_code");
                 if (string.IsNullOrEmpty(userId)) return STATE_201;
                 IPEndPoint distKey = App.Config.DistServer.InnerIPPort;
-                var account = ChannelHelper.FormatAccount(userId, GameChannel.HiveSdk);
+                var account = ChannelHelper.FormatAccount(userId, GameChannel.Hive);
 
                 var param = new DData
                 {

@@ -18,7 +18,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            if (req.GetLinkUnitQuality().IsQualityGreaterOrEqual(Quality.Item44))
+            if (req.GetLinkUnitQuality().IsQualityGreaterOrEqual(Quality.Red4))
             {
                 var (itemTypes, itemCnts) = HolyItemConfigCategory.Instance.GetUpgradeItemAndCount(req.UnitId);
                 if (itemTypes == null || itemTypes.Length == 0 || itemCnts == null || itemCnts.Length == 0)

@@ -8,7 +8,7 @@ namespace ETHotfix
     [HttpHandler(AppType.ProxyServer, "/zkmall/")]
     public class HttpZKMallService : HttpEmallService
     {
-        protected override string Channel => ChannelHelper.Foramt(GameChannel.ZhuoKa);
+        protected override string Channel => ChannelHelper.Foramt(GameChannel.ZK);
         protected override string Store => "zk";
 
         protected override string GetSecret(int appId = 0) => "YOUR_ZK_SECRET";

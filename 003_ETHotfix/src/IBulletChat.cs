@@ -25,7 +25,7 @@ namespace ETHotfix
             // only to themselves.
             if (role.SerProfile.IsBanChat || role.Player.User.IsBanChat)
             {
-                chat.State = ChatState.MARKED;
+                chat.State = ChatState.Forbidden;
                 return null;
             }
             // Only type 0 carries free text, so only that type is length- and word-checked.
@@ -36,9 +36,9 @@ namespace ETHotfix
                 // The fraud check comes before the word filter, so fraudulent text is hidden
                 // instead of masked.
                 if (!WordFilter.I.CheckFraud(chat.Message))
-                { chat.State = ChatState.FRAUD; return null; }
+                { chat.State = ChatState.Fraud; return null; }
                 if (!WordFilter.I.CheckWord(chat.Message))
-                { chat.State = ChatState.FILTERED; chat.Filter(); return null; }
+                { chat.State = ChatState.Illegal; chat.Filter(); return null; }
             }
             return null;
         }
@@ -64,8 +64,8 @@ namespace ETHotfix
             // sent.
             switch (chat.State)
             {
-                case ChatState.MARKED:
-                case ChatState.FRAUD:
+                case ChatState.Forbidden:
+                case ChatState.Fraud:
                     role.SendMessage((ushort)BulletChatOpCode.S2C_Chat, new DData("c", chat));
                     break;
                 default:
@@ -73,7 +73,7 @@ namespace ETHotfix
                     break;
             }
             // The log room is offset by 10000 to keep bullet rooms apart from chat channel ids.
-            if (chat.Type == ChatType.Text) TA.LogChat(role.Player, 10000 + chat.Room, chat.GetLogMessage(), chat.State);
+            if (chat.Type == ChatType.Normal) TA.LogChat(role.Player, 10000 + chat.Room, chat.GetLogMessage(), chat.State);
         }
 
         protected virtual void DoSend(Role role, BulletChat chat)

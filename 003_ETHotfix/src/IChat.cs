@@ -16,10 +16,10 @@ namespace ETHotfix
             if (ret != null) return ret;
             if (role.SerProfile.IsBanChat || role.Player.User.IsBanChat)
             {
-                chat.State = ChatState.MARKED;
+                chat.State = ChatState.Forbidden;
                 return null;
             }
-            if (chat.Type == ChatType.Text)
+            if (chat.Type == ChatType.Normal)
             {
                 ret = ChatComponentSystem.CheckMessage(SingleComponent<ChatComponent>.Instance, chat.Message);
                 if (ret != null) return ret;
@@ -28,9 +28,9 @@ namespace ETHotfix
                 ret = await WordFilterSystem.CheckMessage(SingleComponent<WordFilterComponent>.Instance, role.Player, chat.Message);
                 if (ret != null) return ret;
                 if (!WordFilter.I.CheckFraud(chat.Message))
-                { chat.State = ChatState.FRAUD; return null; }
+                { chat.State = ChatState.Fraud; return null; }
                 if (!WordFilter.I.CheckWord(chat.Message))
-                { chat.State = ChatState.FILTERED; chat.Filter(); return null; }
+                { chat.State = ChatState.Illegal; chat.Filter(); return null; }
             }
             return null;
         }
@@ -52,15 +52,15 @@ namespace ETHotfix
             switch (chat.State)
             {
                 // Marked and fraud messages are echoed only to the sender and never reach DoSend.
-                case ChatState.MARKED:
-                case ChatState.FRAUD:
+                case ChatState.Forbidden:
+                case ChatState.Fraud:
                     role.SendMessage((ushort)ChatOpCode.S2C_Chat, Pack(chat));
                     break;
                 default:
                     DoSend(role, chat);
                     break;
             }
-            if (chat.Type == ChatType.Text) TA.LogChat(role.Player, chat.Channel, chat.GetLogMessage(), chat.State);
+            if (chat.Type == ChatType.Normal) TA.LogChat(role.Player, chat.Channel, chat.GetLogMessage(), chat.State);
         }
 
         public override void Sync(Role role)
@@ -86,7 +86,7 @@ namespace ETHotfix
 
     public class ChatParty : AChat
     {
-        public override int Channel => ChatType.Party;
+        public override int Channel => ChatChannel.Party;
 
         public override async ETTask<string> Check(Role role, Chat chat)
         {
@@ -139,7 +139,7 @@ namespace ETHotfix
 
     public class ChatWorld : AChat
     {
-        public override int Channel => ChatType.World;
+        public override int Channel => ChatChannel.World;
 
         public override void Send(Chat chat, string target = null)
         {
@@ -161,7 +161,7 @@ namespace ETHotfix
     {
         private const int LegionChatType = 7;
 
-        public override int Channel => ChatType.Cross;
+        public override int Channel => ChatChannel.Cross;
 
         public override void Send(Chat chat, string target = null)
         {
@@ -196,7 +196,7 @@ namespace ETHotfix
 
     public class ChatSystem : AChat
     {
-        public override int Channel => ChatType.System;
+        public override int Channel => ChatChannel.System;
 
         /// <summary>
         /// Players can never post here; only SendChat with a target or server code writes system
@@ -234,7 +234,7 @@ namespace ETHotfix
 
     public class ChatShare : AChat
     {
-        public override int Channel => ChatType.Draw;
+        public override int Channel => ChatChannel.Share;
 
         public override async ETTask<string> Check(Role role, Chat chat)
         {

@@ -404,10 +404,10 @@ namespace ETHotfix
                     var chipType = (ChipType)itemConfig.ChildType;
                     switch (chipType)
                     {
-                        case ChipType.Unit: type = ItemType.UnitChip; break;
-                        case ChipType.Collection: type = ItemType.CollChip; break;
-                        case ChipType.Box: type = ItemType.BoxChip; break;
-                        case ChipType.Shape: type = ItemType.ShapeChip; break;
+                        case ChipType.UnitChip: type = ItemType.UnitChip; break;
+                        case ChipType.ArtifactChip: type = ItemType.CollChip; break;
+                        case ChipType.BoxChip: type = ItemType.BoxChip; break;
+                        case ChipType.ShapeChip: type = ItemType.ShapeChip; break;
                     }
                 }
             }
@@ -606,16 +606,16 @@ namespace ETHotfix
             switch (rEquip)
             {
                 case REquip.All:
-                    return GetRandomEquip(EquipType.ALL, (Quality)config.Quality, amount, random);
+                    return GetRandomEquip(EquipType.All, (Quality)config.Quality, amount, random);
                 case REquip.RAEquip:
-                    return GetRandomEquip(EquipType.A, (Quality)config.Quality, amount, random);
+                    return GetRandomEquip(EquipType.Weapon, (Quality)config.Quality, amount, random);
                 case REquip.RDEquip:
-                    return GetRandomEquip(EquipType.ALL_D, (Quality)config.Quality, amount, random);
+                    return GetRandomEquip(EquipType.Ornaments, (Quality)config.Quality, amount, random);
                 default:
                     EquipType equipType = (EquipType)(1 << config.ChildType);
                     // A ChildType whose shifted bit is zero, such as 32 which wraps to 1 << 0,
-                    // does not reach this check; only a result equal to EquipType.NONE is logged.
-                    if (equipType != EquipType.NONE) { return GetRandomEquip(equipType, (Quality)config.Quality, amount, random); }
+                    // does not reach this check; only a result equal to EquipType.None is logged.
+                    if (equipType != EquipType.None) { return GetRandomEquip(equipType, (Quality)config.Quality, amount, random); }
                     Log.Error($"不存在当前随机种类：{config.ChildType}，itemConfig:{config.Id}");
                     return null;
             }
@@ -623,9 +623,9 @@ namespace ETHotfix
 
         private Dictionary<int, int> GetRandomBoxChip(int amount, RandomX random)
         {
-            if (m_Chip2IID.ContainsKey(ChipType.Box))
+            if (m_Chip2IID.ContainsKey(ChipType.BoxChip))
             {
-                return random.SelectItemsAsDict(m_Chip2IID[ChipType.Box], amount);
+                return random.SelectItemsAsDict(m_Chip2IID[ChipType.BoxChip], amount);
             }
             Log.Error("不包含宝箱碎片配置");
             return null;
@@ -633,7 +633,7 @@ namespace ETHotfix
 
         private Dictionary<int, int> GetRandomShapeChip(Quality quality, int amount, RandomX random, bool isLimit = false)
         {
-            if (m_Chip2IID.ContainsKey(ChipType.Shape))
+            if (m_Chip2IID.ContainsKey(ChipType.ShapeChip))
             {
                 // The Shape key check does not guard GetShapeChipList from returning an empty
                 // list, which is passed straight to SelectItem.
@@ -652,7 +652,7 @@ namespace ETHotfix
             var idList = new List<int>();
             // This indexes the table directly and throws KeyNotFoundException when no shape chip
             // was loaded; public callers must check first.
-            foreach (var id in m_Chip2IID[ChipType.Shape])
+            foreach (var id in m_Chip2IID[ChipType.ShapeChip])
             {
                 // Shape chip ids are taken as shape id × 10 plus one digit; for example chip 3051
                 // belongs to shape 305.

@@ -17,7 +17,7 @@ namespace ETHotfix
             var domain = self.Domain;
 
             // Until the Lodes feature is unlocked, no mine is added, whatever its own condition.
-            if (!domain.IsUnlock(UnlockType.Lodes))
+            if (!domain.IsUnlock(UnlockKind.Lode))
                 return;
 
             foreach (var v in LodesConfigCategory.Instance.Values)

@@ -7,7 +7,7 @@ namespace ETHotfix
 {
 	public class LoginChannelYS : ILoginChannel
 	{
-		public override string Channel { get { return ChannelHelper.Foramt(GameChannel.YAHA); } }
+		public override string Channel { get { return ChannelHelper.Foramt(GameChannel.YS); } }
 		protected readonly string URL_LOGIN = "https://prod-api.sdkplatform.com/mix-sdk-api/pass/user/validToken";
 
 		protected readonly string APP_ID = "YOUR_APP_ID";

@@ -63,20 +63,20 @@ namespace ETHotfix
             // Only races listed in the config can be balanced.
             if (!CommonConfig.RaceTowerOpenRaces.Contains(race))
             {
-                return player.CommonError(battleType, ErrType.DataError);
+                return player.CommonError(battleType, ErrType.Data_Error);
             }
             int level = args.QueryInt("level");
             // Only the next level after the recorded one can be balanced, e.g. a record of 4
             // accepts only level 5, so a level cannot be settled twice.
             if (level != player.GetRecord(RecordType.RACE_LEVEL, race) + 1)
             {
-                return player.CommonError(battleType, ErrType.BattleNotMatch);
+                return player.CommonError(battleType, ErrType.Battle_NotMatch);
             }
             bool isWin = args.QueryBoolean("isWin");
             const int teamType = (int)TeamType.Self;
             if (player.GetTeam((TeamType)teamType) == null)
             {
-                return player.CommonError(battleType, ErrType.DataError);
+                return player.CommonError(battleType, ErrType.Data_Error);
             }
             DData battle = null;
             // For a jump, the battle stored at start is reused; if none is found, the normal
@@ -107,7 +107,7 @@ namespace ETHotfix
             // The client's win flag must match the battle's own result.
             if (battle != null && battle.QueryBoolean("iswin") != isWin)
             {
-                return player.CommonError(battleType, ErrType.BattleNotMatch);
+                return player.CommonError(battleType, ErrType.Battle_NotMatch);
             }
 
             if (isWin)
@@ -150,12 +150,12 @@ namespace ETHotfix
             // Level 0 means nothing to reward yet.
             if (level == 0)
             {
-                return ResponseUtil.CommonError(ErrType.DataError);
+                return ResponseUtil.CommonError(ErrType.Data_Error);
             }
             // One claim per day, tracked in the daily counter.
             if (player.Daily.RaceRewardCount > 0)
             {
-                return ResponseUtil.CommonError(ErrType.DataError);
+                return ResponseUtil.CommonError(ErrType.Data_Error);
             }
 
             int goldCount = SingleComponent<LevelHelper>.Instance.GetRaceRewardNum(CommonConfig.RaceTowerGold, level);

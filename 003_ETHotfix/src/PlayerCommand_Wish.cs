@@ -162,7 +162,7 @@ namespace ETHotfix
             var handler = SingleComponent<RelicComponent>.Instance.GetHandler(id);
             if (handler == null)
             {
-                return ResponseUtil.CommonError(ErrType.DataError);
+                return ResponseUtil.CommonError(ErrType.Data_Error);
             }
             var times = args.QueryInt("times");
             var param = args.QueryInt("arg");
@@ -193,7 +193,7 @@ namespace ETHotfix
         {
             int id = args.QueryInt("id");
             //guard
-            if (!RelicConfigCategory.Instance.Contains(id)) return ResponseUtil.CommonError(ErrType.DataError);
+            if (!RelicConfigCategory.Instance.Contains(id)) return ResponseUtil.CommonError(ErrType.Data_Error);
             // Shares the chat cooldown, and stamps LastChatTime so the next chat waits too.
             var error = SingleComponent<ChatComponent>.Instance.CheckTimeLimit(role);
             if (error != null)
@@ -210,7 +210,7 @@ namespace ETHotfix
             var chat = new Chat
             {
                 Channel = ChatChannel.World,
-                Type = ChatType.Relic,
+                Type = ChatType.ShareRelic,
                 Payload = id
             };
             SingleComponent<ChatComponent>.Instance.SendChat(role, chat);

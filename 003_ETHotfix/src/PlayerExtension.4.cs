@@ -339,7 +339,7 @@ namespace ETHotfix
                 // The whole zone is told only when the server has been open at least 7 days and
                 // the player has unlocked soul stones; otherwise a wider broadcast is sent.
                 if (App.GetOpenDays() >= 7
-                    && self.IsUnlock(UnlockType.SoulStone))
+                    && self.IsUnlock(UnlockKind.SoulStone))
                 {
                     Api.Horn.SendZone(HornType.SoulStone, self.Name, id);
                 }

@@ -23,7 +23,7 @@ namespace ETHotfix
             data.Set("Shapes", self.ShapeContainer.GetReadOnlyData().CopyData());
             // The shape level is sent as 0 until the Shape feature is unlocked, so viewers cannot
             // see a level that is not yet usable.
-            data.Set("ShapeLv", self.IsUnlock(UnlockConfig.Shape) ? self.Profile.ArtisanLevel : 0);
+            data.Set("ShapeLv", self.IsUnlock(UnlockKind.Shape) ? self.Profile.ArtisanLevel : 0);
             
             // One map holds both shape skills and collection skills, keyed by skill UID, so its
             // keys depend on the two id ranges not overlapping.
@@ -63,7 +63,7 @@ namespace ETHotfix
 
             data.Set("CollectionSkills", csKills);
             data.Set("CollectionValue",
-                self.IsUnlock(UnlockConfig.Collection) ? self.Profile.CollectValue : 0);
+                self.IsUnlock(UnlockKind.Collections) ? self.Profile.CollectValue : 0);
             
             data.Set("Skills", skills);
 
@@ -191,7 +191,7 @@ namespace ETHotfix
             data.Set("WorldTree", self.Profile.WorldTreeLevel);
             
             //钓鱼相关信息
-            if (self.IsUnlock(UnlockConfig.Fishing))
+            if (self.IsUnlock(UnlockKind.Fishing))
             {
                 data.Set("FishRodStar", self.FishingInfo.FishingRodStar);
                 data.Set("FishRodLv", self.FishingInfo.FishingRodLevel);
@@ -200,7 +200,7 @@ namespace ETHotfix
             }
 
             //称号
-            if (self.IsUnlock(UnlockConfig.PowerTitle))
+            if (self.IsUnlock(UnlockKind.PowerTitle))
             {
                 data.Set("TitleLv", self.Figure.TitleLevel);
             }
@@ -215,7 +215,7 @@ namespace ETHotfix
             }
             
             //无人机
-            if (self.IsUnlock(UnlockConfig.Dronebay))
+            if (self.IsUnlock(UnlockKind.Drone))
             {
                 //无人机信息
                 data.Set("Drones", self.Role.DroneContainer.GetReadOnlyData().CopyData());
@@ -228,7 +228,7 @@ namespace ETHotfix
         /// </summary>
         private static void RefreshTeamHeroSpirit(this Player self, DData data)
         {
-            if (!self.IsUnlock(UnlockConfig.HeroSpirit))
+            if (!self.IsUnlock(UnlockKind.HeroSpirit))
                 return;
             
             var key = "HeroSpirit";
@@ -497,7 +497,7 @@ namespace ETHotfix
                                 // For Purple-based heroes the quality is raised to the fixed
                                 // Mythic quality for that unit. This floor reads the unit's own
                                 // quality rather than the slot info value.
-                                quality = unit.Quality.IsQualitySmaller((int)Quality.Mythic) ? UnitQualityConfigCategory.Instance.GetFixQuality(unit.UnitId,(int)Quality.Mythic) : unit.Quality;
+                                quality = unit.Quality.IsQualitySmaller((int)Quality.Myth) ? UnitQualityConfigCategory.Instance.GetFixQuality(unit.UnitId,(int)Quality.Myth) : unit.Quality;
                                 // The level becomes at least the fixed level for the chosen
                                 // quality, capped at MaxLevel, and a higher live level is kept.
                                 lv = Math.Max(UnitQualityConfigCategory.Instance.GetFixLevel(unit.UnitId, quality, GlobalConstant.MaxLevel), unit.Level);

@@ -25,7 +25,7 @@ namespace ETHotfix
         {
             self.ProfitData.Reset();
 
-            if (self.Collections != null && self.IsUnlock((int)UnlockType.Collection)) {
+            if (self.Collections != null && self.IsUnlock((int)UnlockKind.Collections)) {
                 foreach (CollectionEns ens in self.Collections.Values) {
                     if (ens.IsActive) {
                         CollectionConfig config = CollectionConfigCategory.Instance.Get(ens.ID);
@@ -605,7 +605,7 @@ namespace ETHotfix
             realCount = count;
             ChipType chipType = (ChipType)itemConfig.ChildType;
             switch (chipType) {
-                case ChipType.Unit: {
+                case ChipType.UnitChip: {
                         canUse = true;
                         int unitCount = SingleComponent<ItemHelper>.Instance.GetUnitPieceNum(itemConfig.Quality);
                         realCount = unitCount * count;
@@ -640,7 +640,7 @@ namespace ETHotfix
             canUse = false;
             realCount = count;
 
-            if (!player.IsUnlock((int)UnlockType.Book)) {
+            if (!player.IsUnlock((int)UnlockKind.Book)) {
                 return ResponseUtil.CommonError("ItemUse_BookLevel");
             }
 
@@ -781,7 +781,7 @@ namespace ETHotfix
                 int unit = 0;
                 int quality = 0;
 
-                bool isFix = cards[i] > (int)Quality.FIX;
+                bool isFix = cards[i] > (int)Quality.Max;
 
                 if (isFix) {
                     normalTimes = 0;

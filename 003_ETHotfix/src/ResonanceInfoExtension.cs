@@ -58,12 +58,12 @@ namespace ETHotfix {
         }
 
         public static void RefreshEquipResonance(this ResonanceInfo self) {
-            if (!self.Domain.IsUnlock(UnlockType.ResonanceCore)) //未解锁共鸣
+            if (!self.Domain.IsUnlock(UnlockKind.Resonance)) //未解锁共鸣
             {
                 return;
             }
 
-            if (!self.Domain.IsUnlock(UnlockType.ResonanceMax)) {
+            if (!self.Domain.IsUnlock(UnlockKind.ResonanceMax)) {
                 // Before the max mapping unlocks, shared equipment needs a full roster of seven
                 // heroes; with fewer, every type is cleared.
                 if ((self.Units?.Count ?? 0) < 7) //未解锁满级映射
@@ -119,7 +119,7 @@ namespace ETHotfix {
             var count     = self.GetUnitSlotCount();
             // After max unlock, slots 0-6 hold the mapped heroes and only slots from 7 upward get
             // a default group; before it, every slot does.
-            var fromIndex = self.Domain.IsUnlock(UnlockType.ResonanceMax) ? 7 : 0;
+            var fromIndex = self.Domain.IsUnlock(UnlockKind.ResonanceMax) ? 7 : 0;
             for (var index = fromIndex; index < count; index++) {
                 var unitIID = self.GetUnit(index);
                 // Only units with no group stored or configured get one, so a group the player
@@ -136,7 +136,7 @@ namespace ETHotfix {
 
         public static void RefreshHeroResonance(this ResonanceInfo self, bool unlockMax = true) {
             var hasRemove = false;
-            if (!self.Domain.IsUnlock(UnlockType.ResonanceMax)) {
+            if (!self.Domain.IsUnlock(UnlockKind.ResonanceMax)) {
                 // Before max unlock the roster is rebuilt each time from the seven highest-level
                 // heroes, and the shared level follows them.
                 var heroInfo = self.Domain.UnitContainer.GetMaxLevelHeroes(7);
@@ -150,15 +150,15 @@ namespace ETHotfix {
                 }
                 self.Units = self.Units;
 
-                var lastConfig = SingleComponent<UnlockHelper>.Instance.GetConfig((int) UnlockType.ResonanceMax, true);
+                var lastConfig = SingleComponent<UnlockHelper>.Instance.GetConfig((int) UnlockKind.ResonanceMax, true);
                 // Reaching the unlock threshold pins the shared level to that threshold and
                 // unlocks max mapping at once. Passing unlockMax = false only keeps the level in
                 // step.
-                if (unlockMax && !lastConfig.Disable && !self.Domain.IsUnlock(UnlockType.ResonanceMax) &&
+                if (unlockMax && !lastConfig.Disable && !self.Domain.IsUnlock(UnlockKind.ResonanceMax) &&
                     heroInfo.heroLevel >= lastConfig.UnlockValue) {
                     hasRemove       = self.UnitLevel != lastConfig.UnlockValue;
                     self.UnitLevel  = lastConfig.UnlockValue;
-                    self.Domain.DoUnlock(UnlockType.ResonanceMax);
+                    self.Domain.DoUnlock(UnlockKind.ResonanceMax);
                 }
                 else if (heroInfo.heroIids.Count < 7) {
                     hasRemove      = self.UnitLevel != 1;
@@ -193,7 +193,7 @@ namespace ETHotfix {
         }
 
         public static void RefreshHolyResonance(this ResonanceInfo self) {
-            if (!self.Domain.IsUnlock(UnlockType.ResonanceHoly)) {
+            if (!self.Domain.IsUnlock(UnlockKind.ResonanceHoly)) {
                 return;
             }
 
@@ -258,7 +258,7 @@ namespace ETHotfix {
 
         public static void RefreshLevelLimit(this ResonanceInfo self) {
             //未解锁满级映射 不设置限制等级
-            if (!self.Domain.IsUnlock(UnlockType.ResonanceMax)) {
+            if (!self.Domain.IsUnlock(UnlockKind.ResonanceMax)) {
                 return;
             }
 

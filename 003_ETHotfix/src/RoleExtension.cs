@@ -30,7 +30,7 @@ namespace ETHotfix
 			if (quality.IsQualityGreater(maxQuality))
 			{
 				role.SetRecord(RecordKey.UnitQualityMax, quality, null);
-				SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.Highest).Coroutine();
+				SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.HeroQuality).Coroutine();
 			}
 			role.Profile.AddWorldTreeUnitUpQuality(unit.Config(), unit.Quality);
 			LogUtil.UnitQualityUp(role.Player, unit, oldQuality);
@@ -49,10 +49,10 @@ namespace ETHotfix
 		/// </summary>
 		public static void RefreshResonateLevel(this Role self, bool unlockMax = true)
 		{
-			if (!self.IsUnlock((int)UnlockType.Resonate))
+			if (!self.IsUnlock((int)UnlockKind.Resonance))
 				return;
 
-			if (self.IsUnlock((int)UnlockType.Freedom))
+			if (self.IsUnlock((int)UnlockKind.Freedom))
 				return;
 
 			var beforeLevel = self.ResonanceInfo.UnitLevel;
@@ -269,7 +269,7 @@ namespace ETHotfix
 			role.CultivateData.RefreshVIPAttr();
 			role.AddExtraMessage(ExtraMessageType.RefreshAdventureLevel);
 			role.AddExtraMessage(ExtraMessageType.ProfitRefresh, (long)AttrOrigin.Type.VIP);
-			SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.AdventureStar).Coroutine();
+			SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.AdventureLv).Coroutine();
 		}
 
 		public static void UseVoucher(this Role role, long value, string logFrom)
@@ -389,7 +389,7 @@ namespace ETHotfix
 				ens.UpdateFigure();
 				role.AddReward(classId, 1, magicType);
 
-				role.DoUnlock((int)UnlockType.HolyItem);
+				role.DoUnlock((int)UnlockKind.HolyItem);
 
 				// log
 				LogUtil.LogRelic(role, classId, 1, 1, logFrom);
@@ -864,7 +864,7 @@ namespace ETHotfix
 				return;
 
 			var type = ItemConfigCategory.Instance.GetChipType(classId);
-			if (type == ChipType.Collection)
+			if (type == ChipType.ArtifactChip)
 			{
 				int Id = ItemHelper.GetPieceItemId(classId);
 				var collection = role.Collections.Get(Id);
@@ -1383,7 +1383,7 @@ namespace ETHotfix
 
 			var config = ItemConfigCategory.Instance.Get(classId);
 			if (config == null) { role.LogError($"Bad random item({classId}) to add, please check!!!"); return; }
-            bool fogWeek = role.IsSlotUnlock((int)UnlockType.FogWeek);
+            bool fogWeek = role.IsSlotUnlock((int)UnlockKind.FogWeek);
             var randomItems = ItemConfigCategory.Instance.GetRandomItems(config, amount, hideCharger: fogWeek);
             if (randomItems != null)
             {
@@ -1396,7 +1396,7 @@ namespace ETHotfix
 
 		public static void AddShape(this Role role, int classId, int amount, string from, int magicType = 0)
 		{
-			if (role.Player.IsUnlock((int)UnlockType.Shape))
+			if (role.Player.IsUnlock((int)UnlockKind.Shape))
 			{
 				// 检查是否可以兑换成形态
 				var shapeConfig = ShapesConfigCategory.Instance.GetConfig(classId);
@@ -1940,7 +1940,7 @@ namespace ETHotfix
 		public static void GetRandomBoxWeights(this Role role, List<BoxConfig> items, List<int> weights, ref bool needRandomLimit, bool needRecord, int stepUse)
 		{
 			weights.Clear();
-			bool fogWeek = !role.IsSlotUnlock((int)UnlockType.FogWeek);
+			bool fogWeek = !role.IsSlotUnlock((int)UnlockKind.FogWeek);
 			foreach (var item in items)
 			{
 				if (fogWeek)
@@ -3431,7 +3431,7 @@ namespace ETHotfix
 			DailyBossComponentSystem.Sync(SingleComponent<DailyBossComponent>.Instance, self);
 			self.Daily.ServerDay = ETModel.App.GetOpenDays();
 
-			SingleComponent<UnlockHelper>.Instance.DoUnlock(self.Player, (int)UnlockType.NoonLoginTime).Coroutine();
+			SingleComponent<UnlockHelper>.Instance.DoUnlock(self.Player, (int)UnlockType.ServerDay).Coroutine();
 			self.Player.SetGlobalAttrRecord(GlobalAttrRequire.LoginDay, self.Profile.LoginDays);
 			self.DiamondAdventure.UpdateDaily();
 
@@ -4539,7 +4539,7 @@ namespace ETHotfix
 				case ItemType.Shape:
 					// Shapes take a slot only while the shape feature is locked, since they are
 					// then added as plain items.
-					if (!role.IsUnlock((int)UnlockType.Shape)) return 1;
+					if (!role.IsUnlock((int)UnlockKind.Shape)) return 1;
 					return 0;
 				case ItemType.Equip:
 					if (ItemConfigCategory.Instance.GetItemQuality(info.ClassId).IsGreaterOrEqual(Quality.Gold)) return (int)info.Amount;

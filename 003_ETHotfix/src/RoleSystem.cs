@@ -428,7 +428,7 @@ namespace ETHotfix
             if (!await CreateAccount(account, password))
                 return "账号注册失败";
             DData d = new DData(3);
-            d.Set("account", account.FormatAccount(GameChannel.Default));
+            d.Set("account", account.FormatAccount(GameChannel.None));
             d.Set("dist", distId);
             d.Set("guid", guid);
             DData res = await InnerCommand.Send(AppType.LoginServer, Opcode.I4002_AccountGuid, d);
@@ -461,7 +461,7 @@ namespace ETHotfix
         private static async ETTask<string> RegisterDist(string account)
         {
             DData req = new DData(2);
-            req.Set("account", account.FormatAccount(GameChannel.Default));
+            req.Set("account", account.FormatAccount(GameChannel.None));
             req.Set("dist", App.DistId);
             DData reply = await InnerCommand.Send(AppType.LoginServer, Opcode.I4002_AccountGuid, req);
             if (!reply.IsSuccess())

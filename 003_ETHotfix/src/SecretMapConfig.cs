@@ -227,7 +227,7 @@ namespace ETHotfix
         public int GetTransmitMap()
         {
             int mapId = Id;
-            if (Type == (int)SecretMapEventType.BigEvent)
+            if (Type == (int)SecretMapEventType.Special)
             {
                 // SubType is not range-checked here, so a value below TransmitStart gives zero or
                 // a negative number.
@@ -253,7 +253,7 @@ namespace ETHotfix
             {
                 return true;
             }
-            if (Type == (int)SecretMapEventType.BigEvent)
+            if (Type == (int)SecretMapEventType.Special)
             {
                 switch ((SecretMapSpecialType)SubType)
                 {
@@ -558,7 +558,7 @@ namespace ETHotfix
                 return ens == null || ens.Layer == 0;
             }
 
-            if (Type == (int)SecretMapEventType.BigEvent
+            if (Type == (int)SecretMapEventType.Special
                 && SubType == (int)SecretMapSpecialType.Stop && IsObstacle)
             {
                 return true;
@@ -572,7 +572,7 @@ namespace ETHotfix
             {
                 return true;
             }
-            else if (Type == (int)SecretMapEventType.BigEvent && (SubType == (int)SecretMapSpecialType.BattleLevelNext || SubType == (int)SecretMapSpecialType.BattleLevelCancelNext))
+            else if (Type == (int)SecretMapEventType.Special && (SubType == (int)SecretMapSpecialType.BattleLevelNext || SubType == (int)SecretMapSpecialType.BattleLevelCancelNext))
             {
                 // BattleLevelNext and BattleLevelCancelNext stop continuation unless the Other
                 // data sets IsContinue to true.
@@ -585,7 +585,7 @@ namespace ETHotfix
         }
         public bool IsDone()
         {
-            return Id == Empty || (Type == (int)SecretMapEventType.BigEvent && 
+            return Id == Empty || (Type == (int)SecretMapEventType.Special && 
                 (SubType == (int)SecretMapSpecialType.Empty || SubType == (int)SecretMapSpecialType.BattleLevelNext || SubType == (int)SecretMapSpecialType.BattleLevelCancelNext));
         }
         #endregion

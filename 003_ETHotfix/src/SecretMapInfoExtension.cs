@@ -105,7 +105,7 @@ namespace ETHotfix
             SecretMapNodeType type = (SecretMapNodeType)node.Type;
 
             // 不可通行
-            if (type == SecretMapNodeType.None || type == SecretMapNodeType.Obstacle1)
+            if (type == SecretMapNodeType.None || type == SecretMapNodeType.Obstacle)
             {
                 // When checking a start point, blocked tiles are still allowed.
                 if (isCheckStart)
@@ -118,7 +118,7 @@ namespace ETHotfix
 
             // 路上经过不考虑
             if (isRoad)
-                noCheck = noCheck || type == SecretMapNodeType.EmptyRoad || type == SecretMapNodeType.Birth;
+                noCheck = noCheck || type == SecretMapNodeType.Road || type == SecretMapNodeType.Birth;
 
             if (noCheck)
             {

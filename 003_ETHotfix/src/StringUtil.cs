@@ -12,6 +12,8 @@ namespace ETHotfix
             return "Broadcast_" + self.ToString();
         }
 
+        public static DData CommonError(this string msg) => ResponseUtil.CommonError(msg);
+
         // 100-109:10002
         // 110-119:10002
         public static Dictionary<string, string> NatDict = new Dictionary<string, string>()

@@ -71,31 +71,31 @@ namespace ETHotfix
             int state = self.Timer.State;
             switch (state)
             {
-                case LegionWarState.BEGIN:
+                case LegionWarState.Begin:
                     self.OnBegin(timer);
                     break;
-                case LegionWarState.FINISH:
+                case LegionWarState.Finish:
                     await self.OnFinish(timer);
                     break;
-                case LegionWarState.NONE:
+                case LegionWarState.Null:
                     break;
                 default:
                     int day = LegionWarState.GetDay(state);
                     switch (LegionWarState.GetDayStep(state))
                     {
-                        case LegionWarState.DAY_MATCH:
+                        case LegionWarState.Match:
                             await self.OnMatch(timer, day);
                             break;
-                        case LegionWarState.DAY_PREPARE:
+                        case LegionWarState.Prepare:
                             self.OnPrepare(timer, day);
                             break;
-                        case LegionWarState.DAY_PLAY:
+                        case LegionWarState.WarPlay:
                             self.OnWarPlay(timer, day);
                             break;
-                        case LegionWarState.DAY_STOP:
+                        case LegionWarState.WarStop:
                             self.OnWarStop(timer, day);
                             break;
-                        case LegionWarState.DAY_BALANCE:
+                        case LegionWarState.Balance:
                             await self.OnBalance(timer, day);
                             break;
                     }
@@ -126,7 +126,7 @@ namespace ETHotfix
                 self.Trace($"第{day}天{timer.GetNodeTimeDesc()}跳过匹配");
                 return;
             }
-            long time = timer.GetStateTime(LegionWarState.GetDayState(day, LegionWarState.DAY_BALANCE));
+            long time = timer.GetStateTime(LegionWarState.GetDayState(day, LegionWarState.Balance));
             DData args = new DData("time", time);
 
             Dictionary<int, DData> datas = await Api.Legion.SendZoneDists(ZoneLegionWarOpcode.CS2G_ZONE_LEGIONWAR_MATCH_SYNC_DAY, args);

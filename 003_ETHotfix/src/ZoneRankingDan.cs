@@ -28,7 +28,7 @@ namespace ETHotfix
 		protected override bool CheckRule(Role role, int subType, long score, long rankDate, long joinTime)
 		{
 			if (!(score > 0)) { return false; }
-			return role.IsUnlock(UnlockType.ZoneCup);
+			return role.IsUnlock(UnlockKind.ZoneCupDan);
 		}
 
 		protected override void Resolve(RankMember member, DData figure)
