@@ -13,5 +13,11 @@ namespace ETHotfix
         public static bool NoCheckBattle;
 
         public static bool CheckTeam;
+
+        // Feature costs of the battle apply and battle wait (result) role commands; their
+        // [RoleCommandDeduct] attributes carry them, and nothing reads the value yet.
+        public const int BattleApplyCost = 100;
+
+        public const int BattleWaitCost = 100;
     }
 }
