@@ -825,6 +825,7 @@ namespace ETHotfix
         public static void Load(this ETModel.ActivityComponent self, bool reload = false)
         {
             self.LoadConstructors();
+            self.Creator = (container, index, entityDB) => self.Construct(container, index, entityDB);
             self.LoadHandlers(reload);
         }
 
