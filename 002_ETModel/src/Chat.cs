@@ -277,6 +277,26 @@ namespace ETModel
             }
         }
 
+        /// <summary>
+        /// Fills list with the history stored under name as ToString(List) wrote it; text that
+        /// does not parse is logged and false returned, the list left empty.
+        /// </summary>
+        public static bool Load(string name, string text, List<Chat> list)
+        {
+            list.Clear();
+            try
+            {
+                list.AddRange(ToList(text));
+                return true;
+            }
+            catch (System.Exception e)
+            {
+                Log.Error($"Chat history of {name} does not parse: {e.Message}");
+                list.Clear();
+                return false;
+            }
+        }
+
         #endregion
     }
 }
