@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ETModel
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace ETModel
     /// </summary>
     public class ActorLocationSenderComponent : SingleComponent<ActorLocationSenderComponent>
     {
+        public Dictionary<long, ActorLocationSender> Senders = new Dictionary<long, ActorLocationSender>();
     }
 }
