@@ -4,6 +4,10 @@ namespace ETModel
     {
         public BattleLogData Data;
         /// <summary>
+        /// The daily cleanup of expired logs.
+        /// </summary>
+        public Scanner Scanner;
+        /// <summary>
         /// Null while Data is unset.
         /// </summary>
         public BattleLogDataContainer Container => Data?.Container;
