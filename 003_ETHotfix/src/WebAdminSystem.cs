@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace ETHotfix
 {
-    public static class WebAdminSystem
+    public static partial class WebAdminSystem
     {
         public const int TOKEN_VALID_TIME = 3600;      //授权失效时间
 
