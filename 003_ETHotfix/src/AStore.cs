@@ -369,6 +369,15 @@ namespace ETHotfix
 
         protected virtual string RESULT(int code) => $"{{\"code\": {code}}}";
 
+        // The codes a store's CheckBill and RESULT name; each is its ErrorCode.
+        protected const int RESULT_OK = ErrorCode.Success;
+        protected const int RESULT_BAD_ARGS = ErrorCode.Argument;
+        protected const int RESULT_BAD_SIGN = ErrorCode.Signature;
+        protected const int RESULT_BAD_BILLNO = ErrorCode.NotExist;
+        protected const int RESULT_BAD_PRODUCT = ErrorCode.Product;
+        protected const int RESULT_BAD_PRICE = ErrorCode.Price;
+        protected const int RESULT_SERVER_ERROR = ErrorCode.System;
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         protected void Trace(string msg) => Tracer.Store.Trace(this.Name, msg);
 
