@@ -14,5 +14,7 @@ namespace ETModel
         None,
         Obstacle,   //障碍物
         Index,      //寻路出来的结果
+        Can_Exchange_Event, // an event node the path search may pass only from a lower index
+        Block = Obstacle,   // the path search's name for an impassable node
     }
 }

@@ -28,7 +28,7 @@ namespace ETModel
 		private readonly bool _throwException;
 		private readonly bool _compress;
 		private readonly HttpClient _httpClient = new HttpClient();
-		private Timer _timer;
+		private System.Timers.Timer _timer;
 
 		/// <summary>
 		/// This overload enables throwing on failure; the other short overloads pass false.
@@ -70,7 +70,7 @@ namespace ETModel
 
 			// Every 15 seconds the timer flushes whatever is queued, so a partial batch is still
 			// sent.
-			_timer = new Timer
+			_timer = new System.Timers.Timer
 			{
 				Enabled = true,
 				Interval = 15 * 1000

@@ -11,7 +11,7 @@ namespace ETModel
         /// <summary>
         /// Shared empty instance; m_IsPool is false so it is not treated as a pooled item.
         /// </summary>
-        public static DelegateX Empty = new DelegateX {Array = Array.Empty<Delegate>(), m_Size = 0, m_IsPool = false};
+        public static DelegateX Empty = new DelegateX {Array = System.Array.Empty<Delegate>(), m_Size = 0, m_IsPool = false};
         protected static readonly Type s_Type = typeof(DelegateX);
 
         public static DelegateX Take()

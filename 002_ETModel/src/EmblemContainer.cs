@@ -10,7 +10,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return EmblemEns.Create(this, index, entityDB);
+            return EmblemEns.Create(this, index, entityDB, isDirty);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace ETModel
         /// </summary>
         private readonly Dictionary<int, string> m_KeyCache = new();
 
-        public FragmentValue(string key, int bits)
+        public FragmentValue(string key, int bits = 1)
         {
             m_FieldKey = key;
             m_FragmentBits = bits;

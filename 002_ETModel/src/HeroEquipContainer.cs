@@ -10,7 +10,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return HeroEquipEns.Create(this, index, entityDB);
+            return HeroEquipEns.Create(this, index, entityDB, isDirty);
         }
 
         public HeroEquipEns Get(long iid)

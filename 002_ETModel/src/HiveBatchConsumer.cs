@@ -29,7 +29,7 @@ public class HiveBatchConsumer : ThinkingData.Analytics.ITDConsumer
     private readonly bool _throwException;
     private readonly bool _compress;
     private readonly HttpClient _httpClient = new HttpClient();
-    private Timer _timer;
+    private System.Timers.Timer _timer;
 
     /// <param name="appId">应用ID, 可以从数据平台系统中查看</param>
     /// <param name="serverUrl">信息上传的服务器URL</param>
@@ -65,7 +65,7 @@ public class HiveBatchConsumer : ThinkingData.Analytics.ITDConsumer
         _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("compress", _compress ? "gzip" : "none");
         _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "application/json");
 
-        _timer = new Timer
+        _timer = new System.Timers.Timer
 		{
 			Enabled = true,
 			Interval = 15 * 1000

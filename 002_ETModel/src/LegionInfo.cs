@@ -171,7 +171,7 @@ namespace ETModel
         public void AddDonateTimes(int type)
         {
             // Adds one to the counter for this donate type.
-            s_DonateTimes.Add(this, type);
+            s_DonateTimes.Add(this, type, 1);
         }
 
         public int GetDonateTimes(int type)
@@ -378,7 +378,7 @@ namespace ETModel
         public int SubRedPackTaskTimes(int type)
         {
             // Takes from the counter for this type and returns the result from the fragment set.
-            return s_RedPackTaskTimes.Sub(this, type);
+            return s_RedPackTaskTimes.Sub(this, type, 1);
         }
 
         public void ResetRedPackTaskTimes(int maxNo)

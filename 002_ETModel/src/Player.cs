@@ -203,7 +203,7 @@ namespace ETModel
 			m_SingleMsg?.TryAdd((id, para1, para2), msg);
 		}
 		
-		public void AddExtraMessage(int id, object para1, object para2, object para3, Object para4)
+		public void AddExtraMessage(int id, object para1, object para2, object para3, object para4)
 		{
 			// There is no de-duplication here. Every call queues a new message, or sends one when
 			// no batch is open.

@@ -13,7 +13,7 @@ namespace ETModel
 
         protected override DEntity DefaultCreateChildEntity(string index, bool isDirty, DData entityDB)
         {
-            return ThroneEns.Create(this, index, entityDB);
+            return ThroneEns.Create(this, index, entityDB, isDirty);
         }
 
         public ThroneEns Get(int iid)
