@@ -20,6 +20,25 @@ namespace ETHotfix
         public const string UIBaseGray = "UIBaseGray";
         public const string UIBaseHalfGray = "UIBaseHalfGray";
 
+        /// <summary>
+        /// Default animation clip names, the same strings as MotionType.
+        /// </summary>
+        public const string Idle = MotionType.Idle;
+        public const string Move = MotionType.Move;
+        public const string Attack = MotionType.Attack;
+        public const string Skill = MotionType.Skill;
+        public const string Die = MotionType.Die;
+
+        public const int Thousand = 1000;
+        public const int SecondOneTenMinute = 600;
+        public const int SecondOneDay = 86400;
+        public const int SecondOneWeek = 7 * 86400;
+
+        /// <summary>
+        /// No level cap of its own: a unit's level is capped by its quality row's LvUpper.
+        /// </summary>
+        public const int MaxLevel = int.MaxValue;
+
         public const string UIFog = "UIFog";
         public const string UIBlur = "UIBlur";
 
