@@ -25,7 +25,7 @@ namespace ETHotfix
                     {
                         // config.Type is used as a RecordType, and config.Args is the record value
                         // it needs.
-                        if (player.GetRecord((RecordType)config.Type) >= config.Args)
+                        if (player.GetRecord(config.Type) >= config.Args)
                         {
                             player.DiceMapInfo.SetAchieveRecord(group, config.Level);
                             player.Role.GiveBonus(config.GetBonusInfos(), "骰子成就");

@@ -94,7 +94,7 @@ namespace ETHotfix
                 {
                     // The first-orange record is kept per exDrawType, so each orange pool has its
                     // own one-time guarantee.
-                    bool firstForced = !self.HasRecord((RecordType)RecordTypeKR.FirstOrange, (int)exDrawType);
+                    bool firstForced = !self.HasRecord(RecordTypeKR.FirstOrange, (int)exDrawType);
                     // For SSS, players under 500 normal draws get one extra forced orange, counted
                     // by a separate per-type counter that is bumped on every such orange.
                     if (!firstForced && exDrawType == ExDrawType.SSS && self.DrawInfo.TotalNormalTimes < 500)

@@ -193,6 +193,59 @@ namespace ETHotfix
         public const int WeeklyActiveBonus = 1002;
 
         /// <summary>
+        /// Names the role extension uses for keys defined above.
+        /// </summary>
+        public const int DailyTaskActiveBonus = DailyActiveBonus;
+        public const int WeeklyTaskActiveBonus = WeeklyActiveBonus;
+        public const int GoldPresent1UsedNum = DailyGoldPresentNum1;
+        public const int GoldPresent2UsedNum = DailyGoldPresentNum2;
+        public const int GoldPresent3UsedNum = DailyGoldPresentNum3;
+        public const int BattleLevelWeakIndex = BattleLevelCache;
+        public const int MaxEquipQuality = MaxQualityEquip;
+        public const int TaskReturnBonus = TaskAppendRewards;
+        public const int EquipQualityGain = EquipQuality;
+        public const int Tasks = TaskKey;
+        public const int UnitQualityMax = UnitTopQuality;
+        public const int LodeBossLevel = LodeMaxLv;
+
+        /// <summary>
+        /// Keys the role extension reads that have no number above, numbered after the last one of
+        /// their group: flags, single values, values per sub key.
+        /// </summary>
+        public const int WorldTreeStart = 511;
+        public const int RelicSafeStart = 512;
+
+        public const int MainStageChapter = 1089;
+        public const int ClearDaysRecord = 1090;
+        public const int ClearFHuoKongCount = 1091;
+        public const int SecretMapMaxLevel = 1092;
+        public const int AllHeroSeasonLevel = 1093;
+        public const int NightmareMapMaxLevel = 1094;
+        public const int HarassTimes = 1095;
+        public const int Sell = 1096;
+        public const int ResonanceUnitLV = 1097;
+        public const int HarassThroneTimes = 1098;
+
+        public const int PartUnitGain = 1547;
+        public const int Emblem = 1548;
+        public const int Explore = 1549;
+        public const int UnitQualityRecord = 1550;
+        public const int GmbMaxLevel = 1551;
+        public const int ChargerQualityRecord = 1552;
+        public const int BeSold = 1553;
+        public const int ThroneHarassTimes = 1554;
+        public const int GetTreasure = 1555;
+        public const int RaceTowerBuy = 1556;
+
+        /// <summary>
+        /// Sub keys of BattleLevelWeakIndex: each boss battle keeps its level at the sub key and the
+        /// server day it was reached at the sub key + 1, so they are two apart.
+        /// </summary>
+        public const int BattleLevelAdventure = 1;
+        public const int BattleLevelFountain = 3;
+        public const int BattleLevelSeason = 5;
+
+        /// <summary>
         /// Status checks and key strings come from ETModel.RecordKey, so these numbers must match
         /// its definitions.
         /// </summary>
@@ -214,6 +267,11 @@ namespace ETHotfix
         public static string GetKey(int type, int subType)
         {
             return ETModel.RecordKey.GetKey(type, subType);
+        }
+
+        public static BitFlagValue GetFlagValue(int type)
+        {
+            return ETModel.RecordKey.GetFlagValue(type);
         }
 
         /// <summary>

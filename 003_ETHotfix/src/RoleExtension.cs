@@ -4972,7 +4972,7 @@ namespace ETHotfix
 			return false;
 		}
 
-		public static void AddRecord(this Role self, int type, int value, System.Action callback = null)
+		public static void AddRecord(this Role self, int type, int value = 1, System.Action callback = null)
 		{
 			var key = GetRecordKey(type);
 			var old = self.Record.GetInt(key, 0);
