@@ -492,7 +492,7 @@ namespace ETHotfix
             return score;
         }
 
-        public static void JoinAreaGodFall(Player player)
+        public static void JoinAreaGodFall(this Player player)
         {
             player.SendAction((r) => Join(r),"GodFallJoin");
         }

@@ -10,7 +10,7 @@ namespace ETHotfix
     public static class LogUtil
     {
         #region 资源
-        public static void LogDiamond(Role role, long current, long num, string logFrom, bool isGot)
+        public static void LogDiamond(this Role role, long current, long num, string logFrom, bool isGot = false)
         {
             LogResource(role, "Diamond", 0, null, current, num, logFrom, isGot);
             TA.LogDiamond(role.Player, current, num, logFrom, isGot);
@@ -33,7 +33,7 @@ namespace ETHotfix
             LogResource(role, "UnitExp", 0, null, current, num, logFrom, isGot);
         }
 
-        public static void LogItem(Role role, int classId, long current, long num, string logFrom, bool isGot = true)
+        public static void LogItem(this Role role, int classId, long current, long num, string logFrom, bool isGot = true)
         {
             LogResource(role, "Item", classId, null, current, num, logFrom, isGot);
             TA.LogItem(role.Player, classId, (int)current, (int)num, logFrom, isGot);

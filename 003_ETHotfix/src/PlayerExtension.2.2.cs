@@ -104,7 +104,7 @@ namespace ETHotfix
         /// <param name="level"></param>
         /// <param name="race"></param>
         /// <returns></returns>
-        public static DData CheckRaceTower(Player player, int level, int race)
+        public static DData CheckRaceTower(this Player player, int level, int race)
         {
             // Returns null when the battle may start, or an error response. The checks run in a
             // fixed order, so the first failing one sets the error code.
@@ -163,7 +163,7 @@ namespace ETHotfix
         /// <param name="race"></param>
         /// <param name="level"></param>
         /// <returns></returns>
-        public static async ETTask<DData> BalanceRaceTower(Player player, bool isWin, int race, int level)
+        public static async ETTask<DData> BalanceRaceTower(this Player player, bool isWin, int race, int level)
         {
             var role = player.Role;
             var response = new DData();
@@ -212,7 +212,7 @@ namespace ETHotfix
             return response;
         }
         #region 获取函试战斗数据
-        public static DData GetTrialEnemy(Player player, int nodeId, int type, bool reject = true)
+        public static DData GetTrialEnemy(this Player player, int nodeId, int type, bool reject = true)
         {
             var trialType = (TrialEventType)type;
             // The cast below assumes the node returned is a TrialBattleNodeEns; any other type

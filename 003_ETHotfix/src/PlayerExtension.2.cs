@@ -14,7 +14,7 @@ namespace ETHotfix
         /// The chance scales with how many wished cards share the quality: purple with an
         /// accumulated bonus of 10 and 2 wished cards gives (30 + 10) * 2 / 4 = 20 percent.
         /// </summary>
-        private static int DrawWishCard(Role self, DrawType drawType, ExDrawType exDrawType, int times, int index, int quality, Dictionary<int, int> quality2num, Dictionary<int, int> id2quality, RandomX random)
+        private static int DrawWishCard(this Role self, DrawType drawType, ExDrawType exDrawType, int times, int index, int quality, Dictionary<int, int> quality2num, Dictionary<int, int> id2quality, RandomX random)
         {
             int res = 0;
 
@@ -174,7 +174,7 @@ namespace ETHotfix
         /// ones from the normal roll. At most one milestone is set per draw, in First, Second,
         /// Third order.
         /// </summary>
-        private static void AfterDraw(Role self, DrawType drawType, ExDrawType exDrawType, int card, UnitRace race = UnitRace.None)
+        private static void AfterDraw(this Role self, DrawType drawType, ExDrawType exDrawType, int card, UnitRace race = UnitRace.None)
         {
             UnitConfig cfg = UnitConfigCategory.Instance.Get(card);
             if (cfg == null)

@@ -453,7 +453,7 @@ namespace ETHotfix
             MailComponentSystem.Post(mail, role.Guid);
         }
 
-        public static void GiveAppStoreBonus(Role role)
+        public static void GiveAppStoreBonus(this Role role)
         {
             // The mail is sent only when the role's creation time is strictly between the two
             // bounds.

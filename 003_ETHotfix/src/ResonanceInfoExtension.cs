@@ -817,7 +817,7 @@ namespace ETHotfix {
             return $"ht{slot}";
         }
 
-        public static int GetUnitMaxSlot(Role role) {
+        public static int GetUnitMaxSlot(this Role role) {
             return 20 + (role.Player.IsUnlockResonanceMax() ? 7 : 0);
         }
 

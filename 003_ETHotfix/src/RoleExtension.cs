@@ -4749,7 +4749,7 @@ namespace ETHotfix
 			var value = GetDailyRecord(self, RecordKey.DailyTask, id);
 			// Sets the claimed bit without touching the packed progress bits.
 			value.SetBit(DAILY_TASK_BONUS_BIT, true);
-			self.SetDailyRecord(RecordKey.DailyTask, id, value, true);
+			self.SetDailyRecord(RecordKey.DailyTask, id, value, notify: true);
 		}
 
 		public static bool IsDailyTaskBonus(this Role self, int id)

@@ -2544,7 +2544,7 @@ namespace ETHotfix
         }
 
         [Conditional("ENABLE_TDANALYTICS")]
-        public static void LogEmblem(Player player, int type, int itemId, string itemIID, int quality, int rate, int lv, int nLv, int resetValue, List<string> skills, List<string> nSkills, string reason, string feedType, int num = 0)
+        public static void LogEmblem(this Player player, int type, int itemId, string itemIID, int quality, int rate, int lv, int nLv, int resetValue, List<string> skills, List<string> nSkills, string reason, string feedType, int num = 0)
         {
             if (!Enable())
             {
@@ -2575,7 +2575,7 @@ namespace ETHotfix
         }
 
         [Conditional("ENABLE_TDANALYTICS")]
-        public static void LogEquipEmblem(Player player, int type, int unitId, string unitIID, int slot, int emblemId, string emblemIID, DData emblemData, int emblemNId, string emblemNIID, DData emblemNData, string eqType)
+        public static void LogEquipEmblem(this Player player, int type, int unitId, string unitIID, int slot, int emblemId, string emblemIID, DData emblemData, int emblemNId, string emblemNIID, DData emblemNData, string eqType)
         {
             if (!Enable())
             {

@@ -155,7 +155,7 @@ namespace ETHotfix
 
             player.Role.AddDailyTaskProg(15,1);
 
-            player.AddThemeProg(79,1, 0);
+            player.Role.AddThemeProg(79,1, 0);
 
 #endregion
             return response;
