@@ -4749,7 +4749,7 @@ namespace ETHotfix
 			var value = GetDailyRecord(self, RecordKey.DailyTask, id);
 			// Sets the claimed bit without touching the packed progress bits.
 			value.SetBit(DAILY_TASK_BONUS_BIT, true);
-			self.SetDailyRecord(RecordKey.DailyTask, id, value, true);
+			self.SetDailyRecord(RecordKey.DailyTask, id, value, notify: true);
 		}
 
 		public static bool IsDailyTaskBonus(this Role self, int id)
@@ -4972,7 +4972,7 @@ namespace ETHotfix
 			return false;
 		}
 
-		public static void AddRecord(this Role self, int type, int value, System.Action callback = null)
+		public static void AddRecord(this Role self, int type, int value = 1, System.Action callback = null)
 		{
 			var key = GetRecordKey(type);
 			var old = self.Record.GetInt(key, 0);
