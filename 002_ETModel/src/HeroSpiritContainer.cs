@@ -11,6 +11,10 @@ namespace ETModel
     {
         public override string DataKey { get { return "herospirit"; } }
         /// <summary>
+        /// Skill slots in each chapter, numbered 1 and 2 (HeroSpiritConfigCategory.GetSkill).
+        /// </summary>
+        public const int RowmCnt = 2;
+        /// <summary>
         /// The tables are created here because Clear and Bind clear them without null checks.
         /// </summary>
         public HeroSpiritContainer(DDomain domain, DData db) : base(domain, db, true, true)
@@ -80,6 +84,14 @@ namespace ETModel
         public HeroSpiritEns Get(int id)
         {
             return Query(RadixHelper.UID(id)) as HeroSpiritEns;
+        }
+
+        /// <summary>
+        /// The record of a config row in a plan (its id is HeroSpiritEns.GetEnsId(plan, configId)).
+        /// </summary>
+        public HeroSpiritEns GetEns(int plan, int configId)
+        {
+            return Get(HeroSpiritEns.GetEnsId(plan, configId));
         }
 
         public void Remove(int id)

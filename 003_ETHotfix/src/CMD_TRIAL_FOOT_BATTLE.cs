@@ -32,13 +32,13 @@ namespace ETHotfix
                 {
                     if (rewardInfos[i].Id == PrintConfig.ID)
                     {
-                        int num1 = player.Role.GetProfit((int)rewardInfos[i].Num, StringHelper.Trial_Print);
+                        int num1 = player.Role.GetProfit((int)rewardInfos[i].Num, PlayerAttrType.TrialPrint);
                         if (num1 > 0)
                         {
-                            player.GiveBonus(rewardInfos[i].Id, num1, CurrencyCost.Trial, (int)PrintAwardMult.Trial);
+                            player.GiveBonus(rewardInfos[i].Id, num1, LogFrom.Trial, (int)PrintAwardMult.Trial);
                         }
                     }
-                    player.GiveBonus(rewardInfos[i].Id, (int)rewardInfos[i].Num, CurrencyCost.Trial);
+                    player.GiveBonus(rewardInfos[i].Id, (int)rewardInfos[i].Num, LogFrom.Trial);
                 }
                 info.InStand = info.InNode;
                 if (info.InStorey == 3 && nodeEns.Type == (int)TrialNodeType.BossBattle)

@@ -15,7 +15,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError(ErrorCode.NotEnough_Item);
             }
 
-            player.CostItem(ItemConfig.Trial_Revive, 1, StringHelper.Trial);
+            player.CostItem(ItemConfig.Trial_Revive, 1, LogFrom.Trial);
 
             player.Role.Trial.PlayerData = new DData();
 

@@ -18,7 +18,7 @@ namespace ETHotfix
             List<BonusInfo> rewards = player.Trial.GetStoreyReward();
             for (int i = 0; i < rewards.Count; i++)
             {
-                player.Role.GiveBonus(rewards[i], StringHelper.Trial);
+                player.Role.GiveBonus(rewards[i], LogFrom.Trial);
             }
             player.Trial.SetBonusFlags(player.Trial.InStorey - 1);
             if (player.Trial.InStorey == 3)

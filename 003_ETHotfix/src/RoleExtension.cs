@@ -2285,7 +2285,7 @@ namespace ETHotfix
 					}
 					if (self.Level >= mainCfg.CondValue && mainCfg.CondValue > befroreLevel)
 					{
-						theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+						theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
 					}
 				} 
 			}
@@ -2317,11 +2317,11 @@ namespace ETHotfix
                     }
                     if (mainCfg.CondType == (int)ThemeConditionType.Level && self.Level >= mainCfg.CondValue && mainCfg.CondValue > befroreLevel)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                     else if(mainCfg.CondType2 == (int)ThemeConditionType.Level && self.Level >= mainCfg.CondValue2 && mainCfg.CondValue2 > befroreLevel)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                 }
             }
@@ -2354,11 +2354,11 @@ namespace ETHotfix
                     }
                     if (mainCfg.CondType == (int)ThemeConditionType.ChargeSum && self.Charge.TotalCharged >= mainCfg.CondValue && mainCfg.CondValue > beforeCharge)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                     else if (mainCfg.CondType2 == (int)ThemeConditionType.ChargeSum && self.Charge.TotalCharged >= mainCfg.CondValue2 && mainCfg.CondValue2 > beforeCharge)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                 }
             }
