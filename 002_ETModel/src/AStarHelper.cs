@@ -14,5 +14,6 @@ namespace ETModel
         None,
         Obstacle,   //障碍物
         Index,      //寻路出来的结果
+        Can_Exchange_Event, //有事件的可交换点
     }
 }

@@ -221,7 +221,7 @@ namespace ETModel
                 if (m_MapDict.ContainsKey(v2))
                 {
                     AStarNode node = m_MapDict[v2];
-                    if (node.Type != (int)AStarNodeType.Block)
+                    if (node.Type != (int)AStarNodeType.Obstacle)
                     {
                         // Returns the first passable neighbour; the pending end cell counts even
                         // when its step check or disable flag would reject it, unless includeEvent
@@ -345,7 +345,7 @@ namespace ETModel
                     if (m_MapDict.ContainsKey(pos) && !m_CloseDict.ContainsKey(pos))
                     {
                         AStarNode newNode = m_MapDict[pos];
-                        if ((AStarNodeType)newNode.Type != AStarNodeType.Block)
+                        if ((AStarNodeType)newNode.Type != AStarNodeType.Obstacle)
                         {
                             if (!(newNode.Type == (int)AStarNodeType.Can_Exchange_Event && newNode.Index != 1 && node.Index > newNode.Index)) //有事件的可交换点，被检验点index大于当前点index时，不计算路径
                             {
@@ -469,7 +469,7 @@ namespace ETModel
                     if (m_MapDict.ContainsKey(pos) && !m_CloseDict.ContainsKey(pos))
                     {
                         AStarNode newNode = m_MapDict[pos];
-                        if ((AStarNodeType)newNode.Type != AStarNodeType.Block)
+                        if ((AStarNodeType)newNode.Type != AStarNodeType.Obstacle)
                         {
                             if (m_End != pos)
                             {

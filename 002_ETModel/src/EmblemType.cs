@@ -7,5 +7,8 @@ namespace ETModel
     {
         Common = 1, // 系统徽章
         Holy = 2,  //贵族徽章
+        Card = 3,
+        Mark = 4,
+        Ornamental = 5,
     }
 }

@@ -28,5 +28,8 @@ namespace ETModel
         /// Renaming a value breaks every subscriber that matches on the old string.
         /// </summary>
         public const string Daily = "Daily"; //日刷新----IAsyncMasterDayAwake/IAsyncMasterDayChange(timerComponent?调度服)
+        public const string Battle_EnterChapter = "Battle_EnterChapter";
+        public const string Battle_EnterLevel = "Battle_EnterLevel";
+        public const string RoleActiveChange = "RoleActiveChange";
     }
 }

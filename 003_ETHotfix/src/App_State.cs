@@ -11,7 +11,7 @@ namespace ETHotfix
 		/// </summary>
 		protected override async ETTask Run(AppState arg)
 		{
-			if (arg.State != ServerState.Opened)
+			if (arg.State != ServerState.Open)
 			{
 				ServerStateComponentSystem.NotifyState(SingleComponent<ServerStateComponent>.Instance, arg.State);
 			}

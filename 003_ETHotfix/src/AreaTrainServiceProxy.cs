@@ -159,13 +159,13 @@ namespace ETHotfix
             int state = self.Timer.State;
             switch (state)
             {
-                case AreaTrainState.SEASON_BEGIN:
+                case AreaTrainState.Begin:
                     await OnSeasonBegin(timer);
                     break;
-                case AreaTrainState.SEASON_BALANCE:
+                case AreaTrainState.Balance:
                     OnSeasonBalance(timer);
                     break;
-                case AreaTrainState.SEASON_FINISH:
+                case AreaTrainState.Finish:
                     await OnSeasonFinish(timer);
                     break;
             }
@@ -205,7 +205,7 @@ namespace ETHotfix
             var camps = self.Data.Members.Camps.Keys.ToArray();
             self.Data.Members.Clear();
             
-            long time = timer.GetStateTime(AreaTrainState.SEASON_BALANCE);
+            long time = timer.GetStateTime(AreaTrainState.Balance);
             await BalanceRankAsync(AreaRankConfig.CastleTrainCampAll, self.Timer.StartTime, time);
 
             int rankType = AreaTrainConfig.GetRankIdByService(Service);

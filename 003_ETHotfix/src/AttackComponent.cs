@@ -302,13 +302,13 @@ namespace ETHotfix
             }
             switch (atkType)
             {
-                case UnitAtkType.Melee:
+                case UnitAtkType.MeleeAttack:
                     atkAction = () => DoMeleeAttack(m_TargetId);
                     break;
-                case UnitAtkType.Ranged:
+                case UnitAtkType.RangedAttack:
                     atkAction = () => DoRangedAttack(targetId);
                     break;
-                case UnitAtkType.Magic:
+                case UnitAtkType.MagicAttack:
                     atkAction = () => DoMagicAttack(targetId);
                     break;
                 case UnitAtkType.ChainLightning:
@@ -363,7 +363,7 @@ namespace ETHotfix
             }
             Fix64 animSpeed = m_Unit.GetAtkMotionSpeed();
             string sound = m_Unit.RefData.AtkSound;
-            bool isPlayFallEffect = (m_Unit.UnitData.UnitAtkType == UnitAtkType.Melee && !string.IsNullOrEmpty(m_Unit.RefData.FallMagic));
+            bool isPlayFallEffect = (m_Unit.UnitData.UnitAtkType == UnitAtkType.MeleeAttack && !string.IsNullOrEmpty(m_Unit.RefData.FallMagic));
             Fix3 unitPos = m_Unit.Position;
             // The state callback runs atkAction only if the delayed path has not already taken it.
             // Both other paths set atkAction to null after handing it off, so the attack resolves

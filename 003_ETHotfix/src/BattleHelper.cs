@@ -143,7 +143,7 @@ namespace ETHotfix
                 battleCheckKind = battleArgs.GetBattleCheckKind();
             }
 
-            if (!gm && battleCheckKind != BattleCheckKind.Close)
+            if (!gm && battleCheckKind != BattleCheckKind.None)
             {
                 //请求战斗
                 DData recordDb = battleArgs.GetBattleRecordDb(true);
@@ -201,7 +201,7 @@ namespace ETHotfix
 
             // Close and Lazy kinds may return null. Any other non-GM kind with no result is
             // treated as an error.
-            if (retunResult == null && !gm && battleCheckKind != BattleCheckKind.Close && battleCheckKind != BattleCheckKind.Lazy)
+            if (retunResult == null && !gm && battleCheckKind != BattleCheckKind.None && battleCheckKind != BattleCheckKind.Lazy)
             {
                 return ResponseUtil.CommonError("Battle_Error");
             }

@@ -169,7 +169,7 @@ namespace ETHotfix
 			data.SetBoolean("isc",false); //N-是否被购买完成
 			player.Role.SecretMapAssignContainer.New(iid.UID(),data);
 
-			StartNode(player, args, config, (int)SecretMapNodeState.Start);
+			StartNode(player, args, config, (int)SecretMapNodeState.Running);
 			return ResponseUtil.Success;
 	    }
 
@@ -211,7 +211,7 @@ namespace ETHotfix
 		    data.SetBoolean("isc",false); //N-是否被购买完成
 		    player.Role.SecretMapAssignContainer.New(iid.UID(),data);
 		    
-		    StartNode((player), (args), config, (int)SecretMapNodeState.Start);
+		    StartNode((player), (args), config, (int)SecretMapNodeState.Running);
 		    return ResponseUtil.Success;
 	    }
 
@@ -295,7 +295,7 @@ namespace ETHotfix
 		    data.SetBoolean("isc",false); //N-是否被购买完成
 		    player.Role.SecretMapAssignContainer.New(iid.UID(),data);
 		    
-		    StartNode((player), (args), config, (int)SecretMapNodeState.Start);
+		    StartNode((player), (args), config, (int)SecretMapNodeState.Running);
 		    return ResponseUtil.Success;
 	    }
 

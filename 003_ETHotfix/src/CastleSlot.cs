@@ -8,5 +8,6 @@ namespace ETHotfix
 		None = 0,
 		Tyre = 1,
 		Deck = 2,
+		Office = 3,
 	}
 }

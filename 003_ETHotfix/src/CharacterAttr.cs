@@ -49,7 +49,7 @@ namespace ETHotfix
             // zero.
             m_Rules.Add(AttrRule.Create(AttrType.GetEnumType(Data.AtkType), isPool)); //攻击类型
             m_Rules.Add(AttrRule.Create(AttrType.GetEnumType(Data.UnitType), isPool));//单位类型
-            m_Rules.Add(AttrRule.Create(AttrType.GetEnumType(Data.IsClose ? UnitAtkKind.Close : UnitAtkKind.Long), isPool));//远近程类型
+            m_Rules.Add(AttrRule.Create(AttrType.GetEnumType(Data.IsClose ? UnitAtkKind.Close : UnitAtkKind.Remote), isPool));//远近程类型
             if (Data.IsHero)
             {
                 m_Rules.Add(AttrRule.Create(AttrType.GetEnumType(UnitType.Hero), isPool));//是否是英雄

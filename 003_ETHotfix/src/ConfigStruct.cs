@@ -380,6 +380,8 @@ namespace ETHotfix
 		Turret = 1,
 		FixedTurret = 2,
 		OnceTurret = 3,
+		ActiveTurret = 4,
+		TowerTurret = 5,
 }
 	public enum ShapeAttrType {
 		Common = 1,
@@ -467,6 +469,7 @@ namespace ETHotfix
 		WorldCenter = 22,
 		CacheTargets = 23,
 		Custom = 31,
+		FixRelease = 32,
 }
 	public enum SkillReleaseType {
 		Passive = 0,
@@ -521,6 +524,11 @@ namespace ETHotfix
 		ExcludeAdvMonster = 33,
 		ExcludeAllComp = 34,
 		CanInRelive = 35,
+		All = 36,
+		WithBuff = 37,
+		LowCContainBuff = 38,
+		HighCContainBuff = 39,
+		EnoughIsRequire = 40,
 }
 	public enum SkillScope {
 		None = 0,
@@ -609,6 +617,7 @@ namespace ETHotfix
 		BindUnit = 209,
 		SelfAndBindUnit = 210,
 		SkillBindUnit = 211,
+		Friend = 212,
 }
 	public enum SkillSort {
 		None = 0,
@@ -659,6 +668,7 @@ namespace ETHotfix
 		Damage_IgnoreDef = 1031,
 		Damage_Behead = 1032,
 		Damage_TriggerUnit = 1033,
+		Summon_Invincible2 = 1034,
 }
 	/// <summary>
 	/// Each value is the same text as its field name. Data tables compare against the string, so
@@ -729,6 +739,7 @@ namespace ETHotfix
 		Event = 1,
 		Front = 2,
 		Unlock = 3,
+		Level = 4,
 }
 	public enum SpawnType {
 		None = 0,
@@ -767,6 +778,8 @@ namespace ETHotfix
 		DamageInfo = 4,
 		SkillRelease = 5,
 		DamageFloat = 6,
+		AI_FSM = 7,
+		BestEfficiency = 8,
 }
 	public enum TaskDescType {
 		None = 0,
@@ -1098,6 +1111,7 @@ namespace ETHotfix
 		SkillMaxCount = 225,
 		SkillSummonHpPercent = 226,
 		SkillMaxValue = 227,
+		Armor = 228,
 }
 	public enum UnitBattleState {
 		Enter = 0,

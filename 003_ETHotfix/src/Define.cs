@@ -13,5 +13,11 @@ namespace ETHotfix
         public static bool NoCheckBattle;
 
         public static bool CheckTeam;
+
+        // Feature deducts of the diamond adventure battle commands, the same as the other
+        // Feature deducts of CMD_DIAMONDADV.
+        public const int BattleApplyCost = 100;
+
+        public const int BattleWaitCost = 100;
     }
 }

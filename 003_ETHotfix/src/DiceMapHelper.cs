@@ -43,12 +43,12 @@ namespace ETHotfix
                     
                     // 寻路节点
                     var astar = ComponentFactory.Create<AStarPathComponent>();
-                    astar.InitMap(AStarType.StarGird);
+                    astar.InitMap(AStarType.Hexagon);
                     // Every node is added as passable.
                     foreach (var node in lvInfo.Nodes.Values)
                     {
                         var v2 = node.Coordinate();
-                        var type = AStarNodeType.Pass;
+                        var type = AStarNodeType.None;
                         astar.AddMapNode(v2, type, null, 0);
                     }
                     m_Paths[mapId] = astar;

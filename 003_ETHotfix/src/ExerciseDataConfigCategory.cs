@@ -53,7 +53,7 @@ namespace ETHotfix
 
 				// Tracks the smallest id of each exercise type so IsMinId can treat it as the
 				// first stage, which needs no previous stage cleared.
-				if (value.Type == (int)ExerciseType.Type_1)
+				if (value.Type == (int)ExerciseType.Pve)
 				{
 					if (value.Id < m_ExerciseTypeMinId_1 || m_ExerciseTypeMinId_1 == 0)
 					{
@@ -61,7 +61,7 @@ namespace ETHotfix
 					}
 				}
 
-				if (value.Type == (int)ExerciseType.Type_2)
+				if (value.Type == (int)ExerciseType.Pvp)
 				{
 					if (value.Id < m_ExerciseTypeMinId_2 || m_ExerciseTypeMinId_2 == 0)
 					{
@@ -97,9 +97,9 @@ namespace ETHotfix
 		{
 			switch (type)
 			{
-				case (int)ExerciseType.Type_1:
+				case (int)ExerciseType.Pve:
 					return configId == m_ExerciseTypeMinId_1;
-				case (int)ExerciseType.Type_2:
+				case (int)ExerciseType.Pvp:
 					return configId == m_ExerciseTypeMinId_2;
 			}
 			return false;

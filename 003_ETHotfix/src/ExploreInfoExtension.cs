@@ -426,7 +426,7 @@ namespace ETHotfix
         {
             switch (config.Type)
             {
-                case ExploreItemType.RandomItems:
+                case ExploreItemType.Random:
                     {
                         int num = amount;
                         var config1 = ItemConfigCategory.Instance.Get(config.Item);
@@ -476,7 +476,7 @@ namespace ETHotfix
                         }
                     }
                     break;
-                case ExploreItemType.SnowBallIcicles:
+                case ExploreItemType.ThemeIce:
                     {
                         var theme = self.GetThemeByType(config.UnlockTheme) as IceSnowSurprise;
                         if (theme != null && !theme.IsExpired())
@@ -501,7 +501,7 @@ namespace ETHotfix
                         }
                     }
                     break;
-                case ExploreItemType.DoubleClover:
+                case ExploreItemType.ThemeSpringOuting:
                     {
                         var theme = self.GetThemeByType(config.UnlockTheme) as SpringOutingSurprise;
                         if (theme != null && !theme.IsExpired())

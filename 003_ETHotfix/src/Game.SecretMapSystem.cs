@@ -728,7 +728,7 @@ namespace ETHotfix
             if (config.SubType == (int)SecretMapAssignType.Artifact)
             {
                 self.Domain.AssignArtifacts(self.List, false);
-            }else if (config.SubType == (int)SecretMapAssignType.Hero)
+            }else if (config.SubType == (int)SecretMapAssignType.Unit)
             {
                 self.Domain.AssignUnits(self.List, false);
             }

@@ -152,10 +152,23 @@ namespace ETHotfix
         [Description("开启进阶宝箱")]
         OpenHeroUpgradeBox = 73,//开启银色以上级宝箱(统计开启所有银色以上品质宝箱的次数)
         /// <summary>
-        /// Max has the same value as OpenHeroUpgradeBox (73). Name lookups such as ToString or
-        /// Enum.GetName on 73 can return either name. A new condition needs Max raised with it for
-        /// Max to stay the highest value.
+        /// One value per collection quality, from quality 1 up (callers add quality - 1); 74 to 81
+        /// are kept for qualities 1 to 8.
         /// </summary>
-        Max= 73,//开启银色以上级宝箱(统计开启所有银色以上品质宝箱的次数)
+        Color1Collect = 74,
+        /// <summary>
+        /// One value per activated artifact quality, from quality 2 up (callers add quality - 2);
+        /// 82 to 89 are kept for qualities 2 to 9.
+        /// </summary>
+        Artifact2Qualicatopm = 82,
+        LegionBossRank = 90,
+        GainGuide = 91,
+        GainDiceBetGamble = 92,
+        /// <summary>
+        /// Max has the same value as the highest condition, GainDiceBetGamble (92). Name lookups such
+        /// as ToString or Enum.GetName on 92 can return either name. A new condition needs Max
+        /// raised with it for Max to stay the highest value.
+        /// </summary>
+        Max= 92,//开启银色以上级宝箱(统计开启所有银色以上品质宝箱的次数)
     }
 }

@@ -239,6 +239,7 @@ namespace ETHotfix
         public const int SoulStone = 16;     //探索随机英雄信物
         public const int ThemeIce = 18;     //寒霜之旅
         public const int ThemeSpringOuting = 19;     //踏青之旅
+        public const int RandomBoardChip = 20;
         public const int GreenStardust = 101;     //探索刷绿色星尘速度 
         public const int BlueStardust = 102;     //探索刷蓝色星尘速度
         public const int PurpleStardust = 103;     //探索刷紫色星尘速度

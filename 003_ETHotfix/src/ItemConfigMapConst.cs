@@ -338,6 +338,8 @@ namespace ETHotfix
         public const int Legion = 4; //军团标志
         public const int Dress = 5; //皮肤
         public const int Appellation = 6; //称号
+        public const int Time = 7;
+        public const int Limit = 8;
     }
 
     public class ItemConfigField
@@ -396,7 +398,8 @@ namespace ETHotfix
     {
         public const int None = 0;
         public const int Normal = 1; //普通互助
-        public const int Advance = 2; //稀有互助 
+        public const int Advance = 2; //稀有互助
+        public const int Speed = 3; 
     }
 
     public class DiamondAdventureType

@@ -11,7 +11,7 @@ namespace ETHotfix
     {
         //想要改变的状态
         [CustomLabel("状态")]
-        [Popup(new int[] { (int)UnitState.Idle, (int)UnitState.Move, (int)UnitState.Attack, (int)UnitState.Skill, (int)UnitState.Die }
+        [Popup(new int[] { (int)UnitState.Idle, (int)UnitState.Run, (int)UnitState.Attack, (int)UnitState.Skill, (int)UnitState.Die }
             , new string[] { "待机", "移动", "攻击", "技能", "死亡" })]
         public int State = (int)UnitState.Idle;
 
@@ -47,7 +47,7 @@ namespace ETHotfix
                     case (int)UnitState.Attack:
                         animKey = "Motion_Attack";
                         break;
-                    case (int)UnitState.Move:
+                    case (int)UnitState.Run:
                         animKey = "Motion_Move";
                         break;
                     case (int)UnitState.Skill:

@@ -96,7 +96,7 @@ namespace ETHotfix
         /// </summary>
         public static ETTask<CoroutineLock> Wait(this OrderComponent self, string guid, string name)
         {
-            return SingleEntity<CoroutineLockComponent>.Instance.Wait(CoroutineLockType.AccountOrder, guid.UID(), name);
+            return SingleEntity<CoroutineLockComponent>.Instance.Wait(CoroutineLockType.Order, guid.UID(), name);
         }
 
         /// <summary>

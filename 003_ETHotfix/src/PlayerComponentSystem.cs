@@ -18,7 +18,7 @@ namespace ETHotfix
             // Shutdown path: no player is recycled while any per-unit coroutine lock queue still
             // holds work, so in-flight actions finish against live data before Recycle(true)
             // flushes and disposes everything.
-            var queue = SingleEntity<CoroutineLockComponent>.Instance.Get(CoroutineLockType.UnitId);
+            var queue = SingleEntity<CoroutineLockComponent>.Instance.Get(CoroutineLockType.Player);
             while (!queue.Empty)
             {
                 Log.EventYellow($"仍有{queue.Count}个用户队列等待处理。");

@@ -800,7 +800,7 @@ namespace ETHotfix
 			int maxTeams = 0;
 			string key;
 			string prefix;
-			if (battleCamp == BattleCamp.Friendly)
+			if (battleCamp == BattleCamp.Player)
 			{
 				key = isWave ? "maxwave" : "maxteam";
 				prefix = "team";

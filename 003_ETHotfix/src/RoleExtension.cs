@@ -933,7 +933,7 @@ namespace ETHotfix
 					TA.LogFigureIconGot(role, classId);
 					break;
 
-				case FigureItemType.HeadFrame:
+				case FigureItemType.Head:
 					{
 						var _config = FigureItemConfigCategory.Instance.Get(classId);
 						if (role.Profile.HasHeadFrame(classId))
@@ -966,7 +966,7 @@ namespace ETHotfix
 					TA.LogFigureChatGot(role, classId);
 					break;
 
-				case FigureItemType.Title: // 新称号系统
+				case FigureItemType.Appellation: // 新称号系统
 					role.AddAppellation(classId, logFrom, 0, seed);
 					return;
 
@@ -1055,7 +1055,7 @@ namespace ETHotfix
 		public static void AddAppellation(this Role role, int classId, string logFrom, int magicType = 0, long time = 0, bool rec = true)
 		{
 			var config = FigureItemConfigCategory.Instance.Get(classId);
-			if (config == null || config.ChildType != FigureItemType.Title)
+			if (config == null || config.ChildType != FigureItemType.Appellation)
 			{
 				Log.Error($"Bad item of {classId} when {nameof(AddAppellation)}");
 				return;

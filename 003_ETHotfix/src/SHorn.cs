@@ -95,6 +95,8 @@ namespace ETHotfix
 
         [Description("宝物大师")]
         SoulStone = 122,
+        LadderBest = 123,
+        LadderStart = 124,
     }
 
     /// <summary>

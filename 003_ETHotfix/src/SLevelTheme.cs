@@ -29,6 +29,8 @@ namespace ETHotfix
         Right,
         MiddleLeft,
         MiddleRight,
+        DLeft,
+        DUpLeft,
     }
 
     /// <summary>

@@ -21,6 +21,8 @@ namespace ETHotfix
         Monster = 12,//怪物
         Wall = 13,//城墙
         SkillActive = 14,//技能动画
+        ChasingSkill = 15,
+        DashSkill = 16,
     }
     /// <summary>
     /// Model size classes, in ascending order from Small to Large, with None at zero.

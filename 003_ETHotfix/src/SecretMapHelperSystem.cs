@@ -66,16 +66,16 @@ namespace ETHotfix
                         m_MapInfos[key] = mapInfo;
                         m_Groups[key] = new Dictionary<int, List<int>>();
                         AStarPathComponent component = ComponentFactory.Create<AStarPathComponent>();
-                        component.InitMap(AStarType.Rectangle);
+                        component.InitMap(AStarType.None);
                         foreach (var item in mapInfo.Nodes.Values)
                         {
                             Vector2Int pos = item.Coordinate();
                             // Type 1 nodes are barriers. Every other type is walkable.
                             if (item.Type == 1)
-                                component.AddMapNode(pos, AStarNodeType.Barrier);
+                                component.AddMapNode(pos, AStarNodeType.Obstacle);
                             else
                             {
-                                component.AddMapNode(pos, AStarNodeType.Normal);
+                                component.AddMapNode(pos, AStarNodeType.None);
                             }
                             // Only nodes with a positive Config can join a group.
                             if (item.Config > 0)

@@ -110,7 +110,7 @@ namespace ETHotfix {
         /// trigger) or the "OnceSkill" flag; the flag alone makes the skill one-shot whatever its
         /// cooldown.
         /// </summary>
-        public bool IsOnce => Config.CoolTime <= 0 && Config.RefTriggerType == RefTriggerType.Null || Config.Other.QueryBoolean("OnceSkill");
+        public bool IsOnce => Config.CoolTime <= 0 && Config.RefTriggerType == RefTriggerType.None || Config.Other.QueryBoolean("OnceSkill");
 
         public Fix64 BaseSkillCD {
             get {
@@ -1219,7 +1219,7 @@ namespace ETHotfix {
         /// </summary>
         public bool CheckSkill(bool isAuto) {
             var include = false;
-            if (Config.RefTriggerType > RefTriggerType.Null) {
+            if (Config.RefTriggerType > RefTriggerType.None) {
                 include = Other.QueryBoolean("IncludeSelfTrigger") && !GetReleaseData().QueryBoolean("SelfIsTrigger");
                 if (!include) {
                     return false;

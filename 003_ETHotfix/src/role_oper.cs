@@ -879,7 +879,7 @@ namespace ETHotfix
                 return;
             }
 
-            var config = SingleComponent<LevelHelper>.Instance.GetLevel((int) LevelType.RaceTower + (race - 1) * 1000, level);
+            var config = SingleComponent<LevelHelper>.Instance.GetLevel((int) LevelType.RaceTower1 + (race - 1) * 1000, level);
 
             if (config == null)
             {
@@ -894,7 +894,7 @@ namespace ETHotfix
                 {
                     for (int i = jumpRecord; i < level; i++)
                     {
-                        var Info = SingleComponent<LevelHelper>.Instance.GetLevelBouns((LevelType) ((int) LevelType.RaceTower + (race - 1) * 1000), i);
+                        var Info = SingleComponent<LevelHelper>.Instance.GetLevelBouns((LevelType) ((int) LevelType.RaceTower1 + (race - 1) * 1000), i);
                         if (Info != null)
                         {
                             player.AddGold(Info.Gold, "势力塔");
