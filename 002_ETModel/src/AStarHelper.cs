@@ -14,7 +14,6 @@ namespace ETModel
         None,
         Obstacle,   //障碍物
         Index,      //寻路出来的结果
-        Can_Exchange_Event, // an event node the path search may pass only from a lower index
-        Block = Obstacle,   // the path search's name for an impassable node
+        Can_Exchange_Event, //有事件的可交换点
     }
 }
