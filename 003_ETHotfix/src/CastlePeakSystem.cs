@@ -5,7 +5,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	public static class CastlePeakSystem
+	public static partial class CastlePeakSystem
 	{
 		#region 系统方法
 		/// <summary>
