@@ -199,5 +199,21 @@ namespace ETHotfix
 			return dayStart + 60 * 60 * 24 - now;
 		}
 
+		/// <summary>
+		/// After a hotfix reload the running cleanup calls this assembly's CleanupExpiredLogs.
+		/// </summary>
+		public static void Load(this BattleLogDataComponent self)
+		{
+			self.Scanner?.Set(self.CleanupExpiredLogs);
+		}
+
+		/// <summary>
+		/// Runs the cleanup at the next day start and every day after; a running one is replaced.
+		/// </summary>
+		private static void StartCleanupScanner(BattleLogDataComponent self)
+		{
+			self.Scanner?.Dispose();
+			self.Scanner = Scanner.Delay(GetDelayToNextDaySeconds() * 1000L, 86400, self.CleanupExpiredLogs, nameof(BattleLogDataComponent));
+		}
 	}
 }

@@ -5,7 +5,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	public static partial class CastlePeakSystem
+	public static class CastlePeakSystem
 	{
 		#region 系统方法
 		/// <summary>
@@ -1209,5 +1209,27 @@ namespace ETHotfix
 		}
 		#endregion
 		#endregion
+
+		/// <summary>
+		/// After a hotfix reload the season timer calls this assembly's OnTimer.
+		/// </summary>
+		public static void Load(this CastlePeakComponent self)
+		{
+			self.Timer?.SetHandler(self.OnTimer);
+		}
+
+		/// <summary>
+		/// The season timer resumes from the version and state the profile stored; the god-region
+		/// timer follows the zone's god season, whose state and loops the castle peak only reads.
+		/// </summary>
+		static void CreateTimer(CastlePeakComponent self)
+		{
+			self.Timer?.Dispose();
+			self.Timer = CastlePeakConfig.CreateTimer();
+			self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+			self.GodTimer?.Dispose();
+			self.GodTimer = ZoneGodConfig.CreateTimer();
+			self.GodTimer.Start();
+		}
 	}
 }

@@ -74,6 +74,46 @@ namespace ETHotfix
 	}
 	
 	/// <summary>
+	/// Dispatches what other servers send over the inner network: an actor request or message goes
+	/// to the entity its ActorId names, through the [ActorMessageHandler] of its type (the handler
+	/// replies over the session); everything else to the [MessageHandler] classes.
+	/// </summary>
+	public class InnerMessageDispatcher: IMessageDispatcher
+	{
+		public void Dispatch(Session session, ushort opcode, object message)
+		{
+			switch (message)
+			{
+				case IActorRequest actorRequest:
+					this.DispatchActor(session, actorRequest.ActorId, message).Coroutine();
+					return;
+				case IActorMessage actorMessage:
+					this.DispatchActor(session, actorMessage.ActorId, message).Coroutine();
+					return;
+				default:
+					MessageDispatcherComponent messageDispatcherComponent = Game.Scene.GetComponent<MessageDispatcherComponent>();
+					MessageDispatcherComponentHelper.Handle(messageDispatcherComponent, session, new MessageInfo(opcode, message));
+					return;
+			}
+		}
+
+		/// <summary>
+		/// An actor that is not in this process is logged and the message dropped.
+		/// </summary>
+		private async ETVoid DispatchActor(Session session, long actorId, object message)
+		{
+			Entity entity = Game.EventSystem.Get(actorId) as Entity;
+			if (entity == null)
+			{
+				Log.Warning($"Actor({actorId}) of {message.GetType().Name} is not in this process");
+				return;
+			}
+			ActorMessageDispatcherComponent actorMessageDispatcherComponent = Game.Scene.GetComponent<ActorMessageDispatcherComponent>();
+			await actorMessageDispatcherComponent.Handle(entity, new ActorMessageInfo { Session = session, Message = message });
+		}
+	}
+
+	/// <summary>
 	/// 消息分发组件
 	/// </summary>
 	public class OuterMessageDispatcher: IMessageDispatcher

@@ -319,5 +319,23 @@ namespace ETHotfix
         }
 
         #endregion
+
+        /// <summary>
+        /// Takes the servers of the manager's config and pings them every 5 seconds for their state.
+        /// </summary>
+        public static void Awake(this ManagerServerComponent self)
+        {
+            self.LoadServers();
+            self.Scanner = Scanner.Delay(5000, 5, self.Scan, nameof(ManagerServerComponent));
+        }
+
+        /// <summary>
+        /// After a reload the config's servers are taken again and the ping is this assembly's.
+        /// </summary>
+        public static void Load(this ManagerServerComponent self)
+        {
+            self.LoadServers();
+            self.Scanner?.Set(self.Scan);
+        }
     }
 }

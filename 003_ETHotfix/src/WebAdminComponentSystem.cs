@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ETModel;
 
 namespace ETHotfix
@@ -17,6 +18,48 @@ namespace ETHotfix
 		public override void Load(WebAdminComponent self)
 		{
 			WebAdminSystem.Load(self);
+		}
+	}
+
+	public static partial class WebAdminSystem
+	{
+		/// <summary>
+		/// The built-in accounts have no password, so no login reaches them: Root runs the internal
+		/// calls, Agent the requests of /admin/api/, Auditor the audit requests (the black-user and
+		/// black-chat commands).
+		/// </summary>
+		public static void Awake(this WebAdminComponent self)
+		{
+			self.Root = AdminUser.Create("root", null, WebAdminPrivilege.Root, WebAdminPermission.Root);
+			self.Agent = AdminUser.Create("agent", null, WebAdminPrivilege.Admin, WebAdminPermission.Admin);
+			self.Auditor = AdminUser.Create("auditor", null, WebAdminPrivilege.Normal, 0);
+			self.Auditor.SetPermission(AdminPermission.CommonOper);
+			self.Auditor.SetPermission(AdminPermission.BlackUser);
+			self.Proxy = new WebAdminApi();
+			// Drops the sessions whose token has expired, once a minute.
+			self.Scanner = Scanner.Delay(60000, 60, self.Scan, nameof(WebAdminComponent));
+		}
+
+		/// <summary>
+		/// After a hotfix reload the api and the session scan are this assembly's.
+		/// </summary>
+		public static void Load(this WebAdminComponent self)
+		{
+			self.Proxy = new WebAdminApi();
+			self.Scanner?.Set(self.Scan);
+		}
+
+		public static List<T> GetTasks<T>(this WebAdminComponent self) where T : AdminTask
+		{
+			List<T> list = new List<T>();
+			foreach (var task in self.Tasks.Values)
+			{
+				if (task is T t)
+				{
+					list.Add(t);
+				}
+			}
+			return list;
 		}
 	}
 }
