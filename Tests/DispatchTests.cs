@@ -19,6 +19,24 @@ namespace Tests
 		}
 	}
 
+	public class DispatchProbeMessage
+	{
+	}
+
+	[MessageHandler(AppType.ManagerServer)]
+	public class DispatchMessageProbe : AMHandler<DispatchProbeMessage>
+	{
+		public static Session Session;
+		public static DispatchProbeMessage Message;
+
+		protected override ETTask Run(Session session, DispatchProbeMessage message)
+		{
+			Session = session;
+			Message = message;
+			return ETTask.CompletedTask;
+		}
+	}
+
 	[Collection("Game")]
 	public partial class DispatchTests
 	{
@@ -54,6 +72,31 @@ namespace Tests
 			{
 				Game.Scene.RemoveComponent<HttpComponent>();
 				App.HttpUrls.Remove(url);
+				App.AppType = appType;
+			}
+		}
+
+		[Fact]
+		public void AMessageReachesTheHandlerOfItsTypeOnlyWhereTheHandlersAppTypeRuns()
+		{
+			AppType appType = App.AppType;
+			MessageDispatcherComponent dispatcher = new MessageDispatcherComponent();
+			try
+			{
+				App.AppType = AppType.GameServer;
+				MessageDispatcherComponentHelper.Load(dispatcher);
+				Assert.False(dispatcher.Handlers.ContainsKey(typeof(DispatchProbeMessage)));
+
+				App.AppType = AppType.ManagerServer;
+				MessageDispatcherComponentHelper.Load(dispatcher);
+				Session session = new Session();
+				DispatchProbeMessage message = new DispatchProbeMessage();
+				MessageDispatcherComponentHelper.Handle(dispatcher, session, new MessageInfo(1, message));
+				Assert.Same(session, DispatchMessageProbe.Session);
+				Assert.Same(message, DispatchMessageProbe.Message);
+			}
+			finally
+			{
 				App.AppType = appType;
 			}
 		}

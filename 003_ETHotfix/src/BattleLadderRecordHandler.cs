@@ -41,7 +41,7 @@ namespace ETHotfix
 
         protected override void ClearByTime()
         {
-            BattleLog.Clear<BattleLog_Ladder>();
+            ETModel.BattleLog.Clear<BattleLog_Ladder>();
         }
 
         protected override string InsertByPower(Int64 group, byte[] bytes, Int64 power)
@@ -51,7 +51,7 @@ namespace ETHotfix
 
         protected override string InsertByTime(Int64 group, byte[] bytes, Int64 time)
         {
-            return BattleLog.Save<BattleLog_Ladder>(group, bytes, time);
+            return ETModel.BattleLog.Save<BattleLog_Ladder>(group, bytes, time);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace ETHotfix
 
         protected override ETTask<byte[]> QueryByTime(Int64 group, string id)
         {
-            return BattleLog.QueryAsBinAsync<BattleLog_Ladder>(group, id);
+            return ETModel.BattleLog.QueryAsBinAsync<BattleLog_Ladder>(group, id);
         }
 
         protected override void RemoveByPower(Int64 group, string id)

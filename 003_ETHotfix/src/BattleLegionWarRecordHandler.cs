@@ -42,7 +42,7 @@ namespace ETHotfix
 
         protected override void ClearByTime()
         {
-            BattleLog.Clear<BattleLog_LegionWar>();
+            ETModel.BattleLog.Clear<BattleLog_LegionWar>();
         }
 
         protected override string InsertByPower(Int64 group, byte[] bytes, Int64 power)
@@ -52,7 +52,7 @@ namespace ETHotfix
 
         protected override string InsertByTime(Int64 group, byte[] bytes, Int64 time)
         {
-            return BattleLog.Save<BattleLog_LegionWar>(group, bytes, time);
+            return ETModel.BattleLog.Save<BattleLog_LegionWar>(group, bytes, time);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace ETHotfix
 
         protected override ETTask<byte[]> QueryByTime(Int64 group, string id)
         {
-            return BattleLog.QueryAsBinAsync<BattleLog_LegionWar>(group, id);
+            return ETModel.BattleLog.QueryAsBinAsync<BattleLog_LegionWar>(group, id);
         }
 
         protected override void RemoveByPower(Int64 group, string id)

@@ -1,5 +1,6 @@
-// Stands in for a MongoDB server's query engine, for the filters and updates the model sends: equality, $eq, $in, $and and $set.
+// Stands in for a MongoDB server's query engine, for the filters and updates the model sends: equality, $eq, $in, $and, and $set, $push ($each, $sort, $slice) and $pull.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MongoDB.Bson;
 
@@ -100,12 +101,56 @@ namespace MongoServer
 			BsonDocument result = document.DeepClone().AsBsonDocument;
 			foreach (BsonElement op in u)
 			{
-				if (op.Name != "$set")
-					throw new NotSupportedException($"update operator {op.Name} is not supported");
 				foreach (BsonElement field in op.Value.AsBsonDocument)
-					SetPath(result, field.Name, field.Value);
+				{
+					var array = GetPath(result, field.Name) as BsonArray;
+					switch (op.Name)
+					{
+						case "$set":
+							SetPath(result, field.Name, field.Value);
+							break;
+						case "$push":
+							SetPath(result, field.Name, Push(array ?? new BsonArray(), field.Value));
+							break;
+						case "$pull" when array != null:
+							SetPath(result, field.Name, new BsonArray(array.Where(v => !(field.Value is BsonDocument c && !IsOperators(c) ? v is BsonDocument e && Matches(e, c) : Equal(v, field.Value)))));
+							break;
+						case "$pull":
+							break;
+						default:
+							throw new NotSupportedException($"update operator {op.Name} is not supported");
+					}
+				}
 			}
 			return result;
+		}
+
+		/// <summary>The array with the pushed values: one value, or $each's, then ordered by $sort's fields and cut to $slice (from the end if negative).</summary>
+		private static BsonArray Push(BsonArray array, BsonValue spec)
+		{
+			if (!(spec is BsonDocument d && d.Contains("$each")))
+				return new BsonArray(array.Append(spec));
+			var values = array.Concat(d["$each"].AsBsonArray).ToList();
+			if (d.TryGetValue("$sort", out BsonValue sort))
+			{
+				// OrderBy keeps the order of equal values.
+				values = values.OrderBy(v => v, Comparer<BsonValue>.Create((a, b) =>
+				{
+					foreach (BsonElement key in sort.AsBsonDocument)
+					{
+						int c = (GetPath(a.AsBsonDocument, key.Name) ?? BsonNull.Value).CompareTo(GetPath(b.AsBsonDocument, key.Name) ?? BsonNull.Value) * key.Value.ToInt32();
+						if (c != 0)
+							return c;
+					}
+					return 0;
+				})).ToList();
+			}
+			if (d.TryGetValue("$slice", out BsonValue slice))
+			{
+				int n = slice.ToInt32();
+				values = n >= 0 ? values.Take(n).ToList() : values.Skip(Math.Max(0, values.Count + n)).ToList();
+			}
+			return new BsonArray(values);
 		}
 
 		/// <summary>The start of an upserted document: the fields the filter pins by equality.</summary>
