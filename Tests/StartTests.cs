@@ -24,19 +24,20 @@ namespace Tests
 
 		/// <summary>
 		/// The built server in Bin/, started as AllServer with the shipped configs, answers on its
-		/// telnet REPL: the GameServer row (OuterPort 20091) binds telnet on the next port.
+		/// telnet REPL (the GameServer row's OuterPort 20091, plus one): a welcome and the account
+		/// prompt, and an account that no authorised hash matches is refused.
 		/// </summary>
 		[Fact]
-		public void TheServerStartedAsAllServerWelcomesOnItsTelnetRepl()
+		public void TheServerStartedAsAllServerAnswersOnItsTelnetRepl()
 		{
-			string bin = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(bin, "Bin", "Model.dll")))
+			string root = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "Bin", "Model.dll")))
 			{
-				bin = Path.GetDirectoryName(bin.TrimEnd(Path.DirectorySeparatorChar));
+				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
 			}
 			var start = new ProcessStartInfo("dotnet", "Model.dll --appType=AllServer --appId=1")
 			{
-				WorkingDirectory = Path.Combine(bin, "Bin"),
+				WorkingDirectory = Path.Combine(root, "Bin"),
 				RedirectStandardOutput = true,
 			};
 			var output = new StringBuilder();
@@ -45,11 +46,13 @@ namespace Tests
 			server.BeginOutputReadLine();
 			try
 			{
-				string welcome = ReadTelnet(20092, "account", TimeSpan.FromSeconds(60));
-				lock (output)
-				{
-					Assert.True(welcome.Contains("Welcome! Let's Do Authentication First."), welcome + output);
-				}
+				using TcpClient client = Connect(20092, TimeSpan.FromSeconds(60), output);
+				NetworkStream stream = client.GetStream();
+				Assert.Contains("Welcome! Let's Do Authentication First.", ReadUntil(stream, "account:"));
+				Send(stream, "nobody");
+				ReadUntil(stream, "password:");
+				Send(stream, "nothing");
+				Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
 			}
 			finally
 			{
@@ -58,33 +61,43 @@ namespace Tests
 			}
 		}
 
-		/// <summary>
-		/// Connects once the port listens and reads until the text holds the expected word.
-		/// </summary>
-		static string ReadTelnet(int port, string until, TimeSpan timeout)
+		static TcpClient Connect(int port, TimeSpan timeout, StringBuilder output)
 		{
 			var deadline = DateTime.UtcNow + timeout;
 			while (true)
 			{
 				try
 				{
-					using var client = new TcpClient("127.0.0.1", port);
-					client.ReceiveTimeout = 10000;
-					var text = new StringBuilder();
-					var buffer = new byte[1024];
-					while (!text.ToString().Contains(until))
-					{
-						int n = client.GetStream().Read(buffer, 0, buffer.Length);
-						if (n == 0) break;
-						text.Append(Encoding.ASCII.GetString(buffer, 0, n));
-					}
-					return text.ToString();
+					return new TcpClient("127.0.0.1", port) { ReceiveTimeout = 10000 };
 				}
 				catch (SocketException) when (DateTime.UtcNow < deadline)
 				{
 					Thread.Sleep(200);
 				}
+				catch (SocketException e)
+				{
+					lock (output) throw new Exception(output.ToString(), e);
+				}
 			}
+		}
+
+		static string ReadUntil(NetworkStream stream, string until)
+		{
+			var text = new StringBuilder();
+			var buffer = new byte[1024];
+			while (!text.ToString().Contains(until))
+			{
+				int n = stream.Read(buffer, 0, buffer.Length);
+				if (n == 0) break;
+				text.Append(Encoding.ASCII.GetString(buffer, 0, n));
+			}
+			return text.ToString();
+		}
+
+		static void Send(NetworkStream stream, string line)
+		{
+			byte[] bytes = Encoding.ASCII.GetBytes(line + "\r\n");
+			stream.Write(bytes, 0, bytes.Length);
 		}
 	}
 }
