@@ -18,7 +18,12 @@ namespace ETModel
                 {
                     continue;
                 }
-                IMHandler handler = (IMHandler)Activator.CreateInstance(type);
+                // Inner commands (AInnerCommand) carry the attribute too; InnerCommandComponent
+                // takes those.
+                if (!(Activator.CreateInstance(type) is IMHandler handler))
+                {
+                    continue;
+                }
                 if (!self.Handlers.TryGetValue(handler.GetMessageType(), out List<IMHandler> list))
                 {
                     list = new List<IMHandler>();
