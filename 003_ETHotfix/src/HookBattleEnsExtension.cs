@@ -388,7 +388,7 @@ namespace ETHotfix
             var state = resultDb.QueryEnum<BattleState>("state");
             var isWin = state == BattleState.WinOver;
             // The level fought is one above the stored race tower record for this race.
-            int raceLevel = role.GetRecord(ERecordKeyType.RaceTower, race) + 1;
+            int raceLevel = role.GetRecord(RecordKey.RaceTower, race) + 1;
             
             hookBattle.ProcessBattleRecord("p3", isWin, race, raceLevel, TeamType.Race, temp);
             await role.Player.BalanceRaceTower(isWin, race, raceLevel);

@@ -120,7 +120,7 @@ namespace ETHotfix
             {
                 battle.SetData("stat", args.QueryData("stat"));
             }
-            SingleComponent<LogRecordComponent>.Instance.Record(LogRecordKey.RACETOWER, player.Guid, race, level, isWin, battle.ToRedisX());
+            SingleComponent<LogRecordComponent>.Instance.Record(LogRecordType.RaceTower, player.Guid, race, level, isWin, battle.ToRedisX());
             //RemoveBattle
             player.RemoveBattle(battleType);
             //Horn

@@ -395,7 +395,7 @@ namespace ETHotfix
 					// The stored rollback record carries over only to the copy returned at RedMax
 					// quality.
 					var propRecord = unitQuality == (int)Quality.Red4 ? rollbackRecord : 0;
-					player.Role.AddUnit(unitId, config.Self[i + 1], "单位回退", 0, unitQuality, 0, propRecord: propRecord);
+					player.Role.AddUnit(unitId, config.Self[i + 1], "单位回退", 0, unitQuality, 0, rollbackRecord: propRecord);
 				}
 			}
 

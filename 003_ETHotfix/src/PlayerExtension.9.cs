@@ -566,7 +566,7 @@ namespace ETHotfix
         }
 
         #region 全局属性成就
-        public static void AddGlobalAttrRecord(this Player self, GlobalAttrRequire subType, int value, Action callback = null)
+        public static void AddGlobalAttrRecord(this Player self, GlobalAttrRequire subType, int value = 1, Action callback = null)
         {
             // The record is written first, so that the refresh of related records and collection
             // attributes reads the new value.
@@ -596,7 +596,7 @@ namespace ETHotfix
         #endregion
 
         #region 成就
-        public static bool SetRecord(this Player self, int type, bool flag, Action callback = null)
+        public static bool SetRecord(this Player self, int type, bool flag = true, Action callback = null)
         {
             return self.Role.SetRecord(type, flag, callback);
         }

@@ -4774,7 +4774,7 @@ namespace ETHotfix
 		{
 			self.AddExtraMessage(ExtraMessageType.DailyTask, id);
 		}
-		public static void AddTaskRecord(this Role self, int id, int value)
+		public static void AddTaskRecord(this Role self, int id, int value = 1)
 		{
 			// Task ids are stored under their offset from 1000; e.g. task 1078 lands in subkey 78
 			// of RecordKey.Tasks.
