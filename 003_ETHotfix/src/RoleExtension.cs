@@ -933,7 +933,7 @@ namespace ETHotfix
 					TA.LogFigureIconGot(role, classId);
 					break;
 
-				case FigureItemType.HeadFrame:
+				case FigureItemType.Head:
 					{
 						var _config = FigureItemConfigCategory.Instance.Get(classId);
 						if (role.Profile.HasHeadFrame(classId))
@@ -966,7 +966,7 @@ namespace ETHotfix
 					TA.LogFigureChatGot(role, classId);
 					break;
 
-				case FigureItemType.Title: // 新称号系统
+				case FigureItemType.Appellation: // 新称号系统
 					role.AddAppellation(classId, logFrom, 0, seed);
 					return;
 
@@ -1055,7 +1055,7 @@ namespace ETHotfix
 		public static void AddAppellation(this Role role, int classId, string logFrom, int magicType = 0, long time = 0, bool rec = true)
 		{
 			var config = FigureItemConfigCategory.Instance.Get(classId);
-			if (config == null || config.ChildType != FigureItemType.Title)
+			if (config == null || config.ChildType != FigureItemType.Appellation)
 			{
 				Log.Error($"Bad item of {classId} when {nameof(AddAppellation)}");
 				return;
@@ -2285,7 +2285,7 @@ namespace ETHotfix
 					}
 					if (self.Level >= mainCfg.CondValue && mainCfg.CondValue > befroreLevel)
 					{
-						theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+						theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
 					}
 				} 
 			}
@@ -2317,11 +2317,11 @@ namespace ETHotfix
                     }
                     if (mainCfg.CondType == (int)ThemeConditionType.Level && self.Level >= mainCfg.CondValue && mainCfg.CondValue > befroreLevel)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                     else if(mainCfg.CondType2 == (int)ThemeConditionType.Level && self.Level >= mainCfg.CondValue2 && mainCfg.CondValue2 > befroreLevel)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                 }
             }
@@ -2354,11 +2354,11 @@ namespace ETHotfix
                     }
                     if (mainCfg.CondType == (int)ThemeConditionType.ChargeSum && self.Charge.TotalCharged >= mainCfg.CondValue && mainCfg.CondValue > beforeCharge)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                     else if (mainCfg.CondType2 == (int)ThemeConditionType.ChargeSum && self.Charge.TotalCharged >= mainCfg.CondValue2 && mainCfg.CondValue2 > beforeCharge)
                     {
-                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (DurationType)mainCfg.DurationUnit);
+                        theme.EndTime = DateMgr.Game.GetOffsetTime(DateMgr.Game.Now, mainCfg.Duration, (TimeUnitType)mainCfg.DurationUnit);
                     }
                 }
             }
