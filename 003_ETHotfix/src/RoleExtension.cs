@@ -4730,7 +4730,7 @@ namespace ETHotfix
 			// Clamp before packing so a large add cannot spill into neighbouring bits; e.g. 65530
 			// + 10 is stored as 65535.
 			if (prog > MAX_DAILY_TASK_PROG) prog = MAX_DAILY_TASK_PROG;
-			self.SetDailyRecord(RecordKey.DailyTask, id, value.SetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS, prog), false);
+			self.SetDailyRecord(RecordKey.DailyTask, id, value.SetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS, prog), notify: false);
 		}
 
 		public static void SetDailyTaskProg(this Role self, int id)
