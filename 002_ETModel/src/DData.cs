@@ -392,8 +392,9 @@ namespace ETModel {
         /// <param name="key"></param>
         /// <param name="value"></param>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public virtual void Set(string key,object value) {
+        public virtual DData Set(string key,object value) {
             m_Data[key] = value;
+            return this;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetInt(string key,int value) {

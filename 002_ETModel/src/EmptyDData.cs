@@ -8,7 +8,7 @@ namespace ETModel
     /// </summary>
     public class EmptyDData : DData
     {
-        public override void Set(string key, object value)
+        public override DData Set(string key, object value)
         {
             throw new NotSupportedException($"DData.Empty cannot be written, key {key}.");
         }

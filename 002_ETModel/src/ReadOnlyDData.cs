@@ -13,7 +13,7 @@ namespace ETModel
             Import(db);
         }
 
-        public override void Set(string key, object value)
+        public override DData Set(string key, object value)
         {
             throw new NotSupportedException($"Read-only data, cannot set {key}.");
         }

@@ -418,7 +418,7 @@ namespace ETHotfix
                 {
                     addValue=Fix64.one-newValue;
                 }
-                Groups.GetGroup(AttrType.BuildKey(AttrKeys.Skill, type)).SetAttr(attr, addValue);
+                Groups.GetGroup(AttrType.BuildKey(AttributeType.Skill, type)).SetAttr(attr, addValue);
             }
             else
             {

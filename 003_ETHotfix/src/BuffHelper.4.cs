@@ -717,7 +717,7 @@ namespace ETHotfix
                     {
                         // The group key is tied to this buff id, so applying it again refreshes
                         // the same group instead of stacking.
-                        buffData.BattleField.GetUnit(units[i]).UnitData.Groups.Refresh(AttrType.BuildKey(GroupFactor.Battle, buffData.BuffId), group => group.AddAttr("Atn", (Fix64)atk));
+                        buffData.BattleField.GetUnit(units[i]).UnitData.Groups.Refresh(AttrType.BuildKey(AttributeType.Battle, buffData.BuffId), group => group.AddAttr("Atn", (Fix64)atk));
                     }
                 }
                 

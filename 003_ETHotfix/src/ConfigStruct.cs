@@ -967,6 +967,7 @@ namespace ETHotfix
 	public enum UnitAtkKind {
 		Close = 0,
 		Remote = 1,
+		Long = Remote,
 }
 	/// <summary>
 	/// Skill = 9 is apart from the attack kinds 1 to 5, so ranges over the attack kinds should not
