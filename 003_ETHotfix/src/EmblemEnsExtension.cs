@@ -159,6 +159,10 @@ namespace ETHotfix
             return (int)(value % 100);
         }
 
+        public static int GetMainKey(this int value) => GetMainKey((long)value);
+
+        public static int GetSubKey(this int value) => GetSubKey((long)value);
+
         public static int GetAmount(this EmblemEns self)
         {
             return self.Amount - self.GetUsed();

@@ -14,6 +14,8 @@ namespace ETHotfix
 
         public static DData CommonError(this string msg) => ResponseUtil.CommonError(msg);
 
+        public static void Error(this string msg) => Log.Error((object)msg);
+
         // 100-109:10002
         // 110-119:10002
         public static Dictionary<string, string> NatDict = new Dictionary<string, string>()
