@@ -14,8 +14,8 @@ namespace ETHotfix
 
         public static bool CheckTeam;
 
-        // Feature deducts of the diamond adventure battle commands, the same as the other
-        // Feature deducts of CMD_DIAMONDADV.
+        // Feature costs of the battle apply and battle wait (result) role commands; their
+        // [RoleCommandDeduct] attributes carry them, and nothing reads the value yet.
         public const int BattleApplyCost = 100;
 
         public const int BattleWaitCost = 100;
