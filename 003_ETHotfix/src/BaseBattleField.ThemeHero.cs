@@ -15,7 +15,7 @@ namespace ETHotfix
 
         public override BattleType BattleType => BattleType.ThemeHero;
         public override TeamType TeamType => TeamType.ThemeHero;
-        public override bool BeforeBattleResult => BattleInfo?.Player?.IsUnlock(FunctionUnLock.Theme) ?? false;
+        public override bool BeforeBattleResult => BattleInfo?.Player?.IsUnlock(UnlockKind.Theme) ?? false;
 
         public override bool NoOuterAttrs => true;
 

@@ -17,7 +17,7 @@ namespace ETHotfix
 
         public override bool CloseTacticsSet => true;
 
-        public override bool BeforeBattleResult => BattleInfo?.Player?.IsUnlock(FunctionUnLock.Theme) ?? false;
+        public override bool BeforeBattleResult => BattleInfo?.Player?.IsUnlock(UnlockKind.Theme) ?? false;
 
         public override bool NoOuterAttrs => true;
 

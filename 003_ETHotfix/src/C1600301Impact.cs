@@ -44,7 +44,7 @@ namespace ETHotfix
 			skillData.Unit.UnitData.BattleData.SetOther(Attr.Motion_Idle, string.Empty);//idle
 			skillData.Unit.UnitData.BattleData.SetOther(Attr.Motion_Move, string.Empty);//move
 			// Refreshes only idle or moving units so other states keep their animation.
-			if (skillData.Unit.UnitState <= UnitState.Move)
+			if (skillData.Unit.UnitState <= UnitState.Run)
 			{
 				skillData.Unit.SetUnitState(skillData.Unit.UnitState);
 			}

@@ -11,7 +11,7 @@ namespace ETHotfix
 
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
-            if (player.IsUnlock(Unlock.DiceBalance))
+            if (player.IsUnlock(UnlockKind.DiceBalance))
             {
                 player.DiceMapInfo.BalanceDice();
             }

@@ -12,7 +12,7 @@ namespace ETHotfix
 
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
-            if (player.IsUnlock(Unlock.DiceAutoMove))
+            if (player.IsUnlock(UnlockKind.DiceMapAuto))
             {
                 player.DiceMapInfo.AutoMove = !player.DiceMapInfo.AutoMove;
             }

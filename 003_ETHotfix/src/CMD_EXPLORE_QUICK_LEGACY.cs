@@ -15,7 +15,7 @@ namespace ETHotfix
 
         public override async ETTask<DData> ProcessCommand(Role role, DData args)
         {
-            if (!role.IsUnlock(Limit.Discover) || !role.IsUnlock(Limit.FastCommission))
+            if (!role.IsUnlock(UnlockKind.Explore) || !role.IsUnlock(UnlockKind.QuickExplore))
             {
                 return ResponseUtil.CommonError("Unlock_Function");
             }

@@ -15,7 +15,7 @@ namespace ETHotfix
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
             Role role = player.Role;
-            if (!role.IsUnlock(Limit.Discover))
+            if (!role.IsUnlock(UnlockKind.Explore))
             {
                 return ResponseUtil.CommonError("Unlock_Function");
             }

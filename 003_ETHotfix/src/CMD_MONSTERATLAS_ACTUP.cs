@@ -56,7 +56,7 @@ namespace ETHotfix
 			role.CultivateData.RefreshPictureAttr();
 			
 			role.AddExtraMessage(ExtraMessageType.ScoreType, 22L);
-			await SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, UnlockType.PictureScore);
+			await SingleComponent<UnlockHelper>.Instance.DoUnlock(role.Player, (int)UnlockType.PictureScore);
 			return ResponseUtil.Success;
 		}
 		

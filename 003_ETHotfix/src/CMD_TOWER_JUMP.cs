@@ -67,7 +67,7 @@ namespace ETHotfix
 			
 
             await Api.Rank.TryInsertAsync(player.Role, RankingType.BlackTide, player.Profile.TowerLevel - 1, 0, 0);
-			await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, Unlock.UnlockID_BlackTide);
+			await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int)UnlockType.Tower);
 			DData response = new DData();
 			DData rewards = player.Role.ExportBonus();
 			response.Set("bonus", rewards);

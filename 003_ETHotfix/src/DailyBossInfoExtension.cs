@@ -69,7 +69,7 @@ namespace ETHotfix
         /// </summary>
         public static bool IsZoneOpen(this DailyBossInfo self, long serverOpenTime)
         {
-            var config = SingleComponent<UnlockHelper>.Instance.GetConfig((int)MenuItemType.DailyBoss);
+            var config = SingleComponent<UnlockHelper>.Instance.GetConfig(UnlockKind.DailyBoss);
             // UnlockValue counts days including the opening day, so a value of 1 needs settlement
             // after the opening moment itself.
             return serverOpenTime + (config.UnlockValue - 1) * 86400 < self.GetBalanceTime();

@@ -175,6 +175,9 @@ namespace ETHotfix
         public const int SoulStone = 170;
         public const int PowerTitle = 171;
         public const int Book = 172;
+        public const int DiceBalance = 201;
+        public const int Diviner = 202;
+        public const int Theme = 203;
         // Kinds that only UnlockHelper.HideInReview names; no feature above uses them.
         public const int UnlockSupportArcade = 173;
         public const int UnlockGuard = 174;
@@ -209,7 +212,7 @@ namespace ETHotfix
         /// One more than the highest id in use; raise it whenever a new id is added above
         /// OriginAltar.
         /// </summary>
-        public const int MaxUnlock = 201;
+        public const int MaxUnlock = 204;
     }
 
     /// <summary>

@@ -74,7 +74,7 @@ namespace ETHotfix
 						return false;
 					}
 					int type = item.GetChildType();
-					if (quality == (int)ItemQuality.Red)
+					if (quality == (int)Quality.Red)
 					{
 						if (type == (int)ItemChildType.Piece)
 						{
@@ -91,7 +91,7 @@ namespace ETHotfix
 							}
 							else
 							{
-								if (quality == (int)ItemQuality.Blue && QualityExtension.IsQualitySmaller(item.Quality, quality))
+								if (quality == (int)Quality.Blue && QualityExtension.IsQualitySmaller(item.Quality, quality))
 								{
 									itemLst.Add(id);
 								}

@@ -13,7 +13,7 @@ namespace ETHotfix
 
         public override TeamType TeamType => TeamType.BossBoos;
         
-        public override bool BeforeBattleResult => BattleInfo?.Player?.IsUnlock((int)SystemId.Diviner) == true;
+        public override bool BeforeBattleResult => BattleInfo?.Player?.IsUnlock(UnlockKind.Diviner) == true;
 
         protected override void OnAwake()
         {

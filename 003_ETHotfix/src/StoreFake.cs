@@ -54,7 +54,7 @@ namespace ETHotfix
 				return RESULT(RESULT_BAD_PRICE);
 			}
 			var orderId = args.QueryString("orderId", null);
-			var status = args.QueryString("result", null) == "success" ? (int)OrderLog.Status.Success : (int)OrderLog.Status.Failed;
+			var status = args.QueryString("result", null) == "success" ? OrderState.Paid : OrderState.Failed;
 			var extendData = args.QueryString("payload", null);
 			await UpdateBill(order, orderId, "fake", order.Currency, price, status, extendData);
 			return RESULT(RESULT_OK);

@@ -86,7 +86,7 @@ namespace ETHotfix
             var extendData = new DData();
             extendData.Set("payTime", args.Query("payTime"));
             var orderId = args.QueryString("hiveiap_transaction_id", null);                                 // order 고유 번호
-            await UpdateBill(order, orderId, tAppId.ToString(), currency, price, (int)OrderLog.Status.Success, extendData + "");
+            await UpdateBill(order, orderId, tAppId.ToString(), currency, price, OrderState.Paid, extendData + "");
             return RESULT(RESULT_OK);
         }
 

@@ -45,7 +45,7 @@ namespace ETHotfix
 			var orderId = args.QueryString("orderId", null);
 			var extendData = new DData();
 			extendData.Set("payTime", args.Query("payTime"));
-			await UpdateBill(order, orderId, order.PayMode, currency, price, (int)OrderLog.Status.Success, extendData + "");
+			await UpdateBill(order, orderId, order.PayMode, currency, price, OrderState.Paid, extendData + "");
 			return RESULT(RESULT_OK);
 		}
 

@@ -30,7 +30,7 @@ namespace ETHotfix
             var extendData = new DData();
             extendData.Set("isTest", args.Query("is_test"));
             extendData.Set("payTime", args.Query("pay_time"));
-            await UpdateBill(order, orderId, order.PayMode, currency, price, (int)OrderLog.Status.Success, extendData + "");
+            await UpdateBill(order, orderId, order.PayMode, currency, price, OrderState.Paid, extendData + "");
             return RESULT(RESULT_OK);
         }
 

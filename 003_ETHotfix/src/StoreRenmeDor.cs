@@ -57,7 +57,7 @@ namespace ETHotfix
             }
             var orderId = args.QueryString("order_no", null);
             var extendData = new DData("payTime", args.Query("ts"));
-            await UpdateBill(order, orderId, order.PayMode, order.Currency, price, (int)OrderLog.Status.Success, extendData + "");
+            await UpdateBill(order, orderId, order.PayMode, order.Currency, price, OrderState.Paid, extendData + "");
             return RESULT(RESULT_OK);
         }
 

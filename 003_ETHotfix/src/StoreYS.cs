@@ -31,7 +31,7 @@ namespace ETHotfix
 				return RESULT(RESULT_BAD_PRICE);
 			}
 			var orderNo = args.QueryString("orderNo", null);
-			var status = args.QueryString("tradeStatus", null) == "success" ? (int)OrderLog.Status.Success : (int)OrderLog.Status.Failed;
+			var status = args.QueryString("tradeStatus", null) == "success" ? OrderState.Paid : OrderState.Failed;
 			var extendData = new DData();
 			extendData.Set("tradeType", args.Query("tradeType"));
 			extendData.Set("tradeIp", args.Query("tradeIp"));

@@ -27,7 +27,7 @@ namespace ETHotfix
                 return RESULT(RESULT_BAD_PRICE);
             }
             var orderId = args.QueryString("orderId", null);
-            await UpdateBill(order, orderId, "emall", currency, price, (int)OrderLog.Status.Success, null);
+            await UpdateBill(order, orderId, "emall", currency, price, OrderState.Paid, null);
             return RESULT(RESULT_OK);
         }
 
