@@ -632,7 +632,7 @@ namespace ETHotfix
                 List<DData> chipKind = new List<DData>();
                 List<DData> equip = new List<DData>();
                 List<DData> materia = new List<DData>();
-                foreach (var container in player.ItemContainer.Values)
+                foreach (ItemEns container in player.ItemContainer.Values)
                 {
                     DData item = new DData();
                     ItemConfig config = ItemConfigCategory.Instance.Get(container.ClassId);
@@ -665,7 +665,7 @@ namespace ETHotfix
                 }
                 // Worn equipment is appended to the same equip list as bag equipment. Empty slots
                 // and unknown class ids are skipped.
-                foreach (var container in player.Equips.Values)
+                foreach (EquipEns container in player.Equips.Values)
                 {
                     DData item = new DData();
                     if (container == null || ItemConfigCategory.Instance.Get(container.ClassId) == null)
@@ -815,7 +815,7 @@ namespace ETHotfix
             // class ids 1001 and 1002 before bag items are added.
             other.Add(new DData() { { "classId", 1001 }, { "amount", player.Profile.Gold } });
             other.Add(new DData() { { "classId", 1002 }, { "amount", player.Profile.Diamond } });
-            foreach (var container in player.ItemContainer.Values)
+            foreach (ItemEns container in player.ItemContainer.Values)
             {
                 DData item = new DData();
                 ItemConfig config = ItemConfigCategory.Instance.Get(container.ClassId);
@@ -846,7 +846,7 @@ namespace ETHotfix
                     }
                 }
             }
-            foreach (var container in player.Equips.Values)
+            foreach (EquipEns container in player.Equips.Values)
             {
                 DData item = new DData();
                 if (container == null || ItemConfigCategory.Instance.Get(container.ClassId) == null)
@@ -897,7 +897,7 @@ namespace ETHotfix
             data.Set("exp", l.Exp);
             // Each member writes the same four keys, so only the values set last remain in the
             // reply.
-            foreach (var member in l.Members.Values)
+            foreach (LegionMember member in l.Members.Values)
             {
                 data.Set("member_id", member.Guid);
                 data.Set("member_name", member.Name);
