@@ -221,7 +221,7 @@ namespace ETHotfix
                 }
             }
             // The overload is chosen by both argument count and argument types.
-            return ETModel.Reflection.Invoke(target, components[end], args, type, ETModel.Reflection.MatchMode.ParamCount | ETModel.Reflection.MatchMode.ParamType);
+            return ETModel.Reflection.Invoke(target, components[end], args, type, ETModel.Reflection.MatchMode.None);
         }
 
         /// <summary>
