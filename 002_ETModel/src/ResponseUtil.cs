@@ -46,7 +46,7 @@ namespace ETModel
 				                                                           ["_arg"] = arg,
 		                                                           };
 
-		public static byte[] CommonErrorBytes(string msg) => CommonError(msg).ToProtoBytes();
+		public static byte[] CommonErrorBytes(string msg = "") => CommonError(msg).ToProtoBytes();
 
 		public static byte[] Null { get; } = new DData().ToProtoBytes();
 		public static byte[] Maintain { get; } = CommonErrorBytes("Server_Maintain");

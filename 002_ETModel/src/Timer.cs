@@ -8,6 +8,8 @@ namespace ETModel
 	/// </summary>
 	public class Timer : Pool<Timer>
 	{
+		public const int MINUTE = 60 * 1000;
+
 		public long InstanceId;
 		
 		public TimerType Type;

@@ -22,6 +22,23 @@ namespace ETHotfix
 
     public static class AccountUserComponentSystem
     {
+        /// <summary>
+        /// The scan unloads offline users and, with anti-addiction on, counts the online ones'
+        /// time once a minute.
+        /// </summary>
+        public static void Awake(this AccountUserComponent self)
+        {
+            self.Scanner = Scanner.Delay(RandomX.I.Next(10000), 60, self.Scan, nameof(AccountUserComponent));
+        }
+
+        /// <summary>
+        /// Binds the scan to this hotfix's method after a reload.
+        /// </summary>
+        public static void Load(this AccountUserComponent self)
+        {
+            self.Scanner?.Set(self.Scan);
+        }
+
         public static async ETTask Unload(this AccountUserComponent self)
         {
             using (MultiTask task = MultiTask.Create())

@@ -86,6 +86,36 @@ namespace ETHotfix
 			Load(self, true);
 		}
 
+		/// <summary>
+		/// Binds the dirty handler of this hotfix; on a reload, districts new to the config are
+		/// added and loaded from Redis, and every district takes its config's name.
+		/// </summary>
+		public static void Load(this LoginServerComponent self, bool isAwake)
+		{
+			self.DistDirtyProxy = self.OnDistInfoDirty;
+			if (isAwake)
+			{
+				return;
+			}
+			LoginServerConfig config = App.Config.LoginServer;
+			List<string> added = new List<string>();
+			foreach (var kv in config.Servers2)
+			{
+				DistInfo dist = self.GetDist(kv.Value.DistId);
+				if (dist == null)
+				{
+					dist = DistInfo.Create(kv.Key);
+					self.Dists.Add(dist.DistId, dist);
+					added.Add(kv.Key);
+				}
+				dist.Refresh(kv.Value);
+			}
+			if (added.Count > 0)
+			{
+				self.LoadDists(added.ToArray()).Coroutine();
+			}
+		}
+
         /// <summary>
         /// Reloads district state and counts from Redis for the given ids, then posts command 4009
         /// to those districts; ids missing from Dists are skipped through the null checks.

@@ -18,7 +18,7 @@ namespace ETHotfix
             // Shutdown path: no player is recycled while any per-unit coroutine lock queue still
             // holds work, so in-flight actions finish against live data before Recycle(true)
             // flushes and disposes everything.
-            var queue = SingleEntity<CoroutineLockComponent>.Instance.Get(CoroutineLockType.UnitId);
+            var queue = SingleEntity<CoroutineLockComponent>.Instance.Get(CoroutineLockType.Player);
             while (!queue.Empty)
             {
                 Log.EventYellow($"仍有{queue.Count}个用户队列等待处理。");
@@ -33,6 +33,28 @@ namespace ETHotfix
         }
 
         #region 服务端调用
+
+        /// <summary>
+        /// Loads are shared per guid, so concurrent requests for one role read its data once; the
+        /// scan recycles idle players once a minute.
+        /// </summary>
+        public static void Awake(this PlayerComponent self)
+        {
+            self.Task = ShareTask.Create(self.LoadFromRedis);
+            self.Scanner = Scanner.Delay(RandomX.I.Next(10000), 60, self.Scan, nameof(PlayerComponent));
+            self.Load();
+        }
+
+        /// <summary>
+        /// Binds the proxies of the model to this hotfix's methods, again after each reload.
+        /// </summary>
+        public static void Load(this PlayerComponent self)
+        {
+            self.LoadPlayerProxy = self.LoadPlayer;
+            self.Scanner?.Set(self.Scan);
+            Player.BeginActionProxy = OnBeginAction;
+            Player.EndActionProxy = OnEndAction;
+        }
 
         private static async ETTask<Player> LoadPlayer(this PlayerComponent self, long actorId)
         {

@@ -29,6 +29,17 @@ namespace ETHotfix
     public static class PlayerSessionSystem
     {
         /// <summary>
+        /// 创建
+        /// 绑定玩家与网络会话，断线时下线，加入 SessionComponent
+        /// </summary>
+        public static void Awake(this PlayerSession self, Player player, Session session, LoginParameter parameter)
+        {
+            self.LoginParameter = parameter;
+            self.Bind(player, session, self.OnDisconnect);
+            SingleComponent<PlayerSessionComponent>.Instance.Add(self);
+        }
+
+        /// <summary>
         /// 销毁
         /// 从 SessionComponent 里移除
         /// </summary>
