@@ -210,7 +210,7 @@ namespace ETModel
         /// Buff types are numbered from 700; subtracting 700 turns type 703 into slot 3. All three
         /// buff methods must apply the same offset.
         /// </summary>
-        public void AddBuffTimes(int type, int times, bool isMatch)
+        public void AddBuffTimes(int type, int times = 1, bool isMatch = false)
         {
             type -= 700;
             if(isMatch)

@@ -37,7 +37,7 @@ namespace ETHotfix
         /// 通用格子事件结算计算
         /// </summary>
         /// <param name="self"></param>
-        public static DData TriggerStopEvent(this DiceMapInfo self, Role role, int posIndex, bool isMatch)
+        public static DData TriggerStopEvent(this DiceMapInfo self, Role role, int posIndex, bool isMatch = false)
         {
             int level = self.GetMapLevel(true);
             DiceMapLevelConfig levelConfig = DiceMapLevelConfigCategory.Instance.Get(level);
@@ -134,7 +134,7 @@ namespace ETHotfix
         /// <param name="eventList"></param>
         /// <param name="isMatch"></param>
         /// <returns></returns>
-        public static DData TriggerNormalEvent(this DiceMapInfo self, Role role, ref List<int> eventList, bool isMatch)
+        public static DData TriggerNormalEvent(this DiceMapInfo self, Role role, ref List<int> eventList, bool isMatch = false)
         {
             int level = self.Level;
             int posIndex = self.PosIndex;
@@ -642,7 +642,7 @@ namespace ETHotfix
         /// <param name="type"></param>
         /// <param name="isMatch"></param>
         /// <returns></returns>
-        public static bool TryMysteryType(this DiceMapInfo self, DiceMapMysteryType type, bool isMatch)
+        public static bool TryMysteryType(this DiceMapInfo self, DiceMapMysteryType type, bool isMatch = false)
         {
             if (self.GetBuffTimes((int)type,isMatch) > 0)
             {
@@ -706,7 +706,7 @@ namespace ETHotfix
             self.MatchTimes = self.MatchTimes;
         }
 
-        public static void SubMatchTimes(this DiceMapInfo self, int type, int times)
+        public static void SubMatchTimes(this DiceMapInfo self, int type, int times = 1)
         {
             if (self.MatchTimes == null)
             {
