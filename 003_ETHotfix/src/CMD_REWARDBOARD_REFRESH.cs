@@ -14,7 +14,7 @@ namespace ETHotfix
 			bool bClicked = args.QueryBoolean("b", false);
             if (player.Daily.RewardBoardRefreshTimes >= player.GetRewardBoardRefreshCount())
             {
-                if (player.Role.CheckCost(1272))
+                if (player.Role.CheckCost(1272, 1))
 				{
 					player.CostItem(1272, 1, "悬赏任务");
 				}

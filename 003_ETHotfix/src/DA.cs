@@ -222,7 +222,7 @@ namespace ETHotfix
         /// <summary>
         /// 获取评论
         /// </summary>
-        public static async ETTask<DData> GetHeroComment(int unitId, bool isRelated, int page, int pageSize, string guid)
+        public static async ETTask<DData> GetHeroComment(int unitId, bool isRelated, int page, int pageSize, string guid = null)
         {
             var filters = new DData();
             filters.Set("heroUnitId", unitId.ToString());

@@ -287,7 +287,7 @@ namespace ETHotfix
             return null;
         }
 
-        public static string CheckEmblemReset(this EmblemEns self, Player player, bool rare, bool showTip = false)
+        public static string CheckEmblemReset(this EmblemEns self, Player player, bool rare = false, bool showTip = false)
         {
             var quality = self.GetQuality();
             if (quality.IsQualitySmallerOrEqual(Quality.Green) || quality.IsQualityGreater(Quality.Gold))

@@ -530,7 +530,7 @@ namespace ETHotfix
             }
         }
 
-        public static void StartRecord(this SecretMapInfo self, int triggerPos, SecretMapConfig config, int layer, int time)
+        public static void StartRecord(this SecretMapInfo self, int triggerPos, SecretMapConfig config, int layer, int time = 0)
         {
             var map = self.ChapterData.QueryInt("Map");
             var group = SecretMapHelper.Instance.GetGroup(self.Chapter, map, config.Id);

@@ -253,7 +253,7 @@ namespace ETHotfix
         }
 
         //改变状态
-        public static void Complete(this RewardBoardEns self, int type)
+        public static void Complete(this RewardBoardEns self, int type = 0)
         {
             // Only a running task completes; heroes are released and Units cleared, so a second
             // call is a no-op.

@@ -93,7 +93,7 @@ namespace ETHotfix
 			self.OnDaily();
 		}
 
-		public static string CheckTeamRule(int teamNo, int slot, UnitEns ens, TeamEns teamEns)
+		public static string CheckTeamRule(this int teamNo, int slot, UnitEns ens, TeamEns teamEns)
 		{
 			// Only team number 39 is checked here. Every other team passes with no error.
 			if (teamNo != 39)
