@@ -9,7 +9,7 @@ namespace ETHotfix
 	/// titles, outfits, fishing and more) into entries in AttrGroups, one attribute type per
 	/// system.
 	/// </summary>
-	public class ExtTeamAttrHelper
+	public static class ExtTeamAttrHelper
 	{
         #region 收藏
 
@@ -170,7 +170,7 @@ namespace ETHotfix
         #endregion
 
         #region 祈福属性
-        public static void RefreshBlessAttr(AttrGroups groups, int level)
+        public static void RefreshBlessAttr(this AttrGroups groups, int level)
         {
             groups.Refresh(AttribType.Bless, (AttrGroup attr) =>
             {
@@ -233,7 +233,7 @@ namespace ETHotfix
 
         #region 画像
 
-        public static void RefreshPictureAttr(AttrGroups attrs, Dictionary<string, Fix64> picture)
+        public static void RefreshPictureAttr(this AttrGroups attrs, Dictionary<string, Fix64> picture)
         {
             if (picture == null)
                 return;
@@ -309,7 +309,7 @@ namespace ETHotfix
         #endregion
 
         #region 英雄部件
-        public static void RefreshPartAddtionAttr(AttrGroups groups, ETModel.DData partData)
+        public static void RefreshPartAddtionAttr(this AttrGroups groups, ETModel.DData partData)
         {
             if (partData == null)
                 return;
@@ -336,7 +336,7 @@ namespace ETHotfix
         #endregion
 
         #region 引擎属性
-        public static void RefreshEngineAttr(AttrGroups attr, int lv)
+        public static void RefreshEngineAttr(this AttrGroups attr, int lv)
         {
             // Level 0 or below returns before Refresh, so whatever the group held before is left
             // as it was.
@@ -397,7 +397,7 @@ namespace ETHotfix
         #endregion
 
         #region 画像属性
-        public static void RefreshPlayerImageAttr(AttrGroups attrs, Dictionary<string, Fix64> dic)
+        public static void RefreshPlayerImageAttr(this AttrGroups attrs, Dictionary<string, Fix64> dic)
         {
             if (dic == null)
                 return;
@@ -411,7 +411,7 @@ namespace ETHotfix
 
 
         #region 巅峰神点属性
-        public static void RefreshCastlePeakGodAttr(AttrGroups attr, int lv)
+        public static void RefreshCastlePeakGodAttr(this AttrGroups attr, int lv)
         {
             if (lv <= 0)
                 return;
@@ -431,7 +431,7 @@ namespace ETHotfix
         #endregion
 
         #region 世界树属性
-        public static void RefreshWorldTreeAttr(AttrGroups attr, int lv)
+        public static void RefreshWorldTreeAttr(this AttrGroups attr, int lv)
         {
             if (lv <= 0)
                 return;
@@ -459,7 +459,7 @@ namespace ETHotfix
         #endregion
 
         #region 王位属性
-        public static void RefreshThroneAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshThroneAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             if (attrs != null && attrs.Count > 0)
             {
@@ -477,7 +477,7 @@ namespace ETHotfix
         #endregion
 
         #region 英雄天赋
-        public static void RefreshEngineTalent(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshEngineTalent(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             // Cleared up front, so a null or empty dictionary wipes this type. The second Clear
             // repeats the first.
@@ -498,7 +498,7 @@ namespace ETHotfix
         #endregion
 
         #region 鱼竿属性
-        public static void RefreshFishingAttr(AttrGroups groups, int level, int star)
+        public static void RefreshFishingAttr(this AttrGroups groups, int level, int star)
         {
             groups.Refresh(AttribType.FishingAttr, (AttrGroup attr) =>
             {
@@ -517,7 +517,7 @@ namespace ETHotfix
         #endregion
 
         #region 钓鱼竿
-        public static void RefreshFishRodAttr(AttrGroups groups, int level, int star)
+        public static void RefreshFishRodAttr(this AttrGroups groups, int level, int star)
         {
             groups.Refresh(AttribType.FishRod, (AttrGroup attr) =>
             {
@@ -537,7 +537,7 @@ namespace ETHotfix
         #endregion
 
         #region 鱼属性
-        public static void RefreshFishsAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshFishsAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             groups?.Clear(attribType);
             if (attrs != null && attrs.Count > 0)
@@ -556,7 +556,7 @@ namespace ETHotfix
         #endregion
 
         #region 称号升级属性
-        public static void RefreshTitleLevelAttr(AttrGroups groups, int level)
+        public static void RefreshTitleLevelAttr(this AttrGroups groups, int level)
         {
             groups.Refresh(AttribType.TitleLevel, (AttrGroup attr) =>
             {
