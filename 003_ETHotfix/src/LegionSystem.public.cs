@@ -76,7 +76,7 @@ namespace ETHotfix
             int r = RandomX.I.SelectItem(cfg.RandomDiamond);
             role.GiveBonus(1002, r, "公会boss");
             role.AddThemeProg((int)ThemeAchieveType.Theme_Quarter_Leader_Subdue);
-            role.AddRecord(GlobalAttrRequire.LegionBossRank);
+            role.Player.AddGlobalAttrRecord(GlobalAttrRequire.LegionBossRank);
 
             //TA记录
             TA.LogLegionBossEnd(role, damage, legion.Boss.Difficulty);

@@ -4740,7 +4740,7 @@ namespace ETHotfix
 			// more progress.
 			if (value.GetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS) == 0)
 			{
-				self.SetDailyRecord(RecordKey.DailyTask, id, value.SetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS, 1), false);
+				self.SetDailyRecord(RecordKey.DailyTask, id, value.SetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS, 1), notify: false);
 			}
 		}
 

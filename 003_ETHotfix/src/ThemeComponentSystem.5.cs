@@ -238,7 +238,7 @@ namespace ETHotfix
             }
             for (int i = 0, len = exchange.CostItems.Length; i < len; i++)
             {
-                role.CostItem(exchange.CostItems[i], exchange.CostNums[i], config.Name, add_record: true);
+                role.CostItem(exchange.CostItems[i], exchange.CostNums[i], config.Name, addThemeProg: true);
             }
             theme.SetBonused(exchange.No, true);
             role.GiveBonus(exchange.GetBonusInfos(), config.Name);
@@ -600,7 +600,7 @@ namespace ETHotfix
                     var cost_item_id = config.GetCostItem();
                     if (cost_item_id > 0)
                     {
-                        role.CostItem(cost_item_id, 1, config.Name, add_record: true);
+                        role.CostItem(cost_item_id, 1, config.Name, addThemeProg: true);
                     }
                 }
 
@@ -691,7 +691,7 @@ namespace ETHotfix
             var cost_item_id = config.GetCostItem();
             if (cost_item_id > 0)
             {
-                role.CostItem(cost_item_id, num, config.Name, add_record: true);
+                role.CostItem(cost_item_id, num, config.Name, addThemeProg: true);
             }
 
             var chapter = config.GetCategory2<ThemeChapterConfigCategory>().GetConfig(no);
