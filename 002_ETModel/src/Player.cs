@@ -458,6 +458,7 @@ namespace ETModel
 		
 		public DiceMapInfo DiceMapInfo => Role.DiceMapInfo;
 		public DiceMapNodeContainer DiceMapNodeContainer => Role.DiceMapNodeContainer;
+		public GodFallInfo GodFallInfo => Role.GodFallInfo;
 
 		public DailyBossInfo DailyBossInfo => Role.DailyBossInfo;
 
