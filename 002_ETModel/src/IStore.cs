@@ -13,5 +13,6 @@ namespace ETModel
 		void RefundMall(Role role, in PayReceipt receipt);
 		ETTask<DData> Register(Role role, string currency, string product, int price, string giftType, int giftId);
 		ETTask<DData> RegisterMall(Role role, DData args);
+		ETTask<string> Verify(DData args);
 	}
 }
