@@ -1,4 +1,9 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using ETModel;
 using Xunit;
 
@@ -15,6 +20,84 @@ namespace Tests
 			NLog.LogManager.Flush();
 			string file = Path.Combine(Directory.GetCurrentDirectory(), "../Logs/StartTests-0042.log");
 			Assert.Contains("log probe", File.ReadAllText(file));
+		}
+
+		/// <summary>
+		/// The built server in Bin/, started as AllServer with the shipped configs, answers on its
+		/// telnet REPL (the GameServer row's OuterPort 20091, plus one): a welcome and the account
+		/// prompt, and an account that no authorised hash matches is refused.
+		/// </summary>
+		[Fact]
+		public void TheServerStartedAsAllServerAnswersOnItsTelnetRepl()
+		{
+			string root = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "Bin", "Model.dll")))
+			{
+				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			}
+			var start = new ProcessStartInfo("dotnet", "Model.dll --appType=AllServer --appId=1")
+			{
+				WorkingDirectory = Path.Combine(root, "Bin"),
+				RedirectStandardOutput = true,
+			};
+			var output = new StringBuilder();
+			using Process server = Process.Start(start);
+			server.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+			server.BeginOutputReadLine();
+			try
+			{
+				using TcpClient client = Connect(20092, TimeSpan.FromSeconds(60), output);
+				NetworkStream stream = client.GetStream();
+				Assert.Contains("Welcome! Let's Do Authentication First.", ReadUntil(stream, "account:"));
+				Send(stream, "nobody");
+				ReadUntil(stream, "password:");
+				Send(stream, "nothing");
+				Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
+			}
+			finally
+			{
+				server.Kill(true);
+				server.WaitForExit();
+			}
+		}
+
+		static TcpClient Connect(int port, TimeSpan timeout, StringBuilder output)
+		{
+			var deadline = DateTime.UtcNow + timeout;
+			while (true)
+			{
+				try
+				{
+					return new TcpClient("127.0.0.1", port) { ReceiveTimeout = 10000 };
+				}
+				catch (SocketException) when (DateTime.UtcNow < deadline)
+				{
+					Thread.Sleep(200);
+				}
+				catch (SocketException e)
+				{
+					lock (output) throw new Exception(output.ToString(), e);
+				}
+			}
+		}
+
+		static string ReadUntil(NetworkStream stream, string until)
+		{
+			var text = new StringBuilder();
+			var buffer = new byte[1024];
+			while (!text.ToString().Contains(until))
+			{
+				int n = stream.Read(buffer, 0, buffer.Length);
+				if (n == 0) break;
+				text.Append(Encoding.ASCII.GetString(buffer, 0, n));
+			}
+			return text.ToString();
+		}
+
+		static void Send(NetworkStream stream, string line)
+		{
+			byte[] bytes = Encoding.ASCII.GetBytes(line + "\r\n");
+			stream.Write(bytes, 0, bytes.Length);
 		}
 	}
 }

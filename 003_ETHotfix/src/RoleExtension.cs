@@ -4730,7 +4730,7 @@ namespace ETHotfix
 			// Clamp before packing so a large add cannot spill into neighbouring bits; e.g. 65530
 			// + 10 is stored as 65535.
 			if (prog > MAX_DAILY_TASK_PROG) prog = MAX_DAILY_TASK_PROG;
-			self.SetDailyRecord(RecordKey.DailyTask, id, value.SetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS, prog), false);
+			self.SetDailyRecord(RecordKey.DailyTask, id, value.SetBitsValue(DAILY_TASK_BONUS_BIT + 1, DAILY_TASK_PROG_BITS, prog), notify: false);
 		}
 
 		public static void SetDailyTaskProg(this Role self, int id)
@@ -4774,7 +4774,7 @@ namespace ETHotfix
 		{
 			self.AddExtraMessage(ExtraMessageType.DailyTask, id);
 		}
-		public static void AddTaskRecord(this Role self, int id, int value)
+		public static void AddTaskRecord(this Role self, int id, int value = 1)
 		{
 			// Task ids are stored under their offset from 1000; e.g. task 1078 lands in subkey 78
 			// of RecordKey.Tasks.
