@@ -175,9 +175,6 @@ namespace ETHotfix
         public const int SoulStone = 170;
         public const int PowerTitle = 171;
         public const int Book = 172;
-        public const int DiceBalance = 201;
-        public const int Diviner = 202;
-        public const int Theme = 203;
         // Kinds that only UnlockHelper.HideInReview names; no feature above uses them.
         public const int UnlockSupportArcade = 173;
         public const int UnlockGuard = 174;
@@ -207,6 +204,10 @@ namespace ETHotfix
         public const int UnlockTheaterFlag = 198;
         public const int UnlockLT13 = 199;
         public const int UnlockLC14 = 200;
+        // Feature kinds added after the review-only ones.
+        public const int DiceBalance = 201;
+        public const int Diviner = 202;
+        public const int Theme = 203;
 
         /// <summary>
         /// One more than the highest id in use; raise it whenever a new id is added above
