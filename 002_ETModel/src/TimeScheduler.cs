@@ -82,7 +82,7 @@ namespace ETModel
         /// <summary>
         /// 设置(周期)开始结束时间
         /// </summary>
-        public TimeScheduler SetTime(long startTime, long endTime)
+        public TimeScheduler SetTime(long startTime, long endTime = 0)
         {
             m_StartTime = startTime;
             m_EndTime = endTime;

@@ -6,6 +6,10 @@ namespace ETHotfix
 {
 	public abstract class AActivityHandler: IActivityHandler
 	{
+		// the handlers return these replies by their bare names (a type of the same name stands in this namespace)
+		protected const string Activity_Expired = ErrorMsg.Activity_Expired;
+		protected const string Activity_AllBonused = ErrorMsg.Activity_AllBonused;
+
 		/// <summary>
 		/// 活动配置
 		/// </summary>
@@ -816,7 +820,7 @@ namespace ETHotfix
 				return;
 
 			var infos = bonusInfos.Export();
-			role.GiveBonus(infos, this.Name, (int)MoneyChangeType.ActivityExtraBonus);
+			role.GiveBonus(infos, this.Name, MagicType.ExtraBonus);
 		}
 
 		protected virtual BonusInfos BuildExtraBonus(Role role, Activity activity, ActivityConfig config, BonusInfos bonus = null, bool msg = false)

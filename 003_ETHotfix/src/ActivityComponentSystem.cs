@@ -665,7 +665,7 @@ namespace ETHotfix
             int group = args.QueryInt("group");
 
             var handler = self.GetHandler<AActivityHandler>(activityId);
-            if(handler == null) return ETModel.ResponseUtil.CommonError(Json.ERROR_SERVER);
+            if(handler == null) return ETModel.ResponseUtil.CommonError(ErrorMsg.Server_Error);
 
             string result = handler.DoBonusTaskAll(role, group);
             if(result != null) return ETModel.ResponseUtil.CommonError(result);
@@ -721,7 +721,7 @@ namespace ETHotfix
             if(result != null) return ETModel.ResponseUtil.CommonError(result);
 
             var handler = self.GetHandler<AActivityHandler>(activity.ID);
-            if(handler == null) return ETModel.ResponseUtil.CommonError(Json.ERROR_SERVER);
+            if(handler == null) return ETModel.ResponseUtil.CommonError(ErrorMsg.Server_Error);
 
             if(no <= 0)
             {
@@ -764,7 +764,7 @@ namespace ETHotfix
             if(result != null) return ETModel.ResponseUtil.CommonError(result);
 
             var handler = self.GetHandler<AActivityHandler>(activity.ID);
-            if(handler == null) return ETModel.ResponseUtil.CommonError(Json.ERROR_SERVER);
+            if(handler == null) return ETModel.ResponseUtil.CommonError(ErrorMsg.Server_Error);
 
             result = handler.DoBonusShareTaskAll(role, activity, group);
             if(result != null) return ETModel.ResponseUtil.CommonError(result);
@@ -801,7 +801,7 @@ namespace ETHotfix
                 return ETModel.ResponseUtil.CommonError("Activity_NoOpen");
             }
 
-            if(activity.IsVip) return ETModel.ResponseUtil.CommonError(Json.ERROR_SERVER);
+            if(activity.IsVip) return ETModel.ResponseUtil.CommonError(ErrorMsg.Server_Error);
 
             // 签到。
             activity.IsVip = true;

@@ -50,8 +50,8 @@ namespace ETHotfix
 		{
 			role.Daily.Active += amount;
 			role.AddThemeProg(ThemeAimType.DailyProg, amount, 0);
-			Game.EventSystem.Publish(EventIdType.RoleActiveChange, role, amount);
-			GiftPackComponentSystem.TryPush(SingleComponent<GiftPackComponent>.Instance, role, GiftPackConditionType.ActiveAmount, role.Daily.Active);
+			Game.EventSystem.Run(EventIdType.RoleActiveChange, role, amount);
+			GiftPackComponentSystem.TryPush(SingleComponent<GiftPackComponent>.Instance, role, GiftPacksConfig.Active, role.Daily.Active);
 			// 活跃度100送公会红包
 			if (role.Daily.Active >= 100 && role.GetDailyRecord(DailyRecordConfigIdType.BuildRedPacket, 1) == 0)
 			{
@@ -130,7 +130,7 @@ namespace ETHotfix
 					break;
 				case ActivityRemnantShop _:
 				{
-					var shop = self.Domain.GetShop(RoleShopType.RemnantShop);
+					var shop = self.Domain.GetShop(ShopsConfig.Remnant);
 					if (shop != null)
 					{
 						shop.RefreshShopGood();
@@ -265,7 +265,7 @@ namespace ETHotfix
 		/// <param name="value">充值钻石数量</param>
 		public static void AddDiamondMonthlyCard(this Role self, int value)
 		{
-			Activity act = self.GetActivity(ActivityIdType.DimaondMonthlyCard);
+			Activity act = self.GetActivity(ActivitiesConfig.DiamondMonthlyCard);
 			if (act is ActivityDiamondMonthlyCard card && card.IsOpening() && !card.IsActivation )
 			{
 				card.RechargeAmount += ChargeConfig.GetVipExp(value);
@@ -686,7 +686,7 @@ namespace ETHotfix
 					// repeats.
 					if (sign.Times >= 30)
 					{
-						ActivityDailySignConfig signConfig = ActivityDailySignConfigCategory.Instance.GetFirst(sign.Loops + 1);
+						ActivityDailySignConfig signConfig = (ActivityDailySignConfig)ActivityDailySignConfigCategory.Instance.GetFirst(sign.Loops + 1);
 						if (signConfig != null)
 						{
 							sign.Loops++;

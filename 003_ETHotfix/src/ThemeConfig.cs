@@ -50,18 +50,18 @@ namespace ETHotfix
 			{
 				switch (UnlockType)
 				{
-					case ThemesConfig.Unlock.Role.StartTime:
+					case Unlock.Role.StartTime:
 						param = theme.StartTime;
 						break;
-					case ThemesConfig.Unlock.Role.ProgValue:
-					case ThemesConfig.Unlock.Role.QueryValue:
+					case Unlock.Role.ProgValue:
+					case Unlock.Role.QueryValue:
 						param = theme.ProgValue;
 						break;
 					// Unlocks once the item with the previous No is sold out, so a No of 1 checks
 					// No 0.
-					case ThemesConfig.Unlock.Role.NoPurchase:
+					case Unlock.Role.NoPurchase:
 						return theme.IsSellout(No - 1);
-					case ThemesConfig.Unlock.Role.NoPurchaseAndLevel:
+					case Unlock.Role.NoPurchaseAndLevel:
 						return theme.IsSellout(No - 1) && role.Level >= UnlockValue;
 				}
 			}
