@@ -55,6 +55,11 @@ namespace ETModel
 			dict[key] = GetValue(dict, key) + value;
 		}
 
+		public static void AddValue<K>(this Dictionary<K, global::Fix64> dict, K key, global::Fix64 value)
+		{
+			dict[key] = GetValue(dict, key) + value;
+		}
+
 		public static V GetValue<K, V>(this Dictionary<K, V> dict, K key)
 		{
 			return dict.TryGetValue(key, out V value) ? value : default;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace ETModel
@@ -15,9 +16,16 @@ namespace ETModel
 		/// </summary>
 		public const BindingFlags MethodStaticFlag = BindingFlags.Static | MethodFlag;
 
-		public static T SelectItem<T>(RandomX random, IList<T> source)
+		/// <summary>
+		/// One item picked at random from any collection (the dan match draws from a HashSet); none gives default.
+		/// </summary>
+		public static T SelectItem<T>(RandomX random, ICollection<T> source)
 		{
-			return random.SelectItem(source);
+			if (source == null || source.Count == 0)
+			{
+				return default(T);
+			}
+			return source.ElementAt(random.Next(source.Count));
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace ETHotfix
             //是否随机云商秘宝
             bool randomDiamond = RandomX.I.Next(0, 2) == 0;
             //循环地图   初始化 / 重置格子上的事件
-            foreach (var one in self.Values)
+            foreach (DiceMapNodeEns one in self.Values)
             {
                 if (DiceMapNodeEns.GetLevel(one.IID) == 0)
                 {
@@ -205,7 +205,7 @@ namespace ETHotfix
             List<long> emptyNodes = new List<long>();
 
             //筛出随机事件节点
-            foreach (var one in self.Values)
+            foreach (DiceMapNodeEns one in self.Values)
             {
                 //看门人不从此列表产出
                 if (DiceMapNodeEns.GetLevel(one.IID) == 0)
@@ -255,7 +255,7 @@ namespace ETHotfix
         {
             List<int> ids = new List<int>();
 
-            foreach (var one in self.Values)
+            foreach (DiceMapNodeEns one in self.Values)
             {
                 if (DiceMapNodeEns.GetLevel(one.IID) == 0)
                 {
@@ -409,7 +409,7 @@ namespace ETHotfix
             List<long> matchPosIndex = new List<long>();
 
             //循环地图   初始化 / 重置格子上的事件
-            foreach (var one in self.Values)
+            foreach (DiceMapNodeEns one in self.Values)
             {
                 if (one.Level != 0)
                 {
@@ -524,7 +524,7 @@ namespace ETHotfix
         public static int GuardenNum(this DiceMapNodeContainer self)
         {
             int num = 0;
-            foreach (var one in self.Values)
+            foreach (DiceMapNodeEns one in self.Values)
             {
                 if (DiceMapNodeEns.GetLevel(one.IID) == 0)
                 {

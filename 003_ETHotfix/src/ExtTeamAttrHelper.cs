@@ -9,7 +9,7 @@ namespace ETHotfix
 	/// titles, outfits, fishing and more) into entries in AttrGroups, one attribute type per
 	/// system.
 	/// </summary>
-	public class ExtTeamAttrHelper
+	public static class ExtTeamAttrHelper
 	{
         #region 收藏
 
@@ -18,7 +18,7 @@ namespace ETHotfix
         /// logged with the collectible id and item name and swallowed, so one bad entry cannot stop
         /// the refresh of the rest.
         /// </summary>
-        public static void RefreshCollection(AttrGroups groups, AttribCfg cfg, CollectionEns collection, Func<GlobalAttrRequire, int> attrCallback)
+        public static void RefreshCollection(this AttrGroups groups, AttribCfg cfg, CollectionEns collection, Func<GlobalAttrRequire, int> attrCallback)
         {
             try
             {
@@ -41,7 +41,7 @@ namespace ETHotfix
         /// <summary>
         /// Wraps RefreshAttr so a failure is logged with the key and value instead of propagating.
         /// </summary>
-        public static void RefreshCollectValue(AttrGroups groups, AttribCfg cfg, Fix64 value, string attr)
+        public static void RefreshCollectValue(this AttrGroups groups, AttribCfg cfg, Fix64 value, string attr)
         {
             try
             {
@@ -85,7 +85,7 @@ namespace ETHotfix
         /// The key packs map, x and y; those are only decoded for the error log. The node type's
         /// Attr/AttrValue pairs are each applied through RefreshAttr.
         /// </summary>
-        public static void RefreshCollectionStele(AttrGroups groups, AttribCfg cfg, int key)
+        public static void RefreshCollectionStele(this AttrGroups groups, AttribCfg cfg, int key)
         {
             try
             {
@@ -126,7 +126,7 @@ namespace ETHotfix
         /// A null or empty dictionary returns before Clear, so the previous values for this type
         /// stay in place. Otherwise the type is cleared first, so repeated calls do not stack.
         /// </summary>
-        public static void RefreshShapeAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshShapeAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             if (attrs != null && attrs.Count > 0)
             {
@@ -149,7 +149,7 @@ namespace ETHotfix
         /// An unknown level or an empty attribute list adds nothing. The using block disposes the
         /// pooled cfg even if an apply throws.
         /// </summary>
-        public static void RefreshVipAttr(AttrGroups groups, int level)
+        public static void RefreshVipAttr(this AttrGroups groups, int level)
         {
             var config = AdventureConfigCategory.Instance.Get(level);
             if(config != null)
@@ -170,7 +170,7 @@ namespace ETHotfix
         #endregion
 
         #region 祈福属性
-        public static void RefreshBlessAttr(AttrGroups groups, int level)
+        public static void RefreshBlessAttr(this AttrGroups groups, int level)
         {
             groups.Refresh(AttribType.Bless, (AttrGroup attr) =>
             {
@@ -197,7 +197,7 @@ namespace ETHotfix
 
         #region 星座属性
         //兵团星座属性刷新
-        public static void RefreshZodiac(AttrGroups attrGroups, long attributeType, UnitJob job, int group, int level)
+        public static void RefreshZodiac(this AttrGroups attrGroups, long attributeType, UnitJob job, int group, int level)
         {
             var config = ZodiacAttrConfigCategory.Instance.GetConfig(group, level);
             // GetConfig's result is dereferenced without a null check, so a group and level pair
@@ -214,7 +214,7 @@ namespace ETHotfix
             }
         }
         //英雄星座属性刷新
-        public static void RefreshZodiac(AttrGroups attrGroups, long attributeType, int group, int level)
+        public static void RefreshZodiac(this AttrGroups attrGroups, long attributeType, int group, int level)
         {
             var config = ZodiacAttrConfigCategory.Instance.GetConfig(group, level);
             if (config.Infos != null)
@@ -233,7 +233,7 @@ namespace ETHotfix
 
         #region 画像
 
-        public static void RefreshPictureAttr(AttrGroups attrs, Dictionary<string, Fix64> picture)
+        public static void RefreshPictureAttr(this AttrGroups attrs, Dictionary<string, Fix64> picture)
         {
             if (picture == null)
                 return;
@@ -252,7 +252,7 @@ namespace ETHotfix
         /// <summary>
         /// Same flow as the stele refresh: map, x and y are decoded only for the error log.
         /// </summary>
-        public static void RefreshOriginAltar(AttrGroups groups, AttribCfg cfg, int key)
+        public static void RefreshOriginAltar(this AttrGroups groups, AttribCfg cfg, int key)
         {
             try
             {
@@ -309,7 +309,7 @@ namespace ETHotfix
         #endregion
 
         #region 英雄部件
-        public static void RefreshPartAddtionAttr(AttrGroups groups, ETModel.DData partData)
+        public static void RefreshPartAddtionAttr(this AttrGroups groups, ETModel.DData partData)
         {
             if (partData == null)
                 return;
@@ -336,7 +336,7 @@ namespace ETHotfix
         #endregion
 
         #region 引擎属性
-        public static void RefreshEngineAttr(AttrGroups attr, int lv)
+        public static void RefreshEngineAttr(this AttrGroups attr, int lv)
         {
             // Level 0 or below returns before Refresh, so whatever the group held before is left
             // as it was.
@@ -371,7 +371,7 @@ namespace ETHotfix
         #endregion
 
         #region 附加属性
-        public static void RefreshDressAttr(AttrGroups attrs, Dictionary<string, Fix64> dic)
+        public static void RefreshDressAttr(this AttrGroups attrs, Dictionary<string, Fix64> dic)
         {
             if (dic == null)
                 return;
@@ -384,7 +384,7 @@ namespace ETHotfix
         #endregion
 
         #region 称号属性
-        public static void RefreshAppellationAttr(AttrGroups attrs, Dictionary<string, Fix64> dic)
+        public static void RefreshAppellationAttr(this AttrGroups attrs, Dictionary<string, Fix64> dic)
         {
             if (dic == null)
                 return;
@@ -397,7 +397,7 @@ namespace ETHotfix
         #endregion
 
         #region 画像属性
-        public static void RefreshPlayerImageAttr(AttrGroups attrs, Dictionary<string, Fix64> dic)
+        public static void RefreshPlayerImageAttr(this AttrGroups attrs, Dictionary<string, Fix64> dic)
         {
             if (dic == null)
                 return;
@@ -411,7 +411,7 @@ namespace ETHotfix
 
 
         #region 巅峰神点属性
-        public static void RefreshCastlePeakGodAttr(AttrGroups attr, int lv)
+        public static void RefreshCastlePeakGodAttr(this AttrGroups attr, int lv)
         {
             if (lv <= 0)
                 return;
@@ -431,7 +431,7 @@ namespace ETHotfix
         #endregion
 
         #region 世界树属性
-        public static void RefreshWorldTreeAttr(AttrGroups attr, int lv)
+        public static void RefreshWorldTreeAttr(this AttrGroups attr, int lv)
         {
             if (lv <= 0)
                 return;
@@ -459,7 +459,7 @@ namespace ETHotfix
         #endregion
 
         #region 王位属性
-        public static void RefreshThroneAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshThroneAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             if (attrs != null && attrs.Count > 0)
             {
@@ -477,7 +477,7 @@ namespace ETHotfix
         #endregion
 
         #region 英雄天赋
-        public static void RefreshEngineTalent(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshEngineTalent(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             // Cleared up front, so a null or empty dictionary wipes this type. The second Clear
             // repeats the first.
@@ -498,7 +498,7 @@ namespace ETHotfix
         #endregion
 
         #region 鱼竿属性
-        public static void RefreshFishingAttr(AttrGroups groups, int level, int star)
+        public static void RefreshFishingAttr(this AttrGroups groups, int level, int star)
         {
             groups.Refresh(AttribType.FishingAttr, (AttrGroup attr) =>
             {
@@ -517,7 +517,7 @@ namespace ETHotfix
         #endregion
 
         #region 钓鱼竿
-        public static void RefreshFishRodAttr(AttrGroups groups, int level, int star)
+        public static void RefreshFishRodAttr(this AttrGroups groups, int level, int star)
         {
             groups.Refresh(AttribType.FishRod, (AttrGroup attr) =>
             {
@@ -537,7 +537,7 @@ namespace ETHotfix
         #endregion
 
         #region 鱼属性
-        public static void RefreshFishsAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshFishsAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             groups?.Clear(attribType);
             if (attrs != null && attrs.Count > 0)
@@ -556,7 +556,7 @@ namespace ETHotfix
         #endregion
 
         #region 称号升级属性
-        public static void RefreshTitleLevelAttr(AttrGroups groups, int level)
+        public static void RefreshTitleLevelAttr(this AttrGroups groups, int level)
         {
             groups.Refresh(AttribType.TitleLevel, (AttrGroup attr) =>
             {
@@ -576,7 +576,7 @@ namespace ETHotfix
         #endregion
 
         #region 无人机属性
-        public static void RefreshDroneAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshDroneAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             // Always cleared before applying, so an empty input removes the drone bonus.
             groups?.Clear(attribType);

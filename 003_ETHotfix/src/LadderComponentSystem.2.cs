@@ -21,6 +21,16 @@ namespace ETHotfix
 	    }
 
 	    /// <summary>
+	    /// 挂上定时器回调（重载后重新挂）
+	    /// </summary>
+	    public static void Load(this LadderComponent self)
+	    {
+	        self.OnDailyHandler = self.OnDailyEvent;
+	        self.OnWeeklyHandler = self.OnWeeklyEvent;
+	        self.OnScanHandler = self.OnScanEvent;
+	    }
+
+	    /// <summary>
 	    /// 加载..
 	    /// </summary>
 	    /// <param name="self"></param>

@@ -133,7 +133,7 @@ namespace ETHotfix
             cfg.AttribType = attribType;
             cfg.IsEvent = true;
             self.Groups.RefreshCollection(cfg, collection,
-                attrRequire => self.Domain.GetRecord(HistoryRecordDefine.Collections, (int)attrRequire));
+                attrRequire => self.Domain.GetRecord(RecordKey.GlobalAttr, (int)attrRequire));
             if (isPush && cfg != null) cfg.Dispose();
         }
 
@@ -208,7 +208,7 @@ namespace ETHotfix
             foreach (var unitId in heroIdList)
             {
                 // 已领取的照片id
-                var objId = self.Domain.GetRecord(HistoryRecordDefine.Picture, unitId);
+                var objId = self.Domain.GetRecord(RecordKey.HeroPictureLv, unitId);
                 // A record of 0 means no picture has been claimed for this hero.
                 if (objId != 0)
                 {

@@ -11,7 +11,7 @@ namespace ETHotfix
     {
         public static void Awake(this RewardBoardContainer self)
         {
-            foreach (var item in self.Values)
+            foreach (RewardBoardEns item in self.Values)
             {
                 item.Awake();
             }
@@ -37,7 +37,7 @@ namespace ETHotfix
             // The red-task limit drops by one per generation and never goes below zero.
             if (self.Domain.DrawInfo.RewardBoardRedLimit > 0)
             { self.Domain.DrawInfo.RewardBoardRedLimit--; }
-            foreach (var item in self.Values)
+            foreach (RewardBoardEns item in self.Values)
             {
                 item.UpdateTask();
                 // Every entry is refreshed before its state is checked, so a task whose cooldown

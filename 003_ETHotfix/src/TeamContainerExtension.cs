@@ -25,7 +25,7 @@ namespace ETHotfix
                     self.Amount += 1;
                 }
             }
-            foreach (var item in self.Values)
+            foreach (TeamEns item in self.Values)
             {
                 item.UpdateLinkedSlots();
             }
@@ -158,7 +158,7 @@ namespace ETHotfix
                 // GetUnitForEmptyTeam can return null, and then .IID throws here.
                 RoleSystem.BuildTeamSlot(data, 101, self.Domain.GetUnitForEmptyTeam().IID);
             }
-            return self.New(index.ToString(), data.GenerateTeam()) as TeamEns;
+            return self.New(index.ToString(), RoleSystem.GenerateTeam(data)) as TeamEns;
         }
 
         public static TeamEns Create(this TeamContainer self, int index)
@@ -178,7 +178,7 @@ namespace ETHotfix
             {
                 RoleSystem.BuildTeamSlot(data, 101, self.Domain.GetUnitForEmptyTeam().IID);
             }
-            return self.New(index.ToString(), data.GenerateTeam()) as TeamEns;
+            return self.New(index.ToString(), RoleSystem.GenerateTeam(data)) as TeamEns;
         }
         /// <summary>
         /// Same as Create(index), but slot 301 is filled only when needArmy is true.
@@ -200,7 +200,7 @@ namespace ETHotfix
             {
                 RoleSystem.BuildTeamSlot(data, 101, self.Domain.GetUnitForEmptyTeam().IID);
             }
-            return self.New(index.ToString(), data.GenerateTeam()) as TeamEns;
+            return self.New(index.ToString(), RoleSystem.GenerateTeam(data)) as TeamEns;
         }
 
         public static void Drop(this TeamContainer self, TeamType teamType)
@@ -357,7 +357,7 @@ namespace ETHotfix
         public static UnitEns GetUnitForEmptyTeam(this Role self, UnitType unitType = UnitType.Guard)
         {
             UnitEns result = null;
-            foreach (var unit in self.UnitContainer.Values)
+            foreach (UnitEns unit in self.UnitContainer.Values)
             {
                 if (unit.Config().UnitType != unitType) continue;
                 if (result == null || result.Level < unit.Level || (result.Level == unit.Level && result.Quality < unit.Quality))
@@ -381,7 +381,7 @@ namespace ETHotfix
             UnitEns unitHandOfGod = null;
             foreach (TeamEns teamEns in self.Teams.Values)
             {
-                if (teamEns.No.ShouldAutoFill())
+                if (TeamConfig.ShouldAutoFill(teamEns.No))
                 {
                     if (teamEns.GetGuardCount() <= 0)
                     {
@@ -424,7 +424,7 @@ namespace ETHotfix
         {
             // The hero data is placed in the cache only while power is computed, and removed
             // afterwards. Add throws if this IID is already cached.
-            HeroData heroData = unitEns.Create(false);
+            HeroData heroData = HeroDataExtensions.Create(unitEns, false);
             self.CacheUnits.Caches.Add(unitEns.IID, heroData);
             heroData.Refresh();
             self.CultivateData.UpdateGroupsToHero(heroData.Attr);

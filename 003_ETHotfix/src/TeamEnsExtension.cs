@@ -683,6 +683,11 @@ namespace ETHotfix
             }
         }
 
+        public static void SetLinkTeam(this TeamEns self, TeamType link)
+        {
+            self.SetLinkTeam((int)link);
+        }
+
         /// <summary>
         /// 设置链接队伍
         /// </summary>

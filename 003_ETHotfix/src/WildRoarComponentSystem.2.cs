@@ -326,6 +326,42 @@ namespace ETHotfix
             return time >= self.JoinZoneTime;
         }
 
+        public static void Load(this WildRoarComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+            self.SettlementTimer = self.OnSettlement;
+        }
+
+        private static void CreateTimer(this WildRoarComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = WildRoarConfig.CreateTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+
+        /// <summary>
+        /// Arms the settlement timer for the legion whose next buff or knockdown end comes first.
+        /// </summary>
+        public static void RefreshTimer(this WildRoarComponent self)
+        {
+            DeleteTimer(self);
+            self.SettlementGuid = string.Empty;
+            long next = 0;
+            foreach (WildRoarLegion legion in self.Data.Legions.Values)
+            {
+                long time = legion.GetRecently();
+                if (time != 0 && (next == 0 || time < next))
+                {
+                    next = time;
+                    self.SettlementGuid = legion.Guid;
+                }
+            }
+            if (next != 0)
+            {
+                self.SettlementId = TimerComponent.Instance.Delay((next - DateMgr.Game.Now) * 1000, self.ScanSettlement);
+            }
+        }
+
         public static void DeleteTimer(this WildRoarComponent self)
         {
             if (self.SettlementId != 0)

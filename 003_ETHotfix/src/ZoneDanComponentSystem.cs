@@ -23,6 +23,19 @@ namespace ETHotfix
         {
             CreateTimer(self);
         }
+
+        public static void Load(this ZoneDanComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+            self.Scanner?.Set(self.OnScan);
+        }
+
+        private static void CreateTimer(ZoneDanComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = ZoneDanConfig.CreateTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
         public static async ETTask Init(this ZoneDanComponent self)
         {
             int timestamp = DateMgr.Game.Now;

@@ -258,6 +258,34 @@ namespace ETHotfix
         
         #region 计时器
         
+        public static void Load(this ZoneGodRegionComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+            self.Scanner?.Set(self.OnScanBattle);
+            self.BlessTimer = self.OnScanBless;
+        }
+        
+        private static void CreateTimer(this ZoneGodRegionComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = ZoneGodConfig.CreateTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+        
+        /// <summary>
+        /// Arms the bless timer for the earliest bless, which ends 28800 seconds after it started.
+        /// </summary>
+        public static void RefreshTimer(this ZoneGodRegionComponent self)
+        {
+            self.DeleteTimer();
+            var blesses = self.Data.Blesses;
+            if (blesses.Members.Count > 0)
+            {
+                long second = blesses.Members[0].Time + 28800 - DateMgr.Game.Now;
+                self.BlessTimerId = TimerComponent.Instance.Delay(second * 1000, self.ScanBless);
+            }
+        }
+        
         public static void DeleteTimer(this ZoneGodRegionComponent self)
         {
             // Zero marks "no bless timer scheduled". It is reset here so a later schedule starts

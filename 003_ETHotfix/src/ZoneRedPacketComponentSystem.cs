@@ -231,7 +231,7 @@ namespace ETHotfix
 
             var result = new DData();
 
-            foreach (var packet in self.Data.PacketDatas.Values)
+            foreach (RedPacketData packet in self.Data.PacketDatas.Values)
             {
                 // At most 20 packets are returned per request; which 20 follows the dictionary's
                 // own order.
@@ -262,7 +262,7 @@ namespace ETHotfix
         {
             var balanceRedPacket = new List<string>();
 
-            foreach (var packet in self.Data.PacketDatas.Values)
+            foreach (RedPacketData packet in self.Data.PacketDatas.Values)
             {
                 var packetConfig = RedPacketConfigCategory.Instance.Get(packet.PacketId);
                 // Only full packets are removed here; a packet nobody finishes claiming stays
@@ -288,7 +288,7 @@ namespace ETHotfix
         {
             var packets = new List<string>();
 
-            foreach (var packet in self.Data.PacketDatas.Values)
+            foreach (RedPacketData packet in self.Data.PacketDatas.Values)
             {
                 if(packet.ThemeId == themeId)
                 {

@@ -69,6 +69,42 @@ namespace ETHotfix
             // and every daily handler are gated by this check.
             return WildRoarConfig.PlayDays.Contains(day) && Api.Zone.IsWorking();
         }
+        public static void Load(this ETModel.ZoneWildRoarComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+            self.SettlementTimer = self.OnSettlement;
+        }
+
+        private static void CreateTimer(this ETModel.ZoneWildRoarComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = WildRoarConfig.CreateZoneTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+
+        /// <summary>
+        /// Arms the settlement timer for the legion whose next buff or knockdown end comes first.
+        /// </summary>
+        public static void RefreshTimer(this ETModel.ZoneWildRoarComponent self)
+        {
+            DeleteTimer(self);
+            self.SettlementGuid = string.Empty;
+            long next = 0;
+            foreach (ETModel.WildRoarLegion legion in self.Data.Legions.Values)
+            {
+                long time = legion.GetRecently();
+                if (time != 0 && (next == 0 || time < next))
+                {
+                    next = time;
+                    self.SettlementGuid = legion.Guid;
+                }
+            }
+            if (next != 0)
+            {
+                self.SettlementId = ETModel.TimerComponent.Instance.Delay((next - ETModel.DateMgr.Game.Now) * 1000, self.ScanSettlement);
+            }
+        }
+
         public static void DeleteTimer(this ETModel.ZoneWildRoarComponent self)
         {
             if (self.SettlementId != 0)
