@@ -55,7 +55,7 @@ namespace ETModel
 			dict[key] = GetValue(dict, key) + value;
 		}
 
-		public static void AddValue<K>(this Dictionary<K, global::Fix64> dict, K key, global::Fix64 value)
+		public static void AddValue<K>(this Dictionary<K, Fix64> dict, K key, Fix64 value)
 		{
 			dict[key] = GetValue(dict, key) + value;
 		}
