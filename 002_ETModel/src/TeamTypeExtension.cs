@@ -13,20 +13,5 @@ namespace ETModel
             // Values of 101 and above are special; 100 is not.
             return (int)type > 100;
         }
-
-        /// <summary>
-        /// 阵型类型即队伍编号
-        /// </summary>
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static int GetTeam(this TeamType type)
-        {
-            return (int)type;
-        }
-
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static TeamType GetTeamType(this int teamNo)
-        {
-            return (TeamType)teamNo;
-        }
     }
 }

@@ -71,7 +71,7 @@ namespace ETHotfix
 
         public override async ETTask ResetAsync()
         {
-            Drop(AreaRankConfig.CastleTrainCampAll);
+            Drop(RankConfig.AreaTrain);
 
             int[] camps = self.Data.Members.Camps.Keys.ToArray();
             int rankType = AreaTrainConfig.GetRankIdByService(Service);
@@ -206,7 +206,7 @@ namespace ETHotfix
             self.Data.Members.Clear();
             
             long time = timer.GetStateTime(AreaTrainState.Balance);
-            await BalanceRankAsync(AreaRankConfig.CastleTrainCampAll, self.Timer.StartTime, time);
+            await BalanceRankAsync(RankConfig.AreaTrain, self.Timer.StartTime, time);
 
             int rankType = AreaTrainConfig.GetRankIdByService(Service);
             int index = 0;
@@ -240,7 +240,7 @@ namespace ETHotfix
                 {
                     member.Score += fruit;
                         
-                    TryInsert(AreaRankConfig.CastleTrainCampAll, member.Guid, member.Score, seasonTime, now);
+                    TryInsert(RankConfig.AreaTrain, member.Guid, member.Score, seasonTime, now);
                     TryInsert(AreaTrainConfig.GetRankIdByService(Service), member.Camp, member.Guid, member.Score, seasonTime, now);
                 }
             }
@@ -272,7 +272,7 @@ namespace ETHotfix
                 {
                     member.Score += fruit;
                         
-                    TryInsert(AreaRankConfig.CastleTrainCampAll, member.Guid, member.Score, seasonTime, now);
+                    TryInsert(RankConfig.AreaTrain, member.Guid, member.Score, seasonTime, now);
                     TryInsert(AreaTrainConfig.GetRankIdByService(Service), member.Camp, member.Guid, member.Score, seasonTime, now);
                 }
             }
@@ -316,7 +316,7 @@ namespace ETHotfix
             {
                 member.Score += fruit;
             
-                TryInsert(AreaRankConfig.CastleTrainCampAll, member.Guid, member.Score, self.Timer.StartTime);
+                TryInsert(RankConfig.AreaTrain, member.Guid, member.Score, self.Timer.StartTime);
                 TryInsert(AreaTrainConfig.GetRankIdByService(Service), member.Camp, member.Guid, member.Score, self.Timer.StartTime);
             }
 
@@ -349,7 +349,7 @@ namespace ETHotfix
             {
                 member.Score += fruit;
             
-                await TryInsertAsync(AreaRankConfig.CastleTrainCampAll, member.Guid, member.Score, self.Timer.StartTime);
+                await TryInsertAsync(RankConfig.AreaTrain, member.Guid, member.Score, self.Timer.StartTime);
                 await TryInsertAsync(AreaTrainConfig.GetRankIdByService(Service), member.Camp, member.Guid, member.Score, self.Timer.StartTime);
             }
 
@@ -954,7 +954,7 @@ namespace ETHotfix
                 {
                     attacker.Score += atkFruit;
                     
-                    TryInsert(AreaRankConfig.CastleTrainCampAll, attacker.Guid, attacker.Score, self.Timer.StartTime);
+                    TryInsert(RankConfig.AreaTrain, attacker.Guid, attacker.Score, self.Timer.StartTime);
                     TryInsert(AreaTrainConfig.GetRankIdByService(Service), attacker.Camp, attacker.Guid, attacker.Score, self.Timer.StartTime);
                 }
 
@@ -973,7 +973,7 @@ namespace ETHotfix
                 {
                     defender.Score += fruit;
                     
-                    TryInsert(AreaRankConfig.CastleTrainCampAll, defender.Guid, defender.Score, self.Timer.StartTime);
+                    TryInsert(RankConfig.AreaTrain, defender.Guid, defender.Score, self.Timer.StartTime);
                     TryInsert(AreaTrainConfig.GetRankIdByService(Service), defender.Camp, defender.Guid, defender.Score, self.Timer.StartTime);
                 }
 
@@ -1363,7 +1363,7 @@ namespace ETHotfix
             {
                 mine.Score += atkFruit;
                 
-                TryInsert(AreaRankConfig.CastleTrainCampAll, mine.Guid, mine.Score, self.Timer.StartTime);
+                TryInsert(RankConfig.AreaTrain, mine.Guid, mine.Score, self.Timer.StartTime);
                 TryInsert(AreaTrainConfig.GetRankIdByService(Service), mine.Camp, mine.Guid, mine.Score, self.Timer.StartTime);
             }
 

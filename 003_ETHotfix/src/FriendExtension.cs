@@ -242,7 +242,7 @@ namespace ETHotfix
             }
         }
 
-        public static DData BuildFriendFigure(DData figure)
+        public static DData BuildFriendFigure(this DData figure)
         {
             var result = new DData(8);
             BuildFriendFigure(result, figure);
@@ -253,7 +253,7 @@ namespace ETHotfix
         /// Copies only the listed figure keys. Missing keys are set from whatever Query returns. A
         /// null figure leaves result unchanged.
         /// </summary>
-        public static void BuildFriendFigure(DData result, DData figure)
+        public static void BuildFriendFigure(this DData result, DData figure)
         {
             if (null != figure)
             {

@@ -1789,7 +1789,7 @@ namespace ETHotfix
 
 		public static bool IsPermit(this Role self, Legion legion, int privilege, int targetPost = 0)
 		{
-			if (legion == null || legion.IsNull)
+			if (legion == null || legion.IsEmpty)
 			{
 				return false;
 			}

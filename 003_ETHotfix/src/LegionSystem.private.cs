@@ -15,6 +15,19 @@ namespace ETHotfix
             Load(self);
         }
 
+        /// <summary>
+        /// 按日志类型重建军团日志处理器（重载后重新建）
+        /// </summary>
+        public static void Load(this LegionComponent self)
+        {
+            self.LogHandlers.Clear();
+            foreach (Type type in Game.EventSystem.GetSubclass(typeof(ALegionLogHandler)))
+            {
+                ALegionLogHandler handler = (ALegionLogHandler)Activator.CreateInstance(type);
+                self.LogHandlers.Add(handler.Type, handler);
+            }
+        }
+
         public static ILegionLogHandler GetLogHandler(this LegionComponent self, string type)
         {
             if (self.LogHandlers.TryGetValue(type, out var handler))
@@ -1320,7 +1333,7 @@ namespace ETHotfix
         //最终成功时，通知请求者，这样可以安全的修改请求者数据
         public static string CheckAgree(this LegionComponent self, object role, Legion legion, string target)
         {
-            if (legion == null || legion.IsNull)
+            if (legion == null || legion.IsEmpty)
                 return "Legion_NotJoin";
             if (!legion.IsApplicant(target))
             {
@@ -1339,7 +1352,7 @@ namespace ETHotfix
         //拒绝加入之前的检测
         public static string CheckRefuse(this LegionComponent self, object role, Legion legion, string target)
         {
-            if (legion == null || legion.IsNull)
+            if (legion == null || legion.IsEmpty)
                 return "Legion_NotJoin";
             if (target != null && !legion.IsApplicant(target))
             {
@@ -1375,7 +1388,7 @@ namespace ETHotfix
         //踢人之前检测
         public static string CheckKickout(this LegionComponent self, string role, Legion legion, string target)
         {
-            if (legion == null || legion.IsNull)
+            if (legion == null || legion.IsEmpty)
                 return "Legion_NotJoin";
 
             var member = legion.GetMember(target);
@@ -1390,7 +1403,7 @@ namespace ETHotfix
         //转让之前检测
         public static string CheckTransfer(this LegionComponent self, string role, Legion legion, string guid)
         {
-            if (legion == null || legion.IsNull)
+            if (legion == null || legion.IsEmpty)
                 return "Legion_NotJoin";
 
             if (!legion.IsLeader(role))
@@ -1404,7 +1417,7 @@ namespace ETHotfix
 
         public static string CheckImpeach(this LegionComponent self, string role, Legion legion)
         {
-            if (legion == null || legion.IsNull)
+            if (legion == null || legion.IsEmpty)
                 return "Legion_NotJoin";
 
             var leader = legion.GetLeader();
@@ -1425,7 +1438,7 @@ namespace ETHotfix
         //设置职位之前的检测
         public static string CheckSetPost(this LegionComponent self, object role, Legion legion, string guid, int post)
         {
-            if (legion == null || legion.IsNull)
+            if (legion == null || legion.IsEmpty)
                 return "Legion_NotJoin";
 
             var member = legion.GetMember(guid);

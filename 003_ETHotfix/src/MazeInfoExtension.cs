@@ -17,10 +17,10 @@ namespace ETHotfix
             // The maze team has to exist before CopyFromPve fills it.
             if (self.Domain.GetTeam(TeamType.Maze) == null)
             {
-                self.Domain.Teams.Create((int)TeamNo.Maze);
+                self.Domain.Teams.Create(TeamConfigCategory.GetTeam(TeamType.Maze));
             }
             //拷贝当前推图队伍
-            player.Role.Teams.CopyFromPve((int)TeamNo.Maze);
+            player.Role.Teams.CopyFromPve(TeamConfigCategory.GetTeam(TeamType.Maze));
             //判断是否有召唤兽
             List<UnitEns> ensList = player.SpecialUnit.GetUnitEnsList(UnitEnsType.Maze);
             if (ensList != null)
@@ -71,7 +71,7 @@ namespace ETHotfix
         {
             if (self.Domain.GetTeam(TeamType.Maze) == null)
             {
-                self.Domain.Teams.Create((int)TeamNo.Maze);
+                self.Domain.Teams.Create(TeamConfigCategory.GetTeam(TeamType.Maze));
             }
             //判断是否有召唤兽
             List<UnitEns> ensList = player.SpecialUnit.GetUnitEnsList(UnitEnsType.Maze);
@@ -648,7 +648,7 @@ namespace ETHotfix
         public static string CheckTeamRule(this MazeInfo self, int teamNo, int slot, UnitEns ens, TeamEns teamEns)
         {
             //英雄
-            if (teamNo == (int)TeamNo.Maze)
+            if (teamNo == TeamConfigCategory.GetTeam(TeamType.Maze))
             {
                 //检查自身是否已经死亡
                 DData playerData = self.PlayerData.QueryData(ens.IID.ToString());

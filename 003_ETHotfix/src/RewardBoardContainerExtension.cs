@@ -79,7 +79,7 @@ namespace ETHotfix
 
         public static void UpdateAll(this RewardBoardContainer self)
         {
-            foreach(var item in self.Values)
+            foreach(RewardBoardEns item in self.Values)
             {
                 item.UpdateTask();
             }

@@ -511,7 +511,7 @@ namespace ETHotfix
         {
         }
         
-        public static (int, List<long>) GetMaxLevelHeroes(this UnitContainer self, int num)
+        public static (int heroLevel, List<long> heroIids) GetMaxLevelHeroes(this UnitContainer self, int num)
         {
             var result = new List<long>();
             int heroCnt = self.GetHerosCount();

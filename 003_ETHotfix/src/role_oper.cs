@@ -266,7 +266,7 @@ namespace ETHotfix
                 {
                     //钻头玉
                     //先设置在第十节点关卡中
-                    DiamondAdventureInfo info = player.DiamondAdventure;
+                    DiamondAdventure info = player.DiamondAdventure;
                     info.InNode = 10;
                     info.State = 0;
                     info.IsOver = false;
@@ -276,7 +276,7 @@ namespace ETHotfix
                 case "diamondadvup":
                 {
                     //钻头玉升级
-                    DiamondAdventureInfo info = player.DiamondAdventure;
+                    DiamondAdventure info = player.DiamondAdventure;
 
                     //设置结束
                     info.IsOver = true;
@@ -489,7 +489,7 @@ namespace ETHotfix
 
                 case "godfallteam": //请求小队
                 {
-                    player.GodFallInfo.QuickTeam();
+                    player.Role.GodFallInfo.QuickTeam();
                     break;
                 }
 
