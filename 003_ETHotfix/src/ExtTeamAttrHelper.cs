@@ -18,7 +18,7 @@ namespace ETHotfix
         /// logged with the collectible id and item name and swallowed, so one bad entry cannot stop
         /// the refresh of the rest.
         /// </summary>
-        public static void RefreshCollection(AttrGroups groups, AttribCfg cfg, CollectionEns collection, Func<GlobalAttrRequire, int> attrCallback)
+        public static void RefreshCollection(this AttrGroups groups, AttribCfg cfg, CollectionEns collection, Func<GlobalAttrRequire, int> attrCallback)
         {
             try
             {
@@ -41,7 +41,7 @@ namespace ETHotfix
         /// <summary>
         /// Wraps RefreshAttr so a failure is logged with the key and value instead of propagating.
         /// </summary>
-        public static void RefreshCollectValue(AttrGroups groups, AttribCfg cfg, Fix64 value, string attr)
+        public static void RefreshCollectValue(this AttrGroups groups, AttribCfg cfg, Fix64 value, string attr)
         {
             try
             {
@@ -85,7 +85,7 @@ namespace ETHotfix
         /// The key packs map, x and y; those are only decoded for the error log. The node type's
         /// Attr/AttrValue pairs are each applied through RefreshAttr.
         /// </summary>
-        public static void RefreshCollectionStele(AttrGroups groups, AttribCfg cfg, int key)
+        public static void RefreshCollectionStele(this AttrGroups groups, AttribCfg cfg, int key)
         {
             try
             {
@@ -126,7 +126,7 @@ namespace ETHotfix
         /// A null or empty dictionary returns before Clear, so the previous values for this type
         /// stay in place. Otherwise the type is cleared first, so repeated calls do not stack.
         /// </summary>
-        public static void RefreshShapeAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshShapeAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             if (attrs != null && attrs.Count > 0)
             {
@@ -149,7 +149,7 @@ namespace ETHotfix
         /// An unknown level or an empty attribute list adds nothing. The using block disposes the
         /// pooled cfg even if an apply throws.
         /// </summary>
-        public static void RefreshVipAttr(AttrGroups groups, int level)
+        public static void RefreshVipAttr(this AttrGroups groups, int level)
         {
             var config = AdventureConfigCategory.Instance.Get(level);
             if(config != null)
@@ -197,7 +197,7 @@ namespace ETHotfix
 
         #region 星座属性
         //兵团星座属性刷新
-        public static void RefreshZodiac(AttrGroups attrGroups, long attributeType, UnitJob job, int group, int level)
+        public static void RefreshZodiac(this AttrGroups attrGroups, long attributeType, UnitJob job, int group, int level)
         {
             var config = ZodiacAttrConfigCategory.Instance.GetConfig(group, level);
             // GetConfig's result is dereferenced without a null check, so a group and level pair
@@ -214,7 +214,7 @@ namespace ETHotfix
             }
         }
         //英雄星座属性刷新
-        public static void RefreshZodiac(AttrGroups attrGroups, long attributeType, int group, int level)
+        public static void RefreshZodiac(this AttrGroups attrGroups, long attributeType, int group, int level)
         {
             var config = ZodiacAttrConfigCategory.Instance.GetConfig(group, level);
             if (config.Infos != null)
@@ -252,7 +252,7 @@ namespace ETHotfix
         /// <summary>
         /// Same flow as the stele refresh: map, x and y are decoded only for the error log.
         /// </summary>
-        public static void RefreshOriginAltar(AttrGroups groups, AttribCfg cfg, int key)
+        public static void RefreshOriginAltar(this AttrGroups groups, AttribCfg cfg, int key)
         {
             try
             {
@@ -371,7 +371,7 @@ namespace ETHotfix
         #endregion
 
         #region 附加属性
-        public static void RefreshDressAttr(AttrGroups attrs, Dictionary<string, Fix64> dic)
+        public static void RefreshDressAttr(this AttrGroups attrs, Dictionary<string, Fix64> dic)
         {
             if (dic == null)
                 return;
@@ -384,7 +384,7 @@ namespace ETHotfix
         #endregion
 
         #region 称号属性
-        public static void RefreshAppellationAttr(AttrGroups attrs, Dictionary<string, Fix64> dic)
+        public static void RefreshAppellationAttr(this AttrGroups attrs, Dictionary<string, Fix64> dic)
         {
             if (dic == null)
                 return;
@@ -576,7 +576,7 @@ namespace ETHotfix
         #endregion
 
         #region 无人机属性
-        public static void RefreshDroneAttr(AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
+        public static void RefreshDroneAttr(this AttrGroups groups, long attribType, Dictionary<string, Fix64> attrs)
         {
             // Always cleared before applying, so an empty input removes the drone bonus.
             groups?.Clear(attribType);
