@@ -46,38 +46,36 @@ namespace Tests
 			server.BeginOutputReadLine();
 			try
 			{
-				using TcpClient client = Connect(20092, TimeSpan.FromSeconds(60), output);
-				NetworkStream stream = client.GetStream();
-				Assert.Contains("Welcome! Let's Do Authentication First.", ReadUntil(stream, "account:"));
-				Send(stream, "nobody");
-				ReadUntil(stream, "password:");
-				Send(stream, "nothing");
-				Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
+				var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(60);
+				while (true)
+				{
+					// A connection refused or reset (the port not yet listening, or another test
+					// run's server on it going away) is tried again until the deadline.
+					try
+					{
+						using var client = new TcpClient("127.0.0.1", 20092) { ReceiveTimeout = 10000 };
+						NetworkStream stream = client.GetStream();
+						Assert.Contains("Welcome! Let's Do Authentication First.", ReadUntil(stream, "account:"));
+						Send(stream, "nobody");
+						ReadUntil(stream, "password:");
+						Send(stream, "nothing");
+						Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
+						return;
+					}
+					catch (Exception e) when (e is SocketException || e is IOException)
+					{
+						if (DateTime.UtcNow > deadline)
+						{
+							lock (output) throw new Exception(output.ToString(), e);
+						}
+						Thread.Sleep(200);
+					}
+				}
 			}
 			finally
 			{
 				server.Kill(true);
 				server.WaitForExit();
-			}
-		}
-
-		static TcpClient Connect(int port, TimeSpan timeout, StringBuilder output)
-		{
-			var deadline = DateTime.UtcNow + timeout;
-			while (true)
-			{
-				try
-				{
-					return new TcpClient("127.0.0.1", port) { ReceiveTimeout = 10000 };
-				}
-				catch (SocketException) when (DateTime.UtcNow < deadline)
-				{
-					Thread.Sleep(200);
-				}
-				catch (SocketException e)
-				{
-					lock (output) throw new Exception(output.ToString(), e);
-				}
 			}
 		}
 
