@@ -8,12 +8,12 @@ namespace ETModel
     /// </summary>
     public static class BitsHelper
     {
-        public static bool CheckBit<T>(T value, int index) where T : IBinaryInteger<T>
+        public static bool CheckBit<T>(this T value, int index) where T : IBinaryInteger<T>
         {
             return ((value >> index) & T.One) == T.One;
         }
 
-        public static void SetBit<T>(ref T value, int index, bool flag = true) where T : IBinaryInteger<T>
+        public static void SetBit<T>(ref this T value, int index, bool flag = true) where T : struct, IBinaryInteger<T>
         {
             if (flag)
                 value |= T.One << index;
@@ -21,7 +21,7 @@ namespace ETModel
                 value &= ~(T.One << index);
         }
 
-        public static int GetBitsValue<T>(T value, int index, int bits) where T : IBinaryInteger<T>
+        public static int GetBitsValue<T>(this T value, int index, int bits) where T : IBinaryInteger<T>
         {
             return int.CreateTruncating((value >> index) & ((T.One << bits) - T.One));
         }
@@ -34,7 +34,7 @@ namespace ETModel
         /// <summary>
         /// value with the field at index replaced by the low 'bits' bits of field.
         /// </summary>
-        public static T SetBitsValue<T>(T value, int index, int bits, int field) where T : IBinaryInteger<T>
+        public static T SetBitsValue<T>(this T value, int index, int bits, int field) where T : IBinaryInteger<T>
         {
             T mask = ((T.One << bits) - T.One) << index;
             return (value & ~mask) | ((T.CreateTruncating(field) << index) & mask);
@@ -43,7 +43,7 @@ namespace ETModel
         /// <summary>
         /// Number of set bits.
         /// </summary>
-        public static int GetBitsCount<T>(T value) where T : IBinaryInteger<T>
+        public static int GetBitsCount<T>(this T value) where T : IBinaryInteger<T>
         {
             return int.CreateTruncating(T.PopCount(value));
         }
@@ -51,7 +51,7 @@ namespace ETModel
         /// <summary>
         /// Number of bits equal to bit.
         /// </summary>
-        public static int GetBitsCount<T>(T value, bool bit) where T : IBinaryInteger<T>
+        public static int GetBitsCount<T>(this T value, bool bit) where T : IBinaryInteger<T>
         {
             return bit ? GetBitsCount(value) : GetBitsCount(~value);
         }

@@ -7,7 +7,7 @@ using System.Diagnostics;
 
 namespace ETHotfix
 {
-	public static class ThemeComponentSystem
+	public static partial class ThemeComponentSystem
 	{
 		#region 活动
 		public static async ETTask<DData> CMD_CARNIVAL_DRAW(this ThemeComponent self, Role role, DData args)

@@ -94,7 +94,7 @@ namespace ETHotfix
             return m_Group2Bounds[group][0];
         }
 
-        public (int, int) GetBounds(int group)
+        public (int min, int max) GetBounds(int group)
         {
             int[] bounds;
             if (!m_Group2Bounds.TryGetValue(group, out bounds))
