@@ -4,7 +4,8 @@ namespace ETModel
 {
     /// <summary>
     /// Bit flags and bit fields packed into an integer. index is the bit counted from the lowest
-    /// (bit 0); a field of 'bits' bits starts at index.
+    /// (bit 0); a field of 'bits' bits starts at index. Callers use them as extensions too
+    /// (value.SetBit(i) sets the bit in the local itself).
     /// </summary>
     public static class BitsHelper
     {

@@ -159,6 +159,10 @@ namespace ETHotfix
             return (int)(value % 100);
         }
 
+        public static int GetMainKey(this int value) => GetMainKey((long)value);
+
+        public static int GetSubKey(this int value) => GetSubKey((long)value);
+
         public static int GetAmount(this EmblemEns self)
         {
             return self.Amount - self.GetUsed();
@@ -287,7 +291,7 @@ namespace ETHotfix
             return null;
         }
 
-        public static string CheckEmblemReset(this EmblemEns self, Player player, bool rare, bool showTip = false)
+        public static string CheckEmblemReset(this EmblemEns self, Player player, bool rare = false, bool showTip = false)
         {
             var quality = self.GetQuality();
             if (quality.IsQualitySmallerOrEqual(Quality.Green) || quality.IsQualityGreater(Quality.Gold))

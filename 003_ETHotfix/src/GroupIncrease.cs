@@ -204,12 +204,16 @@ namespace ETHotfix
         public const int UnlockTheaterFlag = 198;
         public const int UnlockLT13 = 199;
         public const int UnlockLC14 = 200;
+        // Feature kinds added after the review-only ones.
+        public const int DiceBalance = 201;
+        public const int Diviner = 202;
+        public const int Theme = 203;
 
         /// <summary>
         /// One more than the highest id in use; raise it whenever a new id is added above
         /// OriginAltar.
         /// </summary>
-        public const int MaxUnlock = 201;
+        public const int MaxUnlock = 204;
     }
 
     /// <summary>
