@@ -57,6 +57,13 @@ namespace ETModel
         HighDistDamage,   //角色距上场每距1-z% 15%减
         Hurt,             //障害物
         ShiftDamage,      //移步增伤
+        // Tags the battle code names by their number (or with the prefix): each is the member
+        // holding that value, so both names read and write the same ability entry.
+        AbilityTag_12 = GuardSlowEnemy,
+        AbilityTag_SummonShareEach = SummonShareEach,
+        AbilityTag_10002 = TargetDamage,
+        AbilityTag_10003 = TargetDamageDec,
+        AbilityTag_10011 = ShiftDamage,
     }
 
     public struct ActorMessageInfo

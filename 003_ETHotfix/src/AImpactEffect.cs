@@ -19,7 +19,7 @@ namespace ETHotfix
         /// </summary>
         public virtual bool OnlyArray => false;
 
-        public async ETModel.ETTask<bool> DoArray(BaseBattleField battleField, long releaseID, ETModel.LongArray targets)
+        public async ETModel.ETTask<bool> DoArray(BaseBattleField battleField, long releaseID, ETModel.LongArray targets = null)
         {
             if (battleField == null)
                 return false;

@@ -209,7 +209,7 @@ namespace ETHotfix
                 }
                 else
                 {
-                    Fix64 limitPos = m_Unit.GetMapLimit(!target.IsRight, true);
+                    Fix64 limitPos = m_Unit.GetMapLimit(!target.IsRight, true, false);
                     // Ranged units standing within 0.2 of the map limit get 3 extra range against
                     // a castle.
                     if (Fix64.Abs(x - limitPos) <= Fix64.DECIMAL_DOT_2)

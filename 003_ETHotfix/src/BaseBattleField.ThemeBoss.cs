@@ -188,7 +188,7 @@ namespace ETHotfix
 
                     if (Boss.RefData.IsClose) // 战士类型
                     {
-                        Fix64 mapLimitPos = Boss.GetMapLimit();
+                        Fix64 mapLimitPos = Boss.GetMapLimit(true, true, true);
                         // A melee boss is placed at the map limit, shifted by its attack range
                         // minus its body width plus 2; a ranged boss stands at the castle plus
                         // castle width plus its range.

@@ -988,7 +988,7 @@ namespace ETHotfix
             return ischeck;
         }
 
-        public virtual DData GetTeamCache(bool isEnemy)
+        public virtual DData GetTeamCache(bool isEnemy = false)
         {
             return GetTeamCache(isEnemy ? BattleCamp.Enemy : BattleCamp.Player, 1);
         }

@@ -200,7 +200,7 @@ namespace ETHotfix
         /// <summary>
         /// 获取buff列表
         /// </summary>
-        public ArrayX<BuffData> GetBuffs(AttrBuffType buffType, int subType = 0, ArrayX<BuffData> buffs = null)
+        public ArrayX<BuffData> GetBuffs(AttrBuffType buffType = AttrBuffType.AllBuff, int subType = 0, ArrayX<BuffData> buffs = null)
         {
             // A caller may pass a list to append to; entries already in it are kept, and null
             // values in the dictionary are skipped.

@@ -314,7 +314,7 @@ namespace ETHotfix
             return 0;
         }
 
-        public bool IsSkillAvailable(int key, bool isExist)
+        public bool IsSkillAvailable(int key, bool isExist = false)
         {
             if (Skills != null && Skills.ContainsKey(key))
             {

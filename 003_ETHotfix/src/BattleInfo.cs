@@ -474,7 +474,7 @@ namespace ETHotfix
             battle.BattleInfo.Wave = Wave + 1;
             battle.SetChapter(Chapter);
             battle.SetLevel(Level);
-            battle.CreateFullTeam(lData);
+            battle.CreateFullTeam(lData, false);
             battle.CreateFullTeam(rData, true);
             if (cache != null)
             {

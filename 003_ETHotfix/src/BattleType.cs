@@ -8,8 +8,18 @@ namespace ETHotfix
 	/// </summary>
 	public enum BattleType
 	{
+		/// <summary>
+		/// Local (a value chosen here) is a battle run only on the client; the server's checks
+		/// compare with it for inequality, so it sits below Temp, apart from every server type.
+		/// </summary>
+		Local = -2,
 		Temp = -1,
 		None = 0,
+		/// <summary>
+		/// PVE is a threshold shared with None (a value chosen here): the battle code's
+		/// `type > PVE` means any real battle, leaving out Temp and None.
+		/// </summary>
+		PVE = 0,
 		Normal = 1,
 		Ladder = 2,
 		Abyss = 3,

@@ -41,7 +41,7 @@ namespace ETHotfix
                 {
                     foreach (var kv in groupAttrArr)
                     {
-                        Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.attr);
+                        Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.Item1);
                     }
                 }
                 //计算客制化装备属性
@@ -100,7 +100,7 @@ namespace ETHotfix
                 {
                     foreach (var kv in groupAttrArr)
                     {
-                        Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.attr);
+                        Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.Item1);
                     }
                 }
             }
@@ -111,22 +111,22 @@ namespace ETHotfix
         protected override void OnRefreshHolyItemAttrAndSkill()
         {
             // Only units of quality SSS or higher get holy item bonuses.
-            if (Quality.IsQualitySmaller(QualityType.SSS))
+            if (Quality.IsQualitySmaller((int)UnitQuality.OrangeSSS))
             {
                 return;
             }
             var holyItemInfo = BattleTeamData?.GetHolyItemInfo(UnitId);
             // A missing or negative battle position means the holy item is not placed, so nothing
             // is applied.
-            if (holyItemInfo?.BattlePos == null || holyItemInfo?.BattlePos < 0)
+            if (holyItemInfo?.Item2 == null || holyItemInfo?.Item2 < 0)
             {
                 return;
             }
             int level = BattleTeamData.GetHolyCoreLevel(UnitId);
-            RefreshHolyItemAttr((int)holyItemInfo?.BattlePos);
+            RefreshHolyItemAttr((int)holyItemInfo?.Item2);
 
             RefreshHolyItemCoreAttr(level);
-            RefreshHolyItemBehaveSkill((int)holyItemInfo?.BattlePos);
+            RefreshHolyItemBehaveSkill((int)holyItemInfo?.Item2);
         }
         /// <summary>
         /// 圣物技能
@@ -371,7 +371,7 @@ namespace ETHotfix
                 {
                     foreach (var kv in groupAttrArr)
                     {
-                        Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.attr);
+                        Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.Item1);
                     }
                 }
                 RefreshEquipBehaveSkill(infos);

@@ -1547,7 +1547,7 @@ namespace ETHotfix
 
             // The target is stored before the checks, so it stays changed even when a check fails.
             TargetUnit = target;
-            if (!SingleComponent<BuffHelper>.Instance.CustomCheck(this))
+            if (!SingleComponent<BuffHelper>.Instance.CustomCheck(this, isNewAdd))
             {
                 OnReleaseFail();
                 return false;

@@ -205,7 +205,7 @@ namespace ETHotfix
         /// covers both the cache and the call itself, so handlers never run concurrently through
         /// this entry point.
         /// </summary>
-        public bool Invoke(BuffType buffType, BuffData buffData, bool isAdd)
+        public bool Invoke(BuffType buffType, BuffData buffData, bool isAdd = true)
         {
             int type = (int)buffType;
             lock (m_MethodDict)

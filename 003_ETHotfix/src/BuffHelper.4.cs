@@ -458,7 +458,7 @@ namespace ETHotfix
                 // Only enemies inside the buff's Area around the owner are hit. The damage is
                 // DamagePercent percent of the owner's attack damage against each target.
                 if (SingleComponent<SkillHelper>.Instance.CheckInUnitArea(SkillScope.Area, buffData.Area,
-                        tmpUnit.Position, buffData.Unit))
+                        tmpUnit.Position, buffData.Unit, buffData.Unit.Forward))
                 {
                     var dmg = buffData.Unit.GetDamage(tmpUnit.Id, buffData.DamagePercent / Fix64.hundred);
                     tmpUnit.Damage(dmg, false, buffData.Unit.Id);

@@ -155,7 +155,7 @@ namespace ETHotfix
 						BuffHelper.Instance.AddBuff(buffId, buffData.Unit);
 					}
 
-					target.ForceDead();
+					target.ForceDead(buffData.Unit.Id, 9999999);
 					buffData.LastFixValue = buffData.Unit.BattleField.FrameTimer.FixedTime;
 					// Heals DamagePercent of max HP. For example, MaxHp 5000 with 20 gives 1000.
 					var value = (buffData.Unit.MaxHp / Fix64.hundred * buffData.DamagePercent).int_value;
@@ -519,7 +519,7 @@ namespace ETHotfix
 
 					if (b)
 					{
-						SkillHelper.Instance.RefreshBuff(targetBuff, buffData.FromSkillRelease);
+						SkillHelper.Instance.RefreshBuff(targetBuff, buffData.FromSkillRelease, true);
 					}
 
 					unit.BuffComponent.InvokeBuff(targetBuff, b);
@@ -537,7 +537,7 @@ namespace ETHotfix
 					return 0;
 				}
 
-				SkillHelper.Instance.RefreshBuff(targetBuff, buffData.FromSkillRelease);
+				SkillHelper.Instance.RefreshBuff(targetBuff, buffData.FromSkillRelease, true);
 				if (targetBuff.IsReuse)
 				{
 					targetBuff.RefCounter.Reset(0);
@@ -751,7 +751,7 @@ namespace ETHotfix
 			}
 		}
 
-		public void UpdateShield(BuffData buffData, bool isAdd, int shieldValue)
+		public void UpdateShield(BuffData buffData, bool isAdd, int shieldValue = 0)
 		{
 			if (isAdd)
 			{

@@ -733,6 +733,13 @@ namespace ETHotfix
 		PresetTaget = 53,
 		Desc = 98,
 		Custom = 99,
+		// Values chosen here: Normal is the untyped plain skill (as None); the four damage-dealing
+		// kinds that IsDamageSkill lists beside Damage follow it in the 51+ band.
+		Normal = 0,
+		NormalAtk = 54,
+		NormalSkill = 55,
+		TimeSkill = 56,
+		BuffSkill = 57,
 }
 	public enum SlotUnlockType {
 		Castle = 0,
@@ -1341,5 +1348,11 @@ namespace ETHotfix
 		Hero = 51,
 		Flag = 98,
 		Part = 99,
+		// Values chosen here: Normal is a unit entity's default type 0 (UnitEns.Type), set against
+		// Guard for slots and special units; Spirit grows like Hero and sits after the 51+ band;
+		// HomeGuard is a special unit type above Part.
+		Normal = 0,
+		Spirit = 56,
+		HomeGuard = 100,
 }
 }

@@ -127,7 +127,7 @@ namespace ETHotfix
                     //最近距离的是boss时 需要特殊计算
                     if (Boss.RefData.IsClose)
                     {
-                        Fix64 mapLimit = Boss.GetMapLimit();
+                        Fix64 mapLimit = Boss.GetMapLimit(true, true, true);
                         // A close-range boss is placed so that its attack reach ends 2 units past
                         // the map limit.
                         bossPos.x = mapLimit + Boss.UnitData.AtkArea - Boss.FullBodyWidth + 2;

@@ -151,7 +151,7 @@ namespace ETHotfix
         /// </summary>
         /// <param name="team"></param>
         /// <param name="isInit"></param>
-        public void RefreshTeam(TeamData team, bool isInit)
+        public void RefreshTeam(TeamData team, bool isInit = false)
         {
 	        if (BattleField.BattleType == BattleType.Explore)
 		        return;

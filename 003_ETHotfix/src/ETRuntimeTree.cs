@@ -278,7 +278,7 @@ namespace ETHotfix
             }
         }
 
-        public long GetUniqueId(bool isChild)
+        public long GetUniqueId(bool isChild = false)
         {
             if (isChild)
             {

@@ -99,7 +99,7 @@ namespace ETHotfix
 			var battleCamp = isEnemy ? BattleCamp.Enemy : BattleCamp.Player;
 			var fightCamp = GetFightCamp(battleCamp);
 			var homeTeam = TeamData.Create<HomeGuardTeamData>(this, this, battleCamp);
-			homeTeam.SetFightCamp(fightCamp);
+			homeTeam.SetFightCamp(fightCamp, Math.Max(1, data.QueryInt("campNo")));
 			team = homeTeam;
 			team.SetData(data);
 			team.Refresh();

@@ -131,7 +131,7 @@ namespace ETHotfix
 					var position = Boss.Position;
 					if (Boss.RefData.IsClose)
 					{
-						var mapLimit = Boss.GetMapLimit(true, true);
+						var mapLimit = Boss.GetMapLimit(true, true, true);
 						position.x = mapLimit + Boss.UnitData.AtkArea - Boss.FullBodyWidth + 2;
 					}
 					else

@@ -43,7 +43,7 @@ namespace ETHotfix
                 // The moving variant reports completion through a callback. This node waits for
                 // that callback before returning.
                 var task = ETTask.Create(false);
-                comp.EnterGroundEx(task.SetResult).Coroutine();
+                comp.EnterGroundEx(task.SetResult, null, Fix64.zero).Coroutine();
                 await task;
             }
             else

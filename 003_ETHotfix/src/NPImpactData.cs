@@ -176,7 +176,7 @@ namespace ETHotfix
         public virtual bool IsArray => false;
 
         public virtual async ETTask<bool> DoArray(
-            BaseBattleField battleField, long releaseID, LongArray targets)
+            BaseBattleField battleField, long releaseID, LongArray targets = null)
         {
             ETRuntimeTree runtimeTree = OwnerRuntimeTree as ETRuntimeTree;
             // "ImpactTarget" forces a single target. The unit in "Target" is used instead of the

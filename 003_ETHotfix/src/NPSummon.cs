@@ -119,7 +119,7 @@ namespace ETHotfix
 
         protected override bool IsChangeTargets => true;
 
-        public override async ETTask<bool> DoArray(BaseBattleField battleField, long releaseID, LongArray targets)
+        public override async ETTask<bool> DoArray(BaseBattleField battleField, long releaseID, LongArray targets = null)
         {
             var tree = RuntimeTree;
             var release = battleField.SkillRelease.Get(releaseID);
@@ -403,11 +403,11 @@ namespace ETHotfix
                 // the computed Z.
                 if (IsOriginZ && summon.Position.z != position.z)
                 {
-                    summon.RefreshCustomPosition(position);
+                    summon.RefreshCustomPosition(position, true);
                 }
                 if (IsCustomAI)
                 {
-                    summon.RefreshCustomeAI();
+                    summon.RefreshCustomeAI(true);
                 }
 
                 skillData.SummonUnit.Add(summon.Id);

@@ -825,7 +825,7 @@ namespace ETHotfix {
         /// Zero means no shared equipment: all fields come back as zero. Num is not stored in the
         /// packed value, so it is always 0 here.
         /// </summary>
-        public static ResonanceEquipInfo GetEquipInfo(int value) {
+        public static ResonanceEquipInfo GetEquipInfo(this int value) {
             if (value == 0) {
                 return ResonanceEquipInfo.Craate(0, 0, 0, 0, 0, 0);
             }

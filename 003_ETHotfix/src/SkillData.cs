@@ -1036,7 +1036,7 @@ namespace ETHotfix {
                             // Other codes from 200 to 226 go through the skill helper; anything
                             // else is a literal number returned unchanged.
                             if (unitAttribute >= 200 && unitAttribute < 227) {
-                                value = SingleComponent<SkillHelper>.Instance.GetSkillAttrValue(Config, (UnitAttribute)unitAttribute);
+                                value = SingleComponent<SkillHelper>.Instance.GetSkillAttrValue(Config, (UnitAttribute)unitAttribute, Promotion);
                             } else {
                                 value = unitAttribute;
                             }

@@ -702,7 +702,7 @@ namespace ETHotfix
             }
 
             BattleSortHelper.SortQ(units, fromUnit.BattleField,
-                (tempBattle, id) => BattleCompareUtil.UnitContainBuffSort(tempBattle, id, buffId, fromUnit, fromUnit.Position));
+                (tempBattle, id) => BattleCompareUtil.UnitContainBuffSort(tempBattle, id, buffId, fromUnit, fromUnit.Position, true));
 
             return fromUnit.BattleField.BattleUnit.Get(units[0])?.BuffComponent?.ExistBuff(buffId) ?? false;
         }
@@ -1385,7 +1385,7 @@ namespace ETHotfix
             if (resDamage > 0 && target.IsDie) // 击杀
             {
                 runtimeTree.Root.DData.SetBoolean("KillTarget", true);
-                runtimeTree.MainData.AddInt("KillNum");
+                runtimeTree.MainData.AddInt("KillNum", 1);
 
                 if (recordDie)
                 {
@@ -2976,7 +2976,7 @@ namespace ETHotfix
                     if (type == 201)
                     {
                         // Type 201 summons die with their master.
-                        skillData.Unit.OnDead += () => { unit.ForceDead(); };
+                        skillData.Unit.OnDead += () => { unit.ForceDead(0, releaseID); };
                     }
 
                     unit.ReleaseCanSelect();
@@ -3397,7 +3397,7 @@ namespace ETHotfix
 
             if (p > Fix64.zero) // 存在配置 以配置为准
             {
-                p = UnitHelper.Instance.GetRealValue(summonData, p);
+                p = UnitHelper.Instance.GetRealValue(summonData, p, null);
             }
             else if (summonType != SkillSubType.Summon_Config)
             {

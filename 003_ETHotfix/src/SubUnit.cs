@@ -207,12 +207,12 @@ namespace ETHotfix
 			return isCrit;
 		}
 
-		public int GetDamageEx(long targetId, bool isCrit, long damageType, int calType = 0) //0 normal 1 skillcitical
+		public int GetDamageEx(long targetId, bool isCrit = false, long damageType = DamageType.Buff, int calType = 0) //0 normal 1 skillcitical
 		{
 			return GetDamage(targetId, Fix64.one, isCrit, damageType, calType);
 		}
 
-		public int GetDamage(long targetId, Fix64 attackPercent, bool isCrit, long damageType, int calType = 0, Fix64 calValue = default(Fix64)) //0 normal 1 skillcitical
+		public int GetDamage(long targetId, Fix64 attackPercent, bool isCrit = false, long damageType = DamageType.Buff, int calType = 0, Fix64 calValue = default(Fix64)) //0 normal 1 skillcitical
 		{
 			SubUnit target = BattleField?.GetUnit(targetId);
 			if (target == null || target.IsDie || attackPercent == Fix64.zero)

@@ -148,7 +148,7 @@ namespace ETHotfix
         protected void RefreshHeroHpAverage()
         {
             m_DieHeroNum = 0;
-            var list = DamageCount?.GetUnitList();
+            var list = DamageCount?.GetUnitList(false);
             var count = 0;
             var hpPercent = 0;
             if (list != null && list.Count > 0)

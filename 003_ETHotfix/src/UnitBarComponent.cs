@@ -60,7 +60,7 @@ namespace ETHotfix
         {
         }
 
-        public void RefreshOther(float percent, bool isMove)
+        public void RefreshOther(float percent, bool isMove = true)
         {
             
         }

@@ -297,7 +297,7 @@ namespace ETHotfix
             buffData.Parent = this;
             buffData.Copy(refBuff);
             // Each instance is a copy, so the shared reference data is never changed.
-            SingleComponent<SkillHelper>.Instance.RefreshBuff(buffData, refBuff.FromSkillRelease);
+            SingleComponent<SkillHelper>.Instance.RefreshBuff(buffData, refBuff.FromSkillRelease, false);
             if (refBuff.SonBuffData != null && refBuff.IsCustomSon)
             {
                 buffData.AddSonBuff(refBuff.SonBuffData.CopyFull());

@@ -51,7 +51,7 @@ namespace ETHotfix
             }
         }
 
-        public async ETTask EnterGround(Action action)
+        public async ETTask EnterGround(Action action = null)
         {
             if (InGround || m_Unit == null || m_Unit.IsDie)
             {

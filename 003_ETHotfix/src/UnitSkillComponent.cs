@@ -253,7 +253,7 @@ namespace ETHotfix
                 {
                     continue;
                 }
-                if (skillData.CheckSkill())
+                if (skillData.CheckSkill(true))
                 {
                     skillData.ReleaseSkill();
                     if (isMain)
@@ -1128,7 +1128,7 @@ namespace ETHotfix
                                 case RefTriggerType.AfterSummon:
                                     // Each reactive cast resets the skill's timer and deploys
                                     // under a fresh release ID with no parent release.
-                                    refSkill.ResetTime();
+                                    refSkill.ResetTime(0);
                                     long tempReleaseId = BattleField.IDGenerater.Get();
                                     refSkill.Deployer.CreateReleaseData(tempReleaseId, 0L, target);
                                     refSkill.Deployer.DeploySkill(tempReleaseId);
@@ -1140,7 +1140,7 @@ namespace ETHotfix
                                     {
                                         Log.Info($"[{SingleComponent<UnitHelper>.Instance.GetName(m_Unit.UnitId)}] 触发护盾变化: 剩余值|{data.QueryInt("RemainShield")}， 吸收值|{data.QueryInt("CostShield")}");
                                     }
-                                    refSkill.ResetTime();
+                                    refSkill.ResetTime(0);
                                     long shieldReleaseId = BattleField.IDGenerater.Get();
                                     // Shield triggers need the shield data. It is copied into the
                                     // new release so the skill can read RemainShield/CostShield.

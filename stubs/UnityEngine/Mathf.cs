@@ -12,6 +12,18 @@ namespace UnityEngine
 		public static int Abs(int value) => Math.Abs(value);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
+		public static int Min(params int[] values)
+		{
+			int min = values[0];
+			for (int i = 1; i < values.Length; i++)
+			{
+				if (values[i] < min)
+				{
+					min = values[i];
+				}
+			}
+			return min;
+		}
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Pow(float f, float p) => MathF.Pow(f, p);
