@@ -51,7 +51,7 @@ namespace ETHotfix
                     for (var i = 0; i < array.Length; i++)
                     {
                         var unit = skillData.BattleField.GetUnit(array[i]);
-                        if (!SingleComponent<SkillHelper>.Instance.CheckUnitDisable(skillData, unit))
+                        if (!SingleComponent<SkillHelper>.Instance.CheckUnitDisable(skillData, unit, true))
                         {
                             // Hit-back is skipped when this release is the skill's own main
                             // release.

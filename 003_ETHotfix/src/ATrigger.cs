@@ -121,7 +121,7 @@ namespace ETHotfix
                 return false;
             }
 
-            if (!data.CheckSummon())
+            if (!data.CheckSummon(true))
             {
                 return false;
             }

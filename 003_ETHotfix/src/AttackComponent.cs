@@ -361,7 +361,7 @@ namespace ETHotfix
                 atkAction = null;
                 return;
             }
-            Fix64 animSpeed = m_Unit.GetAtkMotionSpeed();
+            Fix64 animSpeed = m_Unit.GetAtkMotionSpeed(GlobalConstant.Attack);
             string sound = m_Unit.RefData.AtkSound;
             bool isPlayFallEffect = (m_Unit.UnitData.UnitAtkType == UnitAtkType.MeleeAttack && !string.IsNullOrEmpty(m_Unit.RefData.FallMagic));
             Fix3 unitPos = m_Unit.Position;

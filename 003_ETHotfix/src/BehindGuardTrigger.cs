@@ -24,7 +24,7 @@ namespace ETHotfix
                     // The buff is added when no living unit stands in front anymore.
                     if (!Check(data))
                     {
-                        SingleComponent<SkillHelper>.Instance.AddBuff(data, data.Unit);
+                        SingleComponent<SkillHelper>.Instance.AddBuff(data, data.Unit, true);
                     }
                 }
             });

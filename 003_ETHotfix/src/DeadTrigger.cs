@@ -14,7 +14,7 @@ namespace ETHotfix
         public override void Init(SkillData data)
         {
             // Marks this skill as a death trigger before the handler is attached.
-            data.SetDieTrigger();
+            data.SetDieTrigger(true);
             SubUnit subUnit = data.Unit;
             subUnit.OnDead += () =>
             {

@@ -193,14 +193,14 @@ namespace ETHotfix
 				{
 					foreach (var data in Data.BuffList)
 					{
-						mdls.AddRange(data.GetAllModels());
+						mdls.AddRange(data.GetAllModels(data));
 					}
 				}
 				if (Data.BackBuffList != null)
 				{
 					foreach (var data in Data.BackBuffList)
 					{
-						mdls.AddRange(data.GetAllModels());
+						mdls.AddRange(data.GetAllModels(data));
 					}
 				}
 			}
@@ -218,14 +218,14 @@ namespace ETHotfix
 			{
 				foreach (var data in Data.BuffList)
 				{
-					skins.AddRange(data.GetSkins());
+					skins.AddRange(data.GetSkins(data));
 				}
 			}
 			if (Data?.BackBuffList != null)
 			{
 				foreach (var data in Data.BackBuffList)
 				{
-					skins.AddRange(data.GetSkins());
+					skins.AddRange(data.GetSkins(data));
 				}
 			}
 			return skins;

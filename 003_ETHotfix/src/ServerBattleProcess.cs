@@ -39,7 +39,7 @@ namespace ETHotfix
         public override void OnCreateBattle(BaseBattleField battleField)
         {
             base.OnCreateBattle(battleField);
-            battleField.BattleInfo.InitTactics();
+            battleField.BattleInfo.InitTactics(null);
             if (battleField.LevelType != LevelType.Other)
             {
                 battleField.SetChapter((int) battleField.LevelType);

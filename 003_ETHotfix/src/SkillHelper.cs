@@ -3417,7 +3417,7 @@ namespace ETHotfix
         /// instead of from MoveData.
         /// </summary>
         public void MoveUpdateAction(BaseBattleField battleField, long releaseID, SubUnit target,
-            Dictionary<long, Fix64> updateDict, Fix64 height)
+            Dictionary<long, Fix64> updateDict, Fix64 height = default)
         {
             if (battleField.UnAvailableSkill(releaseID)) { return; }
 

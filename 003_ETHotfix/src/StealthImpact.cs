@@ -11,7 +11,7 @@ namespace ETHotfix
 			UnitStealthComponent stealthComponent = target.Logic.GetComponent<UnitStealthComponent>();
 			// The stealth component is created on first use and reused after.
 			if (stealthComponent == null) stealthComponent = target.Logic.AddComponent<UnitStealthComponent>();
-			await stealthComponent.EnterStealth();
+			await stealthComponent.EnterStealth(null);
 			await ETTask.CompletedTask;
 			return true;
 		}

@@ -2212,7 +2212,7 @@ namespace ETHotfix
 			m_HitedOffset = Fix3.zero;
 		}
 		
-		public virtual void Clear(bool isDispose)
+		public virtual void Clear(bool isDispose = true)
 		{
 			if (this.IsDisposed) 
 				return;
