@@ -940,7 +940,7 @@ namespace ETHotfix
             // AlwaysWin forces a win whatever the event reports.
             isWin = isWin || BattleField.AlwaysWin;
                
-            FinalState = isWin ? BattleState.WinOver : BattleState.Defeated;
+            FinalState = isWin ? BattleState.WinOver : BattleState.LoseOver;
             BattleField.RefreshBattleOver();
         }
 

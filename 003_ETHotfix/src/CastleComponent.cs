@@ -82,7 +82,7 @@ namespace ETHotfix
             bool isOver = BattleField.CheckCampOver(Unit.BattleCamp);
             if (isOver)
             {
-                m_Unit.BattleField.SetBattleState(isWin ? BattleState.Win : BattleState.Lose);
+                m_Unit.BattleField.SetBattleState(isWin ? BattleState.WinOver : BattleState.LoseOver);
             }
             // Passing false keeps non-castle units alive; only castle-bound units are cleared.
             ClearUnits(false);

@@ -603,7 +603,7 @@ namespace ETHotfix
                             DoDamage(nowDamaged, out int resDamage);
                         }
                     }
-                    if (m_Unit.BattleField.State >= BattleState.Over)
+                    if (m_Unit.BattleField.State >= BattleState.LoseOver)
                     {
                         if (!m_Unit.IsDie)
                         {
