@@ -474,7 +474,7 @@ namespace ETHotfix
             battle.BattleInfo.Wave = Wave + 1;
             battle.SetChapter(Chapter);
             battle.SetLevel(Level);
-            battle.CreateFullTeam(lData);
+            battle.CreateFullTeam(lData, false);
             battle.CreateFullTeam(rData, true);
             if (cache != null)
             {
@@ -940,7 +940,7 @@ namespace ETHotfix
             // AlwaysWin forces a win whatever the event reports.
             isWin = isWin || BattleField.AlwaysWin;
                
-            FinalState = isWin ? BattleState.WinOver : BattleState.Defeated;
+            FinalState = isWin ? BattleState.WinOver : BattleState.LoseOver;
             BattleField.RefreshBattleOver();
         }
 
