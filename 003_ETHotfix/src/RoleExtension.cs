@@ -1631,7 +1631,7 @@ namespace ETHotfix
 		}
 
 		public static bool SendBonus(this Role role, BonusInfo bonus,
-			string title, string content, string from, string logFrom, int magicType = 0)
+			string title, string content, string from = null, string logFrom = null, int magicType = 0, int channel = 0)
 		{
 			// If the bonus would not fit in the bag, the whole bonus is mailed instead and false
 			// is returned; nothing is given directly.
@@ -1652,7 +1652,7 @@ namespace ETHotfix
 		}
 
 		public static bool SendBonus(this Role role, System.Collections.Generic.IList<BonusInfo> bonus,
-			string title, string content, string from, string logFrom, int magicType = 0)
+			string title, string content, string from = null, string logFrom = null, int magicType = 0, int channel = 0)
 		{
 			if (RoleExtension.CheckBonus(role, bonus) != null)
 			{
@@ -4072,7 +4072,7 @@ namespace ETHotfix
 
 		public static int GetExploreOnceDust(this Role self, int value)
 		{
-			value += self.ProfitData.GetAttr(ProfitKey.ExploreDustNum).Int();
+			value += self.ProfitData.GetAttr(ProfitKey.ExploreDustNum).RawInt();
 			Fix64 vipCard = 0;
 			if (self.IsInSeasonCard())
 			{
@@ -4827,7 +4827,7 @@ namespace ETHotfix
 			// Clamp to 65535 so the packed progress never overwrites the claimed bit or higher
 			// bits.
 			if (prog > MAX_WEEK_TASK_PROG) prog = MAX_WEEK_TASK_PROG;
-			self.SetWeeklyRecord(RecordKey.WeeklyTask, id, value.SetBitsValue(WEEK_TASK_BONUS_BIT + 1, WEEK_TASK_PROG_BITS, prog), false);
+			self.SetWeeklyRecord(RecordKey.WeeklyTask, id, value.SetBitsValue(WEEK_TASK_BONUS_BIT + 1, WEEK_TASK_PROG_BITS, prog), notify: false);
 		}
 
 		public static void SetWeeklyTaskProg(this Role self, int id)
@@ -4835,7 +4835,7 @@ namespace ETHotfix
 			var value = GetWeeklyRecord(self, RecordKey.WeeklyTask, id);
 			if (value.GetBitsValue(WEEK_TASK_BONUS_BIT + 1, WEEK_TASK_PROG_BITS) == 0)
 			{
-				self.SetWeeklyRecord(RecordKey.WeeklyTask, id, value.SetBitsValue(WEEK_TASK_BONUS_BIT + 1, WEEK_TASK_PROG_BITS, 1), false);
+				self.SetWeeklyRecord(RecordKey.WeeklyTask, id, value.SetBitsValue(WEEK_TASK_BONUS_BIT + 1, WEEK_TASK_PROG_BITS, 1), notify: false);
 			}
 		}
 
@@ -4843,7 +4843,7 @@ namespace ETHotfix
 		{
 			var value = GetWeeklyRecord(self, RecordKey.WeeklyTask, id);
 			value.SetBit(WEEK_TASK_BONUS_BIT, true);
-			self.SetWeeklyRecord(RecordKey.WeeklyTask, id, value, true);
+			self.SetWeeklyRecord(RecordKey.WeeklyTask, id, value, notify: true);
 		}
 
 		public static bool IsWeeklyTaskBonus(this Role self, int id)
@@ -5329,7 +5329,7 @@ namespace ETHotfix
 			var rate = self.ProfitData.GetAttr(ProfitKey.GoldPresentAddition) + 1;
 			// Gold is per-explore gold times minutes times 60 seconds, scaled by 1 plus the
 			// addition.
-			return ((Fix64)(gold * time * GameConstant.MINUTE_TO_SECOND) * rate).Int();
+			return ((Fix64)(gold * time * GameConstant.MINUTE_TO_SECOND) * rate).RawInt();
 		}
 
 		#region  boss战斗等级变化缓存更新

@@ -41,7 +41,7 @@ namespace ETHotfix
         /// Recomputes power for every queued unit, then empties the queue. An exception stops the
         /// loop for the remaining units, but they are still cleared, so they are not retried.
         /// </summary>
-        public static void FlushDirtyUnit(RoleTeam roleTeam)
+        public static void FlushDirtyUnit(this RoleTeam roleTeam)
         {
             Role role = roleTeam.Team.Domain;
             try
