@@ -9,7 +9,7 @@ namespace ETModel
         /// Adds count different items of source to result, in the order drawn; all of them when
         /// count is at least source.Count.
         /// </summary>
-        private void SelectItems<T>(IList<T> source, int count, List<T> result)
+        public void SelectItems<T>(IList<T> source, int count, List<T> result)
         {
             this.SelectItems(source, count, result, item => item);
         }
