@@ -2774,7 +2774,7 @@ namespace ETHotfix
 			// 根据等级获得前置礼包
 			var category = theme.GetCategory();
 			var cfg = theme.GetConfig();
-			foreach (var config in category.GetAll())
+			foreach (ThemeConfig config in category.GetAll())
 			{
 				if (!theme.IsSellout(config.No))
 					return false;
@@ -3641,7 +3641,7 @@ namespace ETHotfix
 							prog = role.DrawInfo.TotalRaceTimes;
 							break;
 						case (int)TaskType.EquipPotential:
-							foreach (var unit in role.Player.UnitContainer.Values)
+							foreach (UnitEns unit in role.Player.UnitContainer.Values)
 							{
 								prog += unit.GetEquipAmount();
 							}
@@ -3658,7 +3658,7 @@ namespace ETHotfix
 							prog = role.GetRecord(RecordKey.ClearFHuoKongCount);
 							break;
 						case (int)TaskType.CastMaxQualityEquipPiece:
-							foreach (var unit in role.UnitContainer.Values)
+							foreach (UnitEns unit in role.UnitContainer.Values)
 							{
 								prog += unit.GetIsEquipQuality(arg, role.Player);
 							}
@@ -3722,27 +3722,27 @@ namespace ETHotfix
 							prog = role.GetRecord(RecordKey.ThroneHarassTimes, arg);
 							break;
 						case (int)TaskType.HaveThrone:
-							foreach (var v in role.Thrones.Values)
+							foreach (ThroneEns v in role.Thrones.Values)
 							{
 								var throneConfig = ThroneConfigCategory.Instance.Get(v.ClassId);
 								prog += throneConfig == null ? 0 : (throneConfig.Quality == (int)Quality.Gold ? 1 : 0);
 							}
 							break;
 						case (int)TaskType.HavePinkThrone:
-							foreach (var v in role.Thrones.Values)
+							foreach (ThroneEns v in role.Thrones.Values)
 							{
 								var throneConfig = ThroneConfigCategory.Instance.Get(v.ClassId);
 								prog += throneConfig == null ? 0 : (throneConfig.Quality == (int)Quality.Pink ? 1 : 0);
 							}
 							break;
 						case (int)TaskType.ThroneLevel:
-							foreach (var v in role.Thrones.Values)
+							foreach (ThroneEns v in role.Thrones.Values)
 							{
 								prog += v.Level < arg ? 0 : 1;
 							}
 							break;
 						case (int)TaskType.HavePinkShape:
-							foreach (var v in role.ShapeContainer.Values)
+							foreach (ShapeEns v in role.ShapeContainer.Values)
 							{
 								var shapeConfig = ShapesConfigCategory.Instance.Get(v.ClassId);
 								prog += shapeConfig.Quality == (int)Quality.ShapeGold ? 1 : 0;
@@ -3752,7 +3752,7 @@ namespace ETHotfix
 							prog = role.Profile.ArtisanLevel;
 							break;
 						case (int)TaskType.HaveRedShape:
-							foreach (var v in role.ShapeContainer.Values)
+							foreach (ShapeEns v in role.ShapeContainer.Values)
 							{
 								var shapeConfig = ShapesConfigCategory.Instance.Get(v.ClassId);
 								prog += shapeConfig.Quality == (int)Quality.ShapePink ? 1 : 0;
@@ -3811,7 +3811,7 @@ namespace ETHotfix
 							break;
 
 						case (int)TaskType.AllCollectionsLevel:
-							foreach (var v in role.Collections.Values)
+							foreach (CollectionEns v in role.Collections.Values)
 							{
 								prog += v.Level;
 							}
@@ -3832,7 +3832,7 @@ namespace ETHotfix
 							break;
 
 						case (int)TaskType.LodeLevel:
-							foreach (var v in role.Lodes.Values)
+							foreach (LodeEns v in role.Lodes.Values)
                             {
 								if(v.Level >= arg)
 								prog++;
@@ -4454,7 +4454,7 @@ namespace ETHotfix
 			// every emblem.
 			var count = 0;
 			var con = self.Items;
-			foreach (var kv in con.Values)
+			foreach (ItemEns kv in con.Values)
 			{
 				if (kv.Amount > 0)
 				{
@@ -5544,7 +5544,7 @@ namespace ETHotfix
 		public static System.Collections.Generic.List<UnitEns> GetAssignHero(this Role self, int unitRace, bool containAssign)
 		{
 			var list = new List<UnitEns>();
-			foreach (var v in self.UnitContainer.Values)
+			foreach (UnitEns v in self.UnitContainer.Values)
 			{
 				var config = v.Config();
 				if (config != null && config.IsHero)
