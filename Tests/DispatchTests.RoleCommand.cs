@@ -3,15 +3,6 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>
-	/// A role command of this assembly (DispatchTests adds it to the event system): the first
-	/// commit's commands build only with the rest of the hotfix.
-	/// </summary>
-	public class DispatchRoleCommandProbe : RoleCommand
-	{
-		public override ushort GetMsgID() => 65000;
-	}
-
 	public partial class DispatchTests
 	{
 		[Fact]
@@ -19,14 +10,14 @@ namespace Tests
 		{
 			CommandComponent commands = new CommandComponent();
 			commands.Load();
-			Assert.True(commands.TryGetValue(65000, out RoleCommand command));
-			Assert.IsType<DispatchRoleCommandProbe>(command);
-			Assert.Equal("65000/DispatchRoleCommandProbe", commands.Names[65000]);
+			Assert.True(commands.TryGetValue(4239, out RoleCommand command));
+			Assert.Equal("ETHotfix.CMD_EMBLEM_LOCK", command.GetType().FullName);
+			Assert.Equal("4239/CMD_EMBLEM_LOCK", commands.Names[4239]);
 
-			commands.Disable(65000);
-			Assert.False(commands.TryGetValue(65000, out _));
-			commands.Restore(65000);
-			Assert.True(commands.TryGetValue(65000, out _));
+			commands.Disable(4239);
+			Assert.False(commands.TryGetValue(4239, out _));
+			commands.Restore(4239);
+			Assert.True(commands.TryGetValue(4239, out _));
 		}
 	}
 }
