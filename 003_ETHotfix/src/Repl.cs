@@ -286,12 +286,12 @@ namespace ETHotfix
             this.SetState(2);
         }
 
-        public void SetLogLevel(LogLevel level)
+        public void SetLogLevel(NLog.LogLevel level)
         {
             LogManager.GlobalThreshold = level;
         }
 
-        public LogLevel GetLogLevel()
+        public NLog.LogLevel GetLogLevel()
         {
             return LogManager.GlobalThreshold;
         }
