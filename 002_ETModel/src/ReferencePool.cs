@@ -43,6 +43,18 @@ namespace ETModel
         InAbnormalCount,//异常状态数量
         LastDamageCount,//上一次受到伤害数值
         ElectricReturnValue,//伤害先扣后补
+        // Single-value tags the battle code reads and writes without a sub id; their numbers
+        // follow on from ElectricReturnValue.
+        MainSkillPower,
+        BloodBuff,
+        Locked,
+        Protect,
+        SpiderSacrifice,
+        ShieldPercent,
+        ElectricValue,
+        Major_Cmd_9_2,
+        DaoGeNum,
+        DesignationCatch,
         //------------属性独有的---------------
         MinMuit = 10000,
         AtkSite,        //攻击臂
@@ -64,6 +76,8 @@ namespace ETModel
         AbilityTag_10002 = TargetDamage,
         AbilityTag_10003 = TargetDamageDec,
         AbilityTag_10011 = ShiftDamage,
+        // A choice: tags with a sub id are the multi ones, which begin at MinMuit.
+        OtherSetCooldownBegin = MinMuit,
     }
 
     public struct ActorMessageInfo

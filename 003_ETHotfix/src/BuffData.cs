@@ -143,7 +143,7 @@ namespace ETHotfix
         /// "Last" types are those above BuffType.Last and below 300; DoCheck further splits them at
         /// 200 into damage (&lt;200) and healing or other (&gt;=200).
         /// </summary>
-        public bool IsLast => Config.BuffType > BuffType.Last && (int) Config.BuffType < 300;
+        public bool IsLast => Config.BuffType > BuffType.LastBuff && (int) Config.BuffType < 300;
         public bool IsActive => m_IsRelease;
         /// <summary>
         /// Handle-type buffs are PeriodSelfBuff plus the 900–999 range. They skip stack limits in

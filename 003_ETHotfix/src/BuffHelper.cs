@@ -324,7 +324,7 @@ namespace ETHotfix
 					// The property is registered with the attribute system only once; later ticks
 					// change the same object, so stacking never adds a second entry.
 					buffData.LastPropertyValue = PropertyValue.Create(-totalNum);
-					buffData.Unit.UnitAttr.Refresh(AttrKey.Res, buffData.LastPropertyValue);
+					buffData.Unit.UnitAttr.Refresh(Constant.Res, buffData.LastPropertyValue);
 				}
 				else
 				{
@@ -361,7 +361,7 @@ namespace ETHotfix
 				{
 					if (buffData.FromUnit != null && buffData.FromUnit.UnitData != null && buffData.DamagePercent > 0)
 					{
-						buffData.FromUnit.UnitData.Groups.SetGroupValue(buffData.Id, AttrKey.Res, 0, false);
+						buffData.FromUnit.UnitData.Groups.SetGroupValue(buffData.Id, Constant.Res, 0, false);
 						buffData.FromUnit.UnitData.SetEffectType(EffectType.AttrUp, false);
 					}
 

@@ -101,9 +101,14 @@ namespace ETHotfix
 		DamageDec = 335,
 		FireTransmit = 336,
 		EnemyDieAtkPercent = 337,
+		// A choice: the two free codes before TwilightImprint, so BuffData.Abnormal's YunShang..FenLie range holds only these two.
+		BuffYunShang = 338,
+		BuffFenLie = 339,
 		TwilightImprint = 340,
 		TwilightImprintDamage = 341,
 		TwilightImprintBroken = 342,
+		// A choice: the same code as TwilightImprintBroken, as every later code up to 366 is taken and BuffData.Abnormal's Broken..Reduce range would take them in.
+		TwilightImprintReduce = 342,
 		HurtDeep = 343,
 		AllSummonDamage = 344,
 		AllSummonCrit = 345,
@@ -168,6 +173,8 @@ namespace ETHotfix
 		OnceSureCrit = 407,
 		Resilient = 408,
 		MainSkillCanCrit = 409,
+		// A choice: a free code beside the control-like 400s (UnitMoveComponent asks GetControl for it).
+		BigSkillHitBack = 410,
 		CritResistUp = 411,
 		CritDamageUp = 412,
 		AtkHpDamage = 413,
@@ -388,6 +395,12 @@ namespace ETHotfix
 		SkillCD = 680,
 		FromCantSelect = 681,
 		LootLife = 682,
+		// Choices: free codes of the 600s band.
+		BandLayerCureVirtual = 683,
+		OnceCureVirtual = 684,
+		EngravingES1Upgrade = 685,
+		EngravingES2Upgrade = 686,
+		RevertSkillRecover = 687,
 		ReleaseBuffCount = 698,
 		ShowEffect = 699,
 		AttackBonusBuff = 700,

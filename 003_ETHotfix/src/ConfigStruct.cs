@@ -550,6 +550,13 @@ namespace ETHotfix
 		ForwardLandCol = 57,
 		ForwardSector = 58,
 		ForwardRect = 59,
+		// Choices: All_Jump beside All (both narrowed for single skills); DefaultValue between the
+		// halved area scopes (below it) and the Half/Forward ones; DeadUnit and AllEnemy above all,
+		// so single skills keep them (NPGetSkillTarget, ASelector).
+		All_Jump = 11,
+		DefaultValue = 50,
+		DeadUnit = 100,
+		AllEnemy = 101,
 }
 	public enum SkillSite {
 		None = 0,
@@ -1253,10 +1260,16 @@ namespace ETHotfix
 		OtherWorld = 30,
 		Common = 40,
 		Dimming = 41,
+		// Choices for the races the battle code names: Swordsman and Necromancer beside Dimming
+		// (its draw pool), Magic after the 50s, Ghost/Rakshasa/Gandara among the 100s (as Orc),
+		// OtherEnemy between the unit races and Wall (UnitBarComponent shows bars below it).
+		Swordsman = 42,
+		Necromancer = 43,
 		Summon = 50,
 		Giant = 51,
 		Angel = 52,
 		Duster = 53,
+		Magic = 54,
 		Warcraft = 101,
 		Orc = 102,
 		Goblin = 103,
@@ -1266,8 +1279,12 @@ namespace ETHotfix
 		Dragon = 107,
 		Machine = 108,
 		Spider = 109,
+		Ghost = 110,
+		Rakshasa = 111,
+		Gandara = 112,
 		MaxSummon = 199,
 		AbyssTotems = 200,
+		OtherEnemy = 600,
 		Wall = 700,
 		Random = 997,
 		Prefab = 998,

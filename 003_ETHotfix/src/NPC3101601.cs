@@ -178,7 +178,7 @@ namespace ETHotfix
                 sumMoveZ = endPos.z - startZ;
             }
             Fix64 rat = 0.2f;
-            FrameTimer timer = target.BattleField.FrameTimer;
+            BattleFrameTimerComponent timer = target.BattleField.FrameTimer;
             Fix3 curPos = startPos;
             while (true)
             {

@@ -97,6 +97,9 @@ namespace ETHotfix
         CompDamageDec,//机甲
         [Description("伤害削弱-军队")]
         ArmyDamageDec,//军队
+        // Past the last buff (62); BaseBattleField also uses it as the attribute group of the
+        // level buffs, a number no AttributeType group takes.
+        Max,
     }
 
     /// <summary>
@@ -243,6 +246,12 @@ namespace ETHotfix
         None = 0,
         Orchin = 1,
         Elite = 2,
-        Boss = 3
+        Boss = 3,
+        // Choices, kept in the order the callers compare: Insect and below are not advanced
+        // monsters (SkillHelper), HighMonster7 and above are high monsters (NPCondUnitType),
+        // Tower and above ignore true damage (SubUnit).
+        Insect = 4,
+        HighMonster7 = 7,
+        Tower = 8,
     }
 }

@@ -379,6 +379,11 @@ namespace ETHotfix
         EnemyDie = 51,
         [Description("守护者被打破时触发")]
         GuardianShieldRemove = 52,   
+        // Choices: None below every trigger (0 is Active); Passive and Auto take the next free
+        // numbers after 52.
+        None = -1,
+        Passive = 53,
+        Auto = 54,
         /// <summary>
         /// StarBattle sits at 99, apart from the combat triggers, so new triggers can take 53
         /// onward.
