@@ -8,6 +8,8 @@ namespace ETHotfix
     public enum LevelBirthType
     {
         Random = 0,//随机进场
+        // A choice: an entry with no birth type holds the default 0, the same number as Random.
+        None = 0,
         Avg = 1,//均分战场
         Upper = 2,//上路战场
         Middle = 3,//中路战场

@@ -1405,8 +1405,8 @@ namespace ETHotfix
         /// </summary>
         public void SkillSite_Guardian(LongArray array, int battleType, int camp, SubUnit fromUnit, bool containDead)
         {
-            // The Guardian site selects UnitJob.Melee.
-            GetSkillSite_Job(array, camp, fromUnit, containDead, (int) UnitJob.Melee);
+            // The Guardian site selects the Guardian job.
+            GetSkillSite_Job(array, camp, fromUnit, containDead, (int) UnitJob.Guardian);
         }
 
         /// <summary>
