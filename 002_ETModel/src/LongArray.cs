@@ -53,7 +53,7 @@ public class LongArray : ArrayX<long>
         return array;
     }
 
-    public static new LongArray Create(int len, bool isPool = true)
+    public static new LongArray Create(int len = 1, bool isPool = true)
     {
         var array = Take(isPool);
         array.Init(len, isPool);

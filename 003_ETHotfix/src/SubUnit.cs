@@ -855,9 +855,9 @@ namespace ETHotfix
 			if (defer.IsGuard)
 			{
 				TeamData team = defer.TeamData;
-				bool random = !isArea || !RefData.Other.ContainsKey(UnitOtherConfig.SputColumnAI);
+				bool random = !isArea || !RefData.Other.ContainsKey(UnitDataField.SputColumnAI);
 				int floorState = 3;
-				int[] aryState = random ? RefData.FloorAI : RefData.Other.QueryIntArray(UnitOtherConfig.SputColumnAI, false);
+				int[] aryState = random ? RefData.FloorAI : RefData.Other.QueryIntArray(UnitDataField.SputColumnAI, false);
 				// A guard target spreads the attack over up to three floors, or columns for area
 				// splash, in the configured order. When fewer than three are configured, the
 				// fallback is 1, 2, 3. An area attack stops after the first floor that took a hit.
@@ -1373,7 +1373,7 @@ namespace ETHotfix
 				if (this.BattleField.BattleInfo.Other.QueryBoolean(DKey.NoAppear))
 					return;
 				
-				string animator = this.RefData.Other.QueryString(UnitOtherConfig.Motion_AppearX, null);
+				string animator = this.RefData.Other.QueryString(UnitAttrField.Motion_AppearX, null);
 				if (!string.IsNullOrEmpty(animator))
 				{
 					// During the entrance, custom AI, the selection block and the hidden bar are
@@ -2025,7 +2025,7 @@ namespace ETHotfix
 				// 0.9 higher, or 1.0 when a guide is shown.
 				Fix64 add = (RefData.HpOffset + 1) * 0.8f / LocalScale.x;
 				m_CenterOffset += Fix3.up * (0.5f * add);
-				m_HeadOffset += Fix3.up * (add + (this.Other.QueryBoolean(UnitOtherConfig.ExistGuide, false) ? 0.2f : 0.1f));
+				m_HeadOffset += Fix3.up * (add + (this.Other.QueryBoolean(UnitDataField.ExistGuide, false) ? 0.2f : 0.1f));
 			}
 
 			m_HitedOffset = RefData.HitedOffset;
