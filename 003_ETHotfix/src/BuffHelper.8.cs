@@ -8,10 +8,6 @@ namespace ETHotfix
 {
     public partial class BuffHelper : SingleComponent<BuffHelper>
     {
-        private delegate void ExecuteTrialBuff(TrialRemainsConfig config, BattleData data);
-
-        private delegate void ExecuteAwakenBuff(UnitAwakenHeroConfig config, UnitData unit);
-
         private sealed class ChainLightning
         {
             public BuffData buffData;
