@@ -1421,7 +1421,7 @@ namespace ETHotfix
             // power. minRate keeps the Percent of the last row passed, so the rows must be in
             // ascending power order. If the first row already reaches the weaker power, minRate
             // stays 0 and only equal powers get the coin flip.
-            foreach (var item in BattleFirstConfigCategory.Instance.GetAll())
+            foreach (BattleFirstConfig item in BattleFirstConfigCategory.Instance.GetAll())
             {
                 if (minPower <= item.Power * 10000)
                     break;

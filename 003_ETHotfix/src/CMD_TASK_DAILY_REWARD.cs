@@ -15,7 +15,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError(EKeyWord.Unlock_Function);
 
 			var configs = TaskDailyConfigCategory.Instance.GetAll();
-			foreach(var config in configs)
+			foreach(TaskDailyConfig config in configs)
 			{
 				if(config == null)
 					continue;

@@ -35,7 +35,7 @@ namespace ETHotfix
             ThroneEns prevThrone = null;
             // Does not stop at the first match, so if the unit appeared on several relics the last
             // one found is used.
-            foreach (var item in player.Thrones.Values)
+            foreach (ThroneEns item in player.Thrones.Values)
             {
                 if (item.Units == null)
                 {

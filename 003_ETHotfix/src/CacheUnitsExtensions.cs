@@ -113,7 +113,7 @@ namespace ETHotfix
             if (self.Caches.ContainsKey(iid))
             {
                 bool hasUnit = false;
-                foreach (var team in self.Domain.Teams?.Values)
+                foreach (TeamEns team in self.Domain.Teams?.Values)
                 {
                     if (team.HasUnit(iid))
                     {

@@ -2346,7 +2346,7 @@ namespace ETHotfix
                 int n = legion.MemberCount;
                 DData[] list = new DData[n];
                 int i = 0;
-                foreach (var member in legion.Members.Values)
+                foreach (LegionMember member in legion.Members.Values)
                 {
                     list[i++] = new DData(
                         "playerid", member.Guid,

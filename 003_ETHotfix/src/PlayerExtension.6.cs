@@ -23,7 +23,7 @@ namespace ETHotfix
 			// int.
 			bool isBroken = false;
 			Dictionary<int, DData> readOnlyInfos = new Dictionary<int, DData>();
-			foreach (var child in self.Collections.Values)
+			foreach (CollectionEns child in self.Collections.Values)
 			{
 				int.TryParse(child.Index, out int iid);
 				if (iid <= 0)
@@ -54,7 +54,7 @@ namespace ETHotfix
 		{
 			// One assignment with IID 0 is enough to wipe all secret-map state.
 			bool isBroken = false;
-			foreach (var child in self.SecretMapAssignContainer.Values)
+			foreach (SecretMapAssignEns child in self.SecretMapAssignContainer.Values)
 			{
 				if (child.IID == 0)
 				{
@@ -283,7 +283,7 @@ namespace ETHotfix
 		public static void RefreshSkillAppoint(this Player player, UnitEns unit)
 		{
 			var teams = new List<TeamEns>();
-			foreach (var team in player.TeamContainer.Values)
+			foreach (TeamEns team in player.TeamContainer.Values)
 			{
 				// Only teams that contain the unit need their appointment cleared.
 				if (team.IID2Slot.ContainsKey(unit.IID))
@@ -329,7 +329,7 @@ namespace ETHotfix
 		public static bool LinkMutexUnit(this Player self, long unitIID)
 		{
 			bool result = false;
-			foreach (var team in self.TeamContainer.Values)
+			foreach (TeamEns team in self.TeamContainer.Values)
 			{
 				if (team.HasUnit(unitIID))
 				{

@@ -938,7 +938,7 @@ namespace ETHotfix
                 //尸体使用召唤物的纹章
                 if(teamType == TeamType.MazeBattle && unitEns.Type == 12)
                 {
-                    foreach(var diedUnit in self.MazeInfo.UnitData.Values)
+                    foreach(DData diedUnit in self.MazeInfo.UnitData.Values)
                     {
                         if (diedUnit.QueryInt("id") != unitEns.UnitId)
                             continue;

@@ -388,7 +388,7 @@ namespace ETHotfix
             var list = Pools.GetList<int>();
             list.AddRange(UnitConfigCategory.Instance.Keys);
             // Removes one entry per owned unit so only units not yet owned are added.
-            foreach (var item in player.Role.UnitContainer.Values)
+            foreach (UnitEns item in player.Role.UnitContainer.Values)
                 list.Remove(item.UnitId);
             foreach (int unitId in list)
             {

@@ -9,7 +9,7 @@ namespace ETHotfix
         /// </summary>
         public static void Awake(this SecretMapAssignContainer self)
         {
-            foreach (var item in self.Values)
+            foreach (SecretMapAssignEns item in self.Values)
             {
                 item.Awake();
             }

@@ -467,7 +467,7 @@ namespace ETHotfix
 		{
 			List<Theme> removeThemes = null;
 
-			foreach (var v in role.Themes.Values)
+			foreach (Theme v in role.Themes.Values)
 			{
 				if (!self.Opening.ContainsKey(v.ID))
 				{

@@ -9,7 +9,7 @@ namespace ETHotfix
         /// </summary>
         public static ThroneEns GetUnitThrone(this ThroneContainer self, long unitIID)
         {
-            foreach (var item in self.Values)
+            foreach (ThroneEns item in self.Values)
             {
                 if (item == null)
                     continue;
@@ -30,7 +30,7 @@ namespace ETHotfix
         /// <returns></returns>
         public static ThroneEns GetInjectThrone(this ThroneContainer self, int inject)
         {
-            foreach (var item in self.Values)
+            foreach (ThroneEns item in self.Values)
             {
                 if (item.Inject == inject)
                 {

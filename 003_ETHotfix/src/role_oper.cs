@@ -629,7 +629,7 @@ namespace ETHotfix
                     player.SetTutorials(typeNode.Key);
                 }
 
-                foreach (var config in UnlockConfigCategory.Instance.GetAll())
+                foreach (UnlockConfig config in UnlockConfigCategory.Instance.GetAll())
                 {
                     if (config.IsTutorial && player.IsUnlock(config.UnlockType))
                     {
