@@ -31,8 +31,8 @@ namespace ETHotfix
 
         public const int Thousand = 1000;
         public const int SecondOneTenMinute = 600;
-        public const int SecondOneDay = 86400;
-        public const int SecondOneWeek = 7 * 86400;
+        public const int SecondOneDay = ConstTime.SecsOfDay;
+        public const int SecondOneWeek = ConstTime.SecsOfWeek;
 
         /// <summary>
         /// No level cap of its own: a unit's level is capped by its quality row's LvUpper.
