@@ -15,6 +15,15 @@ namespace ETModel
 		public static readonly FragmentValue TaskValue = new FragmentValue("0c", 10);
 		public static readonly FragmentValue RecordValue = new FragmentValue("0d", 20);
 
+		/// <summary>
+		/// RecordValue keys the glory journey gift pack sums. These values are not fixed by any
+		/// file: they sit above the 10000 + diff and 20000 + diff keys the journey counts under.
+		/// </summary>
+		public const int CathedralLevel = 30001;
+		public const int AirCityLevel = 30002;
+		public const int BarrackRank = 30003;
+		public const int HeroRankRecord = 30004;
+
 		public override string DataKey => "gloryjourney";
 
 		public long Power

@@ -140,6 +140,15 @@ namespace ETModel
 		}
 
 		/// <summary>
+		/// The last key not above value in an ascending list, or 0 when there is none.
+		/// </summary>
+		public static int Floor(this IList<int> keys, int value)
+		{
+			int index = FloorIndex(keys, value);
+			return index < 0 ? 0 : keys[index];
+		}
+
+		/// <summary>
 		/// The first key not below value in an ascending list, or 0 when there is none.
 		/// </summary>
 		public static int Ceiling(this IList<int> keys, int value)

@@ -112,8 +112,8 @@ namespace ETHotfix
 			timer.SetTime(StartTime, null).SetInterval(1, TimeUnitType.Day).AddNode(0, AreaTrainState.Begin);
 			// Day1 starts MaxTrainTimeVip (43200 s) after Begin, and each later day 0x015180 =
 			// 86400 seconds after the one before.
-			timer.AddNode(MaxTrainTimeVip, AreaTrainState.Day1).AppendNode(0x015180L, AreaTrainState.Day2).AppendNode(0x015180L, AreaTrainState.Day3)
-							.AppendNode(0x015180L, AreaTrainState.Day4).AppendNode(0x015180L, AreaTrainState.Day5).AppendNode(0x015180L, AreaTrainState.Day6)
+			timer.AddNode(MaxTrainTimeVip, AreaTrainState.Day1).AppendNode(0x015180, AreaTrainState.Day2).AppendNode(0x015180, AreaTrainState.Day3)
+							.AppendNode(0x015180, AreaTrainState.Day4).AppendNode(0x015180, AreaTrainState.Day5).AppendNode(0x015180, AreaTrainState.Day6)
 							.AppendNode(82800, AreaTrainState.Balance).AppendNode(5, AreaTrainState.Finish);
 			return timer;
 		}

@@ -129,7 +129,7 @@ namespace ETHotfix
                         else if (!string.IsNullOrEmpty(fixcfg.Cond))
                         {
                             //检测条件类型是否有相关配置
-                            if (CollectionConditionConfigCategory.Instance.GetCollectionCondition(fixcfg.Cond) == CollectionCondition.Invalid)
+                            if (CollectionConditionConfigCategory.Instance.GetCollectionCondition(fixcfg.Cond) == GlobalAttrRequire.None)
                             {
                                 Log.Error(ItemHelper.Instance.GetItemName(Id) + "条件属性【" + fixcfg.Cond + "】配置错误");
                             }

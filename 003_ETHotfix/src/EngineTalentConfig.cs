@@ -211,7 +211,7 @@ namespace ETHotfix
 		/// </summary>
 		public string CheckMaterial(Player player, int lv)
 		{
-			int itemNum = player.GetItemNum(1052);
+			long itemNum = player.GetItemNum(1052);
 			if (itemNum < Cost[lv])
 			{
 				return "NotEnough_Item";

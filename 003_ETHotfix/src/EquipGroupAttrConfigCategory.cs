@@ -205,7 +205,7 @@ namespace ETHotfix
 		private ulong GetQualityScore(int quality)
 		{
 			ulong value = 0;
-			value.SetSortValueBits(0, 20, SingleComponent<CollectionUtil>.Instance.Quality2Index[quality], isLowToHigh: false);
+			value.SetSortValueBits(0, 20, SingleComponent<CollectionUtil>.Instance.Quality2Index[quality], false);
 			return value;
 		}
 		

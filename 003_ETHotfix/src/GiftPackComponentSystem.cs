@@ -167,7 +167,7 @@ namespace ETHotfix
             var stage = gpConfig.GetCategory().GetStage(themeId, days, 3);
             if (stage == 0) return;
             if (ThemeMain.PackFlag.Check(theme, stage)) return;
-            var expiredPush = DateMgr.Game.Now;
+            long expiredPush = DateMgr.Game.Now;
             // Starts the pack early enough that start plus the configured expire time never runs
             // past the theme end; with end 1000, now 900 and expire 200, start becomes 800.
             if (expiredPush + gpConfig.ExpireTime > endTime) expiredPush = endTime - gpConfig.ExpireTime;

@@ -182,7 +182,7 @@ namespace ETHotfix
             bool isNeedShop = false;
             // In quick mode, gold is one shared budget. Each missing item's shop price is
             // subtracted from it, so several missing items must be affordable together.
-            long gold = isQuick ? player.GetItemNum((int)ItemIdType.Gold) : 0;
+            long gold = isQuick ? player.GetItemNum(ItemClass.Gold) : 0;
             for (int i = 0; i < needItems.Length; i++)
             {
                 int item = needItems[i];
@@ -192,7 +192,7 @@ namespace ETHotfix
                     {
                         isNeedShop = true;
                         // 金币购买
-                        PlayShop mall = player.Shops.Get((int)PlayGoodsType.HeroSpiritItemShop);
+                        PlayShop mall = player.Shops.Get(ShopsConfig.HeroSpirit);
                         bool isOk = false;
                         if (mall != null)
                         {

@@ -415,11 +415,11 @@ namespace ETHotfix
                             int lv = emblem.QueryInt("lv");
                             for (int i = 0; i < ens.Length; i++)
                             {
-                                int skillId = ens[i].GetSkillId();
+                                int skillId = EmblemEnsExtension.GetSkillId(ens[i]);
                                 // The effective skill level is the skill's own level plus the
                                 // emblem level, capped at that skill's MaxLevel. For example, 2+5
                                 // with a max of 6 gives 6.
-                                int skillLv = System.Math.Min((EmblemSkillConfigCategory.Instance.Get(skillId)).MaxLevel, ens[i].GetSkillLevel() + lv);
+                                int skillLv = System.Math.Min((EmblemSkillConfigCategory.Instance.Get(skillId)).MaxLevel, EmblemEnsExtension.GetSkillLevel(ens[i]) + lv);
                                 // Negative qualities in type 5 hold the per-skill-level rows, so
                                 // they never clash with emblem qualities, which are 0 or above.
                                 var emblemConfig2 = PlayerCompareConfigCategory.Instance.GetConfigByType(5, -skillLv);   // 5表示纹章;负数表示额外增益

@@ -10,12 +10,12 @@ namespace ETHotfix
         protected override void OnInitialized()
         {
             // Each recorded top-up feeds the red packet progress.
-            Game.EventSystem.Register<Role, int>(RoleEvents.RecordCharged, RoleRecordCharged);
+            Game.EventSystem.Register<Role, int>(EventType.RoleCharged, RoleRecordCharged);
         }
 
         protected override void OnDispose()
         {
-            Game.EventSystem.UnRegister(RoleEvents.RecordCharged, new System.Action<Role, int>(RoleRecordCharged));
+            Game.EventSystem.UnRegister(EventType.RoleCharged, new System.Action<Role, int>(RoleRecordCharged));
         }
 
         /// <summary>

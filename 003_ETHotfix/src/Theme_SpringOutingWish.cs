@@ -13,12 +13,12 @@ namespace ETHotfix
 
         protected override void OnInitialized()
         {
-            Game.EventSystem.Register<Role, int>(RoleEvents.RecordCharged, this.RoleRecordCharged);
+            Game.EventSystem.Register<Role, int>(EventType.RoleCharged, this.RoleRecordCharged);
         }
 
         protected override void OnDispose()
         {
-            Game.EventSystem.UnRegister(RoleEvents.RecordCharged, new System.Action<Role, int>(this.RoleRecordCharged));
+            Game.EventSystem.UnRegister(EventType.RoleCharged, new System.Action<Role, int>(this.RoleRecordCharged));
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace ETHotfix
 				if (item.Key != 0 && item.Value != 0)
 				{
 					ItemType itemType = ItemConfigCategory.Instance.GetItemType(item.Key);
-					int itemNumByType = player.GetItemNumByType(itemType, item.Key);
+					long itemNumByType = player.GetItemNumByType(itemType, item.Key);
 					if (itemNumByType < item.Value)
 					{
 						return false;
