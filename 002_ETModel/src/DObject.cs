@@ -440,6 +440,28 @@ namespace ETModel
                 SetLong(key, value);
             }
         }
+        /// <summary>
+        /// Takes key's value from data when data has the key and the value differs from the stored
+        /// one; true when it was set.
+        /// </summary>
+        public bool TrySetInt(DData data, string key)
+        {
+            if (!data.ContainsKey(key) || GetInt(key) == data.QueryInt(key))
+            {
+                return false;
+            }
+            SetInt(key, data.QueryInt(key));
+            return true;
+        }
+        public bool TrySetLong(DData data, string key)
+        {
+            if (!data.ContainsKey(key) || GetLong(key) == data.QueryLong(key))
+            {
+                return false;
+            }
+            SetLong(key, data.QueryLong(key));
+            return true;
+        }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetString(string key, string value)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using ETModel;
-using ETModel.Attribute;
 
 namespace ETHotfix
 {
@@ -593,6 +592,27 @@ namespace ETHotfix
 		public static void Awake(this ThemeComponent self)
 		{
 			self.Load(false);
+		}
+
+		/// <summary>
+		/// Finds the theme entity types, sets the creator the role's theme container builds its
+		/// themes with, then rebuilds the handlers from ThemesConfig.
+		/// </summary>
+		public static void Load(this ThemeComponent self, bool reload = false)
+		{
+			self.LoadConstructors();
+			self.Creator = (container, index, entityDB) => self.Construct(container, index, entityDB);
+			self.LoadHandlers(reload);
+		}
+
+		private static void LoadConstructors(this ThemeComponent self)
+		{
+			self.Constructors.Clear();
+			Type[] constructorType = { typeof(DContainer), typeof(string), typeof(DData) };
+			foreach (var type in Game.EventSystem.GetSubclass(typeof(Theme)))
+			{
+				self.Constructors.Add(type.Name, type.GetConstructor(constructorType));
+			}
 		}
 
 		public static Theme Construct(this ThemeComponent self, ThemeContainer container, string index, DData entityDB)

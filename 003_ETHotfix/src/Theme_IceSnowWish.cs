@@ -55,7 +55,7 @@ namespace ETHotfix
 			//把当前期间段档位选中
 			ETModel.IceSnowWish iceSnow = role.GetTheme(ID) as ETModel.IceSnowWish;
 			if (iceSnow != null)
-				iceSnow.SetBonusSelect(iceSnow.GetFirstConfig().Id);
+				iceSnow.SetBonusSelect(iceSnow.GetFirstConfig().Id, true);
 		}
     }
 }

@@ -70,7 +70,7 @@ namespace ETHotfix
             var (start, end) = category.GetBounds(group);
             // FirstFalse gives the first unclaimed id in [start, end]; a value of 0 or below means
             // the whole group is already claimed.
-            var first = theme.TaskBonusFlag.FirstFalse(end, start);
+            var first = Theme.TaskBonusFlag.FirstFalse(theme, end, start);
             if (first > 0)
             {
                 for (int i = first; i <= end; i++)
@@ -112,7 +112,7 @@ namespace ETHotfix
         protected override void DoExpireTaskGroup(Role role, Theme theme, ThemeTaskConfigCategory category, int group, BonusInfos infos)
         {
             var (start, end) = category.GetBounds(group);
-            var first = theme.TaskBonusFlag.FirstFalse(end, start);
+            var first = Theme.TaskBonusFlag.FirstFalse(theme, end, start);
             if (first > 0)
             {
                 for (int i = first; i <= end; i++)
@@ -158,7 +158,7 @@ namespace ETHotfix
             var category = theme.GetTaskCategory();
             // config is used without a null check, so the task id must exist in the task config.
             var (start, end) = category.GetBounds(config.Group);
-            var first = theme.TaskBonusFlag.FirstFalse(end, start);
+            var first = Theme.TaskBonusFlag.FirstFalse(theme, end, start);
             if (first > 0)
             {
                 for (int i = first; i <= end; i++)
@@ -226,7 +226,7 @@ namespace ETHotfix
         {
             var category = theme.GetTaskCategory();
             var (start, end) = category.GetBounds(0);
-            var first = theme.TaskBonusFlag.FirstFalse(end, start);
+            var first = Theme.TaskBonusFlag.FirstFalse(theme, end, start);
             if (first > 0)
             {
                 var infos = BonusInfos.Create();
@@ -273,7 +273,7 @@ namespace ETHotfix
             var config = theme.GetTaskConfig(task);
             var category = theme.GetTaskCategory();
             var (start, end) = category.GetBounds(config.Group);
-            var first = theme.TaskBonusFlag.FirstFalse(end, start);
+            var first = Theme.TaskBonusFlag.FirstFalse(theme, end, start);
             if (first > 0)
             {
                 for (int i = first; i <= end; i++)

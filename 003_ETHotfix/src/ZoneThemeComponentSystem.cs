@@ -149,6 +149,19 @@ namespace ETHotfix
             return self.Modules.GetValue(type);
         }
 
+        public static T GetModule<T>(this ZoneThemeComponent self, string type) where T : ThemeModule
+        {
+            return self.GetModule(type) as T;
+        }
+
+        /// <summary>
+        /// Rebuilds the zone handlers from ThemesConfig; the modules stay as Awake made them.
+        /// </summary>
+        public static void Load(this ZoneThemeComponent self, bool reload = false)
+        {
+            self.LoadHandlers(reload);
+        }
+
         [Conditional("DEBUG")]
         public static void Debug_Clear(this ZoneThemeComponent self)
         {
@@ -212,7 +225,7 @@ namespace ETHotfix
 
                     if (config == null)
                     {
-                        Log.Error($"{nameof(ZoneThemeComponent)}.{nameof(self.BalanceRank)} of theme {themeId} [{DateMgr.Game.GetTimeDesc(rankDate)}-{DateMgr.Game.GetTimeDesc(time)}] can't find game server {kvp.Key}");
+                        Log.Error($"{nameof(ZoneThemeComponent)}.{nameof(BalanceRank)} of theme {themeId} [{DateMgr.Game.GetTimeDesc(rankDate)}-{DateMgr.Game.GetTimeDesc(time)}] can't find game server {kvp.Key}");
                     }
                     else
                     {
@@ -233,7 +246,7 @@ namespace ETHotfix
 
             if (gameConfig == null)
             {
-                Log.Error($"{nameof(ZoneThemeComponent)}.{nameof(self.BalanceRank)} not find dist({distId}) of theme({themeId})");
+                Log.Error($"{nameof(ZoneThemeComponent)}.{nameof(BalanceRank)} not find dist({distId}) of theme({themeId})");
                 return;
             }
 
