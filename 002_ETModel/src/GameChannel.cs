@@ -31,6 +31,8 @@ namespace ETModel
         KRMall = 13,
 
         QQMall = 14,
+
+        Dian = 15, // 点金; not fixed by any file: the next free value
         
         /// <summary>
         /// Values from 101 to 999 are reserved for custom channels, and these numbers are stored,

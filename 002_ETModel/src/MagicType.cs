@@ -2,6 +2,7 @@ namespace ETModel
 {
     /// <summary>
     /// 魔法类型
+    /// <para>Undo and Free are not fixed by any file: they take the next free values.</para>
     /// </summary>
     public class MagicType
     {
@@ -50,6 +51,13 @@ namespace ETModel
         /// 时装转换
         /// </summary>
         public const int ConvertDress = 8;
+
+        /// <summary>
+        /// Not shown: a reward given with it is left out of the role's reward list.
+        /// </summary>
+        public const int Undo = 9;
+
+        public const int Free = 10;
 
         /// <summary>
         /// 无任何操作的飘字

@@ -82,6 +82,12 @@ namespace ETHotfix
 		ZoneDestinyArenaCup = 55,
 		VoidClash = 56,
 		/// <summary>
+		/// Daily_PVP and Daily_PVP2 are not fixed by any file: they take the next free values.
+		/// The charge buff counts Daily_PVP2 as Daily_PVP.
+		/// </summary>
+		Daily_PVP = 57,
+		Daily_PVP2 = 58,
+		/// <summary>
 		/// Test and display types start at 900, above the gameplay range.
 		/// </summary>
 		Test = 900,

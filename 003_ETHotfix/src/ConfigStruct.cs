@@ -157,6 +157,16 @@ namespace ETHotfix
 		Myth3 = 63,
 		Myth4 = 64,
 		Myth5 = 65,
+		// Pink to UpRedCan are not fixed by any file: they take the next free numbers below Max
+		// (Max separates qualities from card ids). None of them is in CollectionUtil.Qualities, so
+		// the ranking checks (IsQualityGreaterOrEqual and the like) throw for them.
+		Pink = 7,
+		Azure = 8,
+		Anchor = 9,
+		InfernalGold = 10,
+		ShapeGold = 13,
+		ShapePink = 14,
+		UpRedCan = 15,
 		/// <summary>
 		/// Max is one above the highest tier, Myth5 65. It can serve as an exclusive upper bound,
 		/// so it must stay above any tier added later.

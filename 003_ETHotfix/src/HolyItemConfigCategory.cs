@@ -29,7 +29,7 @@ namespace ETHotfix
         /// Raw lookup without clamping the level. It returns (null, null) when no row exists for
         /// that unit and level.
         /// </summary>
-        public (int[], int[]) GetUpgradeItemAndCountForLevel(int unitId, int level)
+        public (int[] items, int[] counts) GetUpgradeItemAndCountForLevel(int unitId, int level)
         {
             HolyItemAttrConfig holyItemAttrConfig;
             bool result = this.m_HolyItemAttrs.TryGetValue(this.Id2AttrKey(unitId, level), out holyItemAttrConfig);

@@ -179,8 +179,8 @@ namespace ETHotfix
         {
             var holyItem = player.GetHolyItem(unitId.ToString());
             // The target level must be higher than the current one.
-            if (level <= holyItem.Level) return (false, HintCode.HolyItem_UnLock);
-            if (holyItem.Level == HolyItemConfigCategory.Instance.GetHolyItemMaxLevelForUnit(holyItem.ID)) return (false, HintCode.HolyItem_MaxLevel);
+            if (level <= holyItem.Level) return (false, ErrorMsg.HolyItem_UnLock);
+            if (holyItem.Level == HolyItemConfigCategory.Instance.GetHolyItemMaxLevelForUnit(holyItem.ID)) return (false, ErrorMsg.HolyItem_MaxLevel);
 
             var dic = new Dictionary<int, int>();
             var dicRoll = new Dictionary<int, int>();
@@ -195,7 +195,7 @@ namespace ETHotfix
                     var count = result.counts[j];
                     // Stock is checked against each level's count alone, not against the running
                     // total in dic.
-                    if (player.Role.GetItemNum(upgradeItem) < count) return (false, HintCode.HolyItem_UpgradeItem_Deficiency);
+                    if (player.Role.GetItemNum(upgradeItem) < count) return (false, ErrorMsg.HolyItem_UpgradeItem_Deficiency);
                     if (dic.ContainsKey(upgradeItem))
                     {
                         dicRoll[upgradeItem] -= count;
@@ -219,7 +219,7 @@ namespace ETHotfix
         {
             var holyItem = player.GetHolyItem(unitId.ToString());
             // A missing holy item, or one at level -1, cannot be rolled back.
-            if ((holyItem?.Level ?? -1) == -1) return HintCode.HolyItem_UnLock;
+            if ((holyItem?.Level ?? -1) == -1) return ErrorMsg.HolyItem_UnLock;
 
             var dic = HolyItemConfigCategory.Instance.GetRollbackHolyReward(holyItem.Level, unitId);
             // The item is removed before the refund and the hero refresh, so those see it as gone.
@@ -279,7 +279,7 @@ namespace ETHotfix
         {
             var quality = ItemConfigCategory.Instance.GetItemQuality(item);
             if (ShapeChipConfigCategory.CheckFullShape(amount, quality))
-                self.HornShapeDraw(item.GetPieceItemId());
+                self.HornShapeDraw(ItemHelper.GetPieceItemId(item));
         }
 
         public static void HornShapeDraw(this Player self, int shape)

@@ -1384,7 +1384,7 @@ namespace ETHotfix
 			var config = ItemConfigCategory.Instance.Get(classId);
 			if (config == null) { role.LogError($"Bad random item({classId}) to add, please check!!!"); return; }
             bool fogWeek = role.IsSlotUnlock((int)UnlockKind.FogWeek);
-            var randomItems = ItemConfigCategory.Instance.GetRandomItems(config, amount, hideCharger: fogWeek);
+            var randomItems = ItemConfigCategory.Instance.GetRandomItems(config, amount, containCharger: !fogWeek);
             if (randomItems != null)
             {
                 foreach (var kv in randomItems)
@@ -1460,7 +1460,7 @@ namespace ETHotfix
 								// generated id.
 								string iid = ETModel.RadixHelper.UID(seed > 0 ? seed : ETModel.IdGenerater.GenerateId());
 								ens = role.Emblems.New(iid, new DData("ClassId", classId, "num", 1)) as EmblemEns;
-								ens.Generate(attrTier: 0, forceGenerate: false);
+								ens.Generate(0, false);
 								break;
 							}
 							case EmblemType.Mark:
@@ -3214,7 +3214,7 @@ namespace ETHotfix
 				return;
 
 			// 点金不做
-			if (VER.Channel == (int)Channel.Dian)
+			if (VER.Channel == (int)GameChannel.Dian)
 				return;
 
 			var buffs = self.Daily.ChargeBuff2Data;

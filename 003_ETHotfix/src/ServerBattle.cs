@@ -12,6 +12,11 @@ namespace ETHotfix
 	[JsonBinary(102)]
 	public class BattleResult : AJsonBinary<BattleResult>
 	{
+		/// <summary>
+		/// The action type a won diamond adventure node logs; not fixed by any file.
+		/// </summary>
+		public const int Win = 1;
+
 		public int WinScore;
 		public int LoseScore;
 		public bool IsWin;

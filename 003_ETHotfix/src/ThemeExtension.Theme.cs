@@ -83,9 +83,9 @@ namespace ETHotfix
                                     // parameter, and the unit is then read back by that id. Level
                                     // is only applied when the unit really is of the event-hero
                                     // shop type.
-                                    self.Domain.AddSpecialUnit(ref iid, id, 1, "新英雄活动", 商城类型.活动英雄, 1, prepare.Quality);
+                                    self.Domain.AddSpecialUnit(ref iid, id, 1, "新英雄活动", (int)UnitEnsType.ThemeHero, 1, prepare.Quality);
                                     var u = self.Domain.GetUnit(iid);
-                                    if (u != null && u.Type == 商城类型.活动英雄)
+                                    if (u != null && u.Type == (int)UnitEnsType.ThemeHero)
                                     {
                                         u.Level = prepare.Level;
                                     }

@@ -1,0 +1,8 @@
+namespace ETModel
+{
+    public enum YesOrNo
+    {
+        No = 0,
+        Yes = 1,
+    }
+}
