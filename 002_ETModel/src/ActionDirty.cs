@@ -7,5 +7,7 @@ namespace ETModel
 	public static class ActionDirty
 	{
 		public const int SerProfileMailD = 11;
+		// The flag the role's dirty actions read to post the zone hero power rank.
+		public const int Total = 2;
 	}
 }

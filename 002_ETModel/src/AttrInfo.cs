@@ -34,6 +34,14 @@ namespace ETModel
             return info;
         }
 
+        /// <summary>
+        /// An unpooled copy, as New makes.
+        /// </summary>
+        public AttrInfo Clone()
+        {
+            return New(Attr, Value, Item);
+        }
+
         public override void Dispose()
         {
             Attr = null;

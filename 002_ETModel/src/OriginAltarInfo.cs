@@ -64,7 +64,7 @@ namespace ETModel
         /// A key not yet stored reads as inactive.
         /// </summary>
         public bool IsNodeActive(int key) { return s_NodeFlag.Check(this, key); }
-        public void SetNode(int key, bool state) { s_NodeFlag.Set(this, key, state); }
+        public void SetNode(int key, bool state = true) { s_NodeFlag.Set(this, key, state); }
 
     }
 

@@ -146,7 +146,7 @@ namespace ETHotfix
         private static void AddCacheUnit(this CacheUnits self, UnitEns unit)
         {
             // Dictionary.Add throws on a duplicate IID, so callers check the cache first.
-            self.Caches.Add(unit.IID, unit.Create());
+            self.Caches.Add(unit.IID, HeroDataExtensions.Create(unit));
             self.Caches[unit.IID].Refresh();
             self.Domain.CultivateData.UpdateGroupsToHero(self.Caches[unit.IID].Attr);
         }

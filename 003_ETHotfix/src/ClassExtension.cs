@@ -110,7 +110,7 @@ namespace ETHotfix
             if (!cfg.Begin && !self.CheckNodeCondition(map, key))
                 return "OriginAltar_FrontLock";
 
-            if (!self.Domain.CheckCost((int)eRoleProfitIds.OriginAltarIron, cfg.CostNum))
+            if (!self.Domain.CheckCost(CurrencyType.PictureScore, cfg.CostNum))
                 return "NotEnough_Item";
 
             return null;
@@ -135,7 +135,7 @@ namespace ETHotfix
             if (cfg == null)
                 return "OriginAltar_EmptyNode";
 
-            if (!self.Domain.CheckCost((int)eRoleProfitIds.OriginAltarIron, cost))
+            if (!self.Domain.CheckCost(CurrencyType.PictureScore, cost))
                 return "NotEnough_Item";
 
             return null;
@@ -336,7 +336,7 @@ namespace ETHotfix
                 if (classId >= 80001)
                 {
                     PlayerCultivateDataExtensions.RefreshPlayerImageAttr(self.Domain.CultivateData);
-                    self.Domain.AddExtraMessage(eRoleExtraMessageKind.RefreshAttrBonus, (int)eAttrBonusType.RaceTowerDice);
+                    self.Domain.AddExtraMessage(ExtMSGID.RefreshAttrBonus, (int)eAttrBonusType.RaceTowerDice);
                 }
                     
             }
@@ -566,7 +566,7 @@ namespace ETHotfix
 
         static void RefreshFigureItem(this PlayerProfile self, int type)
         {
-            self.Domain.AddExtraMessage(eRoleExtraMessageKind.RefreshFigureItem, type);
+            self.Domain.AddExtraMessage(ExtMSGID.RefreshFigureItem, type);
         }
     }
     public static class ProfitDataExtension
@@ -746,7 +746,7 @@ namespace ETHotfix
 
         public static void SetRaceBattleNum(this PlayerProfile self)
         {
-            if (!self.Domain.IsUnlock(OpenFunctionConfigCategory.RaceTower))
+            if (!self.Domain.IsUnlock(UnlockKind.RaceTower))
                 return;
 
             // Keyed on the start of the day, so the grant runs at most once per day.

@@ -1381,5 +1381,11 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
+		// Not fixed by any file: the unit types a new role is given take the next free values.
+		Player = 7,
+		Partner = 8,
+		HeroPartner = 9,
+		HeroActor = 10,
+		HeroAssist = 11,
 }
 }

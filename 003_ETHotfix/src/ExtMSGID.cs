@@ -69,6 +69,8 @@ namespace ETHotfix
         public const int RefreshThemeBossServerDamage = 91;
         public const int RefreshThemeBlindBox = 92;
         public const int RefreshGainGold = 93;
+        // Not fixed by any file: the next id past the last one.
+        public const int RefreshAttrBonus = 94;
 
         /// <summary>
         /// Nothing in this class ever adds entries, so GetName falls back to the numeric id unless

@@ -35,7 +35,7 @@ namespace ETHotfix
             var cfg = UnitConfigCategory.Instance.Get(self.Unit.UnitId);
             var isClose = self.Unit.Config().IsClose;
 
-            self.Groups.Refresh(AttrGroupId.Char, (group) =>
+            self.Groups.Refresh(AttributeType.Unit, (group) =>
                 {
                     self.SetEnsureGroupAttr(group, "Hp", cfg.Hp);
                     self.SetEnsureGroupAttr(group, "Atn", cfg.Atn);
@@ -138,7 +138,7 @@ namespace ETHotfix
         private static void SetConfigAttr(this HeroData self, string type)
         {
             var value = self.GetConfigAttr(type);
-            self.Groups.SetGroupValue(AttrGroupId.Char, type, value, true);
+            self.Groups.SetGroupValue(AttributeType.Unit, type, value, true);
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace ETHotfix
 
                     // A single trial tower battle builds its team from the full trial team, the
                     // player's current wave and Shape stored in OtherData.
-                    self.Team = tempTeam.GetTrialTowerSingleTeamDb( self.OtherData.QueryInt("PvpMyWave"),self.OtherData.QueryInt("Shape"));
+                    self.Team = TrialTowerExtension.GetTrialTowerSingleTeamDb(tempTeam, self.OtherData.QueryInt("PvpMyWave"),self.OtherData.QueryInt("Shape"));
                     await self.ProcessTrialTowerBattle(TeamType.TrialTowerSingle, battleType, scale, isForceFinish);
                     break;
                 case BattleType.TrialTowerAll:
@@ -359,7 +359,7 @@ namespace ETHotfix
             hookBattle.ProcessFinishBattle(totalLevel, isWin);
 
             //添加挂机离线显示
-            role.Player.AddExtraMessage(IPCDataCodeType.HeartBeat_Info_ExtraMessage, BattleType.Normal);
+            role.Player.AddExtraMessage(ExtMSGID.RefreshHookBattle, BattleType.Normal);
             
             role.Player.RemoveBattle(BattleType.Normal);
         }
@@ -375,7 +375,7 @@ namespace ETHotfix
             hookBattle.ProcessFinishBattle(role.Profile.TowerLevel, isWin);
             
             //添加挂机离线显示
-            role.Player.AddExtraMessage(IPCDataCodeType.HeartBeat_Info_ExtraMessage, BattleType.Tower);
+            role.Player.AddExtraMessage(ExtMSGID.RefreshHookBattle, BattleType.Tower);
             
             role.Player.RemoveBattle(BattleType.Tower);
         }
@@ -395,7 +395,7 @@ namespace ETHotfix
             // The finish level uses the same packing as Level: race * 10000 + raceLevel.
             hookBattle.ProcessFinishBattle(race * 10000 + raceLevel, isWin);
 
-            role.Player.AddExtraMessage(IPCDataCodeType.HeartBeat_Info_ExtraMessage, BattleType.RaceTower);
+            role.Player.AddExtraMessage(ExtMSGID.RefreshHookBattle, BattleType.RaceTower);
             
             role.Player.RemoveBattle(BattleType.RaceTower);
         }
@@ -520,7 +520,7 @@ namespace ETHotfix
             DData bonusData = (await CMD_TRIAL_TOWER_BALANCE_GAME.BalanceBattle(role.Player, isWin, type, PvpEnmeyWave,  level))?.QueryData("bonus");
             hookBattle.ProcessFinishBattle(level, isWin,trialTower,bonusData);
                        
-            role.Player.AddExtraMessage(IPCDataCodeType.HeartBeat_Info_ExtraMessage, type);
+            role.Player.AddExtraMessage(ExtMSGID.RefreshHookBattle, type);
             
             role.Player.RemoveBattle(type);
         }

@@ -266,7 +266,7 @@ namespace ETHotfix
 
 		public static void Apply(this Legion self, Role role)
 		{
-			DData data = role.Figure.GetDData().BuildMemberProfile(1);
+			DData data = LegionSystem.BuildMemberProfile(role.Figure.GetDData(), 1);
 			data.Set("ti", DateMgr.Game.Now);
 			self.Applicants.New(role.Guid, data);
 			TA.LogLegionApply(role, self);
@@ -665,12 +665,12 @@ namespace ETHotfix
 
 		public static void Save(this Legion self)
 		{
-			self.SaveAsync().Coroutine(); //不关心成功与否?
+			self.FlushAsync().Coroutine(); //不关心成功与否?
 		}
 
 		public static void SyncToRemote(this Legion self, bool syncToReplica = true)
 		{
-			// A master pushes its full replica export (7204) to every other dist. A replica
+			// A master pushes its changed parts (7204) to every other dist. A replica
 			// instead sends its changes to the master (7206). Local members are updated in both
 			// cases.
 			if (syncToReplica && self.IsMaster)
@@ -679,7 +679,7 @@ namespace ETHotfix
 				HashSet<int> dists = self.Members.OtherDists;
 				if (dists.Count > 0)
 				{
-					DData sync = self.ExportToReplica(fix:true);
+					DData sync = self.ExportToReplica(onlyDirty: true);
 					if (sync != null)
 					{
 						self.PostZoneDists(dists, 7204, new DData("legion", self.Guid, "data", sync));

@@ -98,9 +98,9 @@ namespace ETHotfix
         /// </summary>
         public static void UpdateDaily(this LodeContainer self)
         {
-            foreach (var v in self.Values)
+            foreach (LodeEns v in self.Values)
             {
-                v.Cast<LodeEns>().OnDaily();
+                v.OnDaily();
             }
         }
 
@@ -112,9 +112,9 @@ namespace ETHotfix
         /// <param name="exclude">排除检查的矿id</param>
         public static bool CheckHeroLock(this LodeContainer self, long iid, int exclude)
         {
-            foreach (var entryUnit in self.Values)
+            foreach (LodeEns entryUnit in self.Values)
             {
-                var entry = entryUnit.Cast<LodeEns>();
+                var entry = entryUnit;
                 if (entry.LockHeros == null)
                     continue;
                 // A hero locked in the excluded mine does not count, so it can stay in the mine it
@@ -133,9 +133,9 @@ namespace ETHotfix
         /// <param name="iid"></param>
         public static bool CheckHeroSettle(this LodeContainer self, long iid)
         {
-            foreach (var v in self.Values)
+            foreach (LodeEns v in self.Values)
             {
-                if (v.Cast<LodeEns>().IsEntryHero(iid))
+                if (v.IsEntryHero(iid))
                     return true;
             }
             return false;
@@ -149,10 +149,10 @@ namespace ETHotfix
         /// <returns></returns>
         public static LodeEns GetHeroInLodeEns(this LodeContainer self, long iid)
         {
-            foreach (var v in self.Values)
+            foreach (LodeEns v in self.Values)
             {
-                if (v.Cast<LodeEns>().IsEntryHero(iid))
-                    return v.Cast<LodeEns>();
+                if (v.IsEntryHero(iid))
+                    return v;
             }
             return null;
         }
@@ -166,13 +166,13 @@ namespace ETHotfix
         public static List<UnitEns> GetleaveUnusedUnits(this LodeContainer self, int excludeId, long[] excludeHeros)
         {
             var allUnits = new List<UnitEns>();
-            foreach (var v in self.Domain.UnitContainer.Values)
-                if (v.Cast<UnitEns>().IsHero())
-                    allUnits.Add(v.Cast<UnitEns>());
+            foreach (UnitEns v in self.Domain.UnitContainer.Values)
+                if (v.IsHero())
+                    allUnits.Add(v);
 
-            foreach (var entryUnit in self.Values)
+            foreach (LodeEns entryUnit in self.Values)
             {
-                var entry = entryUnit.Cast<LodeEns>();
+                var entry = entryUnit;
                 // 剔除正在使用的英雄(其他矿脉中)
                 if (entry.EntryHero != null && entry.EntryHero.Length != 0 && entry.ID != excludeId)
                 {
@@ -230,9 +230,9 @@ namespace ETHotfix
         public static bool CanFreeReceive(this LodeContainer self)
         {
             int freeCount = 0;
-            foreach (var v in self.Values)
+            foreach (LodeEns v in self.Values)
             {
-                freeCount += v.Cast<LodeEns>().GetFreeCount();
+                freeCount += v.GetFreeCount();
             }
             return freeCount > 0;
         }

@@ -202,7 +202,7 @@ namespace ETHotfix
         /// <returns></returns>
         public static int GetCfgMaxPayCount(this LodeEns self)
         {
-            return self.GetConfig().Pay + AdventureConfigCategory.Instance.GetFinalAttr(EAdventureEffect.LodePayCount.ToString());
+            return self.GetConfig().Pay + AdventureConfigCategory.Instance.GetFinalAttr(ProfitKey.LodePayCount.ToString());
         }
 
         /// <summary>

@@ -108,7 +108,7 @@ namespace ETHotfix
         {
             // Returns null when the battle may start, or an error response. The checks run in a
             // fixed order, so the first failing one sets the error code.
-            if (!player.IsUnlock(UnlockType.RaceTower))
+            if (!player.IsUnlock(UnlockKind.RaceTower))
             {
                 return ResponseUtil.CommonError("Unlock_Function");
             }

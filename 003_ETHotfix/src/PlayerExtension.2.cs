@@ -1106,10 +1106,10 @@ namespace ETHotfix
                         {
                             switch (config.NeedItem)
                             {
-                                case AwardType.Gold:
+                                case CurrencyType.Gold:
                                     self.UseGold(config.NeedItemValue, "组件");
                                     break;
-                                case AwardType.Diamond:
+                                case CurrencyType.Diamond:
                                     self.UseDiamond(config.NeedItemValue, "组件");
                                     break;
                                 default:

@@ -71,7 +71,7 @@ namespace ETHotfix
                 if (!isUnlock) break; // 配置已经按照解锁值从小到大排序的, 如果该值满足, 则后续值肯定也满足
                 // SetRecord returning true marks the first time this mail id is recorded, so each
                 // mail is posted at most once per player.
-                if (self.SetRecord(RecordType.UnlockMail, item.Id))
+                if (self.SetRecord(RecordType.UnlockMail, item.Id, true))
                 {
                     MailComponentSystem.Post(Mail.Personal.Import(item.Export()), self.Guid);
                 }

@@ -211,7 +211,7 @@ namespace ETHotfix
 			if (takeOffEquip)
 			{
 				var iids = unit.GetEquipIIDs();
-				for (int i = 0; i < iids.Length; i++)
+				for (int i = 0; i < iids.Count; i++)
 				{
 					var iid = iids[i];
 					var equip = self.GetHeroEquip(iid);

@@ -366,7 +366,7 @@ namespace ETHotfix
                 if (unlockKind == 117)
                 {
                     // 同步配置到当前角色
-                    List<HomeGuardHeroConfig> HomeGuardHerolist = HomeGuardHeroConfigCategory.Instance.Values;
+                    ICollection<HomeGuardHeroConfig> HomeGuardHerolist = HomeGuardHeroConfigCategory.Instance.Values;
                     foreach (HomeGuardHeroConfig homeGuardHero in HomeGuardHerolist)
                     {
                         if (!homeGuardHero.IsStar)
@@ -401,7 +401,7 @@ namespace ETHotfix
                     self.TrialTowerInfo.SingleLevel = 100;
                     if (!self.Role.ExistTeam(TeamType.TrialTower))
                     {
-                        self.Role.Teams.Create(TeamType.TrialTower, false);
+                        self.Role.Teams.Create(TeamConfig.GetTeam(TeamType.TrialTower), false);
                     }
                 }
 
@@ -417,7 +417,7 @@ namespace ETHotfix
                     // example, start 0 and now 50000 give 43200.
                     diceMapInfo.BalanceTime = DateMgr.Game.Now >= nextTime ? nextTime : time;
                     
-                    self.DiceMapNodeContainer.ResetLevelUp(diceMapInfo.Level);
+                    self.DiceMapNodeContainer.ResetLevelUp(diceMapInfo.Level, self.DiceMapNodeContainer.GuardenNum());
                     Api.Zone.PostDefaultZone(16002, new DData("player", self.Guid, "score", self.DiceMapInfo.Level));
                 }
 

@@ -594,7 +594,7 @@ namespace ETHotfix
                 var iid = slotInfo.QueryLong("IID");
                 var unit = self.GetUnit(iid);
 
-                if (unit != null && unit.Type == (int)UnitType.MazeRook)
+                if (unit != null && unit.Type == (int)UnitEnsType.Maze)
                 {
                     int qtemplate = 1;
                     // There are four equip ids, filled in the order of EquipQulity and taken as

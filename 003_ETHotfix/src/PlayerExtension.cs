@@ -199,7 +199,7 @@ namespace ETHotfix
                         self.GiveBonus(1002, config.Diamond, "堡垒升级", 1);
                     }
                 }
-                GiftPackComponentSystem.TryPush(SingleComponent<GiftPackComponent>.Instance, self.Role, (int)GiftPackComponent.GiftPackExceptionType.PlayerLvUP, i + 1);
+                GiftPackComponentSystem.TryPush(SingleComponent<GiftPackComponent>.Instance, self.Role, GiftPacksConfig.Level, i + 1);
             }
             self.Lodes.TryUnlockLode();
 
@@ -797,7 +797,7 @@ namespace ETHotfix
                             unit = self.DrawWishCard(drawType, exDrawType, times, logId, quality, quality2num, id2quality, random);
                         }
                         if (unit == 0) {
-                            unit = SingleComponent<DrawHelper>.Instance.Select(self.Player, qualityPool[quality], select, dropWeights, exDrawType, random, excludeExDraw: param.ExtProps);
+                            unit = SingleComponent<DrawHelper>.Instance.Select(self.Player, qualityPool[quality], select, dropWeights, exDrawType, random, extProps: param.ExtProps);
                         }
                         if (unit == 0) {
                             Log.Error($"***{drawType}没有{(Quality)quality}卡池***");
@@ -807,7 +807,7 @@ namespace ETHotfix
                     if (unit == 0) {
                         unit = self.DrawWishCard(drawType, exDrawType, times, logId, quality, quality2num, id2quality, random);
                         if (unit == 0) {
-                            unit = SingleComponent<DrawHelper>.Instance.Select(self.Player, qualityPool[quality], select, dropWeights, exDrawType, random, excludeExDraw: null);
+                            unit = SingleComponent<DrawHelper>.Instance.Select(self.Player, qualityPool[quality], select, dropWeights, exDrawType, random, extProps: null);
                         }
                     }
 
@@ -872,9 +872,9 @@ namespace ETHotfix
 #endif
             }
 
-            select.Release();
-            id2quality.Release();
-            quality2num.Release();
+            Pools.Release(select);
+            Pools.Release(id2quality);
+            Pools.Release(quality2num);
 
             if (drawType != DrawType.Score) {
                 self.Player.AddGlobalAttrRecord(GlobalAttrRequire.DrawUnit, times);

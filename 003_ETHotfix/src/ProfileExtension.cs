@@ -29,7 +29,7 @@ namespace ETHotfix
         /// </summary>
         public static void TrySetMaxHeroPower(this Role self, UnitEns unit)
         {
-            if (unit.Type != UnitType.Unit)
+            if (unit.Type != (int)UnitEnsType.None)
             {
                 return;
             }
@@ -58,7 +58,7 @@ namespace ETHotfix
             {
                 profile.RankZoneHeroPower = act;
                 self.Figure.ZoneHero = unitId;
-                self.SetActionDirty(DirtyType.Total);
+                self.SetActionDirty(ActionDirty.Total);
             }
         }
 	}

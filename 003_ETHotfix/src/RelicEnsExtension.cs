@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using ETModel;
-using ETHotfix.Protocol;
 
 namespace ETHotfix
 {

@@ -113,7 +113,7 @@ namespace ETHotfix
             foreach (KeyValuePair<long, PowerData> keyValuePair in self.HeroPowers)
             {
                 HeroData hero = self.Team.Domain.CacheUnits.GetHero(keyValuePair.Key);
-                (hero.Attr as CharacterAttr).Print(hero.Unit.UnitId);
+                (hero.Attr as CharacterAttr).Print(hero.Unit.UnitId, hero.Unit.IID);
                 sb.AppendLine($"[{hero.Unit.Config().Name}]战斗力：【{hero.Power.Value}】");
             }
 

@@ -297,7 +297,7 @@ namespace ETHotfix
                     ulong v = 0;
                     // Only quality occupies the sort key (10 bits at position 0), so order among
                     // equal qualities depends on SortQ.
-                    SortHelper.SetSortValueBits(ref v, inx: 0, n: 10, UnitQualityConfigCategory.Instance.GetQualityNo(unit.Quality));
+                    SortHelper.SetSortValueBits(ref v, offset: 0, bits: 10, UnitQualityConfigCategory.Instance.GetQualityNo(unit.Quality));
                     
                     return v;
                 });
@@ -578,7 +578,7 @@ namespace ETHotfix
             units.SortQ((e) =>
             {
                 ulong v = 0;
-                SortHelper.SetSortValueBits(ref v, inx: 0, n: 20, e);
+                SortHelper.SetSortValueBits(ref v, offset: 0, bits: 20, e);
 
                 return v;
             }, true);
@@ -611,7 +611,7 @@ namespace ETHotfix
             units.SortQ((quality) =>
             {
                 ulong v = 0;
-                SortHelper.SetSortValueBits(ref v, inx: 0, n: 10, SingleComponent<CollectionUtil>.Instance.GetQualityNo(quality));
+                SortHelper.SetSortValueBits(ref v, offset: 0, bits: 10, SingleComponent<CollectionUtil>.Instance.GetQualityNo(quality));
 
                 return v;
             }, true);
@@ -649,7 +649,7 @@ namespace ETHotfix
             units.SortQ((e) =>
             {
                 ulong v = 0;
-                SortHelper.SetSortValueBits(ref v, inx: 0, n: 20, e);
+                SortHelper.SetSortValueBits(ref v, offset: 0, bits: 20, e);
 
                 return v;
             }, true);
@@ -693,7 +693,7 @@ namespace ETHotfix
                 lists.SortQ((e) =>
                 {
                     ulong v = 0;
-                    SortHelper.SetSortValueBits(ref v, inx: 0, n: 10, SingleComponent<CollectionUtil>.Instance.GetQualityNo(e.Quality));
+                    SortHelper.SetSortValueBits(ref v, offset: 0, bits: 10, SingleComponent<CollectionUtil>.Instance.GetQualityNo(e.Quality));
                     return v;
                 }, true);
                 

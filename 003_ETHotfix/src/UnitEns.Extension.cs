@@ -557,7 +557,7 @@ namespace ETHotfix
 					// Units rated S or above show the real resonance level and step; lower units
 					// have the level capped at the maximum for their current quality and the step
 					// set to 0. Example: resonance level 120 with a quality cap of 80 shows 80.
-					if (self.Config().GetUnitQuality() >= UnitQuality.S)
+					if (self.Config().GetUnitQuality() >= UnitQuality.Orange)
 					{
 						showLv = level;
 						showResStep = resStep;
@@ -613,7 +613,7 @@ namespace ETHotfix
 					int level = self.Domain.ResonanceInfo.UnitLevel;
 
 					int showLv = 0;
-					if (self.Config().GetUnitQuality() >= UnitQuality.S)
+					if (self.Config().GetUnitQuality() >= UnitQuality.Orange)
 					{
 						showLv = level;
 					}
