@@ -60,6 +60,14 @@ namespace ETModel
 			dict[key] = GetValue(dict, key) + value;
 		}
 
+		/// <summary>
+		/// Scales the value under key by factor (EquipHelper multiplies flat attributes by the star and awake bonus).
+		/// </summary>
+		public static void PlusValue<K>(this Dictionary<K, Fix64> dict, K key, Fix64 factor)
+		{
+			dict[key] = GetValue(dict, key) * factor;
+		}
+
 		public static V GetValue<K, V>(this Dictionary<K, V> dict, K key)
 		{
 			return dict.TryGetValue(key, out V value) ? value : default;

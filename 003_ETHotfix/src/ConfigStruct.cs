@@ -1233,7 +1233,8 @@ namespace ETHotfix
 	/// <summary>
 	/// Unlike Quality, these tiers are contiguous from 0 to 5, and OrangeSS and OrangeSSS take the
 	/// next plain numbers rather than a *10 encoding. Values cannot be cast directly to Quality
-	/// beyond 3.
+	/// beyond 3. PurpleSS and PurpleSSS, which HornHelper compares against, have no value in any
+	/// file; they take the next free numbers.
 	/// </summary>
 	public enum UnitQuality {
 		Green = 0,
@@ -1242,6 +1243,8 @@ namespace ETHotfix
 		Orange = 3,
 		OrangeSS = 4,
 		OrangeSSS = 5,
+		PurpleSS = 6,
+		PurpleSSS = 7,
 }
 	/// <summary>
 	/// Hero races fill 1 to 6, and MaxHero 7 sits just past them, so a range check like race &gt;

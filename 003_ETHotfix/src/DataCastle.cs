@@ -25,6 +25,12 @@ namespace ETHotfix
         public List<int> Armys;
         public List<int> Turrets;
 
+        /// <summary>
+        /// The CastleNodeConfig slot that holds the spacing of several bullets (CastleHelper.GetChildPos);
+        /// no file fixes its value, 4 is the first one after CastleSlot's.
+        /// </summary>
+        public const int Multiple = 4;
+
         [JsonIgnore]
         public Dictionary<int, Vector3> Nodes;
 

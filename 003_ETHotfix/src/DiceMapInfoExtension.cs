@@ -29,7 +29,7 @@ namespace ETHotfix
             if (currNum < config.MaxCount)
             {
                 int count = (int)((balanceTime - self.BalanceTime) / 43200 * config.DiceCount);
-                self.Domain.GiveBonus(1139, Math.Min(count, config.MaxCount - currNum), reason: "骰子每日刷新");
+                self.Domain.GiveBonus(1139, Math.Min(count, config.MaxCount - currNum), "骰子每日刷新");
             }
             self.BalanceTime = balanceTime;
         }

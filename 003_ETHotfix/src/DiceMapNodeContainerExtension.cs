@@ -193,7 +193,7 @@ namespace ETHotfix
         }
 
         //生成看门人
-        public static List<long> CreateGuarden(this DiceMapNodeContainer self, int num, bool add = true)
+        public static List<long> CreateGuarden(this DiceMapNodeContainer self, int num = 1, bool add = true)
         {
             List<long> newGuardens = new List<long>();
 

@@ -1229,7 +1229,7 @@ namespace ETHotfix
         public void DoDebug_SoulStone(int times, int itemId)
         {
             var itemConfig = ItemConfigCategory.Instance.Get(itemId);
-            if (itemConfig == null || itemConfig.ItemType != ItemConfigType.RoleSoulStone)
+            if (itemConfig == null || itemConfig.ItemType != ItemType.SoulStone)
             {
                 Log.Error($"调试了错误的物品ID: {itemId}");
                 return;
@@ -1366,20 +1366,20 @@ namespace ETHotfix
             Log.Warning($"{times}次 [{itemId}] 招募结果:");
             foreach (var kv in dict)
             {
-                string quality = $"{GetQalityTip((Quality) kv.Key)}共{kv.Value}次，几率为：{100f * kv.Value / num}%";
+                string qualityTip = $"{GetQalityTip((Quality) kv.Key)}共{kv.Value}次，几率为：{100f * kv.Value / num}%";
                 if (kv.Key < 66 && kv.Key.IsQualityGreaterOrEqual(Quality.Orange))
                 {
-                    quality += "\t";
+                    qualityTip += "\t";
                     foreach (ExDrawType type in Enum.GetValues((typeof(ExDrawType))))
                     {
                         if (exDict.ContainsKey(type))
                         {
                             var exTips = exDict[type];
-                            quality += $"{GetExtDrawTypeTip(type)}:{exTips}次|{100f*exTips/kv.Value}%  ";
+                            qualityTip += $"{GetExtDrawTypeTip(type)}:{exTips}次|{100f*exTips/kv.Value}%  ";
                         }
                     }
                 }
-                Log.Warning(quality);
+                Log.Warning(qualityTip);
             }
         }
 

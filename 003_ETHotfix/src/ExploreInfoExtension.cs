@@ -35,7 +35,7 @@ namespace ETHotfix
         /// </summary>
         public static bool ExploreBalance(this Role self, bool force = true)
         {
-            if (!self.IsUnlock((int)UnlockIndex.Explore))
+            if (!self.IsUnlock((int)UnlockKind.Explore))
             {
                 return false;
             }

@@ -118,7 +118,7 @@ namespace ETHotfix
             self.BaitBuyCount = 0;
             self.FreeBait = 0;
             self.BalanceValue = 0;
-            if (!self.Domain.IsUnlock((int)UnlockIndex.Fishing))
+            if (!self.Domain.IsUnlock((int)UnlockKind.Fishing))
             {
                 return;
             }

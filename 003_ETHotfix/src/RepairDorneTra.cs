@@ -182,7 +182,7 @@ namespace ETHotfix
                             {
                                 rr.Star = 0;
                                 rr.IsActive = false;
-                                rr.AfterEnsRefresh(null, true);
+                                HeroSpiritEns.AfterEnsRefresh(rr, null, true);
                             }
                             else
                             {

@@ -407,7 +407,7 @@ namespace ETHotfix
         /// Builds a sort key with the slot number in bits 0–19, plus flags for army at bit 20 and
         /// castle at bit 21. The slot must fit in 20 bits.
         /// </summary>
-        public static ulong SortSlot(DData data)
+        public static ulong SortSlot(this DData data)
         {
             ulong result = 0;
 

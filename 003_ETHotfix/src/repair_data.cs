@@ -440,7 +440,7 @@ namespace ETHotfix
                             // star.
                             ens.IsActive = true;
                             ens.Star = heroSpiritConfig.Star;
-                            ens.AfterEnsRefresh(null, true);
+                            HeroSpiritEns.AfterEnsRefresh(ens, null, true);
                         }
 
                         player.Role.CultivateData.RefreshHeroSpirit();
