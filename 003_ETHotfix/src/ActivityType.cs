@@ -8,5 +8,9 @@ namespace ETHotfix
 		public const int Maze = 1;
 		public const int DailySign = 2;
 		public const int Punish = 3;
+		/// <summary>
+		/// The feature card activity: PlayerExtension asks for activity 9 before it reads a feature card.
+		/// </summary>
+		public const int FeatureCard = 9;
 	}
 }

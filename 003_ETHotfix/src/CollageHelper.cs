@@ -26,7 +26,7 @@ namespace ETHotfix
 			if (!isReview) return false;
 			var item = ItemConfigCategory.Instance.Get(id);
 			if (item == null) return false;
-			if (item.ItemType == ItemType.Chip && item.ChildType == (int) ChipCateGory.Artifact)
+			if (item.ItemType == ItemType.Chip && item.ChildType == (int) ChipType.ArtifactChip)
 			{
 				id = ItemHelper.GetPieceItemId(id);
 				item = ItemConfigCategory.Instance.Get(id);
@@ -339,7 +339,7 @@ namespace ETHotfix
 		public async ETTask<DData> CMD_COLLECTION_CHANGEPOOL(Player player, DData args)
 		{
 			var canFree = !player.HasRecord(PlayerRecord.SwitchCollection);
-			var act = player.Role.GetActivity(ActivityKind.FeatureCard);
+			var act = player.Role.GetActivity(ActivityType.FeatureCard);
 			if(act != null && act.IsOpening()) {
 				var config = FeatureCardConfigCategory.Instance.Get(FeatureCardKind.Artifact);
 				if (player.Role.IsInFeatureCard(config.DeadLine, DateMgr.Game.Now)) canFree = true;

@@ -59,7 +59,7 @@ namespace ETHotfix
         }
         
 
-        public static void AddStar(this CollectionEns self, int star)
+        public static void AddStar(this CollectionEns self, int star = 1)
         {
             // The record gets this artifact's new star total, not the amount added.
             self.Star += star;

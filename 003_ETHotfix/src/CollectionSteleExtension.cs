@@ -73,7 +73,7 @@ namespace ETHotfix
             return self.IsNodeActive(key);
         }
 
-        public static int GetMap(int key) => key / 10000;
+        public static int GetMap(this int key) => key / 10000;
         public static int GetX(int key) => key % 10000 / 100;
         public static int GetY(int key) => key % 100;
         /// <summary>

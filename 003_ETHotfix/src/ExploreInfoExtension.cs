@@ -163,7 +163,7 @@ namespace ETHotfix
             // The full reward set is still given here. The mail above is sent in addition to it,
             // not in place of it.
             GiveBonus(self, info.Rewards, "探索");
-            self.AddDailyTaskProg(TaskTypes.ExploreBonus, 1);
+            self.AddDailyTaskProg(TaskPoolConfig.DailyExploreBonus, 1);
             self.AddRecord(DataRecordType.ExploreTimes, 1);
 
             // Read before ExploreClear resets BalanceValue to zero.
@@ -253,7 +253,7 @@ namespace ETHotfix
         /// <param name="bypast">是否补网探索</param>
         public static void OnExploreQuick(this Role self, int chapter, int level, int time, bool bypast)
         {
-            self.AddDailyTaskProg(TaskTypes.ExploreQuick, 1);
+            self.AddDailyTaskProg(TaskPoolConfig.DailyExploreQuick, 1);
             self.AddTaskRecord(DataRecordType.ExploreQuick, 1);
             self.AddThemeProg(WelfareTypes.ExploreQuickTimes, 1); ;
             self.AddThemeProg(WelfareTypes.AheadExploreTimes, 1); ;
@@ -430,7 +430,7 @@ namespace ETHotfix
                     {
                         int num = amount;
                         var config1 = ItemConfigCategory.Instance.Get(config.Item);
-                        var randItems = ItemConfigCategory.Instance.GetRandomItems(config1, num, forSlotOnly: true);
+                        var randItems = ItemConfigCategory.Instance.GetRandomItems(config1, num, containCharger: true);
                         foreach (var k in randItems)
                         {
                             rewards.Add(k.Key, k.Value, magicType);
@@ -441,7 +441,7 @@ namespace ETHotfix
                     {
                         // Each unit may turn into a blue stardust. Converted units are taken off
                         // the green amount, so the total stays the same.
-                        int stardusts = SelectTimes(self.GetProfit(PlayerProfile.ExploreGreenStardustToBlue), amount);
+                        int stardusts = SelectTimes(self.GetProfit(ProfitKey.ExploreGreenStardustToBlue), amount);
                         if (stardusts > 0)
                         {
                             amount -= stardusts;
@@ -537,7 +537,7 @@ namespace ETHotfix
             //礦石随机掉落
             if (CompareUtil.Is(itemConf.ItemType, ItemType.Tile))
             {
-                var randItems = ItemConfigCategory.Instance.GetRandomItems(itemConf, amount, forSlotOnly: true);
+                var randItems = ItemConfigCategory.Instance.GetRandomItems(itemConf, amount, containCharger: true);
                 foreach (var k in randItems)
                 {
                     rewards.Add(k.Key, k.Value, magicType);
@@ -549,7 +549,7 @@ namespace ETHotfix
                 // Chip drops are limited to slot-only items until the third board slot is
                 // unlocked.
                 bool index = role.IsSlotUnlock(BoardSlotIndex.Third);
-                var randItems = ItemConfigCategory.Instance.GetRandomItems(itemConf, amount, forSlotOnly: index);
+                var randItems = ItemConfigCategory.Instance.GetRandomItems(itemConf, amount, containCharger: index);
                 foreach (var k in randItems)
                 {
                     rewards.Add(k.Key, k.Value, magicType);
@@ -669,7 +669,7 @@ namespace ETHotfix
 
         public static void PreUpdateDaily(this ExploreInfo self, DailyData daily, int day)
         {
-            if (self.Domain.IsUnlock((int)UnlockIndex.Quick))
+            if (self.Domain.IsUnlock((int)UnlockKind.QuickExplore))
             {
                 // Daily counts carry over only when the stored day is yesterday or today;
                 // otherwise they are taken as zero.

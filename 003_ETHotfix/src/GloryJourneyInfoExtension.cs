@@ -285,9 +285,9 @@ namespace ETHotfix
                         // argument.
                         self.Domain.GiveBonus(list, "荣耀征途", 3);
                     }
-                    SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, (int)fun_active.glory_journey,
+                    SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, UnlockKind.GloryJourney,
                       1, "荣耀征途", (int)SurpriseType.SurpriseType_13);
-                    SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, (int)fun_active.glory_journey,
+                    SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, UnlockKind.GloryJourney,
                        1, "荣耀征途", (int)SurpriseType.SurpriseType_16);
 
                 }
@@ -681,9 +681,9 @@ namespace ETHotfix
                         {
                             self.Domain.GiveBonus(list, "荣耀征途碾压", 3);
                         }
-                        SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, (int)fun_active.glory_journey,
+                        SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, UnlockKind.GloryJourney,
                                       1, "荣耀征途碾压", (int)SurpriseType.SurpriseType_13);
-                        SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, (int)fun_active.glory_journey,
+                        SingleComponent<ThemeComponent>.Instance.TryGiveSurpriseBonus(self.Domain, UnlockKind.GloryJourney,
                          1, "荣耀征途碾压", (int)SurpriseType.SurpriseType_16);
                     }
                     if (fullPass && MaxDiff == diff)
@@ -1200,7 +1200,7 @@ namespace ETHotfix
         }
         public static string CanChallenge(this GloryJourneyInfo self, int no)
         {
-            if (!self.Domain.IsUnlock(fun_active.glory_journey)) return "Unlock_Function";
+            if (!self.Domain.IsUnlock(UnlockKind.GloryJourney)) return "Unlock_Function";
             if (no == 0 || IsEndNode(no)) return "Data_Error";
             var node = self.Domain.GloryJourneyNodeContainer.GetNode(no);
             if (node == null) return "Data_Error";
@@ -1225,7 +1225,7 @@ namespace ETHotfix
 
         public static string CheckCrushCond(this GloryJourneyInfo self)
         {
-            if (!self.Domain.IsUnlock(fun_active.glory_journey)) return "Unlock_Function";
+            if (!self.Domain.IsUnlock(UnlockKind.GloryJourney)) return "Unlock_Function";
             if (!self.PassMax || self.Domain.MaxPower < 23000000L || self.Domain.Level < 125) return "GloryJourney_Crush_Cond";
             return null;
         }

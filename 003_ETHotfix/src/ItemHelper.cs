@@ -187,7 +187,7 @@ namespace ETHotfix
             return id.ToString();
         }
 
-        public static int GetPieceId(this int id)
+        public static int GetPieceId(int id)
         {
             // Equipment pieces use id*10+1, while unit pieces use id*100+1, so GetPieceItemId and
             // GetUnitID each undo only their own scheme.

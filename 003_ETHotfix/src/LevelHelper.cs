@@ -593,7 +593,7 @@ namespace ETHotfix
                     int pos = slotDb.QueryInt("Slot");
                     // The lowest 20 bits hold the slot. The Army and Castle flags sit higher, so
                     // unit type counts for more than position in the descending order.
-                    SortHelper.SetSortValueBits(ref sort, offset: 0, width: 20, value: pos, srink: true);
+                    SortHelper.SetSortValueBits(ref sort, offset: 0, bits: 20, value: pos, ascending: true);
 
                     int slotUnitId = slotDb.QueryInt("UnitId");
                     var slotUnitCfg = UnitConfigCategory.Instance.Get(slotUnitId);

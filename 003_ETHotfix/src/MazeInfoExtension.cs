@@ -17,10 +17,10 @@ namespace ETHotfix
             // The maze team has to exist before CopyFromPve fills it.
             if (self.Domain.GetTeam(TeamType.Maze) == null)
             {
-                self.Domain.Teams.Create(TeamConfigCategory.GetTeam(TeamType.Maze));
+                self.Domain.Teams.Create(TeamConfig.GetTeam(TeamType.Maze));
             }
             //拷贝当前推图队伍
-            player.Role.Teams.CopyFromPve(TeamConfigCategory.GetTeam(TeamType.Maze));
+            player.Role.Teams.CopyFromPve(TeamConfig.GetTeam(TeamType.Maze));
             //判断是否有召唤兽
             List<UnitEns> ensList = player.SpecialUnit.GetUnitEnsList(UnitEnsType.Maze);
             if (ensList != null)
@@ -71,7 +71,7 @@ namespace ETHotfix
         {
             if (self.Domain.GetTeam(TeamType.Maze) == null)
             {
-                self.Domain.Teams.Create(TeamConfigCategory.GetTeam(TeamType.Maze));
+                self.Domain.Teams.Create(TeamConfig.GetTeam(TeamType.Maze));
             }
             //判断是否有召唤兽
             List<UnitEns> ensList = player.SpecialUnit.GetUnitEnsList(UnitEnsType.Maze);
@@ -648,7 +648,7 @@ namespace ETHotfix
         public static string CheckTeamRule(this MazeInfo self, int teamNo, int slot, UnitEns ens, TeamEns teamEns)
         {
             //英雄
-            if (teamNo == TeamConfigCategory.GetTeam(TeamType.Maze))
+            if (teamNo == TeamConfig.GetTeam(TeamType.Maze))
             {
                 //检查自身是否已经死亡
                 DData playerData = self.PlayerData.QueryData(ens.IID.ToString());
@@ -844,7 +844,7 @@ namespace ETHotfix
                 sameAttrTypeUnitEns.SortQ(u => {
                     // 取战力最高那个  获取符文
                     ulong value = 0;
-                    SortHelper.SetSortValueBits(ref value, 0, 31, (int)u.Power, sortDown: false);
+                    SortHelper.SetSortValueBits(ref value, 0, 31, (int)u.Power, ascending: false);
                     return value;
                 });
                 sortUnitEns = sameAttrTypeUnitEns[0];
@@ -854,7 +854,7 @@ namespace ETHotfix
                 unitEns.SortQ(u => {
                     // 取战力最高那个  获取符文
                     ulong value = 0;
-                    SortHelper.SetSortValueBits(ref value, 0, 31, (int)u.Power, sortDown: false);
+                    SortHelper.SetSortValueBits(ref value, 0, 31, (int)u.Power, ascending: false);
                     return value;
                 });
                 sortUnitEns = unitEns[0];

@@ -72,6 +72,14 @@ namespace ETHotfix
         }
 
         /// <summary>
+        /// Every task id of the category, in the order their first rows were read.
+        /// </summary>
+        public List<int> GetTaskIds()
+        {
+            return new List<int>(m_TaskId2List.Keys);
+        }
+
+        /// <summary>
         /// 获取某任务组下的所有等级任务
         /// </summary>
         public List<PlayTaskConfig> GetTasks(int taskId)

@@ -22,5 +22,6 @@ namespace ETHotfix
 		public const string DrawFreeMore = "DrawFreeMore";
 		public const string ExploreQuickPayNum = "ExploreQuickPayNum";
 		public const string GoldPresentAddition = "GoldPresentAddition";
+		public const string ExploreGreenStardustToBlue = "ExploreGreenStardustToBlue";
 	}
 }

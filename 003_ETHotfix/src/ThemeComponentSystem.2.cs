@@ -451,6 +451,11 @@ namespace ETHotfix
 			return self.Modules.GetValue(type);
 		}
 
+		public static T GetModule<T>(this ThemeComponent self, string type) where T : ThemeModule
+		{
+			return self.GetModule(type) as T;
+		}
+
 		public static void RefreshState(this ThemeComponent self, IThemeHandler handler)
         {
 			if (handler.IsOpening())

@@ -78,7 +78,7 @@ namespace ETHotfix
 			}
 			// The cost is the shard count for the next star, paid in this throne's own shards.
 			int num = ThroneStarConfigCategory.Instance.GetStarChipNum(config.Quality, data.Star + 1);
-			if (!player.CheckCost(data.ClassId.GetPieceId(), num))
+			if (!player.CheckCost(ItemHelper.GetPieceId(data.ClassId), num))
 				return "Throne_Chip_NoEnough";
 			return null;
 		}
@@ -92,7 +92,7 @@ namespace ETHotfix
 
 			ThroneConfig config = ThroneConfigCategory.Instance.Get(throne);
 			int num = ThroneStarConfigCategory.Instance.GetComposeNum(config.Quality);
-			if (!player.CheckCost(throne.GetPieceId(), num))
+			if (!player.CheckCost(ItemHelper.GetPieceId(throne), num))
 				return "Throne_Chip_NoEnough";
 
 			return null;

@@ -144,7 +144,7 @@ namespace ETHotfix
         }
 
         public static List<long> GetHighLevelHeroIIDs(this UnitContainer self, UnitType unitType,
-            IEnumerable<int> excludeList, Dictionary<int, long> selectDict)
+            IEnumerable<int> excludeList, Dictionary<int, long> selectDict = null)
         {
             var result = new List<long>();
             var units = UnitConfigCategory.Instance.GetUnitIdList(unitType);
@@ -267,7 +267,7 @@ namespace ETHotfix
         }
 
         public static List<long> GetPartIIDs(this UnitContainer self, UnitType unitType, IEnumerable<int> excludeList,
-            Dictionary<int, long> selectDict, bool sort = false)
+            Dictionary<int, long> selectDict = null, bool sort = false)
         {
             var result = new List<long>();
             foreach (var unitId in UnitConfigCategory.Instance.GetUnitIdList(unitType))

@@ -670,7 +670,7 @@ namespace ETHotfix
 		/// <summary>
 		/// 检查英雄是否可以安装印记（只和品质和城堡等级有关）
 		/// </summary>
-		public static bool CheckEmblemSlot(int quality,int slot,int castleLv)
+		public static bool CheckEmblemSlot(this int quality,int slot,int castleLv)
 		{
 			// Slots are 0 to 3 and match es1 to es4; any other slot is never allowed. Slots 2 and
 			// 3 also need castle level 45 or higher.

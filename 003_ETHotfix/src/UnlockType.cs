@@ -2,6 +2,7 @@ namespace ETHotfix
 {
 	/// <summary>
 	/// Values are explicit and leave gaps, so a new kind must use a number not already taken.
+	/// Mergeout and Shock, which role_oper unlocks by, have no value in any file; they take the next free numbers.
 	/// </summary>
 	public enum UnlockType
 	{
@@ -27,6 +28,8 @@ namespace ETHotfix
 		HeroStar = 24,
 		DiceMapLv = 25,
 		MaxCollectionStar = 26,
+		Mergeout = 27,
+		Shock = 28,
 		HandBookReword = 97,
 		Custom = 98,
 		Developing = 99,

@@ -56,12 +56,12 @@ namespace ETHotfix
                     }
                 case "voucher":
                     {
-                        player.Role.AddVoucher(args.QueryInt("num"));
+                        player.Role.AddVoucher(args.QueryInt("num"), "GM");
                         break;
                     }
 				case "fakemoney":
 					{
-						player.Role.AddFakeMoney(args.QueryInt("num"));
+						player.Role.AddFakeMoney(args.QueryInt("num"), "GM");
 						break;
 					}
                 case "trialRemains":
@@ -245,7 +245,7 @@ namespace ETHotfix
             {
                 if (!player.Role.Collections.Contains(config.Id) && !SingleComponent<CollageHelper>.Instance.HideInReview(player, config.Id))
                 {
-                    player.AddCollection(config.Id, "GM");
+                    player.AddCollection(config.Id, "GM", 0);
                     flag = false;
                 }
             }

@@ -392,12 +392,12 @@ namespace ETHotfix
                             {
                                 if (i < chapter || (indexChapter > j))
                                 {
-                                    player.HeroPoetryInfo.SetClearanceBit(i, j, levelConfig.LevelId);
+                                    player.HeroPoetryInfo.SetClearanceBit(i, j, levelConfig.LevelId, true);
                                     player.HeroPoetryInfo.SetChapterRewardBit(i, j, true);
                                 }
                                 else if (i == chapter && indexChapter == j && levelConfig.LevelId < indexLv)
                                 {
-                                    player.HeroPoetryInfo.SetClearanceBit(i, j, levelConfig.LevelId);
+                                    player.HeroPoetryInfo.SetClearanceBit(i, j, levelConfig.LevelId, true);
                                 }
                             }
                         }
@@ -796,13 +796,13 @@ namespace ETHotfix
                 }
             }
 
-            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, UnlockExtend.MapLevel);
+            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int)UnlockType.MapLevel);
 
-            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, UnlockExtend.Mergeout);
+            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int)UnlockType.Mergeout);
 
-            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, UnlockExtend.RaceTower);
+            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int)UnlockType.RaceTower);
 
-            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, UnlockExtend.Shock);
+            await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int)UnlockType.Shock);
         }
 
         private async ETTask JumpTower(Player player, DData args)
@@ -828,7 +828,7 @@ namespace ETHotfix
 
             player.Profile.SetTowerLevel(level);
 
-            await Api.Rank.TryInsertAsync(player.Role, (int) RankTypeKind.Tower, level - 1);
+            await Api.Rank.TryInsertAsync(player.Role, RankConfig.Tower, level - 1);
         }
 
         private static void TowerBonus(Player player, int level)
@@ -910,7 +910,7 @@ namespace ETHotfix
             level -= 1;
             player.SetRecord(RecordKind.RacingTower, race, level);
 
-            await Api.Rank.TryInsertAsync(player.Role, (int) RankTypeKind.RaceTower + race - 1, level);
+            await Api.Rank.TryInsertAsync(player.Role, RankConfig.RaceTower1 + race - 1, level);
         }
 
         public static void UnlockShape(Player player)
@@ -1005,7 +1005,7 @@ namespace ETHotfix
             var count = 0;
             while (true)
             {
-                var rank = await Api.Rank.QueryRecordsAsync((int) RankTypeKind.Godfall, times * 800 + 1, 800);
+                var rank = await Api.Rank.QueryRecordsAsync(RankConfig.AreaGodFall, times * 800 + 1, 800);
                 if (rank != null)
                 {
                     count += rank.Length;

@@ -182,6 +182,20 @@ namespace ETHotfix
             }
         }
 
+        /// <summary>
+        /// Puts the current chapter on the given map with no position, so the next enter starts at its birth node.
+        /// </summary>
+        void SecretmapMap(Player player, int map)
+        {
+            var sinfo = player.Role.SecretMapInfo;
+            var data = sinfo.ChapterData;
+            data.SetInt("Map", map);
+            data.SetInt("Pos", 0);
+            sinfo.Datas.SetData(sinfo.Chapter.ToString(), data);
+            sinfo.Datas = sinfo.Datas;
+            sinfo.Pos = 0;
+        }
+
         void SecretmapMove(Player player, DData args)
         {
             int chapter = args.QueryInt("Chapter", 0);
