@@ -7,6 +7,8 @@ namespace ETModel
 	{
 		PlayServiceConfig Config { get; }
 		int Id { get; }
+		ETTask<DData> Invoke(ushort msgId, DData args);
+		ETTask<DData> Invoke(ushort msgId, Role role, DData args);
 		ETTask LoadAsync();
 		int No { get; }
 		void Reload();

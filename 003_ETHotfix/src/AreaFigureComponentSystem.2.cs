@@ -10,6 +10,16 @@ namespace ETHotfix
 {
 	public static class AreaFigureComponentSystem
 	{
+		public static void Awake(this AreaFigureComponent self)
+		{
+			self.Task = ShareTask.Create(self.LoadFigureAsync).SetBatch(self.LoadFigures, self.IsLoaded);
+		}
+
+		public static void Load(this AreaFigureComponent self)
+		{
+			self.Task.Set(self.LoadFigureAsync).SetBatch(self.LoadFigures, self.IsLoaded);
+		}
+
 		/// <summary>
 		/// 确保角色资料加载完成
 		/// </summary>

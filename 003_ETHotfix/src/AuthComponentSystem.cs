@@ -6,6 +6,21 @@ namespace ETHotfix
     public static partial class AuthComponentSystem
     {
         /// <summary>
+        /// Without a time limit the session waits for its auth message unbounded.
+        /// </summary>
+        public static void Awake(this AuthComponent self)
+        {
+        }
+
+        /// <summary>
+        /// The session must authenticate within the given seconds, else it closes with 102014.
+        /// </summary>
+        public static void Awake(this AuthComponent self, int seconds)
+        {
+            self.Timer = TimerComponent.Instance.Delay(seconds * 1000L, self.OnTimeout);
+        }
+
+        /// <summary>
         /// A Timer of 0 means nothing is scheduled. Resetting it makes a second call do nothing.
         /// </summary>
         public static void Destory(this AuthComponent self)

@@ -60,5 +60,23 @@ namespace ETHotfix
 		{
 			return ETModel.BattleLog.QueryAsBinAsync<ETModel.BattleLog_Ladder>(group, id);
 		}
+
+		/// <summary>
+		/// No power-ordered table exists for this mode, so nothing is stored or removed there.
+		/// </summary>
+		protected override string InsertByPower(long group, byte[] bytes, long power)
+		{
+			return null;
+		}
+
+		protected override void RemoveByPower(long group, string id)
+		{
+
+		}
+
+		protected override void RemoveByTime(long group, string id)
+		{
+			ETModel.BattleLog.Delete<ETModel.BattleLog_Ladder>(group, id);
+		}
 	}
 }

@@ -25,6 +25,19 @@ namespace ETHotfix
 
     public static class ChargeServerComponentSystem
     {
+        /// <summary>
+        /// The reship scan period (60 s) is not fixed by any file.
+        /// </summary>
+        public static void Awake(this ChargeServerComponent self)
+        {
+            self.Scanner = Scanner.Delay(RandomX.I.Next(10000), 60, self.Scan, nameof(ChargeServerComponent));
+        }
+
+        public static void Load(this ChargeServerComponent self)
+        {
+            self.Scanner?.Set(self.Scan);
+        }
+
         public static async ETTask Init(this ChargeServerComponent self)
         {
             if (App.Config.ChargeServer.IsMaster)

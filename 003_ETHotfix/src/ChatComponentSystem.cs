@@ -20,7 +20,7 @@ namespace ETHotfix
     {
         public override void Load(ChatComponent self)
         {
-            ChatComponentSystem.Load(self);
+            self.Load();
         }
     }
 
@@ -41,7 +41,7 @@ namespace ETHotfix
 
         public static void Awake(this ChatComponent self)
         {
-            Load(self);
+            self.Load();
         }
 
         public static ETTask Init(this ChatComponent self)

@@ -19,6 +19,17 @@ namespace ETHotfix
             CreateTimer(self);
         }
 
+        public static void Load(this CupMatchComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+        }
+
+        static void CreateTimer(CupMatchComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = ZoneCupConfig.StartClient(self.OnTimer);
+        }
+
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool IsValid(this CupMatchComponent self)
         {

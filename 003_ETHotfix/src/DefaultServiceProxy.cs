@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// <summary>
 	/// Role commands declared in this proxy are registered under Command.Game.
 	/// </summary>
-	[PlayServiceProxy(AppType.GameServer, (int)AreaType.Default)]
+	[PlayServiceProxy(AppType.GameServer, (int)PlayServiceType.Default)]
 	public class DefaultServiceProxy : GamePlayServiceProxy
 	{
 		protected class CommandAttribute : RoleCommandAttribute

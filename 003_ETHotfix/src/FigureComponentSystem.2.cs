@@ -9,6 +9,21 @@ namespace ETHotfix
     {
         private const int AreaExpiredTime = 45;
         private const int AreaScanTime = 60;
+
+        /// <summary>
+        /// The scan period (5 s) is not fixed by any file.
+        /// </summary>
+        public static void Awake(this FigureComponent self)
+        {
+            self.Task = ShareTask.Create(self.LoadFigureAsync).SetBatch(self.LoadFigures);
+            self.Scanner = Scanner.Delay(RandomX.I.Next(10000), 5, self.Scan, nameof(FigureComponent));
+        }
+
+        public static void Load(this FigureComponent self)
+        {
+            self.Task.Set(self.LoadFigureAsync).SetBatch(self.LoadFigures);
+            self.Scanner?.Set(self.Scan);
+        }
         /// <summary>
         /// Pushes changed cards to listening servers, then evicts old war-zone entries. Each dirty
         /// set is cleared before its post, so a guid marked dirty again later is sent in the next

@@ -4,7 +4,7 @@ using ETModel;
 namespace ETHotfix
 {
 	// ReSharper disable once InconsistentNaming
-	[PlayServiceProxy(AppType.GameServer, (int) AreaType.GodFall)]
+	[PlayServiceProxy(AppType.GameServer, (int) PlayServiceType.GodFall)]
 	public class GodFallServiceProxy : GamePlayServiceProxy
 	{
 		/// <summary>

@@ -24,6 +24,15 @@ namespace ETHotfix {
             self.CreateTimer();
         }
 
+        public static void Load(this LegionCupMatchComponent self) {
+            self.Timer?.SetHandler(self.OnTimer);
+        }
+
+        private static void CreateTimer(this LegionCupMatchComponent self) {
+            self.Timer?.Dispose();
+            self.Timer = ZoneLegionCupConfig.StartClient(self.OnTimer);
+        }
+
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool IsValid(this LegionCupMatchComponent self) {
             // Number above zero means this server has a place in the tournament; Version must

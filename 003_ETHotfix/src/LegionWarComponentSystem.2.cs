@@ -54,6 +54,18 @@ namespace ETHotfix
             self.CreateTimer();
         }
 
+        public static void Load(this LegionWarComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+        }
+
+        private static void CreateTimer(this LegionWarComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = LegionWarConfig.CreateTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+
         /// <summary>
         /// 军团战定时器回调
         /// </summary>

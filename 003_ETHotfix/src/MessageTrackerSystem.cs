@@ -11,6 +11,13 @@ namespace ETHotfix
     {
         public const string FileName = "MTrack.bytes";
 
+        public static void Load(this MessageTrackerComponent self)
+        {
+#if ENABLE_TDANALYTICS
+            self.Scanner?.Set(self.Scan);
+#endif
+        }
+
         private static void Scan(this MessageTrackerComponent self)
         {
             if (self.Count > 0)

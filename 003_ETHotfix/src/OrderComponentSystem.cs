@@ -19,6 +19,16 @@ namespace ETHotfix
         /// </summary>
         public static int EXPIRED_TIME = 7 * 24 * 3600;
 
+        public static void Awake(this OrderComponent self)
+        {
+            self.Task = ShareTask.Create(self.LoadOrders);
+        }
+
+        public static void Load(this OrderComponent self)
+        {
+            self.Task.Set(self.LoadOrders);
+        }
+
         /// <summary>
         /// A missing store or one unavailable to this role returns a common error before any order
         /// is created.

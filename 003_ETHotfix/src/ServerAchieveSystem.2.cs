@@ -14,6 +14,11 @@ namespace ETHotfix
             self.HASH_KEY = RedisConst.DIST_KEY("ServerAchieve");
         }
 
+        public static void Load(this ServerAchieveComponent self)
+        {
+            self.Scanner?.Set(self.Save);
+        }
+
         private static Dictionary<int, string> s_LogFroms = new Dictionary<int, string>();
 
         /// <summary>

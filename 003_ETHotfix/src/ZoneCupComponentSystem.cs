@@ -262,6 +262,18 @@ namespace ETHotfix
         }
         #endregion
         #region 计时器
+        public static void Load(this ZoneCupComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+        }
+
+        private static void CreateTimer(this ZoneCupComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = ZoneCupConfig.CreateTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+
         /// 计时回调
         private static async ETTask OnTimer(this ZoneCupComponent self, ChainTimer timer)
         {

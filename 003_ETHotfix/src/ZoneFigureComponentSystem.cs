@@ -26,6 +26,16 @@ namespace ETHotfix
 
     public static partial class ZoneFigureComponentSystem
     {
+        public static void Awake(this ZoneFigureComponent self)
+        {
+            self.Task = ShareTask.Create(self.LoadFigureAsync).SetBatch(self.LoadFigures, self.IsLoaded);
+        }
+
+        public static void Load(this ZoneFigureComponent self)
+        {
+            self.Task.Set(self.LoadFigureAsync).SetBatch(self.LoadFigures, self.IsLoaded);
+        }
+
         #region 解析
 
         /// <summary>

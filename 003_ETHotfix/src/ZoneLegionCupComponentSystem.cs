@@ -340,6 +340,18 @@ namespace ETHotfix
             self.CreateTimer();
         }
 
+        public static void Load(this ZoneLegionCupComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+        }
+
+        private static void CreateTimer(this ZoneLegionCupComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = ZoneLegionCupConfig.CreateTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+
         /// <summary>
         /// The handler runs first and the new state is written to the profile afterwards. While a
         /// handler is running, Profile.State still holds the previous state.

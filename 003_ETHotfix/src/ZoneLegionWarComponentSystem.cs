@@ -32,6 +32,18 @@ namespace ETHotfix
             self.CreateTimer();
         }
 
+        public static void Load(this ZoneLegionWarComponent self)
+        {
+            self.Timer?.SetHandler(self.OnTimer);
+        }
+
+        private static void CreateTimer(this ZoneLegionWarComponent self)
+        {
+            self.Timer?.Dispose();
+            self.Timer = LegionWarConfig.CreateZoneTimer();
+            self.Timer.SetHandler(self.OnTimer).Start(self.Data.Profile.Version, self.Data.Profile.State);
+        }
+
         public static async ETTask MergeAsync(this ZoneLegionWarComponent self, CrossServerConfig target, IList<CrossServerConfig> sources)
         {
             Log.EventBlue($"战区 [{target.Id}] 开始执行 [军团战] 合并操作");
