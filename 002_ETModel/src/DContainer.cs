@@ -272,7 +272,7 @@ namespace ETModel
 
         #endregion
         #region 远程数据操作3 - 增
-        public virtual DEntity New(string index, DData entityDB)
+        public virtual DEntity New(string index, DData entityDB = null)
         {
             return New(index, entityDB, true);
         }

@@ -16,7 +16,7 @@ namespace ETModel
         /// <summary>
         /// Adds value to the stored count and returns the new total; a negative value lowers it.
         /// </summary>
-        public int AddCount(string legion, int value)
+        public int AddCount(string legion, int value = 1)
         {
             value += GetInt(legion, 0);
             SetInt(legion, value);

@@ -168,6 +168,34 @@ namespace ETModel
         }
 
         /// <summary>
+        /// Flushes the dirty objects and writes them out; false while another save runs or when the
+        /// write fails, so the caller keeps the domain for a later pass.
+        /// </summary>
+        public async ETTask<bool> SaveAsync()
+        {
+            if (IsSaving)
+            {
+                return false;
+            }
+            IsSaving = true;
+            try
+            {
+                Flush();
+                await FlushAsync();
+                return true;
+            }
+            catch (Exception e)
+            {
+                Log.Error($"{DomainKey} save failed: {e}");
+                return false;
+            }
+            finally
+            {
+                IsSaving = false;
+            }
+        }
+
+        /// <summary>
         /// Writes every tracked object in full, regardless of dirty state.
         /// </summary>
         public async ETTask FlushAllAsync()

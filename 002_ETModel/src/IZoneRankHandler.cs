@@ -17,6 +17,7 @@ namespace ETModel
 		ETTask<IRankEntry> QueryZoneAsync(int subType, int rank, long rankDate, bool withMember);
 		ETTask<IEnumerable<IRankEntry>> QueryZoneAsync(int subType, int from, int to, long rankDate, bool withMember);
 		ETTask<IEnumerable<IRankEntry>> QueryZoneByScoreAsync(int subType, long from, long to, long rankDate, bool withMember);
+		ETTask MergeAsync(CrossServerConfig source);
 		ETTask<int> TruncateZoneAsync(int subType, int capacity, long rankDate);
 		ETTask<long> TryIncrementZoneAsync(int subType, string guid, long score, long rankDate, long joinTime);
 		ETTask<bool> TryInsertZoneAsync(int subType, string guid, long score, long rankDate, long joinTime);

@@ -187,6 +187,11 @@ namespace ETModel
         }
 
         public bool IsSaving { get; set; }
+
+        /// <summary>
+        /// A locked domain is skipped by the periodic save; recycling saves it regardless.
+        /// </summary>
+        public bool Lock { get; set; }
         
         /// <summary>
         /// True while synced changes are waiting for FlushAsync to write them out.

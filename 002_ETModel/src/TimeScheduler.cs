@@ -92,7 +92,7 @@ namespace ETModel
         /// <summary>
         /// 设置(周期)开始结束时间，时间格式：yyyyMMddHHmmss
         /// </summary>
-        public TimeScheduler SetTime(string startTime, string endTime)
+        public TimeScheduler SetTime(string startTime, string endTime = null)
         {
             m_StartTime = string.IsNullOrEmpty(startTime) ? Date.GetDayStartTime() : Date.GetTime(startTime);
             m_EndTime = string.IsNullOrEmpty(endTime) ? 0 : Date.GetTime(endTime);

@@ -8,6 +8,20 @@ namespace ETHotfix
     public static partial class GameplaySystem
     {
         /// <summary>
+        /// Starts the scan that saves dirty domains; its period (5 s) is not fixed by any file.
+        /// </summary>
+        public static ETTask Init(this GameplayComponent self)
+        {
+            self.Scanner = Scanner.Delay(RandomX.I.Next(10000), 5, self.Scan, nameof(GameplayComponent));
+            return ETTask.CompletedTask;
+        }
+
+        public static void Load(this GameplayComponent self)
+        {
+            self.Scanner?.Set(self.Scan);
+        }
+
+        /// <summary>
         /// 卸载时。
         /// </summary>
         /// <param name="self"></param>
@@ -91,7 +105,7 @@ namespace ETHotfix
         {
             // Asks another server for a domain, optionally limited to objectKeys. Any error reply
             // becomes null.
-            DData result = await InnerCommand.Send(server.InnerIPPort, InnerMessageId.CMD_S2S_GET_GAMEPLAY_DATA, new DData("key", domainKey, "list", objectKeys));
+            DData result = await InnerCommand.Send(server.InnerIPPort, IMSGID.CMD_S2S_GET_GAMEPLAY_DATA, new DData("key", domainKey, "list", objectKeys));
             return ErrType.IsSuccess(result) ? result : null;
         }
 

@@ -18,7 +18,7 @@ namespace ETHotfix
 		{
 			self.Handlers.Clear();
 
-			Type[] handlerTypes = Game.EventSystem.GetSubclass(typeof(ARankHandler));
+			Type[] handlerTypes = Game.EventSystem.GetSubclass(typeof(ARankHandler)).ToArray();
 
 			foreach (Type type in handlerTypes)
 			{

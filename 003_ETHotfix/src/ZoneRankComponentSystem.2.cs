@@ -25,7 +25,7 @@ namespace ETHotfix
         {
             self.Handlers.Clear();
 
-            Type[] types = Game.EventSystem.GetSubclass(typeof(AZoneRankHandler));
+            Type[] types = Game.EventSystem.GetSubclass(typeof(AZoneRankHandler)).ToArray();
             for (int i = 0; i < types.Length; i++)
             {
                 // The instance is created with the parameterless constructor. A subclass that has
