@@ -81,6 +81,9 @@ namespace ETHotfix
 		ZoneDestinyArena = 54,
 		ZoneDestinyArenaCup = 55,
 		VoidClash = 56,
+		// Fixed by no file: the next free values.
+		TrialTowerSurvive = 57,
+		TrialTowerDeath = 58,
 		/// <summary>
 		/// Test and display types start at 900, above the gameplay range.
 		/// </summary>

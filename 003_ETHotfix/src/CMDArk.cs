@@ -97,7 +97,7 @@ namespace ETHotfix
             player.Role.CultivateData.RefreshShapesAttr();
             player.AddExtraMessage((int)MessageCode.Cultivate, (int)CultivateModule.Shape);
             player.Role.AddRecord((int)Commons.Record, shapeEns.Star);
-            player.Role.RefreshTaskProg(TaskConditionType.ShapeUpgStar);
+            player.Role.RefreshTaskProg(TaskType.ShapeUpgStar);
             return await ResponseUtil.SuccessTask();
         }
     }

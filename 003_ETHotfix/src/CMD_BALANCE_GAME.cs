@@ -193,7 +193,7 @@ namespace ETHotfix
 			#endregion
 
 			player.AddRecord(RecordType.BattleTimes, 1);
-			player.Role.AddDailyTaskProg(DailyTaskId.BattleTimes,1);
+			player.Role.AddDailyTaskProg(DailyTaskType.BattleTimes,1);
 			return response;
 		}
 

@@ -65,7 +65,7 @@ namespace ETHotfix
             fish.FishSize = Math.Max(fish.FishSize, size);
             
             role.AddTaskRecord(TaskType.FishGain);
-            role.AddDailyTaskProg(DailyTask.Fish, 1);
+            role.AddDailyTaskProg(DailyTaskType.Fish, 1);
             
             //记录下总鱼的卖钱价格
             fish.FishPrice = config.GetFishPrice();
@@ -90,9 +90,9 @@ namespace ETHotfix
                 
                 //检查附加奖励是否为空，如果不为空才发放
                 var bonuses = config.GetExtBonus();
-                if (bonuses.itemID > 0 && bonuses.itemCount > 0)
+                if (bonuses.id > 0 && bonuses.num > 0)
                 {
-                    role.GiveBonus(bonuses.itemID, bonuses.itemCount, "卖鱼", 1);
+                    role.GiveBonus(bonuses.id, bonuses.num, "卖鱼", 1);
                 }
 
                 fish.FishPrice = 0;

@@ -309,7 +309,7 @@ namespace ETHotfix
                 {
                     if (player.HomeGuardInfo.CanClaimRewards(c, i))
                     {
-                        player.GiveBonus(ResConfigType.Diamond, CommonConfig.HomeGuardReward[i], ResourceFlowType.HomeGuard);
+                        player.GiveBonus(ItemConfig.Diamond, CommonConfig.HomeGuardReward[i], ResourceFlowType.HomeGuard);
                         player.HomeGuardInfo.SetReward(c, i, true);
                     }
                 }
@@ -329,7 +329,7 @@ namespace ETHotfix
                 {
                     if (player.HomeGuardInfo.CanClaimEndlessRewards(c, i))
                     {
-                        player.GiveBonus(ResConfigType.Diamond, 5, ResourceFlowType.HomeGuard);
+                        player.GiveBonus(ItemConfig.Diamond, 5, ResourceFlowType.HomeGuard);
                         player.HomeGuardInfo.EndlessReward += 1;
                     }
                 }

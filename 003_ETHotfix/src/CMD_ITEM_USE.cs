@@ -69,7 +69,7 @@ namespace ETHotfix
             if (costGoldLong < 0 || costGoldLong > int.MaxValue)
                 return ResponseUtil.CommonError(ErrCode.Data_Error);
             int costGold = (int)costGoldLong;
-            if (!player.Role.CheckCost(ResConfigType.Gold, costGold))
+            if (!player.Role.CheckCost(ItemConfig.Gold, costGold))
                 return ResponseUtil.CommonError(ErrCode.NotEnough_Gold);
             player.UseGold(costGold, ResourceFlowType.ItemStardustCompose);
             player.CostItem(mat, totalAmount, ResourceFlowType.ItemStardustCompose);

@@ -451,7 +451,7 @@ namespace ETHotfix
 				return ResponseUtil.CommonError("MazeTimeOver");
 
 			// One revive item is needed; it is spent after the unit lists are built.
-			if (0 >= player.GetItemNum( (int)PropId.MazeRevive) )
+			if (0 >= player.GetItemNum( (int)ItemConfig.MazeRevive) )
 				return ResponseUtil.CommonError("NotEnough_Item");
 
 			DData playerData = player.MazeInfo.PlayerData;
@@ -475,7 +475,7 @@ namespace ETHotfix
 				}
 			}
 
-			player.CostItem((int)PropId.MazeRevive, 1, "迷宫");
+			player.CostItem((int)ItemConfig.MazeRevive, 1, "迷宫");
 
 			var team = player.GetTeam(TeamType.Maze);
 			// Every dead unit comes back at full hp with 50 skill points and, when its slot is
@@ -706,9 +706,9 @@ namespace ETHotfix
 			long guid = 0;
 			// The hired unit is a maze-only special unit; level and awaken are applied only if the
 			// created unit has the maze type.
-			player.AddSpecialUnit(ref guid, uid, "迷宫", (int)UnitSpecialType.Maze,1, player.MazeInfo.PubQulity);
+			player.AddSpecialUnit(ref guid, uid, "迷宫", (int)UnitEnsType.Maze,1, player.MazeInfo.PubQulity);
 			var unit = player.GetUnit(guid);
-			if(null != unit && unit.Type == (int)UnitSpecialType.Maze)
+			if(null != unit && unit.Type == (int)UnitEnsType.Maze)
 			{
 				unit.Level = player.MazeInfo.PubLevel;
 				unit.Awaken = player.MazeInfo.PubAwakenLevel;

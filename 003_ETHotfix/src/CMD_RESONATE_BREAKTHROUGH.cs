@@ -16,12 +16,12 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Unlock_Function");
             }
             int curLevel = player.Role.ResonanceInfo.UnitLevel;
-            var unlockConfig = SingleComponent<UnlockHelper>.Instance.GetConfig(UnlockArea.UnitResonateLvUp);
+            var unlockConfig = SingleComponent<UnlockHelper>.Instance.GetConfig(FunctionUnlockIdConst.UnitResonateLvUp);
             if (curLevel < unlockConfig.UnlockValue) {
                 return ResponseUtil.CommonError("Unit_Resonate_BreakThroughLv");
             }
             player.Role.ResonanceInfo.RefreshLevelLimit();
-            player.AddExtraMessage(ExtraIdType.UpdateUnlockResonanceLv);
+            player.AddExtraMessage(ExtraMessageType.UpdateUnlockResonanceLv);
             return new DData("bonus", player.Role.ExportBonus());
         }
     }

@@ -49,7 +49,7 @@ namespace ETHotfix
             player.Role.SetResonateMaxLevel(config.Level, config.LevelStep);
             player.Role.ResonanceInfo.RefreshLevelLimit();
             int lvNew = player.ResonanceInfo.UnitLevel;
-            player.AddExtraMessage(ExtraIdType.UpdateUnitResLevel, lvNew);
+            player.AddExtraMessage(ExtraMessageType.UpdateUnitResLevel, lvNew);
             int nowCount = player.ResonanceInfo.GetUnitSlotCount();
             for (int idx = 0; idx < nowCount; idx++) {
                 long unitId = player.ResonanceInfo.GetUnit(idx);

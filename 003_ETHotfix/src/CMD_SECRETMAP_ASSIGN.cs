@@ -158,7 +158,7 @@ namespace ETHotfix
 			player.Role.AssignArtifacts(collections, true);
 			//N-当前时间
 			var currDate = DateMgr.Game.Now;
-			var overDate = currDate + config.Time * DateConstant.MinuteSecond;
+			var overDate = currDate + config.Time * ConstTime.MinuteSecond;
 			var data = new DData();
 			var iid = SecretMapNodeEns.GetIID(player.Role.SecretMapInfo.Chapter, player.Role.SecretMapInfo.Map, 
 				args.QueryInt("TriggerPos"));
@@ -200,7 +200,7 @@ namespace ETHotfix
 		    player.Role.AssignUnits(heros, true);
 		    //N-当前时间
 		    var currDate = DateMgr.Game.Now;
-		    var overDate = currDate + config.Time * DateConstant.MinuteSecond;
+		    var overDate = currDate + config.Time * ConstTime.MinuteSecond;
 		    var data = new DData();
 		    var iid = SecretMapNodeEns.GetIID(player.Role.SecretMapInfo.Chapter, player.Role.SecretMapInfo.Map, 
 			    args.QueryInt("TriggerPos"));
@@ -285,7 +285,7 @@ namespace ETHotfix
 		    
 		    //N-当前时间
 		    var currDate = DateMgr.Game.Now;
-		    var overDate = currDate + config.Time * DateConstant.MinuteSecond;
+		    var overDate = currDate + config.Time * ConstTime.MinuteSecond;
 		    var data = new DData();
 		    var iid = SecretMapNodeEns.GetIID(player.Role.SecretMapInfo.Chapter, player.Role.SecretMapInfo.Map, 
 			    args.QueryInt("TriggerPos"));

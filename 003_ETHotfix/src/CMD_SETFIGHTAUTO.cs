@@ -30,7 +30,7 @@ namespace ETHotfix
                     player.Role.Profile.SetTactics((int)types[i], values[i]);
                 }
             }
-            player.AddExtraMessage(MessageIds.OnTacticsChange);
+            player.AddExtraMessage(ExtraMessageType.OnTacticsChange);
             return resDb;
         }
     }

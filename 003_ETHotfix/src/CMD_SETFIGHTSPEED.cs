@@ -20,7 +20,7 @@ namespace ETHotfix
                 timeScale = (CommonConfig.GameTimeScale.Length - 1);
             }
             player.Role.Profile.FightSpeed = timeScale;
-            player.AddExtraMessage(MessageIds.OnFightSpeedChange);
+            player.AddExtraMessage(ExtraMessageType.OnFightSpeedChange);
             return resDb;
         }
     }

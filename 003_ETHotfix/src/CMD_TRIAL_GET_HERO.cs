@@ -35,7 +35,7 @@ namespace ETHotfix
                         return ResponseUtil.CommonError(ErrorCode.Data_Error);
                     }
                     long iid = 0;
-                    player.AddSpecialUnit(ref iid, unitId, LogFrom.Trial, (int)AwardMult.Trial, 1, (kv.Value as DData).QueryInt("Qu"));
+                    player.AddSpecialUnit(ref iid, unitId, LogFrom.Trial, (int)UnitEnsType.Trial, 1, (kv.Value as DData).QueryInt("Qu"));
                     UnitEns unit1 = player.GetUnit(iid);
                     if (unit1 == null)
                     {

@@ -11,7 +11,7 @@ namespace ETHotfix
 
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
-            if(player.Role.Trial.RefreshTime + WeekDayConfig.FortyEight > DateMgr.Game.GetDayStartTime())
+            if(player.Role.Trial.RefreshTime + ConstTime.FortyEight > DateMgr.Game.GetDayStartTime())
             {
                 return ResponseUtil.Success;
             }

@@ -73,7 +73,7 @@ namespace ETHotfix
             // 觉醒后触发礼包
             GiftPackComponentSystem.TryPushHeroAwaken(GiftPackComponent.Instance,player.Role,unit);
             // 英雄觉醒成就
-            player.Role.AddTaskRecord(TaskConditionType.HeroAwakenUp, 1);
+            player.Role.AddTaskRecord(TaskType.HeroAwakenUp, 1);
             unit.RefreshAwaken();
             if (unit.Linked > 0)
             {

@@ -124,14 +124,14 @@ namespace ETHotfix
             //执行附加的属性变更
             ens.RefreshGrow();
             
-            role.AddExtraMessage(MessageIds.OnUnitLevelUp, ens.IID);
+            role.AddExtraMessage(ExtraMessageType.OnUnitLevelUp, ens.IID);
             if (ens.Linked > 0)
             {
                 UnitEns linkUnitEns = role.GetUnit(ens.Linked);
                 if (linkUnitEns != null)
                 {
                     linkUnitEns.RefreshGrow();
-                    role.AddExtraMessage(MessageIds.OnUnitLevelUp, linkUnitEns.IID);
+                    role.AddExtraMessage(ExtraMessageType.OnUnitLevelUp, linkUnitEns.IID);
                 }
             }
             

@@ -153,17 +153,17 @@ namespace ETHotfix
             {
                 if (unit.Config().UnitRace == UnitRace.Demigod || unit.Config().UnitRace == UnitRace.Darkin)
                 {
-                    if (!player.IsUnlock(EventId.GreatTrialBattle))
+                    if (!player.IsUnlock(FunctionUnlockIdConst.GreatTrialBattle))
                     {
-                        await player.DoUnlock(EventId.GreatTrialBattle);
+                        await player.DoUnlock(FunctionUnlockIdConst.GreatTrialBattle);
                     }
                 }
             }
 
             //英雄进化到传奇解锁兵团
-            if(!player.IsUnlock(EventId.Corps) && unit.Quality.IsQualityGreaterOrEqual(5))
+            if(!player.IsUnlock(FunctionUnlockIdConst.Corps) && unit.Quality.IsQualityGreaterOrEqual(5))
             {
-                player.DoUnlock(EventId.Corps).Coroutine();
+                player.DoUnlock(FunctionUnlockIdConst.Corps).Coroutine();
             }
 
             DData result = new DData();

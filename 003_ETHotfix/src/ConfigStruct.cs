@@ -1371,5 +1371,8 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
+		// Fixed by no file: the next free values.
+		Trap = 7,
+		Person = 8,
 }
 }

@@ -7,5 +7,8 @@ namespace ETHotfix
 	{
 		public const int SecsOfDay = 86400;
 		public const int SecsOfWeek = 7 * 86400;
+		public const int MinuteSecond = 60;
+		/// <summary>Forty-eight hours in seconds, as the name says.</summary>
+		public const int FortyEight = 48 * 3600;
 	}
 }

@@ -13,5 +13,9 @@ namespace ETHotfix
 		public const int Skill = 3;
 		public const int Formation = 4;
 		public const int TinyOrder = 5;
+		// The values below are fixed by no file: the next free values.
+		public const int BattleTimes = 6;
+		public const int Fish = 7;
+		public const int DiceMap = 8;
 	}
 }

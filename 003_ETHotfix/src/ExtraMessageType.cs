@@ -30,5 +30,11 @@ namespace ETHotfix
 		public const int JudgeActivity = 24;
 		public const int OnShapeAwakenChange = 25;
 		public const int TeamLink = 13;
+		// The values below are fixed by no file: the next free values after 45.
+		public const int OnTacticsChange = 46;
+		public const int OnFightSpeedChange = 47;
+		public const int OnUnitLevelUp = 48;
+		public const int UpdateUnlockResonanceLv = 49;
+		public const int UpdateUnitResLevel = 50;
 	}
 }

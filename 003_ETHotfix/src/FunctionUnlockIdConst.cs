@@ -13,5 +13,11 @@ namespace ETHotfix
 		public const int Legion = 64;
 		public const int LanderBoard = 4;
 		public const int ZoneDan = 5;
+		// The values below are fixed by no file: the next free values.
+		public const int JumpBattle = 6;
+		public const int GuideMazeRemain = 7;
+		public const int GreatTrialBattle = 8;
+		public const int Corps = 9;
+		public const int UnitResonateLvUp = 10;
 	}
 }

@@ -327,6 +327,13 @@ namespace ETHotfix
         public const int IronSheet = 1250;
 
         public const int HeavyOil = 1251;
+        // The ids below are named by command files but fixed by no file: the next free values.
+        public const int Trial_Revive = 1252;
+        public const int MazeRevive = 1253;
+        public const int ResonanceSlotUnlockItem = 1254;
+        public const int Remnant = 1255;
+        public const int Dungeon = 1256;
+        public const int WorldTreeArrears = 1257;
 
         public const int AwakenRefresh = 1263;
 

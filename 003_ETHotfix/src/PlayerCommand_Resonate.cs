@@ -18,9 +18,9 @@ namespace ETHotfix
                 return ResponseUtil.CommonError(error);
             }
             // Items are used first; diamonds only when there are fewer than 100 items.
-            if (player.GetItemNum(ItemId.ResonanceSlotUnlockItem) >= 100)
+            if (player.GetItemNum(ItemConfig.ResonanceSlotUnlockItem) >= 100)
             {
-                player.CostItem(ItemId.ResonanceSlotUnlockItem, 100, "解锁共鸣槽位");
+                player.CostItem(ItemConfig.ResonanceSlotUnlockItem, 100, "解锁共鸣槽位");
             }
             else if (player.CheckDiamond(1000))
             {
@@ -86,7 +86,7 @@ namespace ETHotfix
                 player.ResonanceInfo.RefreshEquipResonance();
             }
             unit.RefreshResonance();
-            player.AddExtraMessage(NetStatus_Player.UpdateUnit, unit.IID);
+            player.AddExtraMessage(ExtraMessageType.RefreshUnit, unit.IID);
             TA.LogResonanceUnitSlot(player, slot, iid.UID(), null, unit.UnitId, 0);
             return ResponseUtil.Success;
         }

@@ -104,5 +104,8 @@ namespace ETHotfix
 		public const int AllPvpEasyExerciseComplete = 86;
 		public const int AllExerciseComplete = 87;
 		public const int WorldTreeUp = 88;
+		// The values below are fixed by no file: the next free values.
+		public const int HeroAwakenUp = 89;
+		public const int ShapeUpgStar = 90;
 	}
 }
