@@ -81,6 +81,9 @@ namespace ETHotfix
 		ZoneDestinyArena = 54,
 		ZoneDestinyArenaCup = 55,
 		VoidClash = 56,
+		// Fixed by no file: the next free values.
+		TrialTowerSurvive = 57,
+		TrialTowerDeath = 58,
 		/// <summary>
 		/// Daily_PVP and Daily_PVP2 are not fixed by any file: they take the next free values.
 		/// The charge buff counts Daily_PVP2 as Daily_PVP.
