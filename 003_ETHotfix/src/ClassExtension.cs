@@ -571,7 +571,7 @@ namespace ETHotfix
     }
     public static class ProfitDataExtension
     {
-        public static void SetAttr(this ProfitData self, string attr, Fix64 value)
+        public static void SetAttr(this ProfitData self, string attr, Fix64 value = default)
         {
             PlayerAttrConfig cfg = PlayerAttrConfigCategory.Instance.GetConfig(attr);
             if (cfg == null)

@@ -107,5 +107,6 @@ namespace ETHotfix
 		// The values below are fixed by no file: the next free values.
 		public const int HeroAwakenUp = 89;
 		public const int ShapeUpgStar = 90;
+		public const int ZodiacJobLevel = 91;
 	}
 }

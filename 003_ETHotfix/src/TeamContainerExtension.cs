@@ -303,7 +303,7 @@ namespace ETHotfix
         /// Copies the main team into the team at index, creating it if needed. clearPower sets
         /// Power to 0 afterwards.
         /// </summary>
-        public static void CopyFromPve(this TeamContainer self, int index, bool clearPower)
+        public static void CopyFromPve(this TeamContainer self, int index, bool clearPower = false)
         {
             TeamEns mainTeam = self.Domain.GetTeam();
             if (mainTeam is null)

@@ -207,11 +207,11 @@ namespace ETHotfix
             int preJobLevel2 = ZodiacConfigCategory.Instance.GetJobLevel(player, config.Job);
             GiftPackComponent.Instance.TryPushZodiac(player.Role);
 
-            player.Role.SetTaskMaxRecord(TaskConditionType.ZodiacJobLevel, preJobLevel2);
+            player.Role.SetTaskMaxRecord(TaskType.ZodiacJobLevel, preJobLevel2);
 
             int levelAfter = player.TryUpgradeStarByStar(star);
             player.Role.CultivateData.RefreshZodiacJobAttr(config.Job);
-            player.AddExtraMessage(MessageType.CultivateAttr, (int)CultivateAttrKind.Zodiac);
+            player.AddExtraMessage((int)ExtraMessageCode.ExCultivateData, PlayerWind.ExCultivateData.ZodiacAttr);
             TA.LogZodiacUpgrade(player.Role, config.Job, preJobLevel);
             return new DData("slv", levelAfter);
         }
@@ -236,7 +236,7 @@ namespace ETHotfix
 
             ResetUnitJobStar(player, job);
             player.Role.CultivateData.RefreshZodiacJobAttr(job);
-            player.AddExtraMessage(MessageType.CultivateAttr, (int)CultivateAttrKind.Zodiac);
+            player.AddExtraMessage((int)ExtraMessageCode.ExCultivateData, PlayerWind.ExCultivateData.ZodiacAttr);
             TA.LogZodiacReset(player.Role, job, preLevel);
             return await ResponseUtil.SuccessTask();
         }
@@ -291,7 +291,7 @@ namespace ETHotfix
             // Raises the stele by exactly one level per request.
             player.Zodiac.SteleLevel += 1;
             player.Role.CultivateData.RefreshZodiacSteleAttr();
-            player.AddExtraMessage(MessageType.CultivateAttr, (int)CultivateAttrKind.Zodiac);
+            player.AddExtraMessage((int)ExtraMessageCode.ExCultivateData, PlayerWind.ExCultivateData.ZodiacAttr);
             return await ResponseUtil.SuccessTask();
         }
 

@@ -359,7 +359,7 @@ namespace ETHotfix
                     player.Role.Teams.Drop(TeamType.Maze);
                     // The maze team is dropped and rebuilt from the PvE team before the maze data
                     // is refreshed.
-                    player.Role.Teams.CopyFromPve(TeamType.Maze, true);
+                    player.Role.Teams.CopyFromPve(TeamConfig.GetTeam(TeamType.Maze), true);
                     await player.MazeInfo.RefreshData(player);
                     break;
                 case "collectionstele":
