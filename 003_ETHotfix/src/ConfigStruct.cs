@@ -1243,7 +1243,8 @@ namespace ETHotfix
 	/// <summary>
 	/// Unlike Quality, these tiers are contiguous from 0 to 5, and OrangeSS and OrangeSSS take the
 	/// next plain numbers rather than a *10 encoding. Values cannot be cast directly to Quality
-	/// beyond 3.
+	/// beyond 3. PurpleSS and PurpleSSS, which HornHelper compares against, have no value in any
+	/// file; they take the next free numbers.
 	/// </summary>
 	public enum UnitQuality {
 		Green = 0,
@@ -1252,6 +1253,8 @@ namespace ETHotfix
 		Orange = 3,
 		OrangeSS = 4,
 		OrangeSSS = 5,
+		PurpleSS = 6,
+		PurpleSSS = 7,
 }
 	/// <summary>
 	/// Hero races fill 1 to 6, and MaxHero 7 sits just past them, so a range check like race &gt;
@@ -1381,11 +1384,14 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
+		// Fixed by no file: the next free values.
+		Trap = 7,
+		Person = 8,
 		// Not fixed by any file: the unit types a new role is given take the next free values.
-		Player = 7,
-		Partner = 8,
-		HeroPartner = 9,
-		HeroActor = 10,
-		HeroAssist = 11,
+		Player = 9,
+		Partner = 10,
+		HeroPartner = 11,
+		HeroActor = 12,
+		HeroAssist = 13,
 }
 }
