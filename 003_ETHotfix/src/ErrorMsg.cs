@@ -1224,6 +1224,9 @@ namespace ETHotfix
         public const string HolyItem_NotAvailable = nameof(HolyItem_NotAvailable);
         #endregion
 
+        // The pop-up text of a unit slot unlock; its value comes from its name like the others.
+        public const string slot_unlock = nameof(slot_unlock);
+
         #region Throne
         public const string Throne_UpgradeItem_Deficiency = nameof(Throne_UpgradeItem_Deficiency);
         public const string Throne_Chip_NoEnough = nameof(Throne_Chip_NoEnough);

@@ -71,6 +71,8 @@ namespace ETHotfix
         public const int RefreshGainGold = 93;
         // Not fixed by any file: the next id past the last one.
         public const int RefreshAttrBonus = 94;
+        // Not fixed by any file: the next id, the pop-up text a slot unlock shows.
+        public const int StartPopMsg = 95;
 
         /// <summary>
         /// Nothing in this class ever adds entries, so GetName falls back to the numeric id unless

@@ -45,8 +45,8 @@ namespace ETHotfix
 
             // Besides storing the flag, the client gets the slot id and an unlock pop-up message.
             self.Profile.SetSlotUnlock(config.Id, flag);
-            self.AddExtraMessage(WorldProtoEx.IDRoleSlotUnlock, config.Id);
-            self.AddExtraMessage(WorldProtoEx.IDPMStartPopMsg, WmErrorConfigCategory.slot_unlock);
+            self.AddExtraMessage(ExtMSGID.RefreshUnlockSlot, config.Id);
+            self.AddExtraMessage(ExtMSGID.StartPopMsg, ErrorMsg.slot_unlock);
         }
 
         public static void SetBattleChapter(this PlayerProfile self, int chapter, int level, bool enterChapter = true)
@@ -62,7 +62,7 @@ namespace ETHotfix
             // The recorded value is chapter - 1, which counts the chapters already passed.
             // Entering chapter 3 records 2.
             PlayerExtension.SetGlobalAttrRecord(self.Domain.Player, GlobalAttrRequire.PassChapter, chapter - 1);
-            Game.EventSystem.Publish(EventIdType.Battle_EnterChapter, self.Domain);
+            Game.EventSystem.Run(EventIdType.Battle_EnterChapter, self.Domain);
             self.Domain.ExploreBalance();
             self.Domain.Player.CheckMails(UnlockType.MapChapter);
         }
@@ -76,23 +76,23 @@ namespace ETHotfix
             self.BattleLevel = level;
             self.RefreshTotalPassLevel();
 
-            self.Domain.Player.AddExtraMessage(WorldProtoEx.IDPPlayerProfileChange);
+            self.Domain.Player.AddExtraMessage(ExtMSGID.RefreshBattleLevel);
             PlayerExtension.SetGlobalAttrRecord(self.Domain.Player, GlobalAttrRequire.PassLevel, self.Domain.TotalPassLevel);
-            self.Domain.UpdateTaskAppendBonus((int)taskCondAppendType.minMapLevel, self.Domain.TotalPassLevel);
+            self.Domain.UpdateTaskAppendBonus(TaskServerParamsJudgeType.minMapLevel, self.Domain.TotalPassLevel);
 
             // A level above the chapter's level count means the chapter is finished, so the
             // matching task is updated.
             if(self.BattleLevel > LevelHelper.Instance.GetLevelNum(self.BattleChapter))
-                self.Domain.RefreshTaskProg((int)TaskCondType.Task_1047);
+                self.Domain.RefreshTaskProg(TaskPoolConfig.TotalChapter);
 
             self.Domain.SecretMapInfo.TryUnlockMap();
             // The enter-level event and the level gift push are skipped when the level changes as
             // part of entering a chapter.
             if (!enterChapter)
             {
-                Game.EventSystem.Publish(EventIdType.Battle_EnterLevel, self.Domain);
+                Game.EventSystem.Run(EventIdType.Battle_EnterLevel, self.Domain);
                 self.Domain.ExploreBalance();
-                GiftPackComponent.Instance.TryPush(self.Domain, PushGiftPackRequire.PassLevel, self.Domain.TotalPassLevel);
+                GiftPackComponent.Instance.TryPush(self.Domain, GiftPacksConfig.Pass, self.Domain.TotalPassLevel);
             }
             self.Domain.Player.CheckMails(UnlockType.MapLevel);
         }
@@ -147,7 +147,7 @@ namespace ETHotfix
             if (config.IsHero && config.Quality == 3)
             {
                 // Arrears are added only when the quality lost was Red.
-                if (beforeQuality == (int)TowerQuality.Red)
+                if (beforeQuality == (int)Quality.Red)
                 {
                     self.WorldTreeArrears += UnitQualityConfigCategory.Instance.GetWorldTreeCoin(config, beforeQuality);
                 }
@@ -164,7 +164,7 @@ namespace ETHotfix
 
         public static void EnterWorldBalanceOnlineReward(this PlayerProfile self)
         {
-            if (self.Domain.IsUnlock(UnlockCondType.Offline_GameTime_Bonus))
+            if (self.Domain.IsUnlock(UnlockKind.OnlineReward))
             {
                 // Once the highest reward has been claimed, the timer stops and the start time is
                 // left as it was.
@@ -177,7 +177,7 @@ namespace ETHotfix
 
         public static void LeaveWorldBalanceOnlineReward(this PlayerProfile self)
         {
-            if (self.Domain.IsUnlock(UnlockCondType.Offline_GameTime_Bonus))
+            if (self.Domain.IsUnlock(UnlockKind.OnlineReward))
             {
                 var max = OnlineRewardConfigCategory.Instance.GetMax();
                 // Time is no longer added once the total reaches the highest reward's required

@@ -7,5 +7,7 @@ namespace ETHotfix
 	public static class TaskServerParamsJudgeType
 	{
 		public const int CastleLvTarget = 3;
+		// Not fixed by any file: the next value, passed with the total pass level.
+		public const int minMapLevel = 4;
 	}
 }
