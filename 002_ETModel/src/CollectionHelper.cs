@@ -60,6 +60,25 @@ namespace ETModel
 			dict[key] = GetValue(dict, key) + value;
 		}
 
+		/// <summary>
+		/// The same keys holding equal values on both sides.
+		/// </summary>
+		public static bool IsSame<K, V>(this Dictionary<K, V> dict, Dictionary<K, V> other)
+		{
+			if (dict.Count != other.Count)
+			{
+				return false;
+			}
+			foreach (var kv in dict)
+			{
+				if (!other.TryGetValue(kv.Key, out V value) || !EqualityComparer<V>.Default.Equals(kv.Value, value))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		public static V GetValue<K, V>(this Dictionary<K, V> dict, K key)
 		{
 			return dict.TryGetValue(key, out V value) ? value : default;

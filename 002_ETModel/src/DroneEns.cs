@@ -24,7 +24,7 @@ namespace ETModel
         {
         }
 
-        public static DroneEns Create(DContainer container, string index, DData db, bool isDirty) => new DroneEns(container, index, db, isDirty);
+        public static DroneEns Create(DContainer container, string index, DData db = null, bool isDirty = false) => new DroneEns(container, index, db, isDirty);
 
         /// <summary>
         /// The index must be an integer class id, or int.Parse throws during creation.

@@ -36,7 +36,7 @@ namespace ETHotfix
                 // detail log. Every random draw can then be traced when comparing two runs.
                 if (GlobalConstant.PrintBattleLog && m_FightRandom != null)
                 {
-                    // Level 0 with noPrint set, so the entry goes only into the detail log.
+                    // Level 0 with isLogData set, so the entry goes only into the detail log.
                     AddLog($"{m_FightRandom.GetSeed()}", 0, false, true);
                 }
                 return m_FightRandom;
@@ -972,7 +972,7 @@ namespace ETHotfix
         {
             AddLog(content, isEnemy ? (int)LogLevel.Warn : (int)LogLevel.None, isClient, noPrint);
         }
-        public virtual void AddLog(string content, int logLevel = 0, bool isClient = false, bool noPrint = false)
+        public virtual void AddLog(string content, int logLevel = 0, bool isClient = false, bool isLogData = false)
         {
             if (string.IsNullOrEmpty(content) || BattleField.BattleType == BattleType.Explore)
                 return;

@@ -798,7 +798,7 @@ namespace ETHotfix
                 {
                     var v = item.Value as DData;
                     var fish = FishEns.Create(null, item.Key, v, false);
-                    var attrDic = FishConfigCategory.Instance.Get(fish.FishId).GetAttrConfig(fish.FishLevel).BuildMulti("Attr", "AttrValue");
+                    var attrDic = EquipHelper.BuildMulti(FishConfigCategory.Instance.Get(fish.FishId).GetAttrConfig(fish.FishLevel), "Attr", "AttrValue");
                     foreach(var val in attrDic)
                     {
                         dic.AddValue(val.Key, val.Value);
@@ -827,7 +827,7 @@ namespace ETHotfix
                 ((IRoleEntity)ens).Reimport(item.Key, v);
                 if (ens != null)
                 {
-                    DroneHelper.Instance.GetDroneAttr(ens, ens.ClassId, ens.Level, ens.BreakLevel, ens.StarLevel,includeSpecAttr:true,false, dic);
+                    DroneHelper.Instance.GetDroneAttr(ens, ens.ClassId, ens.Level, ens.BreakLevel, ens.StarLevel,true,false, dic);
                 }
             }
 

@@ -262,7 +262,7 @@ namespace ETHotfix
                 var lifeComp = targetUnit.LifeComponent;
                 if (lifeComp != null)
                 {
-                    lifeComp.DoCure(buffData.Unit.MaxHp, buffData.FromUnit, SkillKind.None, false, buffData.GetSkillKind());
+                    lifeComp.DoCure(buffData.Unit.MaxHp, buffData.FromUnit, "None", false, buffData.GetSkillKind());
 
                     //获得有效时间buff
                     var bossImmuneBuffId = buffData.Other.QueryInt("Buff", 0);
@@ -997,7 +997,7 @@ namespace ETHotfix
                         }
                         BuffHelper.Instance.UpdateVirtualHp(buffData, false, 0);
                         buffData.LastFixValue = buffData.Unit.BattleField.FrameTimer.FixedTime + buffData.Other.QueryFix64("Inteval");
-                        buffData.Unit.LifeComponent.DoCure(sumValue, buffData.FromUnit, SkillKind.None, false, buffData.GetSkillKind());
+                        buffData.Unit.LifeComponent.DoCure(sumValue, buffData.FromUnit, "None", false, buffData.GetSkillKind());
                     }, buffData.Cancel.Token);
                 }
                 value = (buffData.Damage / Fix64.hundred * buffData.Value).RawInt();
@@ -1037,7 +1037,7 @@ namespace ETHotfix
                         }
                         BuffHelper.Instance.UpdateVirtualHp(tmp, false, 0);
                         tmp.LastFixValue = tmp.Unit.BattleField.FrameTimer.FixedTime + tmp.Other.QueryFix64("Inteval");
-                        tmp.Unit.LifeComponent.DoCure(sumValue, buffData.FromUnit, SkillKind.None, false, buffData.GetSkillKind());
+                        tmp.Unit.LifeComponent.DoCure(sumValue, buffData.FromUnit, "None", false, buffData.GetSkillKind());
                     }
                 }
             }

@@ -613,6 +613,9 @@ namespace ETHotfix
                     log += buffData.DamagePercent > 0 ? "敌方场上" : "己方场上";
                 }
             }
+            // The layer is the count of matching units; each change is applied to the owner.
+            int layerUnitCount = calUnits?.Count ?? 0;
+            void AddLayer(int layer) => AddBuffLayer(attrUnit, buffData, layer, log);
             calUnits?.Dispose();
 
             AddLayer(calUnits?.Count ?? 0);
@@ -847,7 +850,7 @@ namespace ETHotfix
                     buffData.LastIntValue = count;
                     if (GlobalConstant.PrintBattleLog)
                     {
-                        buffData.BattleField.BattleInfo.AddLog($"[{UnitHelper.Instance.GetUnitFullName(buffData.Unit.UnitData.UnitId)}]触发虚空遁地[{count}]:[{lostHP}]-[{lctr.MaxHp}]", Common.Context.eSelectedType.Self);
+                        buffData.BattleField.BattleInfo.AddLog($"[{UnitHelper.Instance.GetUnitFullName(buffData.Unit.UnitData.UnitId)}]触发虚空遁地[{count}]:[{lostHP}]-[{lctr.MaxHp}]", buffData.Unit.IsEnemy);
                     }
                     UnitGroundComponent groundComponent = buffData.Unit.Logic.GetComponent<UnitGroundComponent>();
                     if (groundComponent == null)

@@ -486,6 +486,10 @@ namespace ETHotfix
 		ReleaseCharge = 105,
 		ReleaseAll = 106,
 		ShapeSkill = 120,
+		// Not fixed by any file: GapEquipSkill lies at or below ShapeSkill (ATrigger excludes
+		// ShapeSkill from the range from GapEquipSkill up), NewGuardSkill above it.
+		GapEquipSkill = 107,
+		NewGuardSkill = 121,
 }
 	public enum SkillRequire {
 		None = 0,
@@ -1371,5 +1375,11 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
+		// Not fixed by any file either: Summoned and Suming count as heroes (GroupBind), so they
+		// follow Spirit in the hero band; Engine and EngineSkill count as parts, after Reinforcements.
+		Summoned = 57,
+		Suming = 58,
+		Engine = 25,
+		EngineSkill = 26,
 }
 }

@@ -212,7 +212,7 @@ namespace ETHotfix
 			{
 				return false;
 			}
-			UnitFactory.Create(target, target.UnitType);
+			UnitFactory.Create<SubUnit>(target, target.UnitType);
 			if (GlobalConstant.PrintBattleLog)
 			{
 				target.BattleField.BattleInfo.AddLog($"复活{SingleComponent<UnitHelper>.Instance.GetUnitFullName(target.UnitId)}用时{LiveTime}秒",0);

@@ -67,6 +67,14 @@ namespace ETHotfix
 			return cfgs[cfgs.Count].Max;
 		}
 
+		/// <summary>
+		/// The highest max level over all groups (0 when there are none).
+		/// </summary>
+		public int GetMaxLevel()
+		{
+			return m_Groups.Count == 0 ? 0 : m_Groups.Keys.Max(g => GetMaxLevel(g));
+		}
+
 		public List<int> GetGroups()
 		{
 			return m_Groups.Keys.ToList();

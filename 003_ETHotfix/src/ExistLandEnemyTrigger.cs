@@ -18,7 +18,7 @@ namespace ETHotfix
 
             bool isEnemy = data.Unit.IsEnemy;
             // Castle units always pass because a castle cannot be blocked.
-            var castle = data.Unit.GetCastle();//主城不能被阻挡
+            var castle = data.Unit.GetCastle(false);//主城不能被阻挡
             if (castle != null)
             {
                 return true;

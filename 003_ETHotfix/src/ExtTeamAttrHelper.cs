@@ -345,7 +345,7 @@ namespace ETHotfix
             var subKey = $"{UnitType.Hero}";
             attr.Refresh(AttribType.Engine, (attrs) =>
             {
-                var values = EngineLevelConfigCategory.Instance.GetAddition(lv);
+                (int hp, int atn, int inte, int def, int res) values = EngineLevelConfigCategory.Instance.GetAddition(lv);
                 attrs.AddAttr(subKey + PlayerAttrConst.Hp, values.hp);
                 attrs.AddAttr(subKey + PlayerAttrConst.Atn, values.atn);
                 attrs.AddAttr(subKey + PlayerAttrConst.Int, values.inte);

@@ -1,4 +1,5 @@
 using ETModel;
+using PlayerAttribute = ETModel.PlayerAttrType;
 
 namespace ETHotfix
 {

@@ -29,6 +29,9 @@ namespace ETHotfix
         public const long Real = 998;     // 虚数伤害,为毒阵加的一个伤害类型，显示假伤害(导致自己伤害)
         public const long Live = 999;     // 继承上一个类型
 
+        // Not fixed by any file: the relive record kind, 2 as ReliveImpact passes to DamageCount for the same relive.
+        public const long RelivePassiveSkill = 2;
+
         /// <summary>
         /// Boundary value; kinds above it are computed damage types.
         /// </summary>

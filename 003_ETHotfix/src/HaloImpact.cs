@@ -49,7 +49,7 @@ namespace ETHotfix
                 if (GlobalConstant.PrintBattleLog)
                 {
                     var radius = skillData.Area;
-                    if (skillData.Config.SkillScope < (int) SkillAreaType.Cube)
+                    if (skillData.Config.SkillScope < SkillScope.DefaultValue)
                     {
                         // Area holds a diameter for scopes below Cube; it is halved here only for
                         // the log text.

@@ -221,7 +221,7 @@ namespace ETHotfix
                             {
                                 // FrozenSkill is interrupted only by an HP hit whose damage type
                                 // is at or above this threshold.
-                                if (attr != (int) NumericType.Hp || damageType < 9999999)
+                                if (attr != (int) UnitAttribute.Hp || damageType < 9999999)
                                     return;
                             }
 

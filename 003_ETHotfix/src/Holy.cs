@@ -20,7 +20,7 @@ namespace ETHotfix
 
             if (req.GetLinkUnitQuality().IsQualityGreaterOrEqual(Quality.Red4))
             {
-                var (itemTypes, itemCnts) = HolyItemConfigCategory.Instance.GetUpgradeItemAndCount(req.UnitId);
+                var (itemTypes, itemCnts) = HolyItemConfigCategory.Instance.GetUpgradeItemAndCount(req.UnitId, 0);
                 if (itemTypes == null || itemTypes.Length == 0 || itemCnts == null || itemCnts.Length == 0)
                 {
                     return ResponseUtil.CommonError("Data_Error");

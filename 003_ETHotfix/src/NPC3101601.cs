@@ -69,9 +69,9 @@ namespace ETHotfix
             long actionId = battleField.IDGenerater.Get();
             // The per-frame update runs for the whole charge, and removal follows DoTask on every
             // early return.
-            battleField.MsgManager.Publish(MsgNode.AddBattleUpdateAction, actionId, unityAfterAction);
+            battleField.MsgManager.Publish(MsgType.AddBattleUpdateAction, actionId, unityAfterAction);
             await DoTask(target, releaseID);
-            battleField.MsgManager.Publish(MsgNode.RemoveBattleUpdateAction, actionId);
+            battleField.MsgManager.Publish(MsgType.RemoveBattleUpdateAction, actionId);
             Pools.Release(updateDict);
             await ETTask.CompletedTask;
             return true;

@@ -14,7 +14,7 @@ namespace ETHotfix
         /// </summary>
         [NPBehave.Popup("GetUnitJobTypes", isNotEnum: true)]
         [NPBehave.CustomLabel("职业")]
-        public int Job = (int)UnitJobType.Magic;
+        public int Job = (int)UnitJob.Mage;
         [NPBehave.CustomLabel("是否排除")]
         public bool IsRemove;
 

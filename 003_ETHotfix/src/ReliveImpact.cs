@@ -45,7 +45,7 @@ namespace ETHotfix
 			await target.BattleField.FrameTimer.WaitAsync(200);
 			if (!skillData.BattleField.InBattle) return false;
 
-			UnitFactory.Create(target, target.UnitType); //重新生成Modifiers
+			UnitFactory.Create<SubUnit>(target, target.UnitType); //重新生成Modifiers
 
 			await ETTask.CompletedTask;
 			return true;

@@ -48,6 +48,8 @@ namespace ETHotfix
         Leader=6,
         Hero=7,
         Armor=8,
+        // Not fixed by any file: Target (the unit's own data, beside BindTarget) takes the next free value.
+        Target=9,
         SelfReset=10,
         TeamReset=11,
         BindTeam=30,

@@ -664,7 +664,7 @@ namespace ETHotfix {
 
             // Clears earlier subscriptions for this instance so refreshing the same skill does not
             // subscribe twice.
-            MsgExtend.Clear(InstanceId);
+            BattleField?.MsgManager.Clear(InstanceId);
 
             if (CommonHelper.Instance.IsControlRestartCD(Config.Id)) {
                 BattleMsgExtend.Subscribe<long>(this, "UnitLimitControled", OnUnitLimitControled);
@@ -1631,7 +1631,7 @@ namespace ETHotfix {
                            break;
                         case "IronWall": // 有铁壁PUMPKIN前方
                         {
-                            long id = BattleField.FightComponent.GetEnemyUnitId(Unit.Id, isHero: false);
+                            long id = BattleField.FightComponent.GetEnemyUnitId(Unit.Id, false);
                             SubUnit enemy = BattleField.GetUnit(id, true);
                             Fix64 area = Config.TriggerValue > 0 ? Config.TriggerValue : Unit.UnitData.AtkArea;
                             if (enemy != null && !enemy.IsDie && SingleComponent<SkillHelper>.Instance.CheckInUnitArea(SkillScope.ForwardCol, area, Unit.Position, enemy, Forward)) {

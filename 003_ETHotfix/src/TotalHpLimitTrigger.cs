@@ -47,7 +47,7 @@ namespace ETHotfix
             // The per-skill flag key is stored in the unit's BattleData, so the crossing state
             // survives between events.
             string skillFlag = SingleComponent<BattleValueComponent>.Instance.Int2Str(m_SkillData.SkillID);
-            var danger = teamData.GetHp();
+            (long curHp, long maxHp) danger = teamData.GetHp();
             long curHp = danger.curHp;
             long maxHp = danger.maxHp;
             // A team with no max HP is skipped before the base check and the division.

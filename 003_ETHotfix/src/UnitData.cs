@@ -536,7 +536,7 @@ namespace ETHotfix
         public Fix3 ArrowOffset { get => m_ArrowOffset ?? FixHelper.Array2Vector(RefData.ArrowOffset); set => m_ArrowOffset = value; }
         public string ArrowPrefab;
         public string Model => DisplayCfg?.ConfigModel ?? RefData.Model;
-        public string ModelId => RefData.Model;
+        public int ModelId => int.TryParse(RefData.Model, out var model) ? model : 0;
         public string CastleModel => RefData.Model;
         public int ConfigChild => RefData.Child;
         public int Shape => TeamData?.Shape ?? 0;
@@ -698,8 +698,8 @@ namespace ETHotfix
         public int Int => UnitAttr.GetInt("Int");
         public int Def => UnitAttr.GetInt("Def");
         public int Res => UnitAttr.GetInt("Res");
-        /// <summary>The attack the unit hits with: Atn for physical attackers, Int for magic ones.</summary>
-        public Fix64 Attack => GetAttack(AtkType);
+        /// <summary>The attack the unit hits with: Atn for physical attackers, Int for magic ones (an int like Atn and Int).</summary>
+        public int Attack => (int)GetAttack(AtkType);
         public Fix64 BaseAttack => AtkType == AtkType.Magic ? UnitAttr.GetBaseValue("Int") : UnitAttr.GetBaseValue("Atn");
         public Fix64 AtkSpeed => UnitAttr.Get("AtkSpeed");
         public Fix64 Speed => UnitAttr.Get("Speed");
@@ -867,11 +867,11 @@ namespace ETHotfix
             m_EffectTypes[type] = count + (isAdd ? 1 : -1);
         }
 
-        public void PrintFeatureLog(DData featureData, UnitSkillConfig config, SubUnit target)
+        public void PrintFeatureLog(DData featureData, UnitSkillConfig config, FeatureTarget featureTarget)
         {
             if (GlobalConstant.PrintBattleLog)
             {
-                BattleField.BattleInfo.AddLog($"[{UnitId}] {config.Id} -> {featureData}", IsEnemy);
+                BattleField.BattleInfo.AddLog($"[{UnitId}] {config.Id} {featureTarget} -> {featureData}", IsEnemy);
             }
         }
 
