@@ -137,6 +137,15 @@ public struct Fix64 : IEquatable<Fix64>
 		return new Fix64((long)(((Int128)a.internal_value << FRACTIONAL_BITS) / b.internal_value));
 	}
 
+	/// <summary>
+	/// The remainder of a / b on the raw values, signed as a (7 % 3 is 1); a zero divisor throws
+	/// DivideByZeroException.
+	/// </summary>
+	public static Fix64 operator %(Fix64 a, Fix64 b)
+	{
+		return new Fix64(a.internal_value % b.internal_value);
+	}
+
 	public static bool operator ==(Fix64 a, Fix64 b)
 	{
 		return a.internal_value == b.internal_value;

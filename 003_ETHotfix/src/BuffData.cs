@@ -1427,6 +1427,9 @@ namespace ETHotfix
 
         public BattleCancellationTokenSource Cancel;
 
+        /// <summary>The token of the buff's running task (null when none runs).</summary>
+        public ETCancellationToken CancellationToken => Cancel?.Token;
+
         public void RefreshTask(bool isCustom = false)
         {
             var time = isCustom ? Other.QueryFix64("AutoDiscardTime") : Fix64.zero;

@@ -965,6 +965,20 @@ namespace ETHotfix
         private void AmountEvent(BuffData buffData, bool isAdd)
         {
             string key = SimpleString.GetString("buff_", buffData.Config.Id, true);
+            // Another unit's buff of this id coming (true) or going (false) adds or takes one
+            // reference, and the child buff follows the count.
+            void AmountChangeCheck(bool added)
+            {
+                if (added)
+                {
+                    buffData.RefCounter.Retain();
+                }
+                else
+                {
+                    buffData.RefCounter.Release();
+                }
+                CheckReleaseCondition(buffData);
+            }
             if (!isAdd)
             {
                 // On removal this unsubscribes first and then publishes false, so this buff's own
@@ -977,7 +991,7 @@ namespace ETHotfix
             {
                 // 先广播会开Buff，通知其他事件劫持消耗（本来我想写在AmountChangeCheck里面，但是目标是召唤物，召唤物出生时不会通知召唤者）
                 buffData.BattleField.MsgManager.Publish(key, isAdd);
-                buffData.Subscribe(key, AmountChangeCheck);
+                buffData.Subscribe<bool>(key, AmountChangeCheck);
 
                 var units = buffData.BattleField.BattleUnit.GetSiteUnitsByCamp(BattleCamp.Enemy, buffData.Unit.UnitData.Site);
                 if (units == null || units.Length <= 0)

@@ -344,7 +344,7 @@ namespace ETHotfix
                 {
                     position = battleField.CheckBattleFieldPos(position, config);
                 }
-                var unitData = battleField.BattleUnit.CreateSummon(skillData.Unit.TeamData, summonId, summonLv);
+                UnitData unitData = battleField.BattleUnit.CreateSummon(skillData.Unit.TeamData, summonId, summonLv);
                 // Each custom animation is written only when set, so empty fields keep the unit's
                 // default motion.
                 if (IsCustomAnim)

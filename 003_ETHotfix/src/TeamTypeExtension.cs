@@ -3,19 +3,18 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// TeamConfigCategory's team number mapping in the extension form callers use. Rename to .cs
-    /// once TeamConfigCategory builds.
+    /// TeamConfig's team number mapping in the extension form callers use.
     /// </summary>
     public static class TeamTypeExtension
     {
         public static int GetTeam(this TeamType self)
         {
-            return TeamConfigCategory.GetTeam(self);
+            return TeamConfig.GetTeam(self);
         }
 
         public static TeamType GetTeamType(this int teamNo)
         {
-            return TeamConfigCategory.GetTeamType(teamNo);
+            return TeamConfig.GetTeamType(teamNo);
         }
     }
 }

@@ -87,6 +87,37 @@ namespace ETHotfix
         }
 
         /// <summary>
+        /// An attacker holding a ShieldSteal buff takes the buff's Value percent of the shields
+        /// left on unit, at most once per the buff's StealShieldInteval: that much is used up here
+        /// and given to the attacker as the shared Shield buff, as StealShieldImpact grants a
+        /// stolen shield. For example, 300 left and Value 50 moves 150.
+        /// </summary>
+        public void StealShields(SubUnit unit, SubUnit fromUnit)
+        {
+            BuffData steal = fromUnit.BuffComponent?.GetBuff(BuffType.ShieldSteal);
+            if (steal == null)
+            {
+                return;
+            }
+            Fix64 now = (Fix64)unit.BattleField.FrameTimer.FixedTime;
+            if (now < steal.LastFixValue)
+            {
+                return;
+            }
+            int num = (TotalRemainShield * steal.Value / Fix64.hundred).int_value;
+            if (num <= 0)
+            {
+                return;
+            }
+            steal.LastFixValue = now + steal.Other.QueryFix64(UnitAttrField.StealShieldInteval);
+            CostShield(num, unit, fromUnit, true, 0);
+            BuffData shield = SingleComponent<BuffHelper>.Instance.Shield;
+            shield.Id = unit.BattleField.IDGenerater.Get();
+            shield.Value = num;
+            SingleComponent<BuffHelper>.Instance.AddBuff(shield, fromUnit, fromUnit, false);
+        }
+
+        /// <summary>
         /// The damage left after the shields take what they can; with isCost false nothing is
         /// used up (a dry run). A used-up shield stays listed at zero until its buff removes it.
         /// </summary>

@@ -16,6 +16,8 @@ namespace NPBehave
 
         public int Count => List.Count;
 
+        public int IndexOf(T item) => List.IndexOf(item);
+
         public T this[int index]
         {
             get => List[index];
