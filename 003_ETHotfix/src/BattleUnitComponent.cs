@@ -931,6 +931,39 @@ namespace ETHotfix
 					return new Dictionary<int, LongArray>();
 			}
 		}
+
+		/// <summary>
+		/// The units of the camps other than camp, by site. Player and Enemy hand out the other
+		/// camp's groups themselves; Other (which holds no groups) gets both camps' units in new
+		/// lists.
+		/// </summary>
+		public Dictionary<int, LongArray> GetUnitsByCampExcept(BattleCamp camp)
+		{
+			switch (camp)
+			{
+				case BattleCamp.Player:
+					return m_EnemyUnitDict;
+				case BattleCamp.Enemy:
+					return m_PlayerUnitDict;
+			}
+			var result = new Dictionary<int, LongArray>();
+			foreach (var units in new[] { m_PlayerUnitDict, m_EnemyUnitDict })
+			{
+				foreach (var kv in units)
+				{
+					if (!result.TryGetValue(kv.Key, out var list))
+					{
+						list = LongArray.Create(kv.Value.Length);
+						result.Add(kv.Key, list);
+					}
+					for (int i = 0; i < kv.Value.Length; i++)
+					{
+						list.Add(kv.Value[i]);
+					}
+				}
+			}
+			return result;
+		}
 		/// <summary>
 		/// 获取阵营下指定站位的数量
 		/// </summary>
