@@ -21,6 +21,12 @@ namespace Tests
 			// A third is cut, so three of them fall one raw bit short of one.
 			Assert.Equal(Fix64.one.internal_value - 1, (Fix64.one / 3 * 3).internal_value);
 			Assert.Throws<DivideByZeroException>(() => Fix64.one / Fix64.zero);
+			// The remainder keeps the dividend's sign; an attack count hits every third attack.
+			Assert.Equal(F(1), F(7) % 3);
+			Assert.Equal(F(-1), F(-7) % 3);
+			Assert.Equal(Fix64.zero, 6 % F(3));
+			Assert.Equal(F(0.5), F(2.5) % 1);
+			Assert.Throws<DivideByZeroException>(() => Fix64.one % Fix64.zero);
 		}
 
 		[Fact]
