@@ -105,7 +105,7 @@ namespace ETHotfix
         private bool CheckShootedArea(Fix64 area, Fix64 areaDamage)
         {
             SubUnit atker = m_Atker;
-            LongArray arrayTemp = atker.BattleField.BattleUnit.GetUnitBySkillSite(atker.UnitData.EnemyCamp, m_Unit.DBean.QueryHEnum<SkillSite>("skillSite"), atker);
+            LongArray arrayTemp = atker.BattleField.BattleUnit.GetUnitBySkillSite(atker.UnitData.EnemyCamp, m_Unit.DBean.QueryEnum<SkillSite>("skillSite"), atker);
             int length = arrayTemp.Length;
             if (length == 0)
             {
@@ -186,7 +186,7 @@ namespace ETHotfix
 
                 // The multiplier is 1 + crit/100. For example, crit 20 on base 100 deals 120.
                 BattleField.FightComponent.Attack(m_Atker.Id, m_Target.Id, (Fix64.one + crit / 100f) * baseDamage,
-                    type: arrowAttr, attr: arrowReaction);
+                    false, arrowAttr, arrowReaction);
                 //附加效果
                 if (skill != null)
                 {
@@ -206,7 +206,7 @@ namespace ETHotfix
                             Fix3 pos = m_DesPos;
                             Fix64 rangeHitBack = m_Unit.DBean.QueryFix64("rangehitback");
                             LongArray arrayTemp = this.m_Target.BattleField.BattleUnit.
-                                GetUnitBySkillSite(this.m_Target.EnemyCamp, m_Unit.DBean.QueryHEnum<SkillSite>("skillSite"), this.m_Atker);
+                                GetUnitBySkillSite(this.m_Target.EnemyCamp, m_Unit.DBean.QueryEnum<SkillSite>("skillSite"), this.m_Atker);
                             int length = arrayTemp.Length;
                             Fix64 aroudArea = skill.Area;
                             Fix64 backDamage = skill.GetAttrValue(skill.Config.BackDamage);
@@ -243,10 +243,10 @@ namespace ETHotfix
                                         // BackDamage 50 plus crit 10 deals 60% of base.
                                         if (shootBack)
                                             BattleField.FightComponent.Attack(this.m_Atker.Id, unit.Id, ((backDamage + crit) / Fix64.hundred) * baseDamage,
-                                                type: arrowAttr, attr: arrowReaction);
+                                                false, arrowAttr, arrowReaction);
                                         if (aroudFlag)
                                             BattleField.FightComponent.Attack(this.m_Atker.Id, unit.Id, ((skill.Config.AroundDamage + crit) / 100f) * baseDamage,
-                                                type: arrowAttr, attr: arrowReaction);
+                                                false, arrowAttr, arrowReaction);
                                         if (rangeHitBack > 0)
                                         {
                                             unit.MoveComponent?.PlayHitBack(rangeHitBack, pos, skill.UnitIID);

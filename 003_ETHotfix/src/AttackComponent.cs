@@ -317,7 +317,7 @@ namespace ETHotfix
                 case UnitAtkType.ShootBounce:
                     atkAction = () => ShootBounce(targetId);
                     break;
-                case SkillType.Main:
+                case UnitAtkType.Skill:
                     atkAction = () =>
                     {
                         if (m_Unit?.SkillComponent?.ExistMain == true)
@@ -362,7 +362,7 @@ namespace ETHotfix
                 return;
             }
             Fix64 animSpeed = m_Unit.GetAtkMotionSpeed(GlobalConstant.Attack);
-            string sound = m_Unit.RefData.AtkSound;
+            int sound = m_Unit.RefData.AtkSound;
             bool isPlayFallEffect = (m_Unit.UnitData.UnitAtkType == UnitAtkType.MeleeAttack && !string.IsNullOrEmpty(m_Unit.RefData.FallMagic));
             Fix3 unitPos = m_Unit.Position;
             // The state callback runs atkAction only if the delayed path has not already taken it.
@@ -1037,7 +1037,7 @@ namespace ETHotfix
         {
             if (m_Unit.UnitType == UnitType.Army)
                 return;      //分队暂不播放攻击动画
-            float atk = m_Unit.GetAnimTime(UnitAnimName.Attack);
+            float atk = m_Unit.GetAnimTime(MotionType.Attack);
             // A non-positive animation length falls back to one second.
             if (atk > 0)
             {

@@ -249,7 +249,7 @@ namespace ETHotfix
                                 break;
                             }
 
-                            var delta = FixHelper.MicroSec(0.2f);
+                            long delta = FixHelper.MicroSec(0.2f);
                             if (tempTime + delta > frameTime)
                             {
                                 delta = frameTime - tempTime;
@@ -287,7 +287,7 @@ namespace ETHotfix
                                 Boss = unit;
                             }
 
-                            MsgManager.Publish(Message.MonsterAppear, config.UnitID, (int)enemyLv);
+                            MsgManager.Publish(BattleMsg.MonsterAppear, config.UnitID, (int)enemyLv);
                         }
                     }
 
@@ -405,7 +405,7 @@ namespace ETHotfix
                                             Boss = unit;
                                         }
 
-                                        MsgManager.Publish(Message.MonsterAppear, data.UnitId, (int)enemyLv);
+                                        MsgManager.Publish(BattleMsg.MonsterAppear, data.UnitId, (int)enemyLv);
                                         BattleInfo.Other.Set("BossUnit", unit);
                                     }
                                     else

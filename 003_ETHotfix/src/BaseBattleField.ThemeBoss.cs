@@ -207,7 +207,7 @@ namespace ETHotfix
 
                 Boss.OnDying += this.OnBossDying;
 
-                MsgManager.Publish(Message.MonsterAppear, uConfig.Id, (int)damageIndex);
+                MsgManager.Publish(BattleMsg.MonsterAppear, uConfig.Id, (int)damageIndex);
 
 
                 if (!await BattleInfo.PreloadBattle(false))
@@ -233,7 +233,7 @@ namespace ETHotfix
             // Each death before the last phase refills the boss with the next phase's HP and
             // attack buffs instead of letting it die.
             this.Step++;
-            BattleField.MsgManager.Publish(Message.DailyBossCreateBox, Boss.CenterPos);
+            BattleField.MsgManager.Publish(BattleMsg.DailyBossCreateBox, Boss.CenterPos);
             if (this.Step <= maxStep)
             {
                 var config = this.GetBossConfig();

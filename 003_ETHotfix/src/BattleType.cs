@@ -82,6 +82,13 @@ namespace ETHotfix
 		ZoneDestinyArenaCup = 55,
 		VoidClash = 56,
 		/// <summary>
+		/// GoPower and Single are not fixed by any file; they take the next free values. Shape
+		/// skills of types from GoPower upward tick before the battle timer runs; units of a
+		/// Single battle are disposed at once on death.
+		/// </summary>
+		GoPower = 57,
+		Single = 58,
+		/// <summary>
 		/// Test and display types start at 900, above the gameplay range.
 		/// </summary>
 		Test = 900,

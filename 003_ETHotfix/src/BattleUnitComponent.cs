@@ -641,7 +641,7 @@ namespace ETHotfix
 		/// <summary>
 		/// 加载敌方单位
 		/// </summary>
-		public SubUnit LoadEnemy(int row, UnitData unitData, LevelBirthDirect direct = LevelBirthDirect.None, Fix64 offsetX = default)
+		public SubUnit LoadEnemy(int row, UnitData unitData, LevelBirthDirect birthDirect = LevelBirthDirect.None, Fix64 offsetX = default)
 		{
 			Fix3 position = Fix3.zero;
 			BattleType battleType = BattleField.BattleType;
@@ -699,11 +699,11 @@ namespace ETHotfix
 				{
 					safe_distance += (Castle.Position.x + ((Fix64)3.7f));
 				}
-				int mul = ETModel.SingleComponent<LevelHelper>.Instance.GetLevelDirect(direct);
+				int mul = ETModel.SingleComponent<LevelHelper>.Instance.GetLevelDirect(birthDirect);
 				// The direction factor mul sets which side of the door the unit is placed on. For
 				// example, with a body of 1, a safe distance of 1.5 and a mul of -1, X is the door
 				// X minus 2.5 minus BirthOffsetX.
-				position.x = BattleField.GetDoorPos(direct).x + (unitData.RefData.BodyWidth + safe_distance) * mul
+				position.x = BattleField.GetDoorPos(birthDirect).x + (unitData.RefData.BodyWidth + safe_distance) * mul
 					- unitData.RefData.Other.QueryFix64("BirthOffsetX");
 			}
 

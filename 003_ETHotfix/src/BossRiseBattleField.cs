@@ -109,7 +109,7 @@ namespace ETHotfix
 								}
 							}
 						}
-						BattleInfo.Other.Set(OtherKeys.NoRaceBonus, true);
+						BattleInfo.Other.Set(BattleDataField.NoRaceBonus, true);
 						break;
 					case 3:
 						RefreshCampAttr(BattleCamp.Enemy, config.Key, config.Value, 37L);

@@ -251,7 +251,7 @@ namespace ETHotfix
 								break;
 							}
 
-							var tempPass = FixHelper.MicroSec(0.2f);
+							long tempPass = FixHelper.MicroSec(0.2f);
 							if (delayPass + tempPass > delayTime)
 							{
 								tempPass = delayTime - delayPass;

@@ -15,5 +15,6 @@ namespace ETHotfix
 		public const ushort G2AS_GM_COMMAND = IMSGID.CMD_G2AS_GM_COMMAND;
 		public const ushort GS2G_GM_COMMAND = IMSGID.MSG_AS2G_GM_COMMAND;
 		public const ushort CMD_A2M_LOAD_WHITELIST = IMSGID.CMD_A2M_LOAD_WHITELIST;
+		public const ushort C2B_StartBattle = IMSGID.CMD_G2B_BATTLE_CHECK;
 	}
 }

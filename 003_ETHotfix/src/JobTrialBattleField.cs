@@ -103,7 +103,7 @@ namespace ETHotfix
 					case UnitJob.Guardian: scene = 360000; break;
 				}
 
-				var battle = m_JobType.GetBattleId(BattleInfo.Level);
+				var battle = JobTrialInfoExtension.GetBattleId(m_JobType, BattleInfo.Level);
 				if (battle.Length < wave)
 				{
 					return null;

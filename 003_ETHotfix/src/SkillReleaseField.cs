@@ -127,7 +127,7 @@ namespace ETHotfix
             releaseData.Query<ETModel.RefCounter>(RefCount);
             releaseData.Query<Action>(ReleaseAction);
             releaseData.QueryFix64(MoveEffectDist);
-            releaseData.QueryBoolean(HadAtkTarget.GetString(), false);
+            releaseData.QueryBoolean(HadAtkTarget, false);
             releaseData.QueryFix64(ReleaseDamage);
             releaseData.QueryLong(SkillTarget, 0);
             releaseData.Query<ETModel.LongArray>(SkillTargets);
@@ -302,7 +302,7 @@ namespace ETHotfix
                 if (SkillDebug)
                 {
                     var mainId = releaseData.QueryLong(MainIID);
-                    var config = releaseData.QueryH<UnitSkillConfig>(Config);
+                    var config = releaseData.Query<UnitSkillConfig>(Config);
                     if (config != null && mainId == id && refCounter.RefCount < 9000 && backupReleaseCount && config.MainID == SkillDebugID)
                     { ETModel.Log.Info($"技能结束引用： {mainId}"); }
                 }
