@@ -339,7 +339,7 @@ namespace ETHotfix
 
         public TeamData GetFirstTeam(BattleCamp battleCamp)
         {
-            TeamData teamData = null;
+            BattleTeamData teamData = null;
             var campTeams = GetCampTeams(battleCamp);
             for (int i = 0; i < campTeams.Count; i++)
             {

@@ -259,7 +259,7 @@ namespace ETHotfix
                 {
                     task.SetResult(pos);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     var logUnitId = target?.UnitId ?? 0;
                     var logTreeId = RuntimeTree?.OwnerData?.id ?? "unknown";
