@@ -496,6 +496,10 @@ namespace ETHotfix
 		ReleaseCharge = 105,
 		ReleaseAll = 106,
 		ShapeSkill = 120,
+		// Not fixed by any file: GapEquipSkill lies at or below ShapeSkill (ATrigger excludes
+		// ShapeSkill from the range from GapEquipSkill up), NewGuardSkill above it.
+		GapEquipSkill = 107,
+		NewGuardSkill = 121,
 }
 	public enum SkillRequire {
 		None = 0,
@@ -1393,5 +1397,11 @@ namespace ETHotfix
 		HeroPartner = 11,
 		HeroActor = 12,
 		HeroAssist = 13,
+		// Not fixed by any file either: Summoned and Suming count as heroes (GroupBind), so they
+		// follow Spirit in the hero band; Engine and EngineSkill count as parts, after Reinforcements.
+		Summoned = 57,
+		Suming = 58,
+		Engine = 25,
+		EngineSkill = 26,
 }
 }
