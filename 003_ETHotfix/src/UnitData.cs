@@ -514,10 +514,10 @@ namespace ETHotfix
         public int Level => Cfg.Level;
         public int Quality => Cfg.Quality;
         public int Awaken => Cfg.Awaken;
-        public int UnitAi
+        public UnitAI UnitAi
         {
-            get => Cfg.UnitAi;
-            set => Cfg.UnitAi = value;
+            get => (UnitAI)Cfg.UnitAi;
+            set => Cfg.UnitAi = (int)value;
         }
         public UnitConfig RefData => UnitConfigCategory.Instance.Get(UnitId);
         public UnitType UnitType => RefData.UnitType;
@@ -806,9 +806,9 @@ namespace ETHotfix
         /// <summary>With the unit's special (fixed) value added.</summary>
         public long GetTotalLong(UnitAttribute attr) => (long)(GetDouble(attr) + BattleData.GetSpecialAttr(attr.ToString()));
 
-        public Fix64 GetAttack(AtkType type)
+        public int GetAttack(AtkType type)
         {
-            return type == AtkType.Magic ? UnitAttr.Get("Int") : UnitAttr.Get("Atn");
+            return type == AtkType.Magic ? Int : Atn;
         }
 
         public Fix64 GetDefend(AtkType type)
@@ -823,7 +823,7 @@ namespace ETHotfix
         public Fix64 GetSiteDamageValue(int site) => UnitAttr.Get(site == 2 ? "ToAirDamageValue" : "ToLandDamageValue");
         public Fix64 GetSiteHitValue(int site) => UnitAttr.Get(site == 2 ? "ToAirHitValue" : "ToLandHitValue");
         public Fix64 GetSiteDodgeValue(int site) => UnitAttr.Get(site == 2 ? "ToAirDodgeValue" : "ToLandDodgeValue");
-        public Fix64 GetDodge(UnitJob job) => UnitAttr.Get(job + "Dodge");
+        public Fix64 GetDodge(int job) => UnitAttr.Get((UnitJob)job + "Dodge");
         public Fix64 GetJobDamageDec(UnitData from) => UnitAttr.Get(from.UnitJob + "DamageDec");
         public Fix64 GetDamageByTarget(SubUnit target) => UnitAttr.Get(target.UnitType + "Damage");
         public Fix64 GetLowHpDamage(int hpPercent) => BattleData.GetLowHpDamage(hpPercent);

@@ -121,7 +121,7 @@ namespace ETHotfix
         /// The damage left after the shields take what they can; with isCost false nothing is
         /// used up (a dry run). A used-up shield stays listed at zero until its buff removes it.
         /// </summary>
-        public int CostShield(int damage, SubUnit unit, SubUnit fromUnit, bool isCost, int damageType)
+        public int CostShield(int damage, SubUnit unit, SubUnit fromUnit, bool isCost, long damageType)
         {
             for (int i = 0; i < m_Order.Count && damage > 0; i++)
             {
