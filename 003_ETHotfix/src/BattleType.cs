@@ -81,6 +81,22 @@ namespace ETHotfix
 		ZoneDestinyArena = 54,
 		ZoneDestinyArenaCup = 55,
 		VoidClash = 56,
+		// Fixed by no file: the next free values.
+		TrialTowerSurvive = 57,
+		TrialTowerDeath = 58,
+		/// <summary>
+		/// Daily_PVP and Daily_PVP2 are not fixed by any file: they take the next free values.
+		/// The charge buff counts Daily_PVP2 as Daily_PVP.
+		/// </summary>
+		Daily_PVP = 57,
+		Daily_PVP2 = 58,
+		/// <summary>
+		/// GoPower and Single are not fixed by any file; they take the next free values. Shape
+		/// skills of types from GoPower upward tick before the battle timer runs; units of a
+		/// Single battle are disposed at once on death.
+		/// </summary>
+		GoPower = 57,
+		Single = 58,
 		/// <summary>
 		/// Test and display types start at 900, above the gameplay range.
 		/// </summary>

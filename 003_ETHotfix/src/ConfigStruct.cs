@@ -157,6 +157,16 @@ namespace ETHotfix
 		Myth3 = 63,
 		Myth4 = 64,
 		Myth5 = 65,
+		// Pink to UpRedCan are not fixed by any file: they take the next free numbers below Max
+		// (Max separates qualities from card ids). None of them is in CollectionUtil.Qualities, so
+		// the ranking checks (IsQualityGreaterOrEqual and the like) throw for them.
+		Pink = 7,
+		Azure = 8,
+		Anchor = 9,
+		InfernalGold = 10,
+		ShapeGold = 13,
+		ShapePink = 14,
+		UpRedCan = 15,
 		/// <summary>
 		/// Max is one above the highest tier, Myth5 65. It can serve as an exclusive upper bound,
 		/// so it must stay above any tier added later.
@@ -486,6 +496,10 @@ namespace ETHotfix
 		ReleaseCharge = 105,
 		ReleaseAll = 106,
 		ShapeSkill = 120,
+		// Not fixed by any file: GapEquipSkill lies at or below ShapeSkill (ATrigger excludes
+		// ShapeSkill from the range from GapEquipSkill up), NewGuardSkill above it.
+		GapEquipSkill = 107,
+		NewGuardSkill = 121,
 }
 	public enum SkillRequire {
 		None = 0,
@@ -1233,7 +1247,8 @@ namespace ETHotfix
 	/// <summary>
 	/// Unlike Quality, these tiers are contiguous from 0 to 5, and OrangeSS and OrangeSSS take the
 	/// next plain numbers rather than a *10 encoding. Values cannot be cast directly to Quality
-	/// beyond 3.
+	/// beyond 3. PurpleSS and PurpleSSS, which HornHelper compares against, have no value in any
+	/// file; they take the next free numbers.
 	/// </summary>
 	public enum UnitQuality {
 		Green = 0,
@@ -1242,6 +1257,8 @@ namespace ETHotfix
 		Orange = 3,
 		OrangeSS = 4,
 		OrangeSSS = 5,
+		PurpleSS = 6,
+		PurpleSSS = 7,
 }
 	/// <summary>
 	/// Hero races fill 1 to 6, and MaxHero 7 sits just past them, so a range check like race &gt;
@@ -1371,5 +1388,20 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
+		// Fixed by no file: the next free values.
+		Trap = 7,
+		Person = 8,
+		// Not fixed by any file: the unit types a new role is given take the next free values.
+		Player = 9,
+		Partner = 10,
+		HeroPartner = 11,
+		HeroActor = 12,
+		HeroAssist = 13,
+		// Not fixed by any file either: Summoned and Suming count as heroes (GroupBind), so they
+		// follow Spirit in the hero band; Engine and EngineSkill count as parts, after Reinforcements.
+		Summoned = 57,
+		Suming = 58,
+		Engine = 25,
+		EngineSkill = 26,
 }
 }

@@ -514,10 +514,10 @@ namespace ETHotfix
         public int Level => Cfg.Level;
         public int Quality => Cfg.Quality;
         public int Awaken => Cfg.Awaken;
-        public int UnitAi
+        public UnitAI UnitAi
         {
-            get => Cfg.UnitAi;
-            set => Cfg.UnitAi = value;
+            get => (UnitAI)Cfg.UnitAi;
+            set => Cfg.UnitAi = (int)value;
         }
         public UnitConfig RefData => UnitConfigCategory.Instance.Get(UnitId);
         public UnitType UnitType => RefData.UnitType;
@@ -536,7 +536,7 @@ namespace ETHotfix
         public Fix3 ArrowOffset { get => m_ArrowOffset ?? FixHelper.Array2Vector(RefData.ArrowOffset); set => m_ArrowOffset = value; }
         public string ArrowPrefab;
         public string Model => DisplayCfg?.ConfigModel ?? RefData.Model;
-        public string ModelId => RefData.Model;
+        public int ModelId => int.TryParse(RefData.Model, out var model) ? model : 0;
         public string CastleModel => RefData.Model;
         public int ConfigChild => RefData.Child;
         public int Shape => TeamData?.Shape ?? 0;
@@ -698,8 +698,8 @@ namespace ETHotfix
         public int Int => UnitAttr.GetInt("Int");
         public int Def => UnitAttr.GetInt("Def");
         public int Res => UnitAttr.GetInt("Res");
-        /// <summary>The attack the unit hits with: Atn for physical attackers, Int for magic ones.</summary>
-        public Fix64 Attack => GetAttack(AtkType);
+        /// <summary>The attack the unit hits with: Atn for physical attackers, Int for magic ones (an int like Atn and Int).</summary>
+        public int Attack => (int)GetAttack(AtkType);
         public Fix64 BaseAttack => AtkType == AtkType.Magic ? UnitAttr.GetBaseValue("Int") : UnitAttr.GetBaseValue("Atn");
         public Fix64 AtkSpeed => UnitAttr.Get("AtkSpeed");
         public Fix64 Speed => UnitAttr.Get("Speed");
@@ -806,9 +806,9 @@ namespace ETHotfix
         /// <summary>With the unit's special (fixed) value added.</summary>
         public long GetTotalLong(UnitAttribute attr) => (long)(GetDouble(attr) + BattleData.GetSpecialAttr(attr.ToString()));
 
-        public Fix64 GetAttack(AtkType type)
+        public int GetAttack(AtkType type)
         {
-            return type == AtkType.Magic ? UnitAttr.Get("Int") : UnitAttr.Get("Atn");
+            return type == AtkType.Magic ? Int : Atn;
         }
 
         public Fix64 GetDefend(AtkType type)
@@ -823,7 +823,7 @@ namespace ETHotfix
         public Fix64 GetSiteDamageValue(int site) => UnitAttr.Get(site == 2 ? "ToAirDamageValue" : "ToLandDamageValue");
         public Fix64 GetSiteHitValue(int site) => UnitAttr.Get(site == 2 ? "ToAirHitValue" : "ToLandHitValue");
         public Fix64 GetSiteDodgeValue(int site) => UnitAttr.Get(site == 2 ? "ToAirDodgeValue" : "ToLandDodgeValue");
-        public Fix64 GetDodge(UnitJob job) => UnitAttr.Get(job + "Dodge");
+        public Fix64 GetDodge(int job) => UnitAttr.Get((UnitJob)job + "Dodge");
         public Fix64 GetJobDamageDec(UnitData from) => UnitAttr.Get(from.UnitJob + "DamageDec");
         public Fix64 GetDamageByTarget(SubUnit target) => UnitAttr.Get(target.UnitType + "Damage");
         public Fix64 GetLowHpDamage(int hpPercent) => BattleData.GetLowHpDamage(hpPercent);
@@ -867,11 +867,11 @@ namespace ETHotfix
             m_EffectTypes[type] = count + (isAdd ? 1 : -1);
         }
 
-        public void PrintFeatureLog(DData featureData, UnitSkillConfig config, SubUnit target)
+        public void PrintFeatureLog(DData featureData, UnitSkillConfig config, FeatureTarget featureTarget)
         {
             if (GlobalConstant.PrintBattleLog)
             {
-                BattleField.BattleInfo.AddLog($"[{UnitId}] {config.Id} -> {featureData}", IsEnemy);
+                BattleField.BattleInfo.AddLog($"[{UnitId}] {config.Id} {featureTarget} -> {featureData}", IsEnemy);
             }
         }
 
