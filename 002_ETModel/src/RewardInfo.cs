@@ -77,7 +77,7 @@ namespace ETModel
         /// <summary>
         /// 创建物品
         /// </summary>
-        public static RewardInfo Create(int id, long num, int magicType)
+        public static RewardInfo Create(int id, long num, int magicType = 0)
         {
             RewardInfo info = Pool<RewardInfo>.Take(true);
             // Rate, Star and Quality are not reset here, so a pooled instance may keep old values.

@@ -167,6 +167,8 @@ namespace ETHotfix
 		ShapeGold = 13,
 		ShapePink = 14,
 		UpRedCan = 15,
+		// UnlockColor, the quality a resonance holy fragment must reach, is fixed by no file either.
+		UnlockColor = 16,
 		/// <summary>
 		/// Max is one above the highest tier, Myth5 65. It can serve as an exclusive upper bound,
 		/// so it must stay above any tier added later.
@@ -1387,5 +1389,6 @@ namespace ETHotfix
 		// Fixed by no file: the next free values.
 		Trap = 7,
 		Person = 8,
+		HolyFragment = 9,
 }
 }

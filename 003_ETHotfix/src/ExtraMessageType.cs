@@ -36,5 +36,7 @@ namespace ETHotfix
 		public const int OnUnitLevelUp = 48;
 		public const int UpdateUnlockResonanceLv = 49;
 		public const int UpdateUnitResLevel = 50;
+		// Fixed by no file: the next free value.
+		public const int GuardLeaderLevel = 51;
 	}
 }

@@ -48,7 +48,7 @@ namespace ETHotfix
             // already equipped.
             int count = 0;
 
-            var skills = self.GetSkillSlots(SkillType.Shape);
+            var skills = self.GetSkillSlots(BattleBehaviourType.Pve);
             if (skills != null)
             {
                 for (int i = 0; i < skills.Count; i++)
@@ -107,7 +107,7 @@ namespace ETHotfix
 
             // Same two-pass fill as QuickSkillJob, for collection skills whose group has at least
             // one star.
-            var skills = self.GetCollectionSkills(SkillType.Shape);
+            var skills = self.GetCollectionSkills(BattleBehaviourType.Pve);
             if (skills != null)
             {
                 for (int i = 0; i < skills.Count; i++)

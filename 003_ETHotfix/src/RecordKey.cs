@@ -214,6 +214,9 @@ namespace ETHotfix
         /// </summary>
         public const int WorldTreeStart = 511;
         public const int RelicSafeStart = 512;
+        // Resonance reads the quality a guard or charger was unlocked at, per unit id; fixed by no file.
+        public const int UnlockUnitGuard = 513;
+        public const int UnlockUnitCharger = 514;
 
         public const int MainStageChapter = 1089;
         public const int ClearDaysRecord = 1090;

@@ -173,7 +173,7 @@ namespace ETHotfix {
             // hasRemove here means the shared level changed; only then are slotted units pushed to
             // refresh their resonance stats.
             if (hasRemove) {
-                self.Domain.AddExtraMessage(MessageKey.GuardLeaderLevel, self.UnitLevel);
+                self.Domain.AddExtraMessage(ExtraMessageType.GuardLeaderLevel, self.UnitLevel);
                 var count = self.Domain.ResonanceInfo.GetUnitSlotCount();
                 for (var index = 0; index < count; index++) {
                     var iid = self.Domain.ResonanceInfo.GetUnit(index);
@@ -269,7 +269,7 @@ namespace ETHotfix {
             var minQuality                 = SingleComponent<UnitHelper>.Instance.GetQuality(minQ);
             var guardIds                   = UnitConfigCategory.Instance.GetUnitIdList(UnitType.Guard);
             for (int i = 0, count = guardIds.Count; i < count; i++) {
-                var quality = self.Domain.GetRecord(MessageKey.UnlockUnitGuard, guardIds[i]);
+                var quality = self.Domain.GetRecord(RecordKey.UnlockUnitGuard, guardIds[i]);
                 if (quality.IsQualityGreaterOrEqual(minQuality)) {
                     var qs = SingleComponent<CollectionUtil>.Instance.GetHeroQualityStar(quality);
                     var lv = CommonConfig.ResonanceUnitQualityLv[qs - minQ];
@@ -279,7 +279,7 @@ namespace ETHotfix {
 
             var chargerIds = UnitConfigCategory.Instance.GetUnitIdList(UnitType.Charger);
             for (int i = 0, count = chargerIds.Count; i < count; i++) {
-                var quality = self.Domain.GetRecord(MessageKey.UnlockUnitCharger, chargerIds[i]);
+                var quality = self.Domain.GetRecord(RecordKey.UnlockUnitCharger, chargerIds[i]);
                 if (quality.IsQualityGreaterOrEqual(minQuality)) {
                     var qs = SingleComponent<CollectionUtil>.Instance.GetHeroQualityStar(quality);
                     var lv = CommonConfig.ResonanceUnitQualityLv[qs - minQ];

@@ -74,7 +74,7 @@ namespace ETHotfix
                     if (ens.IsDone)
                         return 0;
 
-                    if (cfg.Type == (int)SecretMapNodeType.ObstacleEvent && cfg.SubType == (int)SecretEventType.Open)
+                    if (cfg.Type == (int)SecretMapNodeType.ObstacleEvent && cfg.SubType == (int)SecretMapToggleType.Open)
                     {
                         // An open-type obstacle event becomes passable once its Layer is non-zero.
                         if (ens.Layer != 0)
@@ -84,7 +84,7 @@ namespace ETHotfix
                     }
 
                     if (cfg.Type == 0
-                        || (cfg.Type == (int)SecretMapNodeType.Birth && cfg.SubType == (int)SecretEventType.Open)
+                        || (cfg.Type == (int)SecretMapNodeType.Birth && cfg.SubType == (int)SecretMapToggleType.Open)
                         )
                         return 0;
 
@@ -134,7 +134,7 @@ namespace ETHotfix
                 else if (cfg.IsObstacle)
                     check = -1;
                 else
-                if (cfg.Type == (int)SecretMapNodeType.ObstacleEvent && cfg.SubType == (int)SecretEventType.Open)
+                if (cfg.Type == (int)SecretMapNodeType.ObstacleEvent && cfg.SubType == (int)SecretMapToggleType.Open)
                     check = ens == null || ens.Layer == 0 ? -1 : 0;
                 else
                     check = ens == null || !ens.IsDone ? -1 : 0;

@@ -440,7 +440,7 @@ namespace ETHotfix
                         // the array. EquipQulity holds four entries, one per equipment type.
                         foreach (int item in self.EquipQulity)
                         {
-                            int config = ItemConfigCategory.Instance.GetHeroEquip(index, (Config.Quality)item);
+                            int config = ItemConfigCategory.Instance.GetHeroEquip(index, (Quality)item);
                             equip[(index - 1)] = config;
                             index++;
                         }
@@ -616,7 +616,7 @@ namespace ETHotfix
             TrialRewardConfig config = TrialRewardConfigCategory.Instance.GetConfig(self.InChapter);
             if (config != null)
             {
-                DomainHelper helper = self.Domain;
+                Role helper = self.Domain;
                 int print = config.TrialPrint;
                 rewardInfos.Add(RewardInfo.Create((int)MiscOperateType.TrialPrint, print));
                 long unitExp = self.UnitExp;
@@ -655,7 +655,7 @@ namespace ETHotfix
                         }
                         if (config.DiamondBoss != 0)
                         {
-                            rewardInfos.Add(RewardInfo.Create((int)MoneyType.Diamond, config.DiamondBoss));
+                            rewardInfos.Add(RewardInfo.Create(ItemClass.Diamond, config.DiamondBoss));
                         }
                         if (config.UnitExpBoss != 0 && unitExp != 0)
                         {

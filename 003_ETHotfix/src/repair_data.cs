@@ -203,7 +203,7 @@ namespace ETHotfix
                     // The local play-service reset runs first, then the same args are forwarded to
                     // the area server, where ProcessArea resets the area-side service. The area
                     // server's reply is returned in place of Success.
-                    return await SingleComponent<DebugComponent>.Instance.SendArea((int)DebugServiceType.AreaTrainServer, "repair_data", args);
+                    return await SingleComponent<DebugComponent>.Instance.SendArea(PlayServiceType.TrainI, "repair_data", args);
                 case "areatrainrole":
                     player.CastleTrainCampInfo.Clear();
                     break;
@@ -211,7 +211,7 @@ namespace ETHotfix
                     await SingleComponent<PlayServiceComponent>.Instance.ResetAsync(AreaGodFallConfig.AreaGodFallService);
                     // Same two-step pattern as "areatrain": reset locally, then forward to the
                     // area server and return its reply.
-                    return await SingleComponent<DebugComponent>.Instance.SendArea((int)DebugServiceType.AreaGodFall, "repair_data", args);
+                    return await SingleComponent<DebugComponent>.Instance.SendArea(PlayServiceType.GodFall, "repair_data", args);
                 case "areagodfallrole":
                     player.Role.GodFallInfo.Clear();
                     break;
@@ -350,8 +350,8 @@ namespace ETHotfix
                     theme.ClearBonused();
                     break;
                 case "resonance":
-                    player.SetUnlock(PlayerUnlockType.Resonance, false);
-                    player.SetUnlock(PlayerUnlockType.EShape, false);
+                    player.SetUnlock(UnlockKind.Resonance, false);
+                    player.SetUnlock(UnlockKind.Shape, false);
                     player.SetUnlock(156, false);
                     player.ResonanceInfo.Clear();
                     break;
@@ -642,7 +642,7 @@ namespace ETHotfix
         /// </summary>
         private void ClearAdventure(Player player)
         {
-            player.Role.SetVipLevel(0);
+            player.Role.SetVipLevel(0, 0);
             player.FixPlayerAttrs();
             var activity = player.Role.GetActivity(ActivityType.Punish);
             activity.Clear();

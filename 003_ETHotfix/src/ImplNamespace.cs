@@ -1,0 +1,5 @@
+// SecretMapInfoExtension imports Impl; the types it uses live in ETHotfix and ETModel, so the namespace is only
+// declared here for that import to resolve.
+namespace Impl
+{
+}
