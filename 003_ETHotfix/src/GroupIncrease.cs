@@ -254,11 +254,11 @@ namespace ETHotfix
         /// </summary>
         private static readonly System.Collections.Generic.Dictionary<int, string> s_SpeedAttrs = new()
         {
-            { Equip , nameof(PlayerAttribute.ExploreEquipSpeed) }, 
-            { GreenStardust , nameof(PlayerAttribute.ExploreGreenStardustSpeed) }, 
-            { Crystal , nameof(PlayerAttribute.ExploreResponateCrystal) }, 
-            { UnitSteal, nameof(PlayerAttribute.ExploreOriginalSeal) }, 
-            { UnitSteal2 , nameof(PlayerAttribute.ExplorepRomotionSeal)}, 
+            { Equip , nameof(PlayerAttrType.ExploreEquipSpeed) }, 
+            { GreenStardust , nameof(PlayerAttrType.ExploreGreenStardustSpeed) }, 
+            { Crystal , nameof(PlayerAttrType.ExploreResponateCrystal) }, 
+            { UnitSteal, nameof(PlayerAttrType.ExploreOriginalSeal) }, 
+            { UnitSteal2 , nameof(PlayerAttrType.ExplorepRomotionSeal)}, 
         };
 
         /// <summary>
