@@ -43,7 +43,7 @@ namespace ETHotfix
             //过关
             foreach (int kind in TaskFishConfigCategory.Instance.Tasks)
             {
-                IntGroupConfigs configs = TaskFishConfigCategory.Instance.GetGroup(kind);
+                GroupConfig configs = TaskFishConfigCategory.Instance.GetGroup(kind);
                 foreach(IntGroupConfig config in configs.Configs)
                 {
                     TaskFishConfig bonusConfig = config as TaskFishConfig;

@@ -3,7 +3,7 @@ namespace ETHotfix
 {
     public class CMD_S2S_GET_GAMEPLAY_DATA : AInnerCommand
     {
-        public override ushort MsgID => InnerMessageId.CMD_S2S_GET_GAMEPLAY_DATA;
+        public override ushort MsgID => IMSGID.CMD_S2S_GET_GAMEPLAY_DATA;
         /// <summary>
         /// 云服玩法数据
         /// </summary>

@@ -46,7 +46,7 @@ namespace ETHotfix
 		    var nodeInfo = mapInfo.GetNode(triggerPoint);
 		    var nodeConfig = nodeContainer == null || nodeContainer.Config == 0 ? nodeInfo.Config : nodeContainer.Config;
 		    var nodeCfgInfo=ConfigComponentHelper.Get<SecretMapConfig>(ETModel.Game.Scene.GetComponent<ConfigComponent>(), nodeConfig);
-		    if (nodeCfgInfo == null || nodeCfgInfo.Type != (int) SecretMapType.Assign)
+		    if (nodeCfgInfo == null || nodeCfgInfo.Type != (int) SecretMapEventType.Assign)
 		    {
 			    return ResponseUtil.CommonError("Data_Error");;
 		    }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ETModel;
-using static ETModel.DataBonusHelper;
 
 namespace ETHotfix
 {

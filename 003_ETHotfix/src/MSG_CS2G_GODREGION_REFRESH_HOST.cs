@@ -14,7 +14,7 @@ namespace ETHotfix
         {
             // The player id comes from "id", and the client is told to refresh with an empty
             // payload.
-            SingleComponent<PlayerComponent>.Instance.Send(args.QueryLong("id"), (ushort)GodRegionProtocol.MSG_S2C_GODREGION_REFRESH_HOST, DData.Empty);
+            SingleComponent<PlayerComponent>.Instance.Send(args.QueryLong("id"), MSGID.MSG_REGION_REFRESH, DData.Empty);
             await ETTask.CompletedTask;
         }
     }

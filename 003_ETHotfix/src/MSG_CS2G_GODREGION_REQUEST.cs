@@ -13,7 +13,7 @@ namespace ETHotfix
         protected override async  ETTask Process(DData args)
         {
             // The whole args object, including "id", is forwarded to the client unchanged.
-            SingleComponent<PlayerComponent>.Instance.Send(args.QueryLong("id"), (ushort)GodRegionProtocol.MSG_S2C_GODREGION_REQUEST, args);
+            SingleComponent<PlayerComponent>.Instance.Send(args.QueryLong("id"), MSGID.MSG_GODREGION_REQUEST, args);
             await ETTask.CompletedTask;
         }
     }

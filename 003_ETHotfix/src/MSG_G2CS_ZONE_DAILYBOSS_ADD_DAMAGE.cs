@@ -1,5 +1,4 @@
 using ETModel;
-using static Zone2DailyBossProtocols;
 
 namespace ETHotfix
 {
