@@ -60,7 +60,7 @@ namespace ETModel
             return isSingle ? SingleWaveFlags.Check(this, GetStarKey(storey, index)) : AllWaveFlags.Check(this, GetStarKey(storey, index));
         }
 
-        public void SetWaveBit(bool isSingle, int storey, int index, bool flag)
+        public void SetWaveBit(bool isSingle, int storey, int index, bool flag = true)
         {
             if (isSingle)
             {

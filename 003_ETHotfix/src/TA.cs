@@ -1150,7 +1150,7 @@ namespace ETHotfix
         }
 
         [Conditional("ENABLE_TDANALYTICS")]
-        public static void LogShapeSet(ShapeEns shape)
+        public static void LogShapeSet(this ShapeEns shape)
         {
             if (!Enable())
             {
