@@ -157,6 +157,16 @@ namespace ETHotfix
 		Myth3 = 63,
 		Myth4 = 64,
 		Myth5 = 65,
+		// Pink to UpRedCan are not fixed by any file: they take the next free numbers below Max
+		// (Max separates qualities from card ids). None of them is in CollectionUtil.Qualities, so
+		// the ranking checks (IsQualityGreaterOrEqual and the like) throw for them.
+		Pink = 7,
+		Azure = 8,
+		Anchor = 9,
+		InfernalGold = 10,
+		ShapeGold = 13,
+		ShapePink = 14,
+		UpRedCan = 15,
 		/// <summary>
 		/// Max is one above the highest tier, Myth5 65. It can serve as an exclusive upper bound,
 		/// so it must stay above any tier added later.
@@ -1371,8 +1381,14 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
-		// Fixed by no file: the next free values.
-		Trap = 7,
-		Person = 8,
+		// Not fixed by any file: the unit types a new role is given take the next free values.
+		Player = 7,
+		Partner = 8,
+		HeroPartner = 9,
+		HeroActor = 10,
+		HeroAssist = 11,
+		// Fixed by no file either: the next free values.
+		Trap = 12,
+		Person = 13,
 }
 }
