@@ -88,8 +88,8 @@ namespace ETHotfix
 		/// Daily_PVP and Daily_PVP2 are not fixed by any file: they take the next free values.
 		/// The charge buff counts Daily_PVP2 as Daily_PVP.
 		/// </summary>
-		Daily_PVP = 57,
-		Daily_PVP2 = 58,
+		Daily_PVP = 59,
+		Daily_PVP2 = 60,
 		/// <summary>
 		/// GoPower and Single are not fixed by any file; they take the next free values. Shape
 		/// skills of types from GoPower upward tick before the battle timer runs; units of a
