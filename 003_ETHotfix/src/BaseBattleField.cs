@@ -23,6 +23,11 @@ namespace ETHotfix
         public SkillRelease SkillRelease;
         public Clock Clock;
 
+        /// <summary>
+        /// The battle's seeded random, the one BattleInfo keeps for the fight (read from the caller).
+        /// </summary>
+        public RandomX FrameRandom => BattleInfo.FightRandom;
+
         public int CreateTime, BeginTime, CostTime, BattleTime;
 
         public Dictionary<BattleCamp, FightCamp> BattleCampDict;

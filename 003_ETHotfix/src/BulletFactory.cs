@@ -122,6 +122,34 @@ namespace ETHotfix
         }
         
         /// <summary>
+        /// Launches a bullet a Weapon built: it is registered as a flying arrow and, after its flight
+        /// time, hits its target for damage as the bullet's damage type and then for resDamage as a
+        /// plain hit (the form chain lightning deals its resDamage in); a dead shooter deals
+        /// nothing. The meaning of the two amounts is read from the caller.
+        /// </summary>
+        public static void Shoot(ArrowUnit bullet, int damage, int resDamage)
+        {
+            BaseBattleField battleField = bullet.BattleField;
+            long arrowId = bullet.Id;
+            SubUnit owner = bullet.Owner;
+            long ownerId = owner.Id;
+            SubUnit target = battleField.GetUnit(bullet.DBean.QueryLong("enemyId"));
+            long damageType = bullet.DBean.QueryLong("damageType");
+            Fix64 time = GetShootTime((MoveType)bullet.DBean.QueryInt("moveType"), bullet.Position, bullet.DBean.QueryFix3("desPos"), bullet.DBean.QueryFix64("speed"));
+            battleField.BattleUnit.AddArrow(bullet);
+            battleField.FrameTimer.Delay(FixHelper.MicroSec(time), () =>
+            {
+                // Damage itself skips a target that died or cannot be selected.
+                if (!owner.IsDie && owner.Id == ownerId && target != null)
+                {
+                    target.Damage(damage, false, ownerId, damageType);
+                    target.Damage(resDamage, false, ownerId);
+                }
+                battleField.BattleUnit.RemoveArrow(arrowId);
+            });
+        }
+
+        /// <summary>
         /// Only Bias moves along a curve; every other move type is timed as a straight line.
         /// </summary>
         public static Fix64 GetShootTime(MoveType type, Fix3 startPos, Fix3 endPos, Fix64 speed)

@@ -3580,5 +3580,40 @@ namespace ETHotfix
 		public void ShowEarly(int hpP, int skillP, bool isEnemy)
 		{
 		}
+
+		/// <summary>
+		/// Holds the unit's reference counter (the custom AI hold) for delayMs; the meaning is read
+		/// from the caller.
+		/// </summary>
+		public void Ref(int delayMs)
+		{
+			long id = this.Id;
+			RefreshCustomeAI(true);
+			this.BattleField.FrameTimer.Delay(delayMs, () =>
+			{
+				if (!this.IsDisposed && this.Id == id)
+				{
+					RefreshCustomeAI(false);
+				}
+			});
+		}
+
+		/// <summary>
+		/// Stops the skills cooling down for time ms, so their remaining cooldown grows by that
+		/// time; cantRelease also holds their release meanwhile. The meaning is read from the
+		/// caller.
+		/// </summary>
+		public async ETTask AddSkillCoolTime(int time, bool cantRelease, ETCancellationToken cancellationToken)
+		{
+			BattleData data = this.UnitData.BattleData;
+			data.CantCooldown++;
+			if (cantRelease) data.CantRelease++;
+			await this.BattleField.FrameTimer.WaitAsync(time, cancellationToken);
+			// Dead already set both counters back to zero.
+			if (this.IsDisposed || this.IsDie)
+				return;
+			data.CantCooldown--;
+			if (cantRelease) data.CantRelease--;
+		}
 	}
 }
