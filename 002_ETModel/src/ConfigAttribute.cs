@@ -9,6 +9,11 @@ namespace ETModel
         {
             get;
         }
+
+        /// <summary>
+        /// Set on LevelTemplateCategory; no file reads it, so it changes nothing in loading.
+        /// </summary>
+        public bool AsArray { get; set; }
         
         /// <summary>
         /// A bare [Config] table loads on every server role.

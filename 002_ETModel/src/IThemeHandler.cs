@@ -6,6 +6,7 @@ namespace ETModel
 	public interface IThemeHandler
 	{
 		void Dispose();
+		string DoBonus(Role role, int no);
 		string DoBonusGroupTasks(Role role, int group);
 		string DoBonusTask(Role role, int task);
 		string DoBonusTasks(Role role);
@@ -16,6 +17,7 @@ namespace ETModel
 		int ID { get; }
 		bool IsOpening();
 		long StartTime { get; }
+		void Stop(Role role, Theme theme);
 		void Sync(Role role);
 	}
 }

@@ -247,7 +247,7 @@ namespace ETHotfix
         {
             // Figure and relic configs are imported in full and replace any item already stored
             // under the same id.
-            foreach (IConfigData config in inst.Values)
+            foreach (IConfig config in inst.Values)
             {
                 FigureItemConfig figureConfig = config as FigureItemConfig;
                 ItemConfig itemConfig = new ItemConfig();
@@ -257,7 +257,7 @@ namespace ETHotfix
         }
         void InitRelicItem(RelicConfigCategory inst)
         {
-            foreach (IConfigData config in inst.Values)
+            foreach (IConfig config in inst.Values)
             {
                 RelicConfig relicConfig = config as RelicConfig;
                 ItemConfig itemConfig = new ItemConfig();
