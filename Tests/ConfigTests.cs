@@ -1,4 +1,3 @@
-// Pending: becomes ConfigTests.cs once ACategory.cs, ConfigHelper.cs and ServerResources.cs build (DData waits on Redis, ServerResources on App).
 using System;
 using System.IO;
 using ETModel;
