@@ -104,6 +104,13 @@ namespace ETHotfix
 		PlayerTest = 901,
 		Display = 902,
 		DpsTest = 903,
+		/// <summary>
+		/// The enemy growth tables' PVP kinds: PVP and PVPArena read the Pvt table. These values are
+		/// not fixed by any file: they take the numbers after DpsTest.
+		/// </summary>
+		PVP = 904,
+		PVPArena = 905,
+		Pvt = 906,
 		Explore = 999,
 		/// <summary>
 		/// Max, at 1000, is an upper bound above every defined type, including Explore at 999.

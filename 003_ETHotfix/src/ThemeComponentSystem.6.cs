@@ -116,7 +116,7 @@ namespace ETHotfix
             float[] standardData = CommonConfig.DodgeBallStdData;
             int score = args.QueryInt("score", 0);
             int cHp = (int)(standardData[0] * data[0]);
-            ETModel.ThemeUnit themeUnit = role.GetThemeByType(117);
+            ETModel.Theme themeUnit = role.GetThemeByType(117);
             if (themeUnit?.IsVip ?? false)
             {
                 cHp += 1;
@@ -134,7 +134,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            int[] nums = args.QueryIntArray("nums", ignoreNull: false);
+            int[] nums = args.QueryIntArray("nums", false);
             int realScore = 0;
             int costHp = 0;
             for (int i = 0; i < nums.Length; i += 2)
@@ -310,7 +310,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError(error);
             }
 
-            role.GiveBonus(BonusType.Diamond, theme.Diamond, theme.GetConfig().Name);
+            role.GiveBonus(ItemType.Diamond, theme.Diamond, theme.GetConfig().Name);
             theme.ProgValue += 1;
             theme.Diamond = 0;
             return ResponseUtil.Success;
@@ -641,7 +641,7 @@ namespace ETHotfix
             int costLimit = 3 + shield;
 
             // VIP英雄额外+1条命
-            ETModel.ThemeUnit themeUnit = role.GetThemeByType(140);
+            ETModel.Theme themeUnit = role.GetThemeByType(140);
             if (themeUnit?.IsVip ?? false)
             {
                 costLimit += 1;
@@ -654,7 +654,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            int[] nums = args.QueryIntArray("nums", ignoreNull: false);
+            int[] nums = args.QueryIntArray("nums", false);
             int realScore = 0;
             int costHp = 0;
             for (int i = 0; i < nums.Length; i += 2)
