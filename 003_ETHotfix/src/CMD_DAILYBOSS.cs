@@ -44,7 +44,7 @@ namespace ETHotfix
 			player.Role.SerProfile.DailyBossTime = dailyBossInfo.StartTime;
 
 			BattleType battleType = BattleType.DailyBoss;
-			player.AddBattle(battleType, seed, TeamType.Attacker, onlyMain: true);
+			player.AddBattle(battleType, seed, TeamType.Attacker);
 			// 跳关模式(跳过战斗, 默认不跳)
 			if (args.QueryBoolean("isJump"))
 			{
@@ -244,7 +244,7 @@ namespace ETHotfix
 					role.SerProfile.DailyBossTime = bossInfo.StartTime;
 
 					BattleType battleType = BattleType.DailyBoss;
-					role.Player.AddBattle(battleType, seed, TeamType.Attacker, onlyMain: true);
+					role.Player.AddBattle(battleType, seed, TeamType.Attacker);
 
 					DData battleDb = await BattleHelper.StartJumpBattle(battleType, role.Player, args, response);
 					if (battleDb != null)

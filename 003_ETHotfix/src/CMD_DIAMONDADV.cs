@@ -86,7 +86,7 @@ namespace ETHotfix
 				}
 
 				long seed = IdGenerater.GenerateId();
-				player.AddBattle(BattleType.DiamondAdv, seed, TeamType.Attacker, onlyMain: true);
+				player.AddBattle(BattleType.DiamondAdv, seed, TeamType.Attacker);
 				return new DData("seed", seed);
 			}
 			return ResponseUtil.CommonError("");

@@ -18,7 +18,7 @@ namespace ETHotfix
 				return ResponseUtil.CommonError("Data_Error");
 			}
 			var node = player.DiceMapNodeContainer.GetNode(player.DiceMapInfo.GetMapLevel(), player.DiceMapInfo.GetPosIndex());
-			if (node.State != DiceMapNodeState.Random)
+			if (node.State != DiceMapNodeEns.InRush)
 			{
 				return ResponseUtil.CommonError("DiceMap_Node_Error");
 			}

@@ -178,7 +178,7 @@ namespace ETHotfix
             player.Role.GiveBonus(Item.DiceScore, 2, "骰子玩法事件", 1);
             player.Role.AddRecord(RecordType.DiceMapMove, 1);
             player.Role.AddDailyTaskProg(DailyTaskType.DiceMap, 1);
-            player.Role.AddThemeProg(activeId: (int) ActiveThemeCategory.SummerActive);
+            player.Role.AddThemeProg((int) ActiveThemeCategory.SummerActive);
             result.SetData("e", eData);
             result.Set("p2", p2);
             TA.LogDiceMapRoll(player.Role, adMaxROll, curLevelConfig.Map, rollVal, posIndex, p3, redGem, diceScore);

@@ -42,7 +42,7 @@ public class CMD_DRAW_RACEACCU : RoleCommand
         // 给卡片
         player.GiveBonus(cardId, 1, "晶核招募", 0);
         // 统计
-        TA.LogDraw(player, RadixHelper.UID(IdGenerater.GenerateId()), 10 + race, 1, null, role.DrawInfo.AccuRace, cardId);
+        TA.LogDraw(player, RadixHelper.UID(IdGenerater.GenerateId()), 10 + race, 1, null, role.DrawInfo.AccuRace, cardId, randomLuckyId, 0, 0);
         // 扣除道具
         role.CostItem(1070, accuCost, "晶核招募", true);
         // 增加抽卡次数

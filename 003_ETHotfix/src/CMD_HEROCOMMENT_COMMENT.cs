@@ -28,7 +28,7 @@ namespace ETHotfix
 			}
 
 			var unit = role.UnitContainer.GetUnitByClassId(unitId, 1);
-			if (unit.Quality.IsQualitySmaller(QualityType.SS))
+			if (unit.Quality.IsQualitySmaller((int)UnitQuality.OrangeSS))
 			{
 				return ResponseUtil.CommonError("Hero_Comment_Quality");
 			}

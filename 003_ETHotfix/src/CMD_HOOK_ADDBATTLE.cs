@@ -73,7 +73,7 @@ namespace ETHotfix
 
             hookBattle.Clear();
             hookBattle.Flag = 1;
-            hookBattle.State = BattleState.None;
+            hookBattle.State = (int)BattleState.None;
             hookBattle.BeginTime = DateMgr.Game.Now;
             DData otherData = new DData();
             otherData.Add(CommandArgType.seed, (object)IdGenerater.GenerateId());
@@ -90,7 +90,7 @@ namespace ETHotfix
                         if (player.Role.GetRaceTowerLeftTimes(race) <= 0)
                             return ResponseUtil.CommonError(ErrCode.RaceTower_Floor);
 
-                        hookBattle.Level = race * 10000 + (player.GetRecord(SystemID.Race, race) + 1);
+                        hookBattle.Level = race * 10000 + (player.GetRecord(RecordKey.RaceTower, race) + 1);
                         player.Role.SerProfile.RaceTowerTime = DateMgr.Game.GetDayStartTime();
                         break;
                     }
@@ -99,7 +99,7 @@ namespace ETHotfix
                     {
                         bool isSingle = (int)BattleType.TrialTowerSingle == hookBattle.Type;
                         if (TrialTowerExtension.GetTodayType() != (isSingle ? 0 : 1)
-                            || player.TrialTowerInfo.CheckDailyBit(isSingle))
+                            || player.TrialTowerInfo.CheckDailyBit(isSingle, 0))
                         {
                             return ResponseUtil.CommonError(ErrCode.TrialTower_DailyChange);
                         }
@@ -124,7 +124,7 @@ namespace ETHotfix
                         if (isSingle)
                         {
                             DData singleTeam = player.GetTeamDb(TeamType.TrialTowerSingle);
-                            otherData.Add("PvpMyMaxWave", singleTeam.GetTrialTowerSinglePlayerWave());
+                            otherData.Add("PvpMyMaxWave", TrialTowerExtension.GetTrialTowerSinglePlayerWave(singleTeam));
                         }
                         else
                             otherData.Add("PvpMyMaxWave", 0);

@@ -29,9 +29,9 @@ namespace ETHotfix
 			{
 				return ResponseUtil.CommonError("Unit_Resonate_Max_Level");
 			}
-			int cost = SingleComponent<UnitHelper>.Instance.GetUpgradeCostExp(player, UnitGrowupType.Resonance, curConfig.Id, lv);
-			int costGold = SingleComponent<UnitHelper>.Instance.GetUpgradeCostGold(player, UnitGrowupType.Resonance, curConfig.Id, lv);
-			int costDust = SingleComponent<UnitHelper>.Instance.GetUpgradeCostDust(player, UnitGrowupType.Resonance, curConfig.Id, lv);
+			int cost = SingleComponent<UnitHelper>.Instance.GetUpgradeCostExp(player, (int)UnitType.Hero, curConfig.Id, lv);
+			int costGold = SingleComponent<UnitHelper>.Instance.GetUpgradeCostGold(player, (int)UnitType.Hero, curConfig.Id, lv);
+			int costDust = SingleComponent<UnitHelper>.Instance.GetUpgradeCostDust(player, (int)UnitType.Hero, curConfig.Id, lv);
 			if (!player.CheckGold(costGold)) {
                 return ResponseUtil.CommonError("NotEnough_Gold");
             }

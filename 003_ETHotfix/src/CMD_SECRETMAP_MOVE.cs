@@ -35,7 +35,7 @@ namespace ETHotfix
 #endif
                 )
 		    {
-			    if (player.Role.SecretMapNodeContainer.CheckIsDone(chapter, map, targetNodeIndex))
+			    if (player.Role.SecretMapNodeContainer.GetNode(chapter, map, targetNodeIndex)?.IsDone == true)
 			    {
 				    return ResponseUtil.CommonError("Data_Error");
 			    }
@@ -61,7 +61,7 @@ namespace ETHotfix
 		    //N-存储数据
 		    if (chapter > 0)
 		    {
-			    SecretMapInfoSystem.StoreNode(player.Role.SecretMapInfo,chapter,map,nodeVec2);
+			    SecretMapInfoSystem.AddNodeData(player.Role.SecretMapInfo,chapter,map,targetNodeIndex,true);
 		    }
 		    
 		    return new DData("Bonus",player.Role.ExportBonus());

@@ -30,8 +30,8 @@ namespace ETHotfix
 		    var chapter = info.Chapter;
 		    if (chapter > 0)
 		    {
-			    SecretMapInfoSystem.SetNodeData(player.Role.SecretMapInfo, chapter, info.Map, 
-				    info.Pos,0,false);
+			    SecretMapInfoSystem.AddNodeData(player.Role.SecretMapInfo, chapter, info.Map, 
+				    info.Pos,false,0);
 		    }
 		    
 		    return new DData("bonus",player.Role.ExportBonus());

@@ -29,7 +29,7 @@ namespace ETHotfix
 				{
 					for (int i = 0; i < raw.Count; i++)
 					{
-						player.GiveBonus(raw[i].ClassId, raw[i].Amount, "黑潮之路", (int)AwardMult.Common, (int)raw[i].Seed);
+						player.GiveBonus(raw[i].ClassId, raw[i].Amount, "黑潮之路", MagicType.None, (int)raw[i].Seed);
 					}
 					data.Add(config.Id.ToString(), 1);
 				}

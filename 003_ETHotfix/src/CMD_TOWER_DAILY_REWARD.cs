@@ -38,10 +38,10 @@ namespace ETHotfix
 
 			if (lead > 0)
 			{
-				player.GiveBonus(LeadConfig.ID, lead, "黑潮之路");
+				player.GiveBonus(CommonConfig.ConvDust, lead, "黑潮之路");
 				if (isWelcomeBack)
 				{
-					player.GiveBonus(LeadConfig.ID, lead, "黑潮之路", 3); 
+					player.GiveBonus(CommonConfig.ConvDust, lead, "黑潮之路", 3); 
 				}
 			}
 

@@ -44,7 +44,7 @@ namespace ETHotfix
 
                 if (lead > 0)
                 {
-                    player.GiveBonus(LeadConfig.ID, lead, "黑潮之路");
+                    player.GiveBonus(CommonConfig.ConvDust, lead, "黑潮之路");
                 }
 
                 if (exp > 0)
@@ -66,7 +66,7 @@ namespace ETHotfix
             }
 			
 
-            await Api.Rank.TryInsertAsync(player.Role, RankingType.BlackTide, player.Profile.TowerLevel - 1, 0, 0);
+            await Api.Rank.TryInsertAsync(player.Role, RankConfig.Tower, player.Profile.TowerLevel - 1, 0, 0);
 			await SingleComponent<UnlockHelper>.Instance.DoUnlock(player, (int)UnlockType.Tower);
 			DData response = new DData();
 			DData rewards = player.Role.ExportBonus();

@@ -44,7 +44,7 @@ namespace ETHotfix
 
             if(config.CostCount > 0)
             {
-                player.UseDiamond((long)config.CostCount, Name);
+                player.UseDiamond(config.CostCount, Name);
             }
 
             var bonus = config.GetBonusInfos();

@@ -30,12 +30,12 @@ namespace ETHotfix
                 nodeEns.IsStart = true;
                 for (int i = 0; i < rewardInfos.Count; i++)
                 {
-                    if (rewardInfos[i].Id == PrintConfig.ID)
+                    if (rewardInfos[i].Id == ItemConfig.TrialPrint)
                     {
                         int num1 = player.Role.GetProfit((int)rewardInfos[i].Num, PlayerAttrType.TrialPrint);
                         if (num1 > 0)
                         {
-                            player.GiveBonus(rewardInfos[i].Id, num1, LogFrom.Trial, (int)PrintAwardMult.Trial);
+                            player.GiveBonus(rewardInfos[i].Id, num1, LogFrom.Trial, MagicType.ExtraBonus);
                         }
                     }
                     player.GiveBonus(rewardInfos[i].Id, (int)rewardInfos[i].Num, LogFrom.Trial);
@@ -45,7 +45,7 @@ namespace ETHotfix
                 {
                     info.IsWin = true;
                     info.BeatCount += 1;
-                    player.Role.AddThemeProg(ThemeTaskType.Trial);
+                    player.Role.AddThemeProg(ThemeTaskPoolConfig.PassTrial);
                 }
 
                 DData remains = info.RemainsWinData;

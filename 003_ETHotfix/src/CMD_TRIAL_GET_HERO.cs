@@ -41,7 +41,7 @@ namespace ETHotfix
                     {
                         break;
                     }
-                    if (unit1.Type != UnitType.Person)
+                    if (unit1.Type != (int)UnitType.Person)
                     {
                         break;
                     }

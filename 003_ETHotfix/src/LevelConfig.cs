@@ -2,6 +2,9 @@ namespace ETHotfix
 {
     public class LevelConfig : IConfig
     {
+        // The tower (black tide) levels are chapter 50000, as BattleArgs_Tower reads them.
+        public const int TowerTypeVal = 50000;
+
         protected int m_Chapter;
         protected float m_Interval;
         protected int m_Wave;

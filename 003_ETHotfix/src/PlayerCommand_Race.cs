@@ -32,7 +32,7 @@ namespace ETHotfix
             // GetBattleDb and removes.
             player.AddBattle(battleType, seed, (TeamType)teamType);
             // Clears the advanced-tower hook battle both here and after balancing.
-            player.HookBattles.Get((int)HookBattleType.TowerAdvanced)?.Clear();
+            player.HookBattles.Get((int)BattleType.RaceTower)?.Clear();
             var response = new DData();
             // A jump battle is resolved at once and its result written into the response; a
             // failure returns that error but the battle stays registered.
@@ -131,7 +131,7 @@ namespace ETHotfix
             var results = await player.BalanceRaceTower(isWin, race, level);
             // Bonus is exported after BalanceRaceTower so rewards it grants are included.
             var bonus = player.Role.ExportBonus();
-            player.HookBattles.Get((int)HookBattleType.TowerAdvanced)?.Clear();
+            player.HookBattles.Get((int)BattleType.RaceTower)?.Clear();
             results.Set("bonus", bonus);
             return results;
         }

@@ -752,7 +752,7 @@ namespace ETHotfix
 		/// 添加战斗信息
 		/// </summary>
 		/// <param name="self"></param>
-		public static void AddBattle(this Player self, BattleType battleType, long seed, TeamType teamType,
+		public static void AddBattle(this Player self, BattleType battleType, long seed, TeamType teamType = TeamType.Main,
 													bool tactics = true, DData teamDb = null)
 		{
 			int type = (int)battleType;
