@@ -78,6 +78,19 @@ namespace ETModel
 			return dict.TryGetValue(key1, out Dictionary<K2, V> inner) && inner.TryGetValue(key2, out V value) ? value : default;
 		}
 
+		public static bool Contains<K1, K2, V>(this Dictionary<K1, Dictionary<K2, V>> dict, K1 key1, K2 key2)
+		{
+			return dict.TryGetValue(key1, out Dictionary<K2, V> inner) && inner.ContainsKey(key2);
+		}
+
+		/// <summary>
+		/// Appends every item of from to the end of to.
+		/// </summary>
+		public static void Copy<T>(List<T> to, IEnumerable<T> from)
+		{
+			to.AddRange(from);
+		}
+
 		public static bool Remove<K, V>(this Dictionary<K, List<V>> dict, K key, V value)
 		{
 			return dict.TryGetValue(key, out List<V> list) && list.Remove(value);

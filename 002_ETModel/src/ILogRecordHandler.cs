@@ -9,6 +9,7 @@ namespace ETModel
 		ETTask ClearAsync(string mailbox, bool keepVersion = false);
 		void Dispose();
 		RedisMailBox MB { get; }
+		ETTask<DData> Restore(Dictionary<string, string> datas);
 		string Type { get; }
 		ETTask<long> WriteAsync(string mailbox, DData data);
 	}

@@ -11,6 +11,7 @@ namespace ETModel
 		ETTask<DData> Invoke(ushort msgId, Role role, DData args);
 		ETTask LoadAsync();
 		int No { get; }
+		ETTask<DData> SendArea(ushort msgId, DData args);
 		void Reload();
 		ETTask ResetAsync();
 		int Service { get; }

@@ -21,6 +21,7 @@ namespace ETModel
 		ETTask ResolveAsync(RankMember member);
 		ETTask ResolveAsync(RankMember[] members);
 		ETTask<int> TruncateAsync(int subType, int capacity, long rankDate);
+		ETTask TryBalanceAsync(int subType, long rankDate, long balanceTime, IEnumerable<RankRecord> list, int balanceType);
 		ETTask<long> TryIncrementAsync(int subType, string guid, long score, long rankDate, long joinTime);
 		ETTask<bool> TryInsertAsync(int subType, string guid, long score, long rankDate, long joinTime);
 		ETTask<bool> TryInsertAsync(int subType, Dictionary<string, int> scores, long rankDate, long joinTime);

@@ -77,6 +77,14 @@ namespace ETModel
                 return (T)this;
             }
 
+            /// <summary>
+            /// The list holds id and amount pairs.
+            /// </summary>
+            public T SetAttach(int[] bonusList, string logFrom, bool important = false)
+            {
+                return SetAttach(BonusInfos.ToBonus(bonusList), logFrom, important);
+            }
+
             public T SetAttach(IList<BonusInfo> attach, string logFrom, bool important = false)
             {
                 return SetAttach(BonusInfo.Export(attach), logFrom, important);

@@ -561,6 +561,19 @@ namespace ETModel
             }
         }
 
+        public async ETTask<Dictionary<string, string>> SafeGetHashAllAsync(string hashId, CancellationToken token = default)
+        {
+            await using (IRedisClientAsync redisAsync = await this.Manager.GetClientAsync())
+            {
+                return await redisAsync.GetAllEntriesFromHashAsync(hashId, token);
+            }
+        }
+
+        public async ETTask<DData> SafeLoadDDataAsync(string hashId, CancellationToken token = default)
+        {
+            return DData.FromRedisHash(await this.SafeGetHashAllAsync(hashId, token));
+        }
+
         public async ETTask SafeSetValueAsync(string key, string value, CancellationToken token = default)
         {
             await using (IRedisClientAsync redisAsync = await this.Manager.GetClientAsync())

@@ -42,7 +42,7 @@ namespace ETHotfix
 
     public class Relic_DrawToken : ARelicHandler
     {
-        public override int Type => RelicTypes.DrawToken;
+        public override int Type => RelicConfig.DrawToken;
 
         protected override string CheckUse(RelicEns self, RelicLevelConfig config, int times, int arg)
         {
@@ -58,14 +58,14 @@ namespace ETHotfix
             {
                 return ErrTypes.RelicNoEnergy;
             }
-            return self.Domain.CheckCostX(CurrencyTypes.RelicDust, times * config.GetSubIntArg(config.IntArgIndex(arg)));
+            return self.Domain.CheckCostX(CurrencyType.RelicDust, times * config.GetSubIntArg(config.IntArgIndex(arg)));
         }
 
         public override DData Use(RelicEns self, int times, int arg, int arg1)
         {
             var config = self.GetLevelConfig();
             CostEnergy(self, config.GetConsume(config.IntArgIndex(arg)) * times);
-            self.Domain.CostItem(CurrencyTypes.RelicDust, times * config.GetSubIntArg(config.IntArgIndex(arg)), "至宝使用");
+            self.Domain.CostItem(CurrencyType.RelicDust, times * config.GetSubIntArg(config.IntArgIndex(arg)), "至宝使用");
             self.OldValue1 = arg;
             if (config.Args1 > 0 && self.Floors <= 0)
             {
@@ -104,7 +104,7 @@ namespace ETHotfix
 
     public class Relic_Explore : ARelicHandler
     {
-        public override int Type => RelicTypes.Explore;
+        public override int Type => RelicConfig.Explore;
 
         public override DData Use(RelicEns self, int times, int arg, int arg1)
         {
@@ -128,7 +128,7 @@ namespace ETHotfix
 
     public class Relic_Box : ARelicHandler
     {
-        public override int Type => RelicTypes.Box;
+        public override int Type => RelicConfig.Box;
 
         public override DData Use(RelicEns self, int times, int arg, int arg1)
         {
@@ -142,7 +142,7 @@ namespace ETHotfix
 
     public class Relic_Hammer : ARelicHandler
     {
-        public override int Type => RelicTypes.Hammer;
+        public override int Type => RelicConfig.Hammer;
 
         protected override string CheckUse(RelicEns self, RelicLevelConfig config, int times, int arg)
         {

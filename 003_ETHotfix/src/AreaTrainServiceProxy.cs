@@ -381,7 +381,7 @@ namespace ETHotfix
             var pntConfigCat=PushNotificationTextConfigCategory.Instance.Get(1);
             if (pntConfigCat != null)
             {
-                SendDist(guid, FriendOpcode.AddRedDot, new DData("guid", guid, "title", pntConfigCat.Title,
+                SendDist(guid, IMSGID.CMD_CS2G_PUSHNOTIFICATION, new DData("guid", guid, "title", pntConfigCat.Title,
                 "content", pntConfigCat.Content)).Coroutine();
             }
 
@@ -982,7 +982,7 @@ namespace ETHotfix
                 var pntConfigCat=PushNotificationTextConfigCategory.Instance.Get(1);
                 if (pntConfigCat != null)
                 {
-                    await SendDist(defender.Guid, FriendOpcode.AddRedDot, new DData("guid", defender.Guid, "title", pntConfigCat.Title,
+                    await SendDist(defender.Guid, IMSGID.CMD_CS2G_PUSHNOTIFICATION, new DData("guid", defender.Guid, "title", pntConfigCat.Title,
                         "content", pntConfigCat.Content));
                 }
 
@@ -1039,7 +1039,7 @@ namespace ETHotfix
             }
             else
             {
-                BattleResult br = BattleResult.GetAreaTrainBattleResult(battle);
+                BattleResult br = BattleResult.GetAreaTrainBattleResult(battle, 0);
                 record.Set("CastleTrainCamp", br);
                 LogBattleRecord(battle.Attacker, battle.Defender, now, false, battle.IsWin, 0, 0, battle.DefName,
                     args.QueryInt("ricon"), args.QueryInt("rframe"), record);

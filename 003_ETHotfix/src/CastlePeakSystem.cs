@@ -471,7 +471,7 @@ namespace ETHotfix
 
 		public static async ETTask<DData> CMD_CASTLEPEAK_MATCH(this CastlePeakComponent self, Role role, DData args)
 		{
-			if (!role.IsUnlock(SystemKind.CastlePeak))
+			if (!role.IsUnlock(UnlockKind.CastlePeak))
 				return ResponseUtil.CommonError("");
 
 			if (!self.InSeason())

@@ -1101,7 +1101,7 @@ namespace ETHotfix
 
                 if ((activityId = GiftPacksConfigCategory.Instance.GetIDByGiftType(giftType)) != 0)
                 {
-                    return GiftPackComponentSystem.CheckBuy(GiftPackComponent.Instance, role, activityId, giftId, productId: productId);
+                    return GiftPackComponentSystem.CheckBuy(GiftPackComponent.Instance, role, activityId, giftId, product: productId);
                 }
 
                 // Gift types that match no activity, theme or gift pack are rejected.

@@ -23,7 +23,7 @@ namespace ETHotfix
 				Message = message, Payload = payload, Dist = dist, ActorId = guid.UID(), Name = name};
 			// Posted to every dist rather than sent to one; the "dist" field tells receivers which
 			// region's rooms should show it.
-			Api.Zone.PostDists(CrossOpcode.S2C_BROADCAST_BULLET, new DData("c", bullet, "dist", bullet.Dist));
+			Api.Zone.PostDists(IMSGID.MSG_G2G_CROSS_BULLET_CHAT, new DData("c", bullet, "dist", bullet.Dist));
 		}
 
 		/// <summary>
@@ -33,7 +33,7 @@ namespace ETHotfix
 		public static void BroadcastBullet(this CrossServerComponent self, int room, ushort msgId, DData data)
 		{
 			var d = new DData("room", room, "id", msgId, "data", data);
-			Api.Zone.PostDists(CrossOpcode.C2S_BROADCAST_BULLET, d);
+			Api.Zone.PostDists(IMSGID.MSG_G2G_CROSS_BULLET_BROADCAST, d);
 		}
 
 	}

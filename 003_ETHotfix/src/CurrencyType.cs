@@ -12,5 +12,10 @@ namespace ETHotfix
 		public const int PictureScore = 1026;
 		public const int MonsterCoin = 2;
 		public const int ShapeExp = 3;
+
+		// The relic currencies' ids are not fixed by any file; they take the next free values.
+		public const int ImperialLy = 4;
+		public const int RelicDictum = 5;
+		public const int RelicDust = 6;
 	}
 }

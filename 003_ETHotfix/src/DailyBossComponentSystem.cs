@@ -106,7 +106,7 @@ namespace ETHotfix
 
             #endregion
 
-            Api.Zone.PostZone(self.Version, (ushort)Z2G_ZoneDailyBoss.TryDamage
+            Api.Zone.PostZone(self.Version, (ushort)IMSGID.MSG_G2CS_ZONE_DAILYBOSS_ADD_DAMAGE
                 , new DData("damage", damage, "version", self.Version));
             // 扫荡不统计
             if (!isSweep)

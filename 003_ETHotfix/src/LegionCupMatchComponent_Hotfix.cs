@@ -343,7 +343,7 @@ namespace ETHotfix {
         public static async ETTask<DData> CMD_CS2G_ZONELEGIONCUP_VOTE(this LegionCupMatchComponent self, Role role, string me, DData args) {
             if (role != null) {
                 var num = args.QueryInt("num");
-                await role.Player.Run(r => r.AddZoneLegionCupVoteCoin(num, "军团争霸"));
+                await role.Player.Run(r => r.AddZoneLegionCupVoteCoin(num, "军团争霸"), "CMD_CS2G_ZONELEGIONCUP_VOTE");
             }
             else {
                 SingleComponent<PlayerComponent>.Instance.Push(me, "PushZoneLegionCupVote", args);

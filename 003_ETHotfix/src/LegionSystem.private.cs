@@ -224,7 +224,7 @@ namespace ETHotfix
             profile.Set("dist", App.DistId);
             profile.Set("icon", icon);
             legion.Profile.Refresh(profile, false);
-            legion.RecordNews(role, LegionNewsCol.Create);
+            legion.RecordNews(role, LegionNewsType.Create);
             await self.Quit(role, role.Legion.Guid, false);
             self.Join(legion, role, 50);
         }
@@ -428,7 +428,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Name_Repeat"); //名字重复
 
             legion.SetName(name, true);
-            legion.RecordNews(role, LegionNewsCol.Rename, name);
+            legion.RecordNews(role, LegionNewsType.Rename, name);
             return ResponseUtil.Success;
         }
 

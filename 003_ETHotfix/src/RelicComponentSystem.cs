@@ -32,7 +32,7 @@ namespace ETHotfix
             {
                 return ErrTypes.RelicMaxLevel;
             }
-            return role.CheckCostX(CurrencyTypes.ImperialLy, cfg.Cost);
+            return role.CheckCostX(CurrencyType.ImperialLy, cfg.Cost);
         }
 
         public static string CheckDrawGuard(this RelicComponent self, Role role)
@@ -55,7 +55,7 @@ namespace ETHotfix
         /// </summary>
         public static string CheckDraw(this RelicComponent self, Role role, int times)
         {
-            return role.CheckCostX(CurrencyTypes.RelicDictum, times);
+            return role.CheckCostX(CurrencyType.RelicDictum, times);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace ETHotfix
 
         private static async ETTask Restore(this ServerAchieveComponent self)
         {
-            int version = 0;
+            long version = 0;
             // Each entry of the stored hash is one achievement; the highest ID found becomes the
             // version clients compare against.
             DData data = await Redis.COMMON.SafeLoadDDataAsync(self.HASH_KEY);
@@ -39,8 +39,8 @@ namespace ETHotfix
             {
                 foreach (var e in data)
                 {
-                    DData one = e.Value;
-                    ServerAchieve achieve = ServerAchieve.Parse(one);
+                    DData one = (DData)e.Value;
+                    ServerAchieve achieve = ServerAchieve.Restore(e.Key, one);
                     self.AddAchieve(achieve);
                     if (version < achieve.ID) version = achieve.ID;
                 }

@@ -1,0 +1,13 @@
+namespace ETHotfix
+{
+	/// <summary>
+	/// Requests a game server's play-service proxy sends to the area server's proxy.
+	/// </summary>
+	public enum AreaMsgCode : ushort
+	{
+		GODFALL_JOIN = IMSGID.G2AS_AREA_GODFALL_JOIN,
+		LUCK_CODE_EXCHANGE = IMSGID.CMD_G2AS_AREA_LUCKY_CODE_EXCHANGE,
+		LUCK_CODE_DISPLAY = IMSGID.CMD_G2AS_AREA_LUCKY_CODE_DISPLAY,
+		LUCK_CODE_BOARD = IMSGID.CMD_G2AS_AREA_LUCKY_CODE_BOARD,
+	}
+}
