@@ -1,7 +1,7 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Requests a game server's play-service proxy sends to the area server's proxy.
+	/// Requests a game-server proxy sends to its area service; each is the IMSGID the area handles.
 	/// </summary>
 	public enum AreaMsgCode : ushort
 	{

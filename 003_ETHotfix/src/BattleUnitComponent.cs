@@ -641,7 +641,7 @@ namespace ETHotfix
 		/// <summary>
 		/// 加载敌方单位
 		/// </summary>
-		public SubUnit LoadEnemy(int row, UnitData unitData, LevelBirthDirect direct = LevelBirthDirect.None, Fix64 offsetX = default)
+		public SubUnit LoadEnemy(int row, UnitData unitData, LevelBirthDirect birthDirect = LevelBirthDirect.None, Fix64 offsetX = default)
 		{
 			Fix3 position = Fix3.zero;
 			BattleType battleType = BattleField.BattleType;
@@ -699,11 +699,11 @@ namespace ETHotfix
 				{
 					safe_distance += (Castle.Position.x + ((Fix64)3.7f));
 				}
-				int mul = ETModel.SingleComponent<LevelHelper>.Instance.GetLevelDirect(direct);
+				int mul = ETModel.SingleComponent<LevelHelper>.Instance.GetLevelDirect(birthDirect);
 				// The direction factor mul sets which side of the door the unit is placed on. For
 				// example, with a body of 1, a safe distance of 1.5 and a mul of -1, X is the door
 				// X minus 2.5 minus BirthOffsetX.
-				position.x = BattleField.GetDoorPos(direct).x + (unitData.RefData.BodyWidth + safe_distance) * mul
+				position.x = BattleField.GetDoorPos(birthDirect).x + (unitData.RefData.BodyWidth + safe_distance) * mul
 					- unitData.RefData.Other.QueryFix64("BirthOffsetX");
 			}
 
@@ -930,6 +930,39 @@ namespace ETHotfix
 					// Other camps get a new empty dictionary, so writes to it are not kept.
 					return new Dictionary<int, LongArray>();
 			}
+		}
+
+		/// <summary>
+		/// The units of the camps other than camp, by site. Player and Enemy hand out the other
+		/// camp's groups themselves; Other (which holds no groups) gets both camps' units in new
+		/// lists.
+		/// </summary>
+		public Dictionary<int, LongArray> GetUnitsByCampExcept(BattleCamp camp)
+		{
+			switch (camp)
+			{
+				case BattleCamp.Player:
+					return m_EnemyUnitDict;
+				case BattleCamp.Enemy:
+					return m_PlayerUnitDict;
+			}
+			var result = new Dictionary<int, LongArray>();
+			foreach (var units in new[] { m_PlayerUnitDict, m_EnemyUnitDict })
+			{
+				foreach (var kv in units)
+				{
+					if (!result.TryGetValue(kv.Key, out var list))
+					{
+						list = LongArray.Create(kv.Value.Length);
+						result.Add(kv.Key, list);
+					}
+					for (int i = 0; i < kv.Value.Length; i++)
+					{
+						list.Add(kv.Value[i]);
+					}
+				}
+			}
+			return result;
 		}
 		/// <summary>
 		/// 获取阵营下指定站位的数量

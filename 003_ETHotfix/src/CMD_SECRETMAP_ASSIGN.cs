@@ -46,7 +46,7 @@ namespace ETHotfix
 		    var nodeInfo = mapInfo.GetNode(triggerPoint);
 		    var nodeConfig = nodeContainer == null || nodeContainer.Config == 0 ? nodeInfo.Config : nodeContainer.Config;
 		    var nodeCfgInfo=ConfigComponentHelper.Get<SecretMapConfig>(ETModel.Game.Scene.GetComponent<ConfigComponent>(), nodeConfig);
-		    if (nodeCfgInfo == null || nodeCfgInfo.Type != (int) SecretMapType.Assign)
+		    if (nodeCfgInfo == null || nodeCfgInfo.Type != (int) SecretMapEventType.Assign)
 		    {
 			    return ResponseUtil.CommonError("Data_Error");;
 		    }
@@ -158,7 +158,7 @@ namespace ETHotfix
 			player.Role.AssignArtifacts(collections, true);
 			//N-当前时间
 			var currDate = DateMgr.Game.Now;
-			var overDate = currDate + config.Time * DateConstant.MinuteSecond;
+			var overDate = currDate + config.Time * ConstTime.MinuteSecond;
 			var data = new DData();
 			var iid = SecretMapNodeEns.GetIID(player.Role.SecretMapInfo.Chapter, player.Role.SecretMapInfo.Map, 
 				args.QueryInt("TriggerPos"));
@@ -200,7 +200,7 @@ namespace ETHotfix
 		    player.Role.AssignUnits(heros, true);
 		    //N-当前时间
 		    var currDate = DateMgr.Game.Now;
-		    var overDate = currDate + config.Time * DateConstant.MinuteSecond;
+		    var overDate = currDate + config.Time * ConstTime.MinuteSecond;
 		    var data = new DData();
 		    var iid = SecretMapNodeEns.GetIID(player.Role.SecretMapInfo.Chapter, player.Role.SecretMapInfo.Map, 
 			    args.QueryInt("TriggerPos"));
@@ -285,7 +285,7 @@ namespace ETHotfix
 		    
 		    //N-当前时间
 		    var currDate = DateMgr.Game.Now;
-		    var overDate = currDate + config.Time * DateConstant.MinuteSecond;
+		    var overDate = currDate + config.Time * ConstTime.MinuteSecond;
 		    var data = new DData();
 		    var iid = SecretMapNodeEns.GetIID(player.Role.SecretMapInfo.Chapter, player.Role.SecretMapInfo.Map, 
 			    args.QueryInt("TriggerPos"));

@@ -1,8 +1,8 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Categories of the play-service role commands: each is the MSGID of the role command that
-	/// routes a service's commands to its proxy.
+	/// The play-service command a proxy's role commands are registered under; each is the MSGID of
+	/// that service command.
 	/// </summary>
 	public enum Command : ushort
 	{

@@ -557,7 +557,7 @@ namespace ETHotfix
 					// Units rated S or above show the real resonance level and step; lower units
 					// have the level capped at the maximum for their current quality and the step
 					// set to 0. Example: resonance level 120 with a quality cap of 80 shows 80.
-					if (self.Config().GetUnitQuality() >= UnitQuality.S)
+					if (self.Config().GetUnitQuality() >= UnitQuality.Orange)
 					{
 						showLv = level;
 						showResStep = resStep;
@@ -613,7 +613,7 @@ namespace ETHotfix
 					int level = self.Domain.ResonanceInfo.UnitLevel;
 
 					int showLv = 0;
-					if (self.Config().GetUnitQuality() >= UnitQuality.S)
+					if (self.Config().GetUnitQuality() >= UnitQuality.Orange)
 					{
 						showLv = level;
 					}
@@ -670,7 +670,7 @@ namespace ETHotfix
 		/// <summary>
 		/// 检查英雄是否可以安装印记（只和品质和城堡等级有关）
 		/// </summary>
-		public static bool CheckEmblemSlot(int quality,int slot,int castleLv)
+		public static bool CheckEmblemSlot(this int quality,int slot,int castleLv)
 		{
 			// Slots are 0 to 3 and match es1 to es4; any other slot is never allowed. Slots 2 and
 			// 3 also need castle level 45 or higher.
