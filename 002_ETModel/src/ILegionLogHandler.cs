@@ -7,6 +7,7 @@ namespace ETModel
 	{
 		void Clear(Legion legion, string mailbox);
 		RedisMailBox MB { get; }
+		ETTask<DData> Restore(Dictionary<string, string> datas);
 		void Write(Legion legion, DData data);
 	}
 }

@@ -1,5 +1,3 @@
-using static ETModel.LogEventHelper;
-using static ETModel.ListenEventHelper;
 using ETModel;
 
 namespace ETHotfix

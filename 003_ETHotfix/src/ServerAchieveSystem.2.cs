@@ -1,8 +1,6 @@
 using ETModel;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using static ETModel.LogEventHelper;
-using static ETModel.ListenEventHelper;
 using System;
 
 namespace ETHotfix
