@@ -1296,8 +1296,6 @@ namespace ETHotfix
         }
 
         public virtual BattleType BattleType => TempBattleType;
-        /// <summary>The battle's seeded random, the one its units draw from.</summary>
-        public RandomX FrameRandom => BattleInfo.FightRandom;
         public BattleMgr BattleMgr { get; private set; }
         public long BattleId { get; private set; }
         public bool IsLoadDone { get; private set; }

@@ -62,6 +62,34 @@ namespace ETHotfix
             return GenerateResonanceEquip(equiper, data);
         }
 
+        /// <summary>
+        /// Takes amount copies off the bag entry with this id: a stack used up is removed, a part
+        /// spend lowers its num and sends message 27 with the entry's id, as ItemContainer does.
+        /// An unknown id costs nothing.
+        /// </summary>
+        public static void CostEquip(this EquipContainer self, long iid, int amount, string logFrom)
+        {
+            var ens = self.Get(iid);
+            if (ens == null || amount <= 0)
+            {
+                return;
+            }
+
+            if (ens.Amount <= amount)
+            {
+                amount = ens.Amount;
+                self.Remove(ens.Index);
+            }
+            else
+            {
+                ens.Amount -= amount;
+                self.Domain.AddExtraMessage(27, ens.IID);
+            }
+
+            self.Domain.LogItem(ens.ClassId, self.GetCount(ens.ClassId), amount, logFrom, false);
+        }
+
+
         #region CMD_EQUIP_*
 
         public static async ETTask<DData> CMD_EQUIP_TAKEON(Player player, DData args)
