@@ -26,7 +26,7 @@ namespace ETHotfix
             }
             player.Profile.SetShapeFetterLevel(shapeId, curLv + 1);
             player.Role.CultivateData.RefreshShapeFetter();
-            player.AddExtraMessage((int)MessageCode.Cultivate, 28L);
+            player.AddExtraMessage(Extra.Cultivate, 28L);
             return await ResponseUtil.SuccessTask();
         }
     }
@@ -88,15 +88,15 @@ namespace ETHotfix
             int pieceId = ItemHelper.GetPieceId(shapeItem);
             var shapesCfg = ShapesConfigCategory.Instance.Get(shapeId);
             var starCfg = shapesCfg.GetStarConfig(shapeEns.Star);
-            int myChip = player.GetItemNum(pieceId);
+            long myChip = player.GetItemNum(pieceId);
             int cost = shapesCfg.GetUpgradeStarChip(shapeEns.Star);
             player.CostItem(pieceId, cost, "形态升星", true);
             shapeEns.AddStar(1);
             TA.LogShapeStar(shapeEns);
-            player.AddExtraMessage((int)MessageCode.Shape, shapeId);
+            player.AddExtraMessage(ExtMSGID.RefreshArkShape, shapeId);
             player.Role.CultivateData.RefreshShapesAttr();
-            player.AddExtraMessage((int)MessageCode.Cultivate, (int)CultivateModule.Shape);
-            player.Role.AddRecord((int)Commons.Record, shapeEns.Star);
+            player.AddExtraMessage(Extra.Cultivate, (long)Module.Shape);
+            player.Role.AddRecord(RecordKey.ShapeUpgradeStar, shapeEns.Star);
             player.Role.RefreshTaskProg(TaskType.ShapeUpgStar);
             return await ResponseUtil.SuccessTask();
         }
@@ -122,8 +122,8 @@ namespace ETHotfix
             role.CostItem((int)RCode.ArkExp, dataCfg.Exp, "堡垒工匠升级", true);
             role.Profile.ArtisanLevel += 1;
             role.CultivateData.RefreshShapesAttr();
-            role.AddExtraMessage((int)MessageCode.Cultivate, (int)CultivateModule.Shape);
-            SingleComponent<GiftPackComponent>.Instance.TryPush(role, (int)GiftTriggerType.ArtisanLv, role.Profile.ArtisanLevel);
+            role.AddExtraMessage(Extra.Cultivate, (long)Module.Shape);
+            SingleComponent<GiftPackComponent>.Instance.TryPush(role, GiftPacksConfig.Artisan, role.Profile.ArtisanLevel);
             TA.LogArtisanUpgrade(role.Player);
             return await ResponseUtil.SuccessTask();
         }

@@ -423,7 +423,7 @@ namespace ETHotfix
 		
 		public override ETTask<DData> ProcessCommand(Role role, DData args)
 		{
-			return ThemeComponentSystem.CMD_THEME_TOHNOTOWER_BATTLE_OVER(SingleComponent<ThemeComponent>.Instance, role, args);
+			return ThemeComponentSystem.TohnoTowerBattleEnd(SingleComponent<ThemeComponent>.Instance, role, args);
 		}
 	}
 	/// <summary>

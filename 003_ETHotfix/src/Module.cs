@@ -11,5 +11,6 @@ namespace ETHotfix
 		FishingLevel = AttributeType.Fishing,
 		Fish = AttributeType.Fishs,
 		FishingRodLevel = AttributeType.FishRod,
+		Shape = AttributeType.Shape,
 	}
 }
