@@ -18,6 +18,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LuckyCodeCipherGivesEveryCodeItsOwnScrambledValue()
+		{
+			// lucky codes are printed from the cipher's output, so two codes must never share one
+			var cipher = new FeistelCipher(1193046, 4);
+			var outputs = Enumerable.Range(0, 70000).Select(i => cipher.Encrypt((uint)i)).ToList();
+			Assert.Equal(outputs.Count, outputs.Distinct().Count());
+			Assert.NotEqual(outputs[1] + 1, outputs[2]);
+			Assert.Equal(outputs[5], new FeistelCipher(1193046, 4).Encrypt(5));
+		}
+
+		[Fact]
 		public void Encrypt64RoundTripsOnlyWithTheSameKey()
 		{
 			string text = Security.Encrypt64("10.0.0.5:20001");

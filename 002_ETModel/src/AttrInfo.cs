@@ -1,3 +1,5 @@
+using System;
+
 namespace ETModel
 {
     /// <summary>
@@ -9,6 +11,14 @@ namespace ETModel
         public string Attr;
         public Fix64 Value;
         public int Item;
+
+        /// <summary>
+        /// Set by the hotfix's AttrConfigCategory: whether an attribute key is a battle (unit)
+        /// attribute, as IsBattle reads it.
+        /// </summary>
+        public static Func<string, bool> BattleProxy;
+
+        public bool IsBattle => BattleProxy(Attr);
 
         /// <summary>
         /// An unpooled instance, for lists that config rows keep.

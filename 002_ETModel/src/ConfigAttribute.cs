@@ -30,6 +30,16 @@ namespace ETModel
         public ConfigAttribute(AppType type) : this((int) type)
         {
         }
+
+        /// <summary>
+        /// Used as [Config(true, Duel=1)] on TowerCompetitionStepConfigCategory. No file reads the
+        /// flag or Duel, so the table loads like a bare [Config].
+        /// </summary>
+        public ConfigAttribute(bool flag) : this()
+        {
+        }
+
+        public int Duel { get; set; }
     }
 
     public static class AppTypeHelper

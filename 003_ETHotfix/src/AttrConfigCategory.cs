@@ -147,6 +147,9 @@ namespace ETHotfix
 		{
 			base.EndInit();
 			Instance = this;
+			// A battle attribute is one this table knows, directly or through its extended (G)
+			// keys; player attributes, ExtUnlock and ExtBonus are not.
+			AttrInfo.BattleProxy = attr => Instance.GetFullConfig(attr).Item1 != null;
 		}
 		#endregion
 	}

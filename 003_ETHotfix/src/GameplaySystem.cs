@@ -22,6 +22,19 @@ namespace ETHotfix
         }
 
         /// <summary>
+        /// GM time shift. The component's only timed check is the save scan, so a backward shift
+        /// runs it at once: domains changed before the shift are saved before the clock repeats.
+        /// No file fixes this; forward shifts wait for the scanner.
+        /// </summary>
+        public static void OnShiftTime(this GameplayComponent self, bool backward)
+        {
+            if (backward)
+            {
+                self.Scan();
+            }
+        }
+
+        /// <summary>
         /// 卸载时。
         /// </summary>
         /// <param name="self"></param>

@@ -34,6 +34,28 @@ namespace ETHotfix
         #region 一般函数
 
         /// <summary>
+        /// 加载组件: with hive data enabled, opens the consumer (the sandbox collector on debug
+        /// builds) and starts the online-count scan; on a hotfix reload the running scanner takes
+        /// the new Scan. The 60 s period is not fixed by any file.
+        /// </summary>
+        public static void Load(this HiveDataComponent self)
+        {
+            if (!App.EnableHiveData)
+            {
+                return;
+            }
+            self.HA ??= new HiveBatchConsumer(LOG_APPID, App.IsDebug ? LOG_SANDBOX_SERVER : LOG_REAL_SERVER);
+            if (self.Scanner != null)
+            {
+                self.Scanner.Set(self.Scan);
+            }
+            else
+            {
+                self.Scanner = Scanner.Delay(RandomX.I.Next(10000), 60, self.Scan, nameof(HiveDataComponent));
+            }
+        }
+
+        /// <summary>
         /// 卸载组件
         /// </summary>
         public static async ETTask Unload(this HiveDataComponent self)

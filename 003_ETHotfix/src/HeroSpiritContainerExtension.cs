@@ -33,5 +33,17 @@ namespace ETHotfix
             if (add)
                 config.RefreshAttr(self.GetTotalAttr(plan), ens.IsActive ? ens.Star : -1, true);
         }
+
+        /// <summary>
+        /// Chapter 1 is always open; a later chapter opens once the plan has reached the full
+        /// achievement of the chapter before it. No file fixes this rule: it is read from the
+        /// per-chapter maximum the config category keeps (GetMaxAchieveByChapter).
+        /// </summary>
+        public static bool IsChapterUnlock(this HeroSpiritContainer self, int plan, int chapter)
+        {
+            if (chapter <= 1)
+                return true;
+            return self.GetChapterAchieve(plan, chapter - 1) >= HeroSpiritConfigCategory.Instance.GetMaxAchieveByChapter(chapter - 1);
+        }
     }
 }

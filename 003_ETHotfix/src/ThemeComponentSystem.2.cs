@@ -416,6 +416,21 @@ namespace ETHotfix
 			}
 		}
 
+		/// <summary>
+		/// GM time shift: as for activities, only a backward shift resets the handlers'
+		/// schedulers (all handlers are AThemeHandler, see LoadHandlers).
+		/// </summary>
+		public static void OnShiftTime(this ThemeComponent self, bool backward)
+		{
+			if (backward)
+			{
+				foreach (AThemeHandler handler in self.Handlers.Values)
+				{
+					handler.Reset();
+				}
+			}
+		}
+
 		public static IThemeHandler GetHandler(this ThemeComponent self, int id)
 		{
 			if (self.Handlers.TryGetValue(id, out var handler))

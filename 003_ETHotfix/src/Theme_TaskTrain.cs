@@ -4,6 +4,15 @@ namespace ETHotfix
 {
     public class Theme_TaskTrain : Theme_TaskGroup
     {
+        /// <summary>
+        /// Task type ids (ThemeTaskPoolConfig ids) this theme singles out. No file fixes the value:
+        /// it takes the next id after the last one ThemeTaskPoolConfig defines below 1000.
+        /// </summary>
+        public enum Task
+        {
+            大地图冒险诉愿 = 113,
+        }
+
         protected override void OnStep(Role role, Theme theme)
         {
         }

@@ -126,6 +126,18 @@ namespace ETHotfix
         }
 
         /// <summary>
+        /// GM time shift: as for activities, only a backward shift resets the handlers'
+        /// schedulers; forward shifts are caught by the running timers.
+        /// </summary>
+        public static void OnShiftTime(this ZoneThemeComponent self, bool backward)
+        {
+            if (backward)
+            {
+                self.Reset();
+            }
+        }
+
+        /// <summary>
         /// 获取活动处理器
         /// </summary>
         public static IZoneThemeHandler GetHandler(this ZoneThemeComponent self, int id)
