@@ -801,6 +801,14 @@ namespace ETModel {
         public List<T> QueryList<T>(string key,bool save = false) {
 	        return QueryListInner<T>(key,null,save);
         }
+
+        /// <summary>
+        /// The list with its items as stored; read them with the List&lt;object&gt; Query helpers.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public List<object> QueryList(string key,bool save = false) {
+	        return QueryListInner<object>(key,null,save);
+        }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public int[] QueryIntArray(string key,bool save = false) {

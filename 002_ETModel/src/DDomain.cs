@@ -78,6 +78,24 @@ namespace ETModel
             }
         }
 
+        /// <summary>
+        /// Empties every part; each part marks itself dirty, so the emptied state is saved.
+        /// </summary>
+        public virtual void Clear()
+        {
+            foreach (var obj in m_AllSyncableDatas.Values)
+            {
+                if (obj is DObject o)
+                {
+                    o.Clear();
+                }
+                else if (obj is DContainer c)
+                {
+                    c.Clear();
+                }
+            }
+        }
+
         public virtual void Dispose()
         {
             foreach (var obj in m_AllSyncableDatas.Values)

@@ -3266,6 +3266,31 @@ namespace ETHotfix
             
             public abstract ETTask<bool> TryInsertAsync(Role role, int type, int subType, long score, long rankDate = 0, long joinTime = 0);
 
+            /// <summary>
+            /// Writes the role's score and returns (1 if the role is on the list afterwards, else 0;
+            /// its rank). The theme form files the entry under the theme's id. data is the caller's
+            /// battle record; the rank store has no place for it, so it is not kept.
+            /// </summary>
+            public ETTask<(int, int)> SetAsync(int type, Role role, ETModel.Theme theme, long score, long rankDate, DData data)
+            {
+                return SetRankAsync(type, theme.ID, role, score, rankDate, 0);
+            }
+
+            /// <summary>
+            /// The form without a theme: no sub list, and the given time is the join time.
+            /// </summary>
+            public ETTask<(int, int)> SetAsync(int type, Role role, long joinTime, long score, long rankDate, DData data)
+            {
+                return SetRankAsync(type, 0, role, score, rankDate, joinTime);
+            }
+
+            private async ETTask<(int, int)> SetRankAsync(int type, int subType, Role role, long score, long rankDate, long joinTime)
+            {
+                await TryInsertAsync(role, type, subType, score, rankDate, joinTime);
+                int rank = await QueryIndexAsync(type, subType, role.Guid, rankDate);
+                return (rank > 0 ? 1 : 0, rank);
+            }
+
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             public ETTask<int> TryCopyAsync(int fromType, int fromSubType, int toType, int toSubType, int count)
             {

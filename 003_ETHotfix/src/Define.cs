@@ -19,5 +19,9 @@ namespace ETHotfix
         public const int BattleApplyCost = 100;
 
         public const int BattleWaitCost = 100;
+
+        // Theme id of the 15-level void clash, whose results go to the L15 rank lists; no file
+        // fixes it, so it stays 0 (every clash counts as the 30-level one) until it is set.
+        public static int ValidClash15Id;
     }
 }

@@ -526,7 +526,7 @@ namespace ETHotfix
             IThemePresentDrawConfig drawConfig = theme.GetConfig().GetCategory3<ThemeConfigCategory>().Get(num) as IThemePresentDrawConfig;
             //候选
             List<IThemePresentConfig> candidates = new List<IThemePresentConfig>();
-            foreach(var item in theme.GetConfigs().Values)
+            foreach(IThemePresentConfig item in theme.GetConfigs().Values)
             {
                 // Prizes already won and prizes whose MinDraw is above this draw number are left
                 // out. When none remain the activity is reported as exhausted.

@@ -198,7 +198,7 @@ namespace ETHotfix
 			var handler = self.GetHandler(theme.ID);
 			DData dd = new DData();
 			// 目前的随机方案：规定棋盘中还剩n个空位，每个空位有1/n的可能中奖，一旦判定中奖则直接选择下一个空位，不判断后续中奖
-			int maxNo = 25, randomNum = RandomX.I.Next(maxNo - theme.TotalTrue(maxNo));
+			int maxNo = 25, randomNum = RandomX.I.Next(maxNo - theme.TotalBonused(maxNo));
 			int no = theme.FirstUnBonus(maxNo);
 			if (randomNum > 0)
 			{
@@ -223,6 +223,34 @@ namespace ETHotfix
 
 			dd.Set(Key.BONUS, role.ExportBonus());
 			return dd;
+		}
+
+		/// <summary>
+		/// Gives the reward of one board line once every cell on it is claimed. No file fixes the
+		/// line reward numbers: they follow the 25 cells, rows 26-30, columns 31-35, the main
+		/// diagonal 36 and the other diagonal 37. no (the drawn cell) is left unchanged.
+		/// </summary>
+		private static void DoOneLine(Role role, RallyPuzzle theme, IThemeHandler handler, int[] line, ref int no)
+		{
+			if (line.Length == 0)
+				return;
+			foreach (int cell in line)
+			{
+				if (!theme.IsBonused(cell))
+					return;
+			}
+			int side = CommonConfig.RallyPuzzleRule.Side, cells = side * side;
+			int step = line.Length > 1 ? line[1] - line[0] : 1;
+			int lineNo;
+			if (step == 1)
+				lineNo = cells + (line[0] - 1) / side + 1;
+			else if (step == side)
+				lineNo = cells + side + line[0];
+			else if (step == side + 1)
+				lineNo = cells + side * 2 + 1;
+			else
+				lineNo = cells + side * 2 + 2;
+			handler.DoBonus(role, lineNo);
 		}
 
 		/// <summary>

@@ -175,7 +175,7 @@ namespace ETHotfix
                             return ResponseUtil.CommonError("Team_Query_Null");
                         }
 
-                        var opponent = await Api.Player.GetTeamAsync(guid);
+                        var opponent = await Api.Player.GetTeamAsync(guid, TeamType.Challenge);
                         if (opponent == null)
                         {
                             return ResponseUtil.CommonError("Team_Query_Null");
