@@ -29,5 +29,20 @@ namespace Tests
 				Game.Scene.RemoveComponent<GameplayComponent>();
 			}
 		}
+
+		/// <summary>
+		/// Clearing a domain (a theme run from an earlier start) empties every part and leaves the
+		/// emptied parts dirty, so the cleared state is what gets saved.
+		/// </summary>
+		[Fact]
+		public void ClearingADomainEmptiesItsPartsAndMarksThemDirty()
+		{
+			AreaLuckyCode domain = GameplayDomain.Create<AreaLuckyCode>("clear", new DData("p1", new DData("p1", 5L)));
+			Assert.Equal(5L, domain.Profile.Version);
+			Assert.False(domain.IsDirty);
+			domain.Clear();
+			Assert.Equal(0L, domain.Profile.Version);
+			Assert.True(domain.IsDirty);
+		}
 	}
 }

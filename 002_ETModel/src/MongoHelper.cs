@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
 
@@ -28,6 +29,17 @@ namespace ETModel
 		public static object FromBson(Type type, byte[] bytes)
 		{
 			return BsonSerializer.Deserialize(bytes, type);
+		}
+
+		/// <summary>
+		/// Saves each document to the common database, adding or replacing it by Id.
+		/// </summary>
+		public static async ETTask Save<T>(List<T> components) where T : ComponentWithId
+		{
+			foreach (T component in components)
+			{
+				await Mongo.Common.Save(component);
+			}
 		}
 	}
 }

@@ -16,6 +16,13 @@ namespace ETModel
         public Func<ThemeContainer, string, DData, Theme> Creator;
 
         /// <summary>
+        /// Database documents of the theme system, written to Mongo when the component starts
+        /// (ThemeComponentSystem.Restore). No file fills them, so they start empty.
+        /// </summary>
+        public List<ComponentWithId> Collections = new List<ComponentWithId>();
+        public List<ComponentWithId> ModuleConfigs = new List<ComponentWithId>();
+
+        /// <summary>
         /// Disposes all handlers, then drops the task receivers and both maps; pass false to keep
         /// the Scanner for a reload.
         /// </summary>

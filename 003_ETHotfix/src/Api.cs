@@ -3171,6 +3171,15 @@ namespace ETHotfix
 
             public abstract ETTask<IEnumerable<IRankEntry>> QueryAroundAsync(int type, int subType, string guid, int above, int below, long rankDate = 0, bool withMember = false);
 
+            /// <summary>
+            /// The same query for callers that pass use_random. No file says how a random pick
+            /// would differ from the plain window, so the flag is not acted on.
+            /// </summary>
+            public ETTask<IEnumerable<IRankEntry>> QueryAroundAsync(int type, int subType, string guid, int above, int below, long rankDate = 0, bool withMember = false, bool use_random = false)
+            {
+                return QueryAroundAsync(type, subType, guid, above, below, rankDate, withMember);
+            }
+
             public abstract ETTask BalanceRankAsync(int type, int subType, long rankDate, long time, int balanceType = 0);
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -1,10 +1,13 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Function unlock id of the holy vault.
+	/// Function unlock ids (holy vault, carnival).
 	/// </summary>
 	public static class FuncOpenType
 	{
 		public const int HolyVault = 1;
+
+		// No file fixes this value; it takes the next free id.
+		public const int Carnival = 2;
 	}
 }

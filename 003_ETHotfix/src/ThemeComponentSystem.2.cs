@@ -199,7 +199,7 @@ namespace ETHotfix
 
 		public static async ETTask<DData> CMD_CARNIVAL_DUNGEON_JUMP(this ThemeComponent self, Role role, DData args)
 		{
-			if (!role.IsUnlock(Funcs.Carnival))
+			if (!role.IsUnlock(FuncOpenType.Carnival))
 			{
 				return "Data_Error".CommonError();
 			}
