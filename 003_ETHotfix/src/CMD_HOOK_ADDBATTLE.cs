@@ -110,7 +110,7 @@ namespace ETHotfix
                             {
                                 return ResponseUtil.CommonError(ErrCode.Battle_NotMatch);
                             }
-                            if(singleTeam.GetUnit(UnitPos.Common) == null)
+                            if(singleTeam.GetUnit(UnitSlotConfig.Guard) == null)
                             {
                                 return ResponseUtil.CommonError(ErrCode.Battle_NotMatch);
                             }

@@ -71,6 +71,18 @@ namespace ETHotfix
             });
         }
 
+        // The two resist kinds are written from their caller; their rules are fixed by no file. A
+        // resist node only holds the hero back and changes nothing, and a sub-resist node is
+        // triggered like the kinds that need no extra step (DoTriggerNode).
+        private void DoResist(SecretMapInfo mapInfo, AStarPathComponent component, UnityEngine.Vector2Int point)
+        {
+        }
+
+        private void DoSubResist(SecretMapInfo mapInfo, AStarPathComponent component, UnityEngine.Vector2Int point, SecretMapConfig config)
+        {
+            SecretMapInfoSystem.StartNode(mapInfo, SecretMapLvInfo.Vec2Int(point), config);
+        }
+
         private DData DoBuff(SecretMapInfo mapInfo, int triggerPos, SecretMapConfig config)
         {
             if (config.BuffIcons.Length == 0

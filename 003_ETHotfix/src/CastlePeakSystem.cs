@@ -188,6 +188,45 @@ namespace ETHotfix
 				self.BusyList.Add(battle.Defender);
 		}
 
+		/// <summary>
+		/// Settles a won or lost challenge. A win swaps the two sides' places, as the battle result
+		/// shows them (GetCastlePeakBattleResult): the attacker takes the defender's region and
+		/// score, and a player defender takes the attacker's. What a battle pays is fixed by no
+		/// file, so no bonus is given and null goes into the records.
+		/// </summary>
+		static DData BalanceBattle(this CastlePeakComponent self, Role role, CastlePeakBattle battle)
+		{
+			if (!battle.IsWin)
+				return null;
+
+			CastlePeakMemberContainer members = self.Data.Members;
+			CastlePeakMember attacker = members.GetMember(role.Guid);
+			CastlePeakMember defender = battle.IsRobot ? null : members.GetMember(battle.Defender.UID());
+			// Both leave the index before their values change, as DelRegion asks.
+			if (attacker != null)
+				members.DelRegion(attacker);
+			if (defender != null)
+				members.DelRegion(defender);
+			if (attacker == null)
+			{
+				members.AddMember(role.Guid, battle.DefRegion, battle.DefScore);
+			}
+			else
+			{
+				attacker.Region = battle.DefRegion;
+				attacker.Score = battle.DefScore;
+				members.AddRegion(attacker);
+			}
+			if (defender != null)
+			{
+				defender.Region = battle.AtkRegion;
+				defender.Score = battle.AtkScore;
+				members.AddRegion(defender);
+			}
+			self.Sync(role);
+			return null;
+		}
+
 		static void SendRecord(string receiver, params object[] args)
 		{
 			LogRecordComponentSystem.Record(SingleComponent<LogRecordComponent>.Instance, "p10", receiver, args);

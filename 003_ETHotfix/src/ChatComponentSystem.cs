@@ -268,7 +268,7 @@ namespace ETHotfix
                 role.Weekly.IsDrawShared = true;
                 role.GiveBonus(1002, 100, "十连分享");
             }
-            role.AddRecord(Arithmetic.RecordType.SHARE);
+            role.AddRecord(RecordType.SHARE);
             return await ResponseUtil.SuccessTask();
         }
 

@@ -308,7 +308,7 @@ namespace ETHotfix
         // 解锁大荒秘境
         public static void TryUnlockMap(this SecretMapInfo self)
         {
-            if (!self.Domain.IsUnlock(WorldUnlockType.SecretMap))
+            if (!self.Domain.IsUnlock(UnlockKind.SecretMap))
             {
                 return;
             }
@@ -391,7 +391,7 @@ namespace ETHotfix
                 // The property is assigned to itself so the change is flagged for saving. The same
                 // is done in SaveBuffList and SaveHeroList.
                 self.Datas = self.Datas; // 标记变更
-                self.Domain.RefreshTaskProg(MainTaskTypeEnum.SecretMapFinishValue);
+                self.Domain.RefreshTaskProg(TaskPoolConfig.TotalSecretMapValue);
                 TA.LogSecretMapValue(self.Domain.Player, chapter, totalValue, totalValue + value, 
                     chapterData.QueryInt("bNum"), 
                     chapterData.QueryInt("eNum"), 

@@ -26,6 +26,13 @@ namespace ETHotfix
             Response = new Error("result", "result_msg", 0);
         }
 
+        // KRMall verifies its payments with the bearer token above and never calls these two;
+        // how it would sign or shape an order is fixed by no file. So they refuse: no secret, so
+        // no signature can match, and no order is built, so nothing is ever answered as paid.
+        protected override string GetSecret(int appId = 0) => null;
+
+        protected override DData ResolveOrder(DData data) => throw new NotSupportedException(nameof(HttpKRMallService) + " builds no web order");
+
         protected override DData ResolveRole(GameServerConfig config, DData data)
         {
             var character = new DData(3);

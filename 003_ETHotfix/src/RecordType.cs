@@ -100,5 +100,6 @@ namespace ETHotfix
 		public const int Record_System_1075 = 1075;
 		public const int Record_System_1076 = 1076;
 		public const int Record_System_1077 = 1077;
+		public const int SHARE = 36; // not fixed by any file: the next free value
 	}
 }

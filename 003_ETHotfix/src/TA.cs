@@ -2829,6 +2829,34 @@ namespace ETHotfix
             }
         }
 
+        public static void Awake(this ThinkingDataComponent self)
+        {
+            self.Load();
+        }
+
+        /// <summary>
+        /// Builds the client once; a reload keeps the one it has. The cluster settings can turn it
+        /// off (ta_disable), and with no app id, neither in the settings (ta_appid) nor for the
+        /// channel, TA stays null and Enable() is false. The stand-in SDK writes the events as
+        /// JSON lines under the logs folder (ThinkingData/) instead of posting them to a collector.
+        /// </summary>
+        public static void Load(this ThinkingDataComponent self)
+        {
+            Settings settings = App.Options?.Settings;
+            if (self.TA != null || settings == null || settings.DisableThinkingData)
+            {
+                return;
+            }
+
+            string appId = string.IsNullOrEmpty(settings.ThinkingDataAppId) ? GetPushConfig().Item1 : settings.ThinkingDataAppId;
+            if (string.IsNullOrEmpty(appId))
+            {
+                return;
+            }
+
+            self.TA = new ThinkingData.Analytics.TDAnalytics(new ThinkingData.Analytics.TDLogConsumer(App.Options.GetLogFile("ThinkingData")));
+        }
+
         /// <summary>
         /// Shutdown order matters: the scanner is disposed first so it stops queueing snapshots,
         /// then Close runs on the same executor queue so events already queued are handled before
