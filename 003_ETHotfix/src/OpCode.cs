@@ -34,4 +34,17 @@ namespace ETHotfix
 		public const ushort TEAM_UPDATE_POWER = IMSGID.MSG_G2CS_UPDATE_PVP_POWER;
 		public const ushort MAIL_DELETE = MSGID.MAIL_DELETE;
 	}
+
+	// Opcode shares this file: a file named Opcode.cs would differ from OpCode.cs only in case, and the
+	// build takes such names as one file.
+	/// <summary>
+	/// Inner commands the game server sends to register robot and test accounts; each is the
+	/// IMSGID of the receiving handler.
+	/// </summary>
+	public static class Opcode
+	{
+		public const ushort I2005_AccountCreate = IMSGID.CMD_G2A_GM_REGISTER;
+		public const ushort I4002_AccountGuid = IMSGID.CMD_G2L_GM_REGISTER;
+		public const ushort I4007_AccountNum = IMSGID.CMD_G2L_QUERY_REGISTERED;
+	}
 }
