@@ -60,6 +60,8 @@ namespace Tests
 						ReadUntil(stream, "password:");
 						Send(stream, "nothing");
 						Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
+						// The start (tables loaded, every role's components awake) logged no error.
+						lock (output) Assert.DoesNotContain(" ERROR ", output.ToString());
 						return;
 					}
 					catch (Exception e) when (e is SocketException || e is IOException)

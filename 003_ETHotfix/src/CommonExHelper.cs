@@ -75,6 +75,6 @@ namespace ETHotfix
             // This runs after every helper is created, on both awake and reload.
             BattleDataSystem.Init();
         }
-        internal static Component epo<T>(Component p) where T : Component => ComponentFactory.CreateWithParent<T>(p);
+        internal static Component epo<T>(Component p) where T : Component => ComponentFactory.CreateWithParent<T>(p, false);
     }
 }

@@ -1,4 +1,3 @@
-// Pending: becomes ConfigLoadTests.cs once ConfigComponentSystem.cs leaves Hotfix/NotBuilt.props (its Validate names ActivitiesConfigCategory, GiftPacksConfigCategory and ThemesConfigCategory, which wait on RoleExtension.cs and ThemeExtension.Theme.cs).
 using System;
 using System.IO;
 using System.Linq;
