@@ -264,5 +264,41 @@ namespace Tests
 			Assert.False(run.GetResult());
 			Assert.Equal(new[] { "0.25", "0.5" }, steps);
 		}
+
+		/// <summary>
+		/// One fight as the battle server runs it: the tables and helpers loaded, the fight data
+		/// read by AnalyzeFullData, then RunBattle enters, readies and steps it to its end. With no
+		/// unit on either side the player's side is beaten at once.
+		/// </summary>
+		[Fact]
+		public void OneFightRunsFromItsDataToItsResult()
+		{
+			ETModel.Game.EventSystem.Add("ETModel", typeof(ETModel.Game).Assembly);
+			ETModel.Game.EventSystem.Add("ETHotfix", typeof(BattleMgr).Assembly);
+			ETModel.App.Prepare(new ETModel.Options { TempRoot = System.IO.Path.GetFullPath("BattleTestsTemp") });
+			ETModel.AppType appType = ETModel.App.AppType;
+			ETModel.App.AppType = ETModel.AppType.BattleServer;
+			try
+			{
+				ConfigComponentHelper.Load(new ETModel.ConfigComponent());
+				ETModel.ComponentFactory.Create<ETModel.InformationComponent>(false);
+				BattleMgr battleMgr = ETModel.ComponentFactory.Create<BattleMgr>(false);
+				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", new ETModel.DData("Name", "p", "team", new ETModel.DData("Shape", 0)), "eteam", new ETModel.DData("Name", "e", "team", new ETModel.DData("Shape", 0)), "fill", new ETModel.DData());
+				BaseBattleField field = battleMgr.BattleProcess.AnalyzeFullData(args, 0L, true);
+				BattleState state = BattleState.None;
+				ETModel.ETTask<bool> run = BattleHelper.RunBattle(field, 1, f => state = f.State);
+				for (int i = 0; i < 500 && !run.IsCompleted; i++)
+				{
+					System.Threading.Thread.Sleep(10);
+					ETModel.OneThreadSynchronizationContext.Instance.Update();
+				}
+				Assert.True(run.GetResult());
+				Assert.Equal(BattleState.LoseOver, state);
+			}
+			finally
+			{
+				ETModel.App.AppType = appType;
+			}
+		}
 	}
 }

@@ -396,7 +396,7 @@ namespace ETHotfix
 
                 await Executor.I.Wait<Task>(async () =>
                 {
-                    await battle.EnterBattle(level);
+                    await battle.EnterBattle(level, true);
                     await battle.BattleInfo.RunBattleServer(overAction);
                 }, "RunBattle");
             }
