@@ -5,10 +5,10 @@ using MongoDB.Bson;
 namespace ETHotfix
 {
     /// <summary>
-    /// Runs on the DB app only; the filter, sort and projection arrive as JSON strings and the
+    /// Runs on the roles that host the DB (IMongoServer: Manager, Mongo and Charge); the filter, sort and projection arrive as JSON strings and the
     /// document goes back as BSON, so the collection name must match what the proxy sent.
     /// </summary>
-    [MessageHandler(AppType.MongoServer)]
+    [MessageHandler(AppType.IMongoServer)]
 	public class DBFindRequestHandler : AMRpcHandler<DBFindRequest, DBFindResponse>
 	{
 		protected override async ETTask Run(Session session, DBFindRequest request, DBFindResponse response, Action reply)
@@ -25,7 +25,7 @@ namespace ETHotfix
 	/// Same pattern as the single find; limit and skip come from the caller, whose overloads
 	/// default them to 500 and 0.
 	/// </summary>
-	[MessageHandler(AppType.MongoServer)]
+	[MessageHandler(AppType.IMongoServer)]
 	public class DBFindManyRequestHandler : AMRpcHandler<DBFindManyRequest, DBFindManyResponse>
 	{
 		protected override async ETTask Run(Session session, DBFindManyRequest request, DBFindManyResponse response, Action reply)
@@ -36,7 +36,7 @@ namespace ETHotfix
 		}
 	}
     
-	[MessageHandler(AppType.MongoServer)]
+	[MessageHandler(AppType.IMongoServer)]
 	public class DBCountRequestHandler : AMRpcHandler<DBCountRequest, DBCountResponse>
 	{
 		/// <summary>
@@ -50,7 +50,7 @@ namespace ETHotfix
 		}
 	}
 	
-	[MessageHandler(AppType.MongoServer)]
+	[MessageHandler(AppType.IMongoServer)]
 	public class DBTotalRequestHandler : AMRpcHandler<DBTotalRequest, DBTotalResponse>
 	{
 		/// <summary>
@@ -63,7 +63,7 @@ namespace ETHotfix
 		}
 	}
 	
-    [MessageHandler(AppType.MongoServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBUpdateRequestHandler : AMRpcHandler<DBUpdateRequest, DBUpdateResponse>
     {
         /// <summary>
@@ -77,7 +77,7 @@ namespace ETHotfix
         }
     }
     
-    [MessageHandler(AppType.MongoServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBUpdateManyRequestHandler : AMRpcHandler<DBUpdateManyRequest, DBUpdateManyResponse>
     {
         protected override async ETTask Run(Session session, DBUpdateManyRequest request, DBUpdateManyResponse response, Action reply)
@@ -87,7 +87,7 @@ namespace ETHotfix
         }
     }
     
-    [MessageHandler(AppType.MongoServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBReplaceRequestHandler : AMRpcHandler<DBReplaceRequest, DBReplaceResponse>
     {
         /// <summary>

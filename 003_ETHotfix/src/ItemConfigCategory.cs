@@ -76,15 +76,17 @@ namespace ETHotfix
             });
             // These run after the tables are built, and each reads its base template with
             // Get(99xx), so those template rows must exist in the item config; a missing one gives
-            // a null base and CopyDB fails on first use.
+            // a null base and CopyDB fails on first use. The collection, figure, relic, dress,
+            // emblem and fish tables load only where the game server runs (their [Config] roles),
+            // while this table loads on every server role, so their items are made only there.
             InitUnit(UnitConfigCategory.Instance);
-            InitCollection(CollectionConfigCategory.Instance);
-            InitFigureItem(FigureItemConfigCategory.Instance);
+            if (CollectionConfigCategory.Instance != null) InitCollection(CollectionConfigCategory.Instance);
+            if (FigureItemConfigCategory.Instance != null) InitFigureItem(FigureItemConfigCategory.Instance);
             InitThrone(ThroneConfigCategory.Instance);
-            InitRelicItem(RelicConfigCategory.Instance);
-            InitDress(UnitDressConfigCategory.Instance);
-            InitEmblem(EmblemConfigCategory.Instance);
-            InitFish(FishConfigCategory.Instance);
+            if (RelicConfigCategory.Instance != null) InitRelicItem(RelicConfigCategory.Instance);
+            if (UnitDressConfigCategory.Instance != null) InitDress(UnitDressConfigCategory.Instance);
+            if (EmblemConfigCategory.Instance != null) InitEmblem(EmblemConfigCategory.Instance);
+            if (FishConfigCategory.Instance != null) InitFish(FishConfigCategory.Instance);
         }
 
         void InitUnit(UnitConfigCategory inst)

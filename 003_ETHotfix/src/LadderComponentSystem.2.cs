@@ -17,6 +17,10 @@ namespace ETHotfix
 	    public static void Awake(this LadderComponent self)
 	    {
 	        LadderComponent.Instance = self;
+	        // Init and the saves read these hash keys; no file names them, so they take the
+	        // per-dist form that the other dist components use.
+	        self.HASH_KEY = RedisConst.DIST_KEY("Ladder");
+	        self.TEAM_HASH_KEY = RedisConst.DIST_KEY("LadderTeam");
 	        Load(self);
 	    }
 

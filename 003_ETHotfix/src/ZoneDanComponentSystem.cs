@@ -39,6 +39,7 @@ namespace ETHotfix
         public static async ETTask Init(this ZoneDanComponent self)
         {
             int timestamp = DateMgr.Game.Now;
+            self.Data = await GameplayDomain.Create<ZoneDan>();
         }
 
         private static void OnScan(this ZoneDanComponent self)

@@ -35,6 +35,7 @@ namespace ETHotfix
         
         public static async ETTask Init(this ZoneGodRegionComponent self)
         {
+            self.Data = await GameplayDomain.Create<ZoneGod>();
             self.Reset();
             await ETTask.CompletedTask;
         }
