@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 using ETModel;
 using NLog;
 using NLog.Config;
@@ -117,6 +118,22 @@ namespace Tests
 				var failed = executor.Wait(() => throw new InvalidOperationException("worker"), "queue");
 				Pump(failed);
 				Assert.Equal("worker", Assert.Throws<InvalidOperationException>(() => failed.GetResult()).Message);
+
+				// An async func (as RunBattle hands over a fight): the wait ends only when its task
+				// ends, and a failure after its first await reaches the waiter.
+				var gate = new TaskCompletionSource<bool>();
+				var later = executor.Wait<Task>(async () =>
+				{
+					if (!await gate.Task)
+						throw new InvalidOperationException("after await");
+				}, "queue");
+				Thread.Sleep(50);
+				OneThreadSynchronizationContext.Instance.Update();
+				Assert.False(later.IsCompleted);
+				gate.SetResult(false);
+				Pump(later);
+				Action result = () => later.GetResult();
+				Assert.Equal("after await", Assert.Throws<InvalidOperationException>(result).Message);
 			}
 			finally
 			{

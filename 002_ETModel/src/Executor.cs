@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace ETModel
 {
@@ -63,6 +64,11 @@ namespace ETModel
             return tcs;
         }
 
+        /// <summary>
+        /// Runs func on the worker of name and ends with its result on the main loop. A func that
+        /// hands back a Task (an async lambda, as RunBattle passes) ends only when that task ends,
+        /// faulted if the task failed.
+        /// </summary>
         public ETTask<T> Wait<T>(Func<T> func, string name)
         {
             var tcs = ETTask.Create<T>(true);
@@ -76,6 +82,19 @@ namespace ETModel
                 catch (Exception e)
                 {
                     OneThreadSynchronizationContext.Instance.Post(() => tcs.SetException(e));
+                    return;
+                }
+                if (result is Task task)
+                {
+                    task.ContinueWith(t => OneThreadSynchronizationContext.Instance.Post(() =>
+                    {
+                        if (t.IsFaulted)
+                        {
+                            tcs.SetException(t.Exception.InnerException);
+                            return;
+                        }
+                        tcs.SetResult(result);
+                    }), TaskContinuationOptions.ExecuteSynchronously);
                     return;
                 }
                 OneThreadSynchronizationContext.Instance.Post(() => tcs.SetResult(result));
