@@ -249,7 +249,7 @@ namespace ETHotfix
                 if (isTask)
                     m_InBattleTask++;
 
-                battleField = SingleEntity<BattleMgr>.Instance.BattleProcess.AnalyzeFullData(args);
+                battleField = SingleEntity<BattleMgr>.Instance.BattleProcess.AnalyzeFullData(args, 0L, true);
                 battleId = battleField.BattleId;
 
                 if (args.ContainsKey("TestKey"))
