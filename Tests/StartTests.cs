@@ -60,7 +60,13 @@ namespace Tests
 						ReadUntil(stream, "password:");
 						Send(stream, "nothing");
 						Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
-						// The start (tables loaded, every role's components awake) logged no error.
+						// The start ran every role's init to its end (tables loaded, components awake,
+						// the DB reached) and logged no error.
+						while (DateTime.UtcNow < deadline && !output.ToString().Contains("服务器初始化完毕"))
+						{
+							Thread.Sleep(200);
+						}
+						lock (output) Assert.Contains("服务器初始化完毕", output.ToString());
 						lock (output) Assert.DoesNotContain(" ERROR ", output.ToString());
 						return;
 					}
