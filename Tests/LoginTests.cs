@@ -8,8 +8,6 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Rename to LoginTests.cs once AccountServerComponentSystem.cs leaves Hotfix/NotBuilt.props
-	/// (a local refresh builds it).
 	/// The account server's part of a client login, against the redis-server on 127.0.0.1:6379
 	/// (database 9, an account of this run): the password login hands out the token that the
 	/// login server's verify (command 2001) then checks.
