@@ -139,6 +139,9 @@ namespace ETHotfix
                     }
                     if (unitConfig.IsHero)
                     {
+                        // The hero spirit table loads only on the client role ([Config(ClientH)]),
+                        // so the spirit items are made only there.
+                        if (HeroSpiritConfigCategory.Instance == null) continue;
                         itemConfigId = unitConfig.GetSpiritId();
                         //英魂
                         if (!dict.ContainsKey(itemConfigId))
