@@ -22,14 +22,20 @@ namespace Tests
 	public class ClientLoginTests
 	{
 		/// <summary>
-		/// Drops the server's pushes; joins split messages, as the message dispatcher would.
+		/// Keeps the server's pushes by message id; joins split messages, as the message
+		/// dispatcher would.
 		/// </summary>
 		private class ClientDispatcher: IMessageDispatcher
 		{
+			public readonly System.Collections.Generic.Dictionary<int, DData> Pushes = new System.Collections.Generic.Dictionary<int, DData>();
+
 			public void Dispatch(Session session, ushort opcode, object message)
 			{
 				switch (message)
 				{
+					case G2C_CommonM push:
+						this.Pushes[push.MsgId] = DData.FromProtoBytes(push.Data);
+						break;
 					case RPC_MultiPacketHead _:
 						new RPC_MultiPacketHeadHandler().Handle(session, message);
 						break;
@@ -102,7 +108,8 @@ namespace Tests
 				}
 				client.Awake(NetworkProtocol.TCP, 2);
 				client.MessagePacker = new ProtobufPacker();
-				client.MessageDispatcher = new ClientDispatcher();
+				ClientDispatcher pushes = new ClientDispatcher();
+				client.MessageDispatcher = pushes;
 				client.MultiPacketHandler = new ProtobufMultiPacket();
 
 				string account = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -122,10 +129,19 @@ namespace Tests
 				string name = login_.QueryData("role").QueryData("fi").QueryString("n");
 				Assert.Equal("N_" + RadixHelper.UID(actorId), name);
 
+				// The role entered the world: the login notice (message 3) says it succeeded.
+				Wait(() => pushes.Pushes.ContainsKey(3), output);
+				Assert.True(pushes.Pushes[3].QueryBoolean("succ"), Log(output));
+
 				// The role's own info (command 1201, found by its message id) names the same role.
+				pushes.Pushes.Clear();
 				G2C_Common answer = Wait<G2C_Common>(game.Call(new C2G_Common { ActorId = actorId, MsgId = 1201, Data = new DData("actorId", actorId).ToProtoBytes(), Cookie = 1 }), output);
 				Assert.Equal(0, answer.Error);
-				Assert.Equal(name, DData.FromProtoBytes(answer.Data).QueryData("Basic").QueryData("figure").QueryString("n"));
+				DData info = DData.FromProtoBytes(answer.Data);
+				Assert.Equal(name, info.QueryData("Basic").QueryData("figure").QueryString("n"));
+				// Its changes ride in the answer (_update), not in an action's update push (6).
+				Assert.True(info.ContainsKey("_update"));
+				Assert.False(pushes.Pushes.ContainsKey(6));
 			}
 			finally
 			{
@@ -192,14 +208,19 @@ namespace Tests
 		/// </summary>
 		private static T Wait<T>(ETTask<IResponse> task, StringBuilder output) where T: IResponse
 		{
+			Wait(() => task.IsCompleted, output);
+			return (T)task.GetResult();
+		}
+
+		private static void Wait(Func<bool> done, StringBuilder output)
+		{
 			DateTime end = DateTime.UtcNow.AddSeconds(10);
-			while (!task.IsCompleted && DateTime.UtcNow < end)
+			while (!done() && DateTime.UtcNow < end)
 			{
 				OneThreadSynchronizationContext.Instance.Update();
 				Thread.Sleep(1);
 			}
-			Assert.True(task.IsCompleted, Log(output));
-			return (T)task.GetResult();
+			Assert.True(done(), Log(output));
 		}
 	}
 }

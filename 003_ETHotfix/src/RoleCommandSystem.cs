@@ -111,7 +111,7 @@ namespace ETHotfix
                 {
                     // Save errors are logged but not reported to the client, whose reply is
                     // already built.
-                    await player.EndAction();
+                    await player.EndAction(true);
                     Tracer.Command.Sample(guid, "EndAction");
                 }
                 catch (System.Exception e)
