@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -27,7 +28,7 @@ namespace Tests
 		/// </summary>
 		private class ClientDispatcher: IMessageDispatcher
 		{
-			public readonly System.Collections.Generic.Dictionary<int, DData> Pushes = new System.Collections.Generic.Dictionary<int, DData>();
+			public readonly Dictionary<int, DData> Pushes = new Dictionary<int, DData>();
 
 			public void Dispatch(Session session, ushort opcode, object message)
 			{
@@ -116,17 +117,20 @@ namespace Tests
 				Session login = client.Connect($"127.0.0.1:{20091 + offset}");
 				Wait<A2C_Register>(login.Call(new C2A_Register { Account = account, Password = "pw" }), output);
 				DData user = DData.RestoreJson(Wait<A2C_Login>(login.Call(new C2A_Login { Account = account, Password = "pw" }), output).Message).QueryData("user");
+				string gameAccount = account.FormatAccount(GameChannel.None);
 				DData extensions = new DData("_device", "d1", "_user", new DData(), "userId", user.QueryString("userId"), "token", user.QueryString("token"));
-				L2C_Login dist = Wait<L2C_Login>(login.Call(new C2L_Login { DistId = 100001, Account = account.FormatAccount(GameChannel.None), Version = "1.0.0", Data = extensions.ToProtoBytes() }), output);
+				L2C_Login dist = Wait<L2C_Login>(login.Call(new C2L_Login { DistId = 100001, Account = gameAccount, Version = "1.0.0", Data = extensions.ToProtoBytes() }), output);
 				Assert.True(string.IsNullOrEmpty(dist.Message), dist.Message + Log(output));
 				long cookie = DData.FromProtoBytes(dist.Data).QueryLong("cookie");
 
 				Session game = client.Connect(dist.Address);
-				G2C_Login entered = Wait<G2C_Login>(game.Call(new C2G_Login { Key = cookie, Account = account.FormatAccount(GameChannel.None), Version = "1.0.0" }), output);
+				// Only the cookie the login server handed out for this account lets it in.
+				Assert.Equal("Server_Dist_CheckFailed", Wait<G2C_Login>(game.Call(new C2G_Login { Key = cookie + 1, Account = gameAccount, Version = "1.0.0" }), output).Message);
+				G2C_Login entered = Wait<G2C_Login>(game.Call(new C2G_Login { Key = cookie, Account = gameAccount, Version = "1.0.0" }), output);
 				Assert.True(string.IsNullOrEmpty(entered.Message), entered.Message + Log(output));
-				DData login_ = DData.FromProtoBytes(entered.Data);
-				long actorId = login_.QueryLong("uid");
-				string name = login_.QueryData("role").QueryData("fi").QueryString("n");
+				DData entry = DData.FromProtoBytes(entered.Data);
+				long actorId = entry.QueryLong("uid");
+				string name = entry.QueryData("role").QueryData("fi").QueryString("n");
 				Assert.Equal("N_" + RadixHelper.UID(actorId), name);
 
 				// The role entered the world: the login notice (message 3) says it succeeded.
@@ -175,7 +179,7 @@ namespace Tests
 		/// </summary>
 		private static int FreeOffset(string repo)
 		{
-			var ports = new System.Collections.Generic.List<int> { 20092 };
+			var ports = new List<int> { 20092 };
 			foreach (string file in Directory.GetFiles(Path.Combine(repo, "Config", "Cluster"), "*ServerConfig.json"))
 			{
 				foreach (Match match in Regex.Matches(File.ReadAllText(file), Port))
