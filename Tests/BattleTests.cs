@@ -45,8 +45,7 @@ namespace Tests
 	/// The behaviour-tree runtime that runs the battle's skill trees, driven through the tree
 	/// file's node data (root, sequence, selector, parallel, blackboard condition, service) the
 	/// way a battle builds and ticks them: RuntimeTreeHelper builds the nodes, the battle's clock
-	/// is stepped by 0.2 per update. The battle entry itself (BaseBattleField) does not compile
-	/// yet, so no fight is run here.
+	/// is stepped by 0.2 per update; and one fight run through the battle entry.
 	/// </summary>
 	public class BattleTests
 	{
@@ -267,11 +266,15 @@ namespace Tests
 
 		/// <summary>
 		/// One fight as the battle server runs it: the tables and helpers loaded, the fight data
-		/// read by AnalyzeFullData, then RunBattle enters, readies and steps it to its end. With no
-		/// unit on either side the player's side is beaten at once.
+		/// read by AnalyzeFullData, then RunBattle enters, readies and steps it to its end. Each side
+		/// is a castle (slot 10000) with one swordsman on it (slot 101), from the shipped unit rows;
+		/// a swordsman grows with its level, so the side whose swordsman is higher cuts the other
+		/// one down, and a side whose guards all fell loses its castle and the fight.
 		/// </summary>
-		[Fact]
-		public void OneFightRunsFromItsDataToItsResult()
+		[Theory]
+		[InlineData(10, 1, BattleState.WinOver)]
+		[InlineData(1, 10, BattleState.LoseOver)]
+		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result)
 		{
 			ETModel.Game.EventSystem.Add("ETModel", typeof(ETModel.Game).Assembly);
 			ETModel.Game.EventSystem.Add("ETHotfix", typeof(BattleMgr).Assembly);
@@ -283,17 +286,29 @@ namespace Tests
 				ConfigComponentHelper.Load(new ETModel.ConfigComponent());
 				ETModel.ComponentFactory.Create<ETModel.InformationComponent>(false);
 				BattleMgr battleMgr = ETModel.ComponentFactory.Create<BattleMgr>(false);
-				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", new ETModel.DData("Name", "p", "team", new ETModel.DData("Shape", 0)), "eteam", new ETModel.DData("Name", "e", "team", new ETModel.DData("Shape", 0)), "fill", new ETModel.DData());
+				ETModel.DData Team(string name, int level) => new ETModel.DData("Name", name, "team", new ETModel.DData("Shape", 0, "SlotInfos",
+					new List<ETModel.DData> { new ETModel.DData("Slot", 101, "UnitId", 12002, "Level", level), new ETModel.DData("Slot", 10000, "UnitId", 90001, "Level", 1) }));
+				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", Team("p", playerLevel), "eteam", Team("e", enemyLevel), "fill", new ETModel.DData());
 				BaseBattleField field = battleMgr.BattleProcess.AnalyzeFullData(args, 0L, true);
 				BattleState state = BattleState.None;
-				ETModel.ETTask<bool> run = BattleHelper.RunBattle(field, 1, f => state = f.State);
+				(long hp, long total) winner = default, loser = default;
+				ETModel.ETTask<bool> run = BattleHelper.RunBattle(field, 1, f =>
+				{
+					state = f.State;
+					bool won = state == BattleState.WinOver;
+					winner = (won ? f.PlayerTeam : f.EnemyTeam).GetHp();
+					loser = (won ? f.EnemyTeam : f.PlayerTeam).GetHp();
+				});
 				for (int i = 0; i < 500 && !run.IsCompleted; i++)
 				{
 					System.Threading.Thread.Sleep(10);
 					ETModel.OneThreadSynchronizationContext.Instance.Update();
 				}
 				Assert.True(run.GetResult());
-				Assert.Equal(BattleState.LoseOver, state);
+				Assert.Equal(result, state);
+				// Both swordsmen were hit: the loser's is dead, the winner's is wounded.
+				Assert.Equal(0L, loser.hp);
+				Assert.InRange(winner.hp, 1L, winner.total - 1);
 			}
 			finally
 			{

@@ -64,13 +64,17 @@ namespace ETHotfix
 
         /// <summary>
         /// The unit record of a team slot: its saved values fill Cfg, and the unit is refreshed
-        /// from them.
+        /// from them. Its hatred (how many attackers it draws) and defy (it ignores hatred) start
+        /// from its config row, the PvP columns in a PvP fight; skills and buffs change them later.
         /// </summary>
         public virtual void Awake(TeamData team, DData data)
         {
             Awake(team);
             Cfg.Refresh(data);
             Refresh();
+            bool isPvP = BattleField.IsPvP;
+            BattleData.Hatred = isPvP ? RefData.HatredPvP : RefData.Hatred;
+            BattleData.Defy = isPvP ? RefData.DefyPvP : RefData.Defy;
         }
 
         protected virtual void Initialize()
