@@ -265,16 +265,26 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A hero-spirit skill as a tree file: picks one enemy hero, kills it and ends the release
+		/// (the skill row it exports: passive, ready at once, every 2 seconds).
+		/// </summary>
+		private const string ExecuteTree = @"{'id':'2001','args':{'$type':'ETHotfix.BehaveInfo, Hotfix','Type':1,
+			'Content':'{\'Id\':2001,\'MainId\':2001,\'SkillReleaseType\':0,\'CoolTime\':2,\'StartTime\':2,\'IsEnemy\':true,\'SkillSite\':15,\'SkillCount\':1}'},
+			'allNode':{
+			'1':{'$type':'NPBehave.NPRootNodeData, Hotfix','NodeType':1,'linkedIds':[2]},
+			'2':{'$type':'NPBehave.NPSequenceNodeData, Hotfix','NodeType':0,'linkedIds':[3,4,5]},
+			'3':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPGetSkillTarget, Hotfix','SkillSite':15,'IsEnemy':true,'SkillCount':1,'IsSingle':true}},
+			'4':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPKillTarget, Hotfix'}},
+			'5':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPEndRelease, Hotfix'}}}}";
+
+		/// <summary>
 		/// One fight as the battle server runs it: the tables and helpers loaded, the fight data
 		/// read by AnalyzeFullData, then RunBattle enters, readies and steps it to its end. Each side
 		/// is a castle (slot 10000) with one swordsman on it (slot 101), from the shipped unit rows;
-		/// a swordsman grows with its level, so the side whose swordsman is higher cuts the other
-		/// one down, and a side whose guards all fell loses its castle and the fight.
+		/// the player's team may carry hero-spirit skills, which its castle casts. Gives the end
+		/// state and the hp (now, total) of the winner's and the loser's guards.
 		/// </summary>
-		[Theory]
-		[InlineData(10, 1, BattleState.WinOver)]
-		[InlineData(1, 10, BattleState.LoseOver)]
-		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result)
+		private static (BattleState state, (long hp, long total) winner, (long hp, long total) loser) Fight(int playerLevel, int enemyLevel, params int[] playerSkills)
 		{
 			ETModel.Game.EventSystem.Add("ETModel", typeof(ETModel.Game).Assembly);
 			ETModel.Game.EventSystem.Add("ETHotfix", typeof(BattleMgr).Assembly);
@@ -283,15 +293,18 @@ namespace Tests
 			ETModel.App.AppType = ETModel.AppType.BattleServer;
 			try
 			{
+				// The battle's tree folder, read when the battle manager starts.
+				System.IO.Directory.CreateDirectory("../Config/Other/NPBehave");
+				System.IO.File.WriteAllText("../Config/Other/NPBehave/2001.json", ExecuteTree.Replace('\'', '"'));
 				ConfigComponentHelper.Load(new ETModel.ConfigComponent());
 				ETModel.ComponentFactory.Create<ETModel.InformationComponent>(false);
 				BattleMgr battleMgr = ETModel.ComponentFactory.Create<BattleMgr>(false);
-				ETModel.DData Team(string name, int level) => new ETModel.DData("Name", name, "team", new ETModel.DData("Shape", 0, "SlotInfos",
+				ETModel.DData Team(string name, int level, int[] skills) => new ETModel.DData("Name", name, "HeroSpiritSkill", new List<int>(skills), "team", new ETModel.DData("Shape", 0, "SlotInfos",
 					new List<ETModel.DData> { new ETModel.DData("Slot", 101, "UnitId", 12002, "Level", level), new ETModel.DData("Slot", 10000, "UnitId", 90001, "Level", 1) }));
-				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", Team("p", playerLevel), "eteam", Team("e", enemyLevel), "fill", new ETModel.DData());
+				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", Team("p", playerLevel, playerSkills), "eteam", Team("e", enemyLevel, new int[0]), "fill", new ETModel.DData());
 				BaseBattleField field = battleMgr.BattleProcess.AnalyzeFullData(args, 0L, true);
 				BattleState state = BattleState.None;
-				(long hp, long total) winner = default, loser = default;
+				(long, long) winner = default, loser = default;
 				ETModel.ETTask<bool> run = BattleHelper.RunBattle(field, 1, f =>
 				{
 					state = f.State;
@@ -305,15 +318,42 @@ namespace Tests
 					ETModel.OneThreadSynchronizationContext.Instance.Update();
 				}
 				Assert.True(run.GetResult());
-				Assert.Equal(result, state);
-				// Both swordsmen were hit: the loser's is dead, the winner's is wounded.
-				Assert.Equal(0L, loser.hp);
-				Assert.InRange(winner.hp, 1L, winner.total - 1);
+				return (state, winner, loser);
 			}
 			finally
 			{
 				ETModel.App.AppType = appType;
 			}
+		}
+
+		/// <summary>
+		/// A swordsman grows with its level, so the side whose swordsman is higher cuts the other
+		/// one down, and a side whose guards all fell loses its castle and the fight.
+		/// </summary>
+		[Theory]
+		[InlineData(10, 1, BattleState.WinOver)]
+		[InlineData(1, 10, BattleState.LoseOver)]
+		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result)
+		{
+			var (state, winner, loser) = Fight(playerLevel, enemyLevel);
+			Assert.Equal(result, state);
+			// Both swordsmen were hit: the loser's is dead, the winner's is wounded.
+			Assert.Equal(0L, loser.hp);
+			Assert.InRange(winner.hp, 1L, winner.total - 1);
+		}
+
+		/// <summary>
+		/// The team's hero-spirit skill goes to its castle, which casts it on the battle's clock as
+		/// soon as it is ready: the skill's tree picks the enemy swordsman and kills it, so the
+		/// weaker side wins before the stronger swordsman can finish its own.
+		/// </summary>
+		[Fact]
+		public void ACastleSkillTreeKillsTheEnemyGuardAndWinsTheFight()
+		{
+			var (state, winner, loser) = Fight(1, 10, 2001);
+			Assert.Equal(BattleState.WinOver, state);
+			Assert.Equal(0L, loser.hp);
+			Assert.InRange(winner.hp, 1L, winner.total - 1);
 		}
 	}
 }
