@@ -337,8 +337,10 @@ namespace Tests
 		{
 			var (state, winner, loser) = Fight(playerLevel, enemyLevel);
 			Assert.Equal(result, state);
-			// Both swordsmen were hit: the loser's is dead, the winner's is wounded.
+			// Both swordsmen were hit: the loser's is dead, the winner's is wounded. The winner's
+			// hp is its row's 1000 and 100 more for each level above 1, counted once.
 			Assert.Equal(0L, loser.hp);
+			Assert.Equal(1900L, winner.total);
 			Assert.InRange(winner.hp, 1L, winner.total - 1);
 		}
 

@@ -57,6 +57,7 @@ namespace ETModel
             attr.m_Name = name;
             attr.m_AttrSources.Clear();
             attr.m_Modifiable = Modifiable.Create(initialValue, false, true);
+            attr.m_AttrSources[initialValue.IID] = 1;
             attr.InitializeModifiers(isInt);
             attr.m_Modifiable.PropertyChanged += attr.Chain;
             return attr;
