@@ -45,8 +45,7 @@ namespace Tests
 	/// The behaviour-tree runtime that runs the battle's skill trees, driven through the tree
 	/// file's node data (root, sequence, selector, parallel, blackboard condition, service) the
 	/// way a battle builds and ticks them: RuntimeTreeHelper builds the nodes, the battle's clock
-	/// is stepped by 0.2 per update. The battle entry itself (BaseBattleField) does not compile
-	/// yet, so no fight is run here.
+	/// is stepped by 0.2 per update; and one fight run through the battle entry.
 	/// </summary>
 	public class BattleTests
 	{
@@ -266,12 +265,26 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// One fight as the battle server runs it: the tables and helpers loaded, the fight data
-		/// read by AnalyzeFullData, then RunBattle enters, readies and steps it to its end. With no
-		/// unit on either side the player's side is beaten at once.
+		/// A hero-spirit skill as a tree file: picks one enemy hero, kills it and ends the release
+		/// (the skill row it exports: passive, ready at once, every 2 seconds).
 		/// </summary>
-		[Fact]
-		public void OneFightRunsFromItsDataToItsResult()
+		private const string ExecuteTree = @"{'id':'2001','args':{'$type':'ETHotfix.BehaveInfo, Hotfix','Type':1,
+			'Content':'{\'Id\':2001,\'MainId\':2001,\'SkillReleaseType\':0,\'CoolTime\':2,\'StartTime\':2,\'IsEnemy\':true,\'SkillSite\':15,\'SkillCount\':1}'},
+			'allNode':{
+			'1':{'$type':'NPBehave.NPRootNodeData, Hotfix','NodeType':1,'linkedIds':[2]},
+			'2':{'$type':'NPBehave.NPSequenceNodeData, Hotfix','NodeType':0,'linkedIds':[3,4,5]},
+			'3':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPGetSkillTarget, Hotfix','SkillSite':15,'IsEnemy':true,'SkillCount':1,'IsSingle':true}},
+			'4':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPKillTarget, Hotfix'}},
+			'5':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPEndRelease, Hotfix'}}}}";
+
+		/// <summary>
+		/// One fight as the battle server runs it: the tables and helpers loaded, the fight data
+		/// read by AnalyzeFullData, then RunBattle enters, readies and steps it to its end. Each side
+		/// is a castle (slot 10000) with one swordsman on it (slot 101), from the shipped unit rows;
+		/// the player's team may carry hero-spirit skills, which its castle casts. Gives the end
+		/// state and the hp (now, total) of the winner's and the loser's guards.
+		/// </summary>
+		private static (BattleState state, (long hp, long total) winner, (long hp, long total) loser) Fight(int playerLevel, int enemyLevel, params int[] playerSkills)
 		{
 			ETModel.Game.EventSystem.Add("ETModel", typeof(ETModel.Game).Assembly);
 			ETModel.Game.EventSystem.Add("ETHotfix", typeof(BattleMgr).Assembly);
@@ -280,25 +293,69 @@ namespace Tests
 			ETModel.App.AppType = ETModel.AppType.BattleServer;
 			try
 			{
+				// The battle's tree folder, read when the battle manager starts.
+				System.IO.Directory.CreateDirectory("../Config/Other/NPBehave");
+				System.IO.File.WriteAllText("../Config/Other/NPBehave/2001.json", ExecuteTree.Replace('\'', '"'));
 				ConfigComponentHelper.Load(new ETModel.ConfigComponent());
 				ETModel.ComponentFactory.Create<ETModel.InformationComponent>(false);
 				BattleMgr battleMgr = ETModel.ComponentFactory.Create<BattleMgr>(false);
-				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", new ETModel.DData("Name", "p", "team", new ETModel.DData("Shape", 0)), "eteam", new ETModel.DData("Name", "e", "team", new ETModel.DData("Shape", 0)), "fill", new ETModel.DData());
+				ETModel.DData Team(string name, int level, int[] skills) => new ETModel.DData("Name", name, "HeroSpiritSkill", new List<int>(skills), "team", new ETModel.DData("Shape", 0, "SlotInfos",
+					new List<ETModel.DData> { new ETModel.DData("Slot", 101, "UnitId", 12002, "Level", level), new ETModel.DData("Slot", 10000, "UnitId", 90001, "Level", 1) }));
+				var args = new ETModel.DData("type", (int)BattleType.Duel, "seed", 7L, "team", Team("p", playerLevel, playerSkills), "eteam", Team("e", enemyLevel, new int[0]), "fill", new ETModel.DData());
 				BaseBattleField field = battleMgr.BattleProcess.AnalyzeFullData(args, 0L, true);
 				BattleState state = BattleState.None;
-				ETModel.ETTask<bool> run = BattleHelper.RunBattle(field, 1, f => state = f.State);
+				(long, long) winner = default, loser = default;
+				ETModel.ETTask<bool> run = BattleHelper.RunBattle(field, 1, f =>
+				{
+					state = f.State;
+					bool won = state == BattleState.WinOver;
+					winner = (won ? f.PlayerTeam : f.EnemyTeam).GetHp();
+					loser = (won ? f.EnemyTeam : f.PlayerTeam).GetHp();
+				});
 				for (int i = 0; i < 500 && !run.IsCompleted; i++)
 				{
 					System.Threading.Thread.Sleep(10);
 					ETModel.OneThreadSynchronizationContext.Instance.Update();
 				}
 				Assert.True(run.GetResult());
-				Assert.Equal(BattleState.LoseOver, state);
+				return (state, winner, loser);
 			}
 			finally
 			{
 				ETModel.App.AppType = appType;
 			}
+		}
+
+		/// <summary>
+		/// A swordsman grows with its level, so the side whose swordsman is higher cuts the other
+		/// one down, and a side whose guards all fell loses its castle and the fight.
+		/// </summary>
+		[Theory]
+		[InlineData(10, 1, BattleState.WinOver)]
+		[InlineData(1, 10, BattleState.LoseOver)]
+		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result)
+		{
+			var (state, winner, loser) = Fight(playerLevel, enemyLevel);
+			Assert.Equal(result, state);
+			// Both swordsmen were hit: the loser's is dead, the winner's is wounded. The winner's
+			// hp is its row's 1000 and 100 more for each level above 1, counted once.
+			Assert.Equal(0L, loser.hp);
+			Assert.Equal(1900L, winner.total);
+			Assert.InRange(winner.hp, 1L, winner.total - 1);
+		}
+
+		/// <summary>
+		/// The team's hero-spirit skill goes to its castle, which casts it on the battle's clock as
+		/// soon as it is ready: the skill's tree picks the enemy swordsman and kills it, so the
+		/// weaker side wins before the stronger swordsman can finish its own.
+		/// </summary>
+		[Fact]
+		public void ACastleSkillTreeKillsTheEnemyGuardAndWinsTheFight()
+		{
+			var (state, winner, loser) = Fight(1, 10, 2001);
+			Assert.Equal(BattleState.WinOver, state);
+			Assert.Equal(0L, loser.hp);
+			Assert.InRange(winner.hp, 1L, winner.total - 1);
 		}
 	}
 }
