@@ -10,7 +10,8 @@ namespace Tests
 	/// <summary>
 	/// The game server's rank boards against the redis-server on 127.0.0.1:6379 (database 9): the
 	/// RankComponent made as the game server's start makes it, written and read through Api.Rank,
-	/// on the power board (type 7) under a sub board of this run, dropped at the end.
+	/// on the power board (type 7) under a sub board of this run, dropped at the end. A member put
+	/// in alone also passes the server achievements, which read the board's RankConfig row.
 	/// </summary>
 	[Collection("MainLoop")]
 	public class RankTests
@@ -23,13 +24,19 @@ namespace Tests
 			Redis.Register("Common", new RedisConfig { Type = "Common", Host = "127.0.0.1", Port = 6379, DbNo = 9, PoolSize = 4 });
 			AppType appType = App.AppType;
 			App.AppType = AppType.GameServer;
+			if (App.Options == null)
+			{
+				App.Prepare(new Options { TempRoot = System.IO.Path.GetFullPath("RankTestsTemp") });
+			}
+			ConfigComponentHelper.Load(new ConfigComponent());
 			RankComponent rank = Game.Scene.AddSingleton<RankComponent>();
 			int subType = RandomNumberGenerator.GetInt32(1000, int.MaxValue);
 			int now = DateMgr.Game.Now;
 			try
 			{
 				// "late" sorts above "early" by name; only its later join puts it below on the tie.
-				Assert.True(await Api.Rank.TryInsertAsync(7, subType, new[] { "low", "late", "early" }, new[] { 100, 300, 300 }, new[] { now, now, now - 60 }));
+				Assert.True(await Api.Rank.TryInsertAsync(7, subType, new[] { "late", "early" }, new[] { 300, 300 }, new[] { now, now - 60 }));
+				Assert.True(await Api.Rank.TryInsertAsync(7, subType, "low", 100, 0, now));
 
 				RankRecord[] board = await Api.Rank.QueryRecordsAsync(7, subType, 1, 10);
 				Assert.Equal(new[] { "early", "late", "low" }, board.Select(r => r.Guid));
