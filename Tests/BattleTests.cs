@@ -328,12 +328,15 @@ namespace Tests
 
 		/// <summary>
 		/// A swordsman grows with its level, so the side whose swordsman is higher cuts the other
-		/// one down, and a side whose guards all fell loses its castle and the fight.
+		/// one down, and a side whose guards all fell loses its castle and the fight. The weaker
+		/// swordsman lands 4 (on the enemy side 3) hits of 90 (its Atn 100 less the other's Def 10)
+		/// before it falls, one per attack: its model ("Swordsman") is no numeric spine id, so it has
+		/// no spine bone to play its attack and the attack's state callback runs at once.
 		/// </summary>
 		[Theory]
-		[InlineData(10, 1, BattleState.WinOver)]
-		[InlineData(1, 10, BattleState.LoseOver)]
-		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result)
+		[InlineData(10, 1, BattleState.WinOver, 1540L)]
+		[InlineData(1, 10, BattleState.LoseOver, 1630L)]
+		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result, long winnerHp)
 		{
 			var (state, winner, loser) = Fight(playerLevel, enemyLevel);
 			Assert.Equal(result, state);
@@ -341,7 +344,7 @@ namespace Tests
 			// hp is its row's 1000 and 100 more for each level above 1, counted once.
 			Assert.Equal(0L, loser.hp);
 			Assert.Equal(1900L, winner.total);
-			Assert.InRange(winner.hp, 1L, winner.total - 1);
+			Assert.Equal(winnerHp, winner.hp);
 		}
 
 		/// <summary>

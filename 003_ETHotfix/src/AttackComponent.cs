@@ -382,9 +382,12 @@ namespace ETHotfix
                 if (!m_Unit.IsDie)
                 {
                     atkAction?.Invoke();
+                    atkAction = null;
                     m_Unit.SetUnitState(UnitState.Idle);
                 }
             }, true, animSpeed.ToFloat());
+            if (atkAction == null)
+                return;
 
             if (m_Unit.RefData.AtkAnimTime <= 0)//帧数少
             {
