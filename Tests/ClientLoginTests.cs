@@ -146,6 +146,8 @@ namespace Tests
 				// Its changes ride in the answer (_update), not in an action's update push (6).
 				Assert.True(info.ContainsKey("_update"));
 				Assert.False(pushes.Pushes.ContainsKey(6));
+				// The login and the command logged no error.
+				Assert.DoesNotContain(" ERROR ", Log(output));
 			}
 			finally
 			{

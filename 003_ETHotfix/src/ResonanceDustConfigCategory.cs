@@ -9,7 +9,7 @@ namespace ETHotfix
     /// <summary>
     /// Only the app types combined into this flag set load this table.
     /// </summary>
-    [ConfigAttribute((int)AppType.ClientH | (int)AppType.ClientM | (int)AppType.ClientH | (int)AppType.Robot | (int)AppType.ClientH)]
+    [ConfigAttribute((int)AppType.ClientH | (int)AppType.ClientM | (int)AppType.ClientH | (int)AppType.Robot | (int)AppType.GameServer)]
     public class ResonanceDustConfigCategory: ACategory<ResonanceDustConfig>
     {
 	    public static ResonanceDustConfigCategory Instance;

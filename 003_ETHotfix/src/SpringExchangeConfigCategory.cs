@@ -6,7 +6,7 @@ namespace ETHotfix
     using Fix64Vec2 = ETModel.fntVector2;
     using Fix64Vec3 = ETModel.fntVector3;
     using Fix64Quaternion = ETModel.fntQuaternion;        
-    [ConfigAttribute((int)AppType.ClientH | (int)AppType.ClientM | (int)AppType.ClientH | (int)AppType.Robot | (int)AppType.ClientH)]
+    [ConfigAttribute((int)AppType.ClientH | (int)AppType.ClientM | (int)AppType.ClientH | (int)AppType.Robot | (int)AppType.GameServer)]
     public class SpringExchangeConfigCategory: ThemeConfigCategory
     {
 	    /// <summary>
