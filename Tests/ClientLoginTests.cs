@@ -138,14 +138,13 @@ namespace Tests
 				Assert.True(pushes.Pushes[3].QueryBoolean("succ"), Log(output));
 
 				// The role's own info (command 1201, found by its message id) names the same role.
-				pushes.Pushes.Clear();
 				G2C_Common answer = Wait<G2C_Common>(game.Call(new C2G_Common { ActorId = actorId, MsgId = 1201, Data = new DData("actorId", actorId).ToProtoBytes(), Cookie = 1 }), output);
 				Assert.Equal(0, answer.Error);
 				DData info = DData.FromProtoBytes(answer.Data);
 				Assert.Equal(name, info.QueryData("Basic").QueryData("figure").QueryString("n"));
-				// Its changes ride in the answer (_update), not in an action's update push (6).
+				// Its changes ride in the answer (_update); a command closed as an action too logs
+				// an unpaired EndProcess error.
 				Assert.True(info.ContainsKey("_update"));
-				Assert.False(pushes.Pushes.ContainsKey(6));
 				// The login and the command logged no error.
 				Assert.DoesNotContain(" ERROR ", Log(output));
 			}

@@ -248,7 +248,9 @@ namespace ETModel
 
         public static Session GetSession(IPEndPoint innerIPPort)
         {
-            return Game.Scene.GetComponent<NetInnerComponent>().Get(innerIPPort);
+            // An AllServer process is every role, so every role's address is this process, as
+            // GetSession(AppType) has it.
+            return Game.Scene.GetComponent<NetInnerComponent>().Get(AppType == AppType.AllServer ? Config.InnerIPPort : innerIPPort);
         }
 
         public static void SetOpenTime(long time)

@@ -43,8 +43,8 @@ namespace ETHotfix
 		public static void Load(this DBProxyComponent self)
 		{
 			// Read again on every Load, so a reload picks up a changed MongoServer address from
-			// config. An AllServer process is its own DB server, as App.GetSession(AppType) has it.
-			self.Address = App.AppType == AppType.AllServer ? App.Config.InnerIPPort : App.Config.MongoServer.InnerIPPort;
+			// config.
+			self.Address = App.Config.MongoServer.InnerIPPort;
 
 			Mongo.Log = new MongoLogDB();
 			Mongo.Admin = new MongoAdminDB();
