@@ -6,7 +6,7 @@ namespace ETHotfix
     /// These two commands register under the Login app type, while the rest of this file registers
     /// under Parallel.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
 	public class CMD_C2G_NOTIFY_CHARGED : AInnerCommand
 	{
 		public override ushort MsgID => 7005;
@@ -18,7 +18,7 @@ namespace ETHotfix
 		}
     }
 
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_C2G_REQUEST_REWARD : AInnerCommand
     {
         public override ushort MsgID => 7017;

@@ -6,7 +6,7 @@ namespace ETHotfix
     /// All handlers in this file register under the Login app type, even those that forward to the
     /// chat component.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_L2G_CREATE_ROLE : AInnerCommand
     {
         public override ushort MsgID => 7001;
@@ -18,7 +18,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_L2G_LOGIN_DIST : AInnerCommand
     {
         public override ushort MsgID => 7002;
@@ -34,7 +34,7 @@ namespace ETHotfix
     /// MsgID 4008 is in a different number block from the 7xxx login commands, so a new ID must be
     /// checked against both blocks.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_L2G_QUERY_ROLE_INFO : AInnerCommand
     {
         public override ushort MsgID => 4008;
@@ -50,7 +50,7 @@ namespace ETHotfix
     /// Message 3008, handled by the Parallel app type, also forwards to this login role query. A
     /// change to its reply shape affects both callers.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_L2G_QUERY_LOGIN_ROLE : AInnerCommand
     {
         public override ushort MsgID => 4011;
@@ -66,7 +66,7 @@ namespace ETHotfix
     /// This is an AInnerMessage, so Process returns a bare ETTask and the sender gets no reply
     /// data.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_A2G_REPLACE_LOGIN : AInnerMessage
     {
         public override ushort MsgID => 7003;
@@ -81,7 +81,7 @@ namespace ETHotfix
     /// <summary>
     /// This is a one-way notice like the replace login, so there is no reply.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_A2G_ADDICTION_KICKOUT : AInnerMessage
     {
         public override ushort MsgID => 7004;
@@ -93,7 +93,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_L2G_BLOCK_USER : AInnerMessage
     {
         public override ushort MsgID => 7006;
@@ -109,7 +109,7 @@ namespace ETHotfix
     /// This handler is registered on Login but routed to the chat component singleton, not the
     /// login component.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_L2G_BAN_CHAT : AInnerMessage
     {
         public override ushort MsgID => 7007;
@@ -125,7 +125,7 @@ namespace ETHotfix
     /// The unban notice goes to the same chat component as the ban. Because both are one-way
     /// messages, their order depends on arrival.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_L2G_UNBAN_CHAT : AInnerMessage
     {
         public override ushort MsgID => 7008;

@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// This command is registered on the Login app type under the 7xxx block.
     /// </summary>
-    [MessageHandler(AppType.LoginServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_B2G_BATTLE_CHECK : AInnerCommand
     {
         public override ushort MsgID => 7009;
