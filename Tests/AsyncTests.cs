@@ -29,16 +29,6 @@ namespace Tests
 			}
 		}
 
-		private static void Pump(ETTask task)
-		{
-			var until = DateTime.UtcNow.AddSeconds(5);
-			while (!task.IsCompleted && DateTime.UtcNow < until)
-			{
-				Thread.Sleep(1);
-				OneThreadSynchronizationContext.Instance.Update();
-			}
-		}
-
 		[Fact]
 		public void AwaitingATaskCompletedLaterResumesWithItsResult()
 		{
@@ -110,13 +100,13 @@ namespace Tests
 				var task = executor.Wait(() => dispatched ? Environment.CurrentManagedThreadId : 0, "queue");
 				int resumedOn = 0;
 				task.OnCompleted(() => resumedOn = Environment.CurrentManagedThreadId);
-				Pump(task);
+				TestSetup.RunMainLoop(() => task.IsCompleted, 5);
 				Assert.NotEqual(0, task.GetResult());
 				Assert.NotEqual(mainThread, task.GetResult());
 				Assert.Equal(mainThread, resumedOn);
 
 				var failed = executor.Wait(() => throw new InvalidOperationException("worker"), "queue");
-				Pump(failed);
+				TestSetup.RunMainLoop(() => failed.IsCompleted, 5);
 				Assert.Equal("worker", Assert.Throws<InvalidOperationException>(() => failed.GetResult()).Message);
 
 				// An async func (as RunBattle hands over a fight): the wait ends only when its task
@@ -131,7 +121,7 @@ namespace Tests
 				OneThreadSynchronizationContext.Instance.Update();
 				Assert.False(later.IsCompleted);
 				gate.SetResult(false);
-				Pump(later);
+				TestSetup.RunMainLoop(() => later.IsCompleted, 5);
 				Action result = () => later.GetResult();
 				Assert.Equal("after await", Assert.Throws<InvalidOperationException>(result).Message);
 			}

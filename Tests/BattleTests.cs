@@ -312,11 +312,7 @@ namespace Tests
 					winner = (won ? f.PlayerTeam : f.EnemyTeam).GetHp();
 					loser = (won ? f.EnemyTeam : f.PlayerTeam).GetHp();
 				});
-				for (int i = 0; i < 500 && !run.IsCompleted; i++)
-				{
-					System.Threading.Thread.Sleep(10);
-					ETModel.OneThreadSynchronizationContext.Instance.Update();
-				}
+				TestSetup.RunMainLoop(() => run.IsCompleted, 5);
 				Assert.True(run.GetResult());
 				return (state, winner, loser);
 			}

@@ -63,11 +63,7 @@ namespace Tests
 		[Fact]
 		public void AClientLogsInThroughTheLoginServerAndGetsItsRoleAndARoleCommandAnswered()
 		{
-			string repo = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(repo, "Bin", "Model.dll")))
-			{
-				repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar));
-			}
+			string repo = TestSetup.RepoRoot();
 			string root = Path.Combine(Path.GetTempPath(), "ClientLoginTests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(root, "Bin"));
 			foreach (string file in new[] { "Hotfix.dll", "Hotfix.pdb", "App.config" })
@@ -88,7 +84,9 @@ namespace Tests
 			File.WriteAllText(Path.Combine(cluster, "RedisConfig.json"),
 				File.ReadAllText(Path.Combine(repo, "Config", "Cluster", "RedisConfig.json")).Replace("\"dbNo\": 0", $"\"dbNo\": {DbNo}"));
 			Redis.Register("Dist", new RedisConfig { Type = "Dist", Host = "127.0.0.1", Port = 6379, DbNo = DbNo, PoolSize = 4 });
-			RunMainLoop(Redis.SaveDists(new DData("100001", new DData("id", 100001, "d", false, "l", 2000))));
+			ETTask saved = Redis.SaveDists(new DData("100001", new DData("id", 100001, "d", false, "l", 2000)));
+			TestSetup.RunMainLoop(() => saved.IsCompleted);
+			saved.GetResult();
 
 			var start = new ProcessStartInfo("dotnet", $"{Path.Combine(repo, "Bin", "Model.dll")} --appType=AllServer --appId=1")
 			{
@@ -158,16 +156,6 @@ namespace Tests
 			}
 		}
 
-		private static void RunMainLoop(ETTask task)
-		{
-			while (!task.IsCompleted)
-			{
-				OneThreadSynchronizationContext.Instance.Update();
-				Thread.Sleep(1);
-			}
-			task.GetResult();
-		}
-
 		private static string Log(StringBuilder output)
 		{
 			lock (output) return output.ToString();
@@ -219,12 +207,7 @@ namespace Tests
 
 		private static void Wait(Func<bool> done, StringBuilder output)
 		{
-			DateTime end = DateTime.UtcNow.AddSeconds(10);
-			while (!done() && DateTime.UtcNow < end)
-			{
-				OneThreadSynchronizationContext.Instance.Update();
-				Thread.Sleep(1);
-			}
+			TestSetup.RunMainLoop(done);
 			Assert.True(done(), Log(output));
 		}
 	}

@@ -109,12 +109,7 @@ namespace Tests
 		/// </summary>
 		private static IResponse Wait(ETTask<IResponse> task)
 		{
-			DateTime end = DateTime.UtcNow.AddSeconds(10);
-			while (!task.IsCompleted && DateTime.UtcNow < end)
-			{
-				OneThreadSynchronizationContext.Instance.Update();
-				Thread.Sleep(1);
-			}
+			TestSetup.RunMainLoop(() => task.IsCompleted);
 			return task.GetResult();
 		}
 

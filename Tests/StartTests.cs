@@ -30,11 +30,7 @@ namespace Tests
 		[Fact]
 		public void TheServerStartedAsAllServerAnswersOnItsTelnetRepl()
 		{
-			string root = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Bin", "Model.dll")))
-			{
-				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-			}
+			string root = TestSetup.RepoRoot();
 			var start = new ProcessStartInfo("dotnet", "Model.dll --appType=AllServer --appId=1")
 			{
 				WorkingDirectory = Path.Combine(root, "Bin"),

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using ETModel;
@@ -21,6 +23,33 @@ namespace Tests
 			var thread = new Thread(() => _ = OneThreadSynchronizationContext.Instance);
 			thread.Start();
 			thread.Join();
+		}
+
+		/// <summary>
+		/// Runs the main-loop queue, as the server's main loop does, until done (or the seconds
+		/// have passed).
+		/// </summary>
+		internal static void RunMainLoop(Func<bool> done, int seconds = 10)
+		{
+			DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+			while (!done() && DateTime.UtcNow < end)
+			{
+				OneThreadSynchronizationContext.Instance.Update();
+				Thread.Sleep(1);
+			}
+		}
+
+		/// <summary>
+		/// The repo root: the first folder above the test run that holds the built server.
+		/// </summary>
+		internal static string RepoRoot()
+		{
+			string root = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "Bin", "Model.dll")))
+			{
+				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			}
+			return root;
 		}
 	}
 }
