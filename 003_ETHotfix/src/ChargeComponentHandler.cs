@@ -3,8 +3,8 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// These two commands register under the Login app type, while the rest of this file registers
-    /// under Parallel.
+    /// These two commands (the first commit's Login app type) and the rest of this file (its
+    /// Parallel) all register on the game server.
     /// </summary>
     [MessageHandler(AppType.GameServer)]
 	public class CMD_C2G_NOTIFY_CHARGED : AInnerCommand

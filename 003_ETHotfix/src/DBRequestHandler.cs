@@ -5,8 +5,9 @@ using MongoDB.Bson;
 namespace ETHotfix
 {
     /// <summary>
-    /// Runs on the roles that host the DB (IMongoServer: Manager, Mongo and Charge); the filter, sort and projection arrive as JSON strings and the
-    /// document goes back as BSON, so the collection name must match what the proxy sent.
+    /// Runs on the roles that host the DB (IMongoServer: Manager, Mongo and Charge); the filter,
+    /// sort and projection arrive as JSON strings and the document goes back as BSON, so the
+    /// collection name must match what the proxy sent.
     /// </summary>
     [MessageHandler(AppType.IMongoServer)]
 	public class DBFindRequestHandler : AMRpcHandler<DBFindRequest, DBFindResponse>

@@ -3,8 +3,8 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// All handlers in this file register under the Login app type, even those that forward to the
-    /// chat component.
+    /// All handlers in this file register on the game server (the first commit's Login app type),
+    /// even those that forward to the chat component.
     /// </summary>
     [MessageHandler(AppType.GameServer)]
     public class CMD_L2G_CREATE_ROLE : AInnerCommand
@@ -106,8 +106,8 @@ namespace ETHotfix
     }
 
     /// <summary>
-    /// This handler is registered on Login but routed to the chat component singleton, not the
-    /// login component.
+    /// This handler is registered with the login ones but routed to the chat component singleton,
+    /// not the login component.
     /// </summary>
     [MessageHandler(AppType.GameServer)]
     public class MSG_L2G_BAN_CHAT : AInnerMessage
