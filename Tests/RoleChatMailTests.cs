@@ -1,0 +1,114 @@
+using System.Net.Http;
+using System.Text;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// A role's own settings, chat and mail through the client's path on the shared test server:
+	/// renaming, a chat that another role receives, and a mail that the web admin sends, whose
+	/// attachment the role takes.
+	/// </summary>
+	[Collection("Server")]
+	public class RoleChatMailTests
+	{
+		private const int Rename = 1008, QueryInfo = 1201, ChatSend = 1205, ChatPush = 508;
+
+		private const int MailRefresh = 2202, MailDelete = 2203, MailAttached = 2205;
+
+		private readonly ServerFixture server;
+
+		static RoleChatMailTests()
+		{
+			// a chat travels in a command's args and in its push as the typed value the client registers
+			Serializer.Provider.Register(typeof(Chat), (int)Serializer.IBufferFormatterPort.Chat);
+		}
+
+		public RoleChatMailTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void ARoleRenamesChatsToAnotherRoleAndTakesAMailAttachment()
+		{
+			using TestClient role = this.server.Login();
+			using TestClient other = this.server.Login();
+			string name = "R" + role.ActorId % 100000000;
+
+			Assert.Equal(name, role.Command(Rename, new DData("name", name)).QueryData("_update").QueryData("fi").QueryString("n"));
+			Assert.Equal(name, role.Command(QueryInfo).QueryData("Basic").QueryData("figure").QueryString("n"));
+			Assert.Equal("Name_Same", role.Refused(Rename, new DData("name", name)));
+
+			string text = "hello " + name;
+			role.Command(ChatSend, new DData("c", new Chat { Channel = ChatChannel.Share, Type = ChatType.ShareDraw, Message = text }));
+			Chat heard = null;
+			for (int i = 0; i < 5 && heard?.Message != text; i++)
+			{
+				heard = other.Push(ChatPush).Query<Chat>("c");
+			}
+			Assert.Equal(text, heard.Message);
+			Assert.Equal(role.ActorId, heard.ActorId);
+			Assert.Equal(name, heard.Name);
+
+			long version = this.SendMail(role, 100);
+			DData mail = role.Command(MailRefresh, new DData("version", 0L)).QueryData("data").QueryData(version.ToString());
+			Assert.Equal("T", mail.QueryString("title"));
+			DData taken = role.Command(MailAttached, new DData("iid", version));
+			Assert.Equal(100L, taken.QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal("Mail_Attach_Readed", role.Command(MailAttached, new DData("iid", version)).QueryString("msg"));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheFirstRenameIsFreeTheNextCostsDiamondsAndATakenNameIsRefused()
+		{
+			using TestClient role = this.server.Login();
+			using TestClient other = this.server.Login();
+			string name = "F" + role.ActorId % 100000000;
+
+			role.Command(Rename, new DData("name", name));
+			Assert.Equal("Name_Repeat", other.Refused(Rename, new DData("name", name)));
+			Assert.Equal("Name_NotEnough_Diamond", role.Refused(Rename, new DData("name", name + "b")));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 200) }));
+			DData update = role.Command(Rename, new DData("name", name + "b")).QueryData("_update");
+			Assert.Equal(0L, update.QueryData("profile").QueryLong("diamond"));
+		}
+
+		[Fact]
+		public void WorldChatWaitsForProgressAndChatsAreFiveSecondsApart()
+		{
+			using TestClient role = this.server.Login();
+
+			Assert.Equal("Chat_WorldLimit", role.Refused(ChatSend, new DData("c", new Chat { Channel = ChatChannel.World, Type = ChatType.Normal, Message = "hi" })));
+			role.Command(ChatSend, new DData("c", new Chat { Channel = ChatChannel.Share, Type = ChatType.ShareDraw }));
+			Assert.Equal("Chat_Frequently", role.Refused(ChatSend, new DData("c", new Chat { Channel = ChatChannel.Share, Type = ChatType.ShareDraw })));
+		}
+
+		[Fact]
+		public void DeletingAMailGivesItsUntakenAttachmentFirst()
+		{
+			using TestClient role = this.server.Login();
+			long version = this.SendMail(role, 30);
+
+			DData deleted = role.Command(MailDelete, new DData("list", new[] { (int)version }));
+			Assert.Equal(30L, deleted.QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Null(role.Command(MailRefresh, new DData("version", 0L)).QueryData("data"));
+			Assert.Equal("Data_Error", role.Refused(MailDelete));
+		}
+
+		/// <summary>
+		/// The web admin's mail with gold to the role; gives back the mail's id, the version the role is told.
+		/// </summary>
+		private long SendMail(TestClient role, int gold)
+		{
+			string body = $"{{\"role\":\"{role.ActorId.UID()}\",\"title\":\"T\",\"content\":\"C\",\"dist\":100001,\"attach\":[{{\"t\":\"Gold\",\"num\":{gold}}}]}}";
+			using var http = new HttpClient();
+			HttpResponseMessage answer = http.PostAsync($"http://127.0.0.1:{this.server.HttpPort(20013)}/admin/api/SendMailRoleAttach",
+				new StringContent(body, Encoding.UTF8)).GetAwaiter().GetResult();
+			Assert.Contains("\"code\":0", answer.Content.ReadAsStringAsync().GetAwaiter().GetResult());
+			return role.Push(7).QueryLong("version");
+		}
+	}
+}
