@@ -15,6 +15,8 @@ namespace Tests
 	{
 		private const int Rename = 1008, QueryInfo = 1201, ChatSend = 1205, ChatPush = 508;
 
+		private const int FriendApply = 3203, FriendAgree = 3205, FriendChat = 3222, FriendChatPush = 1103, FriendLoadChat = 3223;
+
 		private const int MailRefresh = 2202, MailDelete = 2203, MailAttached = 2205;
 
 		private readonly ServerFixture server;
@@ -84,6 +86,24 @@ namespace Tests
 			Assert.Equal("Chat_WorldLimit", role.Refused(ChatSend, new DData("c", new Chat { Channel = ChatChannel.World, Type = ChatType.Normal, Message = "hi" })));
 			role.Command(ChatSend, new DData("c", new Chat { Channel = ChatChannel.Share, Type = ChatType.ShareDraw }));
 			Assert.Equal("Chat_Frequently", role.Refused(ChatSend, new DData("c", new Chat { Channel = ChatChannel.Share, Type = ChatType.ShareDraw })));
+		}
+
+		[Fact]
+		public void AFriendsChatReachesTheFriendAndLoadsBackLater()
+		{
+			using TestClient role = this.server.Login();
+			using TestClient friend = this.server.Login();
+			string guid = role.ActorId.UID(), friendGuid = friend.ActorId.UID();
+			var chat = new Chat { Channel = ChatChannel.Friend, Type = ChatType.Normal, Message = "hi friend" };
+
+			Assert.Equal("Friend_NoBind", role.Refused(FriendChat, new DData("guid", friendGuid, "c", chat)));
+			role.Command(FriendApply, new DData("guid", friendGuid));
+			friend.Command(FriendAgree, new DData("guid", guid));
+			role.Command(FriendChat, new DData("guid", friendGuid, "c", chat));
+			Assert.Equal("hi friend", friend.Push(FriendChatPush).Query<Chat>("c").Message);
+			DData loaded = friend.Command(FriendLoadChat, new DData(guid, 0)).QueryData(guid);
+			Assert.Equal(1, loaded.QueryInt("version"));
+			Assert.Equal("hi friend", loaded.Query<Chat[]>("list")[0].Message);
 		}
 
 		[Fact]

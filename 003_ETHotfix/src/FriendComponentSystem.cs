@@ -128,11 +128,12 @@ namespace ETHotfix
 
         /// <summary>
         /// The batch form takes a map of partner to version and returns one entry per partner.
-        /// Partners without messages get a null "list".
+        /// Partners without messages get a null "list". The map goes to the script as plain JSON,
+        /// which cjson reads (DData's own text marks longs, such as the args' actorId, with an L).
         /// </summary>
         public static async ETTask<DData> RedisChatLoad(string me, DData args)
         {
-            string result = await Redis.USER.SafeEvalAsStringAsync("RedisLua_FriendChatBatchLoad", new string[] { me, args.ToString() });
+            string result = await Redis.USER.SafeEvalAsStringAsync("RedisLua_FriendChatBatchLoad", new string[] { me, Serializer.JsonText.Serialize(args) });
             DData data = new DData();
             if (result != null)
             {
