@@ -69,7 +69,7 @@ namespace ETHotfix
 			{
 				return ResponseUtil.CommonError("User_Wrong_UserId");
 			}
-			ChannelHelper.FormatAccount(account, App.Options.Channel);
+			account = ChannelHelper.FormatAccount(account, App.Options.Channel);
 			DData addition = new DData("account", account, "role", role.Guid, "dist", role.Figure.DistId);
 			DData result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_BIND_ACCOUNT, addition);
 			return result;
@@ -84,7 +84,7 @@ namespace ETHotfix
 			{
 				return ResponseUtil.CommonError("User_Wrong_UserId");
 			}
-			ChannelHelper.FormatAccount(account, App.Options.Channel);
+			account = ChannelHelper.FormatAccount(account, App.Options.Channel);
 			//第一步：解除绑定
 			DData addition = new DData("account", account, "dist", args.QueryInt("dist"), "role", args.QueryString("role"));
 			DData result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_UNBIND_ROLE, addition);
@@ -123,7 +123,7 @@ namespace ETHotfix
 			{
 				return ResponseUtil.CommonError("User_Bind_Binded");
 			}
-			ChannelHelper.FormatAccount(account, App.Options.Channel);
+			account = ChannelHelper.FormatAccount(account, App.Options.Channel);
 			DData addition = new DData("account", sender, "target", account, "role", role.Guid, "dist", role.Figure.DistId);
 			DData result = await InnerCommand.Send(AppType.LoginServer, InnerOperation.LOGIN_AUTH_BIND_TRANSFER, addition);
 			if (!ErrType.IsSuccess(result))
