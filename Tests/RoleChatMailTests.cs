@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using ETModel;
@@ -16,6 +17,8 @@ namespace Tests
 		private const int Rename = 1008, QueryInfo = 1201, ChatSend = 1205, ChatPush = 508;
 
 		private const int FriendApply = 3203, FriendAgree = 3205, FriendChat = 3222, FriendChatPush = 1103, FriendLoadChat = 3223;
+
+		private const int Unlock = 1004, RewardBoardAccept = 1651;
 
 		private const int MailRefresh = 2202, MailDelete = 2203, MailAttached = 2205;
 
@@ -104,6 +107,23 @@ namespace Tests
 			DData loaded = friend.Command(FriendLoadChat, new DData(guid, 0)).QueryData(guid);
 			Assert.Equal(1, loaded.QueryInt("version"));
 			Assert.Equal("hi friend", loaded.Query<Chat[]>("list")[0].Message);
+		}
+
+		[Fact]
+		public void ARewardBoardTaskTakesAUnitAndItsPointsOnce()
+		{
+			using TestClient role = this.server.Login();
+			long unit = role.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("101");
+
+			DData boards = role.Command(Unlock, new DData("id", 13)).QueryData("_update").QueryData("rboard");
+			string board = boards.Keys.First();
+			var accept = new DData("IID", board.UID(), "List", new[] { unit });
+			Assert.Equal("RewardBoard_NoEnoughPoints", role.Refused(RewardBoardAccept, accept));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1271, "count", 1500) }));
+			DData update = role.Command(RewardBoardAccept, accept).QueryData("_update");
+			Assert.Equal(1, update.QueryData("rboard").QueryData(board).QueryInt("s"));
+			Assert.Equal("RewardBoard_Working", role.Refused(RewardBoardAccept, accept));
+			role.AssertNoError();
 		}
 
 		[Fact]
