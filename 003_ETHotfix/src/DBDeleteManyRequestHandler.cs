@@ -4,7 +4,7 @@ using MongoDB.Bson;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.ManagerServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBDeleteManyRequestHandler: AMRpcHandler<DBDeleteManyRequest, DBDeleteManyResponse>
     {
         protected override async ETTask Run(Session session, DBDeleteManyRequest request, DBDeleteManyResponse response, Action reply)

@@ -4,7 +4,7 @@ using MongoDB.Bson;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.ManagerServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBDeleteRequestHandler: AMRpcHandler<DBDeleteRequest, DBDeleteResponse>
     {
         protected override async ETTask Run(Session session, DBDeleteRequest request, DBDeleteResponse response, Action reply)

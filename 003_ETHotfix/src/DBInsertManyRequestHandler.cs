@@ -5,7 +5,7 @@ using MongoDB.Bson;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.ManagerServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBInsertManyRequestHandler: AMRpcHandler<DBInsertManyRequest, DBInsertManyResponse>
     {
         protected override async ETTask Run(Session session, DBInsertManyRequest request, DBInsertManyResponse response, Action reply)

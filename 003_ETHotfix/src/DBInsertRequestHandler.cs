@@ -4,7 +4,7 @@ using MongoDB.Bson;
 
 namespace ETHotfix
 {
-    [MessageHandler(AppType.ManagerServer)]
+    [MessageHandler(AppType.IMongoServer)]
     public class DBInsertRequestHandler: AMRpcHandler<DBInsertRequest, DBInsertResponse>
     {
         protected override async ETTask Run(Session session, DBInsertRequest request, DBInsertResponse response, Action reply)
