@@ -845,11 +845,16 @@ namespace ETModel
 
         /// <summary>
         /// Merges the given fields into the hash; fields not present in dirtyFields keep their
-        /// stored values.
+        /// stored values. A null field is a removed one: it leaves the hash (and dirtyFields), as
+        /// UpdateDDataAsync does, rather than being written as the text "null".
         /// </summary>
         public async ETTask SafeUpdateDDataAsync(string hashId, DData dirtyFields)
         {
-            await this.SafeSetMultiHashAsync(hashId, dirtyFields.ToRedisHash());
+            List<string> removes = new List<string>();
+            foreach (var kv in dirtyFields) if (kv.Value == null) removes.Add(kv.Key);
+            foreach (string key in removes) dirtyFields.Remove(key);
+            if (removes.Count > 0) await this.SafeRemoveMultiHashAsync(hashId, removes);
+            if (dirtyFields.Count > 0) await this.SafeSetMultiHashAsync(hashId, dirtyFields.ToRedisHash());
         }
         
         /// <summary>
