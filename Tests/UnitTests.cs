@@ -1,0 +1,75 @@
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// A role's units on the shared server: hero 12301 (purple, common force) levels up to its
+	/// quality's cap, raises its quality for hero dust (1239) and goes on levelling; a resonance
+	/// slot unlocks for 100 slot keys (1254).
+	/// </summary>
+	[Collection("Server")]
+	public class UnitTests
+	{
+		private const int LevelUp = 2001, QualityUp = 2009, ResonateUnlock = 2101;
+
+		private readonly ServerFixture server;
+
+		public UnitTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		/// <summary>
+		/// Gives the role the hero and items, as a tester would; hands back the hero's iid.
+		/// </summary>
+		private static long GetHero(TestClient role, int dust, int keys)
+		{
+			DData items = role.Gm("item_oper", new DData("type", "get", "items", new[]
+			{
+				new DData("id", 12301, "count", 1), new DData("id", 1239, "count", dust), new DData("id", 1254, "count", keys),
+			}));
+			foreach (var kv in items.QueryData("_bonus"))
+			{
+				DData bonus = (DData)kv.Value;
+				if (bonus.QueryInt("ID") == 12301) return bonus.QueryLong("IID");
+			}
+			Assert.Fail("no hero given");
+			return 0;
+		}
+
+		private static DData Unit(DData answer, long iid) => answer.QueryData("_update").QueryData("units").QueryData(iid.UID());
+
+		[Fact]
+		public void AHeroLevelsUpRaisesItsQualityAndAResonanceSlotUnlocks()
+		{
+			using TestClient role = this.server.Login();
+			long iid = GetHero(role, 20, 100);
+
+			// Purple caps the level at 10, however many levels are asked for.
+			Assert.Equal(10, Unit(role.Command(LevelUp, new DData("iid", iid, "lv", 30)), iid).QueryInt("lv"));
+			Assert.Equal("Unit_Level_QualityUp", role.Refused(LevelUp, new DData("iid", iid, "lv", 1)));
+
+			DData raised = role.Command(QualityUp, new DData("iid", iid, "mat", new DData("0dict", new DData())));
+			Assert.Equal(3, Unit(raised, iid).QueryInt("Q"));
+			Assert.Equal(11, Unit(role.Command(LevelUp, new DData("iid", iid, "lv", 1)), iid).QueryInt("lv"));
+
+			role.Command(ResonateUnlock, new DData("slot", 2));
+			Assert.Equal("Unit_Resonate_Unlocked", role.Refused(ResonateUnlock, new DData("slot", 1)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void QualityAndResonanceSlotsHaveTheirPrice()
+		{
+			using TestClient role = this.server.Login();
+			long iid = GetHero(role, 9, 99);
+			role.Command(LevelUp, new DData("iid", iid, "lv", 10));
+
+			// A quality step costs 10 hero dust; a slot 100 keys (or 1000 diamonds) and the slot before it.
+			Assert.Equal("NotEnough_HeroDust", role.Refused(QualityUp, new DData("iid", iid, "mat", new DData("0dict", new DData()))));
+			Assert.Equal("NotEnough_Item", role.Refused(ResonateUnlock, new DData("slot", 2)));
+			Assert.Equal("Unit_Resonate_UnlockFront", role.Refused(ResonateUnlock, new DData("slot", 3)));
+		}
+	}
+}
