@@ -42,7 +42,7 @@ namespace ETHotfix
 		public const int Record_Tutorial_ArkLab = 505; // RecordKey.TutorialDeal
 		public const int Record_Tutorial_Study = 505; // RecordKey.TutorialDeal
 		public const int Record_Tutorial_HeroSpiritItem = 505; // RecordKey.TutorialDeal
-		public const int UnitAtlas = 26;
+		public const int UnitAtlas = 1509; // RecordKey.UnitGain: the atlas shows a unit once gained, the record ObtainedUnitSlot that a unit gain sets
 		public const int UnitBiography = 503; // RecordKey.Biography
 		public const int TutorialGetUnit = 502; // RecordKey.TutorialUnitGet
 		public const int Unit_HeroLv = 1510; // RecordKey.UnitMaxLevel
@@ -81,7 +81,7 @@ namespace ETHotfix
 		public const int Draw10Num = 1005; // RecordKey.DrawTenCount
 		public const int ObtainedUnitSlot = 1509; // RecordKey.UnitGain
 		public const int EmbattleHeroQualityMax = 1046; // RecordKey.MaxHeroQuality
-		public const int MaxLevelHero = 34;
+		public const int MaxLevelHero = 1014; // RecordKey.HeroMaxLevel, the record HeroMaxLv that a hero's level-up sets
 		public const int RaceTowerReachMaxFloor = 1516; // RecordKey.RaceTower
 		public const int LegionAttackTimes = 35;
 		public const int MaxStarCollection = 1520; // RecordKey.CollectionStarAmount
