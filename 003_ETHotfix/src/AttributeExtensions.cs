@@ -140,9 +140,9 @@ namespace ETHotfix
         /// </summary>
         public static void Refresh(this AttrGroups self, long type, string attr, Fix64 value)
         {
-            // The group is fetched without an explicit create flag; AddAttr then accumulates the
-            // value instead of overwriting it.
-            var group = self.GetGroup(type);
+            // The group is made when absent (a unit's first equip, a battle's first buff); AddAttr
+            // then accumulates the value instead of overwriting it.
+            var group = self.GetGroup(type, true);
             group.AddAttr(attr, value);
         }
 
