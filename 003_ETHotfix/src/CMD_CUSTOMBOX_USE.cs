@@ -34,14 +34,14 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            player.CostItem(id, num, "道具使用", true);
-
             BoxConfig boxConfig = boxGroupConfig.GetCustom(item);
             if (boxConfig == null)
             {
                 Log.Error($"Bad bonus {item} of custom box {boxGroupConfig.Id}");
                 return ResponseUtil.CommonError("Data_Error");
             }
+
+            player.CostItem(id, num, "道具使用", true);
             
             num *= boxConfig.Amount;
             if (num > 0)
