@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The bag, equipment and shop commands of a role, through the client on the shared test server,
+	/// with the shipped rows: box 1601 holds sword 20001 and two strength stones 1302 (100 exp, 10
+	/// gold each); the sword's level cap is 2 until it is refined; the daily shop (2, opened by
+	/// unlock 10) sells five stones at 100 gold each.
+	/// </summary>
+	[Collection("Server")]
+	public class ItemsTests
+	{
+		private readonly ServerFixture server;
+
+		public ItemsTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void ABoxOpensItsSwordGoesOnAndIsStrengthenedAndTheShopSellsForGold()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1001, "count", 1000), new DData("id", 1601, "count", 1) }));
+
+			DData opened = role.Command(4104, new DData("items", new List<int> { 1601 }, "nums", new List<int> { 1 })).QueryData("_update");
+			Assert.Equal(20001, opened.QueryData("equips").QueryData(RadixHelper.UID(20001)).QueryInt("ClassId"));
+			Assert.Equal(2, opened.QueryData("items").QueryData(RadixHelper.UID(1302)).QueryInt("num"));
+
+			DData worn = role.Command(4202, new DData("uid", Hero(role), "id", 20001)).QueryData("_update");
+			long equip = ((DData)worn.QueryData("units").Values.Single()).QueryLong("we");
+			DData strengthened = role.Command(4204, new DData("id", equip, "mat", new DData("1302", 1)));
+			Assert.Equal(1, ((DData)strengthened.QueryData("_update").QueryData("hequips").Values.Single()).QueryInt("lv"));
+			Assert.Equal(990, strengthened.QueryData("_update").QueryData("profile").QueryInt("gold"));
+
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 10));
+			DData bought = role.Command(4301, new DData("id", 2, "goodsId", 1, "itemId", 1302, "num", 1)).QueryData("_update");
+			Assert.Equal(840, bought.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(2, bought.QueryData("items").QueryData(RadixHelper.UID(1302)).QueryInt("num"));
+			Assert.Equal(4, bought.QueryData("shops").QueryData("2").QueryData("items").QueryData("1").QueryInt("num"));
+			Assert.Equal("Shop_Item_NoEnough", role.Refused(4301, new DData("id", 2, "goodsId", 1, "itemId", 1302, "num", 5)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void StrengthStopsAtTheRefineCapKeepingTheRestAndARefineRaisesIt()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1001, "count", 1000), new DData("id", 20001, "count", 1), new DData("id", 1302, "count", 7) }));
+			long equip = ((DData)role.Command(4202, new DData("uid", Hero(role), "id", 20001)).QueryData("_update").QueryData("units").Values.Single()).QueryLong("we");
+
+			DData capped = (DData)role.Command(4204, new DData("id", equip, "mat", new DData("1302", 5))).QueryData("_update").QueryData("hequips").Values.Single();
+			Assert.Equal(2, capped.QueryInt("lv"));
+			Assert.Equal(300, capped.QueryInt("e"));
+			Assert.Equal(1, ((DData)role.Command(4213, new DData("id", equip)).QueryData("_update").QueryData("hequips").Values.Single()).QueryInt("slv"));
+			Assert.Equal(3, ((DData)role.Command(4204, new DData("id", equip, "mat", new DData("1302", 1))).QueryData("_update").QueryData("hequips").Values.Single()).QueryInt("lv"));
+		}
+
+		[Fact]
+		public void ACustomBoxIsSpentOnlyOnAPickItHolds()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1610, "count", 1) }));
+
+			Assert.Equal("Data_Error", role.Refused(4107, new DData("id", 1610, "item", 1303, "num", 1)));
+			DData picked = role.Command(4107, new DData("id", 1610, "item", 1301, "num", 1)).QueryData("_update").QueryData("items");
+			Assert.Equal(3, picked.QueryData(RadixHelper.UID(1301)).QueryInt("num"));
+			Assert.True(picked.ContainsKey(RadixHelper.UID(1610)) && picked[RadixHelper.UID(1610)] == null, picked.ToString());
+		}
+
+		/// <summary>
+		/// The hero a new role has in slot 101 of its first team.
+		/// </summary>
+		private static long Hero(TestClient role) => role.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("101");
+	}
+}
