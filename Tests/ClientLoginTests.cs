@@ -10,7 +10,7 @@ namespace Tests
 	/// mode) in a root of its own (TestServer): over the outer port it
 	/// registers and logs in at the account server, logs in at the login server with the user id
 	/// and token, connects to the address the login server hands out, logs in there with its
-	/// cookie, gets its role and has one role command answered.
+	/// cookie, gets its role and has one role command answered; a GM command is refused.
 	/// </summary>
 	[Collection("MainLoop")]
 	public class ClientLoginTests
@@ -86,6 +86,10 @@ namespace Tests
 				// Its changes ride in the answer (_update); a command closed as an action too logs
 				// an unpaired EndProcess error.
 				Assert.True(info.ContainsKey("_update"));
+				// Outside test mode a GM command (message 100) is refused.
+				DData gm = new DData("actorId", actorId, "cmd", "item_oper", "args", new DData("type", "get"));
+				answer = Wait<G2C_Common>(game.Call(new C2G_Common { ActorId = actorId, MsgId = 100, Data = gm.ToProtoBytes(), Cookie = 2 }), server);
+				Assert.Equal("App_Permission_Denied", DData.FromProtoBytes(answer.Data).QueryString("_msg"));
 				// The login and the command logged no error.
 				Assert.DoesNotContain(" ERROR ", server.Log);
 			}

@@ -1,0 +1,63 @@
+using System.Linq;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The GM commands (message 100) a tester runs on a role in test mode; their refusal in mode 0 is
+	/// in ClientLoginTests.
+	/// </summary>
+	[Collection("Server")]
+	public class GmCommandTests
+	{
+		private readonly ServerFixture server;
+
+		public GmCommandTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void ARoleGetsAnItemAndAUnitLevelAndAClockShiftRunsItsDailyReset()
+		{
+			using TestClient role = this.server.Login();
+			DData units = role.Entry.QueryData("role").QueryData("units");
+			string army = units.Keys.First(k => units.QueryData(k).QueryInt("UnitId") == 91011);
+
+			// Gold (item 1001) goes to the profile.
+			DData gold = role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1001, "count", 100) }));
+			Assert.Equal(100, gold.QueryData("_update").QueryData("profile").QueryLong("gold"));
+
+			// An army unit's level is capped by the castle's: level 3 needs the castle at 3 first.
+			role.Gm("unit_oper", new DData("type", "castle_lv", "lv", 3));
+			DData level = role.Gm("unit_oper", new DData("type", "unit_lv", "lv", 9));
+			Assert.Equal(3, level.QueryData("_update").QueryData("units").QueryData(army).QueryInt("lv"));
+
+			// A day later the role's daily data renews: the next action on it (the day's broadcast)
+			// pushes the new day.
+			int day = role.Entry.QueryData("role").QueryData("daily").QueryInt("day");
+			role.Gm("shift_time", new DData("value", 86400));
+			DData update;
+			do
+			{
+				update = role.Push(6).QueryData("_update");
+			}
+			while (!update.ContainsKey("daily"));
+			Assert.Equal(day + 1, update.QueryData("daily").QueryInt("day"));
+			Assert.Equal(2, update.QueryData("profile").QueryInt("days"));
+
+			// Value 0 puts the clock back, for the tests after this one.
+			role.Gm("shift_time", new DData("value", 0));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AnUnknownGmCommandIsRefusedAndAnUnknownCaseChangesNothing()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(100, new DData("cmd", "no_such_oper", "args", new DData())));
+			Assert.Empty(role.Gm("item_oper", new DData("type", "no_such_case")).QueryData("_update"));
+		}
+	}
+}
