@@ -38,7 +38,8 @@ namespace ETHotfix
         [Post("api/")]
         public async ETTask<DData> Dispatch(string api, HttpListenerRequest request, HttpListenerResponse response, CpuProfiler profiler)
         {
-            AdminUser user = SingleComponent<WebAdminComponent>.Instance.Agent;
+            string token = GetToken(request);
+            AdminUser user = (token != null ? WebAdminSystem.GetUserByToken(SingleComponent<WebAdminComponent>.Instance, token) : null) ?? SingleComponent<WebAdminComponent>.Instance.Agent;
             var result = await WebAdminSystem.Execute(SingleComponent<WebAdminComponent>.Instance, user, api, GetRequestData(request));
             return result;
         }

@@ -83,6 +83,9 @@ namespace ETHotfix
 			// Leaves six connections of the Login Redis pool free for work outside the executor; a
 			// pool size of 6 or less gives a non-positive value.
 			self.Executor = new CorExecutor(redisConfig.GetPoolSize() - 6);
+			// Saves the changed districts every 5 seconds, where the dist server and the manager
+			// read them; a change is kept at once only once it was dirtied more than 30 times.
+			self.Scanner = Scanner.Delay(5000, 5, self.Save, nameof(LoginServerComponent));
 			Load(self, true);
 		}
 
@@ -93,6 +96,7 @@ namespace ETHotfix
 		public static void Load(this LoginServerComponent self, bool isAwake)
 		{
 			self.DistDirtyProxy = self.OnDistInfoDirty;
+			self.Scanner?.Set(self.Save);
 			if (isAwake)
 			{
 				return;

@@ -623,7 +623,7 @@ namespace ETHotfix
 			if (privilege < 99) BitsHelper.SetBit(ref permission, (int)AdminPermission.UserOper, false);
 			else permission = long.MaxValue;
 
-			AdminUser target = AdminUser.Create(account, password, privilege, permission, args.QueryString("name"));
+			AdminUser target = AdminUser.Create(account, WebAdminSystem.Password(password), privilege, permission, args.QueryString("name"));
 
 			// The hash entry is written only if the account does not exist yet, so an existing
 			// admin is never overwritten; a duplicate gives 2007.

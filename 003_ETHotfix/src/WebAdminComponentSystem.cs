@@ -25,8 +25,9 @@ namespace ETHotfix
 	{
 		/// <summary>
 		/// The built-in accounts have no password, so no login reaches them: Root runs the internal
-		/// calls, Agent the requests of /admin/api/, Auditor the audit requests (the black-user and
-		/// black-chat commands).
+		/// calls, Agent the requests of /admin/api/ that carry no session token, Auditor the audit
+		/// requests (black users and chat by role, black ips, filter words, role and party names,
+		/// role mail: the operations HttpAuditServer calls).
 		/// </summary>
 		public static void Awake(this WebAdminComponent self)
 		{
@@ -35,6 +36,10 @@ namespace ETHotfix
 			self.Auditor = AdminUser.Create("auditor", null, WebAdminPrivilege.Normal, 0);
 			self.Auditor.SetPermission(AdminPermission.CommonOper);
 			self.Auditor.SetPermission(AdminPermission.BlackUser);
+			self.Auditor.SetPermission(AdminPermission.BlackIp);
+			self.Auditor.SetPermission(AdminPermission.FilterWord);
+			self.Auditor.SetPermission(AdminPermission.GMToolUserName);
+			self.Auditor.SetPermission(AdminPermission.RoleMailMessage);
 			self.Proxy = new WebAdminApi();
 			// Drops the sessions whose token has expired, once a minute.
 			self.Scanner = Scanner.Delay(60000, 60, self.Scan, nameof(WebAdminComponent));
