@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The operator's tools over HTTP on the shared test server: the web admin's operations, its
+	/// users and their grants, and the signed audit requests.
+	/// </summary>
+	[Collection("Server")]
+	public class WebAdminTests
+	{
+		private readonly ServerFixture server;
+
+		public WebAdminTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void AnOperatorMailsALoggedInRoleThatReadsItAndBlacklistsItSoItCannotLogIn()
+		{
+			using TestClient role = this.server.Login();
+			string guid = role.ActorId.UID();
+
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SendMailRoleMessage", new DData("role", guid, "title", "Welcome", "content", "Hello")).QueryInt("code", -1));
+			Assert.Contains("\"title\":\"Welcome\"", role.Command(2202).QueryData("data").ToString());
+
+			string account = WebAdminClient.Api(this.server, "GetRoleFile", new DData("role", guid)).QueryData("data").QueryData("sp").QueryString("account");
+			Assert.Null(WebAdminClient.GameLogin(this.server, account));
+			Assert.Equal(0, WebAdminClient.Api(this.server, "AddBlackRole", new DData("role", guid, "time", -1, "reason", "test")).QueryInt("code", -1));
+			Assert.Equal("User_Role_Blocked", WebAdminClient.GameLogin(this.server, account));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AMadeAdminUserLogsInWithItsPasswordAndItsGrantsLimitWhatItsSessionMayCall()
+		{
+			string account = "op" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			string password = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("mail1234"));
+			// bit 4: role mail only
+			Assert.Equal(0, WebAdminClient.Api(this.server, "UserAdd", new DData("account", account, "password", password, "privilege", 10, "permission", 1L << AdminPermission.RoleMailMessage)).QueryInt("code", -1));
+
+			Assert.Equal(2003, WebAdminClient.Login(this.server, account, "wrong123").QueryInt("code", -1));
+			string token = WebAdminClient.Login(this.server, account, "mail1234").QueryData("data").QueryString("token");
+
+			Assert.Equal(1003, WebAdminClient.Api(this.server, "SendHornRole", new DData("role", "x", "content", "hi"), token).QueryInt("code", -1));
+			Assert.Equal(1003, WebAdminClient.Api(this.server, "UserAdd", new DData("account", "abc123", "password", password), token).QueryInt("code", -1));
+			// granted: the operation runs and answers its own check of the empty title
+			Assert.Equal(2102, WebAdminClient.Api(this.server, "SendMailRoleMessage", new DData("role", "x", "title", ""), token).QueryInt("code", -1));
+		}
+
+		[Fact]
+		public void AnAuditRequestTakesEffectOnlySignedAndFresh()
+		{
+			using TestClient role = this.server.Login();
+			string guid = role.ActorId.UID();
+			long skew = role.Entry.QueryData("role").QueryData("fi").QueryLong("ct") - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			Dictionary<string, string> Mail(long timestamp) => new Dictionary<string, string>
+			{
+				{ "serverId", "100001" }, { "playerId", guid }, { "mailTitle", "Audit" }, { "mailContent", "Checked" }, { "timestamp", timestamp.ToString() },
+			};
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + skew;
+
+			Assert.Equal("参数不匹配", WebAdminClient.Audit(this.server, "mail", new Dictionary<string, string> { { "playerId", guid } }).QueryString("msg"));
+			Assert.Equal("签名不匹配", WebAdminClient.Audit(this.server, "mail", Mail(now), "playerId").QueryString("msg"));
+			Assert.Equal("请求已过期", WebAdminClient.Audit(this.server, "mail", Mail(now - 60), "playerId", "timestamp").QueryString("msg"));
+			Assert.DoesNotContain("\"title\":\"Audit\"", (role.Command(2202).QueryData("data") ?? new DData()).ToString());
+
+			Assert.True(WebAdminClient.Audit(this.server, "mail", Mail(now), "playerId", "timestamp").QueryBoolean("success"));
+			Assert.Contains("\"title\":\"Audit\"", role.Command(2202).QueryData("data").ToString());
+		}
+	}
+}
