@@ -16,8 +16,9 @@ namespace ETHotfix
     {
         public override void Run()
         {
-            // Only zone processes handle the daily roll.
-            if (!App.AppType.Is(AppType.CrossServer))
+            // Only game processes handle the daily roll: the component and the players it syncs
+            // live there (the zone's roll is Event_ZoneDailyBossDay).
+            if (!App.AppType.Is(AppType.GameServer))
                 return;
             DailyBossComponent.Instance.OnDailyEvent();
         }

@@ -1,0 +1,73 @@
+using System;
+using ETModel;
+using MongoDB.Bson;
+using MongoDB.Driver;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The roles as separate processes (SeparateServers), each talking to the others over the inner
+	/// network: a client registers at the account server, logs in at the login server and plays on
+	/// the game server, whose DB requests go to the MongoServer process; and the work that runs on
+	/// the clock, reached by the GM clock shift. Each test starts its own processes, so that no
+	/// role an earlier test left offline is unloaded by a clock shift while an action waits for it.
+	/// </summary>
+	public class SeparateServersTests
+	{
+
+		/// <summary>
+		/// The login's action log (Log_Action "Login") is inserted through the MongoServer process
+		/// (its DBInsertRequest handler), and the role's command is answered; no role logs an error.
+		/// </summary>
+		[Fact]
+		public void AClientLogsInThroughTheRolesAndItsLoginReachesTheDB()
+		{
+			using SeparateServers servers = new SeparateServers();
+			using SeparateClient role = servers.Login();
+			string name = role.Entry.QueryData("role").QueryData("fi").QueryString("n");
+			Assert.Equal(name, role.Command(1201).QueryData("Basic").QueryData("figure").QueryString("n"));
+
+			var logs = new MongoClient("mongodb://127.0.0.1:27017").GetDatabase("Log_100001").GetCollection<BsonDocument>("Log_Action");
+			var filter = Builders<BsonDocument>.Filter.Eq("Name", name) & Builders<BsonDocument>.Filter.Eq("Kind", "Login");
+			long found = 0;
+			TestSetup.RunMainLoop(() => (found = logs.CountDocuments(filter)) > 0);
+			Assert.Equal(1, found);
+			foreach (string server in SeparateServers.Roles)
+			{
+				servers.AssertNoError(server);
+			}
+		}
+
+		/// <summary>
+		/// The zone clock moved past midnight (GM shift_time 999: the CrossServer and, through it,
+		/// the game servers) runs the day change on both: the role's next command resets its daily
+		/// data (a new day, one more login day), and each role's "Daily" event runs clean (the game's
+		/// daily boss roll ran on the CrossServer, where its component does not exist).
+		/// </summary>
+		[Fact]
+		public void AZoneClockShiftPastMidnightResetsTheRolesDay()
+		{
+			using SeparateServers servers = new SeparateServers();
+			using SeparateClient role = servers.Login();
+			int day = role.Entry.QueryData("role").QueryData("daily").QueryInt("day");
+			int days = role.Entry.QueryData("role").QueryData("profile").QueryInt("days");
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			try
+			{
+				role.Gm("shift_time", new DData("type", 999, "value", 86400 - now % 86400 + 60));
+				// The game servers hear of the shift from the CrossServer after the GM answer; the
+				// reset comes with the next command's answer or with an update push.
+				TestSetup.RunMainLoop(() => role.Command(1201) != null && role.Updated("daily").QueryInt("day") != day);
+				Assert.Equal(day + 1, role.Updated("daily").QueryInt("day"));
+				Assert.Equal(days + 1, role.Updated("profile").QueryInt("days"));
+			}
+			finally
+			{
+				role.Gm("shift_time", new DData("type", 999, "value", 0));
+			}
+			servers.AssertNoError("Cross");
+			servers.AssertNoError("Game");
+		}
+	}
+}
