@@ -38,6 +38,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public async Task TheRoleSaveDeletesTheNullFieldsOfItsUpdate()
+		{
+			string id = Run + ":fri";
+			await Test.SaveDDataAsync(id, new DData("a", new DData("time", 1), "b", new DData("time", 2)));
+			await Test.SafeUpdateDDataAsync(id, new DData("a", null, "b", new DData("time", 3)));
+
+			DData loaded = await Test.LoadDDataAsync(id);
+			Assert.False(loaded.ContainsKey("a"));
+			Assert.Equal(3, loaded.QueryData("b").QueryInt("time"));
+		}
+
+		[Fact]
 		public async Task TheBatchReadGivesOneDDataPerHashInOrderAndNullForAMissingOne()
 		{
 			await Test.SaveDDataAsync(Run + ":a", new DData("n", 1));
