@@ -23,6 +23,20 @@ namespace Tests
 
 		private static DData Team(DData answer, int no) => answer.QueryData("_update").QueryData("teams").QueryData(no.ToString()).QueryData("l");
 
+		/// <summary>
+		/// A unit given by the GM; its instance id.
+		/// </summary>
+		private static long Got(TestClient role, int unitId)
+		{
+			DData got = role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", unitId, "count", 1) }));
+			long iid = 0;
+			foreach (var bonus in got.QueryData("_bonus"))
+			{
+				iid = ((DData)bonus.Value).QueryLong("IID");
+			}
+			return iid;
+		}
+
 		private static void BeFriends(TestClient a, TestClient b)
 		{
 			a.Command(3203, new DData("guid", Guid(b)));
@@ -42,13 +56,13 @@ namespace Tests
 			Assert.True(a.Command(3213).ContainsKey(Guid(b)));
 			Assert.True(b.Command(3213).ContainsKey(Guid(a)));
 
-			long army = a.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("301");
-			Assert.False(Team(a.Command(3002, new DData("id", 1, "iid", army)), 1).ContainsKey("301"));
-			Assert.Equal("Unit_Slot_Lock", a.Refused(3001, new DData("id", 1, "iid", army, "slot", 302)));
+			long turret = Got(a, 91012);
+			Assert.Equal("Unit_Slot_Lock", a.Refused(3001, new DData("id", 1, "iid", turret, "slot", 302)));
 			a.Gm("role_oper", new DData("type", "unlock_slots"));
-			Assert.Equal(army, Team(a.Command(3001, new DData("id", 1, "iid", army, "slot", 302)), 1).QueryLong("302"));
+			Assert.Equal(turret, Team(a.Command(3001, new DData("id", 1, "iid", turret, "slot", 302)), 1).QueryLong("302"));
 			DData shown = a.Command(3012, new DData("ActorId", a.ActorId, "TeamType", 1)).QueryData("data").QueryData("team");
-			Assert.Contains(shown.QueryDataList("SlotInfos"), slot => slot.QueryInt("Slot") == 302 && slot.QueryLong("IID") == army);
+			Assert.Contains(shown.QueryDataList("SlotInfos"), slot => slot.QueryInt("Slot") == 302 && slot.QueryLong("IID") == turret);
+			Assert.False(Team(a.Command(3002, new DData("id", 1, "iid", turret)), 1).ContainsKey("302"));
 			a.AssertNoError();
 			b.AssertNoError();
 		}
@@ -92,21 +106,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheLastGuardStaysAnArmyTakesOneSlotAndOnlyATeamOfMoreThanThreeResets()
+		public void TheLastGuardStaysAUnitTakesOneSlotAndOnlyATeamOfMoreThanThreeResets()
 		{
 			using TestClient a = this.server.Login();
 			DData team = a.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l");
 			Assert.Equal("Unit_GuardRequire", a.Refused(3002, new DData("id", 1, "iid", team.QueryLong("101"))));
 			Assert.Equal("", a.Refused(3005, new DData("id", 1)));
 			a.Gm("role_oper", new DData("type", "unlock_slots"));
-			DData got = a.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 91012, "count", 1) }));
-			long second = 0;
-			foreach (var bonus in got.QueryData("_bonus"))
-			{
-				second = ((DData)bonus.Value).QueryLong("IID");
-			}
-			a.Command(3001, new DData("id", 1, "iid", second, "slot", 302));
-			Assert.Equal("Army_Up_Same", a.Refused(3001, new DData("id", 1, "iid", second, "slot", 302)));
+			long turret = Got(a, 91012);
+			a.Command(3001, new DData("id", 1, "iid", turret, "slot", 302));
+			Assert.Equal("Unit_Up_Same", a.Refused(3001, new DData("id", 1, "iid", turret, "slot", 302)));
 			Assert.False(Team(a.Command(3005, new DData("id", 1)), 1).ContainsKey("302"));
 			Assert.Equal("", a.Refused(3005, new DData("id", 1)));
 		}
