@@ -23,7 +23,7 @@ namespace ETHotfix
 			{
 				return ResponseUtil.CommonError("Data_Error");
 			}
-			player.SetRecord(RecordType.MonsterAtlas, unitId);
+			player.SetRecord(RecordType.MonsterAtlas, unitId, true);
 			player.GiveBonus( CurrencyType.MonsterCoin, CommonConfig.MonsterAtlasDiscoveryReward[(int)config.MonsterType],"收集新怪物奖励");		
 
 			return ResponseUtil.Success;

@@ -29,7 +29,7 @@ namespace ETHotfix
 					{
 						if (!player.HasRecord(RecordType.MonsterAtlas, unitId))
 						{
-							player.SetRecord(RecordType.MonsterAtlas, unitId);
+							player.SetRecord(RecordType.MonsterAtlas, unitId, true);
 							player.GiveBonus( CurrencyType.MonsterCoin, CommonConfig.MonsterAtlasDiscoveryReward[(int)config.MonsterType],"收集新怪物奖励");
 						}
 					}

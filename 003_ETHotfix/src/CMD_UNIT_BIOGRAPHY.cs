@@ -24,7 +24,7 @@ namespace ETHotfix
             //领取奖励
             player.Role.GiveBonus(config.GetBonusInfos(), "单位传记");
             //记录
-            player.SetRecord(RecordType.UnitBiography, id);
+            player.SetRecord(RecordType.UnitBiography, id, true);
             return new DData();
         }
     }

@@ -45,7 +45,7 @@ namespace ETHotfix
                 )
             {
                 player.AddUnit(unitId,"指引", 1, 0, ensType);
-                player.SetRecord(RecordType.TutorialGetUnit, unitId);
+                player.SetRecord(RecordType.TutorialGetUnit, unitId, true);
                 if (tutorialType == "Narcissus")
                 {
                     List<long> uids = player.GetUnitList(unitId);
