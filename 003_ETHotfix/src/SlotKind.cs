@@ -1,11 +1,12 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Resonance slot kinds.
+	/// Resonance slot kinds: the numbers the callers pass as a kind (SetSlotCool(1, ...) for a unit
+	/// slot, SetSlotCool(2, ...) for a holy item slot).
 	/// </summary>
 	public enum SlotKind
 	{
-		Holy = 1,
-		Unit = 2,
+		Holy = 2,
+		Unit = 1,
 	}
 }
