@@ -156,6 +156,10 @@ namespace ETHotfix
 			data.Cfg.Level = level;
 			data.Cfg.LevelStep = levelStep;
 			data.Refresh();
+			// A level's enemy draws attackers and defies as its config row says, as a team slot's
+			// unit does (UnitData.Awake): nothing else set them, so no unit could target it.
+			data.BattleData.Hatred = BattleField.IsPvP ? data.RefData.HatredPvP : data.RefData.Hatred;
+			data.BattleData.Defy = BattleField.IsPvP ? data.RefData.DefyPvP : data.RefData.Defy;
 			return data;
 		}
 
@@ -369,7 +373,7 @@ namespace ETHotfix
 				BattleField.MsgManager.Publish("SummonUnit", unit.Id);
 			}
 			// 加入阵营可施放技能集合
-			if (unit.BattleType >= BattleType.Tower)
+			if (unit.BattleType > BattleType.PVE)
 			{
 				RefreshCamp(unit);
 				BattleField.FightComponent.AddUnit(unit);
