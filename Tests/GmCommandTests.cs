@@ -53,6 +53,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AHerosLevelIsCappedByItsQualityNotByTheCastle()
+		{
+			using TestClient role = this.server.Login();
+			// A unit id given as an item is a new unit.
+			DData units = role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 12301, "count", 1) })).QueryData("_update").QueryData("units");
+			string hero = units.Keys.Single();
+			role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", hero.UID(), "quality", 3));
+			// Level 0 is the highest allowed: orange's 20 (UnitQualityConfig), with the castle still at 1.
+			DData level = role.Gm("unit_oper", new DData("type", "unit_lv", "iid", hero.UID(), "lv", 0));
+			Assert.Equal(20, level.QueryData("_update").QueryData("units").QueryData(hero).QueryInt("lv"));
+		}
+
+		[Fact]
 		public void AnUnknownGmCommandIsRefusedAndAnUnknownCaseChangesNothing()
 		{
 			using TestClient role = this.server.Login();
