@@ -38,17 +38,22 @@ namespace Tests
 			// pushes the new day.
 			int day = role.Entry.QueryData("role").QueryData("daily").QueryInt("day");
 			role.Gm("shift_time", new DData("value", 86400));
-			DData update;
-			do
+			try
 			{
-				update = role.Push(6).QueryData("_update");
+				DData update;
+				do
+				{
+					update = role.Push(6).QueryData("_update");
+				}
+				while (!update.ContainsKey("daily"));
+				Assert.Equal(day + 1, update.QueryData("daily").QueryInt("day"));
+				Assert.Equal(2, update.QueryData("profile").QueryInt("days"));
 			}
-			while (!update.ContainsKey("daily"));
-			Assert.Equal(day + 1, update.QueryData("daily").QueryInt("day"));
-			Assert.Equal(2, update.QueryData("profile").QueryInt("days"));
-
-			// Value 0 puts the clock back, for the tests after this one.
-			role.Gm("shift_time", new DData("value", 0));
+			finally
+			{
+				// Value 0 puts the clock back, for the tests after this one.
+				role.Gm("shift_time", new DData("value", 0));
+			}
 			role.AssertNoError();
 		}
 
