@@ -46,7 +46,8 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// Binds the proxies of the model to this hotfix's methods, again after each reload.
+        /// Binds the proxies of the model to this hotfix's methods, again after each reload, and
+        /// takes this hotfix's push handlers (every IPushHandler class) by their names.
         /// </summary>
         public static void Load(this PlayerComponent self)
         {
@@ -54,6 +55,15 @@ namespace ETHotfix
             self.Scanner?.Set(self.Scan);
             Player.BeginActionProxy = OnBeginAction;
             Player.EndActionProxy = OnEndAction;
+            self.PushHandlers.Clear();
+            foreach (Type type in Game.EventSystem.Get("ETHotfix").GetTypes())
+            {
+                if (!type.IsAbstract && typeof(IPushHandler).IsAssignableFrom(type))
+                {
+                    IPushHandler handler = (IPushHandler)Activator.CreateInstance(type);
+                    self.PushHandlers[handler.Name] = handler;
+                }
+            }
         }
 
         private static async ETTask<Player> LoadPlayer(this PlayerComponent self, long actorId)
