@@ -7,11 +7,13 @@ namespace ETHotfix
 	public class App_State : AAsyncEvent<AppState>
 	{
 		/// <summary>
-		/// Peers are notified of every state except Opened.
+		/// Peers are notified of every state except the start's (the first commit's "Opened", a
+		/// name no state has): the login server and the manager learn a game server's opening, and
+		/// its end of maintenance, only from this notice.
 		/// </summary>
 		protected override async ETTask Run(AppState arg)
 		{
-			if (arg.State != ServerState.Open)
+			if (arg.State != ServerState.Startup)
 			{
 				ServerStateComponentSystem.NotifyState(SingleComponent<ServerStateComponent>.Instance, arg.State);
 			}
