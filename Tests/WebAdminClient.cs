@@ -81,6 +81,14 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// A GET of a path on a role's HTTP port (the dist server's /Dist/ and /Version/).
+		/// </summary>
+		public static DData Get(ServerFixture server, int basePort, string path)
+		{
+			return DData.RestoreJson(http.GetStringAsync($"http://127.0.0.1:{server.HttpPort(basePort)}/{path}").GetAwaiter().GetResult());
+		}
+
 		private class Ignore: IMessageDispatcher
 		{
 			public void Dispatch(Session session, ushort opcode, object message)

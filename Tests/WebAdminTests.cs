@@ -53,6 +53,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheDistServerListsAnAccountsDistrictAndRoleAndSendsItToTheOpenDistrictsLoginServer()
+		{
+			using TestClient role = this.server.Login();
+			string guid = role.ActorId.UID();
+			string account = WebAdminClient.Api(this.server, "GetRoleFile", new DData("role", guid)).QueryData("data").QueryData("sp").QueryString("account");
+
+			Assert.True(WebAdminClient.Get(this.server, 20053, $"Dist/LoadHistory?account={account}").QueryData("history").ContainsKey("100001"));
+			Assert.Equal(guid, WebAdminClient.Get(this.server, 20053, $"Dist/LoadRoles?account={account}").QueryData("100001").QueryString("id"));
+			// the login server keeps the district's opening where the dist server reads it within 5 s
+			DData check = null;
+			TestSetup.RunMainLoop(() => (check = WebAdminClient.Get(this.server, 20053, $"Dist/CheckLogin?account={account}&dist=100001")).ContainsKey("address"), 15);
+			Assert.False(string.IsNullOrEmpty(check.QueryString("address")), check.ToString());
+			Assert.False(string.IsNullOrEmpty(WebAdminClient.Get(this.server, 20053, "Version/Check").QueryString("account")));
+		}
+
+		[Fact]
 		public void AnAuditRequestTakesEffectOnlySignedAndFresh()
 		{
 			using TestClient role = this.server.Login();
