@@ -73,7 +73,7 @@ namespace ETHotfix
             // AddNode offsets count from StartTime; AppendNode offsets count from the previous
             // node.
             var timer = ChainTimer.Create(nameof(ZoneCup));
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Second);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly);
 
             timer.AddNode(0, ZoneCupState.Begin);
 

@@ -190,7 +190,7 @@ namespace ETHotfix
         public static ChainTimer CreateTimer()
         {
             var timer = ChainTimer.Create(nameof(ZoneDan));
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Second);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly);
 
             timer.AddNode(0, ZoneDanState.Begin);
             // Season ends 5 days 23 hours 50 minutes after start.

@@ -46,7 +46,7 @@ namespace ETHotfix
         public static ChainTimer CreateTimer()
         {
             var timer = ChainTimer.Create(nameof(ZoneGod));
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Second);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly);
 
             timer.AddNode(0, ZoneGodState.Begin);
             {

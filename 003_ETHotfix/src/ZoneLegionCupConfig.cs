@@ -51,7 +51,7 @@ namespace ETHotfix
         public static ChainTimer CreateTimer()
         {
             var timer = ChainTimer.Create(nameof(ZoneLegionCup));
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Second);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly);
 
             timer.AddNode(0, ZoneLegionCupState.Begin);
 
