@@ -69,5 +69,42 @@ namespace Tests
 			servers.AssertNoError("Cross");
 			servers.AssertNoError("Game");
 		}
+	
+		/// <summary>
+		/// The zone dan's weekly season (Monday to Saturday 23:50) on the CrossServer: two roles join
+		/// it on a Monday (the zone clock moved there), and when the clock reaches the season's end
+		/// its settlement balances the dan board with both entrants, on the CrossServer and on their
+		/// game server.
+		/// </summary>
+		[Fact]
+		public void AZoneDanSeasonWithTwoEntrantsSettlesAtItsEnd()
+		{
+			using SeparateServers servers = new SeparateServers();
+			using SeparateClient first = servers.Login();
+			using SeparateClient second = servers.Login();
+			long now = DateMgr.Game.Now;
+			long monday = DateMgr.Game.GetWeekStartTime(now) + 7 * 86400 + 3600;
+			try
+			{
+				first.Gm("shift_time", new DData("type", 999, "value", monday - now));
+				TestSetup.RunMainLoop(() => servers.Log("Cross").Contains($"[ZoneDan({DateMgr.Game.GetTimeDesc(monday - 3600, "yyyyMMddHHmmss")})] 开始新赛季"));
+				DData joined = null;
+				// The game server hears of the shift from the CrossServer after the GM answer.
+				TestSetup.RunMainLoop(() => (joined = first.Command(8200)).QueryBoolean("sign"));
+				Assert.Equal(1, joined.QueryInt("rank"));
+				Assert.Equal(2, second.Command(8200).QueryInt("rank"));
+
+				first.Gm("shift_time", new DData("type", 999, "value", 5 * 86400 + 22 * 3600 + 51 * 60));
+				TestSetup.RunMainLoop(() => servers.Log("Cross").Contains("完成游戏服排行结算"));
+				Assert.Matches(@"执行排行\(1003/0/0\)结算\[\d+-\d+\]，总人数：2", servers.Log("Cross"));
+				Assert.Matches(@"区服\(100001\)进行排行\(1003/0/0\)结算\[\d+-\d+\]成功", servers.Log("Cross"));
+			}
+			finally
+			{
+				first.Gm("shift_time", new DData("type", 999, "value", 0));
+			}
+			servers.AssertNoError("Cross");
+			servers.AssertNoError("Game");
+		}
 	}
 }
