@@ -3,10 +3,10 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// This handler is registered only on the account server. The figure component singleton builds
-    /// the reply.
+    /// The region server asks a game server for its roles' figures; the game server's figure
+    /// component singleton builds the reply.
     /// </summary>
-    [MessageHandler(AppType.AccountServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_AS2G_LOAD_FIGURES : AInnerCommand
     {
         public override ushort MsgID => 10003;

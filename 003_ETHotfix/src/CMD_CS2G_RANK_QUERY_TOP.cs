@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// <summary>
 	/// This command unpacks the arguments itself instead of passing the DData through.
 	/// </summary>
-	[MessageHandler(AppType.CrossServer)]
+	[MessageHandler(AppType.GameServer)]
 	public class CMD_CS2G_RANK_QUERY_TOP : AInnerCommand
 	{
 		public override ushort MsgID => 9022;

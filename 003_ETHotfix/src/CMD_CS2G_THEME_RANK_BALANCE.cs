@@ -5,7 +5,7 @@ namespace ETHotfix
     /// <summary>
     /// This handler forwards the theme rank balance to the theme component singleton.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_CS2G_THEME_RANK_BALANCE : AInnerCommand
     {
         public override ushort MsgID => 7131;

@@ -64,7 +64,7 @@ namespace ETHotfix
 	/// This handler and the following direct AInnerCommand handlers take the raw args and do their
 	/// own legion lookup inside LegionSystem, outside the base class checks.
 	/// </summary>
-	[MessageHandler(AppType.CrossServer)]
+	[MessageHandler(AppType.GameServer)]
 	public class CMD_G2G_LEGION_SEARCH : AInnerCommand
 	{
 		public override ushort MsgID => 7201;
@@ -76,7 +76,7 @@ namespace ETHotfix
 		}
 	}
 
-	[MessageHandler(AppType.CrossServer)]
+	[MessageHandler(AppType.GameServer)]
 	public class CMD_G2G_LEGION_VIEW : AInnerCommand
 	{
 		public override ushort MsgID => 7202;
@@ -88,7 +88,7 @@ namespace ETHotfix
 		}
 	}
 
-	[MessageHandler(AppType.CrossServer)]
+	[MessageHandler(AppType.GameServer)]
 	public class CMD_G2G_LEGION_LOAD_REPLICA : AInnerCommand
 	{
 		public override ushort MsgID => 7203;
@@ -104,7 +104,7 @@ namespace ETHotfix
     /// The replica sync and remove handlers are one-way notices between game servers, so no reply
     /// confirms them.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_G2G_LEGION_SYNC_REPLICA : AInnerMessage
     {
         public override ushort MsgID => 7204;
@@ -116,7 +116,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_G2G_LEGION_REMOVE_REPLICA : AInnerMessage
     {
         public override ushort MsgID => 7205;
@@ -132,7 +132,7 @@ namespace ETHotfix
     /// Syncing master data is also a one-way notice, so ordering against replica messages is not
     /// guaranteed by this handler.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_G2G_LEGION_SYNC_MASTER : AInnerMessage
     {
         public override ushort MsgID => 7206;
@@ -144,7 +144,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_G2G_LEGION_REMOVE_APPLICANT : AInnerMessage
     {
         public override ushort MsgID => 7207;
@@ -156,7 +156,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_G2G_LEGION_BROADCAST : AInnerMessage
     {
         public override ushort MsgID => 7231;
@@ -168,7 +168,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class MSG_G2G_LEGION_CHAT : AInnerMessage
     {
         public override ushort MsgID => 7232;
@@ -184,7 +184,7 @@ namespace ETHotfix
     /// Both flags are off, so a chat sync for a missing legion still reaches Process with a null
     /// legion and returns no replica update.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_SYNC_CHAT : AZoneLegionCommand
 	{
 		public override ushort MsgID => 7233;
@@ -203,7 +203,7 @@ namespace ETHotfix
     /// Applying to join uses the raw handler because the applicant is not yet tied to the legion
     /// lookup done by the base class.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
 	public class CMD_G2G_LEGION_APPLY_JOIN : AInnerCommand
 	{
 		public override ushort MsgID => 7208;
@@ -219,7 +219,7 @@ namespace ETHotfix
 	/// Accepting an applicant goes through the base class, so a successful accept returns the
 	/// changed legion as "_update".
 	/// </summary>
-	[MessageHandler(AppType.CrossServer)]
+	[MessageHandler(AppType.GameServer)]
 	public class CMD_G2G_LEGION_AGREE_JOIN : AZoneLegionCommand
 	{
 		public override ushort MsgID => 7209;
@@ -231,7 +231,7 @@ namespace ETHotfix
 		}
 	}
 
-	[MessageHandler(AppType.CrossServer)]
+	[MessageHandler(AppType.GameServer)]
 	public class CMD_G2G_LEGION_REJECT_JOIN : AZoneLegionCommand
 	{
 		public override ushort MsgID => 7210;
@@ -246,7 +246,7 @@ namespace ETHotfix
     /// <summary>
     /// Joining directly bypasses the base class, so no "_update" is attached here.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_JOIN : AInnerCommand
     {
         public override ushort MsgID => 7211;
@@ -262,7 +262,7 @@ namespace ETHotfix
     /// Both flags are off. A quit for a legion that no longer exists still reaches Process with
     /// null, and no replica export is sent.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_QUIT : AZoneLegionCommand
     {
         public override ushort MsgID => 7212;
@@ -277,7 +277,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_KICKOUT : AZoneLegionCommand
     {
         public override ushort MsgID => 7213;
@@ -289,7 +289,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_RENAME : AZoneLegionCommand
     {
         public override ushort MsgID => 7214;
@@ -301,7 +301,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_SET_ICON : AZoneLegionCommand
     {
         public override ushort MsgID => 7215;
@@ -313,7 +313,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_SET_POST : AZoneLegionCommand
     {
         public override ushort MsgID => 7216;
@@ -325,7 +325,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_TRANSFER : AZoneLegionCommand
     {
         public override ushort MsgID => 7217;
@@ -337,7 +337,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_IMPEACH : AZoneLegionCommand
     {
         public override ushort MsgID => 7218;
@@ -349,7 +349,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_SET_NOTICE : AZoneLegionCommand
     {
         public override ushort MsgID => 7219;
@@ -361,7 +361,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_SEND_SLOGAN : AZoneLegionCommand
     {
         public override ushort MsgID => 7220;
@@ -373,7 +373,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_SET_SETTINGS : AZoneLegionCommand
     {
         public override ushort MsgID => 7221;
@@ -388,7 +388,7 @@ namespace ETHotfix
     /// <summary>
     /// This is a read-only query, so it keeps the missing-legion error but sends no "_update".
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_QUERY_RECORD : AZoneLegionCommand
     {
         public override ushort MsgID => 7222;
@@ -401,7 +401,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_DONATE : AZoneLegionCommand
     {
         public override ushort MsgID => 7223;
@@ -416,7 +416,7 @@ namespace ETHotfix
     /// <summary>
     /// The active handler takes raw args, so any lookup and update reply are up to LegionSystem.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_ACTIVE : AInnerCommand
     {
         public override ushort MsgID => 7224;
@@ -428,7 +428,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_BOSS_BALANCE : AZoneLegionCommand
     {
         public override ushort MsgID => 7225;
@@ -443,7 +443,7 @@ namespace ETHotfix
     /// <summary>
     /// Boss ranks are read through the raw path with no legion-level update.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_BOSS_RANKS : AInnerCommand
     {
         public override ushort MsgID => 7226;
@@ -454,7 +454,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_ADD_AID : AZoneLegionCommand
     {
         public override ushort MsgID => 7227;
@@ -466,7 +466,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_AID_PROGRESS : AZoneLegionCommand
     {
         public override ushort MsgID => 7228;
@@ -478,7 +478,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_AID_REWARD : AZoneLegionCommand
     {
         public override ushort MsgID => 7229;
@@ -490,7 +490,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_WAR_GET_BOX : AZoneLegionCommand
     {
         public override ushort MsgID => 7230;
@@ -506,7 +506,7 @@ namespace ETHotfix
     /// This cup team list command sits in the legion ID block, 7234, and uses the legion base class
     /// like the other edit commands.
     /// </summary>
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_ZONELEGIONCUP_SET_TEAM_LIST : AZoneLegionCommand
     {
         public override ushort MsgID => 7234;
@@ -518,7 +518,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_REDPACKET_SEND : AZoneLegionCommand
     {
         public override ushort MsgID => 7235;
@@ -530,7 +530,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_REDPACKET_GET : AZoneLegionCommand
     {
         public override ushort MsgID => 7236;
@@ -542,7 +542,7 @@ namespace ETHotfix
         }
     }
 
-    [MessageHandler(AppType.CrossServer)]
+    [MessageHandler(AppType.GameServer)]
     public class CMD_G2G_LEGION_DAILYSHOP_BARGAIN : AZoneLegionCommand
     {
         public override ushort MsgID => 7237;
