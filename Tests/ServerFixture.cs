@@ -281,7 +281,12 @@ namespace Tests
 		/// <summary>
 		/// The server logged no error since this client logged in.
 		/// </summary>
-		public void AssertNoError() => Assert.DoesNotContain(" ERROR ", this.NewLog());
+		public void AssertNoError()
+		{
+			string log = this.NewLog();
+			int at = log.IndexOf(" ERROR ", StringComparison.Ordinal);
+			Assert.True(at < 0, at < 0 ? null : log.Substring(at, Math.Min(3000, log.Length - at)));
+		}
 
 		public void Dispose() => this.network.Dispose();
 
