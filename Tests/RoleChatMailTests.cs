@@ -18,7 +18,7 @@ namespace Tests
 
 		private const int FriendApply = 3203, FriendAgree = 3205, FriendChat = 3222, FriendChatPush = 1103, FriendLoadChat = 3223;
 
-		private const int Unlock = 1004, RewardBoardAccept = 1651;
+		private const int AccountBind = 1029, Unlock = 1004, RewardBoardAccept = 1651;
 
 		private const int MailRefresh = 2202, MailDelete = 2203, MailAttached = 2205;
 
@@ -28,6 +28,8 @@ namespace Tests
 		{
 			// a chat travels in a command's args and in its push as the typed value the client registers
 			Serializer.Provider.Register(typeof(Chat), (int)Serializer.IBufferFormatterPort.Chat);
+			// the login server's account bindings in the shared server's Redis database
+			Redis.Register("RoleChatMailLogin", new RedisConfig { Type = "RoleChatMailLogin", Host = "127.0.0.1", Port = 6379, DbNo = 13, PoolSize = 1 });
 		}
 
 		public RoleChatMailTests(ServerFixture server)
@@ -124,6 +126,18 @@ namespace Tests
 			Assert.Equal(1, update.QueryData("rboard").QueryData(board).QueryInt("s"));
 			Assert.Equal("RewardBoard_Working", role.Refused(RewardBoardAccept, accept));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ABoundAccountLeadsToTheRoleUnderItsChannel()
+		{
+			using TestClient role = this.server.Login();
+			string account = "b" + role.ActorId % 1000000000;
+
+			role.Command(AccountBind, new DData("account", account));
+			ETTask<DData> bound = Redis.GetConnection("RoleChatMailLogin").LoadDDataAsync(account.FormatAccount(GameChannel.None));
+			TestSetup.RunMainLoop(() => bound.IsCompleted);
+			Assert.Equal(role.ActorId.UID(), bound.GetResult()?.QueryString("100001"));
 		}
 
 		[Fact]
