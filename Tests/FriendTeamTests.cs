@@ -88,6 +88,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AFriendDrawOfOneSpendsAHundredFriendPointsForAUnit()
+		{
+			using TestClient a = this.server.Login();
+			a.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1038, "count", 100) }));
+			Assert.Equal("Data_Error", a.Refused(3220, new DData("num", 2)));
+			DData drawn = a.Command(3220, new DData("num", 1));
+			Assert.Single(drawn.QueryIntList("cards"));
+			DData items = drawn.QueryData("_update").QueryData("items");
+			Assert.True(items.ContainsKey(RadixHelper.UID(1038)) && items.Query(RadixHelper.UID(1038)) == null, items.ToString());
+			Assert.Equal("NotEnough_Item", a.Refused(3220, new DData("num", 1)));
+			a.AssertNoError();
+		}
+
+		[Fact]
 		public void ADeletedFriendMayApplyAgainAndABlackListedRoleMayNot()
 		{
 			using TestClient a = this.server.Login();
