@@ -72,6 +72,39 @@ namespace Tests
 			Assert.True(picked.ContainsKey(RadixHelper.UID(1610)) && picked[RadixHelper.UID(1610)] == null, picked.ToString());
 		}
 
+		[Fact]
+		public void FiveEmblemsComposeSurelyAndALockedOneIsNotDecomposed()
+		{
+			using TestClient role = this.server.Login();
+			DData got = role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1001, "count", 1000), new DData("id", 1450, "count", 6) }));
+			List<long> emblems = got.QueryData("_bonus").Values.Cast<DData>().Where(b => b.QueryInt("ID") == 1450).Select(b => b.QueryLong("IID")).ToList();
+
+			DData composed = role.Command(4232, new DData("iids", emblems.Take(5).ToList())).QueryData("_update");
+			Assert.Equal(900, composed.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(1451, composed.QueryData("emblems").Values.OfType<DData>().Single().QueryInt("ClassId"));
+
+			role.Command(4239, new DData("id", emblems[5]));
+			Assert.Equal("Emblem_Cant_CostLock", role.Refused(4233, new DData("ids", new List<long> { emblems[5] })));
+			role.Command(4239, new DData("id", emblems[5]));
+			Assert.Equal(10, role.Command(4233, new DData("ids", new List<long> { emblems[5] })).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1431)).QueryInt("num"));
+		}
+
+		[Fact]
+		public void AHolyItemRisesToItsCapAndARollbackReturnsEveryLevelsStones()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 500), new DData("id", 1302, "count", 2) }));
+			role.Gm("unit_oper", new DData("type", "unit_holy_item_lv", "iid", Hero(role), "lv", 0));
+
+			role.Command(6192, new DData("UnitId", 12002));
+			Assert.Equal(2, role.Command(6192, new DData("UnitId", 12002)).QueryData("_update").QueryData("holy").QueryData("12002").QueryInt("lv"));
+			Assert.Equal("HolyItem_MaxLevel", role.Refused(6192, new DData("UnitId", 12002)));
+			DData rolledBack = role.Command(6193, new DData("unitId", 12002)).QueryData("_update");
+			Assert.Equal(3, rolledBack.QueryData("items").QueryData(RadixHelper.UID(1302)).QueryInt("num"));
+			Assert.Equal(0, rolledBack.QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("HolyItem_UnLock", role.Refused(6193, new DData("unitId", 12002)));
+		}
+
 		/// <summary>
 		/// The hero a new role has in slot 101 of its first team.
 		/// </summary>
