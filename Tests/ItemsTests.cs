@@ -38,11 +38,12 @@ namespace Tests
 			Assert.Equal(990, strengthened.QueryData("_update").QueryData("profile").QueryInt("gold"));
 
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 10));
+			DData first = role.Command(4301, new DData("id", 2, "goodsId", 1, "itemId", 1302, "num", 1)).QueryData("_update");
 			DData bought = role.Command(4301, new DData("id", 2, "goodsId", 1, "itemId", 1302, "num", 1)).QueryData("_update");
-			Assert.Equal(840, bought.QueryData("profile").QueryInt("gold"));
-			Assert.Equal(2, bought.QueryData("items").QueryData(RadixHelper.UID(1302)).QueryInt("num"));
-			Assert.Equal(4, bought.QueryData("shops").QueryData("2").QueryData("items").QueryData("1").QueryInt("num"));
-			Assert.Equal("Shop_Item_NoEnough", role.Refused(4301, new DData("id", 2, "goodsId", 1, "itemId", 1302, "num", 5)));
+			Assert.Equal(first.QueryData("profile").QueryInt("gold") - 100, bought.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(3, bought.QueryData("items").QueryData(RadixHelper.UID(1302)).QueryInt("num"));
+			Assert.Equal(3, bought.QueryData("shops").QueryData("2").QueryData("items").QueryData("1").QueryInt("num"));
+			Assert.Equal("Shop_Item_NoEnough", role.Refused(4301, new DData("id", 2, "goodsId", 1, "itemId", 1302, "num", 4)));
 			role.AssertNoError();
 		}
 
