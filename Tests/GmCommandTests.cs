@@ -38,18 +38,36 @@ namespace Tests
 			// pushes the new day.
 			int day = role.Entry.QueryData("role").QueryData("daily").QueryInt("day");
 			role.Gm("shift_time", new DData("value", 86400));
-			DData update;
-			do
+			try
 			{
-				update = role.Push(6).QueryData("_update");
+				DData update;
+				do
+				{
+					update = role.Push(6).QueryData("_update");
+				}
+				while (!update.ContainsKey("daily"));
+				Assert.Equal(day + 1, update.QueryData("daily").QueryInt("day"));
+				Assert.Equal(2, update.QueryData("profile").QueryInt("days"));
 			}
-			while (!update.ContainsKey("daily"));
-			Assert.Equal(day + 1, update.QueryData("daily").QueryInt("day"));
-			Assert.Equal(2, update.QueryData("profile").QueryInt("days"));
-
-			// Value 0 puts the clock back, for the tests after this one.
-			role.Gm("shift_time", new DData("value", 0));
+			finally
+			{
+				// Value 0 puts the clock back, for the tests after this one.
+				role.Gm("shift_time", new DData("value", 0));
+			}
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AHerosLevelIsCappedByItsQualityNotByTheCastle()
+		{
+			using TestClient role = this.server.Login();
+			// A unit id given as an item is a new unit.
+			DData units = role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 12301, "count", 1) })).QueryData("_update").QueryData("units");
+			string hero = units.Keys.Single();
+			role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", hero.UID(), "quality", 3));
+			// Level 0 is the highest allowed: orange's 20 (UnitQualityConfig), with the castle still at 1.
+			DData level = role.Gm("unit_oper", new DData("type", "unit_lv", "iid", hero.UID(), "lv", 0));
+			Assert.Equal(20, level.QueryData("_update").QueryData("units").QueryData(hero).QueryInt("lv"));
 		}
 
 		[Fact]
