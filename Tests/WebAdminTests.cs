@@ -53,6 +53,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FakeMoneyForARoleOfThatNameReachesItThroughItsPushHandler()
+		{
+			using TestClient role = this.server.Login();
+			string guid = role.ActorId.UID();
+			string name = "Fake" + guid.Substring(guid.Length - 5);
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SetRoleName", new DData("role", guid, "name", name)).QueryInt("code", -1));
+
+			Assert.Equal(5006, WebAdminClient.Api(this.server, "SendFakeMoney", new DData("role", guid, "name", name + "x", "num", 100)).QueryInt("code", -1));
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SendFakeMoney", new DData("role", guid, "name", name, "num", 100)).QueryInt("code", -1));
+			DData update;
+			do
+			{
+				update = role.Push(6).QueryData("_update");
+			}
+			while (!update.ContainsKey("charge"));
+			Assert.Equal(100, update.QueryData("charge").QueryLong("p2"));
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void TheDistServerListsAnAccountsDistrictAndRoleAndSendsItToTheOpenDistrictsLoginServer()
 		{
 			using TestClient role = this.server.Login();
