@@ -49,7 +49,7 @@ namespace ETHotfix
         {
             ChainTimer timer = ChainTimer.Create("LegionWar");
             // Begin is set at offset 0 and Finish at 604800, and these bracket every day node.
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Year).ConfigSkipLoop(true).AddNode(0, LegionWarState.Begin);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly).ConfigSkipLoop(true).AddNode(0, LegionWarState.Begin);
 
             AppendDayNode(timer, s_Monday, 1);
             AppendDayNode(timer, s_Common, 2);
@@ -69,7 +69,7 @@ namespace ETHotfix
         public static ChainTimer CreateZoneTimer()
         {
             ChainTimer timer = ChainTimer.Create("ZoneLegionWar");
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Year).ConfigSkipLoop(true).AddNode(0, LegionWarState.Begin);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly).ConfigSkipLoop(true).AddNode(0, LegionWarState.Begin);
 
             AppendDayNode(timer, s_Monday, 1);
             AppendDayNode(timer, s_Common, 3);
