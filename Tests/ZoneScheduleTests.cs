@@ -5,8 +5,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The weekly schedules of the zone and the legion war: their nodes span one week from a
-	/// Monday (or Sunday) start, and each period is that week.
+	/// The weekly schedules of the zone, the legion war and the wild roar: their nodes span one
+	/// week from a Monday (or Sunday) start, and each period is that week.
 	/// </summary>
 	public class ZoneScheduleTests
 	{
@@ -20,7 +20,7 @@ namespace Tests
 			ChainTimer[] timers =
 			{
 				ZoneDanConfig.CreateTimer(), ZoneCupConfig.CreateTimer(), ZoneGodConfig.CreateTimer(), ZoneLegionCupConfig.CreateTimer(),
-				LegionWarConfig.CreateTimer(), LegionWarConfig.CreateZoneTimer(),
+				LegionWarConfig.CreateTimer(), LegionWarConfig.CreateZoneTimer(), WildRoarConfig.CreateTimer(), WildRoarConfig.CreateZoneTimer(),
 			};
 			foreach (ChainTimer timer in timers)
 			{

@@ -25,7 +25,7 @@ namespace ETHotfix
         public static ChainTimer CreateTimer()
         {
             var timer = ChainTimer.Create("WildRoar");
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Day).ConfigSkipLoop(true);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly).ConfigSkipLoop(true);
             timer.AddNode(0, WildRoarState.Begin);
             AppendDayNode(timer, s_Common, 1);
             AppendDayNode(timer, s_Common, 2);
@@ -45,7 +45,7 @@ namespace ETHotfix
         public static ChainTimer CreateZoneTimer()
         {
             var timer = ChainTimer.Create("ZoneWildRoar");
-            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Day).ConfigSkipLoop(true);
+            timer.SetTime(StartTime).SetInterval(1, TimeUnitType.Weekly).ConfigSkipLoop(true);
             timer.AddNode(0, WildRoarState.Begin);
 
             AppendDayNode(timer, s_Common, 2);
