@@ -6,7 +6,8 @@ namespace Tests
 	/// <summary>
 	/// A role's units on the shared server: hero 12301 (purple, common force) levels up to its
 	/// quality's cap, raises its quality for hero dust (1239) and goes on levelling; a resonance
-	/// slot unlocks for 100 slot keys (1254).
+	/// slot unlocks for 100 slot keys (1254). Then the rules under them: resonance opens by a
+	/// hero's level, slot cooldowns, rewards taken once, a hero's removal and replacement.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitTests
