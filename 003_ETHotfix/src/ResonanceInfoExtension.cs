@@ -289,7 +289,7 @@ namespace ETHotfix {
 
             var maxId = UnitGrowFactorConfigCategory.Instance.GetMax().Level;
             // The limit is clamped to the highest grow-factor level.
-            self.UnitLimitLevel = Math.Min(maxId, self.UnitLimitLevel);
+            self.UnitLimitLevel = Math.Min(maxId, val);
         }
 
         public static bool TryRefreshResonateUnits(this ResonanceInfo self) {
