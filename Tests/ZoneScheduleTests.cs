@@ -15,6 +15,8 @@ namespace Tests
 		{
 			if (TimerComponent.Instance == null)
 			{
+				// The model's systems awaken the timer component (its Instance), as in the other tests.
+				Game.EventSystem.Add("ETModel", typeof(Session).Assembly);
 				Game.Scene.AddSingleton<TimerComponent>();
 			}
 			ChainTimer[] timers =
