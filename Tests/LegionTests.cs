@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Legions through the client path on the shared test server: one role creates a legion,
+	/// another applies and is agreed, gives to it and quits; the rules of creation, agreement,
+	/// donation and quitting.
+	/// </summary>
+	[Collection("Server")]
+	public class LegionTests
+	{
+		private readonly ServerFixture server;
+
+		static LegionTests()
+		{
+			// a legion's view carries its figure and its members' as the typed values the client registers
+			Serializer.Provider.Register(typeof(LegionFigure), 4);
+			Serializer.Provider.Register(typeof(LegionMemberFigure), 100);
+		}
+
+		public LegionTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		private static string Guid(TestClient role) => RadixHelper.UID(role.ActorId);
+
+		/// <summary>
+		/// The legion functions (64, and 101 for creating one), diamonds and gold.
+		/// </summary>
+		private static void Ready(TestClient role)
+		{
+			role.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64, 101 }));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 100), new DData("id", 1001, "count", 1000) }));
+		}
+
+		/// <summary>
+		/// A legion created by the role; its id.
+		/// </summary>
+		private static string Create(TestClient role)
+		{
+			DData created = role.Command(3501, new DData("name", "L" + role.ActorId % 100000000, "icon", 1));
+			Assert.Equal(0, created.QueryData("_update").QueryData("profile").QueryLong("diamond"));
+			return created.QueryData("_update").QueryData("leg").QueryString("id");
+		}
+
+		/// <summary>
+		/// The applicant applies and the leader agrees with the applicant's profile from the list.
+		/// </summary>
+		private static void Join(TestClient leader, TestClient role, string legion)
+		{
+			role.Command(3504, new DData("dist", 100001, "id", legion));
+			DData applicants = leader.Command(3517);
+			Assert.True(applicants.ContainsKey(Guid(role)));
+			leader.Command(3505, new DData("target", Guid(role), "profile", applicants.QueryData(Guid(role))));
+		}
+
+		[Fact]
+		public void ALegionIsCreatedJoinedGivenToAndLeft()
+		{
+			using TestClient a = this.server.Login();
+			using TestClient b = this.server.Login();
+			Ready(a);
+			Ready(b);
+			string legion = Create(a);
+			Assert.Equal("Legion_NoExist", b.Refused(3504, new DData("dist", 100001, "id", "nope")));
+			Join(a, b, legion);
+
+			a.Command(3513, new DData("text", "hello"));
+			DData donated = b.Command(3519, new DData("id", 1));
+			Assert.Equal(0, donated.QueryData("_update").QueryData("profile").QueryLong("gold"));
+			DData view = a.Command(3527, new DData("id", legion));
+			Assert.Equal(2, view.QueryArray<LegionMemberFigure>("list").Length);
+
+			DData quit = b.Command(3507);
+			Assert.True(string.IsNullOrEmpty(quit.QueryData("_update").QueryData("leg").QueryString("id")));
+			Assert.Equal("Legion_NotJoin", b.Refused(3513, new DData("text", "bye")));
+			a.AssertNoError();
+		}
+	}
+}
