@@ -80,5 +80,46 @@ namespace Tests
 			Assert.Equal("Legion_NotJoin", b.Refused(3513, new DData("text", "bye")));
 			a.AssertNoError();
 		}
+
+
+		[Fact]
+		public void CreationNeedsItsUnlockAndANewNameAndAgreementAnApplicationByAnOfficer()
+		{
+			using TestClient a = this.server.Login();
+			using TestClient b = this.server.Login();
+			using TestClient c = this.server.Login();
+			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
+			b.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 100) }));
+			Assert.Equal("Legion_Create_Vip_Limit", b.Refused(3501, new DData("name", "X" + b.ActorId % 100000000)));
+			Ready(a);
+			Ready(c);
+			string legion = Create(a);
+			Assert.Equal("Name_Repeat", c.Refused(3501, new DData("name", "L" + a.ActorId % 100000000)));
+			Assert.Equal("Legion_Create_Joined", a.Refused(3501, new DData("name", "Y" + a.ActorId % 100000000)));
+			Assert.Equal("Legion_Apply_Expired", a.Refused(3505, new DData("target", Guid(b))));
+			Join(a, b, legion);
+			c.Command(3504, new DData("dist", 100001, "id", legion));
+			Assert.Equal("Legion_Privilege_Limit", b.Refused(3505, new DData("target", Guid(c))));
+			b.Command(3507);
+			Assert.Equal("Legion_Join_Span_Limit", b.Refused(3504, new DData("dist", 100001, "id", legion)));
+		}
+
+		[Fact]
+		public void ADonationIsTakenOnceADayForItsCostAndGivesTheLegionItsExp()
+		{
+			using TestClient a = this.server.Login();
+			Ready(a);
+			string legion = Create(a);
+			Assert.Equal("Data_Error", a.Refused(3519, new DData("id", 2)));
+			a.Command(3519, new DData("id", 1));
+			Assert.Equal(10, a.Command(3527, new DData("id", legion)).Query("legion") is LegionFigure figure ? figure.Exp : -1);
+			a.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1001, "count", 1000) }));
+			Assert.Equal("Data_Error", a.Refused(3519, new DData("id", 1)));
+
+			using TestClient b = this.server.Login();
+			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
+			Join(a, b, legion);
+			Assert.Equal("NotEnough_Item", b.Refused(3519, new DData("id", 1)));
+		}
 	}
 }
