@@ -12,7 +12,7 @@ namespace Tests
 	[Collection("Server")]
 	public class UnitTests
 	{
-		private const int LevelUp = 2001, QualityUp = 2009, ResonateUnlock = 2101, TakeOn = 2102, TakeOff = 2103, ResetTime = 2104;
+		private const int LevelUp = 2001, QualityUp = 2009, ResonateUnlock = 2101, TakeOn = 2102, TakeOff = 2103, ResetTime = 2104, ResonateLevelUp = 2106;
 		private const int Biography = 2025, UnitGet = 2022, AtlasBonus = 2036, MonsterNew = 6153, Dismiss = 2026, Replace = 2038, ReplaceSelect = 2039;
 
 		private readonly ServerFixture server;
@@ -90,6 +90,19 @@ namespace Tests
 			// A day's cooldown is bought off at 10 diamonds an hour.
 			Assert.Equal(300 - 240, role.Command(ResetTime, new DData("slot", 0)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
 			role.Command(TakeOn, takeOn);
+		}
+
+		[Fact]
+		public void TheResonanceLevelRisesForGoldUpToItsLimit()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(LevelUp, new DData("iid", GetHero(role, 0, 0), "lv", 10));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 75));
+
+			Assert.Equal("NotEnough_Gold", role.Refused(ResonateLevelUp, new DData("lv", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1001, "count", 100) }));
+			Assert.Equal(2, role.Command(ResonateLevelUp, new DData("lv", 1)).QueryData("_update").QueryData("resonance").QueryInt("p0"));
+			Assert.Equal("Unit_Resonate_Max_Level", role.Refused(ResonateLevelUp, new DData("lv", 1)));
 		}
 
 		[Fact]
