@@ -13,9 +13,11 @@ namespace ETHotfix
 		public const int MonsterCoin = 2;
 		public const int ShapeExp = 3;
 
-		// The relic currencies' ids are not fixed by any file; they take the next free values.
-		public const int ImperialLy = 4;
-		public const int RelicDictum = 5;
+		// The relic draw checks and spends the relic key (1033), the relic upgrade the relic core
+		// (1034), the items the commands cost; the relic dust's id is fixed by no file and takes
+		// the next free value.
+		public const int ImperialLy = 1034;
+		public const int RelicDictum = 1033;
 		public const int RelicDust = 6;
 	}
 }
