@@ -5,9 +5,11 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The world tree and the shape guide through the client on the shared test server, with the
-	/// shipped rows: world tree level 1 costs 10 of item 1257; the shape guide's first step takes one
-	/// guide point 1278, runs a minute and gives 100 gold.
+	/// The world tree, the shape guide and the zodiac through the client on the shared test server,
+	/// with the shipped rows: world tree level 1 costs 10 of item 1257; the shape guide's first step
+	/// takes one guide point 1278, runs a minute and gives 100 gold; each job has one zodiac star
+	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
+	/// stele two levels of a star stone each.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsTests
@@ -36,7 +38,32 @@ namespace Tests
 			DData finished = role.Command(8891).QueryData("_update").QueryData("profile");
 			Assert.Equal(1, finished.QueryInt("p40"));
 			Assert.Equal(100, finished.QueryInt("gold"));
+
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 6));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1050, "count", 2) }));
+			DData starred = role.Command(1751, new DData("star", 1, "level", 1)).QueryData("_update");
+			Assert.Equal(1, starred.QueryData("items").QueryData(RadixHelper.UID(1050)).QueryInt("num"));
+			Assert.Equal(0, starred.QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Data_Error", role.Refused(1751, new DData("star", 9, "level", 1)));
+			Assert.Equal(1, role.Command(1753).QueryData("_update").QueryData("zodiac").QueryInt("lv"));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AZodiacStarStopsAtItsCapAndItsResetRefundsFreeOnceThenForDiamonds()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 6));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1001, "count", 1000), new DData("id", 1050, "count", 5) }));
+			role.Command(1751, new DData("star", 1, "level", 2));
+			Assert.Equal("Zodiac_MaxLevel", role.Refused(1751, new DData("star", 1, "level", 1)));
+
+			DData refunded = role.Command(1752, new DData("job", "Summoner")).QueryData("_update");
+			Assert.Equal(1000, refunded.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(5, refunded.QueryData("items").QueryData(RadixHelper.UID(1050)).QueryInt("num"));
+			Assert.Equal("Zodiac_UnActive", role.Refused(1752, new DData("job", "Summoner")));
+			role.Command(1751, new DData("star", 1, "level", 1));
+			Assert.Equal("NotEnough_Diamond", role.Refused(1752, new DData("job", "Summoner")));
 		}
 
 		[Fact]
