@@ -14,7 +14,8 @@ namespace ETModel
         /// <summary>Hook battles are kept by battle type, and BattleType.Normal is 1.</summary>
         NORMAL = 1,
         Normal = NORMAL,
-        TeamType_3 = 3,
+        /// <summary>The ladder's team: team 31 (TeamConfig.TeamPVP), which the ladder unlock copies the main team into.</summary>
+        TeamType_3 = PVP,
         Abyss = 4,
         ArmyTeam = 5,
         Attack = 6,

@@ -1,11 +1,11 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Feature unlock ids (Role.IsUnlock). The value is fixed by no file: it is the number the
-	/// member's name carries.
+	/// Feature unlock ids (Role.IsUnlock). Type_33 is the ladder's unlock, the kind whose unlock
+	/// (DoUnlock case 16) makes the ladder team and joins the ladder, which checks this id.
 	/// </summary>
 	public static class FunctionUnlockType
 	{
-		public const int Type_33 = 33;
+		public const int Type_33 = 16;
 	}
 }
