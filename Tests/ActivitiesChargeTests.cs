@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Gift codes and charging through the client path on the shared test server: a gift code the
+	/// operator made, redeemed once; an order built at a store and queried; the voucher path.
+	/// </summary>
+	[Collection("Server")]
+	public class ActivitiesChargeTests
+	{
+		private readonly ServerFixture server;
+
+		public ActivitiesChargeTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		/// <summary>
+		/// A new code of gift 1 (GiftCodeConfig), put into the CenterServer's code list in Redis as
+		/// the load of an operator's code file puts it (the shared server's Redis database 13).
+		/// </summary>
+		private static string NewCode()
+		{
+			string code = Guid.NewGuid().ToString("N").Substring(0, 12);
+			Redis.Register("Global", new RedisConfig { Type = "Global", Host = "127.0.0.1", Port = 6379, DbNo = 13, PoolSize = 4 });
+			ETTask<bool> saved = Redis.GLOBAL.SetHashAsync("gift_code", code, DData.SaveJson(new DData("t", "1")));
+			TestSetup.RunMainLoop(() => saved.IsCompleted);
+			saved.GetResult();
+			return code;
+		}
+
+		private static long Diamond(DData answer) => answer.QueryData("_update").QueryData("profile").QueryLong("diamond");
+
+		[Fact]
+		public void AGiftCodeRedeemsOnceAndAnOrderIsBuiltAndQueried()
+		{
+			using TestClient role = this.server.Login();
+			string code = NewCode();
+			Assert.Equal(100, Diamond(role.Command(1009, new DData("code", code))));
+			Assert.Equal("Code_Other_Used", role.Refused(1009, new DData("code", code)));
+
+			DData order = role.Command(1401, new DData("s", "ys", "p", "diamond_6", "c", "CNY"));
+			Assert.False(string.IsNullOrEmpty(order.QueryString("billNo")));
+			Assert.Equal(600, order.QueryInt("price"));
+			// Unpaid: the store's verification answers no payment, so no paid order waits.
+			Assert.False(role.Command(1403).ContainsKey(order.QueryString("billNo")));
+			Assert.Equal("Charge_BadProduct", role.Refused(1401, new DData("s", "ys", "p", "none", "c", "CNY")));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ARoleTakesAGiftOnceAndOnlyCodesMadeForItCount()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(1009, new DData("code", NewCode()));
+			Assert.Equal("Code_Type_Exchanged", role.Refused(1009, new DData("code", NewCode())));
+			Assert.Equal("Code_Invalid", role.Refused(1009, new DData("code", "nobodymade12")));
+			Assert.Equal("Code_Invalid", role.Refused(1009, new DData("code", "short")));
+		}
+
+		[Fact]
+		public void VouchersPayForAProductOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1003, "count", 6) }));
+			Assert.True(role.Command(1401, new DData("s", "ys", "p", "diamond_6", "c", "CNY")).QueryBoolean("voucher"));
+			Assert.Equal(60, Diamond(role.Command(1402, new DData("p", "diamond_6", "c", "CNY"))));
+			Assert.Equal("NotEnough_Voucher", role.Refused(1402, new DData("p", "diamond_6", "c", "CNY")));
+		}
+	}
+}
