@@ -7,7 +7,7 @@ namespace Tests
 {
 	/// <summary>
 	/// Gift codes and charging through the client path on the shared test server: a gift code the
-	/// operator made, redeemed once; an order built at a store and queried; the voucher path.
+	/// operator made, redeemed once; a login activity's bonus; an order built at a store and queried; the voucher path.
 	/// </summary>
 	[Collection("Server")]
 	public class ActivitiesChargeTests
@@ -36,11 +36,13 @@ namespace Tests
 		private static long Diamond(DData answer) => answer.QueryData("_update").QueryData("profile").QueryLong("diamond");
 
 		[Fact]
-		public void AGiftCodeRedeemsOnceAndAnOrderIsBuiltAndQueried()
+		public void AnActivityBonusAndAGiftCodeAreTakenOnceAndAnOrderIsBuiltAndQueried()
 		{
 			using TestClient role = this.server.Login();
+			Assert.Equal(50, Diamond(role.Command(1502, new DData("id", 1))));
+			Assert.Equal("Activity_AllBonused", role.Refused(1502, new DData("id", 1)));
 			string code = NewCode();
-			Assert.Equal(100, Diamond(role.Command(1009, new DData("code", code))));
+			Assert.Equal(150, Diamond(role.Command(1009, new DData("code", code))));
 			Assert.Equal("Code_Other_Used", role.Refused(1009, new DData("code", code)));
 
 			DData order = role.Command(1401, new DData("s", "ys", "p", "diamond_6", "c", "CNY"));
