@@ -73,5 +73,16 @@ namespace Tests
 			Assert.Equal(60, Diamond(role.Command(1402, new DData("p", "diamond_6", "c", "CNY"))));
 			Assert.Equal("NotEnough_Voucher", role.Refused(1402, new DData("p", "diamond_6", "c", "CNY")));
 		}
+
+		[Fact]
+		public void ATapSignAndADailySignGiveTheirDiamondsOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal(20, Diamond(role.Command(1517, new DData("id", 2))));
+			Assert.Equal("Server_Error", role.Refused(1517, new DData("id", 2)));
+			Assert.Equal("Activity_NoOpen", role.Refused(1517, new DData("id", 1)));
+			Assert.Equal(50, Diamond(role.Command(1505, new DData("no", 1))));
+			Assert.Equal("Activity_NotFinish", role.Refused(1505, new DData("no", 1)));
+		}
 	}
 }
