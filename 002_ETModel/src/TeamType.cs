@@ -18,7 +18,8 @@ namespace ETModel
         Abyss = 4,
         ArmyTeam = 5,
         Attack = 6,
-        Attacker = 7,
+        /// <summary>The attack team of a PVE fight (daily boss, diamond adventure): the main team, which every role has.</summary>
+        Attacker = Main,
         Battle_0 = 8,
         Battle_1 = 9,
         Battle_2 = 10,
