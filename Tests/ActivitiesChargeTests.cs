@@ -68,7 +68,7 @@ namespace Tests
 		public void VouchersPayForAProductOnce()
 		{
 			using TestClient role = this.server.Login();
-			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1003, "count", 6) }));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1010, "count", 6) }));
 			Assert.True(role.Command(1401, new DData("s", "ys", "p", "diamond_6", "c", "CNY")).QueryBoolean("voucher"));
 			Assert.Equal(60, Diamond(role.Command(1402, new DData("p", "diamond_6", "c", "CNY"))));
 			Assert.Equal("NotEnough_Voucher", role.Refused(1402, new DData("p", "diamond_6", "c", "CNY")));

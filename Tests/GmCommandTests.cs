@@ -21,7 +21,10 @@ namespace Tests
 		[Fact]
 		public void ARoleGetsAnItemAndAUnitLevelAndAClockShiftRunsItsDailyReset()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own: a day's shift runs every timed job of the server (on a Sunday
+			// the week's end, after which the shared server's ladder season would be over).
+			using TestServer own = new TestServer(2, 11);
+			using TestClient role = own.Login();
 			DData units = role.Entry.QueryData("role").QueryData("units");
 			string army = units.Keys.First(k => units.QueryData(k).QueryInt("UnitId") == 91011);
 
@@ -51,7 +54,7 @@ namespace Tests
 			}
 			finally
 			{
-				// Value 0 puts the clock back, for the tests after this one.
+				// Value 0 puts the clock back.
 				role.Gm("shift_time", new DData("value", 0));
 			}
 			role.AssertNoError();
