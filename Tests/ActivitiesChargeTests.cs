@@ -75,7 +75,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ATapSignAndADailySignGiveTheirDiamondsOnce()
+		public void ATapSignADailySignAndAnAdGiveTheirDiamondsOnce()
 		{
 			using TestClient role = this.server.Login();
 			Assert.Equal(20, Diamond(role.Command(1517, new DData("id", 2))));
@@ -83,6 +83,8 @@ namespace Tests
 			Assert.Equal("Activity_NoOpen", role.Refused(1517, new DData("id", 1)));
 			Assert.Equal(50, Diamond(role.Command(1505, new DData("no", 1))));
 			Assert.Equal("Activity_NotFinish", role.Refused(1505, new DData("no", 1)));
+			Assert.Equal(60, Diamond(role.Command(1504, new DData("no", 1))));
+			Assert.Equal("Activity_Bonused", role.Refused(1504, new DData("no", 1)));
 		}
 	}
 }
