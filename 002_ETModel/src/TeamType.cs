@@ -14,11 +14,13 @@ namespace ETModel
         /// <summary>Hook battles are kept by battle type, and BattleType.Normal is 1.</summary>
         NORMAL = 1,
         Normal = NORMAL,
-        TeamType_3 = 3,
+        /// <summary>The ladder's team: team 31 (TeamConfig.TeamPVP), which the ladder unlock copies the main team into.</summary>
+        TeamType_3 = PVP,
         Abyss = 4,
         ArmyTeam = 5,
         Attack = 6,
-        Attacker = 7,
+        /// <summary>The attack team of a PVE fight (daily boss, diamond adventure): the main team, which every role has.</summary>
+        Attacker = Main,
         Battle_0 = 8,
         Battle_1 = 9,
         Battle_2 = 10,
