@@ -9,7 +9,8 @@ namespace Tests
 	/// with the shipped rows: world tree level 1 costs 10 of item 1257; the shape guide's first step
 	/// takes one guide point 1278, runs a minute and gives 100 gold; each job has one zodiac star
 	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
-	/// stele two levels of a star stone each.
+	/// stele two levels of a star stone each; title level 1's one task is a day's login (50 gold),
+	/// level 2's two days' login.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsTests
@@ -46,7 +47,22 @@ namespace Tests
 			Assert.Equal(0, starred.QueryData("profile").QueryInt("gold"));
 			Assert.Equal("Data_Error", role.Refused(1751, new DData("star", 9, "level", 1)));
 			Assert.Equal(1, role.Command(1753).QueryData("_update").QueryData("zodiac").QueryInt("lv"));
+
+			role.Command(9071, new DData("id", 1));
+			Assert.Equal(2, role.Command(9070).QueryData("_update").QueryData("fi").QueryInt("tlv"));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ATitleRisesOnlyOnceEveryTaskOfItsLevelIsClaimedAndATaskPaysOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Title_Task_NoFinish", role.Refused(9070));
+			Assert.Equal(50, role.Command(9071, new DData("id", 1)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Activity_Bonused", role.Refused(9071, new DData("id", 1)));
+			role.Command(9070);
+			role.Command(9071, new DData("id", 2));
+			Assert.Equal("Title_Task_NoFinish", role.Refused(9070));
 		}
 
 		[Fact]
