@@ -1141,7 +1141,7 @@ namespace ETHotfix
             }
             DData result = await self.CMD_LADDER_STARTBATTLE(role, args);
             result.Set("seed", joinData.QueryLong("seed"));
-            if (self.IsJoin(actorId))
+            if (!self.IsJoin(actorId))
             {
                 DData robot = SingleComponent<LadderHelper>.Instance.GenerateRobot(role.Player, actorId);
                 result.SetData("opponent", robot);
