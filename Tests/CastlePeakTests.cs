@@ -1,0 +1,44 @@
+using System.Linq;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The castle peak through the client path on the shared test server: a role with the castle
+	/// peak unlocked (98) is matched against the robots above its place in region 1 and loads one;
+	/// a place beyond the region's ten is refused, and so is a match before the unlock.
+	/// </summary>
+	[Collection("Server")]
+	public class CastlePeakTests
+	{
+		private readonly ServerFixture server;
+
+		static CastlePeakTests()
+		{
+			// the match answers with the typed places the client registers
+			Serializer.Provider.Register(typeof(CastlePeakRole), 106);
+		}
+
+		public CastlePeakTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void ARoleIsMatchedWithTheRobotsAboveItsPlaceAndLoadsOne()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("", role.Refused(8000));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 98));
+
+			CastlePeakRole[] roles = ((System.Collections.IEnumerable)role.Command(8000)["roles"]).Cast<CastlePeakRole>().ToArray();
+			Assert.Equal(new[] { 1, 2, 3, 4, 5 }, roles.Select(r => r.Score).OrderBy(s => s));
+			Assert.All(roles, r => Assert.True(r.IsRobot && r.Region == 1));
+
+			Assert.Equal("Data_Error", role.Refused(8001, new DData("actorId", 10011L, "region", 1, "score", 11)));
+			Assert.True(role.Command(8001, new DData("actorId", roles[0].ActorId, "region", 1, "score", roles[0].Score)).QueryLong("seed") != 0);
+			role.AssertNoError();
+		}
+	}
+}
