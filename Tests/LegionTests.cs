@@ -83,7 +83,7 @@ namespace Tests
 
 
 		[Fact]
-		public void CreationNeedsItsUnlockAndANewNameAndAgreementAnApplicationByAnOfficer()
+		public void CreationNeedsItsUnlockAndANewNameAndAgreementAnApplicationByAViceLeader()
 		{
 			using TestClient a = this.server.Login();
 			using TestClient b = this.server.Login();
@@ -100,6 +100,9 @@ namespace Tests
 			Join(a, b, legion);
 			c.Command(3504, new DData("dist", 100001, "id", legion));
 			Assert.Equal("Legion_Privilege_Limit", b.Refused(3505, new DData("target", Guid(c))));
+			a.Command(3510, new DData("target", Guid(b), "post", 40));
+			b.Command(3505, new DData("target", Guid(c), "profile", b.Command(3517).QueryData(Guid(c))));
+			Assert.Equal("Legion_Privilege_Limit", b.Refused(3509, new DData("name", "Z" + b.ActorId % 100000000)));
 			b.Command(3507);
 			Assert.Equal("Legion_Join_Span_Limit", b.Refused(3504, new DData("dist", 100001, "id", legion)));
 		}

@@ -1,17 +1,18 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Legion operations checked against a member post.
+	/// Legion operations checked against a member post: each is the id of its privilege in
+	/// LegionPrivilege, whose table of least posts IsPermit indexes with it.
 	/// </summary>
 	public enum LegionOpCol
 	{
-		Setting = 1,
-		AgreeJoin = 2,
-		LegionCup = 3,
-		ModifyName = 4,
-		SetIcon = 5,
-		Kickout = 6,
-		SetPost = 7,
-		SetNotice = 8,
+		Setting = LegionPrivilege.JoinSettings,
+		AgreeJoin = LegionPrivilege.JoinAgree,
+		LegionCup = LegionPrivilege.CupTeam,
+		ModifyName = LegionPrivilege.Rename,
+		SetIcon = LegionPrivilege.SetIcon,
+		Kickout = LegionPrivilege.Kickout,
+		SetPost = LegionPrivilege.Appoint,
+		SetNotice = LegionPrivilege.Notice,
 	}
 }
