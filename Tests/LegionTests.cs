@@ -124,5 +124,30 @@ namespace Tests
 			Join(a, b, legion);
 			Assert.Equal("NotEnough_Item", b.Refused(3519, new DData("id", 1)));
 		}
+
+
+		[Fact]
+		public void AnAidIsHelpedByOthersUpToItsTimesAndRewardsItsOwner()
+		{
+			using TestClient a = this.server.Login();
+			using TestClient b = this.server.Login();
+			Ready(a);
+			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
+			string legion = Create(a);
+			Join(a, b, legion);
+			a.Command(3522, new DData("id", 1));
+			string aid = null;
+			foreach (var one in a.Push(1002).QueryData("aid"))
+			{
+				aid = one.Key;
+			}
+			Assert.Equal("", a.Refused(3522, new DData("id", 1)));
+			Assert.Equal("", a.Refused(3523, new DData("guid", aid)));
+			b.Command(3523, new DData("guid", aid));
+			b.Command(3523, new DData("guid", aid));
+			Assert.Equal("", b.Refused(3523, new DData("guid", aid)));
+			Assert.Equal(100, a.Command(3524, new DData("guid", aid)).QueryData("_bonus").QueryData("g9")?.QueryLong("Num") ?? 0);
+			b.AssertNoError();
+		}
 	}
 }
