@@ -149,5 +149,22 @@ namespace Tests
 			Assert.Equal(100, a.Command(3524, new DData("guid", aid)).QueryData("_bonus").QueryData("g9")?.QueryLong("Num") ?? 0);
 			b.AssertNoError();
 		}
+
+
+		[Fact]
+		public void ARedPacketIsSentForATaskTimeAndTakenOnceByAMember()
+		{
+			using TestClient a = this.server.Login();
+			using TestClient b = this.server.Login();
+			Ready(a);
+			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
+			string legion = Create(a);
+			Join(a, b, legion);
+			Assert.Equal("Data_Error", a.Refused(3531, new DData("id", 1)));
+			a.Gm("legion_oper", new DData("type", "legionred", "num", 1));
+			string packet = a.Command(3531, new DData("id", 1)).QueryString("guid");
+			Assert.Equal(10, b.Command(3532, new DData("guid", packet)).QueryData("_update").QueryData("profile").QueryLong("diamond"));
+			Assert.Equal("Theme_RedPacket_OutTime", b.Refused(3532, new DData("guid", packet)));
+		}
 	}
 }
