@@ -83,7 +83,7 @@ namespace Tests
 
 
 		[Fact]
-		public void CreationNeedsItsUnlockAndANewNameAndAgreementAnApplicationByAnOfficer()
+		public void CreationNeedsItsUnlockAndANewNameAndAgreementAnApplicationByAViceLeader()
 		{
 			using TestClient a = this.server.Login();
 			using TestClient b = this.server.Login();
@@ -100,6 +100,9 @@ namespace Tests
 			Join(a, b, legion);
 			c.Command(3504, new DData("dist", 100001, "id", legion));
 			Assert.Equal("Legion_Privilege_Limit", b.Refused(3505, new DData("target", Guid(c))));
+			a.Command(3510, new DData("target", Guid(b), "post", 40));
+			b.Command(3505, new DData("target", Guid(c), "profile", b.Command(3517).QueryData(Guid(c))));
+			Assert.Equal("Legion_Privilege_Limit", b.Refused(3509, new DData("name", "Z" + b.ActorId % 100000000)));
 			b.Command(3507);
 			Assert.Equal("Legion_Join_Span_Limit", b.Refused(3504, new DData("dist", 100001, "id", legion)));
 		}
@@ -120,6 +123,48 @@ namespace Tests
 			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
 			Join(a, b, legion);
 			Assert.Equal("NotEnough_Item", b.Refused(3519, new DData("id", 1)));
+		}
+
+
+		[Fact]
+		public void AnAidIsHelpedByOthersUpToItsTimesAndRewardsItsOwner()
+		{
+			using TestClient a = this.server.Login();
+			using TestClient b = this.server.Login();
+			Ready(a);
+			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
+			string legion = Create(a);
+			Join(a, b, legion);
+			a.Command(3522, new DData("id", 1));
+			string aid = null;
+			foreach (var one in a.Push(1002).QueryData("aid"))
+			{
+				aid = one.Key;
+			}
+			Assert.Equal("", a.Refused(3522, new DData("id", 1)));
+			Assert.Equal("", a.Refused(3523, new DData("guid", aid)));
+			b.Command(3523, new DData("guid", aid));
+			b.Command(3523, new DData("guid", aid));
+			Assert.Equal("", b.Refused(3523, new DData("guid", aid)));
+			Assert.Equal(100, a.Command(3524, new DData("guid", aid)).QueryData("_bonus").QueryData("g9")?.QueryLong("Num") ?? 0);
+			b.AssertNoError();
+		}
+
+
+		[Fact]
+		public void ARedPacketIsSentForATaskTimeAndTakenOnceByAMember()
+		{
+			using TestClient a = this.server.Login();
+			using TestClient b = this.server.Login();
+			Ready(a);
+			b.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64 }));
+			string legion = Create(a);
+			Join(a, b, legion);
+			Assert.Equal("Data_Error", a.Refused(3531, new DData("id", 1)));
+			a.Gm("legion_oper", new DData("type", "legionred", "num", 1));
+			string packet = a.Command(3531, new DData("id", 1)).QueryString("guid");
+			Assert.Equal(10, b.Command(3532, new DData("guid", packet)).QueryData("_update").QueryData("profile").QueryLong("diamond"));
+			Assert.Equal("Theme_RedPacket_OutTime", b.Refused(3532, new DData("guid", packet)));
 		}
 	}
 }
