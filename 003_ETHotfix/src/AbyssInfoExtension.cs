@@ -131,7 +131,7 @@ namespace ETHotfix
             if (record != null && record.Guid != self.Domain.Guid)
             {
                 long targetActorId = record.Guid.UID();
-                DData team = await Api.Player.GetTeamAsync(targetActorId, TeamType.竞技场);
+                DData team = await Api.Player.GetTeamAsync(targetActorId, TeamType.PVP);
                 if (team != null)
                 {
                     long targetPower = TeamData.GetTempTeamPower(team);
@@ -286,7 +286,7 @@ namespace ETHotfix
                 select[1] = allIds[index];
 
                 int type = 0;
-                TeamEns team = self.Domain.GetTeam(TeamType.竞技场);
+                TeamEns team = self.Domain.GetTeam(TeamType.PVP);
                 UnitEns guard = team?.GetFirstGuard();
                 if (guard != null)
                 {
@@ -363,7 +363,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
             long seed = IdGenerater.GenerateId();
-            player.AddBattle(BattleType.Abyss, seed, TeamType.竞技场);
+            player.AddBattle(BattleType.Abyss, seed, TeamType.PVP);
             return new DData("seed", seed);
         }
 
