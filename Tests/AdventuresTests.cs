@@ -19,7 +19,6 @@ namespace Tests
 		public AdventuresTests(ServerFixture server)
 		{
 			this.server = server;
-			AdventuresClient.EnsureRegistered();
 		}
 
 		[Fact]

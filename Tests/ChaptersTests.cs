@@ -70,7 +70,6 @@ namespace Tests
 		[Fact]
 		public void AJumpedStageIsFoughtOnTheServerToItsEnd()
 		{
-			ChaptersClient.KnowBattleTypes();
 			using TestClient role = this.server.Login();
 			role.Gm("role_oper", new DData("type", "jump_maplevel", "level", 11));
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 6));

@@ -36,6 +36,15 @@ namespace Tests
 			{
 				new OpcodeTypeComponent().Load();
 			}
+			// The value types that answers carry (a fight's result lists its DamageInfo), registered by
+			// their index as the server registers them.
+			foreach (Type type in typeof(ETHotfix.DamageInfo).Assembly.GetTypes())
+			{
+				foreach (JsonBinaryAttribute attribute in type.GetCustomAttributes(typeof(JsonBinaryAttribute), false))
+				{
+					Serializer.Provider.Register(type, attribute.Index);
+				}
+			}
 		}
 
 		public TestServer(int mode, int dbNo)
