@@ -16,9 +16,10 @@ namespace Tests
 
 		static LegionTests()
 		{
-			// a legion's view carries its figure and its members' as the typed values the client registers
+			// a legion's view carries its figure and its members', a fight its damage, as the typed values the client registers
 			Serializer.Provider.Register(typeof(LegionFigure), 4);
 			Serializer.Provider.Register(typeof(LegionMemberFigure), 100);
+			Serializer.Provider.Register(typeof(ETHotfix.DamageInfo), 101);
 		}
 
 		public LegionTests(ServerFixture server)
@@ -59,7 +60,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ALegionIsCreatedJoinedGivenToAndLeft()
+		public void ALegionIsCreatedJoinedGivenToFoughtForAndLeft()
 		{
 			using TestClient a = this.server.Login();
 			using TestClient b = this.server.Login();
@@ -74,6 +75,12 @@ namespace Tests
 			Assert.Equal(0, donated.QueryData("_update").QueryData("profile").QueryLong("gold"));
 			DData view = a.Command(3527, new DData("id", legion));
 			Assert.Equal(2, view.QueryArray<LegionMemberFigure>("list").Length);
+
+			b.Command(3004, new DData("teamType", 116));
+			Assert.Equal("Legion_Boss_Finish", b.Refused(6700, new DData("id", 2)));
+			DData fight = b.Command(6700, new DData("id", 1));
+			Assert.Equal(1000000, fight.QueryLong("hp"));
+			Assert.Equal(1, fight.QueryData("_update").QueryData("leg").QueryInt("p2"));
 
 			DData quit = b.Command(3507);
 			Assert.True(string.IsNullOrEmpty(quit.QueryData("_update").QueryData("leg").QueryString("id")));
