@@ -5,9 +5,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Hero spirits through the client on the shared test server, with the shipped row 1001 (chapter
-	/// 1, two stars, 10 achievement and 5 a star, one swordsman spirit 1200202 a step) and the hero
-	/// spirit unlock (155).
+	/// Hero spirits through the client on the shared test server, with the shipped row 101 (chapter
+	/// 1, two stars, 10 achievement and 5 a star, one swordsman spirit 1200202 a step), chapter 1's
+	/// first skill (row 1001: one star at 10 chapter achievement) and the hero spirit unlock (155).
 	/// </summary>
 	[Collection("Server")]
 	public class HeroSpiritTests
@@ -31,18 +31,18 @@ namespace Tests
 		public void ASpiritIsActivatedAndStarredToItsTopForOneSpiritItemAStep()
 		{
 			using TestClient role = this.server.Login();
-			Assert.Equal("Unlock_Function", role.Refused(9220, new DData("id", 1001)));
+			Assert.Equal("Unlock_Function", role.Refused(9220, new DData("id", 101)));
 			Give(role, 3);
 
-			DData active = role.Command(9220, new DData("id", 1001)).QueryData("_update");
-			Assert.True(active.QueryData("herospirit").QueryData(RadixHelper.UID(1001)).QueryBoolean("a"));
+			DData active = role.Command(9220, new DData("id", 101)).QueryData("_update");
+			Assert.True(active.QueryData("herospirit").QueryData(RadixHelper.UID(101)).QueryBoolean("a"));
 			Assert.Equal(10, active.QueryData("herospiritinfo").QueryInt("p1"));
 			Assert.Equal(2, active.QueryData("items").QueryData(RadixHelper.UID(Spirit)).QueryInt("num"));
-			role.Command(9221, new DData("id", 1001));
-			DData starred = role.Command(9221, new DData("id", 1001)).QueryData("_update");
-			Assert.Equal(2, starred.QueryData("herospirit").QueryData(RadixHelper.UID(1001)).QueryInt("st"));
+			role.Command(9221, new DData("id", 101));
+			DData starred = role.Command(9221, new DData("id", 101)).QueryData("_update");
+			Assert.Equal(2, starred.QueryData("herospirit").QueryData(RadixHelper.UID(101)).QueryInt("st"));
 			Assert.Equal(20, starred.QueryData("herospiritinfo").QueryInt("p1"));
-			Assert.Equal("HeroSpirit_Max_Star", role.Refused(9221, new DData("id", 1001)));
+			Assert.Equal("HeroSpirit_Max_Star", role.Refused(9221, new DData("id", 101)));
 			Assert.Equal("Data_Error", role.Refused(9220, new DData("id", 9999)));
 			role.AssertNoError();
 		}
@@ -52,16 +52,29 @@ namespace Tests
 		{
 			using TestClient role = this.server.Login();
 			Give(role, 1);
-			role.Command(9220, new DData("id", 1001));
-			Assert.Equal("NotEnough_Item", role.Refused(9221, new DData("id", 1001)));
+			role.Command(9220, new DData("id", 101));
+			Assert.Equal("NotEnough_Item", role.Refused(9221, new DData("id", 101)));
 
 			DData switched = role.Command(9230, new DData("plan", 1)).QueryData("_update");
 			Assert.Equal(1, switched.QueryData("items").QueryData(RadixHelper.UID(Spirit)).QueryInt("num"));
-			role.Command(9220, new DData("id", 1001));
+			role.Command(9220, new DData("id", 101));
 
 			DData reset = role.Command(9225, new DData("chapter", 1)).QueryData("_update");
 			Assert.Equal(1, reset.QueryData("items").QueryData(RadixHelper.UID(Spirit)).QueryInt("num"));
 			Assert.Equal("HeroSpirit_Reset_Null", role.Refused(9224, new DData()));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AChapterSkillAwakensOnceTheChapterReachesItsAchievement()
+		{
+			using TestClient role = this.server.Login();
+			Give(role, 1);
+			Assert.Equal("HeroSpirit_Awake_NoEnough", role.Refused(9223, new DData("chapter", 1, "no", 1)));
+			role.Command(9220, new DData("id", 101));
+			DData awoken = role.Command(9223, new DData("chapter", 1, "no", 1)).QueryData("_update");
+			Assert.Equal(1, awoken.QueryData("herospirit").QueryData(RadixHelper.UID(1001)).QueryInt("st"));
+			Assert.Equal("Data_Error", role.Refused(9223, new DData("chapter", 1, "no", 1)));
 			role.AssertNoError();
 		}
 	}
