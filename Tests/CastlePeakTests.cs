@@ -14,12 +14,6 @@ namespace Tests
 	{
 		private readonly ServerFixture server;
 
-		static CastlePeakTests()
-		{
-			// the match answers with the typed places the client registers
-			Serializer.Provider.Register(typeof(CastlePeakRole), 106);
-		}
-
 		public CastlePeakTests(ServerFixture server)
 		{
 			this.server = server;

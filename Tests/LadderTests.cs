@@ -16,15 +16,6 @@ namespace Tests
 	{
 		private readonly ServerFixture server;
 
-		static LadderTests()
-		{
-			// a balanced fight's answer and the board carry their result and members as the typed
-			// values the client registers
-			Serializer.Provider.Register(typeof(RankMember), 2);
-			Serializer.Provider.Register(typeof(ETHotfix.BattleResult), 102);
-			Serializer.Provider.Register(typeof(ETHotfix.BattleRoleInfo), 103);
-		}
-
 		public LadderTests(ServerFixture server)
 		{
 			this.server = server;

@@ -14,14 +14,6 @@ namespace Tests
 	{
 		private readonly ServerFixture server;
 
-		static LegionTests()
-		{
-			// a legion's view carries its figure and its members', a fight its damage, as the typed values the client registers
-			Serializer.Provider.Register(typeof(LegionFigure), 4);
-			Serializer.Provider.Register(typeof(LegionMemberFigure), 100);
-			Serializer.Provider.Register(typeof(ETHotfix.DamageInfo), 101);
-		}
-
 		public LegionTests(ServerFixture server)
 		{
 			this.server = server;

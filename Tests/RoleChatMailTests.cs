@@ -26,8 +26,6 @@ namespace Tests
 
 		static RoleChatMailTests()
 		{
-			// a chat travels in a command's args and in its push as the typed value the client registers
-			Serializer.Provider.Register(typeof(Chat), (int)Serializer.IBufferFormatterPort.Chat);
 			// the login server's account bindings in the shared server's Redis database
 			Redis.Register("RoleChatMailLogin", new RedisConfig { Type = "RoleChatMailLogin", Host = "127.0.0.1", Port = 6379, DbNo = 13, PoolSize = 1 });
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -36,9 +37,10 @@ namespace Tests
 			{
 				new OpcodeTypeComponent().Load();
 			}
-			// The value types that answers carry (a fight's result lists its DamageInfo), registered by
+			// The value types that answers carry (a fight's result lists its DamageInfo, a board its
+			// members), registered by
 			// their index as the server registers them.
-			foreach (Type type in typeof(ETHotfix.DamageInfo).Assembly.GetTypes())
+			foreach (Type type in typeof(ETHotfix.DamageInfo).Assembly.GetTypes().Concat(typeof(Session).Assembly.GetTypes()))
 			{
 				foreach (JsonBinaryAttribute attribute in type.GetCustomAttributes(typeof(JsonBinaryAttribute), false))
 				{
