@@ -68,6 +68,12 @@ namespace Tests
 			}
 			File.WriteAllText(Path.Combine(cluster, "RedisConfig.json"),
 				File.ReadAllText(Path.Combine(repo, "Config", "Cluster", "RedisConfig.json")).Replace("\"dbNo\": 0", $"\"dbNo\": {dbNo}"));
+			// A run starts from an empty database, as a new server's does (an earlier run's shifted
+			// clock left its schedules' times there).
+			using (Process flush = Process.Start("redis-cli", $"-h 127.0.0.1 -p 6379 -n {dbNo} flushdb"))
+			{
+				flush.WaitForExit();
+			}
 			Redis.Register("Dist", new RedisConfig { Type = "Dist", Host = "127.0.0.1", Port = 6379, DbNo = dbNo, PoolSize = 4 });
 			ETTask saved = Redis.SaveDists(new DData("100001", new DData("id", 100001, "d", false, "l", 2000)));
 			TestSetup.RunMainLoop(() => saved.IsCompleted);
