@@ -111,10 +111,6 @@ namespace ETModel
 
         private async ETTask Run()
         {
-            // A player recycled while its actions waited for its lock is disposed, with this
-            // component and its role: the actions are dropped, as a new load brings the role up to date.
-            if (this.IsDisposed)
-                return;
             try
             {
                 try
