@@ -171,7 +171,7 @@ namespace ETHotfix
             if (record != null && record.Guid != self.Domain.Guid)
             {
                 var actorId = RadixHelper.UID(record.Guid);
-                var team = await Api.Player.GetTeamAsync(actorId, TeamType.Player);
+                var team = await Api.Player.GetTeamAsync(actorId, TeamType.Main);
                 if (team != null)
                 {
                     var teamPower = TeamData.GetTempTeamPower(team);
@@ -467,7 +467,7 @@ namespace ETHotfix
                     }
                     var seed = IdGenerater.GenerateId();
                     var battleType = BattleType.GloryJourney;
-                    player.AddBattle(battleType, seed, TeamType.Player);
+                    player.AddBattle(battleType, seed, TeamType.Main);
                     // After a lost battle on this node, the enemy's end-of-battle state is carried
                     // over into the rematch.
                     if (self.ChallengePos == no && self.ChallengeData != null)
@@ -557,7 +557,7 @@ namespace ETHotfix
             var seed = IdGenerater.GenerateId();
             var response = new DData();
             var battleType = BattleType.GloryJourney;
-            player.AddBattle(battleType, seed, TeamType.Player);
+            player.AddBattle(battleType, seed, TeamType.Main);
             if (self.ChallengePos == no && self.ChallengeData != null)
             {
                 var dicFill = new DData();
