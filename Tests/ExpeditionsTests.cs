@@ -76,5 +76,30 @@ namespace Tests
 			bool isWin = result.QueryData("damageCount").QueryBoolean("iswin");
 			Assert.Equal("Battle_NotMatch", role.Refused(8873, new DData("level", 1, "no", 2, "isJump", true, "isWin", !isWin)));
 		}
+
+		/// <summary>
+		/// A glory journey is set up with three enemies in its first column; a swept node pays its
+		/// column's gold and opens the next column; a node out of reach is refused; a reset, paid
+		/// in diamonds after the first, sets the journey up again.
+		/// </summary>
+		[Fact]
+		public void AGloryJourneyIsStartedAdvancedRewardedAndReset()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 132));
+			Assert.Equal(3, role.Command(8858).QueryData("_update").QueryData("gjnode").Count);
+			Assert.Equal("Data_Error", role.Refused(8851, new DData("no", 5)));
+
+			DData swept = role.Command(8851, new DData("no", 1, "isSweep", true)).QueryData("_update");
+			Assert.Equal(10, swept.QueryData("profile").QueryInt("gold"));
+			Assert.True(swept.QueryData("gjnode").ContainsKey("4"));
+
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 500) }));
+			DData reset = role.Command(8853).QueryData("_update");
+			Assert.Equal(0, reset.QueryData("profile").QueryInt("diamond"));
+			Assert.NotNull(reset.QueryData("gjnode").QueryData("1"));
+			role.AssertNoError();
+		}
 	}
 }
