@@ -69,7 +69,6 @@ namespace Tests
 		[Fact]
 		public void AJumpedAbyssLevelIsBalancedAsTheServerFoughtIt()
 		{
-			ChaptersClient.KnowBattleTypes();
 			using TestClient role = AbyssRole(this.server);
 			long seed = role.Command(8871, new DData("level", 1, "no", 2)).QueryLong("seed");
 			DData result = role.Command(8872, new DData("no", 2, "seed", seed)).QueryData("resultDb");
