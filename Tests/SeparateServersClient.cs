@@ -58,7 +58,7 @@ namespace Tests
 			string cluster = Path.Combine(this.root, "Config.local", "Cluster");
 			Directory.CreateDirectory(cluster);
 			string[] rows = Directory.GetFiles(Path.Combine(repo, "Config", "Cluster"), "*ServerConfig.json");
-			this.Offset = FreeOffset(rows);
+			this.Offset = TestServer.FreeOffset(rows);
 			foreach (string file in rows)
 			{
 				File.WriteAllText(Path.Combine(cluster, Path.GetFileName(file)), Regex.Replace(File.ReadAllText(file), Port, m => (int.Parse(m.Value) + this.Offset).ToString()));
@@ -144,41 +144,6 @@ namespace Tests
 				while (DateTime.UtcNow < deadline && !this.Log(role).Contains("服务器初始化完毕"))
 				{
 					Thread.Sleep(200);
-				}
-			}
-		}
-
-		/// <summary>
-		/// An offset that moves every port of the shipped server rows, and the telnet port above
-		/// each outer port, onto free ports below the range handed out for outgoing connections.
-		/// </summary>
-		private static int FreeOffset(string[] rows)
-		{
-			var ports = new List<int>();
-			foreach (string file in rows)
-			{
-				foreach (Match match in Regex.Matches(File.ReadAllText(file), Port))
-				{
-					ports.Add(int.Parse(match.Value));
-					ports.Add(int.Parse(match.Value) + 1);
-				}
-			}
-			Random random = new Random();
-			while (true)
-			{
-				int offset = random.Next(5000, 11000);
-				try
-				{
-					foreach (int port in ports.Distinct())
-					{
-						TcpListener listener = new TcpListener(IPAddress.Any, port + offset);
-						listener.Start();
-						listener.Stop();
-					}
-					return offset;
-				}
-				catch (SocketException)
-				{
 				}
 			}
 		}

@@ -61,7 +61,7 @@ namespace Tests
 			Directory.CreateSymbolicLink(Path.Combine(this.root, "Config"), Path.Combine(repo, "Config"));
 			string cluster = Path.Combine(this.root, "Config.local", "Cluster");
 			Directory.CreateDirectory(cluster);
-			this.Offset = FreeOffset(repo);
+			this.Offset = FreeOffset(Directory.GetFiles(Path.Combine(repo, "Config", "Cluster"), "*ServerConfig.json"));
 			foreach (string file in Directory.GetFiles(Path.Combine(repo, "Config", "Cluster"), "*ServerConfig.json"))
 			{
 				File.WriteAllText(Path.Combine(cluster, Path.GetFileName(file)), Regex.Replace(File.ReadAllText(file), Port, m => (int.Parse(m.Value) + this.Offset).ToString()));
@@ -125,18 +125,18 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// An offset that moves every port of the shipped server rows (and the telnet port, one
-		/// above the game server's outer port) onto free ports, below the range the system hands out
-		/// for outgoing connections.
+		/// An offset that moves every port of the shipped server rows, and the telnet port above
+		/// each outer port, onto free ports below the range handed out for outgoing connections.
 		/// </summary>
-		private static int FreeOffset(string repo)
+		internal static int FreeOffset(string[] rows)
 		{
-			var ports = new List<int> { 20092 };
-			foreach (string file in Directory.GetFiles(Path.Combine(repo, "Config", "Cluster"), "*ServerConfig.json"))
+			var ports = new List<int>();
+			foreach (string file in rows)
 			{
 				foreach (Match match in Regex.Matches(File.ReadAllText(file), Port))
 				{
 					ports.Add(int.Parse(match.Value));
+					ports.Add(int.Parse(match.Value) + 1);
 				}
 			}
 			Random random = new Random();
@@ -145,7 +145,7 @@ namespace Tests
 				int offset = random.Next(5000, 11000);
 				try
 				{
-					foreach (int port in ports)
+					foreach (int port in ports.Distinct())
 					{
 						TcpListener listener = new TcpListener(IPAddress.Any, port + offset);
 						listener.Start();
