@@ -10,7 +10,8 @@ namespace Tests
 	/// takes one guide point 1278, runs a minute and gives 100 gold; each job has one zodiac star
 	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
 	/// stele two levels of a star stone each; title level 1's one task is a day's login (50 gold),
-	/// level 2's two days' login.
+	/// level 2's two days' login; the throne 3001 (quality Blue) is composed of 10 pieces 30011 and
+	/// its one level costs a throne stone 1085 and 100 gold.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsTests
@@ -50,7 +51,26 @@ namespace Tests
 
 			role.Command(9071, new DData("id", 1));
 			Assert.Equal(2, role.Command(9070).QueryData("_update").QueryData("fi").QueryInt("tlv"));
+
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30011, "count", 10), new DData("id", 1085, "count", 1), new DData("id", 1001, "count", 100) }));
+			Assert.NotNull(role.Command(1746, new DData("throne", 3001)).QueryData("_update").QueryData("throne").QueryData("3001"));
+			Assert.Equal("Throne_Unlocked", role.Refused(1746, new DData("throne", 3001)));
+			Assert.Equal(2, role.Command(1741, new DData("throne", 3001)).QueryData("_update").QueryData("throne").QueryData("3001").QueryInt("lv"));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AThroneIsComposedOnlyOfItsPiecesAndRisesOnlyForItsStoneToItsCap()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30011, "count", 9), new DData("id", 1001, "count", 100) }));
+			Assert.Equal("Throne_Chip_NoEnough", role.Refused(1746, new DData("throne", 3001)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30011, "count", 1) }));
+			role.Command(1746, new DData("throne", 3001));
+			Assert.Equal("Throne_UpgradeItem_Deficiency", role.Refused(1741, new DData("throne", 3001)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1085, "count", 1) }));
+			role.Command(1741, new DData("throne", 3001));
+			Assert.Equal("Throne_MaxLevel", role.Refused(1741, new DData("throne", 3001)));
 		}
 
 		[Fact]

@@ -158,11 +158,12 @@ namespace ETHotfix
 		Myth4 = 64,
 		Myth5 = 65,
 		// Pink to UpRedCan are not fixed by any file: they take the next free numbers below Max
-		// (Max separates qualities from card ids). None of them but Anchor and InfernalGold is in
-		// CollectionUtil.Qualities, so the ranking checks (IsQualityGreaterOrEqual and the like)
-		// throw for them. Anchor and InfernalGold, from which a removed unit returns its holy items
-		// and awakening, are ranked against every removed hero's quality: they take Gold.
-		Pink = 7,
+		// (Max separates qualities from card ids). None of them but Pink, Anchor and InfernalGold
+		// is in CollectionUtil.Qualities, so the ranking checks (IsQualityGreaterOrEqual and the
+		// like) throw for them. Anchor and InfernalGold, from which a removed unit returns its holy
+		// items and awakening, are ranked against every removed hero's quality: they take Gold.
+		// Pink, against which every throne gained is ranked, takes the top tier, Myth.
+		Pink = Myth,
 		Azure = 8,
 		Anchor = Gold,
 		InfernalGold = Gold,
