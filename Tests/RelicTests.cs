@@ -7,7 +7,7 @@ namespace Tests
 	/// The relic commands through the client on the shared test server, with the shipped rows: one
 	/// relic, the box 50003 (guard 100, level 0 and 1, the level costing 10 relic cores 1034), whose
 	/// use spends one of its 10 energy for one gold; a draw spends one relic key 1033 and the first
-	/// draw ever gives the box item 6634.
+	/// draw ever gives the box item 6634; the draw tally pays 100 gold at 10 draws.
 	/// </summary>
 	[Collection("Server")]
 	public class RelicTests
@@ -58,6 +58,18 @@ namespace Tests
 
 			role.Gm("relic_oper", new DData("type", "addreliccore", "num", 9));
 			Assert.Equal("NotEnough_Item", role.Refused(1773, new DData("id", 50003)));
+		}
+
+		[Fact]
+		public void TheDrawTallyPaysAtItsCountOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("relic_oper", new DData("type", "addrelickey", "num", 10));
+			role.Command(1771, new DData("times", 9));
+			Assert.Null(role.Command(1776).QueryData("_bonus"));
+			role.Command(1771, new DData("times", 1));
+			Assert.Equal(100, role.Command(1776).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryInt("Num"));
+			Assert.Null(role.Command(1776).QueryData("_bonus"));
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ namespace Tests
 	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
 	/// stele two levels of a star stone each; title level 1's one task is a day's login (50 gold),
 	/// level 2's two days' login; the throne 3001 (quality Blue) is composed of 10 pieces 30011 and
-	/// its one level costs a throne stone 1085 and 100 gold.
+	/// its one level costs a throne stone 1085 and 100 gold, which a rebirth (500 diamonds) returns.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsTests
@@ -71,6 +71,13 @@ namespace Tests
 			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1085, "count", 1) }));
 			role.Command(1741, new DData("throne", 3001));
 			Assert.Equal("Throne_MaxLevel", role.Refused(1741, new DData("throne", 3001)));
+
+			Assert.Equal("NotEnough_Diamond", role.Refused(1747, new DData("throne", 3001)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 500) }));
+			DData reborn = role.Command(1747, new DData("throne", 3001)).QueryData("_update");
+			Assert.Equal(1, reborn.QueryData("throne").QueryData("3001").QueryInt("lv"));
+			Assert.Equal(1, reborn.QueryData("items").QueryData(RadixHelper.UID(1085)).QueryInt("num"));
+			Assert.Equal("Throne_Min_Level", role.Refused(1747, new DData("throne", 3001)));
 		}
 
 		[Fact]
