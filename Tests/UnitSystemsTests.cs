@@ -11,7 +11,7 @@ namespace Tests
 	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
 	/// stele two levels of a star stone each; title level 1's one task is a day's login (50 gold),
 	/// level 2's two days' login; the throne 3001 (quality Blue) is composed of 10 pieces 30011 and
-	/// its one level costs a throne stone 1085 and 100 gold, which a rebirth (500 diamonds) returns; the engine's level 1 costs 10 pistons 1052.
+	/// its one level costs a throne stone 1085 and 100 gold, which a rebirth (500 diamonds) returns; the engine's level 1 costs 10 pistons 1052 and pays 50 crystals 1013 once.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsTests
@@ -60,6 +60,8 @@ namespace Tests
 			Assert.Equal("NotEnough_Material", role.Refused(6800));
 			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1052, "count", 10) }));
 			Assert.Equal(1, role.Command(6800).QueryData("_update").QueryData("profile").QueryInt("p15"));
+			Assert.Equal(50, role.Command(6801, new DData("lv", 1)).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1013)).QueryInt("num"));
+			Assert.Equal("Data_Error", role.Refused(6801, new DData("lv", 1)));
 			role.AssertNoError();
 		}
 
