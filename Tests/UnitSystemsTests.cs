@@ -10,7 +10,8 @@ namespace Tests
 	/// takes one guide point 1278, runs a minute and gives 100 gold; each job has one zodiac star
 	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
 	/// stele two levels of a star stone each; title level 1's one task is a day's login (50 gold),
-	/// level 2's two days' login.
+	/// level 2's two days' login; the throne 3001 (quality Blue) is composed of 10 pieces 30011 and
+	/// its one level costs a throne stone 1085 and 100 gold, which a rebirth (500 diamonds) returns; the engine's level 1 costs 10 pistons 1052 and pays 50 crystals 1013 once.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsTests
@@ -50,7 +51,39 @@ namespace Tests
 
 			role.Command(9071, new DData("id", 1));
 			Assert.Equal(2, role.Command(9070).QueryData("_update").QueryData("fi").QueryInt("tlv"));
+
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30011, "count", 10), new DData("id", 1085, "count", 1), new DData("id", 1001, "count", 100) }));
+			Assert.NotNull(role.Command(1746, new DData("throne", 3001)).QueryData("_update").QueryData("throne").QueryData("3001"));
+			Assert.Equal("Throne_Unlocked", role.Refused(1746, new DData("throne", 3001)));
+			Assert.Equal(2, role.Command(1741, new DData("throne", 3001)).QueryData("_update").QueryData("throne").QueryData("3001").QueryInt("lv"));
+
+			Assert.Equal("NotEnough_Material", role.Refused(6800));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1052, "count", 10) }));
+			Assert.Equal(1, role.Command(6800).QueryData("_update").QueryData("profile").QueryInt("p15"));
+			Assert.Equal(50, role.Command(6801, new DData("lv", 1)).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1013)).QueryInt("num"));
+			Assert.Equal("Data_Error", role.Refused(6801, new DData("lv", 1)));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AThroneIsComposedOnlyOfItsPiecesAndRisesOnlyForItsStoneToItsCap()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30011, "count", 9), new DData("id", 1001, "count", 100) }));
+			Assert.Equal("Throne_Chip_NoEnough", role.Refused(1746, new DData("throne", 3001)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30011, "count", 1) }));
+			role.Command(1746, new DData("throne", 3001));
+			Assert.Equal("Throne_UpgradeItem_Deficiency", role.Refused(1741, new DData("throne", 3001)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1085, "count", 1) }));
+			role.Command(1741, new DData("throne", 3001));
+			Assert.Equal("Throne_MaxLevel", role.Refused(1741, new DData("throne", 3001)));
+
+			Assert.Equal("NotEnough_Diamond", role.Refused(1747, new DData("throne", 3001)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 500) }));
+			DData reborn = role.Command(1747, new DData("throne", 3001)).QueryData("_update");
+			Assert.Equal(1, reborn.QueryData("throne").QueryData("3001").QueryInt("lv"));
+			Assert.Equal(1, reborn.QueryData("items").QueryData(RadixHelper.UID(1085)).QueryInt("num"));
+			Assert.Equal("Throne_Min_Level", role.Refused(1747, new DData("throne", 3001)));
 		}
 
 		[Fact]
