@@ -62,10 +62,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A jumped stage (chapter 3) is fought on the server: the goblin walks in and the two sides
-		/// fight, so the battle ends before its 180 s (900 frames) run out. Every unit of a chapter
-		/// fight must join the fight component and a level's enemy must be targetable, or nobody
-		/// finds a target and the clock runs out.
+		/// A jumped stage (chapter 3) is fought on the server: the goblin walks in and our guard
+		/// (the swordsman, ranged from the castle) cuts it down, so the stage is won (state 4) long
+		/// before its 180 s (900 frames) run out. A ground enemy stands on no castle floor (0) and
+		/// must still be a target, and a stage of plain monsters is the kind (Attack) that killing
+		/// every enemy wins.
 		/// </summary>
 		[Fact]
 		public void AJumpedStageIsFoughtOnTheServerToItsEnd()
@@ -77,7 +78,8 @@ namespace Tests
 
 			DData result = role.Command(5002, new DData("level", 1, "seed", seed)).QueryData("resultDb");
 			Assert.InRange(result.QueryInt("frame"), 1, 899);
-			Assert.True(result.QueryInt("state") >= 3, result.ToString());
+			Assert.Equal(4, result.QueryInt("state"));
+			Assert.Equal(1, result.QueryInt("enemyDieNum"));
 		}
 	}
 }

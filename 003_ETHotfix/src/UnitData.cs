@@ -621,11 +621,11 @@ namespace ETHotfix
             return site == SkillSite.All || (int)site == Site;
         }
 
-        /// <summary>A floor AI list, when there is one, names the floors this unit attacks.</summary>
+        /// <summary>A floor AI list, when there is one, names the castle floors this unit attacks; a unit on no floor (0, the field) is always matched.</summary>
         public bool MatchFloor(int floor)
         {
             int[] floors = FloorAI;
-            return floors == null || floors.Length == 0 || Array.IndexOf(floors, floor) >= 0;
+            return floor <= 0 || floors == null || floors.Length == 0 || Array.IndexOf(floors, floor) >= 0;
         }
 
         #endregion
