@@ -80,6 +80,7 @@ namespace Tests
 			Assert.Equal("Legion_Boss_Finish", b.Refused(6700, new DData("id", 2)));
 			DData fight = b.Command(6700, new DData("id", 1));
 			Assert.Equal(1000000, fight.QueryLong("hp"));
+			Assert.True(fight.QueryData("_update").QueryData("leg").QueryLong("lbd") > 0, "the boss fight dealt no damage");
 			Assert.Equal(1, fight.QueryData("_update").QueryData("leg").QueryInt("p2"));
 
 			DData quit = b.Command(3507);
