@@ -15,31 +15,6 @@ namespace Tests
 	[Collection("MainLoop")]
 	public class ClientLoginTests
 	{
-		/// <summary>
-		/// Keeps the server's pushes by message id; joins split messages, as the message
-		/// dispatcher would.
-		/// </summary>
-		private class ClientDispatcher: IMessageDispatcher
-		{
-			public readonly Dictionary<int, DData> Pushes = new Dictionary<int, DData>();
-
-			public void Dispatch(Session session, ushort opcode, object message)
-			{
-				switch (message)
-				{
-					case G2C_CommonM push:
-						this.Pushes[push.MsgId] = DData.FromProtoBytes(push.Data);
-						break;
-					case RPC_MultiPacketHead _:
-						new RPC_MultiPacketHeadHandler().Handle(session, message);
-						break;
-					case RPC_MultiPacketBody _:
-						new RPC_MultiPacketBodyHandler().Handle(session, message);
-						break;
-				}
-			}
-		}
-
 		[Fact]
 		public void AClientLogsInThroughTheLoginServerAndGetsItsRoleAndARoleCommandAnswered()
 		{
@@ -50,7 +25,7 @@ namespace Tests
 			{
 				client.Awake(NetworkProtocol.TCP, 2);
 				client.MessagePacker = new ProtobufPacker();
-				ClientDispatcher pushes = new ClientDispatcher();
+				TestClient.Dispatcher pushes = new TestClient.Dispatcher();
 				client.MessageDispatcher = pushes;
 				client.MultiPacketHandler = new ProtobufMultiPacket();
 

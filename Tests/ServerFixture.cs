@@ -191,7 +191,7 @@ namespace Tests
 		/// <summary>
 		/// Keeps the server's pushes by message id; joins split messages, as the message dispatcher would.
 		/// </summary>
-		private class Dispatcher: IMessageDispatcher
+		internal class Dispatcher: IMessageDispatcher
 		{
 			public readonly Dictionary<int, DData> Pushes = new Dictionary<int, DData>();
 

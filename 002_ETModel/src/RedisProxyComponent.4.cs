@@ -850,10 +850,8 @@ namespace ETModel
         /// </summary>
         public async ETTask SafeUpdateDDataAsync(string hashId, DData dirtyFields)
         {
-            List<string> removes = new List<string>();
-            foreach (var kv in dirtyFields) if (kv.Value == null) removes.Add(kv.Key);
-            foreach (string key in removes) dirtyFields.Remove(key);
-            if (removes.Count > 0) await this.SafeRemoveMultiHashAsync(hashId, removes);
+            List<string> removed = TakeRemovedFields(dirtyFields);
+            if (removed != null) await this.SafeRemoveMultiHashAsync(hashId, removed);
             if (dirtyFields.Count > 0) await this.SafeSetMultiHashAsync(hashId, dirtyFields.ToRedisHash());
         }
         

@@ -78,9 +78,23 @@ namespace ETModel
 
         public async ETTask UpdateDDataAsync(string hashId, DData dirtyFields)
         {
+            List<string> removed = TakeRemovedFields(dirtyFields);
+            if (removed != null)
+                await RemoveMultiHashAsync(hashId, removed);
+            // A set with no fields is skipped, so an update that only deletes sends a single
+            // request.
+            if (dirtyFields.Count > 0)
+                await SetMultiHashAsync(hashId, dirtyFields.ToRedisHash());
+        }
+
+        /// <summary>
+        /// Fields set to null mean delete: they are gathered first and then taken out of
+        /// dirtyFields in place (removing while enumerating would throw), so the caller's object is
+        /// changed and only the remaining non-null fields are written. Null when none is removed.
+        /// </summary>
+        private static List<string> TakeRemovedFields(DData dirtyFields)
+        {
             List<string> removed = null;
-            // Fields set to null mean delete: they are gathered first and deleted after the loop,
-            // because removing from dirtyFields while enumerating it would throw.
             foreach (var _kv in dirtyFields)
             {
                 if (_kv.Value == null)
@@ -91,17 +105,10 @@ namespace ETModel
             }
             if (removed != null)
             {
-                // Deleted fields are taken out of dirtyFields in place, so the caller's object is
-                // changed. Only the remaining non-null fields are then written with one
-                // multi-field set.
                 foreach (var key in removed)
                     dirtyFields.Remove(key);
-                await RemoveMultiHashAsync(hashId, removed);
             }
-            // A set with no fields is skipped, so an update that only deletes sends a single
-            // request.
-            if (dirtyFields.Count > 0)
-                await SetMultiHashAsync(hashId, dirtyFields.ToRedisHash());
+            return removed;
         }
 
         public async ETTask UpdateDDataAsync(string[] hashIds, DData[] dirtyFields)

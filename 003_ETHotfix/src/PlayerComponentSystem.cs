@@ -56,13 +56,10 @@ namespace ETHotfix
             Player.BeginActionProxy = OnBeginAction;
             Player.EndActionProxy = OnEndAction;
             self.PushHandlers.Clear();
-            foreach (Type type in Game.EventSystem.Get("ETHotfix").GetTypes())
+            foreach (Type type in Game.EventSystem.GetSubclass(typeof(IPushHandler)))
             {
-                if (!type.IsAbstract && typeof(IPushHandler).IsAssignableFrom(type))
-                {
-                    IPushHandler handler = (IPushHandler)Activator.CreateInstance(type);
-                    self.PushHandlers[handler.Name] = handler;
-                }
+                IPushHandler handler = (IPushHandler)Activator.CreateInstance(type);
+                self.PushHandlers[handler.Name] = handler;
             }
         }
 
