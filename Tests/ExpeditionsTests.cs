@@ -49,7 +49,8 @@ namespace Tests
 					role.Command(8870);
 				}
 			}
-			Assert.Equal(new List<int> { 1 }, role.Command(8874).QueryData("_update").QueryData("abyss").QueryIntList("p13"));
+			// One box opened, of a type (0 or 1) drawn at random.
+			Assert.InRange(Assert.Single(role.Command(8874).QueryData("_update").QueryData("abyss").QueryIntList("p13")), 0, 1);
 			Assert.Equal("Data_Error", role.Refused(8874));
 			Assert.Equal(100, role.Command(8880).QueryData("_update").QueryData("profile").QueryInt("gold"));
 			if (spells != null)
