@@ -7,7 +7,7 @@ namespace Tests
 	/// The dice map and fishing through the client on the shared test server, with the shipped
 	/// rows: the dice board (unlock 119, 20 dice) is a ring of 8 nodes, start 1, a shop on 2, a box
 	/// on 5 and exp nodes else, and a role's first two rolls go 2 nodes each; fishing farm 1 holds
-	/// fish 27001, bought with 1 bait (1282) and sold for fish coin (1280). The default and theme
+	/// fish 27001, caught with 1 bait (1282) and sold for fish coin (1280). The default and theme
 	/// play services are configured (Cluster/PlayServiceConfig), so their commands reach them.
 	/// </summary>
 	[Collection("Server")]
@@ -53,7 +53,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ABoxLandedOnHoldsTheNextRollUntilItIsOpenedAndTheBoardRisesWithItsExp()
+		public void ABoxLandedOnHoldsTheNextRollUntilOpenedAndTheBoardItsEventsAndAchievementsRise()
 		{
 			using TestClient role = this.server.Login();
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 119));
@@ -64,6 +64,15 @@ namespace Tests
 			Assert.Equal(27004, opened.QueryInt("id"));
 			Assert.Equal("DiceMap_Event_IsDone", role.Refused(8401));
 			role.Command(8400);
+			Assert.Equal(100, role.Command(8407).QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.False(role.Command(8407).ContainsKey("_bonus"));
+
+			// The guard site (event 18) rises a level with one stop card; its level 3 has no row.
+			Assert.Equal("DiceMap_Node_Error", role.Refused(8402, new DData("id", 2)));
+			Assert.Equal("DiceMap_Event_Stop_NotEnough", role.Refused(8402, new DData("id", 18)));
+			role.Gm("dice_oper", new DData("type", "eventstop", "num", 1, "id", 18));
+			Assert.Equal(2, role.Command(8402, new DData("id", 18)).QueryData("_update").QueryData("dice").QueryData("p5").QueryInt("18"));
+			Assert.Equal("DiceMap_Event_Upgrade_Error", role.Refused(8402, new DData("id", 18)));
 
 			// Level 2 asks 100 exp; four steps gave 4 and more.
 			Assert.Equal("Data_Error", role.Refused(8404));
