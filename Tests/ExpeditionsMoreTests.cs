@@ -1,0 +1,131 @@
+using System.Linq;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Expeditions, the rest: the holy vault (star rewards, a level passed at nine stars, draws,
+	/// draw level, achievements), the job trial (today's job's levels, the box every five levels)
+	/// and home guard (a hero put up, a fight with its assists, the chapter's progress rewards).
+	/// </summary>
+	[Collection("Server")]
+	public class ExpeditionsMoreTests
+	{
+		private readonly ServerFixture server;
+
+		public ExpeditionsMoreTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		private static DData HolyVaultWin(TestClient role, int level, int stars)
+		{
+			DData args = new DData("p1", stars, "p2", stars, "p3", stars);
+			role.Command(9300, new DData("diff", 1, "lv", level, "p1", stars, "p2", stars, "p3", stars));
+			args.Set("gm", true);
+			args.Set("isWin", true);
+			return role.Command(9301, args).QueryData("_update");
+		}
+
+		/// <summary>
+		/// Each star tier (3, 6, 9) pays once: three stars pay 100 gold, nine more pay 200 and 300 and
+		/// pass the level; the passed level is refused; the draw level then rises once; two free draws
+		/// a day, a third refused; an achievement is bought once with diamonds.
+		/// </summary>
+		[Fact]
+		public void AHolyVaultLevelIsWonByStarsAndItsDrawsAndAchievementPay()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 150));
+			Assert.Equal(100, HolyVaultWin(role, 1, 1).QueryData("profile").QueryInt("gold"));
+			DData passed = HolyVaultWin(role, 1, 3);
+			Assert.Equal(600, passed.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(2, passed.QueryData("holyvault").QueryInt("p2"));
+			Assert.Equal("Data_Error", role.Refused(9300, new DData("diff", 1, "lv", 1, "p1", 1, "p2", 1, "p3", 1)));
+
+			Assert.Equal(2, role.Command(9304).QueryData("_update").QueryData("holyvault").QueryInt("p10"));
+			Assert.Equal("Data_Error", role.Refused(9304));
+			Assert.True(role.Command(9302).QueryData("bonus").Count > 0);
+			role.Command(9302);
+			Assert.Equal("Data_Error", role.Refused(9302));
+
+			Assert.Equal("NotEnough_Item2", role.Refused(9305, new DData("p1", 1, "p2", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 100) }));
+			Assert.Equal(0, role.Command(9305, new DData("p1", 1, "p2", 1)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("Data_Error", role.Refused(9305, new DData("p1", 1, "p2", 1)));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A jumped holy vault level is fought on the server against the level's robot team, and its
+		/// balance takes the server's result.
+		/// </summary>
+		[Fact]
+		public void AJumpedHolyVaultLevelIsFoughtOnTheServer()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 150));
+			DData stars = new DData("p1", 1, "p2", 1, "p3", 1);
+			long seed = role.Command(9300, new DData("diff", 1, "lv", 1, "p1", 1, "p2", 1, "p3", 1)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", role.Refused(9306, new DData("p1", 1, "p2", 1, "p3", 1, "seed", seed + 1)));
+			DData result = role.Command(9306, new DData("p1", 1, "p2", 1, "p3", 1, "seed", seed)).QueryData("resultDb");
+			Assert.NotNull(result.QueryData("damageCount"));
+			stars.Set("isJump", true);
+			Assert.True(role.Command(9301, stars).QueryBoolean("isJump"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Only today's job (of four, by the server's day) fights, its next level only; five won
+		/// levels pay 10 to 50 gold and open the first box (100 gold), once; the second box waits
+		/// for ten.
+		/// </summary>
+		[Fact]
+		public void AJobTrialIsFoughtLevelByLevelAndItsBoxOpensAtFive()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 160));
+			int jt = Enumerable.Range(1, 4).First(t => role.Refused(9650, new DData("jt", t, "lv", 2)) == "Data_Error");
+			Assert.Equal("JobTrial_BattleChange", role.Refused(9650, new DData("jt", jt % 4 + 1, "lv", 1)));
+			int gold = 0;
+			for (int lv = 1; lv <= 5; lv++)
+			{
+				role.Command(9650, new DData("jt", jt, "lv", lv));
+				gold = role.Command(9652, new DData("jt", jt, "lv", lv, "isWin", true, "gm", true)).QueryData("_update").QueryData("profile").QueryInt("gold");
+			}
+			Assert.Equal(150, gold);
+			Assert.Equal(250, role.Command(9653, new DData("jt", jt)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Activity_NotFinish", role.Refused(9653, new DData("jt", jt)));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Home guard's unlock gives its star hero; a fight needs it put up; an assist raises it; a won
+		/// level pays 100 gold and the chapter's three progress rewards (60 diamonds), once; a lost
+		/// fight spends one of the day's five.
+		/// </summary>
+		[Fact]
+		public void AHomeGuardLevelIsFoughtWithAssistsAndRewarded()
+		{
+			using TestClient role = this.server.Login();
+			DData bonus = role.Gm("role_oper", new DData("type", "unlock_system", "id", 117)).QueryData("_bonus");
+			long iid = bonus.Values.Cast<DData>().Single(b => b.QueryInt("ID") == 12301).QueryLong("IID");
+			Assert.Equal("Team_Cant_Empty", role.Refused(8301));
+			Assert.Equal(101, role.Command(8300, new DData("iid", iid)).QueryInt("s"));
+
+			role.Command(8301);
+			role.Command(8302, new DData("i", 0));
+			Assert.Equal("Data_Error", role.Refused(8302, new DData("i", 3)));
+			DData won = role.Command(8303, new DData("isWin", true)).QueryData("_update");
+			Assert.Equal(1, won.QueryData("homeguard").QueryInt("p1"));
+			Assert.Equal(100, won.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(60, role.Command(8305, new DData("c", 1)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Null(role.Command(8305, new DData("c", 1)).QueryData("_update").QueryData("profile"));
+
+			role.Command(8301);
+			Assert.Equal(4, role.Command(8303, new DData("isWin", false)).QueryData("_update").QueryData("homeguard").QueryInt("p3"));
+			role.AssertNoError();
+		}
+	}
+}
