@@ -6,8 +6,9 @@ namespace Tests
 {
 	/// <summary>
 	/// Expeditions, the rest: the holy vault (star rewards, a level passed at nine stars, draws,
-	/// draw level, achievements), the job trial (today's job's levels, the box every five levels)
-	/// and home guard (a hero put up, a fight with its assists, the chapter's progress rewards).
+	/// draw level, achievements), the job trial (today's job's levels, the box every five levels),
+	/// home guard (a hero put up, a fight with its assists, the chapter's progress rewards) and the
+	/// glory journey's task and bought challenge times.
 	/// </summary>
 	[Collection("Server")]
 	public class ExpeditionsMoreTests
@@ -125,6 +126,29 @@ namespace Tests
 
 			role.Command(8301);
 			Assert.Equal(4, role.Command(8303, new DData("isWin", false)).QueryData("_update").QueryData("homeguard").QueryInt("p3"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A glory journey's paid reset counts toward its reset task (50 gold, once); challenge times
+		/// are bought with tickets (item 1273), refused without.
+		/// </summary>
+		[Fact]
+		public void AGloryJourneyResetPaysItsTaskAndTicketsBuyChallenges()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 132));
+			role.Command(8858);
+			DData task = new DData("taskId", 20005, "level", 1);
+			Assert.Equal("Data_Error", role.Refused(8857, task));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 500), new DData("id", 1273, "count", 1) }));
+			role.Command(8853);
+			Assert.Equal(50, role.Command(8857, task).QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal("Data_Error", role.Refused(8857, task));
+
+			Assert.Equal(1, role.Command(8856, new DData("num", 1)).QueryData("_update").QueryData("gloryjourney").QueryInt("p2"));
+			Assert.Equal("NotEnough_Item", role.Refused(8856, new DData("num", 1)));
 			role.AssertNoError();
 		}
 	}
