@@ -10,7 +10,8 @@ namespace Tests
 	/// (yummy flappy 3202 and synthesis 3203, jump map 3204, halloween bubble 3213, ice and snow
 	/// dodgeball 3215, spring outing paper kite 3222) is started for a seed and balanced with it,
 	/// and a level's first row pays 100 gold at a score of 10; the valentine quiz (3207) asks
-	/// three questions and pays 100 gold at its end; the draws cost token 32001.
+	/// three questions and pays 100 gold at its end; the draws cost token 32001; the ice and snow
+	/// house (3217) banks its tasks' diamonds, which its box pays.
 	/// </summary>
 	[Collection("Server")]
 	public class EventsTests
@@ -104,6 +105,18 @@ namespace Tests
 			Assert.Equal("Data_Error", role.Refused(1910, new DData("id", 3209, "t", 9, "n", 3)));
 			Assert.Equal(new List<int> { 3201, 3201, 3201 }, role.Command(1910, new DData("id", 3209, "t", 1, "n", 3)).QueryIntList("result"));
 			Assert.Equal("Activity_Over", role.Refused(1910, new DData("id", 3209, "t", 1, "n", 3)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheIceAndSnowHouseBanksItsTaskDiamondsAndItsBoxPaysThemOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Theme_IceSnow_House_Lock", role.Refused(8928, new DData("id", 3217)));
+			Assert.Equal("Activity_NotFinish", role.Refused(1453, new DData("id", 3217, "task", 2)));
+			Assert.Equal(20000, Theme(role.Command(1453, new DData("id", 3217, "task", 1)), 3217).QueryInt("dd"));
+			Assert.Equal(20000, role.Command(8928, new DData("id", 3217)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("Theme_IceSnow_House_Empty", role.Refused(8928, new DData("id", 3217)));
 			role.AssertNoError();
 		}
 
