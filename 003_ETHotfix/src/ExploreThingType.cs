@@ -1,10 +1,10 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Further reward kinds of a trial node, numbered on from MiscOperateType's; no file fixes the value.
+	/// Further reward kinds of a trial node, each the item it gives.
 	/// </summary>
 	public enum ExploreThingType
 	{
-		ThroneCore = 4,
+		ThroneCore = ItemConfig.ThroneCore,
 	}
 }

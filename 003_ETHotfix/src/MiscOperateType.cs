@@ -1,12 +1,12 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Reward kinds of a trial node.
+	/// Reward kinds of a trial node, each the item it gives.
 	/// </summary>
 	public enum MiscOperateType
 	{
-		TrialPrint = 1,
-		ExploreUnitExp = 2,
-		Gold = 3,
+		TrialPrint = ItemConfig.TrialPrint,
+		ExploreUnitExp = ItemConfig.UnitExp,
+		Gold = ItemConfig.Gold,
 	}
 }
