@@ -65,7 +65,8 @@ namespace ETModel
         Ring = 49,
         Robot = 50,
         SceneBattle = 51,
-        SecretMapMonster = 52,
+        /// <summary>The team that fights a secret map's monsters: the secret map team (number 36), which entering the map sets up.</summary>
+        SecretMapMonster = SecretMap,
         Self = 53,
         StarChallenge = 54,
         TeamGodFallDef1 = 55,
