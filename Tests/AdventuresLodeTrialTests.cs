@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The lode, the secret map and the trial, through the client on the shared test server, with
+	/// the shipped rows: the gold mine (unlock 1) pays 100 gold a collection, three free a day and
+	/// one more for 10 diamonds, and a won challenge raises it to level 2, which pays 200; the
+	/// secret map's first map is a birth node, a road and a goblin two steps away; the trial
+	/// (unlock 73) starts on its first storey, whose node 2 is a fight against a robot that pays
+	/// 10 trial prints.
+	/// </summary>
+	[Collection("Server")]
+	public class AdventuresLodeTrialTests
+	{
+		private readonly ServerFixture server;
+
+		public AdventuresLodeTrialTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void AMineIsChallengedAndRaisedTheSecretMapsGoblinIsBeatenAndATrialFightIsWon()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 1));
+			Assert.Equal("Data_Error", role.Refused(6011, new DData("id", 9)));
+			Assert.Equal(100, role.Command(6011, new DData("id", 1)).QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.True(role.Command(6013, new DData("id", 1, "level", 1)).QueryLong("seed") != 0);
+			DData balanced = role.Command(6014, new DData("id", 1, "level", 1, "isWin", true));
+			Assert.Equal(2, balanced.QueryData("_update").QueryData("lode").QueryData("1").QueryInt("lv"));
+			Assert.Equal(200, balanced.QueryData("bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal("Data_Error", role.Refused(6013, new DData("id", 1, "level", 1)));
+
+			DData entered = role.Command(6121, new DData("Chapter", 1)).QueryData("_update").QueryData("smap");
+			Assert.Equal(10001, entered.QueryInt("pos"));
+			Assert.Equal("Data_Error", role.Refused(6122, new DData("Node", 10003)));
+			role.Command(6122, new DData("Node", 10002));
+			long seed = role.Command(6128, new DData("TriggerPos", 10003)).QueryLong("seed");
+			DData won = role.Command(6129, new DData("TriggerPos", 10003, "isWin", true, "seed", seed, "gm", true));
+			Assert.Equal(100, won.QueryData("bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal(1, won.QueryData("_update").QueryData("smap").QueryData("datas").QueryData("1").QueryInt("FinishValue"));
+
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 73));
+			Assert.Equal(1, role.Command(6400).QueryData("_update").QueryData("trial").QueryInt("isy"));
+			Assert.Equal(71, role.Command(6408, new DData("nodeId", 2, "type", 1)).QueryData("opponent").QueryData("team").QueryInt("TeamType"));
+			role.Command(6401);
+			DData foot = role.Command(6402, new DData("isWin", true, "playerData", new DData(), "enemyData", new DData(), "teamNo", 32));
+			Assert.Equal(10, foot.QueryData("_update").QueryData("items").QueryData("gO").QueryInt("num"));
+			Assert.Equal("Trial_Unreachable", role.Refused(6410));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AMinePaysThreeFreeCollectionsThenOneForDiamondsAndNoMore()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 1));
+			for (int i = 1; i <= 3; i++)
+				Assert.Equal(i, role.Command(6011, new DData("id", 1)).QueryData("_update").QueryData("lode").QueryData("1").QueryInt("p1"));
+			Assert.Equal("NotEnough_Diamond", role.Refused(6011, new DData("id", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 10) }));
+			Assert.Equal(1, role.Command(6011, new DData("id", 1)).QueryData("_update").QueryData("lode").QueryData("1").QueryInt("p2"));
+			Assert.Equal("Lode_Challage_AmountEmpty", role.Refused(6011, new DData("id", 1)));
+		}
+	}
+}
