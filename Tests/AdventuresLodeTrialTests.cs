@@ -10,7 +10,8 @@ namespace Tests
 	/// one more for 10 diamonds, and a won challenge raises it to level 2, which pays 200; the
 	/// secret map's first map is a birth node, a road and a goblin two steps away; the trial
 	/// (unlock 73) starts on its first storey, whose node 2 is a fight against a robot that pays
-	/// 10 trial prints.
+	/// 10 trial prints and whose node 3 leads on to the next storey; the first storey's reward,
+	/// 500 gold, is paid once.
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresLodeTrialTests
@@ -50,7 +51,10 @@ namespace Tests
 			role.Command(6401);
 			DData foot = role.Command(6402, new DData("isWin", true, "playerData", new DData(), "enemyData", new DData(), "teamNo", 32));
 			Assert.Equal(10, foot.QueryData("_update").QueryData("items").QueryData("gO").QueryInt("num"));
-			Assert.Equal("Trial_Unreachable", role.Refused(6410));
+			Assert.Equal("Trial_Unreachable", role.Refused(6410, new DData("nodeId", 2)));
+			Assert.Equal(2, role.Command(6410, new DData("nodeId", 3)).QueryData("_update").QueryData("trial").QueryInt("isy"));
+			Assert.Equal(500, role.Command(6412).QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal("Reward_Received", role.Refused(6412));
 			role.AssertNoError();
 		}
 
