@@ -11,7 +11,8 @@ namespace Tests
 	/// secret map's first map is a birth node, a road and a goblin two steps away; the trial
 	/// (unlock 73) starts on its first storey, whose node 2 is a fight against a robot that pays
 	/// 10 trial prints and whose node 3 leads on to the next storey; the first storey's reward,
-	/// 500 gold, is paid once.
+	/// 500 gold, is paid once. Beside the road stands a resource of 20 gold, and the chapter's box
+	/// of progress 1 pays 50 gold; the trial's unlock gives the rebirth stone that revives.
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresLodeTrialTests
@@ -69,6 +70,29 @@ namespace Tests
 			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 10) }));
 			Assert.Equal(1, role.Command(6011, new DData("id", 1)).QueryData("_update").QueryData("lode").QueryData("1").QueryInt("p2"));
 			Assert.Equal("Lode_Challage_AmountEmpty", role.Refused(6011, new DData("id", 1)));
+		}
+
+		[Fact]
+		public void ASecretMapsResourceAndBoxArePaidOnceAndATrialReviveTakesTheRebirthStone()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(6121, new DData("Chapter", 1));
+			Assert.Equal("Data_Error", role.Refused(6131, new DData("Id", 1)));
+			Assert.Equal("Data_Error", role.Refused(6130, new DData("TriggerPos", 20002)));
+			role.Command(6122, new DData("Node", 10002));
+			DData resource = role.Command(6130, new DData("TriggerPos", 20002));
+			Assert.Equal(20, resource.QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal("Data_Error", role.Refused(6130, new DData("TriggerPos", 20002)));
+			// A box is paid at its progress and adds none.
+			DData box = role.Command(6131, new DData("Id", 1));
+			Assert.Equal(50, box.QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.False(box.QueryData("_update").QueryData("smap").ContainsKey("datas"));
+			Assert.Equal("Data_Error", role.Refused(6131, new DData("Id", 1)));
+
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 73));
+			role.Command(6400);
+			role.Command(6406);
+			Assert.Equal("NotEnough_Item", role.Refused(6406));
 		}
 	}
 }

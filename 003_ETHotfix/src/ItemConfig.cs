@@ -327,8 +327,9 @@ namespace ETHotfix
         public const int IronSheet = 1250;
 
         public const int HeavyOil = 1251;
+        // The trial revives with the rebirth stone, which its unlock (73) gives.
+        public const int Trial_Revive = RebirthStone;
         // The ids below are named by command files but fixed by no file: the next free values.
-        public const int Trial_Revive = 1252;
         public const int MazeRevive = 1253;
         public const int ResonanceSlotUnlockItem = 1254;
         public const int Remnant = 1255;
