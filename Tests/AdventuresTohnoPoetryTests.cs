@@ -9,7 +9,7 @@ namespace Tests
 	/// The side modes a role plays alone, through the client on the shared test server, with the
 	/// shipped rows: tohno's chapter 1 of twelve levels (each star pays 10 gold, 3 stars of the
 	/// chapter pay 10 diamonds, a sweep of a full chapter pays 100 gold), the hero poetry's first
-	/// poem (hero 12301, one level of one goblin, its chapter reward 100 gold) and the diamond
+	/// poem (hero 14005, one level of one goblin, its chapter reward 100 gold) and the diamond
 	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), which is
 	/// open on Mondays from noon only.
 	/// </summary>
