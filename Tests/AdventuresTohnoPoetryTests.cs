@@ -9,9 +9,10 @@ namespace Tests
 	/// The side modes a role plays alone, through the client on the shared test server, with the
 	/// shipped rows: tohno's chapter 1 of twelve levels (each star pays 10 gold, 3 stars of the
 	/// chapter pay 10 diamonds, a sweep of a full chapter pays 100 gold), the hero poetry's first
-	/// poem (hero 14005, one level of one goblin, its chapter reward 100 gold) and the diamond
-	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), which is
-	/// open on Mondays from noon only.
+	/// poem (hero 14005, one level against a castle, its chapter reward 100 gold), the diamond
+	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), open on
+	/// Mondays from noon only, and the origin altar's map 1 (its begin node and one node after it
+	/// for 10 picture score 1026).
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresTohnoPoetryTests
@@ -61,20 +62,62 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheHeroPoetryHeroIsGivenAndItsLevelWonThroughTheJump()
+		public void TheHeroPoetryHeroIsGivenAndItsLevelFoughtThroughTheJump()
 		{
 			using TestClient role = this.server.Login();
 			Assert.Equal("Data_Error", role.Refused(9000, new DData("id", 9)));
-			role.Command(9000, new DData("id", 1));
+			DData given = role.Command(9000, new DData("id", 1)).QueryData("_update").QueryData("sunits");
+			Assert.Equal(14005, ((DData)Assert.Single(given.Values)).QueryInt("UnitId"));
 			role.Command(9005, new DData("id", 1));
+			// The poem's enemy is a castle the shipped team does not fell in time: the fight is
+			// lost, pays nothing and leaves the level open and its chapter reward shut.
+			Assert.Equal(3, role.Command(9001, new DData("id", 1, "isJump", true)).QueryData("resultDb").QueryInt("state"));
+			Assert.False(role.Command(9002, new DData("id", 1, "isJump", true, "isWin", true)).QueryBoolean("isWin"));
 			Assert.Equal("Data_Error", role.Refused(9004, new DData("id", 1, "chapter", 1)));
-			DData start = role.Command(9001, new DData("id", 1, "isJump", true));
-			Assert.Equal(4, start.QueryData("resultDb").QueryInt("state"));
-			DData balanced = role.Command(9002, new DData("id", 1, "isJump", true, "isWin", true));
-			Assert.True(balanced.QueryBoolean("isWin"));
-			Assert.Equal(50, balanced.QueryData("_update").QueryData("profile").QueryInt("gold"));
-			Assert.Equal("Data_Error", role.Refused(9001, new DData("id", 1)));
-			Assert.Equal(150, role.Command(9004, new DData("id", 1, "chapter", 1)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			role.Command(9001, new DData("id", 1));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheDiamondAdventuresFirstLevelIsWalkedAndWonOnMondayAfternoons()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 97));
+			if (DateMgr.Game.GetDayOfWeek() != 1 || DateMgr.Game.GetHourOfDay() < 12)
+			{
+				Assert.Equal("", role.Refused(7500));
+				Assert.Equal("Activity_NoOpen", role.Refused(7503));
+				return;
+			}
+			Assert.Equal(1, role.Command(7500).QueryData("_update").QueryData("diamonad").QueryInt("node"));
+			Assert.Equal("Unknow_Error", role.Refused(7504));
+			Assert.Equal(1, role.Command(7503).QueryData("_update").QueryData("diamonad").QueryInt("state"));
+			role.Command(7500);
+			role.Command(7504);
+			role.Command(7500);
+			role.Command(7501);
+			Assert.Equal("Battle_NotMatch", role.Refused(7502, new DData("dLv", 1, "dNode", 9, "isWin", true)));
+			DData won = role.Command(7502, new DData("dLv", 1, "dNode", 3, "isWin", true)).QueryData("_update");
+			Assert.Equal(10, won.QueryData("profile").QueryInt("diamond"));
+			Assert.True(won.QueryData("diamonad").QueryBoolean("iso"));
+			Assert.Equal(100, role.Command(7505, new DData("id", new List<int> { 1 })).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("", role.Refused(7500));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void OriginAltarNodesAreActivatedFromTheBeginNodeAndResetForTheirScore()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("OriginAltar_FrontLock", role.Refused(6158, new DData("id", 10002)));
+			role.Command(6158, new DData("id", 10001));
+			Assert.Equal("NotEnough_Item", role.Refused(6158, new DData("id", 10002)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1026, "count", 10) }));
+			role.Command(6158, new DData("id", 10002));
+			Assert.Equal("OriginAltar_NodeActived", role.Refused(6158, new DData("id", 10002)));
+			DData reset = role.Command(6159, new DData("id", 1)).QueryData("_update");
+			Assert.Equal(10, ((DData)Assert.Single(reset.QueryData("items").Values)).QueryInt("num"));
+			Assert.Equal("OriginAltar_ResetCool", role.Refused(6159, new DData("id", 1)));
 			role.AssertNoError();
 		}
 	}
