@@ -12,7 +12,8 @@ namespace Tests
 	/// poem (hero 14005, one level against a castle, its chapter reward 100 gold), the diamond
 	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), open on
 	/// Mondays from noon only, and the origin altar's map 1 (its begin node and one node after it
-	/// for 10 picture score 1026).
+	/// for 10 picture score 1026), and the kuroshio theme 2533 (its boss the goblin 21001,
+	/// open from the server's start, a day's damage paying 100 gold).
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresTohnoPoetryTests
@@ -118,6 +119,26 @@ namespace Tests
 			DData reset = role.Command(6159, new DData("id", 1)).QueryData("_update");
 			Assert.Equal(10, ((DData)Assert.Single(reset.QueryData("items").Values)).QueryInt("num"));
 			Assert.Equal("OriginAltar_ResetCool", role.Refused(6159, new DData("id", 1)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheKuroshioBossIsFoughtThroughItsJumpAndItsDamageKeptAndPaidOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Activity_Over", role.Refused(7001, new DData("Theme", 9)));
+			Assert.False(role.Command(7002, new DData("Theme", 2533)).QueryBoolean("settlement"));
+			DData start = role.Command(7000, new DData("id", 2533, "isJump", true));
+			Assert.Equal(21001, start.QueryInt("BossId"));
+			long damage = start.QueryData("resultDb").QueryData("damageCount").QueryLong("sumUnitDamage");
+			Assert.True(damage > 0);
+			DData kept = role.Command(7001, new DData("Theme", 2533, "BossId", 21001, "isJump", true)).QueryData("_update");
+			Assert.Equal(damage, kept.QueryData("theme").QueryData("2533").QueryLong("pl2"));
+			Assert.Equal("Battle_NotMatch", role.Refused(7001, new DData("Theme", 2533, "BossId", 21001, "isJump", true)));
+			// A new role's day is paid from 21:00 to midnight only.
+			DData paid = role.Command(7003, new DData("Theme", 2533, "type", 33)).QueryData("_update");
+			Assert.Equal(DateMgr.Game.GetHourOfDay() >= 21 ? 100 : 0, paid.QueryData("profile")?.QueryInt("gold") ?? 0);
+			Assert.False(role.Command(7003, new DData("Theme", 2533, "type", 33)).QueryData("_update").ContainsKey("profile"));
 			role.AssertNoError();
 		}
 	}
