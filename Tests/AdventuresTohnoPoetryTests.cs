@@ -13,7 +13,8 @@ namespace Tests
 	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), open on
 	/// Mondays from noon only, and the origin altar's map 1 (its begin node and one node after it
 	/// for 10 picture score 1026), and the kuroshio theme 2533 (its boss the goblin 21001,
-	/// open from the server's start, a day's damage paying 100 gold).
+	/// open from the server's start, a day's damage paying 100 gold) and the boss
+	/// rise theme 2550 (the goblin in every stage, one burden).
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresTohnoPoetryTests
@@ -139,6 +140,23 @@ namespace Tests
 			DData paid = role.Command(7003, new DData("Theme", 2533, "type", 33)).QueryData("_update");
 			Assert.Equal(DateMgr.Game.GetHourOfDay() >= 21 ? 100 : 0, paid.QueryData("profile")?.QueryInt("gold") ?? 0);
 			Assert.False(role.Command(7003, new DData("Theme", 2533, "type", 33)).QueryData("_update").ContainsKey("profile"));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheBossRiseStageBossIsFoughtThroughItsJumpAndBalanced()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(8950, new DData("id", 9)));
+			Assert.Equal("Battle_Error", role.Refused(8951, new DData("id", 2550, "isJump", true)));
+			DData start = role.Command(8950, new DData("id", 2550, "burdensBit", 2));
+			Assert.Equal(21001, start.QueryData("resultDb").QueryInt("boss"));
+			Assert.Equal(2, start.QueryData("_update").QueryData("theme").QueryData("2550").QueryInt("pv3"));
+			long damage = start.QueryData("resultDb").QueryData("damageCount").QueryLong("sumUnitDamage");
+			// A point of score takes 200000 damage (times the burdens' bonus).
+			DData balanced = role.Command(8951, new DData("id", 2550, "isJump", true));
+			Assert.Equal(damage, balanced.QueryLong("p2"));
+			Assert.Equal((int)(damage * 1.1f / 200000f), balanced.QueryInt("p1"));
 			role.AssertNoError();
 		}
 	}
