@@ -227,8 +227,9 @@ namespace ETHotfix
 
 		/// <summary>
 		/// Gives the reward of one board line once every cell on it is claimed. No file fixes the
-		/// line reward numbers: they follow the 25 cells, rows 26-30, columns 31-35, the main
-		/// diagonal 36 and the other diagonal 37. no (the drawn cell) is left unchanged.
+		/// line reward numbers: they follow the first 32 flags, which hold the 25 cells and are all
+		/// counted by TotalBonused(25): rows 33-37, columns 38-42, the main diagonal 43 and the other
+		/// diagonal 44. no (the drawn cell) is left unchanged.
 		/// </summary>
 		private static void DoOneLine(Role role, RallyPuzzle theme, IThemeHandler handler, int[] line, ref int no)
 		{
@@ -239,17 +240,17 @@ namespace ETHotfix
 				if (!theme.IsBonused(cell))
 					return;
 			}
-			int side = CommonConfig.RallyPuzzleRule.Side, cells = side * side;
+			int side = CommonConfig.RallyPuzzleRule.Side, flags = 32;
 			int step = line.Length > 1 ? line[1] - line[0] : 1;
 			int lineNo;
 			if (step == 1)
-				lineNo = cells + (line[0] - 1) / side + 1;
+				lineNo = flags + (line[0] - 1) / side + 1;
 			else if (step == side)
-				lineNo = cells + side + line[0];
+				lineNo = flags + side + line[0];
 			else if (step == side + 1)
-				lineNo = cells + side * 2 + 1;
+				lineNo = flags + side * 2 + 1;
 			else
-				lineNo = cells + side * 2 + 2;
+				lineNo = flags + side * 2 + 2;
 			handler.DoBonus(role, lineNo);
 		}
 
