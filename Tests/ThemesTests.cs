@@ -11,7 +11,9 @@ namespace Tests
 	/// the carnival card game 3103 pays 100 gold when level 1's four cards are matched in pairs and
 	/// then opens level 2; the rally puzzle 3104 takes 100 pieces (item 3141) a draw and opens one
 	/// of its 25 cells (10 gold), a full row, column or diagonal (rewards 33-44) 50 gold more, the full
-	/// board 500.
+	/// board 500. The wish draw 3106 draws its wished hero 12301 or 100 gold on a ticket 3161 and
+	/// pays 50 diamonds once at 10 draws; a red packet 3151 sent in theme 3105 pays five shares of
+	/// 10 diamonds, one to each role that claims it.
 	/// </summary>
 	[Collection("Server")]
 	public class ThemesTests
@@ -87,6 +89,35 @@ namespace Tests
 			Assert.Equal(25 * 10 + 12 * 50 + 500, gold);
 			Assert.Equal("Activity_AllBonused", role.Refused(1478, new DData("id", 3104)));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AWishDrawNeedsItsWishAndPaysTheDrawCountRewardOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(1463, new DData("id", 3106, "wish", 14005)));
+			role.Command(1463, new DData("id", 3106, "wish", 12301));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3161, "count", 10) }));
+			Assert.Equal(10, role.Command(1462, new DData("id", 3106, "num", 10)).QueryIntArray("keys").Length);
+			Assert.Equal("NotEnough_Item", role.Refused(1462, new DData("id", 3106, "num", 10)));
+			Assert.Equal(50, role.Command(1474, new DData("id", 3106, "times", 10)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("Activity_Bonused", role.Refused(1474, new DData("id", 3106, "times", 10)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ASentRedPacketPaysItsSenderAndAnotherRoleAShareOnce()
+		{
+			using TestClient sender = this.server.Login();
+			using TestClient other = this.server.Login();
+			Assert.Equal("NotEnough_Item", sender.Refused(8700, new DData("id", 3105, "p1", 3151, "p2", 1, "p3", 1)));
+			sender.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3151, "count", 1) }));
+			DData sent = sender.Command(8700, new DData("id", 3105, "p1", 3151, "p2", 1, "p3", 1));
+			Assert.Equal(10, sent.QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			DData claimed = other.Command(8701, new DData("id", 3105, "p1", sent.QueryString("guid")));
+			Assert.Equal(10, claimed.QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("DataError", other.Refused(8701, new DData("id", 3105, "p1", sent.QueryString("guid"))));
+			other.AssertNoError();
 		}
 
 		/// <summary>
