@@ -11,7 +11,7 @@ namespace ETHotfix
 		public const int Gold = 1001;
 		public const int PictureScore = 1026;
 		public const int MonsterCoin = 2;
-		public const int ShapeExp = 3;
+		public const int ShapeExp = RCode.ArkExp;
 
 		// The relic draw checks and spends the relic key (1033), the relic upgrade the relic core
 		// (1034), the items the commands cost; the relic dust's id is fixed by no file and takes

@@ -5,7 +5,8 @@ namespace ETHotfix
 	/// </summary>
 	public static class RCode
 	{
-		public const int ArkExp = 1;
+		// The ark's experience item, which the artisan's upgrade checks (CurrencyType.ShapeExp) and spends.
+		public const int ArkExp = 1222;
 		public const int ShapeDrawToken = 2;
 		public const int ShapeMagicDrawTimes = 1015; // RecordKey.DailyShapeDrawCount
 		public const int TutorialShapeDraw = 3;
