@@ -17,7 +17,8 @@ namespace ETModel
         /// <summary>The ladder's team: team 31 (TeamConfig.TeamPVP), which the ladder unlock copies the main team into.</summary>
         TeamType_3 = PVP,
         Abyss = 4,
-        ArmyTeam = 5,
+        /// <summary>The team a part synthesis asks for, which it only needs to exist: the main team, which every role has (5, where the order put it, was a team no role has).</summary>
+        ArmyTeam = Main,
         Attack = 6,
         /// <summary>The attack team of a PVE fight (daily boss, diamond adventure): the main team, which every role has.</summary>
         Attacker = Main,
