@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Collections, drones and the throne's units, energy and fetters through the client on the
+	/// Collections, drones, the throne's units, energy and fetters, the ark, parts and engine talents through the client on the
 	/// shared test server, with the shipped rows: the blue collection 20221 is composed of 10
 	/// pieces 202211, activated (collect value 10, which opens the first skill slot; 15 the
 	/// second), starred once for 5 more and raised a level for a star stone 1050 and 100 gold; its
@@ -14,8 +14,12 @@ namespace Tests
 	/// Drone 1 enables free, fills its four slots for a part 1180 each, breaks and rises to its
 	/// top level 2 for a part 1181 and 100 gold, and stars once for a part 1182. The blue thrones
 	/// 3001 and 3002 (10 pieces each) open slot 0 at star 0 and slot 1 at star 1; their fetter
-	/// 2201 rises to level 1 once both are at star 1. The collection and throne decompositions
-	/// read every argument key as an id, so they are tried by hand (the test client adds actorId).
+	/// 2201 rises to level 1 once both are at star 1. The shape 2201 unlocks for 10 pieces 22011
+	/// and stars once for 5; the artisan's level 2 (10 ark experience 1222, 100 gold) opens the
+	/// second skill slot; only the red shape 2202 may be wished. A part piece 1143 rolls an army
+	/// 91011, two of which merge into a purple one; engine talent 1 takes 1 then 2 pistons 1052
+	/// and opens talent 2. The decompositions read every argument key as an id, so they are tried
+	/// by hand (the test client adds actorId to every command).
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsMoreTests
@@ -73,6 +77,34 @@ namespace Tests
 			role.Command(1745, new DData("throne", 3002));
 			role.Command(1750, new DData("id", 2201));
 			Assert.Equal("ArkLab_Shape_NoUpgrade", role.Refused(1750, new DData("id", 2201)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AShapeAnArtisanPartsAndEngineTalentsRise()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", Items(22011, 15, 1222, 10, 1001, 100, 1143, 3, 1052, 3));
+			Assert.Equal("Data_Error", role.Refused(7552, new DData("id", 2201)));
+			Assert.NotNull(role.Command(7551, new DData("id", 2201)).QueryData("_update").QueryData("shapes").QueryData("2201"));
+			Assert.Equal(1, role.Command(7552, new DData("id", 2201)).QueryData("_update").QueryData("shapes").QueryData("2201").QueryInt("st"));
+			Assert.Equal("ArkLab_MaxStar", role.Refused(7552, new DData("id", 2201)));
+			role.Command(7550, new DData("id", 2201));
+			Assert.Equal("ArkLab_Slot_Lock", role.Refused(7558, new DData("skill", 22011, "slot", 1)));
+			Assert.Equal(2, role.Command(7553).QueryData("_update").QueryData("profile").QueryInt("p16"));
+			Assert.Equal(new List<int> { 0, 22011 }, role.Command(7558, new DData("skill", 22011, "slot", 1)).QueryData("_update").QueryData("profile").QueryData("p45").QueryIntList("0"));
+			Assert.Equal(new List<int> { 22011, 0 }, role.Command(7557, new DData("skill", 22011, "slot", 0)).QueryData("_update").QueryData("profile").QueryData("p45").QueryIntList("0"));
+			Assert.Equal("ArkLab_Shape_QualityLimit", role.Refused(7561, new DData("s", 2201)));
+			Assert.Equal(2202, role.Command(7561, new DData("s", 2202)).QueryData("_update").QueryData("profile").QueryInt("p36"));
+
+			Assert.Equal(3, role.Command(6850, new DData("num", 0)).QueryInt("1"));
+			Assert.Equal(1, role.Command(6852, new DData("configId", 2201, "num", 1)).QueryInt("2201"));
+			Assert.Equal("NotEnough_Item", role.Refused(6852, new DData("configId", 2201, "num", 1)));
+
+			Assert.Equal("EngineTalent_NoFrontLevel", role.Refused(8980, new DData("id", 2)));
+			role.Command(8980, new DData("id", 1));
+			Assert.Equal(2, role.Command(8980, new DData("id", 1)).QueryData("_update").QueryData("enginetalent").QueryInt("lv"));
+			Assert.Equal(3, role.Command(8982).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1052)).QueryInt("num"));
 			role.AssertNoError();
 		}
 
