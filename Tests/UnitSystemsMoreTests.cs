@@ -16,7 +16,8 @@ namespace Tests
 	/// 3001 and 3002 (10 pieces each) open slot 0 at star 0 and slot 1 at star 1; their fetter
 	/// 2201 rises to level 1 once both are at star 1. The shape 2201 unlocks for 10 pieces 22011
 	/// and stars once for 5; the artisan's level 2 (10 ark experience 1222, 100 gold) opens the
-	/// second skill slot; only the red shape 2202 may be wished. A part piece 1143 rolls an army
+	/// second skill slot; only the red shape 2202 may be wished; a draw (free once a day, then for diamonds) gives a
+	/// piece 22011 and ark experience, and 10 draws fill the score box (100 gold). A part piece 1143 rolls an army
 	/// 91011, two of which merge into a purple one; engine talent 1 takes 1 then 2 pistons 1052
 	/// and opens talent 2. The decompositions read every argument key as an id, so they are tried
 	/// by hand (the test client adds actorId to every command).
@@ -96,6 +97,11 @@ namespace Tests
 			Assert.Equal(new List<int> { 22011, 0 }, role.Command(7557, new DData("skill", 22011, "slot", 0)).QueryData("_update").QueryData("profile").QueryData("p45").QueryIntList("0"));
 			Assert.Equal("ArkLab_Shape_QualityLimit", role.Refused(7561, new DData("s", 2201)));
 			Assert.Equal(2202, role.Command(7561, new DData("s", 2202)).QueryData("_update").QueryData("profile").QueryInt("p36"));
+			Assert.Equal(2, role.Command(7555, new DData("num", 1)).QueryDataList("rewards").Count);
+			Assert.Equal("NotEnough_Diamond", role.Refused(7555, new DData("num", 1)));
+			role.Gm("item_oper", Items(1002, 2000));
+			role.Command(7555, new DData("num", 10));
+			Assert.Equal(100, role.Command(7556).QueryData("_update").QueryData("profile").QueryInt("gold"));
 
 			Assert.Equal(3, role.Command(6850, new DData("num", 0)).QueryInt("1"));
 			Assert.Equal(1, role.Command(6852, new DData("configId", 2201, "num", 1)).QueryInt("2201"));
