@@ -110,5 +110,54 @@ namespace Tests
 			Assert.Equal(2, role.Command(9059, new DData("id", 27001)).QueryData("_update").QueryData("fishs").QueryData("27001").QueryInt("flv"));
 			role.AssertNoError();
 		}
+
+		/// <summary>
+		/// A role with a match (type 16, given by GM) fetches candidates from the zone until the host,
+		/// a role on board level 2 (the level above its own), is among them, visits the host's board
+		/// (its two random nodes: a black shop and the match node the visit starts on), rolls until it
+		/// reaches the match node again and returns; the host is told of its visitor.
+		/// </summary>
+		[Fact]
+		public void ARoleVisitsAnotherRolesBoardThroughTheZoneAndTheHostLearnsOfIt()
+		{
+			using TestClient host = this.server.Login();
+			host.Gm("role_oper", new DData("type", "unlock_system", "id", 119));
+			host.Gm("dice_oper", new DData("type", "setdiceexp", "num", 100));
+			host.Command(8404);
+			string hostGuid = RadixHelper.UID(host.ActorId);
+
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 119));
+			Assert.Equal("Data_Error", role.Refused(8412, new DData("guid", hostGuid, "type", 16)));
+			role.Gm("dice_oper", new DData("type", "eventmatch", "id", 16));
+			for (int i = 0; i < 10 && !role.Command(8411).QueryData("data").ContainsKey(hostGuid); i++)
+			{
+			}
+			DData board = role.Command(8412, new DData("guid", hostGuid, "type", 16)).QueryData("_update").QueryData("dice").QueryData("p16");
+			Assert.Equal(2, board.QueryInt("p1"));
+
+			bool returned = false;
+			for (int i = 0; i < 30 && !returned; i++)
+			{
+				DData roll = role.Command(8413);
+				returned = roll.QueryData("_update").QueryData("dice")?.QueryBoolean("p20", false) ?? false;
+				if (!returned && roll.QueryInt("t") == 5)
+				{
+					role.Command(8401);
+				}
+			}
+			Assert.True(returned);
+			Assert.Equal("DiceMap_Node_Error", role.Refused(8413));
+			role.Command(8416);
+			Assert.Equal("Data_Error", role.Refused(8416));
+
+			string pushed = "";
+			for (int i = 0; i < 3 && !pushed.Contains("p25"); i++)
+			{
+				pushed = host.Push(6).ToString();
+			}
+			Assert.Contains(RadixHelper.UID(role.ActorId), pushed);
+			role.AssertNoError();
+		}
 	}
 }
