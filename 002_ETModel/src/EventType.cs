@@ -4,7 +4,9 @@ namespace ETModel
 	/// Dice map event ids, and the event system ids of zone ready and role charged.
 	/// A dice event id is what a random node (DiceMapNodeType.Random) holds in RandomEvent, and the
 	/// roll reads it back as a DiceMapNodeType, so each is that node type's code: the guard 19 (the
-	/// rush and the match freedom test 19), the black shop 10, the chest a box 4; the matches 16 and
+	/// rush and the match freedom test 19), the black shop 10, the chest a box 4, an empty node a
+	/// coin 3 (the collect and rush gather coin nodes, and a guard, put on an empty node, pays the
+	/// coin's row 30000 + level and leaves a coin node when taken); the matches 16 and
 	/// 17 (the two the select command loads from another role's board; on 17 the board's fixed
 	/// events can be bombed or taken) and 20 to 23 (plain boards at level 100, 23 paid from the
 	/// broken score); a match board's monster nodes are the item codes 90 to 94 that pair with
@@ -13,7 +15,7 @@ namespace ETModel
 	public static class EventType
 	{
 		public const int PutGuarden = 19;
-		public const int Nothing = 0;
+		public const int Nothing = 3;
 		public const int BlackShop = 10;
 		public const int Chest = 4;
 		public const int Match = 16;
