@@ -114,8 +114,8 @@ namespace Tests
 		/// <summary>
 		/// A role with a match (type 16, given by GM) fetches candidates from the zone until the host,
 		/// a role on board level 2 (the level above its own), is among them, visits the host's board
-		/// (its random nodes 3, 7 and 8: a black shop, a coin and the match node the visit starts on;
-		/// a box on 5 and a rush on 6 hold the roll until finished), rolls until it reaches the match
+		/// (its random nodes 5, 7 and 8: a black shop, a coin and the match node the visit starts on;
+		/// a box on 3 and a rush on 6 hold the roll until finished), rolls until it reaches the match
 		/// node again and returns; the host is told of its visitor.
 		/// </summary>
 		[Fact]
@@ -142,7 +142,7 @@ namespace Tests
 			{
 				DData roll = role.Command(8413);
 				returned = roll.QueryData("_update").QueryData("dice")?.QueryBoolean("p20", false) ?? false;
-				if (!returned && (roll.QueryInt("t") == 5 || roll.QueryInt("t") == 6))
+				if (!returned && (roll.QueryInt("t") == 3 || roll.QueryInt("t") == 6))
 				{
 					role.Command(8401);
 				}
