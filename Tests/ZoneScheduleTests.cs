@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading;
 using ETHotfix;
 using ETModel;
 using Xunit;
@@ -6,7 +8,8 @@ namespace Tests
 {
 	/// <summary>
 	/// The weekly schedules of the zone, the legion war and the wild roar: their nodes span one
-	/// week from a Monday (or Sunday) start, and each period is that week.
+	/// week from a Monday (or Sunday) start, and each period is that week. The zone dan season with
+	/// two entrants settles at its finish node, reached by a clock shift, and mails its rewards.
 	/// </summary>
 	public class ZoneScheduleTests
 	{
@@ -31,6 +34,49 @@ namespace Tests
 				Assert.InRange(DateMgr.Game.Now - timer.StartTime, 0, 7 * 86400 - 1);
 				timer.Dispose();
 			}
+		}
+
+		[Fact]
+		public void AZoneDanSeasonWithTwoEntrantsSettlesAndMails()
+		{
+			// On a server of its own: the shift runs the week's schedules to their ends.
+			using TestServer own = new TestServer(2, 10);
+			using TestClient first = own.Login();
+			using TestClient second = own.Login();
+			Assert.Equal(1000, first.Command(8200).QueryInt("score"));
+			// Alone in the season, a role finds no opponent.
+			Assert.Equal("Ladder_Match_Error", first.Refused(8201));
+			Assert.Equal(2, second.Command(8200).QueryInt("rank"));
+
+			// The clock moves past the season's finish node (Sunday 23:50).
+			long finish = ZoneDanConfig.GetTimeVersion() + 5 * 86400 + 23 * 3600 + 50 * 60;
+			if (finish <= DateMgr.Game.Now)
+			{
+				finish += 7 * 86400;
+			}
+			first.Gm("shift_time", new DData("value", finish + 30 - DateMgr.Game.Now));
+			try
+			{
+				foreach (TestClient role in new[] { first, second })
+				{
+					// The rank mail pays the one tier (gold 100) and is sent at the finish node.
+					DData mail = null;
+					for (int i = 0; i < 40 && mail == null; i++)
+					{
+						Thread.Sleep(250);
+						DData mails = role.Command(2202).QueryData("data");
+						mail = mails.Keys.Select(mails.QueryData).FirstOrDefault(m => m.QueryString("title") == "$Mail_ZoneDanRewardTitle1");
+					}
+					Assert.NotNull(mail);
+					Assert.Equal(finish, mail.QueryLong("ct"));
+					Assert.Equal(100, mail.QueryDataArray("attach").Single().QueryInt("num"));
+				}
+			}
+			finally
+			{
+				first.Gm("shift_time", new DData("value", 0));
+			}
+			first.AssertNoError();
 		}
 	}
 }
