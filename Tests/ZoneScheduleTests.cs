@@ -43,20 +43,27 @@ namespace Tests
 			using TestServer own = new TestServer(2, 10);
 			using TestClient first = own.Login();
 			using TestClient second = own.Login();
-			Assert.Equal(1000, first.Command(8200).QueryInt("score"));
-			// Alone in the season, a role finds no opponent.
-			Assert.Equal("Ladder_Match_Error", first.Refused(8201));
-			Assert.Equal(2, second.Command(8200).QueryInt("rank"));
-
-			// The clock moves past the season's finish node (Sunday 23:50).
-			long finish = ZoneDanConfig.GetTimeVersion() + 5 * 86400 + 23 * 3600 + 50 * 60;
-			if (finish <= DateMgr.Game.Now)
-			{
-				finish += 7 * 86400;
-			}
-			first.Gm("shift_time", new DData("value", finish + 30 - DateMgr.Game.Now));
+			// The season runs from Monday 00:00 to its finish node, Saturday 23:50.
+			const int Finish = 5 * 86400 + 23 * 3600 + 50 * 60;
+			long start = ZoneDanConfig.GetTimeVersion();
+			long shifted = 0;
 			try
 			{
+				if (DateMgr.Game.Now >= start + Finish)
+				{
+					// Past the finish node, the roles join next week's season: the clock moves to its start.
+					start += 7 * 86400;
+					shifted = start + 30 - DateMgr.Game.Now;
+					first.Gm("shift_time", new DData("value", shifted));
+					Thread.Sleep(1000);
+				}
+				Assert.Equal(1000, first.Command(8200).QueryInt("score"));
+				// Alone in the season, a role finds no opponent.
+				Assert.Equal("Ladder_Match_Error", first.Refused(8201));
+				Assert.Equal(2, second.Command(8200).QueryInt("rank"));
+
+				// The clock moves past the finish node.
+				first.Gm("shift_time", new DData("value", start + Finish + 30 - DateMgr.Game.Now - shifted));
 				foreach (TestClient role in new[] { first, second })
 				{
 					// The rank mail pays the one tier (gold 100) and is sent at the finish node.
@@ -68,7 +75,7 @@ namespace Tests
 						mail = mails.Keys.Select(mails.QueryData).FirstOrDefault(m => m.QueryString("title") == "$Mail_ZoneDanRewardTitle1");
 					}
 					Assert.NotNull(mail);
-					Assert.Equal(finish, mail.QueryLong("ct"));
+					Assert.Equal(start + Finish, mail.QueryLong("ct"));
 					Assert.Equal(100, mail.QueryDataArray("attach").Single().QueryInt("num"));
 				}
 			}
