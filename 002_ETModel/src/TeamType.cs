@@ -64,7 +64,8 @@ namespace ETModel
         SceneBattle = 51,
         /// <summary>The team that fights a secret map's monsters: the secret map team (number 36), which entering the map sets up.</summary>
         SecretMapMonster = SecretMap,
-        Self = 53,
+        /// <summary>The race tower's own team, which its start and balance name so and its check and fight read as RaceTower.</summary>
+        Self = RaceTower,
         StarChallenge = 54,
         TeamGodFallDef1 = 55,
         TeamGodFallDef2 = 56,

@@ -66,7 +66,7 @@ namespace ETHotfix
 		public const int RELIC_DRAW_COUNT = 1053; // RecordKey.RelicAccu
 		public const int RELIC_ACCU_INDEX = 1054; // RecordKey.RelicAccuGroup
 		public const int LastRaceTower = 1516; // RecordKey.RaceTower
-		public const int DayRaceTowerTime = 30;
+		public const int DayRaceTowerTime = 1556; // RecordKey.RaceTowerBuy, the times left
 		public const int RaceMissionDaily = 31;
 		public const int DrawFirst = 4; // RecordKey.FirstDraw
 		public const int RaceDrawFirst = 13; // RecordKey.FirstRaceDrawDimming

@@ -8,6 +8,6 @@ namespace ETHotfix
 		public const int TotalPassLevel = 1002; // TaskPoolConfig.TotalPass
 		public const int RaceTowerLevel = 1516; // RecordKey.RaceTower
 		public const int RaceTowerDailyReset = 1056; // RecordKey.RaceTowerRefreshTime
-		public const int RaceTowerBattleNum = 1;
+		public const int RaceTowerBattleNum = 1556; // RecordKey.RaceTowerBuy, the times left that a race tower start reads
 	}
 }
