@@ -1,0 +1,102 @@
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The race tower and the tower's daily reward of a role, through the client on the shared
+	/// test server, with the shipped rows: the race tower opens with unlock 51 (ten times a day a
+	/// race), race 1's floors 1-3 are an enemy castle each and pay 100 gold, the tower's daily
+	/// reward pays 100 gold a day once a floor is won, and book 1's task (log in once), book 1
+	/// and play book 24 pay 100 gold each.
+	/// </summary>
+	[Collection("Server")]
+	public class ChaptersMoreTests
+	{
+		private readonly ServerFixture server;
+
+		public ChaptersMoreTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		/// <summary>
+		/// A race tower floor won in test mode pays its gold, takes one of the day's times and
+		/// moves the race on; only the next floor starts. The next floor is fought on the server
+		/// (a jump) with the race tower team and balanced as the fight ended.
+		/// </summary>
+		[Fact]
+		public void ARaceTowerFloorIsWonAndTheNextFought()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Unlock_Function", role.Refused(1731, new DData("race", 1, "level", 1)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 51));
+			role.Command(3004, new DData("teamType", 107));
+			Assert.Equal("Battle_NotMatch", role.Refused(1731, new DData("race", 1, "level", 2)));
+
+			role.Command(1731, new DData("race", 1, "level", 1));
+			DData won = role.Command(1732, new DData("race", 1, "level", 1, "isWin", true, "gm", true));
+			Assert.Equal(100L, won.QueryData("bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
+			Assert.Equal(9, won.QueryData("_update").QueryData("recordp").QueryInt("p6_1"));
+			Assert.Equal("Battle_NotMatch", role.Refused(1731, new DData("race", 1, "level", 1)));
+
+			DData fought = role.Command(1731, new DData("race", 1, "level", 2, "isJump", true)).QueryData("resultDb");
+			bool jumpWon = fought.QueryInt("state") == 4;
+			Assert.True(role.Command(1732, new DData("race", 1, "level", 2, "isWin", jumpWon, "isJump", true)).ContainsKey("bonus"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A book's task pays once; the book is finished only in order and once its tasks are
+		/// paid; a play book pays once its tasks are met.
+		/// </summary>
+		[Fact]
+		public void ABookPaysItsTaskThenItselfOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("", role.Refused(6304, new DData("id", 1)));
+			Assert.Equal(100L, role.Command(6303, new DData("id", 1)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.False(role.Command(6303, new DData("id", 1)).QueryData("_update").ContainsKey("profile"));
+			Assert.Equal(1, role.Command(6304, new DData("id", 1)).QueryData("_update").QueryData("profile").QueryInt("p8"));
+			Assert.Equal("", role.Refused(6304, new DData("id", 1)));
+			Assert.Equal(300L, role.Command(6305, new DData("id", 24)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal("Activity_Bonused", role.Refused(6305, new DData("id", 24)));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// The tower's and the race tower's daily rewards pay on the day after a floor is won, once
+		/// a day.
+		/// </summary>
+		[Fact]
+		public void TheTowersDailyRewardsPayTheNextDayOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(1721, new DData("level", 1));
+			role.Command(1722, new DData("level", 1, "isWin", true));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 51));
+			role.Command(3004, new DData("teamType", 107));
+			role.Command(1731, new DData("race", 1, "level", 1));
+			role.Command(1732, new DData("race", 1, "level", 1, "isWin", true, "gm", true));
+			Assert.Equal("Data_Error", role.Refused(1723));
+			Assert.Equal("Data_Error", role.Refused(1733));
+			role.Gm("shift_time", new DData("value", 86400));
+			try
+			{
+				while (!role.Push(6).QueryData("_update").ContainsKey("daily"))
+				{
+				}
+				DData paid = role.Command(1723);
+				Assert.Equal(100L, paid.QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
+				Assert.Equal("Data_Error", role.Refused(1723));
+				Assert.Equal(100L, role.Command(1733).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
+				Assert.Equal("Data_Error", role.Refused(1733));
+			}
+			finally
+			{
+				role.Gm("shift_time", new DData("value", 0));
+			}
+			role.AssertNoError();
+		}
+	}
+}
