@@ -47,6 +47,36 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// The trial tower opens with unlock 120 at storey 1 and fights the single tower with team
+		/// 39 on its days (the two-player tower on the others, whose team no row has). A storey
+		/// won in test mode is saved (5011), balanced (its 12 waves, then no storey 2: 10 trial
+		/// tower coins) and its progress reward (wave 12, 100 gold) paid once.
+		/// </summary>
+		[Fact]
+		public void ATrialTowerStoreyIsWonAndItsRewardPaidOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 120));
+			Assert.Equal("Battle_NotMatch", role.Refused(8500, new DData("level", 2, "s", true)));
+			DData start = new DData("level", 1, "s", true);
+			// The single tower's days (CommonConfig.TrialTowerOpenTimeSingle).
+			if (System.Array.IndexOf(new[] { 1, 3, 5, 7 }, DateMgr.Game.GetDayOfWeek()) < 0)
+			{
+				Assert.Equal("TrialTower_DailyChange", role.Refused(8500, start));
+				return;
+			}
+			Assert.Equal("TrialTower_DailyChange", role.Refused(8500, new DData("level", 1, "s", false)));
+			role.Command(8500, start);
+			role.Command(5011, new DData("battleType", 33, "TrialTowerCheckData", new DData("PvpEnmeyWave", 0, "PvpMyMaxWave", 1, "PvpMyWave", 0, "Shape", 100)));
+			DData won = role.Command(8501, new DData("level", 1, "s", true, "isWin", true, "wave", 0, "gm", true));
+			Assert.Equal(112, won.QueryData("_update").QueryData("trialtower").QueryInt("p1"));
+			Assert.Equal(10L, won.QueryData("bonus").QueryData(RadixHelper.UID(1256)).QueryLong("Num"));
+			Assert.Equal(100L, role.Command(8502, new DData("id", 2401)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.False(role.Command(8502, new DData("id", 2401)).QueryData("_update").ContainsKey("profile"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
 		/// A book's task pays once; the book is finished only in order and once its tasks are
 		/// paid; a play book pays once its tasks are met.
 		/// </summary>

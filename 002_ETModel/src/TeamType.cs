@@ -80,9 +80,11 @@ namespace ETModel
         ThunderGodFall2 = 65,
         Tower = 66,
         TowerDef = 67,
-        TrialTower = 68,
+        /// <summary>The trial tower's team, which its unlock makes and its single (survive) start fights with: TrialTowerSingle (team 39).</summary>
+        TrialTower = TrialTowerSingle,
         TrialTowerAll = 69,
-        TrialTowerDeath = 70,
+        /// <summary>The trial tower's all (death) start's team, which the fight's save and hook read as TrialTowerAll.</summary>
+        TrialTowerDeath = TrialTowerAll,
         TrialUnit = 71,
         ZoneCup = 72,
         ZoneLegionCup = 73,

@@ -81,10 +81,6 @@ namespace ETHotfix
 		ZoneDestinyArena = 54,
 		ZoneDestinyArenaCup = 55,
 		VoidClash = 56,
-		// The trial tower's start names its single (survive) and all (death) battles so; its
-		// balance and the save of its fight read them as TrialTowerSingle and TrialTowerAll.
-		TrialTowerSurvive = TrialTowerSingle,
-		TrialTowerDeath = TrialTowerAll,
 		/// <summary>
 		/// Daily_PVP and Daily_PVP2 are not fixed by any file: they take the next free values.
 		/// The charge buff counts Daily_PVP2 as Daily_PVP.

@@ -21,7 +21,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError(ErrorCode.Battle_NotMatch);
             }
             long seed = IdGenerater.GenerateId();
-            BattleType type = isSurvive ? BattleType.TrialTowerSurvive : BattleType.TrialTowerDeath;
+            BattleType type = isSurvive ? BattleType.TrialTowerSingle : BattleType.TrialTowerAll;
             player.AddBattle(type, seed, isSurvive ? TeamType.TrialTower : TeamType.TrialTowerDeath, true);
             player.HookBattles.Get((int)type)?.Clear();
             return new DData("seed", seed);
