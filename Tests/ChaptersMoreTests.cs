@@ -101,7 +101,10 @@ namespace Tests
 		[Fact]
 		public void TheTowersDailyRewardsPayTheNextDayOnce()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own: a day's shift runs every timed job of the server (on a Sunday
+			// the week's end, after which the shared server's ladder season would be over).
+			using TestServer own = new TestServer(2, 11);
+			using TestClient role = own.Login();
 			role.Command(1721, new DData("level", 1));
 			role.Command(1722, new DData("level", 1, "isWin", true));
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 51));
