@@ -65,7 +65,8 @@ namespace ETModel
         SceneBattle = 51,
         /// <summary>The team that fights a secret map's monsters: the secret map team (number 36), which entering the map sets up.</summary>
         SecretMapMonster = SecretMap,
-        Self = 53,
+        /// <summary>The race tower's own team, which its start and balance name so and its check and fight read as RaceTower.</summary>
+        Self = RaceTower,
         StarChallenge = 54,
         TeamGodFallDef1 = 55,
         TeamGodFallDef2 = 56,
@@ -80,9 +81,11 @@ namespace ETModel
         ThunderGodFall2 = 65,
         Tower = 66,
         TowerDef = 67,
-        TrialTower = 68,
+        /// <summary>The trial tower's team, which its unlock makes and its single (survive) start fights with: TrialTowerSingle (team 39).</summary>
+        TrialTower = TrialTowerSingle,
         TrialTowerAll = 69,
-        TrialTowerDeath = 70,
+        /// <summary>The trial tower's all (death) start's team, which the fight's save and hook read as TrialTowerAll.</summary>
+        TrialTowerDeath = TrialTowerAll,
         TrialUnit = 71,
         ZoneCup = 72,
         ZoneLegionCup = 73,
