@@ -3,7 +3,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-	[Config((int)(AppType.ClientH))]
+	[Config((int)(AppType.ClientH | AppType.GameServer))]
 	public partial class HeroBoostGiftUnitConfigCategory: ACategory<HeroBoostGiftUnitConfig>
 	{
         public override System.Type ConfigType { get { return typeof(HeroBoostGiftUnitConfig); } }
