@@ -157,7 +157,7 @@ namespace ETHotfix
 		Myth3 = 63,
 		Myth4 = 64,
 		Myth5 = 65,
-		// Pink to UpRedCan are not fixed by any file: they take the next free numbers below Max
+		// Pink to ShapePink are not fixed by any file: they take the next free numbers below Max
 		// (Max separates qualities from card ids). None of them but Pink, Anchor and InfernalGold
 		// is in CollectionUtil.Qualities, so the ranking checks (IsQualityGreaterOrEqual and the
 		// like) throw for them. Anchor and InfernalGold, from which a removed unit returns its holy
@@ -169,7 +169,8 @@ namespace ETHotfix
 		InfernalGold = Gold,
 		ShapeGold = 13,
 		ShapePink = 14,
-		UpRedCan = 15,
+		// UpRedCan, the least quality a unit rolls back from, is RedPlus, as CMD_UNIT_ROLLBACK checks.
+		UpRedCan = RedPlus,
 		// UnlockColor, the quality a resonance holy fragment must reach, is fixed by no file either.
 		UnlockColor = 16,
 		/// <summary>
