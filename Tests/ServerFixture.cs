@@ -260,9 +260,9 @@ namespace Tests
 		/// <summary>
 		/// Sends a role command; its answer carries no error. Gives back the answer's data.
 		/// </summary>
-		public DData Command(int msgId, DData args = null)
+		public DData Command(int msgId, DData args = null, bool withActorId = true)
 		{
-			G2C_Common answer = this.Send(msgId, args);
+			G2C_Common answer = this.Send(msgId, args, withActorId);
 			DData data = answer.Data == null ? new DData() : DData.FromProtoBytes(answer.Data);
 			Assert.True(answer.Error == 0 && !data.ContainsKey("_err"), $"{msgId}: {answer.Error} {data}");
 			return data;
@@ -271,9 +271,9 @@ namespace Tests
 		/// <summary>
 		/// Sends a role command that the server refuses; gives back the error's message.
 		/// </summary>
-		public string Refused(int msgId, DData args = null)
+		public string Refused(int msgId, DData args = null, bool withActorId = true)
 		{
-			G2C_Common answer = this.Send(msgId, args);
+			G2C_Common answer = this.Send(msgId, args, withActorId);
 			DData data = answer.Data == null ? new DData() : DData.FromProtoBytes(answer.Data);
 			Assert.True(data.ContainsKey("_err"), $"{msgId} answered {data}");
 			return data.QueryString("_msg");
@@ -309,10 +309,11 @@ namespace Tests
 
 		private string NewLog() => this.server.Log.Substring(this.logMark);
 
-		private G2C_Common Send(int msgId, DData args)
+		private G2C_Common Send(int msgId, DData args, bool withActorId = true)
 		{
 			args ??= new DData();
-			if (!args.ContainsKey("actorId"))
+			// Commands whose args are keyed by ids alone (quick quality: iid to its materials) are sent without it.
+			if (withActorId && !args.ContainsKey("actorId"))
 			{
 				args["actorId"] = this.ActorId;
 			}
