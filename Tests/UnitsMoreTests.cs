@@ -8,12 +8,13 @@ namespace Tests
 	/// More of a role's units on the shared server: the hero boost gift theme 2101 takes hero 12301
 	/// as its pick, a quick quality raises 12301 (args keyed by the hero's iid alone), and the Archer
 	/// 12005 set to RedPlus by GM rolls back to an Orange copy for 100 dust and 10 diamonds. Then the
-	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap.
+	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap,
+	/// hero pieces all turn into heroes.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitsMoreTests
 	{
-		private const int BoostSelect = 1516, LevelUp = 2001, QuickQuality = 2017, Rollback = 2030;
+		private const int BoostSelect = 1516, LevelUp = 2001, QuickQuality = 2017, Rollback = 2030, AllUseUnit = 4111;
 
 		private readonly ServerFixture server;
 
@@ -64,7 +65,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ARollbackNeedsRedPlusAndAQuickQualityStopsAtTheCap()
+		public void ARollbackNeedsRedPlusAQuickQualityStopsAtTheCapAndPiecesBecomeHeroes()
 		{
 			using TestClient role = this.server.Login();
 			long archer = GetUnit(role, 12005);
@@ -74,6 +75,10 @@ namespace Tests
 			role.Command(LevelUp, new DData("iid", lancer, "lv", 10));
 			role.Command(QuickQuality, QuickUp(lancer), false);
 			Assert.Equal("Unit_RiseQuality_MaxLevel", role.Refused(QuickQuality, QuickUp(lancer), false));
+
+			// Hero pieces (a Chip of ChildType 1, one a hero at purple) all turn into heroes.
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1230101, "count", 2) }));
+			Assert.Equal(2, Units(role.Command(AllUseUnit)).Values.OfType<DData>().Count(u => u.QueryInt("UnitId") == 12301));
 			role.AssertNoError();
 		}
 	}

@@ -33,8 +33,10 @@ namespace ETModel
         Collection = 1L << 20,
         Hero = 1L << 21,
         HeroPiece = 1L << 22,
-        UNIT_PIECE = 1L << 23,
-        SOUL_STONE = 1L << 24,
+        // The hero pieces and soul stones CMD_ITEM_ALL_USE_UNIT uses are those UseItem uses: Chip (of
+        // ChildType UnitChip) and SoulStone.
+        UNIT_PIECE = Chip,
+        SOUL_STONE = SoulStone,
         SoulStone = 1L << 25,
         UnitDress = 1L << 26,
         UnitComponent = 1L << 27,
