@@ -787,7 +787,27 @@ namespace ETHotfix
         public Fix64 SummonMultiple => UnitAttr.Get("SummonMultiple");
         public Fix64 SummonHumanMultiple => UnitAttr.Get("SummonHumanMultiple");
         public Fix64 SummonStrengthen => UnitAttr.Get("SummonStrengthen");
-        public int PowerValue => UnitAttr.GetInt("Power");
+        /// <summary>
+        /// The unit's power, as a hero's power on the role is made (HeroData.InitPower): each
+        /// attribute its kind counts in AttrPowerConfig times its weight, Atk the attack of the
+        /// unit's kind, Defend nothing; a hero (a guard or charger) counts the Hero rows. No
+        /// attribute holds a power of its own.
+        /// </summary>
+        public int PowerValue
+        {
+            get
+            {
+                var list = AttrPowerConfigCategory.Instance.GetAttrs(IsHero ? UnitType.Hero : RefData.UnitType);
+                if (list == null) return 0;
+                int power = 0;
+                foreach (var (attr, weight) in list)
+                {
+                    if (attr == "Defend") continue;
+                    power += (weight * (attr == GlobalAttrDefine.Atk ? GetDouble(UnitAttribute.Atk) : UnitAttr.Get(attr))).int_value;
+                }
+                return power;
+            }
+        }
         public bool InLadderBattle => BattleField?.BattleType == BattleType.Ladder;
 
         public Fix64 GetAttrValue(string attr) => UnitAttr.Get(attr);
