@@ -11,7 +11,8 @@ namespace Tests
 	/// The game server's rank boards against the redis-server on 127.0.0.1:6379 (database 9): the
 	/// RankComponent made as the game server's start makes it, written and read through Api.Rank,
 	/// on the power board (type 7) under a sub board of this run, dropped at the end. A member put
-	/// in alone also passes the server achievements, which read the board's RankConfig row.
+	/// in alone would pass the board's server achievements (RankAchievePowerConfig), which need the
+	/// game server's players: every member is put in as a batch, which leaves them out.
 	/// </summary>
 	[Collection("MainLoop")]
 	public class RankTests
@@ -36,7 +37,7 @@ namespace Tests
 			{
 				// "late" sorts above "early" by name; only its later join puts it below on the tie.
 				Assert.True(await Api.Rank.TryInsertAsync(7, subType, new[] { "late", "early" }, new[] { 300, 300 }, new[] { now, now - 60 }));
-				Assert.True(await Api.Rank.TryInsertAsync(7, subType, "low", 100, 0, now));
+				Assert.True(await Api.Rank.TryInsertAsync(7, subType, new[] { "low" }, new[] { 100 }, new[] { now }));
 
 				RankRecord[] board = await Api.Rank.QueryRecordsAsync(7, subType, 1, 10);
 				Assert.Equal(new[] { "early", "late", "low" }, board.Select(r => r.Guid));
