@@ -9,7 +9,7 @@ namespace Tests
 	/// The ladder through the client path on the shared test server: roles join by the ladder's
 	/// unlock (16), are matched, load an opponent and balance the fight, and the ladder board (rank
 	/// type 9) shows the scores; an opponent the match did not give, and the challenge tokens a role
-	/// buys. Only roles are fought: a robot opponent's team needs the ladder robot table, not shipped.
+	/// buys. Robot opponents are fought in RanksMoreTests.
 	/// </summary>
 	[Collection("Server")]
 	public class LadderTests

@@ -6,9 +6,11 @@ namespace Tests
 	/// <summary>
 	/// More of the ranks and arenas on the shared test server: a ladder fight between two roles
 	/// that the server runs (the jump fight) counts each side's power from AttrPowerConfig, so its
-	/// first move is decided without an error; the ladder board (9) is worshipped once a day for
-	/// its 10 diamonds, a board without worship refused; a power set by GM reaches the power
-	/// board's (7) first server achievement, whose 100 gold each role takes once.
+	/// first move is decided without an error, and a robot opponent's team is made of shipped
+	/// units (LadderRobot, CommonConfig's robot army, armor and turret); the ladder board (9) is
+	/// worshipped once a day for its 10 diamonds, a board without worship refused; a power set by
+	/// GM reaches the power board's (7) first server achievement, whose 100 gold each role takes
+	/// once.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksMoreTests
@@ -42,6 +44,22 @@ namespace Tests
 			Assert.Equal("Rank_Worshiped_Players", b.Refused(1606, new DData("type", 9)));
 			Assert.Equal("", b.Refused(1606, new DData("type", 8)));
 			b.AssertNoError();
+		}
+
+		[Fact]
+		public void ALadderRobotIsFoughtByTheServerAndItsTeamIsMadeOfShippedUnits()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 16));
+			System.Threading.Thread.Sleep(3100);
+			DData robot = role.Command(1622).QueryDataList("players").Find(p => p.QueryBoolean("isRobot"));
+			DData fought = role.Command(1630, new DData("actorId", robot.QueryLong("actorId")));
+			// the robot's team: castle, one guard and the army, armor and turret of CommonConfig
+			Assert.Equal(5, fought.QueryData("opponent").QueryData("team").QueryDataList("SlotInfos").Count);
+			// the fight's seed decides it: a win raises the score, a loss does not
+			bool win = fought.QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin");
+			Assert.Equal(win, fought.QueryData("records").QueryData("data").QueryData("1").QueryInt("p1") > 0);
+			role.AssertNoError();
 		}
 
 		[Fact]
