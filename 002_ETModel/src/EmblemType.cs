@@ -7,7 +7,7 @@ namespace ETModel
     {
         Common = 1, // 系统徽章
         Holy = 2,  //贵族徽章
-        Card = 3,
+        Card = Common, // the bag's card emblem is the system emblem, whose skills Generate rolls
         Mark = 4,
         Ornamental = 5,
     }
