@@ -9,6 +9,6 @@ namespace ETModel
         Holy = 2,  //贵族徽章
         Card = Common, // the bag's card emblem is the system emblem, whose skills Generate rolls
         Mark = 4,
-        Ornamental = 5,
+        Ornamental = Mark, // the marks, whose pieces (emblem*100+skill) the item table makes
     }
 }
