@@ -18,8 +18,6 @@ namespace ETHotfix
             }
             foreach (var kv in args)
             {
-                // the client's actor id rides in the same args as the emblem ids
-                if (kv.Key == "actorId") continue;
                 var id = Convert.ToInt64(kv.Key);
                 var amount = args.QueryInt(kv.Key);
                 var emblem = player.Emblems.Get(id);
