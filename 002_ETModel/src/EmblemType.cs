@@ -7,8 +7,8 @@ namespace ETModel
     {
         Common = 1, // 系统徽章
         Holy = 2,  //贵族徽章
-        Card = 3,
+        Card = Common, // the bag's card emblem is the system emblem, whose skills Generate rolls
         Mark = 4,
-        Ornamental = 5,
+        Ornamental = Mark, // the marks, whose pieces (emblem*100+skill) the item table makes
     }
 }
