@@ -83,10 +83,10 @@ namespace Tests
 			Assert.Equal(146100 + mark % 100, star);
 			Assert.Equal(900, starred.QueryData("_update").QueryData("profile").QueryInt("gold"));
 
-			DData back = role.Command(4240, new DData(star.ToString(), 1)).QueryData("_update");
+			DData back = role.Command(4240, new DData(star.ToString(), 1), withActorId: false).QueryData("_update");
 			Assert.Equal(90, back.QueryData("profile").QueryInt("diamond"));
 			Assert.Equal(1050, back.QueryData("profile").QueryInt("gold"));
-			Assert.Equal("Emblem_Cant_Back", role.Refused(4240, new DData(star.ToString(), 1)));
+			Assert.Equal("Emblem_Cant_Back", role.Refused(4240, new DData(star.ToString(), 1), withActorId: false));
 			role.AssertNoError();
 		}
 	}
