@@ -72,9 +72,11 @@ namespace ETModel
         TeamGodFallDef3 = 57,
         TeamGodFallDef4 = 58,
         TeamGodFallDef5 = 59,
-        TeamThemeHero = 60,
-        ThemeHeroPlay = 61,
-        ThemeTohnoTower = 62,
+        /// <summary>The theme hero play's team: team 33 (TeamConfig.ThemeHero), which the theme's start makes and its battle fields fight with.</summary>
+        TeamThemeHero = ThemeHero,
+        ThemeHeroPlay = ThemeHero,
+        /// <summary>The tohno tower fights, as tohno does (CommonConfig.TeamNum), with the main team.</summary>
+        ThemeTohnoTower = Main,
         Theme_TowerDef20260318 = 63,
         ThunderGodFall = 64,
         ThunderGodFall2 = 65,

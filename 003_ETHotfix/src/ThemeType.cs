@@ -5,7 +5,8 @@ namespace ETHotfix
 	/// </summary>
 	public static class ThemeType
 	{
-		public const int ExerciseStart = 1;
+		/// <summary>The exercises' theme: its ThemeId, the theme pool's kind ThemePoolConfig.Exercise.</summary>
+		public const int ExerciseStart = ThemePoolConfig.Exercise;
 		public const int RiftBattle = 2;
 		public const int ChainGift = 3;
 		public const int HeroBoost = 4;
