@@ -9,7 +9,7 @@ namespace Tests
 	/// pays 100 gold once won, and the reward for all exercises done 50 gold once), the tohno tower
 	/// 3121 (level 1, a goblin in `TohnoTowerChapter`: its three stars pay 100 gold each, and a
 	/// full-star level is swept for 50 gold) and the hero play 3122 (its start gives hero 14005 to
-	/// team 33, which fights chapter 1; its server-run jump answers Battle_Error).
+	/// team 33, which fights chapter 1 against a goblin, `ThemeHeroMonsterConfig` group 1).
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeFightsTests
@@ -46,13 +46,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheTohnoTowerIsFoughtOnTheServerThroughItsJump()
+		public void TheTohnoTowerAndTheHeroPlayAreFoughtOnTheServerThroughTheirJumps()
 		{
 			using TestClient role = this.server.Login();
 			long seed = role.Command(1421, new DData("id", 3121, "no", 1)).QueryLong("seed");
 			Assert.Equal("Battle_NotMatch", role.Refused(1423, new DData("id", 3121, "no", 1, "seed", seed + 1)));
 			Assert.Equal(4, role.Command(1423, new DData("id", 3121, "no", 1, "seed", seed)).QueryData("resultDb").QueryInt("state"));
 			Assert.True(role.Command(1422, new DData("id", 3121, "no", 1, "isWin", true, "B", 1, "isJump", true)).QueryBoolean("isWin"));
+
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 123));
+			seed = role.Command(1458, new DData("id", 3122, "no", 1)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", role.Refused(1493, new DData("id", 3122, "no", 1, "seed", seed + 1)));
+			Assert.True(role.Command(1493, new DData("id", 3122, "no", 1, "seed", seed)).ContainsKey("resultDb"));
 			role.AssertNoError();
 		}
 	}
