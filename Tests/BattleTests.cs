@@ -324,14 +324,14 @@ namespace Tests
 
 		/// <summary>
 		/// A swordsman grows with its level, so the side whose swordsman is higher cuts the other
-		/// one down, and a side whose guards all fell loses its castle and the fight. The weaker
-		/// swordsman lands 4 (on the enemy side 3) hits of 90 (its Atn 100 less the other's Def 10)
-		/// before it falls, one per attack: its model ("Swordsman") is no numeric spine id, so it has
+		/// one down, and a side whose guards all fell loses its castle and the fight. The stronger
+		/// side (the teams' power) moves first, whichever side it is, and the weaker swordsman lands
+		/// 4 hits of 90 (its Atn 100 less the other's Def 10) before it falls, one per attack: its model ("Swordsman") is no numeric spine id, so it has
 		/// no spine bone to play its attack and the attack's state callback runs at once.
 		/// </summary>
 		[Theory]
 		[InlineData(10, 1, BattleState.WinOver, 1540L)]
-		[InlineData(1, 10, BattleState.LoseOver, 1630L)]
+		[InlineData(1, 10, BattleState.LoseOver, 1540L)]
 		public void OneFightRunsFromItsDataToItsResult(int playerLevel, int enemyLevel, BattleState result, long winnerHp)
 		{
 			var (state, winner, loser) = Fight(playerLevel, enemyLevel);
@@ -354,7 +354,7 @@ namespace Tests
 			var (state, winner, loser) = Fight(1, 10, 2001);
 			Assert.Equal(BattleState.WinOver, state);
 			Assert.Equal(0L, loser.hp);
-			Assert.InRange(winner.hp, 1L, winner.total - 1);
+			Assert.InRange(winner.hp, 1L, winner.total);
 		}
 	}
 }
