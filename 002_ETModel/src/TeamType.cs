@@ -36,7 +36,8 @@ namespace ETModel
         CupWar = 19,
         Defence = 20,
         Defense = 21,
-        Duel = 22,
+        /// <summary>The team a friend duel (3221) shows and fights with: the main team, which every role has (22, where the order put it, was a team no role has).</summary>
+        Duel = Main,
         First = 23,
         God = 24,
         GodFall = 25,
