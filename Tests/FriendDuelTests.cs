@@ -7,7 +7,8 @@ namespace Tests
 	/// <summary>
 	/// The friend duel (3221) through the client path on the shared test server: a role looks at
 	/// another role's duel team, its main team (TeamType.Duel), with the unit the other put in it
-	/// and a seed for the fight; a role that is not there is not found.
+	/// and a seed for the fight; a role that is not there is not found. The match teams (3151, 3152)
+	/// read the team the abyss (unlock 135, started by 8870) stores under the role's abyss index.
 	/// </summary>
 	[Collection("Server")]
 	public class FriendDuelTests
@@ -45,6 +46,20 @@ namespace Tests
 			Assert.Equal("Team_View_Not_Found", b.Refused(3221, new DData("guid", RadixHelper.UID(a.ActorId + 77))));
 			a.AssertNoError();
 			b.AssertNoError();
+		}
+
+		[Fact]
+		public void TheMatchTeamTheAbyssStoresIsReadByItsIndex()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 135));
+			role.Command(8870);
+			string index = "Abyss_" + RadixHelper.UID(role.ActorId);
+			Assert.NotNull(role.Command(3151, new DData("index", index)).QueryData("team"));
+			Assert.Single(role.Command(3152, new DData("indexs", new List<string> { index })).QueryDataList("teams"));
+			Assert.Equal("", role.Refused(3152, new DData("indexs", new List<string>())));
+			role.AssertNoError();
 		}
 	}
 }
