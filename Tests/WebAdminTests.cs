@@ -89,6 +89,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnOperatorRenamesALegionARoleMadeSetsItsSloganAndBansItsNotice()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64, 101 }));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 100) }));
+			string legion = role.Command(3501, new DData("name", "L" + role.ActorId % 100000000, "icon", 1)).QueryData("_update").QueryData("leg").QueryString("id");
+			string name = "P" + role.ActorId % 100000000;
+
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SetPartyName", new DData("party", legion, "name", name)).QueryInt("code", -1));
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SetPartySlogan", new DData("party", legion, "slogan", "Be kind")).QueryInt("code", -1));
+			LegionFigure figure = role.Command(3527, new DData("id", legion)).Query<LegionFigure>("legion");
+			Assert.Equal(name, figure.Name);
+			Assert.Equal("Be kind", figure.Slogan);
+			// a ban (seconds from now) keeps the leader from writing the notice
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SetPartyBanTime", new DData("party", legion, "time", 3600)).QueryInt("code", -1));
+			Assert.Equal("Legion_Ban_Time", role.Refused(3513, new DData("text", "hello")));
+			// the game server of district 100001 knows no such legion
+			Assert.Equal(2307, WebAdminClient.Api(this.server, "SetPartyNotice", new DData("party", legion + "x", "notice", "Hi", "dist", 100001)).QueryInt("code", -1));
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void AnAuditRequestTakesEffectOnlySignedAndFresh()
 		{
 			using TestClient role = this.server.Login();
