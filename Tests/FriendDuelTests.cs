@@ -7,8 +7,9 @@ namespace Tests
 	/// <summary>
 	/// The friend duel (3221) through the client path on the shared test server: a role looks at
 	/// another role's duel team, its main team (TeamType.Duel), with the unit the other put in it
-	/// and a seed for the fight; a role that is not there is not found. The match teams (3151, 3152)
-	/// read the team the abyss (unlock 135, started by 8870) stores under the role's abyss index.
+	/// and a seed for the fight; a role that is not there is not found. The match team reads (3150,
+	/// 3151, 3152) show the team the abyss (unlock 135, started by 8870) stores under the role's
+	/// abyss index.
 	/// </summary>
 	[Collection("Server")]
 	public class FriendDuelTests
@@ -57,6 +58,9 @@ namespace Tests
 			role.Command(8870);
 			string index = "Abyss_" + RadixHelper.UID(role.ActorId);
 			Assert.NotNull(role.Command(3151, new DData("index", index)).QueryData("team"));
+			// 3150 sends the stored entity's fields: the team under "team"
+			Assert.Equal(role.ActorId, role.Command(3150, new DData("index", index)).QueryData("entity").QueryData("team").QueryLong("ActorId"));
+			Assert.Null(role.Command(3150, new DData("index", index + "x")).QueryData("entity"));
 			Assert.Single(role.Command(3152, new DData("indexs", new List<string> { index })).QueryDataList("teams"));
 			Assert.Equal("", role.Refused(3152, new DData("indexs", new List<string>())));
 			role.AssertNoError();

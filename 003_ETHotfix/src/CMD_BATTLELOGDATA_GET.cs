@@ -11,7 +11,7 @@ namespace ETHotfix
             string md5 = args.QueryString("index");
             BattleLogDataEntity entity = SingleComponent<BattleLogDataComponent>.Instance.Get(md5);
             DData data = new DData();
-            data.Set("entity",entity);
+            data.Set("entity",entity?.GetDData());
             return data;
         }
     }

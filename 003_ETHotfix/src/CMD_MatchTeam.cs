@@ -18,7 +18,7 @@ namespace ETHotfix
             MatchTeamEntity entity = MathTeamSystem.Get(SingleComponent<MatchTeamComponent>.Instance, index);
 
             DData ret = new DData();
-            ret.Set("entity", entity);
+            ret.Set("entity", entity?.GetDData());
 
             return ret;
         }
