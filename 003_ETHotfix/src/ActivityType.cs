@@ -6,7 +6,10 @@ namespace ETHotfix
 	public static class ActivityType
 	{
 		public const int Maze = 1;
-		public const int DailySign = 2;
+		/// <summary>
+		/// The daily sign-in, row 14 of ActivitiesConfig (entity ActivityDailySign).
+		/// </summary>
+		public const int DailySign = 14;
 		public const int Punish = 3;
 		/// <summary>
 		/// The feature card activity: PlayerExtension asks for activity 9 before it reads a feature card.
