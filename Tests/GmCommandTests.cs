@@ -74,6 +74,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ThemesAndTheDailySignAreClearedByGm()
+		{
+			using TestClient role = this.server.Login();
+			// Every theme is stopped and opened again, the red packet theme 3105 too (its packets'
+			// table names 3151).
+			DData themes = role.Gm("activity_oper", new DData("type", 2)).QueryData("_update").QueryData("theme");
+			Assert.True(themes.ContainsKey("3105"));
+			// The daily sign-in is activity 14.
+			DData sign = role.Gm("repair_data", new DData("module", "dailysign")).QueryData("_update").QueryData("activity");
+			Assert.Equal(1, sign.QueryData("14").QueryInt("pv"));
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void AnUnknownGmCommandIsRefusedAndAnUnknownCaseChangesNothing()
 		{
 			using TestClient role = this.server.Login();
