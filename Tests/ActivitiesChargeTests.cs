@@ -7,7 +7,8 @@ namespace Tests
 {
 	/// <summary>
 	/// Gift codes and charging through the client path on the shared test server: a gift code the
-	/// operator made, redeemed once; a login activity's bonus; an order built at a store and queried; the voucher path.
+	/// operator made, redeemed once; a login activity's bonus; an order built at a store and queried; the voucher path;
+	/// the remnant shop's exchange.
 	/// </summary>
 	[Collection("Server")]
 	public class ActivitiesChargeTests
@@ -85,6 +86,18 @@ namespace Tests
 			Assert.Equal("Activity_NotFinish", role.Refused(1505, new DData("no", 1)));
 			Assert.Equal(60, Diamond(role.Command(1504, new DData("no", 1))));
 			Assert.Equal("Activity_Bonused", role.Refused(1504, new DData("no", 1)));
+		}
+
+		[Fact]
+		public void TheRemnantShopSellsAnItemThreeTimesForItsCoins()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1130, "count", 16000) }));
+			for(int i = 1; i <= 3; i++)
+				Assert.Equal(i, Diamond(role.Command(1513, new DData("id", 3013, "item", 1002))));
+			Assert.Equal("Activity_NoBuyTimes", role.Refused(1513, new DData("id", 3013, "item", 1002)));
+			Assert.Equal("Activity_Expired", role.Refused(1513, new DData("id", 99, "item", 1002)));
+			role.AssertNoError();
 		}
 	}
 }
