@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ETModel;
 using Xunit;
 
@@ -8,7 +9,7 @@ namespace Tests
 	/// <summary>
 	/// Gift codes and charging through the client path on the shared test server: a gift code the
 	/// operator made, redeemed once; a login activity's bonus; an order built at a store and queried; the voucher path;
-	/// the remnant shop's exchange.
+	/// the remnant shop's exchange; a week card's first day.
 	/// </summary>
 	[Collection("Server")]
 	public class ActivitiesChargeTests
@@ -97,6 +98,18 @@ namespace Tests
 				Assert.Equal(i, Diamond(role.Command(1513, new DData("id", 3013, "item", 1002))));
 			Assert.Equal("Activity_NoBuyTimes", role.Refused(1513, new DData("id", 3013, "item", 1002)));
 			Assert.Equal("Activity_Expired", role.Refused(1513, new DData("id", 99, "item", 1002)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AWeekCardPaysItsFirstDayOnce()
+		{
+			using TestClient role = this.server.Login();
+			DData items = role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 30105, "count", 1) })).QueryData("_update").QueryData("items");
+			string card = items.Keys.Single();
+			Assert.Equal(100, Diamond(role.Command(4105, new DData("id", card))));
+			Assert.Equal("", role.Refused(4105, new DData("id", card)));
+			Assert.Equal("Data_Error", role.Refused(4105, new DData("id", "none")));
 			role.AssertNoError();
 		}
 	}
