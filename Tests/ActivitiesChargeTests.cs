@@ -9,7 +9,7 @@ namespace Tests
 	/// <summary>
 	/// Gift codes and charging through the client path on the shared test server: a gift code the
 	/// operator made, redeemed once; a login activity's bonus; an order built at a store and queried; the voucher path;
-	/// the remnant shop's exchange; a week card's first day.
+	/// the remnant shop's exchange; a week card's first day; the questionnaire bonus.
 	/// </summary>
 	[Collection("Server")]
 	public class ActivitiesChargeTests
@@ -110,6 +110,17 @@ namespace Tests
 			Assert.Equal(100, Diamond(role.Command(4105, new DData("id", card))));
 			Assert.Equal("", role.Refused(4105, new DData("id", card)));
 			Assert.Equal("Data_Error", role.Refused(4105, new DData("id", "none")));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheQuestionnaireBonusOpensWithItsUnlockAndIsTakenOnce()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotOpen", role.Refused(1025, new DData("no", 1)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 55));
+			role.Command(1025, new DData("no", 1));
+			Assert.Equal("Activity_Bonused", role.Refused(1025, new DData("no", 1)));
 			role.AssertNoError();
 		}
 	}
