@@ -1,3 +1,4 @@
+using System.Linq;
 using ETModel;
 using Xunit;
 
@@ -95,8 +96,39 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A reward board task taken with a unit is sped up (free: 0 diamonds a quality) and pays
+		/// its 100 gold at once, leaving the board; one not taken can't be sped up.
+		/// </summary>
+		[Fact]
+		public void ARewardBoardTaskIsSpedUpAndPaid()
+		{
+			using TestClient role = this.server.Login();
+			string[] boards = AcceptBoard(role);
+			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1652, new DData("IID", 1L)));
+			Assert.Equal("Data_Error", role.Refused(1652, new DData("IID", boards[1].UID())));
+			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1654));
+			DData update = role.Command(1652, new DData("IID", boards[0].UID())).QueryData("_update");
+			Assert.Equal(100L, update.QueryData("profile").QueryLong("gold"));
+			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1652, new DData("IID", boards[0].UID())));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Unlocks the reward board, gives the points of a task and takes the first with the
+		/// role's unit; gives back the board's tasks.
+		/// </summary>
+		private static string[] AcceptBoard(TestClient role)
+		{
+			long unit = role.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("101");
+			string[] boards = role.Command(1004, new DData("id", 13)).QueryData("_update").QueryData("rboard").Keys.ToArray();
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1271, "count", 1500) }));
+			Assert.Equal(1, role.Command(1651, new DData("IID", boards[0].UID(), "List", new[] { unit })).QueryData("_update").QueryData("rboard").QueryData(boards[0]).QueryInt("s"));
+			return boards;
+		}
+
+		/// <summary>
 		/// The tower's and the race tower's daily rewards pay on the day after a floor is won, once
-		/// a day.
+		/// a day; a reward board task taken the day before is done and paid (1654) once.
 		/// </summary>
 		[Fact]
 		public void TheTowersDailyRewardsPayTheNextDayOnce()
@@ -113,6 +145,7 @@ namespace Tests
 			role.Command(1732, new DData("race", 1, "level", 1, "isWin", true, "gm", true));
 			Assert.Equal("Data_Error", role.Refused(1723));
 			Assert.Equal("Data_Error", role.Refused(1733));
+			AcceptBoard(role);
 			role.Gm("shift_time", new DData("value", 86400));
 			try
 			{
@@ -124,6 +157,8 @@ namespace Tests
 				Assert.Equal("Data_Error", role.Refused(1723));
 				Assert.Equal(100L, role.Command(1733).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
 				Assert.Equal("Data_Error", role.Refused(1733));
+				Assert.Equal(100L, role.Command(1654).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
+				Assert.Equal("RewardBoard_Not_Exist", role.Refused(1654));
 			}
 			finally
 			{
