@@ -1283,11 +1283,12 @@ namespace ETHotfix
 		OtherWorld = 30,
 		Common = 40,
 		Dimming = 41,
-		// Choices for the races the battle code names: Swordsman and Necromancer beside Dimming
-		// (its draw pool), Magic after the 50s, Ghost/Rakshasa/Gandara among the 100s (as Orc),
+		// Swordsman and Necromancer are the two dimming races the dimming draw pool joins
+		// (Demigod and Darkin, as IsDimmingRace has them). Choices for the races the battle code
+		// names: Magic after the 50s, Ghost/Rakshasa/Gandara among the 100s (as Orc),
 		// OtherEnemy between the unit races and Wall (UnitBarComponent shows bars below it).
-		Swordsman = 42,
-		Necromancer = 43,
+		Swordsman = 1,
+		Necromancer = 5,
 		Summon = 50,
 		Giant = 51,
 		Angel = 52,
