@@ -9,7 +9,8 @@ namespace Tests
 	/// test server, with the shipped rows: the race tower opens with unlock 51 (ten times a day a
 	/// race), race 1's floors 1-3 are an enemy castle each and pay 100 gold, the tower's daily
 	/// reward pays 100 gold a day once a floor is won, and book 1's task (log in once), book 1
-	/// and play book 24 pay 100 gold each.
+	/// and play book 24 pay 100 gold each; a reward board task pays 100 gold, and a race draw
+	/// (token 1203) draws a purple guard of its race.
 	/// </summary>
 	[Collection("Server")]
 	public class ChaptersMoreTests
@@ -110,6 +111,26 @@ namespace Tests
 			DData update = role.Command(1652, new DData("IID", boards[0].UID())).QueryData("_update");
 			Assert.Equal(100L, update.QueryData("profile").QueryLong("gold"));
 			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1652, new DData("IID", boards[0].UID())));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A race draw of a dimming race (Demigod 1) draws from the pool of both dimming races
+		/// (the purple Darkin guard 12424 alone), one token a card, paying 20 race points, a race
+		/// coin and 20 replacement tokens a card; a count other than 1 or 5 is refused.
+		/// </summary>
+		[Fact]
+		public void ADimmingRaceDrawTakesTheDarkinGuard()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotEnough_Item", role.Refused(6054, new DData("num", 1, "race", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1203, "count", 5) }));
+			Assert.Equal("Data_Error", role.Refused(6054, new DData("num", 2, "race", 1)));
+			DData drawn = role.Command(6054, new DData("num", 5, "race", 1));
+			Assert.Equal(new[] { 12424, 12424, 12424, 12424, 12424 }, drawn.QueryIntList("items"));
+			Assert.Equal(100, drawn.QueryInt("accurace"));
+			Assert.Equal(5, drawn.QueryData("_update").QueryData("units").Count);
+			Assert.Equal("NotEnough_Item", role.Refused(6054, new DData("num", 1, "race", 2)));
 			role.AssertNoError();
 		}
 
