@@ -135,6 +135,23 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A common race's draw is unlocked for the day for 200 diamonds; a dimming race is not
+		/// one to unlock.
+		/// </summary>
+		[Fact]
+		public void ACommonRaceDrawIsUnlockedForDiamonds()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotEnough_Diamond", role.Refused(6055, new DData("race", 2)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 200) }));
+			Assert.Equal("Data_Error", role.Refused(6055, new DData("race", 1)));
+			DData update = role.Command(6055, new DData("race", 2)).QueryData("_update");
+			Assert.Equal(0L, update.QueryData("profile").QueryLong("diamond"));
+			Assert.Equal(1, update.QueryData("recordd").QueryInt("gm_2"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
 		/// Unlocks the reward board, gives the points of a task and takes the first with the
 		/// role's unit; gives back the board's tasks.
 		/// </summary>
