@@ -1,3 +1,4 @@
+using System.Linq;
 using ETModel;
 using Xunit;
 
@@ -8,7 +9,8 @@ namespace Tests
 	/// test server, with the shipped rows: the race tower opens with unlock 51 (ten times a day a
 	/// race), race 1's floors 1-3 are an enemy castle each and pay 100 gold, the tower's daily
 	/// reward pays 100 gold a day once a floor is won, and book 1's task (log in once), book 1
-	/// and play book 24 pay 100 gold each.
+	/// and play book 24 pay 100 gold each; a reward board task pays 100 gold, and a race draw
+	/// (token 1203) draws a purple guard of its race.
 	/// </summary>
 	[Collection("Server")]
 	public class ChaptersMoreTests
@@ -95,8 +97,76 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A reward board task taken with a unit is sped up (free: 0 diamonds a quality) and pays
+		/// its 100 gold at once, leaving the board; one not taken can't be sped up.
+		/// </summary>
+		[Fact]
+		public void ARewardBoardTaskIsSpedUpAndPaid()
+		{
+			using TestClient role = this.server.Login();
+			string[] boards = AcceptBoard(role);
+			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1652, new DData("IID", 1L)));
+			Assert.Equal("Data_Error", role.Refused(1652, new DData("IID", boards[1].UID())));
+			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1654));
+			DData update = role.Command(1652, new DData("IID", boards[0].UID())).QueryData("_update");
+			Assert.Equal(100L, update.QueryData("profile").QueryLong("gold"));
+			Assert.Equal("RewardBoard_Not_Exist", role.Refused(1652, new DData("IID", boards[0].UID())));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A race draw of a dimming race (Demigod 1) draws from the pool of both dimming races
+		/// (the purple Darkin guard 12424 alone), one token a card, paying 20 race points, a race
+		/// coin and 20 replacement tokens a card; a count other than 1 or 5 is refused.
+		/// </summary>
+		[Fact]
+		public void ADimmingRaceDrawTakesTheDarkinGuard()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotEnough_Item", role.Refused(6054, new DData("num", 1, "race", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1203, "count", 5) }));
+			Assert.Equal("Data_Error", role.Refused(6054, new DData("num", 2, "race", 1)));
+			DData drawn = role.Command(6054, new DData("num", 5, "race", 1));
+			Assert.Equal(new[] { 12424, 12424, 12424, 12424, 12424 }, drawn.QueryIntList("items"));
+			Assert.Equal(100, drawn.QueryInt("accurace"));
+			Assert.Equal(5, drawn.QueryData("_update").QueryData("units").Count);
+			Assert.Equal("NotEnough_Item", role.Refused(6054, new DData("num", 1, "race", 2)));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A common race's draw is unlocked for the day for 200 diamonds; a dimming race is not
+		/// one to unlock.
+		/// </summary>
+		[Fact]
+		public void ACommonRaceDrawIsUnlockedForDiamonds()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotEnough_Diamond", role.Refused(6055, new DData("race", 2)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 200) }));
+			Assert.Equal("Data_Error", role.Refused(6055, new DData("race", 1)));
+			DData update = role.Command(6055, new DData("race", 2)).QueryData("_update");
+			Assert.Equal(0L, update.QueryData("profile").QueryLong("diamond"));
+			Assert.Equal(1, update.QueryData("recordd").QueryInt("gm_2"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Unlocks the reward board, gives the points of a task and takes the first with the
+		/// role's unit; gives back the board's tasks.
+		/// </summary>
+		private static string[] AcceptBoard(TestClient role)
+		{
+			long unit = role.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("101");
+			string[] boards = role.Command(1004, new DData("id", 13)).QueryData("_update").QueryData("rboard").Keys.ToArray();
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1271, "count", 1500) }));
+			Assert.Equal(1, role.Command(1651, new DData("IID", boards[0].UID(), "List", new[] { unit })).QueryData("_update").QueryData("rboard").QueryData(boards[0]).QueryInt("s"));
+			return boards;
+		}
+
+		/// <summary>
 		/// The tower's and the race tower's daily rewards pay on the day after a floor is won, once
-		/// a day.
+		/// a day; a reward board task taken the day before is done and paid (1654) once.
 		/// </summary>
 		[Fact]
 		public void TheTowersDailyRewardsPayTheNextDayOnce()
@@ -113,6 +183,7 @@ namespace Tests
 			role.Command(1732, new DData("race", 1, "level", 1, "isWin", true, "gm", true));
 			Assert.Equal("Data_Error", role.Refused(1723));
 			Assert.Equal("Data_Error", role.Refused(1733));
+			AcceptBoard(role);
 			role.Gm("shift_time", new DData("value", 86400));
 			try
 			{
@@ -124,6 +195,8 @@ namespace Tests
 				Assert.Equal("Data_Error", role.Refused(1723));
 				Assert.Equal(100L, role.Command(1733).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
 				Assert.Equal("Data_Error", role.Refused(1733));
+				Assert.Equal(100L, role.Command(1654).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
+				Assert.Equal("RewardBoard_Not_Exist", role.Refused(1654));
 			}
 			finally
 			{
