@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ETModel;
 using Xunit;
 
@@ -12,7 +13,9 @@ namespace Tests
 	/// (unlock 73) starts on its first storey, whose node 2 is a fight against a robot that pays
 	/// 10 trial prints and whose node 3 leads on to the next storey; the first storey's reward,
 	/// 500 gold, is paid once. Beside the road stands a resource of 20 gold, and the chapter's box
-	/// of progress 1 pays 50 gold; the trial's unlock gives the rebirth stone that revives.
+	/// of progress 1 pays 50 gold; the trial's unlock gives the rebirth stone that revives. On the
+	/// trial's second storey node 2 is a shop whose four goods (100-400 gold for 10 diamonds each)
+	/// sell once at the node and the rest after it, and node 3's pub gives an exalted orange hero.
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresLodeTrialTests
@@ -93,6 +96,30 @@ namespace Tests
 			role.Command(6400);
 			role.Command(6406);
 			Assert.Equal("NotEnough_Item", role.Refused(6406));
+		}
+
+		[Fact]
+		public void ATrialPubGivesAHeroAndItsShopSellsOnceAtTheNodeAndTheRestAfter()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 73));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 20) }));
+			role.Command(6400);
+			role.Command(6408, new DData("nodeId", 2, "type", 1));
+			role.Command(6401);
+			role.Command(6402, new DData("isWin", true, "playerData", new DData(), "enemyData", new DData(), "teamNo", 32));
+			role.Command(6410, new DData("nodeId", 3));
+			Assert.Equal("Trial_Unreachable", role.Refused(6409, new DData("nodeId", 3)));
+			role.Command(6409, new DData("nodeId", 2));
+			DData bought = role.Command(6407, new DData("isFromNode", true, "configId", 1, "index", 0));
+			Assert.Equal(100, bought.QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal("Activity_Shopout", role.Refused(6407, new DData("isFromNode", true, "configId", 1, "index", 0)));
+			role.Command(6409, new DData("nodeId", 2, "isExit", true));
+			Assert.Equal(200, role.Command(6407, new DData("configId", 2)).QueryData("_bonus").QueryData("g9").QueryInt("Num"));
+			Assert.Equal("NotEnough_Diamond", role.Refused(6407, new DData("configId", 3)));
+			DData pub = role.Command(6403, new DData("nodeId", 3, "index", 0));
+			Assert.InRange(pub.QueryData("_bonus").QueryData(pub.QueryData("_bonus").Keys.First()).QueryInt("ID"), 12525, 12527);
+			role.AssertNoError();
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError(ErrorCode.Data_Error);
             }
 
-            TrialNodeEns pubNode = player.Trial.CheckFirstExecution(player, nodeId, (int)TrialNodeType.Hero) as TrialNodeEns;
+            TrialNodeEns pubNode = player.Trial.CheckFirstExecution(player, nodeId, (int)TrialNodeType.Pub) as TrialNodeEns;
 
             DData heros = player.Trial.GetPubHerosEx(nodeId, player);
 
