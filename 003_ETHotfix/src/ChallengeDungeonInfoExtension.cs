@@ -286,17 +286,13 @@ namespace ETHotfix
         /// <summary>挑战副本CMD_快速战斗: the current stage started, run on the server and settled at once.</summary>
         public static async ETTask<DData> CMD_CHALLENGEDUNGEON_QUICK(this ChallengeDungeonInfo self, Player player, DData args)
         {
-            string error = self.CheckBattle(args);
-            if (error != null)
+            DData started = await self.CMD_CHALLENGEDUNGEON_START(player, args);
+            if (!started.IsSuccess())
             {
-                return ResponseUtil.CommonError(error);
-            }
-            if (player.GetTeam(TeamConfig.ChallengeDungeon1) == null)
-            {
-                return ResponseUtil.CommonError(ErrorMsg.Team_Query_Null);
+                return started;
             }
             var battleType = self.GetBattleType();
-            args.SetLong("seed", self.AddBattle(player));
+            args.SetLong("seed", started.QueryLong("seed"));
             DData response = new DData();
             DData jumpError = await BattleHelper.StartJumpBattle(battleType, player, args, response);
             if (jumpError != null)
