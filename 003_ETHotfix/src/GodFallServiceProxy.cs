@@ -57,11 +57,11 @@ namespace ETHotfix
             Api.LogRecord.Clear("p22", role.Guid, false);
             role.GodFallInfo.QuickTeam();
 
-            var p1 = role.Player.GetTeamDb((int)TeamType.GodFall_1);
-            var p2 = role.Player.GetTeamDb((int)TeamType.GodFall_2);
-            var p3 = role.Player.GetTeamDb((int)TeamType.GodFall_3);
-            var p4 = role.Player.GetTeamDb((int)TeamType.GodFall_4);
-            var p5 = role.Player.GetTeamDb((int)TeamType.GodFall_5);
+            var p1 = role.Player.GetTeamDb(TeamType.GodFall_1);
+            var p2 = role.Player.GetTeamDb(TeamType.GodFall_2);
+            var p3 = role.Player.GetTeamDb(TeamType.GodFall_3);
+            var p4 = role.Player.GetTeamDb(TeamType.GodFall_4);
+            var p5 = role.Player.GetTeamDb(TeamType.GodFall_5);
             // All five GodFall teams are sent with the role's actor id in one join request.
             var response = await SendArea((ushort)AreaMsgCode.GODFALL_JOIN, new DData("me", role.ActorId, "p1", p1, "p2", p2, "p3", p3, "p4", p4, "p5", p5));
 			if (!response.IsSuccess())
