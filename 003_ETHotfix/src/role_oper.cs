@@ -1005,7 +1005,7 @@ namespace ETHotfix
             var count = 0;
             while (true)
             {
-                var rank = await Api.Rank.QueryRecordsAsync(RankConfig.AreaGodFall, times * 800 + 1, 800);
+                var rank = await Api.Rank.QueryRecordsAsync(RankConfig.AreaGodFall, PlayServiceType.GodFall, times * 800 + 1, 800);
                 if (rank != null)
                 {
                     count += rank.Length;
