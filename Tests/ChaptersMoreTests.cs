@@ -50,9 +50,9 @@ namespace Tests
 
 		/// <summary>
 		/// The trial tower opens with unlock 120 at storey 1 and fights the single tower with team
-		/// 39 on its days (the two-player tower on the others, whose team no row has). A storey
+		/// 39 on its days (the all tower, the whole team at once, on the others). A storey
 		/// won in test mode is saved (5011), balanced (its 12 waves, then no storey 2: 10 trial
-		/// tower coins) and its progress reward (wave 12, 100 gold) paid once.
+		/// tower coins) and its progress rewards (waves 4, 8 and 12, 100 gold each) paid once.
 		/// </summary>
 		[Fact]
 		public void ATrialTowerStoreyIsWonAndItsRewardPaidOnce()
@@ -73,7 +73,7 @@ namespace Tests
 			DData won = role.Command(8501, new DData("level", 1, "s", true, "isWin", true, "wave", 0, "gm", true));
 			Assert.Equal(112, won.QueryData("_update").QueryData("trialtower").QueryInt("p1"));
 			Assert.Equal(10L, won.QueryData("bonus").QueryData(RadixHelper.UID(1256)).QueryLong("Num"));
-			Assert.Equal(100L, role.Command(8502, new DData("id", 2401)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal(300L, role.Command(8502, new DData("id", 2401)).QueryData("_update").QueryData("profile").QueryLong("gold"));
 			Assert.False(role.Command(8502, new DData("id", 2401)).QueryData("_update").ContainsKey("profile"));
 			role.AssertNoError();
 		}

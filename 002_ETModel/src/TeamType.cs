@@ -86,7 +86,8 @@ namespace ETModel
         TowerDef = 67,
         /// <summary>The trial tower's team, which its unlock makes and its single (survive) start fights with: TrialTowerSingle (team 39).</summary>
         TrialTower = TrialTowerSingle,
-        TrialTowerAll = 69,
+        /// <summary>The trial tower's all start fights the whole team its unlock makes (the single start one guard a wave): TrialTowerSingle (team 39).</summary>
+        TrialTowerAll = TrialTowerSingle,
         /// <summary>The trial tower's all (death) start's team, which the fight's save and hook read as TrialTowerAll.</summary>
         TrialTowerDeath = TrialTowerAll,
         TrialUnit = 71,
