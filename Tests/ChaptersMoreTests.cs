@@ -7,10 +7,10 @@ namespace Tests
 	/// <summary>
 	/// The race tower and the tower's daily reward of a role, through the client on the shared
 	/// test server, with the shipped rows: the race tower opens with unlock 51 (ten times a day a
-	/// race), race 1's floors 1-3 are an enemy castle each and pay 100 gold, the tower's daily
-	/// reward pays 100 gold a day once a floor is won, and book 1's task (log in once), book 1
-	/// and play book 24 pay 100 gold each; a reward board task pays 100 gold, and a race draw
-	/// (token 1203) draws a purple guard of its race.
+	/// race), race 1's floors 1-3 are an enemy castle each, guarded by an archer, and pay 100
+	/// gold, the tower's daily reward pays 100 gold a day once a floor is won, and book 1's task
+	/// (log in once), book 1 and play book 24 pay 100 gold each; a reward board task pays 100
+	/// gold, and a race draw (token 1203) draws a purple guard of its race.
 	/// </summary>
 	[Collection("Server")]
 	public class ChaptersMoreTests
@@ -25,7 +25,8 @@ namespace Tests
 		/// <summary>
 		/// A race tower floor won in test mode pays its gold, takes one of the day's times and
 		/// moves the race on; only the next floor starts. The next floor is fought on the server
-		/// (a jump) with the race tower team and balanced as the fight ended.
+		/// (a jump) with the race tower team: our guard brings down the floor's guard, and so its
+		/// castle, and the floor is balanced as won.
 		/// </summary>
 		[Fact]
 		public void ARaceTowerFloorIsWonAndTheNextFought()
@@ -43,8 +44,9 @@ namespace Tests
 			Assert.Equal("Battle_NotMatch", role.Refused(1731, new DData("race", 1, "level", 1)));
 
 			DData fought = role.Command(1731, new DData("race", 1, "level", 2, "isJump", true)).QueryData("resultDb");
-			bool jumpWon = fought.QueryInt("state") == 4;
-			Assert.True(role.Command(1732, new DData("race", 1, "level", 2, "isWin", jumpWon, "isJump", true)).ContainsKey("bonus"));
+			Assert.Equal(4, fought.QueryInt("state"));
+			Assert.Equal(1, fought.QueryInt("enemyDieNum"));
+			Assert.True(role.Command(1732, new DData("race", 1, "level", 2, "isWin", true, "isJump", true)).ContainsKey("bonus"));
 			role.AssertNoError();
 		}
 
