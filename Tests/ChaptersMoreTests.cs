@@ -7,10 +7,10 @@ namespace Tests
 	/// <summary>
 	/// The race tower and the tower's daily reward of a role, through the client on the shared
 	/// test server, with the shipped rows: the race tower opens with unlock 51 (ten times a day a
-	/// race), race 1's floors 1-3 are an enemy castle each and pay 100 gold, the tower's daily
-	/// reward pays 100 gold a day once a floor is won, and book 1's task (log in once), book 1
-	/// and play book 24 pay 100 gold each; a reward board task pays 100 gold, and a race draw
-	/// (token 1203) draws a purple guard of its race.
+	/// race), race 1's floors 1-3 are an enemy castle each, guarded by an archer, and pay 100
+	/// gold, the tower's daily reward pays 100 gold a day once a floor is won, and book 1's task
+	/// (log in once), book 1 and play book 24 pay 100 gold each; a reward board task pays 100
+	/// gold, and a race draw (token 1203) draws a purple guard of its race.
 	/// </summary>
 	[Collection("Server")]
 	public class ChaptersMoreTests
@@ -25,7 +25,8 @@ namespace Tests
 		/// <summary>
 		/// A race tower floor won in test mode pays its gold, takes one of the day's times and
 		/// moves the race on; only the next floor starts. The next floor is fought on the server
-		/// (a jump) with the race tower team and balanced as the fight ended.
+		/// (a jump) with the race tower team: our guard brings down the floor's guard, and so its
+		/// castle, and the floor is balanced as won.
 		/// </summary>
 		[Fact]
 		public void ARaceTowerFloorIsWonAndTheNextFought()
@@ -43,16 +44,17 @@ namespace Tests
 			Assert.Equal("Battle_NotMatch", role.Refused(1731, new DData("race", 1, "level", 1)));
 
 			DData fought = role.Command(1731, new DData("race", 1, "level", 2, "isJump", true)).QueryData("resultDb");
-			bool jumpWon = fought.QueryInt("state") == 4;
-			Assert.True(role.Command(1732, new DData("race", 1, "level", 2, "isWin", jumpWon, "isJump", true)).ContainsKey("bonus"));
+			Assert.Equal(4, fought.QueryInt("state"));
+			Assert.Equal(1, fought.QueryInt("enemyDieNum"));
+			Assert.True(role.Command(1732, new DData("race", 1, "level", 2, "isWin", true, "isJump", true)).ContainsKey("bonus"));
 			role.AssertNoError();
 		}
 
 		/// <summary>
 		/// The trial tower opens with unlock 120 at storey 1 and fights the single tower with team
-		/// 39 on its days (the two-player tower on the others, whose team no row has). A storey
+		/// 39 on its days (the all tower, the whole team at once, on the others). A storey
 		/// won in test mode is saved (5011), balanced (its 12 waves, then no storey 2: 10 trial
-		/// tower coins) and its progress reward (wave 12, 100 gold) paid once.
+		/// tower coins) and its progress rewards (waves 4, 8 and 12, 100 gold each) paid once.
 		/// </summary>
 		[Fact]
 		public void ATrialTowerStoreyIsWonAndItsRewardPaidOnce()
@@ -73,7 +75,7 @@ namespace Tests
 			DData won = role.Command(8501, new DData("level", 1, "s", true, "isWin", true, "wave", 0, "gm", true));
 			Assert.Equal(112, won.QueryData("_update").QueryData("trialtower").QueryInt("p1"));
 			Assert.Equal(10L, won.QueryData("bonus").QueryData(RadixHelper.UID(1256)).QueryLong("Num"));
-			Assert.Equal(100L, role.Command(8502, new DData("id", 2401)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal(300L, role.Command(8502, new DData("id", 2401)).QueryData("_update").QueryData("profile").QueryLong("gold"));
 			Assert.False(role.Command(8502, new DData("id", 2401)).QueryData("_update").ContainsKey("profile"));
 			role.AssertNoError();
 		}
