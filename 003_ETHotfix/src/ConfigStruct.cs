@@ -1395,9 +1395,10 @@ namespace ETHotfix
 		Normal = 0,
 		Spirit = 56,
 		HomeGuard = 100,
-		// Fixed by no file: the next free values.
+		// Fixed by no file: the next free values. Person is set against a unit entity's type
+		// (UnitEns.Type) by the trial's pub, which stores its hero as a trial unit (UnitEnsType.Trial 3).
 		Trap = 7,
-		Person = 8,
+		Person = 3,
 		// Not fixed by any file: the unit types a new role is given take the next free values.
 		Player = 9,
 		Partner = 10,
