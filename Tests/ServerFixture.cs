@@ -116,6 +116,11 @@ namespace Tests
 		/// </summary>
 		public TestClient Login() => new TestClient(this);
 
+		/// <summary>
+		/// The role of an account that a client registered before, logged into the world again.
+		/// </summary>
+		public TestClient Login(string account) => new TestClient(this, account);
+
 		public void Dispose()
 		{
 			this.process.Kill(true);
@@ -214,6 +219,8 @@ namespace Tests
 
 		public readonly long ActorId;
 
+		public readonly string Account;
+
 		/// <summary>
 		/// The game login's answer: the role and its data.
 		/// </summary>
@@ -231,7 +238,7 @@ namespace Tests
 
 		private int cookie = 1;
 
-		internal TestClient(TestServer server)
+		internal TestClient(TestServer server, string account = null)
 		{
 			this.server = server;
 			this.logMark = server.Log.Length;
@@ -240,7 +247,7 @@ namespace Tests
 			this.network.MessageDispatcher = this.dispatcher;
 			this.network.MultiPacketHandler = new ProtobufMultiPacket();
 
-			string account = "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
+			this.Account = account ??= "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
 			Session login = this.network.Connect($"127.0.0.1:{server.HttpPort(20091)}");
 			this.Call<A2C_Register>(login, new C2A_Register { Account = account, Password = "pw" });
 			DData user = DData.RestoreJson(this.Call<A2C_Login>(login, new C2A_Login { Account = account, Password = "pw" }).Message).QueryData("user");
