@@ -94,7 +94,8 @@ namespace ETModel
         ZoneLegionCup = 73,
         竞技场 = 74,
         Max = 75,
-        Common = 100,
+        /// <summary>The team the holy resonance ranks its items against and the tower jump counts power of: the main team, which every role has (100, team 30, was a team no role has).</summary>
+        Common = Main,
         PVP = 101,
         Trial = 102,
         ThemeHero = 103,

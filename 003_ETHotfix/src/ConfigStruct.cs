@@ -171,8 +171,9 @@ namespace ETHotfix
 		ShapePink = 14,
 		// UpRedCan, the least quality a unit rolls back from, is RedPlus, as CMD_UNIT_ROLLBACK checks.
 		UpRedCan = RedPlus,
-		// UnlockColor, the quality a resonance holy fragment must reach, is fixed by no file either.
-		UnlockColor = 16,
+		// UnlockColor, the quality a resonance holy fragment must reach, is Red4, the quality at
+		// which CMD_HOLY_ITEM_ACTIVE unlocks a unit's holy item.
+		UnlockColor = Red4,
 		/// <summary>
 		/// Max is one above the highest tier, Myth5 65. It can serve as an exclusive upper bound,
 		/// so it must stay above any tier added later.

@@ -27,10 +27,10 @@ namespace ETHotfix
 		public const int DrawCollectionGoldRecord = 1059; // RecordKey.RemnantOrangeCount
 		public const int DrawCollectionPurpleRecord = 1060; // RecordKey.RemnantPurpleCount
 		public const int DrawWeaponDefault = 1061; // RecordKey.RemnantLastRed
-		public const int MonsterDrawings = 10;
-		public const int UnitPictureRent = 11;
-		public const int UnitPictureBuy = 14;
-		public const int MonsterDrawingLv = 15;
+		public const int MonsterDrawings = 1509; // RecordKey.UnitGain: a unit's picture opens once it is gained (UnitPictureConfigCategory's UnitLvRecord)
+		public const int UnitPictureRent = 1529; // RecordKey.LeaderMaxQuality: a charger's quality (UnitPictureConfigCategory's MergeQualityRecord)
+		public const int UnitPictureBuy = 1528; // RecordKey.GuardMaxQuality: a unit's quality (UnitPictureConfigCategory's UnitQualityRecord)
+		public const int MonsterDrawingLv = 1527; // RecordKey.HeroPictureLv: the picture level the picture attributes and scores read
 		public const int CompleteUpgradePicture = 16;
 		public const int MonsterAtlas = 504; // RecordKey.MonsterNewFlag
 		public const int eLevelBattle = 17;
