@@ -68,7 +68,8 @@ namespace ETModel
         SecretMapMonster = SecretMap,
         /// <summary>The race tower's own team, which its start and balance name so and its check and fight read as RaceTower.</summary>
         Self = RaceTower,
-        StarChallenge = 54,
+        /// <summary>The zone dan's team, which its fight sends and reads from the defender as a ladder or abyss fight does: the PVP team 31, which every role has (RoleSystem.CreateTeams; 54, where the order put it, was a team no role has).</summary>
+        StarChallenge = PVP,
         TeamGodFallDef1 = 55,
         TeamGodFallDef2 = 56,
         TeamGodFallDef3 = 57,
@@ -90,7 +91,8 @@ namespace ETModel
         /// <summary>The trial tower's all (death) start's team, which the fight's save and hook read as TrialTowerAll.</summary>
         TrialTowerDeath = TrialTowerAll,
         TrialUnit = 71,
-        ZoneCup = 72,
+        /// <summary>The zone cup's team, which the zone loads for an entrant: the team the cup's update (8255) sends, StarChallenge (72, where the order put it, was a team no role has).</summary>
+        ZoneCup = StarChallenge,
         ZoneLegionCup = 73,
         竞技场 = 74,
         Max = 75,
