@@ -1,0 +1,73 @@
+using System.Threading;
+using ETHotfix;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The zone dan and the zone cup on a server of their own (the cup is reached by a clock
+	/// shift): two roles unlocked to the zone (103) join the dan season, and a dan fight reads the
+	/// defender's PVP team (TeamType.StarChallenge), pays the daily task and, on a win, the reach
+	/// of the second tier; the worship pays once. At the cup's start the season's entrants update
+	/// their team, which its first score round reads (TeamType.ZoneCup); after it the update is
+	/// refused.
+	/// </summary>
+	public class RanksZoneTests
+	{
+		[Fact]
+		public void ADanFightBetweenTwoRolesPaysAndTheCupsEntrantsUpdateTheirTeam()
+		{
+			using TestServer own = new TestServer(2, 10);
+			using TestClient first = own.Login();
+			using TestClient second = own.Login();
+			// The dan season runs from Monday 00:00 to Saturday 23:50; the cup starts on Sunday.
+			const int Finish = 5 * 86400 + 23 * 3600 + 50 * 60;
+			long start = ZoneDanConfig.GetTimeVersion();
+			long shifted = 0;
+			try
+			{
+				if (DateMgr.Game.Now >= start + Finish)
+				{
+					start += 7 * 86400;
+					shifted = start + 30 - DateMgr.Game.Now;
+					first.Gm("shift_time", new DData("value", shifted));
+					Thread.Sleep(1000);
+				}
+				foreach (TestClient role in new[] { second, first })
+				{
+					role.Gm("role_oper", new DData("type", "unlock_system", "id", 103));
+					role.Command(8200);
+				}
+				DData fought = first.Command(8201);
+				Assert.Equal((int)TeamType.PVP, fought.QueryData("opponent").QueryData("team").QueryInt("TeamType"));
+				Assert.Equal(100, first.Command(8203).QueryData("_update").QueryData("profile").QueryLong("gold"));
+				// a win lifts the score past 1000, to the second tier, whose reach pays 100 gold
+				DData reach = first.Command(8204).QueryData("_update");
+				Assert.Equal(fought.QueryInt("score") > 1000 ? 200 : 0, reach.QueryData("profile")?.QueryLong("gold") ?? 0);
+				Assert.Equal(120, first.Command(8202, new DData("type", 0)).QueryInt("num"));
+				Assert.Equal("", first.Refused(8202, new DData("type", 0)));
+
+				// The cup's start loads the season's entrants; they may update their team till 11:00.
+				long cup = start + 6 * 86400;
+				first.Gm("shift_time", new DData("value", cup + 300 - DateMgr.Game.Now - shifted));
+				Thread.Sleep(2000);
+				first.Command(8255);
+				Assert.Equal("Data_Expired", first.Refused(8251, new DData("version", 1)));
+				first.Gm("shift_time", new DData("value", 11 * 3600));
+				Thread.Sleep(2000);
+				DData match = first.Command(8254);
+				// the first round paired the role (on either side) with an entrant, its team read again
+				DData mine = match.QueryData("team1")?.QueryLong("ActorId") == first.ActorId ? match.QueryData("team1") : match.QueryData("team2");
+				Assert.Equal(first.ActorId, mine.QueryLong("ActorId"));
+				Assert.Equal((int)TeamType.PVP, mine.QueryData("team").QueryInt("TeamType"));
+				Assert.Equal("", first.Refused(8255));
+			}
+			finally
+			{
+				first.Gm("shift_time", new DData("value", 0));
+			}
+			first.AssertNoError();
+		}
+	}
+}
