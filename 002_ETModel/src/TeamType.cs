@@ -22,9 +22,10 @@ namespace ETModel
         Attack = 6,
         /// <summary>The attack team of a PVE fight (daily boss, diamond adventure): the main team, which every role has.</summary>
         Attacker = Main,
-        Battle_0 = 8,
-        Battle_1 = 9,
-        Battle_2 = 10,
+        /// <summary>The void clash's three teams, which its theme's start makes and its fight (9680, lanes 1-3) reads as VoidClash1-3 (8-10, where the order put them, were teams no fight reads).</summary>
+        Battle_0 = VoidClash1,
+        Battle_1 = VoidClash2,
+        Battle_2 = VoidClash3,
         BoosDaily = 11,
         BossBoos = 12,
         BossRiseBattle = 13,
