@@ -11,10 +11,35 @@ namespace Tests
 	/// defender's PVP team (TeamType.StarChallenge), pays the daily task and, on a win, the reach
 	/// of the second tier; the worship pays once. At the cup's start the season's entrants update
 	/// their team, which its first score round reads (TeamType.ZoneCup); after it the update is
-	/// refused.
+	/// refused. A void clash fight (theme 2824, open from the server's start day) jumped to its
+	/// end writes a replay log, which 3160-3162 read by its index.
 	/// </summary>
+	[Collection("Server")]
 	public class RanksZoneTests
 	{
+		private readonly ServerFixture server;
+
+		public RanksZoneTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void AVoidClashFightWritesAReplayLogThatIsReadByItsIndex()
+		{
+			using TestClient role = this.server.Login();
+			// the theme's start made the three void clash teams; lane 1 fights the first boss
+			long seed = role.Command(9680, new DData("id", 2824, "index", 1)).QueryLong("seed");
+			DData jumped = role.Command(9681, new DData("id", 2824, "index", 1, "seed", seed, "chapter", 380000, "lv", 1, "bossIndex", 1, "Theme", 2824, "baseIndex", 1));
+			string index = jumped.QueryData("resultDb").QueryString("logIndex");
+			Assert.Equal(1, role.Command(9682, new DData("id", 2824, "index", 1, "isJump", true)).QueryData("_update").QueryData("theme").QueryData("2824").QueryInt("jt"));
+			Assert.Equal((int)BattleType.VoidClash, role.Command(3160, new DData("index", index)).QueryData("entity").QueryData("log").QueryInt("type"));
+			Assert.Equal(seed, role.Command(3161, new DData("index", index)).QueryData("log").QueryLong("seed"));
+			Assert.Single(role.Command(3162, new DData("indexs", new[] { index })).QueryDataList("logs"));
+			Assert.Equal("Data_Expired", role.Refused(3161, new DData("index", "none")));
+			Assert.Equal("Data_Error", role.Refused(9682, new DData("id", 2824, "index", 4)));
+			role.AssertNoError();
+		}
 		[Fact]
 		public void ADanFightBetweenTwoRolesPaysAndTheCupsEntrantsUpdateTheirTeam()
 		{
