@@ -4,8 +4,8 @@ namespace ETHotfix
 {
     /// <summary>
     /// 魔渊鏖战: the lists a void clash fight's end writes (Ranklist), by score under the theme and
-    /// by level, each for the stage that its rank date starts. The base rule (a positive score and
-    /// unlock 11) keeps a role off them, as on the other boards.
+    /// by level, each for the stage that its rank date starts. A role enters by the base rule (a
+    /// positive score and unlock 11), as on the other boards.
     /// </summary>
     public abstract class ARankingVoidClash : ARankHandler
     {
