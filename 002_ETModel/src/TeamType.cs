@@ -22,9 +22,10 @@ namespace ETModel
         Attack = 6,
         /// <summary>The attack team of a PVE fight (daily boss, diamond adventure): the main team, which every role has.</summary>
         Attacker = Main,
-        Battle_0 = 8,
-        Battle_1 = 9,
-        Battle_2 = 10,
+        /// <summary>The void clash's three teams, which its theme's start makes and its fight (9680, lanes 1-3) reads as VoidClash1-3 (8-10, where the order put them, were teams no fight reads).</summary>
+        Battle_0 = VoidClash1,
+        Battle_1 = VoidClash2,
+        Battle_2 = VoidClash3,
         BoosDaily = 11,
         BossBoos = 12,
         BossRiseBattle = 13,
@@ -68,7 +69,8 @@ namespace ETModel
         SecretMapMonster = SecretMap,
         /// <summary>The race tower's own team, which its start and balance name so and its check and fight read as RaceTower.</summary>
         Self = RaceTower,
-        StarChallenge = 54,
+        /// <summary>The zone dan's team, which its fight sends and reads from the defender as a ladder or abyss fight does: the PVP team 31, which every role has (RoleSystem.CreateTeams; 54, where the order put it, was a team no role has).</summary>
+        StarChallenge = PVP,
         TeamGodFallDef1 = 55,
         TeamGodFallDef2 = 56,
         TeamGodFallDef3 = 57,
@@ -91,7 +93,8 @@ namespace ETModel
         /// <summary>The trial tower's all (death) start's team, which the fight's save and hook read as TrialTowerAll.</summary>
         TrialTowerDeath = TrialTowerAll,
         TrialUnit = 71,
-        ZoneCup = 72,
+        /// <summary>The zone cup's team, which the zone loads for an entrant: the team the cup's update (8255) sends, StarChallenge (72, where the order put it, was a team no role has).</summary>
+        ZoneCup = StarChallenge,
         ZoneLegionCup = 73,
         竞技场 = 74,
         Max = 75,
