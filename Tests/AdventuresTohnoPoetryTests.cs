@@ -9,7 +9,8 @@ namespace Tests
 	/// The side modes a role plays alone, through the client on the shared test server, with the
 	/// shipped rows: tohno's chapter 1 of twelve levels (each star pays 10 gold, 3 stars of the
 	/// chapter pay 10 diamonds, a sweep of a full chapter pays 100 gold), the hero poetry's first
-	/// poem (hero 14005, one level against a castle, its chapter reward 100 gold), the diamond
+	/// poem (hero 14005, one level against a castle and its archer, won for 50 gold, its chapter
+	/// reward 100 gold, the hero then bought for 100 diamonds), the diamond
 	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), open on
 	/// Mondays from noon only, and the origin altar's map 1 (its begin node and one node after it
 	/// for 10 picture score 1026), and the kuroshio theme 2533 (its boss the goblin 21001,
@@ -64,19 +65,29 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheHeroPoetryHeroIsGivenAndItsLevelFoughtThroughTheJump()
+		public void TheHeroPoetryLevelIsWonThroughTheJumpForItsChapterRewardAndTheHerosPurchase()
 		{
 			using TestClient role = this.server.Login();
 			Assert.Equal("Data_Error", role.Refused(9000, new DData("id", 9)));
 			DData given = role.Command(9000, new DData("id", 1)).QueryData("_update").QueryData("sunits");
 			Assert.Equal(14005, ((DData)Assert.Single(given.Values)).QueryInt("UnitId"));
 			role.Command(9005, new DData("id", 1));
-			// The poem's enemy is a castle the shipped team does not fell in time: the fight is
-			// lost, pays nothing and leaves the level open and its chapter reward shut.
-			Assert.Equal(3, role.Command(9001, new DData("id", 1, "isJump", true)).QueryData("resultDb").QueryInt("state"));
-			Assert.False(role.Command(9002, new DData("id", 1, "isJump", true, "isWin", true)).QueryBoolean("isWin"));
+			// The hero is bought and the chapter reward taken only once the poem is won.
+			Assert.Equal("Data_Error", role.Refused(9003, new DData("id", 1)));
 			Assert.Equal("Data_Error", role.Refused(9004, new DData("id", 1, "chapter", 1)));
-			role.Command(9001, new DData("id", 1));
+			// The poem's castle falls with the archer guarding it, in the fight run on the server.
+			Assert.Equal(4, role.Command(9001, new DData("id", 1, "isJump", true)).QueryData("resultDb").QueryInt("state"));
+			DData won = role.Command(9002, new DData("id", 1, "isJump", true, "isWin", true));
+			Assert.True(won.QueryBoolean("isWin"));
+			Assert.Equal(50, won.QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Data_Error", role.Refused(9001, new DData("id", 1)));
+			Assert.Equal(150, role.Command(9004, new DData("id", 1, "chapter", 1)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Data_Error", role.Refused(9004, new DData("id", 1, "chapter", 1)));
+			Assert.Equal("NotEnough_Diamond", role.Refused(9003, new DData("id", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 100) }));
+			DData bought = role.Command(9003, new DData("id", 1)).QueryData("_update");
+			Assert.Equal(14005, ((DData)Assert.Single(bought.QueryData("units").Values)).QueryInt("UnitId"));
+			Assert.Equal("Activity_Purchased", role.Refused(9003, new DData("id", 1)));
 			role.AssertNoError();
 		}
 
