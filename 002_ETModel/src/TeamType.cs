@@ -52,7 +52,8 @@ namespace ETModel
         Invasion = 34,
         LegionWar = 38,
         Level = 39,
-        MAZE = 40,
+        /// <summary>The maze's team 49 (TeamConfig.Maze), which the maze's start fills; 40, where the order put it, is the boss rise team.</summary>
+        MAZE = Maze,
         MazeBattle = 41,
         MultiplePve = 42,
         My = 43,

@@ -1,17 +1,19 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Kind of a maze node; 0 is a plain node.
+	/// Kind of a maze node, in the codes of MazeInfoNodeType that the maze commands compare with:
+	/// a fight node is a plain node (0) that a click may turn into a battle (2), the altar is the
+	/// pub (5).
 	/// </summary>
 	public enum MazeNodeType
 	{
-		Elite = 1,
-		Boss = 2,
+		Fighting = 0,
+		Start = 1,
+		Elite = 2,
 		Reward = 3,
-		Start = 4,
-		Hospital = 5,
-		Altar = 6,
-		Shop = 7,
-		Fighting = 8,
+		Hospital = 4,
+		Altar = 5,
+		Shop = 6,
+		Boss = 7,
 	}
 }
