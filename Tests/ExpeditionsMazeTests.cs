@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Linq;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Expeditions, the maze: a run started (unlock 159) on a 4 x 9 layout, moved through by its
+	/// plain nodes until one turns into a fight, the fight fought on the server and balanced, a
+	/// revive item used, and the assistant's sweep (unlock 7) paying every floor.
+	/// </summary>
+	[Collection("Server")]
+	public class ExpeditionsMazeTests
+	{
+		private readonly ServerFixture server;
+
+		public ExpeditionsMazeTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		private static Dictionary<int, DData> Started(TestClient role)
+		{
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			Assert.Equal("Unlock_Function", role.Refused(9500));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 159));
+			DData update = role.Command(9500).QueryData("_update");
+			// The pub's pool: the orange heroes of an ex quality (SS 12525-12527).
+			Assert.All(update.QueryData("maze").QueryData("p19").Values, u => Assert.InRange(((DData)u).QueryInt("id"), 12525, 12527));
+			return update.QueryData("mazenodes").ToDictionary(kv => int.Parse(kv.Key), kv => (DData)kv.Value);
+		}
+
+		/// <summary>
+		/// Plain nodes next to a finished one are clicked until one turns into a fight; its robot
+		/// team is matched, fought on the server and balanced (the role's hurt heroes kept); a
+		/// revive item heals them and buffs three fights; the sweep pays and ends the run.
+		/// </summary>
+		[Fact]
+		public void AMazeRunIsStartedMovedFoughtAndSwept()
+		{
+			using TestClient role = this.server.Login();
+			Dictionary<int, DData> nodes = Started(role);
+			Assert.Equal("Data_Error", role.Refused(9503, new DData("id", "21")));
+			int fight = 0;
+			while (fight == 0)
+			{
+				int id = nodes.Keys.First(n => nodes[n].QueryInt("t") == 0 && nodes[n].QueryInt("s") != 4
+					&& new[] { 1, -1, 10, -10 }.Any(o => nodes.TryGetValue(n + o, out DData d) && d.QueryInt("s") == 4 && d.QueryInt("t") != 4));
+				DData clicked = role.Command(9503, new DData("id", id.ToString()));
+				nodes[id].Set("s", 4);
+				fight = clicked.QueryBoolean("b") ? id : 0;
+			}
+			Assert.NotNull(role.Command(9501, new DData("id", fight.ToString())).QueryData("team"));
+			long seed = role.Command(9517).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", role.Refused(9518, new DData("seed", seed + 1)));
+			Assert.NotNull(role.Command(9518, new DData("seed", seed)).QueryData("resultDb"));
+			Assert.NotEmpty(role.Command(9502, new DData("id", fight.ToString())).QueryData("_update").QueryData("maze").QueryData("p9"));
+
+			Assert.Equal("NotEnough_Item", role.Refused(9515));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1253, "count", 1) }));
+			Assert.Equal(3, role.Command(9515).QueryData("_update").QueryData("maze").QueryInt("p24"));
+
+			Assert.Equal("Data_Error", role.Refused(9516));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 7));
+			DData swept = role.Command(9516).QueryData("_update");
+			Assert.True(swept.QueryData("profile").QueryInt("diamond") > 0);
+			Assert.True(swept.QueryData("maze").QueryBoolean("p10"));
+			Assert.Equal("Data_Error", role.Refused(9503, new DData("id", fight.ToString())));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// The layout in the commands' node codes: the start 21 is over (kind 1, state 4), six
+		/// boxes (3) wait to be entered (state 1), one hospital (4), pub (5) and shop (6) are not
+		/// reached yet, and the other 26 nodes are plain (0). A floor's reward waits until every
+		/// node is over, and the next floor until that reward is taken.
+		/// </summary>
+		[Fact]
+		public void AMazeFloorIsLaidOutInTheCommandsCodes()
+		{
+			using TestClient role = this.server.Login();
+			Dictionary<int, DData> nodes = Started(role);
+			Assert.Equal(36, nodes.Count);
+			Assert.Equal(4, nodes[21].QueryInt("s"));
+			Assert.Equal(1, nodes[21].QueryInt("t"));
+			Assert.Equal(4, nodes[29].QueryInt("t"));
+			Assert.All(nodes.Values.Where(d => d.QueryInt("t") == 3), d => Assert.Equal(1, d.QueryInt("s")));
+			Assert.Equal(new[] { 0, 1, 3, 4, 5, 6 }, nodes.Values.Select(d => d.QueryInt("t")).Distinct().OrderBy(t => t));
+			Assert.Equal(6, nodes.Values.Count(d => d.QueryInt("t") == 3));
+			Assert.Equal(26, nodes.Values.Count(d => d.QueryInt("t") == 0));
+			Assert.Equal("Data_Error", role.Refused(9510));
+			Assert.Equal("Data_Error", role.Refused(9511));
+			role.AssertNoError();
+		}
+	}
+}
