@@ -61,7 +61,8 @@ namespace ETModel
         Player = 45,
         Player2 = 46,
         Race = 47,
-        RiftBoss = 48,
+        /// <summary>The rift's fight team: the main team, which every role has (48, where the order put it, is the god fall's third team).</summary>
+        RiftBoss = Main,
         Ring = 49,
         Robot = 50,
         SceneBattle = 51,

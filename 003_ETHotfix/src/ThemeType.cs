@@ -7,7 +7,8 @@ namespace ETHotfix
 	{
 		/// <summary>The exercises' theme: its ThemeId, the theme pool's kind ThemePoolConfig.Exercise.</summary>
 		public const int ExerciseStart = ThemePoolConfig.Exercise;
-		public const int RiftBattle = 2;
+		/// <summary>The rift's theme: its ThemeId, the theme pool's kind ThemePoolConfig.Rift.</summary>
+		public const int RiftBattle = ThemePoolConfig.Rift;
 		public const int ChainGift = 3;
 		public const int HeroBoost = 4;
 		public const int SevenJoy = 5;
