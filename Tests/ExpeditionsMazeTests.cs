@@ -8,7 +8,8 @@ namespace Tests
 	/// <summary>
 	/// Expeditions, the maze: a run started (unlock 159) on a 4 x 9 layout, moved through by its
 	/// plain nodes until one turns into a fight, the fight fought on the server and balanced, a
-	/// revive item used, and the assistant's sweep (unlock 7) paying every floor.
+	/// revive item used, and the assistant's sweep (unlock 7) paying every floor; the rift (its
+	/// theme 2626) and home guard's endless run (unlock 118).
 	/// </summary>
 	[Collection("Server")]
 	public class ExpeditionsMazeTests
@@ -91,6 +92,51 @@ namespace Tests
 			Assert.Equal(26, nodes.Values.Count(d => d.QueryInt("t") == 0));
 			Assert.Equal("Data_Error", role.Refused(9510));
 			Assert.Equal("Data_Error", role.Refused(9511));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// A rift level is fought on the server against its chapter's goblin; only the next level
+		/// is open and only the level played is balanced; a won level raises the progress, and
+		/// the next level opens.
+		/// </summary>
+		[Fact]
+		public void ARiftLevelIsFoughtAndBalanced()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(8900, new DData("riftlv", 2)));
+			bool win = role.Command(8900, new DData("riftlv", 1)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin");
+			Assert.Equal("Data_Error", role.Refused(8901, new DData("riftlv", 2, "isJump", true, "isWin", true)));
+			DData balanced = role.Command(8901, new DData("riftlv", 1, "isJump", true, "isWin", win)).QueryData("_update");
+			Assert.Equal(win ? 1 : 0, balanced.QueryData("theme").QueryData("2626").QueryInt("pv"));
+			if (win)
+			{
+				role.Command(8900, new DData("riftlv", 2));
+			}
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Home guard's endless run opens with unlock 118; each won level raises the endless level
+		/// and pays 100 gold; a lost one spends one of the day's fights.
+		/// </summary>
+		[Fact]
+		public void AHomeGuardEndlessRunClimbsLevelByLevel()
+		{
+			using TestClient role = this.server.Login();
+			DData bonus = role.Gm("role_oper", new DData("type", "unlock_system", "id", 117)).QueryData("_bonus");
+			role.Command(8300, new DData("iid", bonus.Values.Cast<DData>().Single(b => b.QueryInt("ID") == 12301).QueryLong("IID")));
+			Assert.Equal("HomeGuard_Battle_Lock", role.Refused(8301, new DData("e", true)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 118));
+			for (int level = 1; level <= 2; level++)
+			{
+				role.Command(8301, new DData("e", true));
+				DData won = role.Command(8303, new DData("isWin", true)).QueryData("_update");
+				Assert.Equal(level, won.QueryData("homeguard").QueryInt("p2"));
+				Assert.Equal(100 * level, won.QueryData("profile").QueryInt("gold"));
+			}
+			role.Command(8301, new DData("e", true));
+			Assert.Equal(4, role.Command(8303, new DData("isWin", false)).QueryData("_update").QueryData("homeguard").QueryInt("p3"));
 			role.AssertNoError();
 		}
 	}
