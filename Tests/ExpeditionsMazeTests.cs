@@ -67,6 +67,8 @@ namespace Tests
 			DData swept = role.Command(9516).QueryData("_update");
 			Assert.True(swept.QueryData("profile").QueryInt("diamond") > 0);
 			Assert.True(swept.QueryData("maze").QueryBoolean("p10"));
+			// The seven-day login (activity 1) keeps its progress.
+			Assert.Null(swept.QueryData("activity")?.QueryData("1"));
 			Assert.Equal("Data_Error", role.Refused(9503, new DData("id", fight.ToString())));
 			role.AssertNoError();
 		}

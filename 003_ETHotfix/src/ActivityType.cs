@@ -5,7 +5,10 @@ namespace ETHotfix
 	/// </summary>
 	public static class ActivityType
 	{
-		public const int Maze = 1;
+		/// <summary>
+		/// The maze's activity, ActivitiesConfig.Maze (1, made up before, is the seven-day login's row).
+		/// </summary>
+		public const int Maze = ActivitiesConfig.Maze;
 		/// <summary>
 		/// The daily sign-in, row 14 of ActivitiesConfig (entity ActivityDailySign).
 		/// </summary>
