@@ -53,7 +53,8 @@ namespace ETModel
         Invasion = 34,
         LegionWar = 38,
         Level = 39,
-        MAZE = 40,
+        /// <summary>The maze's team 49 (TeamConfig.Maze), which the maze's start fills; 40, where the order put it, is the boss rise team.</summary>
+        MAZE = Maze,
         MazeBattle = 41,
         MultiplePve = 42,
         My = 43,
@@ -61,7 +62,8 @@ namespace ETModel
         Player = 45,
         Player2 = 46,
         Race = 47,
-        RiftBoss = 48,
+        /// <summary>The rift's fight team: the main team, which every role has (48, where the order put it, is the god fall's third team).</summary>
+        RiftBoss = Main,
         Ring = 49,
         Robot = 50,
         SceneBattle = 51,
