@@ -726,7 +726,7 @@ namespace ETHotfix
             {
                 // The count is read before the change so the reply can show both values. For
                 // example, old 10 with type 1 and num 5 should report newNum 15.
-                long old = r.GetItemNum(config.Id);
+                long old = player.GetItemNum(config.Id);
                 int type = args.QueryInt("type");
                 // Type 1 grants the item and type 2 consumes it, both tagged "GM" for item logs.
                 // Any other value sets error 1001 and returns before any item changes.
