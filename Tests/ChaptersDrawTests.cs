@@ -10,8 +10,9 @@ namespace Tests
 	/// collection 20221 (a piece once held), its tenth draw box 6760 (100 gold), key 1015 costs
 	/// 220 diamonds and ten draws make the score box (10, 100 gold); the score draw needs VIP 3
 	/// and 1000 points, the crystal draw unlock 99 and 2000 crystals 1070 for a dimming race
-	/// (the orange 12005 first); the trial tower's storeys pay 100 gold at waves 4, 8 and 12, and
-	/// storey 5's top ten 100 gold a role once ten roles have cleared it.
+	/// (the orange 12005 first); the trial tower's storeys pay 100 gold at waves 4, 8 and 12,
+	/// storey 5's top ten 100 gold a role once ten roles have cleared it, and storey 3 is won by
+	/// the server's own fight.
 	/// </summary>
 	[Collection("Server")]
 	public class ChaptersDrawTests
@@ -109,9 +110,25 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Unlocks the trial tower and wins a storey of the day's tower in test mode.
+		/// Every third storey's win is checked by a fight the server runs: storey 3 of the day's
+		/// tower (a castle guarded by an archer) is won with no test-mode result, and paid.
 		/// </summary>
-		private static void Clear(TestClient role, int storey, bool single)
+		[Fact]
+		public void ATrialTowersThirdStoreyIsWonByTheServersFight()
+		{
+			bool single = System.Array.IndexOf(new[] { 1, 3, 5, 7 }, DateMgr.Game.GetDayOfWeek()) >= 0;
+			using TestClient role = this.server.Login();
+			DData won = Clear(role, 3, single, false);
+			Assert.Equal(312, won.QueryData("_update").QueryData("trialtower").QueryInt(single ? "p1" : "p2"));
+			Assert.Equal(10L, won.QueryData("bonus").QueryData(RadixHelper.UID(1256)).QueryLong("Num"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Unlocks the trial tower and wins a storey of the day's tower, in test mode unless told
+		/// to leave the fight to the server.
+		/// </summary>
+		private static DData Clear(TestClient role, int storey, bool single, bool gm = true)
 		{
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 120));
 			if (storey > 1)
@@ -120,7 +137,7 @@ namespace Tests
 			}
 			role.Command(8500, new DData("level", storey, "s", single));
 			role.Command(5011, new DData("battleType", single ? 33 : 34, "TrialTowerCheckData", new DData("PvpEnmeyWave", 0, "PvpMyMaxWave", single ? 1 : 0, "PvpMyWave", 0, "Shape", 100)));
-			role.Command(8501, new DData("level", storey, "s", single, "isWin", true, "wave", 0, "gm", true));
+			return role.Command(8501, new DData("level", storey, "s", single, "isWin", true, "wave", 0, "gm", gm));
 		}
 	}
 }
