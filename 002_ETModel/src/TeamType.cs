@@ -55,7 +55,8 @@ namespace ETModel
         MAZE = 40,
         MazeBattle = 41,
         MultiplePve = 42,
-        My = 43,
+        /// <summary>The role's own team that the theme boss and the rally match fight with: the main team (43, where the order put it, was a team no role has).</summary>
+        My = Main,
         PVE_ELITE_CHALLENGE = 44,
         Player = 45,
         Player2 = 46,

@@ -1,6 +1,6 @@
 namespace ETModel
 {
-    public abstract class ThemeRushModule : DistThemeModule<ThemeRushData>
+    public class ThemeRushModule : DistThemeModule<ThemeRushData>
     {
         public override string Name => "ThemeRush";
 

@@ -591,6 +591,12 @@ namespace ETHotfix
 
 		public static void Awake(this ThemeComponent self)
 		{
+			// 实例化模块 (the game side's IThemeModule kinds, as the zone's component makes its own)
+			foreach (var type in ThemeModule.GetTypes(typeof(IThemeModule)))
+			{
+				var module = Activator.CreateInstance(type) as ThemeModule;
+				self.Modules.Add(module.Name, module);
+			}
 			self.Load(false);
 		}
 

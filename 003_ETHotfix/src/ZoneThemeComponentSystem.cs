@@ -35,8 +35,6 @@ namespace ETHotfix
 
                 self.Modules.Add(module.Name, module);
             }
-
-            self.Load(false);
         }
 
         private static void LoadHandlers(this ZoneThemeComponent self, bool reload = false)
@@ -76,6 +74,8 @@ namespace ETHotfix
         public static async ETTask Init(this ZoneThemeComponent self)
         {
             await self.Restore();
+            // The handlers start here, once the zone world is loaded (their start reads ZoneWorld.I).
+            self.Load();
         }
 
         public static async ETTask Unload(this ZoneThemeComponent self)
