@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ETModel;
 using Xunit;
 
@@ -8,7 +9,10 @@ namespace Tests
 	/// boss 3301 runs in seven-day rounds from 2020 (two three-day stages, then a rest day). The
 	/// zone's module holds the server's damage; a fight with the main team adds the role's damage to
 	/// it, and the first of the boss's two phases felled pays 100 gold, then each sweep pays the
-	/// same, three fights a stage.
+	/// same, three fights a stage. The shape draw 3302 takes a wish ticket 3161 a draw and gives the
+	/// wished shape's item 2202 or 100 gold. The rally rush 3303 runs a day from each day's start:
+	/// its 30 rounds' seeds come from the game's RallyRush module, and a bet on round 30 takes one
+	/// of six coins until the round starts (20:50); a second click takes the bet back.
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeZoneTests
@@ -44,6 +48,44 @@ namespace Tests
 			Assert.Equal(200, role.Command(1432, new DData("id", 3301)).QueryData("_update").QueryData("profile").QueryInt("gold"));
 			role.Command(1432, new DData("id", 3301));
 			Assert.Equal("Daily_Boss_Challenged", role.Refused(1432, new DData("id", 3301)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheShapeDrawGivesTheWishedShapesItemOrGold()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(1415, new DData("id", 3302, "num", 10)));
+			Assert.Equal("Data_Error", role.Refused(1463, new DData("id", 3302, "wish", 12301)));
+			role.Command(1463, new DData("id", 3302, "wish", 2202));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3161, "count", 10) }));
+			DData drawn = role.Command(1415, new DData("id", 3302, "num", 10));
+			int wished = 0;
+			foreach (int key in drawn.QueryIntArray("keys"))
+			{
+				Assert.Contains(key, new[] { 1001, 2202 });
+				wished += key == 2202 ? 1 : 0;
+			}
+			Assert.Equal((10 - wished) * 100, drawn.QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("NotEnough_Item", role.Refused(1415, new DData("id", 3302, "num", 10)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheRallyRushShowsItsSeedsAndTakesABetUntilItsRoundStarts()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal(30, role.Command(1482, new DData("id", 3303)).QueryIntArray("list").Length);
+			Assert.True(role.Command(1482, new DData("id", 3303, "round", 1)).QueryInt("seed") > 0);
+			Assert.Equal("Rally_Rush_Timeout", role.Refused(1481, new DData("id", 3303, "round", 31, "no", 1)));
+			if (DateMgr.Game.Now - DateMgr.Game.GetDayStartTime() >= 75000 - 10)
+			{
+				Assert.Equal("", role.Refused(1481, new DData("id", 3303, "round", 30, "no", 1)));
+				role.AssertNoError();
+				return;
+			}
+			Assert.Equal(5, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
+			Assert.Equal(6, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
 			role.AssertNoError();
 		}
 	}
