@@ -31,7 +31,8 @@ namespace ETModel
         BossSceneBattle = 14,
         CastlePeak = 15,
         Colosseum = 16,
-        Const = 17,
+        /// <summary>The team the carnival dungeon fights with: the main team (17, where the order put it, was a team no role has).</summary>
+        Const = Main,
         CrystalPool = 18,
         CupWar = 19,
         Defence = 20,
