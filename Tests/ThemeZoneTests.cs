@@ -12,7 +12,9 @@ namespace Tests
 	/// same, three fights a stage. The shape draw 3302 takes a wish ticket 3161 a draw and gives the
 	/// wished shape's item 2202 or 100 gold. The rally rush 3303 runs a day from each day's start:
 	/// its 30 rounds' seeds come from the game's RallyRush module, and a bet on round 30 takes one
-	/// of six coins until the round starts (20:50); a second click takes the bet back.
+	/// of six coins until the round starts (20:50); a second click takes the bet back. The carnival
+	/// dungeon 3304 fights level 1 (a goblin in `DungeonChapter`) with the main team, on the server
+	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship.
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeZoneTests
@@ -67,7 +69,7 @@ namespace Tests
 				wished += key == 2202 ? 1 : 0;
 			}
 			Assert.Equal((10 - wished) * 100, drawn.QueryData("_update").QueryData("profile").QueryInt("gold"));
-			Assert.Equal("NotEnough_Item", role.Refused(1415, new DData("id", 3302, "num", 10)));
+			Assert.Equal("NotEnough_Diamond", role.Refused(1415, new DData("id", 3302, "num", 10)));
 			role.AssertNoError();
 		}
 
@@ -87,6 +89,26 @@ namespace Tests
 			Assert.Equal(5, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
 			Assert.Equal(6, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheCarnivalDungeonsFirstLevelIsFoughtThroughItsJumpAndAtItsBalance()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(1471, new DData("id", 3304, "no", 1));
+			DData won = role.Command(1472, new DData("id", 3304, "no", 1, "isWin", true));
+			Assert.Equal(50, won.QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal(2, won.QueryData("_update").QueryData("theme").QueryData("3304").QueryInt("pv2"));
+			Assert.Equal("", role.Refused(1471, new DData("id", 3304, "no", 2)));
+
+			using TestClient other = this.server.Login();
+			other.Gm("role_oper", new DData("type", "unlock_system", "id", 2));
+			long seed = other.Command(1471, new DData("id", 3304, "no", 1)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", other.Refused(1492, new DData("id", 3304, "no", 1, "seed", seed + 1)));
+			Assert.True(other.Command(1492, new DData("id", 3304, "no", 1, "seed", seed)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin"));
+			Assert.Equal(50, other.Command(1472, new DData("id", 3304, "no", 1, "isWin", true, "isJump", true)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			role.AssertNoError();
+			other.AssertNoError();
 		}
 	}
 }
