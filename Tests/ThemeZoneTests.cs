@@ -14,7 +14,8 @@ namespace Tests
 	/// its 30 rounds' seeds come from the game's RallyRush module, and a bet on round 30 takes one
 	/// of six coins until the round starts (20:50); a second click takes the bet back. The carnival
 	/// dungeon 3304 fights level 1 (a goblin in `DungeonChapter`) with the main team, on the server
-	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship.
+	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship. The display
+	/// 3305's chapter 1, once chosen and balanced, pays 100 gold once and is not chosen again.
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeZoneTests
@@ -92,7 +93,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheCarnivalDungeonsFirstLevelIsFoughtThroughItsJumpAndAtItsBalance()
+		public void TheCarnivalDungeonsFirstLevelIsFoughtAndTheDisplaysChapterPaidOnce()
 		{
 			using TestClient role = this.server.Login();
 			role.Command(1471, new DData("id", 3304, "no", 1));
@@ -107,6 +108,14 @@ namespace Tests
 			Assert.Equal("Battle_NotMatch", other.Refused(1492, new DData("id", 3304, "no", 1, "seed", seed + 1)));
 			Assert.True(other.Command(1492, new DData("id", 3304, "no", 1, "seed", seed)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin"));
 			Assert.Equal(50, other.Command(1472, new DData("id", 3304, "no", 1, "isWin", true, "isJump", true)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+
+			Assert.Equal("Data_Error", role.Refused(1475, new DData("id", 3305, "no", 1)));
+			role.Command(1476, new DData("id", 3305, "cond", 1));
+			Assert.Equal("Battle_NotMatch", role.Refused(1477, new DData("cond", 2)));
+			role.Command(1477, new DData("cond", 1));
+			Assert.Equal(150, role.Command(1475, new DData("id", 3305, "no", 1)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Data_Error", role.Refused(1475, new DData("id", 3305, "no", 1)));
+			Assert.Equal("Activity_NoRepeatChapter", role.Refused(1476, new DData("id", 3305, "cond", 1)));
 			role.AssertNoError();
 			other.AssertNoError();
 		}
