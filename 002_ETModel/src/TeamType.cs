@@ -32,7 +32,8 @@ namespace ETModel
         BossSceneBattle = 14,
         CastlePeak = 15,
         Colosseum = 16,
-        Const = 17,
+        /// <summary>The team the carnival dungeon fights with: the main team (17, where the order put it, was a team no role has).</summary>
+        Const = Main,
         CrystalPool = 18,
         CupWar = 19,
         Defence = 20,
@@ -57,7 +58,8 @@ namespace ETModel
         MAZE = Maze,
         MazeBattle = 41,
         MultiplePve = 42,
-        My = 43,
+        /// <summary>The role's own team that the theme boss and the rally match fight with: the main team (43, where the order put it, was a team no role has).</summary>
+        My = Main,
         PVE_ELITE_CHALLENGE = 44,
         Player = 45,
         Player2 = 46,

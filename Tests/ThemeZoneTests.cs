@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The themes the cross server shares, through the client on the shared test server: the theme
+	/// boss 3301 runs in seven-day rounds from 2020 (two three-day stages, then a rest day). The
+	/// zone's module holds the server's damage; a fight with the main team adds the role's damage to
+	/// it, and the first of the boss's two phases felled pays 100 gold, then each sweep pays the
+	/// same, three fights a stage. The shape draw 3302 takes a wish ticket 3161 a draw and gives the
+	/// wished shape's item 2202 or 100 gold. The rally rush 3303 runs a day from each day's start:
+	/// its 30 rounds' seeds come from the game's RallyRush module, and a bet on round 30 takes one
+	/// of six coins until the round starts (20:50); a second click takes the bet back. The carnival
+	/// dungeon 3304 fights level 1 (a goblin in `DungeonChapter`) with the main team, on the server
+	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship. The display
+	/// 3305's chapter 1, once chosen and balanced, pays 100 gold once and is not chosen again.
+	/// </summary>
+	[Collection("Server")]
+	public class ThemeZoneTests
+	{
+		private readonly ServerFixture server;
+
+		public ThemeZoneTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void TheThemeBossIsFoughtAgainstTheZonesDamageThenSweptThreeTimesAStage()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(1431, new DData("id", 9999)));
+			Assert.Equal("Daily_Boss_CantSweep", role.Refused(1432, new DData("id", 3301)));
+			Assert.Equal("Data_Error", role.Refused(1433, new DData("id", 3301, "isFill", true)));
+			role.Command(1434, new DData("id", 3301));
+			// The round's rest day and each stage's last ten minutes have no fight.
+			long offset = (DateMgr.Game.Now - 1577836800L) % (7 * 86400);
+			if (offset % (3 * 86400) >= 3 * 86400 - 600 || offset >= 6 * 86400)
+			{
+				Assert.Contains(role.Refused(1431, new DData("id", 3301)), new[] { "Daily_Boss_NoOpen", "Daily_Boss_Finish" });
+				role.AssertNoError();
+				return;
+			}
+			DData fought = role.Command(1431, new DData("id", 3301));
+			DData boss = fought.QueryData("_update").QueryData("theme").QueryData("3301");
+			Assert.Equal(1, boss.QueryInt("p2"));
+			Assert.True(boss.QueryLong("p6") > boss.QueryLong("p1"));
+			Assert.Equal(100, fought.QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal(200, role.Command(1432, new DData("id", 3301)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			role.Command(1432, new DData("id", 3301));
+			Assert.Equal("Daily_Boss_Challenged", role.Refused(1432, new DData("id", 3301)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheShapeDrawGivesTheWishedShapesItemOrGold()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("Data_Error", role.Refused(1415, new DData("id", 3302, "num", 10)));
+			Assert.Equal("Data_Error", role.Refused(1463, new DData("id", 3302, "wish", 12301)));
+			role.Command(1463, new DData("id", 3302, "wish", 2202));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3161, "count", 10) }));
+			DData drawn = role.Command(1415, new DData("id", 3302, "num", 10));
+			int wished = 0;
+			foreach (int key in drawn.QueryIntArray("keys"))
+			{
+				Assert.Contains(key, new[] { 1001, 2202 });
+				wished += key == 2202 ? 1 : 0;
+			}
+			Assert.Equal((10 - wished) * 100, drawn.QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("NotEnough_Diamond", role.Refused(1415, new DData("id", 3302, "num", 10)));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheRallyRushShowsItsSeedsAndTakesABetUntilItsRoundStarts()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal(30, role.Command(1482, new DData("id", 3303)).QueryIntArray("list").Length);
+			Assert.True(role.Command(1482, new DData("id", 3303, "round", 1)).QueryInt("seed") > 0);
+			Assert.Equal("Rally_Rush_Timeout", role.Refused(1481, new DData("id", 3303, "round", 31, "no", 1)));
+			if (DateMgr.Game.Now - DateMgr.Game.GetDayStartTime() >= 75000 - 10)
+			{
+				Assert.Equal("", role.Refused(1481, new DData("id", 3303, "round", 30, "no", 1)));
+				role.AssertNoError();
+				return;
+			}
+			Assert.Equal(5, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
+			Assert.Equal(6, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheCarnivalDungeonsFirstLevelIsFoughtAndTheDisplaysChapterPaidOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(1471, new DData("id", 3304, "no", 1));
+			DData won = role.Command(1472, new DData("id", 3304, "no", 1, "isWin", true));
+			Assert.Equal(50, won.QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal(2, won.QueryData("_update").QueryData("theme").QueryData("3304").QueryInt("pv2"));
+			Assert.Equal("", role.Refused(1471, new DData("id", 3304, "no", 2)));
+
+			using TestClient other = this.server.Login();
+			other.Gm("role_oper", new DData("type", "unlock_system", "id", 2));
+			long seed = other.Command(1471, new DData("id", 3304, "no", 1)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", other.Refused(1492, new DData("id", 3304, "no", 1, "seed", seed + 1)));
+			Assert.True(other.Command(1492, new DData("id", 3304, "no", 1, "seed", seed)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin"));
+			Assert.Equal(50, other.Command(1472, new DData("id", 3304, "no", 1, "isWin", true, "isJump", true)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+
+			Assert.Equal("Data_Error", role.Refused(1475, new DData("id", 3305, "no", 1)));
+			role.Command(1476, new DData("id", 3305, "cond", 1));
+			Assert.Equal("Battle_NotMatch", role.Refused(1477, new DData("cond", 2)));
+			role.Command(1477, new DData("cond", 1));
+			Assert.Equal(150, role.Command(1475, new DData("id", 3305, "no", 1)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Data_Error", role.Refused(1475, new DData("id", 3305, "no", 1)));
+			Assert.Equal("Activity_NoRepeatChapter", role.Refused(1476, new DData("id", 3305, "cond", 1)));
+			role.AssertNoError();
+			other.AssertNoError();
+		}
+	}
+}
