@@ -77,5 +77,24 @@ namespace Tests
 			Assert.Equal("Data_Error", role.Refused(9223, new DData("chapter", 1, "no", 1)));
 			role.AssertNoError();
 		}
+
+		[Fact]
+		public void ADrawPaysAGemAndAPlanRaisesItsWishedRowsAsFarAsAskedOnItsOwnItems()
+		{
+			using TestClient role = this.server.Login();
+			Give(role, 2);
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1320, "count", 1) }));
+			DData drawn = role.Command(9226, new DData("key", 1320)).QueryData("_update");
+			Assert.Equal(1, drawn.QueryData("items").QueryData(RadixHelper.UID(36101)).QueryInt("num"));
+			Assert.Equal("NotEnough_Item", role.Refused(9226, new DData("key", 1320)));
+
+			role.Command(9231, new DData("plan", 1, "name", "two"));
+			Assert.Equal("HeroSpirit_Refresh_Null", role.Refused(9236, new DData("plan", 1, "achieve", 15)));
+			role.Command(9222, new DData("plan", 1, "id", 101));
+			DData raised = role.Command(9236, new DData("plan", 1, "achieve", 15)).QueryData("_update");
+			Assert.Equal(1, raised.QueryData("herospirit").QueryData(RadixHelper.UID(10101)).QueryInt("st"));
+			Assert.Equal(2, raised.QueryData("herospiritinfo").QueryData("p4").QueryData("1").QueryData("items").QueryInt("1200202"));
+			role.AssertNoError();
+		}
 	}
 }
