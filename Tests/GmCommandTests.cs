@@ -74,7 +74,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ThemesAndTheDailySignAreClearedByGm()
+		public void ThemesTheDailySignAndTheAdventureAreClearedByGm()
 		{
 			using TestClient role = this.server.Login();
 			// Every theme is stopped and opened again, the red packet theme 3105 too (its packets'
@@ -84,6 +84,9 @@ namespace Tests
 			// The daily sign-in is activity 14.
 			DData sign = role.Gm("repair_data", new DData("module", "dailysign")).QueryData("_update").QueryData("activity");
 			Assert.Equal(1, sign.QueryData("14").QueryInt("pv"));
+			// The adventure's reset takes the VIP level back and clears the punish activity (3).
+			DData adventure = role.Gm("repair_data", new DData("module", "adventure")).QueryData("_update");
+			Assert.True(adventure.QueryData("activity").ContainsKey("3"));
 			role.AssertNoError();
 		}
 
