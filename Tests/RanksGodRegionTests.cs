@@ -1,0 +1,63 @@
+using System.Linq;
+using System.Threading;
+using ETHotfix;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The god region on a server of its own, reached by clock shifts: its weekly season opens on
+	/// Monday 12:00. A role of castle peak region 6 (GM castlepeak_lv) sees the thirty ranks held
+	/// by robots (ids 70030 down to 70001), fights the robot of rank 30 till it wins the rank; at
+	/// the next season's opening the rank holders become hosts, whose list 8012 shows, and another
+	/// role guards the host (8014). A fight for a rank outside 1-30 is refused.
+	/// </summary>
+	[Collection("Server")]
+	public class RanksGodRegionTests
+	{
+		[Fact]
+		public void ARoleWinsAGodRankAndHostsTheNextSeasonWhereAnotherGuardsIt()
+		{
+			using TestServer own = new TestServer(2, 10);
+			using TestClient host = own.Login();
+			using TestClient guard = own.Login();
+			// shift to the next season's opening (Monday 12:00), so the season begins while the server runs
+			long open = DateMgr.Game.GetWeekStartTime() + 12 * 3600;
+			if (DateMgr.Game.Now >= open)
+				open += 7 * 86400;
+			host.Gm("shift_time", new DData("value", open + 30 - DateMgr.Game.Now));
+			Thread.Sleep(2000);
+
+			host.Gm("role_oper", new DData("type", "unlock_system", "id", 98));
+			host.Gm("role_oper", new DData("type", "castlepeak_lv", "r", 6, "s", 1));
+			host.Command(3004, new DData("teamType", 112));
+			ZoneGodRole[] ranks = ((System.Collections.IEnumerable)host.Command(8008)["roles"]).Cast<ZoneGodRole>().ToArray();
+			Assert.Equal(Enumerable.Range(1, 30), ranks.Select(r => r.Rank));
+			Assert.All(ranks, r => Assert.Equal(70031 - r.Rank, r.ActorId));
+			Assert.Equal("Data_Error", host.Refused(8009, new DData("rank", 31, "actorId", 70001L)));
+			Assert.Equal("GodRegion_No_Join", guard.Refused(8009, new DData("rank", 30, "actorId", 70001L)));
+
+			// a loss counts one of the three free fights; a win takes the rank
+			bool won = false;
+			for (int i = 0; i < 3 && !won; i++)
+			{
+				Assert.NotEqual(0, host.Command(8009, new DData("rank", 30, "actorId", 70001L)).QueryLong("seed"));
+				won = host.Command(8010, new DData("rank", 30)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin");
+			}
+			Assert.True(won);
+			ranks = ((System.Collections.IEnumerable)host.Command(8008)["roles"]).Cast<ZoneGodRole>().ToArray();
+			Assert.Equal(host.ActorId, ranks[29].ActorId);
+
+			// the next season makes the rank holders hosts
+			host.Gm("shift_time", new DData("value", 7 * 86400));
+			Thread.Sleep(3000);
+			ZoneGodHostRole[] hosts = ((System.Collections.IEnumerable)host.Command(8012)["datas"]).Cast<ZoneGodHostRole>().ToArray();
+			Assert.Equal(host.ActorId, Assert.Single(hosts).ActorId);
+			Assert.Equal(30, hosts[0].Rank);
+			guard.Command(8014, new DData("rank", 30));
+			Assert.Equal("GodRegion_In_Guard", guard.Refused(8014, new DData("rank", 30)));
+			host.AssertNoError();
+		}
+	}
+}
