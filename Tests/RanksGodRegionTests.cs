@@ -10,8 +10,10 @@ namespace Tests
 	/// The god region on a server of its own, reached by clock shifts: its weekly season opens on
 	/// Monday 12:00. A role of castle peak region 6 (GM castlepeak_lv) sees the thirty ranks held
 	/// by robots (ids 70030 down to 70001), fights the robot of rank 30 till it wins the rank; at
-	/// the next season's opening the rank holders become hosts, whose list 8012 shows, and another
-	/// role guards the host (8014). A fight for a rank outside 1-30 is refused.
+	/// the next season's opening the rank holders become hosts, whose list 8012 shows. Another role
+	/// guards the host (8014) and prays to it (8015), which waits for the host's answer; an hour's
+	/// prayer pays the guard a point a minute and the host half of it (CommonConfig.GodRegionRent).
+	/// A fight for a rank outside 1-30 is refused.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksGodRegionTests
@@ -57,6 +59,28 @@ namespace Tests
 			Assert.Equal(30, hosts[0].Rank);
 			guard.Command(8014, new DData("rank", 30));
 			Assert.Equal("GodRegion_In_Guard", guard.Refused(8014, new DData("rank", 30)));
+			// a guard's prayer waits for the host, who refuses it, then (after a cancelled one) agrees to all;
+			// an hour of prayer pays both
+			guard.Command(8015, new DData("rank", 30, "target", host.ActorId));
+			Assert.Equal("GodRegion_Prayer_Exist", guard.Refused(8015, new DData("rank", 30, "target", host.ActorId)));
+			Assert.Equal(1, host.Command(8016).QueryInt("num"));
+			Assert.Equal(0, host.Command(8018, new DData("target", guard.ActorId)).QueryInt("num"));
+			guard.Command(8015, new DData("rank", 30, "target", host.ActorId));
+			guard.Command(8024, new DData("rank", 30));
+			guard.Command(8015, new DData("rank", 30, "target", host.ActorId));
+			Assert.Equal("GodRegion_No_Requests", host.Command(8017, new DData("target", host.ActorId)).QueryString("msg"));
+			host.Command(8019, new DData("refuse", false));
+			Assert.Equal(1, ((ZoneGodHostRole)host.Command(8013)["host"]).SeniorNum);
+			host.Gm("shift_time", new DData("value", 3600));
+			Thread.Sleep(1000);
+			// the prayer pays a point a minute of both (GodRegionBlessingRewardConfig), and the host half of it
+			Assert.Equal(60, guard.Command(8022).QueryData("_update").QueryData("items").QueryData("1").QueryInt("num"));
+			Assert.Equal(30, host.Command(8025).QueryInt("g"));
+			Assert.Equal(30, host.Command(8026).QueryData("_update").QueryData("items").QueryData("1").QueryInt("num"));
+			Assert.Equal("GodRegion_No_HostReward", host.Refused(8026));
+			host.Command(8021, new DData("auth", ZoneGodConfig.AuthRequestFlag));
+			guard.Command(8023);
+			guard.AssertNoError();
 			host.AssertNoError();
 		}
 	}
