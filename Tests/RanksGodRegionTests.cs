@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ETHotfix;
@@ -13,11 +14,39 @@ namespace Tests
 	/// the next season's opening the rank holders become hosts, whose list 8012 shows. Another role
 	/// guards the host (8014) and prays to it (8015), which waits for the host's answer; an hour's
 	/// prayer pays the guard a point a minute and the host half of it (CommonConfig.GodRegionRent).
-	/// A fight for a rank outside 1-30 is refused.
+	/// A fight for a rank outside 1-30 is refused. A void clash lane fought by its automatic path
+	/// (9687) pays the joining task (9684) once, and the theme's shop sells for its score item up
+	/// to its limit.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksGodRegionTests
 	{
+		private readonly ServerFixture server;
+
+		public RanksGodRegionTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void AnAutomaticVoidClashFightPaysItsTaskOnceAndTheShopSellsToItsLimit()
+		{
+			using TestClient role = this.server.Login();
+			Assert.False(role.Command(9684, new DData("id", 2824, "no", 1)).ContainsKey("_bonus"));
+			DData fought = role.Command(9687, new DData("id", 2824, "index", 1));
+			Assert.Equal(1, fought.QueryData("_update").QueryData("theme").QueryData("2824").QueryInt("jt"));
+			Assert.Equal(100, role.Command(9684, new DData("id", 2824, "no", 1)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal("Activity_Bonused", role.Refused(9684, new DData("id", 2824, "no", 1)));
+			Assert.Equal("Data_Error", role.Refused(9687, new DData("id", 2824, "index", 4)));
+			Assert.Equal(100, role.Command(9686, new DData("id", 2824, "i", 1)).QueryData("_update").QueryData("theme").QueryData("2824").QueryInt("p1"));
+
+			Assert.Equal("NotEnough_Item", role.Refused(9683, new DData("id", 2824, "no", 1, "num", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 32824, "count", 9) }));
+			Assert.Equal(500, role.Command(9683, new DData("id", 2824, "no", 1, "num", 4)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal("Activity_ShopLimit", role.Refused(9683, new DData("id", 2824, "no", 1, "num", 2)));
+			role.AssertNoError();
+		}
+
 		[Fact]
 		public void ARoleWinsAGodRankAndHostsTheNextSeasonWhereAnotherGuardsIt()
 		{
