@@ -431,6 +431,10 @@ namespace ETHotfix
             {
                 return ResponseUtil.CommonError("Battle_NotMatch");
             }
+            // The stage's boss, as the balance and the boss rise's jump set it.
+            var boss_info = role.GetTheme<BossRelayBattle>(args.QueryInt("theme")).GetBossRiseBattleData(GetRankHandler(self, args.QueryInt("theme")).Stage);
+            args.SetInt("level", boss_info.Item2);
+            args.SetInt("boss", boss_info.Item1);
             var response = new DData();
             var err = await BattleHelper.StartJumpBattle(type, role.Player, args, response);
             if (err != null) return err;
