@@ -15,7 +15,9 @@ namespace Tests
 	/// of six coins until the round starts (20:50); a second click takes the bet back. The carnival
 	/// dungeon 3304 fights level 1 (a goblin in `DungeonChapter`) with the main team, on the server
 	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship. The display
-	/// 3305's chapter 1, once chosen and balanced, pays 100 gold once and is not chosen again.
+	/// 3305's chapter 1, once chosen and balanced, pays 100 gold once and is not chosen again. The
+	/// boss relay 3351 fights the stage's boss with both its teams (58/59, made at the theme's
+	/// start); the rush 3352 takes one or ten tokens 3352, each a draw of 10 gold.
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeZoneTests
@@ -118,6 +120,30 @@ namespace Tests
 			Assert.Equal("Activity_NoRepeatChapter", role.Refused(1476, new DData("id", 3305, "cond", 1)));
 			role.AssertNoError();
 			other.AssertNoError();
+		}
+
+		[Fact]
+		public void TheBossRelaysTeamsFightTheStageBossAndTheRushDrawsGoldForItsTokens()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotEnough_Diamond", role.Refused(1937, new DData("id", 3351, "num", 1)));
+			long seed = role.Command(1938, new DData("id", 3351)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", role.Refused(1939, new DData("theme", 3351, "seed", seed + 1)));
+			DData fought = role.Command(1939, new DData("theme", 3351, "seed", seed)).QueryData("resultDb");
+			Assert.Equal(21001, fought.QueryInt("boss"));
+			Assert.Equal(2, fought.QueryData("damageCount").QueryLongArray("roundUnitDamage").Length);
+			long damage = fought.QueryData("damageCount").QueryLong("sumUnitDamage");
+			DData relay = role.Command(1940, new DData("theme", 3351, "isJump", true, "isWin", true)).QueryData("_update").QueryData("theme").QueryData("3351");
+			Assert.Equal(1, relay.QueryInt("p1"));
+			Assert.Equal(damage, relay.QueryLong("pv2"));
+
+			Assert.Equal("NotEnough_Item", role.Refused(1456, new DData("id", 3352, "num", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3352, "count", 10) }));
+			Assert.Equal("", role.Refused(1456, new DData("id", 3352, "num", 2)));
+			DData rushed = role.Command(1456, new DData("id", 3352, "num", 10)).QueryData("_update");
+			Assert.Equal(100, rushed.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(10, rushed.QueryData("theme").QueryData("3352").QueryInt("pv"));
+			role.AssertNoError();
 		}
 	}
 }
