@@ -16,7 +16,7 @@ namespace Tests
 	/// dungeon 3304 fights level 1 (a goblin in `DungeonChapter`) with the main team, on the server
 	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship. The display
 	/// 3305's chapter 1, once chosen and balanced, pays 100 gold once and is not chosen again. The
-	/// boss relay 3351 fights the stage's boss with both its teams (58/59, made at the theme's
+	/// boss relay 3351 fights the stage's boss with both its teams (80/81, made at the theme's
 	/// start); the rush 3352 takes one or ten tokens 3352, each a draw of 10 gold.
 	/// </summary>
 	[Collection("Server")]
