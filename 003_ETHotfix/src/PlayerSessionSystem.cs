@@ -92,6 +92,10 @@ namespace ETHotfix
             // The same timestamp is used for the offline time and for settling, so both agree.
             int now = DateMgr.Local.Now;
             self.Player.Figure.LastOfflineTime = now;
+            // The legion's member keeps the offline time too (an impeachment and the war read it).
+            LegionMember member = LegionSystem.GetZoneLegion(SingleComponent<LegionComponent>.Instance, self.Player.Role.Legion.Guid)?.GetMember(self.Player.Guid);
+            if (member != null)
+                member.LastOfflineTime = now;
             RoleObjectExtension.Balance(self.Player.Figure, now);
             SingleComponent<FigureComponent>.Instance.Sync(self.Player);
             // Leave-world handlers run before the flush so their changes to the role are saved
