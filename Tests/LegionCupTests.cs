@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The rest of the legion war and the impeachment through the client path, each on a server of
+	/// its own whose clock is shifted: a point won to three stars is swept, the day's settlement
+	/// gives each member a box, and a leader away five days is impeached.
+	/// </summary>
+	[Collection("Server")]
+	public class LegionCupTests
+	{
+		private static string Guid(TestClient role) => RadixHelper.UID(role.ActorId);
+
+		private static long Gold(DData answer) => answer.QueryData("_update").QueryData("profile").QueryLong("gold");
+
+		/// <summary>
+		/// The legion functions (64, 101), diamonds, gold and a war team; a legion of the role's
+		/// own when it is to lead one.
+		/// </summary>
+		private static string Ready(TestClient role, bool create)
+		{
+			role.Gm("role_oper", new DData("type", "unlock_system", "array", new List<int> { 64, 101 }));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 1000), new DData("id", 1001, "count", 1000) }));
+			role.Command(3004, new DData("teamType", 108));
+			return create ? role.Command(3501, new DData("name", "C" + role.ActorId % 100000000, "icon", 1)).QueryData("_update").QueryData("leg").QueryString("id") : null;
+		}
+
+		/// <summary>
+		/// The clock shifted by the given seconds (a shift adds to the one before).
+		/// </summary>
+		private static void Shift(TestClient role, ref DateTime now, DateTime target)
+		{
+			role.Gm("shift_time", new DData("value", (long)(target - now).TotalSeconds));
+			now = target;
+		}
+
+		[Fact]
+		public void AThreeStarPointIsSweptAndTheSettlementGivesBoxes()
+		{
+			using TestServer own = new TestServer(2, 10);
+			using TestClient a = own.Login();
+			using TestClient b = own.Login();
+			using TestClient c = own.Login();
+			string legion = Ready(a, true);
+			Ready(b, true);
+			Ready(c, false);
+			c.Command(3504, new DData("dist", 100001, "id", legion));
+			a.Command(3505, new DData("target", Guid(c), "profile", a.Command(3517).QueryData(Guid(c))));
+
+			// GM legion_oper match lets new legions in; the war fights on Mon, Wed, Fri from 12:00.
+			a.Gm("legion_oper", new DData("type", "match"));
+			DateTime now = DateTime.Now;
+			DateTime day = now.Date.AddDays(1);
+			while (day.DayOfWeek != DayOfWeek.Monday && day.DayOfWeek != DayOfWeek.Wednesday && day.DayOfWeek != DayOfWeek.Friday)
+			{
+				day = day.AddDays(1);
+			}
+			Shift(a, ref now, day.AddHours(12.5));
+			DData point = null;
+			for (int i = 0; i < 50 && point == null; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				point = a.Command(6901).QueryData("points")?.QueryData(Guid(b));
+			}
+			DData target = new DData("pointGuid", Guid(b), "star", 3);
+			Assert.Equal("Legion_War_Out_Get_Balance_Box_Time", a.Refused(3529, new DData("index", 1)));
+			// A sweep takes a point of three stars only.
+			Assert.Equal("", a.Refused(6904, target));
+
+			// The server's fight decides (either side may win): the members (two attacks a day each)
+			// fight for three stars until the point falls, then one with an attack left sweeps it.
+			int won = -1;
+			TestClient[] attackers = { a, a, c, c };
+			for (int i = 0; i < attackers.Length && won < 0; i++)
+			{
+				attackers[i].Command(6902, target);
+				DData fought = attackers[i].Command(6903, target);
+				if (fought.QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin"))
+				{
+					Assert.Equal(300, fought.QueryData("bonus").QueryData("g9").QueryLong("Num"));
+					won = i;
+				}
+			}
+			if (won >= 0 && won < 3)
+			{
+				// c has an attack left: the fallen point takes no more stars, but a sweep.
+				Assert.Equal("Legion_War_No_Star", c.Refused(6902, new DData("pointGuid", Guid(b), "star", 1)));
+				DData swept = c.Command(6904, target);
+				// A won sweep pays as three stars do, a lost one nothing.
+				Assert.Equal(swept.QueryBoolean("isWin"), swept.QueryData("bonus").ContainsKey("g9"));
+			}
+
+			// The day settles at 20:05: the winner's members take a box of class 1 (200 gold), the
+			// loser's of class 2 (100 gold); one a member.
+			Shift(a, ref now, day.AddHours(20.5));
+			string error = null;
+			for (int i = 0; i < 50 && (error == null || error == "Legion_War_Out_Get_Balance_Box_Time"); i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				error = a.Refused(3529, new DData("index", 99));
+			}
+			Assert.Equal("", error);
+			long gold = Gold(a.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1001, "count", 1) })));
+			Assert.Equal(gold + (won < 0 ? 100 : 200), Gold(a.Command(3529, new DData("index", 1))));
+			Assert.Equal("Legion_War_Get_Balance_Box", a.Refused(3529, new DData("index", 2)));
+			Assert.Equal("Legion_War_Balance_Box_Used", c.Refused(3529, new DData("index", 1)));
+			Assert.Equal(1100, Gold(b.Command(3529, new DData("index", 1))));
+		}
+
+		[Fact]
+		public void ALeaderAwayFiveDaysIsImpeachedByAMember()
+		{
+			using TestServer own = new TestServer(2, 10);
+			using TestClient b = own.Login();
+			Ready(b, false);
+			string legion;
+			using (TestClient a = own.Login())
+			{
+				legion = Ready(a, true);
+				b.Command(3504, new DData("dist", 100001, "id", legion));
+				a.Command(3505, new DData("target", Guid(b), "profile", a.Command(3517).QueryData(Guid(b))));
+				Assert.Equal("Legion_Privilege_Limit", a.Refused(3512));
+				Assert.Equal("Legion_Impeach_Limit", b.Refused(3512));
+				Assert.Equal("Legion_Privilege_Limit", b.Refused(3509, new DData("name", "X" + b.ActorId % 100000000)));
+				b.AssertNoError();
+				// Offline counts from a second after the login (the times are in seconds).
+				System.Threading.Thread.Sleep(1500);
+			}
+			// The leader has logged off (a logged-off role's daily action on the shifted clock logs an
+			// error of its own, left as the code has it); a member impeaches after five days, a vice
+			// leader after three.
+			System.Threading.Thread.Sleep(2000);
+			DateTime now = DateTime.Now;
+			Shift(b, ref now, now.AddDays(5).AddHours(1));
+			b.Command(3512);
+			// The new leader may rename the legion, which a member may not.
+			Assert.Equal(500, b.Command(3509, new DData("name", "X" + b.ActorId % 100000000)).QueryData("_update").QueryData("profile").QueryLong("diamond"));
+		}
+	}
+}
