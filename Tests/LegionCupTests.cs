@@ -6,9 +6,10 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The rest of the legion war and the impeachment through the client path, each on a server of
-	/// its own whose clock is shifted: a point won to three stars is swept, the day's settlement
-	/// gives each member a box, and a leader away five days is impeached.
+	/// The rest of the legion war, the legion cup and the impeachment through the client path, each
+	/// on a server of its own whose clock is shifted: a point won to three stars is swept, the day's
+	/// settlement gives each member a box, the week's war board enters the legions in Sunday's cup,
+	/// and a leader away five days is impeached.
 	/// </summary>
 	[Collection("Server")]
 	public class LegionCupTests
@@ -139,6 +140,46 @@ namespace Tests
 			b.Command(3512);
 			// The new leader may rename the legion, which a member may not.
 			Assert.Equal(500, b.Command(3509, new DData("name", "X" + b.ActorId % 100000000)).QueryData("_update").QueryData("profile").QueryLong("diamond"));
+		}
+
+		[Fact]
+		public void TheWeeksWarBoardEntersBothLegionsInTheCup()
+		{
+			using TestServer own = new TestServer(2, 10);
+			using TestClient a = own.Login();
+			using TestClient b = own.Login();
+			string legion = Ready(a, true);
+			Ready(b, true);
+			// The zone's war of the week enters both legions (GM legion_oper match), GM legion_oper
+			// setscore scores them on its board, and the cup of the Sunday after takes its 16 best.
+			a.Gm("legion_oper", new DData("type", "match"));
+			DateTime now = DateTime.Now;
+			DateTime wednesday = now.Date.AddDays(1);
+			while (wednesday.DayOfWeek != DayOfWeek.Wednesday)
+			{
+				wednesday = wednesday.AddDays(1);
+			}
+			DateTime sunday = wednesday.AddDays(4);
+			Shift(a, ref now, wednesday.AddHours(12.5));
+			for (int i = 0; i < 50 && a.Command(6901).QueryData("points") == null; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+			}
+			a.Gm("legion_oper", new DData("type", "setscore"));
+			Shift(a, ref now, sunday.AddMinutes(30));
+			long version = new DateTimeOffset(sunday).ToUnixTimeSeconds();
+			DData groups = null;
+			for (int i = 0; i < 50 && groups?.ContainsKey("members") != true; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				groups = a.Command(3554, new DData("version", version, "member", true));
+			}
+			Assert.Equal(2, ((System.Collections.IDictionary)groups.Query("members")).Count);
+			Assert.Equal("Data_Expired", a.Refused(3554, new DData("version", version - 604800)));
+			a.Command(3558);
+			// The leader names the cup's team; a legion's team list is kept for the zone.
+			a.Command(3559, new DData("list", new List<string> { Guid(a) }));
+			Assert.Equal("Legion_NotJoin", own.Login().Refused(3559, new DData("list", new List<string>())));
 		}
 	}
 }
