@@ -153,6 +153,7 @@ namespace Tests
 			// The zone's war of the week enters both legions (GM legion_oper match), GM legion_oper
 			// setscore scores them on its board, and the cup of the Sunday after takes its 16 best.
 			a.Gm("legion_oper", new DData("type", "match"));
+			a.Gm("role_oper", new DData("type", "unlock_system", "id", 142));
 			DateTime now = DateTime.Now;
 			DateTime wednesday = now.Date.AddDays(1);
 			while (wednesday.DayOfWeek != DayOfWeek.Wednesday)
@@ -180,6 +181,23 @@ namespace Tests
 			// The leader names the cup's team; a legion's team list is kept for the zone.
 			a.Command(3559, new DData("list", new List<string> { Guid(a) }));
 			Assert.Equal("Legion_NotJoin", own.Login().Refused(3559, new DData("list", new List<string>())));
+			// Sunday's final race pairs them from 12:00; round 1's vote opens at 13:00 with 50 coins
+			// (unlock 142) for each role of the season.
+			Shift(a, ref now, sunday.AddHours(13).AddMinutes(1));
+			DData vote = new DData("round", 1, "target", 1, "num", 10);
+			DData voted = null;
+			for (int i = 0; i < 50 && voted == null; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				if (a.Command(3553, new DData("version", version, "round", 1)).ContainsKey("legion1"))
+				{
+					voted = a.Command(3551, vote);
+				}
+			}
+			Assert.Equal(1, voted.QueryInt("vote1"));
+			Assert.Equal(40, voted.QueryData("_update").QueryData("zonelegioncup").QueryInt("p1"));
+			Assert.Equal("ZoneLegionCup_Voted", a.Refused(3551, vote));
+			Assert.True(a.Command(3557, new DData("version", version, "group", 0, "index", 2)).ContainsKey("legion1"));
 		}
 	}
 }
