@@ -21,9 +21,9 @@ namespace Tests
 			this.server = server;
 		}
 
-		private static Dictionary<int, DData> Started(TestClient role)
+		private static Dictionary<int, DData> Started(TestClient role, int power = 10000)
 		{
-			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", power)));
 			Assert.Equal("Unlock_Function", role.Refused(9500));
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 159));
 			DData update = role.Command(9500).QueryData("_update");
@@ -43,15 +43,7 @@ namespace Tests
 			using TestClient role = this.server.Login();
 			Dictionary<int, DData> nodes = Started(role);
 			Assert.Equal("Data_Error", role.Refused(9503, new DData("id", "21")));
-			int fight = 0;
-			while (fight == 0)
-			{
-				int id = nodes.Keys.First(n => nodes[n].QueryInt("t") == 0 && nodes[n].QueryInt("s") != 4
-					&& new[] { 1, -1, 10, -10 }.Any(o => nodes.TryGetValue(n + o, out DData d) && d.QueryInt("s") == 4 && d.QueryInt("t") != 4));
-				DData clicked = role.Command(9503, new DData("id", id.ToString()));
-				nodes[id].Set("s", 4);
-				fight = clicked.QueryBoolean("b") ? id : 0;
-			}
+			int fight = ToAFight(role, nodes);
 			Assert.NotNull(role.Command(9501, new DData("id", fight.ToString())).QueryData("team"));
 			long seed = role.Command(9517).QueryLong("seed");
 			Assert.Equal("Battle_NotMatch", role.Refused(9518, new DData("seed", seed + 1)));
@@ -70,6 +62,45 @@ namespace Tests
 			// The seven-day login (activity 1) keeps its progress.
 			Assert.Null(swept.QueryData("activity")?.QueryData("1"));
 			Assert.Equal("Data_Error", role.Refused(9503, new DData("id", fight.ToString())));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Plain nodes next to a finished one are clicked until one turns into a fight.
+		/// </summary>
+		private static int ToAFight(TestClient role, Dictionary<int, DData> nodes)
+		{
+			int fight = 0;
+			while (fight == 0)
+			{
+				int id = nodes.Keys.First(n => nodes[n].QueryInt("t") == 0 && nodes[n].QueryInt("s") != 4
+					&& new[] { 1, -1, 10, -10 }.Any(o => nodes.TryGetValue(n + o, out DData d) && d.QueryInt("s") == 4 && d.QueryInt("t") != 4));
+				DData clicked = role.Command(9503, new DData("id", id.ToString()));
+				nodes[id].Set("s", 4);
+				fight = clicked.QueryBoolean("b") ? id : 0;
+			}
+			return fight;
+		}
+
+		/// <summary>
+		/// A role stronger than its fight's match band (power 1000 against its own 1500) wins: the
+		/// robot, a copy of its team scaled to the band, stands on a floor its swordsman hits. The
+		/// win pays gold, keeps the hero's hp and opens the hospital (29), which is entered.
+		/// </summary>
+		[Fact]
+		public void AMazeFightIsWonAndTheHospitalOpens()
+		{
+			using TestClient role = this.server.Login();
+			Dictionary<int, DData> nodes = Started(role, 1000);
+			int fight = ToAFight(role, nodes);
+			role.Command(9501, new DData("id", fight.ToString()));
+			long seed = role.Command(9517).QueryLong("seed");
+			Assert.True(role.Command(9518, new DData("seed", seed)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin"));
+			DData won = role.Command(9502, new DData("id", fight.ToString())).QueryData("_update");
+			Assert.Equal(200, won.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(1, won.QueryData("mazenodes").QueryData("29").QueryInt("s"));
+			Assert.Equal("Data_Error", role.Refused(9505, new DData("id", "11")));
+			Assert.Equal(4, role.Command(9505, new DData("id", "29")).QueryData("_update").QueryData("mazenodes").QueryData("29").QueryInt("s"));
 			role.AssertNoError();
 		}
 
