@@ -85,7 +85,8 @@ namespace Tests
 		/// <summary>
 		/// A role stronger than its fight's match band (power 1000 against its own 1500) wins: the
 		/// robot, a copy of its team scaled to the band, stands on a floor its swordsman hits. The
-		/// win pays gold, keeps the hero's hp and opens the hospital (29), which is entered.
+		/// win pays gold and opens the hospital (29); one of the fight's remains is taken (9512),
+		/// which ends the node, and the hospital is entered.
 		/// </summary>
 		[Fact]
 		public void AMazeFightIsWonAndTheHospitalOpens()
@@ -99,6 +100,11 @@ namespace Tests
 			DData won = role.Command(9502, new DData("id", fight.ToString())).QueryData("_update");
 			Assert.Equal(200, won.QueryData("profile").QueryInt("gold"));
 			Assert.Equal(1, won.QueryData("mazenodes").QueryData("29").QueryInt("s"));
+			Assert.Equal(2, won.QueryData("mazenodes").QueryData(fight.ToString()).QueryInt("s"));
+			Assert.Equal("Data_Error", role.Refused(9512, new DData("index", 3)));
+			DData remains = role.Command(9512, new DData("index", 0)).QueryData("_update");
+			Assert.Equal(4, remains.QueryData("mazenodes").QueryData(fight.ToString()).QueryInt("s"));
+			Assert.Single(remains.QueryData("maze").QueryIntList("p11"));
 			Assert.Equal("Data_Error", role.Refused(9505, new DData("id", "11")));
 			Assert.Equal(4, role.Command(9505, new DData("id", "29")).QueryData("_update").QueryData("mazenodes").QueryData("29").QueryInt("s"));
 			role.AssertNoError();
