@@ -113,6 +113,11 @@ namespace ETModel
         {
             try
             {
+                // A role logged off may be recycled (its player disposed, Role null) while this
+                // run waits for the player's lock; as DoRecycleInactive does for a player gone by
+                // then, nothing is run.
+                if (IsDisposed)
+                    return;
                 try
                 {
                     while (Queue.Count > 0)
