@@ -66,9 +66,13 @@ namespace ETModel
             }
         }
 
+        /// <summary>
+        /// The whole child: the container stores each child as one value under its index, so a
+        /// save of the changed fields alone would drop the others (a unit's UnitId).
+        /// </summary>
         public override DData ExportToSync()
         {
-            return Removed ? null : base.ExportToSync();
+            return Removed ? null : DB;
         }
 
         public override DData ExportToUpdate()
