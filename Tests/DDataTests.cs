@@ -143,10 +143,10 @@ namespace Tests
 			bag.Items.Remove("1");
 			bag.Items.New("1", new DData("n", 4));
 
+			// The child is saved whole, so the stored one loses the old field.
 			var sync = bag.Items.ExportToSync().QueryData("1");
 			Assert.Equal(4, sync.QueryInt("n"));
-			Assert.True(sync.ContainsKey("m"));
-			Assert.Null(sync["m"]);
+			Assert.False(sync.ContainsKey("m"));
 		}
 
 		[Fact]
