@@ -10,7 +10,8 @@ namespace Tests
 	/// (answer 2, 30 gold), a chest that takes the key 2525 (40 gold), a lantern that lights the
 	/// road below it, a pointer (hit within 0.3 of its centre, 50 gold), a dig of ten minutes
 	/// (60 gold; hurried for a diamond), a lever that opens the gate below it, a cannon that
-	/// breaks the rock below it and a push that moves the rock below it one step on. A won trial
+	/// breaks the rock below it and a push that moves the rock below it one step on; past the road's
+	/// end a transmit takes the role to its exit below the riddle. A won trial
 	/// fight offers three of the blue relics 2501-2503 once, and the pub's node, once a hero is
 	/// taken, leads on to the way on. A role of level 60 back after ten days takes the welcome
 	/// back's first reward (100 diamonds), its sign day 1 (100 gold) and its daily reward.
@@ -85,6 +86,20 @@ namespace Tests
 			DData pushed = role.Command(6133, At(10, 2)).QueryData("_update").QueryData("smapnode");
 			Assert.Equal(20, pushed.QueryData(Node(10, 3)).QueryInt("cfg"));
 			Assert.Equal(2512, pushed.QueryData(Node(11, 3)).QueryInt("cfg"));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ATransmitTakesTheRoleFromTheRoadsEndToItsExitAndOnFromThere()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(6121, new DData("Chapter", 1));
+			for (int x = 2; x <= 11; x++)
+				Walk(role, x);
+			Assert.Equal("Data_Error", role.Refused(6122, new DData("Node", 30002)));
+			Assert.Equal(30003, role.Command(6123, new DData("Node", 30003)).QueryData("_update").QueryData("smap").QueryInt("pos"));
+			Assert.Equal(30002, role.Command(6122, new DData("Node", 30002)).QueryData("_update").QueryData("smap").QueryInt("pos"));
+			Assert.Equal("Data_Error", role.Refused(6123, new DData("Node", 0)));
 			role.AssertNoError();
 		}
 
