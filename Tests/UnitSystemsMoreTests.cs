@@ -19,8 +19,8 @@ namespace Tests
 	/// second skill slot; only the red shape 2202 may be wished; a draw (free once a day, then for diamonds) gives a
 	/// piece 22011 and ark experience, and 10 draws fill the score box (100 gold). A part piece 1143 rolls an army
 	/// 91011, two of which merge into a purple one; engine talent 1 takes 1 then 2 pistons 1052
-	/// and opens talent 2. The decompositions read every argument key as an id, so they are tried
-	/// by hand (the test client adds actorId to every command).
+	/// and opens talent 2. The decompositions (1740, 4012, 7560) read every argument key as an id,
+	/// so they are sent without actorId; each pays 10 gold a piece.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitSystemsMoreTests
@@ -143,6 +143,20 @@ namespace Tests
 			role.Command(4010, new DData("id", 10002));
 			Assert.Equal(1, role.Command(4011, new DData("id", 1)).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1050)).QueryInt("num"));
 			Assert.Equal("Collection_Stele_ResetCool", role.Refused(4011, new DData("id", 1)));
+		}
+
+		[Fact]
+		public void TheDecompositionsPayTenGoldAPieceOfAThroneACollectionAndAShape()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", Items(30011, 1, 202211, 1, 22011, 1));
+			Assert.Equal(10, role.Command(1740, new DData("3001", 1), withActorId: false).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal(20, role.Command(4012, new DData("20221", 1), withActorId: false).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal(30, role.Command(7560, new DData("2201", 1), withActorId: false).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Throne_NotSelected", role.Refused(1740, new DData(), withActorId: false));
+			Assert.Equal("Decompose_NotSelected", role.Refused(4012, new DData(), withActorId: false));
+			Assert.Equal("ArkLab_Shape_NotSelected", role.Refused(7560, new DData(), withActorId: false));
+			role.AssertNoError();
 		}
 	}
 }
