@@ -6,7 +6,8 @@ namespace Tests
 {
 	/// <summary>
 	/// The world tree, the shape guide and the zodiac through the client on the shared test server,
-	/// with the shipped rows: world tree level 1 costs 10 of item 1257; the shape guide's first step
+	/// with the shipped rows: world tree level 1 costs 10 of item 1257, and a first orange hero (the archer 12005)
+	/// grows 10 to harvest; the shape guide's first step
 	/// takes one guide point 1278, runs a minute and gives 100 gold; each job has one zodiac star
 	/// (the summoner's is 1) of two levels, each costing a star stone 1050 and 100 gold, and the
 	/// stele two levels of a star stone each; title level 1's one task is a day's login (50 gold),
@@ -33,6 +34,8 @@ namespace Tests
 			Assert.Equal(1, grown.QueryData("profile").QueryInt("p38"));
 			Assert.Equal(5, grown.QueryData("items").QueryData(RadixHelper.UID(1257)).QueryInt("num"));
 			Assert.Equal("Data_Error", role.Refused(8801));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 12005, "count", 1) }));
+			Assert.Equal(15, role.Command(8800).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1257)).QueryInt("num"));
 
 			role.Command(8890);
 			Assert.Equal("Data_Error", role.Refused(8891));
