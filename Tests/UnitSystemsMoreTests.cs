@@ -18,7 +18,7 @@ namespace Tests
 	/// and stars once for 5; the artisan's level 2 (10 ark experience 1222, 100 gold) opens the
 	/// second skill slot; only the red shape 2202 may be wished; a draw (free once a day, then for diamonds) gives a
 	/// piece 22011 and ark experience, and 10 draws fill the score box (100 gold). A part piece 1143 rolls an army
-	/// 91011, two of which merge into a purple one; engine talent 1 takes 1 then 2 pistons 1052
+	/// 91011 of quality Purple (the least part quality, GlobalConstant.PartQuality), two of which merge into an orange one; engine talent 1 takes 1 then 2 pistons 1052
 	/// and opens talent 2. The decompositions (1740, 4012, 7560) read every argument key as an id,
 	/// so they are sent without actorId; each pays 10 gold a piece.
 	/// </summary>
