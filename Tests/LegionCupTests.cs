@@ -189,15 +189,27 @@ namespace Tests
 			for (int i = 0; i < 50 && voted == null; i++)
 			{
 				System.Threading.Thread.Sleep(200);
+				// The round's match stands from the race at 12:00, whose fights are fought then; the
+				// zone's timer opens its vote at 13:00 once they are done, a moment after the game's.
 				if (a.Command(3553, new DData("version", version, "round", 1)).ContainsKey("legion1"))
 				{
-					voted = a.Command(3551, vote);
+					try
+					{
+						voted = a.Command(3551, vote);
+					}
+					catch (Xunit.Sdk.TrueException e) when (e.Message.Contains("ZoneLegionCup_Vote_Expired"))
+					{
+					}
 				}
 			}
 			Assert.Equal(1, voted.QueryInt("vote1"));
 			Assert.Equal(40, voted.QueryData("_update").QueryData("zonelegioncup").QueryInt("p1"));
 			Assert.Equal("ZoneLegionCup_Voted", a.Refused(3551, vote));
 			Assert.True(a.Command(3557, new DData("version", version, "group", 0, "index", 2)).ContainsKey("legion1"));
+			// The race's fights load each member's legion war team (team 38) and fight on the server
+			// (the zone war's own power check logs its error for these new roles' zero power).
+			Assert.DoesNotContain("Battle_Error", own.Log);
+			Assert.DoesNotContain("Exception", own.Log);
 		}
 	}
 }

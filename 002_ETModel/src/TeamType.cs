@@ -99,7 +99,8 @@ namespace ETModel
         TrialUnit = 71,
         /// <summary>The zone cup's team, which the zone loads for an entrant: the team the cup's update (8255) sends, StarChallenge (72, where the order put it, was a team no role has).</summary>
         ZoneCup = StarChallenge,
-        ZoneLegionCup = 73,
+        /// <summary>The legion cup's team, which a member's update (13710) sends and the zone loads per member for the cup's fights: the legion war's team 38 (TeamConfig.LegionWarAtk), which a member makes for the war (73, where the order put it, was a team no role has).</summary>
+        ZoneLegionCup = LegionWar,
         竞技场 = 74,
         Max = 75,
         /// <summary>The team the holy resonance ranks its items against and the tower jump counts power of: the main team, which every role has (100, team 30, was a team no role has).</summary>
