@@ -98,7 +98,7 @@ namespace ETHotfix
             // The ladder is filled once, from the top 7 records of rank type 7.
             if (!data.IsActive)
             {
-                RankRecord[] records = await Api.Rank.QueryTopRecordsAsync(7, 7, 0);
+                RankRecord[] records = await Api.Rank.QueryTopRecordsAsync(7, 7, 0L);
                 // Fewer than 7 records leave the ladder inactive; callers retry on their next
                 // query.
                 if (records == null || records.Length < 7)
