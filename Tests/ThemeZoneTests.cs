@@ -17,7 +17,9 @@ namespace Tests
 	/// through its jump (unlock 2) or at its balance, for 50 gold; level 2 doesn't ship. The display
 	/// 3305's chapter 1, once chosen and balanced, pays 100 gold once and is not chosen again. The
 	/// boss relay 3351 fights the stage's boss with both its teams (80/81, made at the theme's
-	/// start); the rush 3352 takes one or ten tokens 3352, each a draw of 10 gold.
+	/// start); the rush 3352 takes one or ten tokens 3352, each a draw of 10 gold. The rally match
+	/// 3361 ladders the power board's top seven (unlock 11 puts a role on it); a first win over the
+	/// first takes its place, and its five stars open the round's 100 gold box (a lost fight leaves both).
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeZoneTests
@@ -144,6 +146,41 @@ namespace Tests
 			Assert.Equal(100, rushed.QueryData("profile").QueryInt("gold"));
 			Assert.Equal(10, rushed.QueryData("theme").QueryData("3352").QueryInt("pv"));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheRallyMatchLaddersThePowerBoardsTopSevenAndAWinOverTheFirstTakesItsPlace()
+		{
+			var ranked = new List<TestClient>();
+			try
+			{
+				for (int i = 1; i <= 7; i++)
+				{
+					TestClient top = this.server.Login();
+					ranked.Add(top);
+					top.Gm("role_oper", new DData("type", "unlock_system", "id", 11));
+					top.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 1000000000L + i)));
+					top.Command(3004, new DData("teamType", 112));
+				}
+				System.Threading.Thread.Sleep(500);
+				using TestClient role = this.server.Login();
+				Assert.Equal("Activity_Over", role.Refused(1485, new DData("id", 9999)));
+				Assert.Equal(7, role.Command(1485, new DData("id", 3361)).QueryList("list").Count);
+				Assert.Equal(0, role.Command(1490, new DData("id", 3361)).QueryInt("rank"));
+				role.Gm("unit_oper", new DData("type", "castle_lv", "lv", 60));
+				role.Gm("unit_oper", new DData("type", "unit_lv", "lv", 60));
+				DData match = new DData("id", 3361, "round", 1, "no", 1, "rank", 1);
+				Assert.Equal(ranked[6].ActorId, role.Command(1487, match).QueryData("opponent").QueryLong("ActorId"));
+				// The battle server's fight is mostly but not always won by the stronger team.
+				bool won = role.Command(1488, match).QueryBoolean("isWin");
+				Assert.Equal(won ? 1 : 0, role.Command(1490, new DData("id", 3361)).QueryInt("rank"));
+				Assert.Equal(won ? 100 : 0, role.Command(1489, new DData("id", 3361, "round", 1)).QueryData("_update").QueryData("profile")?.QueryLong("gold") ?? 0);
+				role.AssertNoError();
+			}
+			finally
+			{
+				ranked.ForEach(r => r.Dispose());
+			}
 		}
 	}
 }
