@@ -135,6 +135,92 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A whole floor is walked (power 1000, so its fights are won): each open node is entered
+		/// in its own way, a fight fought and one of its remains taken; after the sixth box the
+		/// floor's missing fights stand on its last nodes, counted as fought: each is entered
+		/// (9513) and only its remains taken. Every node over,
+		/// the floor's reward is paid once (9510) and the next floor laid out (9511).
+		/// </summary>
+		[Fact]
+		public void AMazeFloorIsFinishedRewardedAndTheNextEntered()
+		{
+			using TestClient role = this.server.Login();
+			Dictionary<int, DData> nodes = Started(role, 1000);
+			bool open6 = false;
+			int fights = 0;
+			while (nodes.Values.Any(d => d.QueryInt("s") != 4))
+			{
+				int id = nodes.Keys.First(n => nodes[n].QueryInt("s") != 4 && (open6 || (nodes[n].QueryInt("t") == 4 && nodes[n].QueryInt("s") == 1)
+					|| new[] { 1, -1, 10, -10 }.Any(o => nodes.TryGetValue(n + o, out DData d) && d.QueryInt("s") == 4 && d.QueryInt("t") != 4)));
+				DData a = new DData("id", id.ToString());
+				int t = nodes[id].QueryInt("t");
+				// A fight known before its click is one of the floor's missing fights (8: one just met).
+				List<DData> answers = new List<DData>();
+				if (t == 0)
+				{
+					answers.Add(role.Command(9503, a));
+					t = answers[0].QueryBoolean("b") ? 8 : 0;
+					nodes[id].Set("s", t == 0 ? 4 : 1);
+				}
+				if (t == 2)
+				{
+					answers.Add(role.Command(9513, new DData("id", id)));
+					answers.Add(role.Command(9512, new DData("index", 0)));
+				}
+				else if (t == 8)
+				{
+					// A lost fight leaves the node and the hurt foe; it is fought again after a revive.
+					for (int tries = 0; answers.All(r => r.QueryData("_update")?.QueryData("mazenodes")?.QueryData(id.ToString())?.QueryInt("s") != 2); tries++)
+					{
+						Assert.True(tries < 4, $"fight {fights} on {id} lost {tries} times");
+						if (tries > 0)
+						{
+							role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1253, "count", 1) }));
+							role.Command(9515);
+						}
+						role.Command(9501, a);
+						role.Command(9518, new DData("seed", role.Command(9517).QueryLong("seed")));
+						answers.Add(role.Command(9502, a));
+					}
+					fights++;
+					answers.Add(role.Command(9512, new DData("index", 0)));
+				}
+				else if (t == 3 || t == 4)
+				{
+					answers.Add(role.Command(t == 3 ? 9504 : 9505, a));
+				}
+				else if (t == 5)
+				{
+					answers.Add(role.Command(9508, a));
+					answers.Add(role.Command(9509, new DData("id", id, "index", 0)));
+				}
+				else if (t == 6)
+				{
+					answers.Add(role.Command(9506, a));
+					answers.Add(role.Command(9506, a));
+				}
+				foreach (DData changed in answers.Select(r => r.QueryData("_update")?.QueryData("mazenodes")).Where(m => m != null))
+				{
+					foreach (KeyValuePair<string, object> kv in changed)
+					{
+						foreach (KeyValuePair<string, object> f in (DData)kv.Value)
+						{
+							nodes[int.Parse(kv.Key)].Set(f.Key, f.Value);
+						}
+					}
+				}
+				open6 = open6 || answers.Any(r => r.QueryData("_update")?.QueryData("maze")?.QueryInt("p18") == 6);
+			}
+			Assert.Equal("Data_Error", role.Refused(9511));
+			Assert.True(role.Command(9510).QueryData("_update").QueryData("profile").QueryInt("diamond") > 0);
+			Assert.Equal("Data_Error", role.Refused(9510));
+			DData next = role.Command(9511).QueryData("_update");
+			Assert.Equal(2, next.QueryData("maze").QueryInt("p6"));
+			Assert.Equal(36, next.QueryData("mazenodes").Count);
+			role.AssertNoError();
+		}
+
+		/// <summary>
 		/// A rift level is fought on the server against its chapter's goblin; only the next level
 		/// is open and only the level played is balanced; a won level raises the progress, and
 		/// the next level opens.
