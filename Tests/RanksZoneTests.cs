@@ -11,8 +11,9 @@ namespace Tests
 	/// defender's PVP team (TeamType.StarChallenge), pays the daily task and, on a win, the reach
 	/// of the second tier; the worship pays once. At the cup's start the season's entrants update
 	/// their team, which its first score round reads (TeamType.ZoneCup); after it the update is
-	/// refused. A void clash fight (theme 2824, open from the server's start day) jumped to its
-	/// end writes a replay log, which 3160-3162 read by its index.
+	/// refused. At 12:00 the first round's vote pays 50 vote coins; a vote of 10 on a side counts
+	/// on the round's match (8252), once a round. A void clash fight (theme 2824, open from the
+	/// server's start day) jumped to its end writes a replay log, which 3160-3162 read by its index.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksZoneTests
@@ -87,6 +88,17 @@ namespace Tests
 				Assert.Equal(first.ActorId, mine.QueryLong("ActorId"));
 				Assert.Equal((int)TeamType.PVP, mine.QueryData("team").QueryInt("TeamType"));
 				Assert.Equal("", first.Refused(8255));
+				// the first round's vote opens at 12:00 for two minutes, paying 50 vote coins (item 1007)
+				first.Gm("shift_time", new DData("value", 3300));
+				Thread.Sleep(2000);
+				Assert.Equal("Data_Error", first.Refused(8250, new DData("round", 1, "target", 3, "num", 10)));
+				DData vote = first.Command(8250, new DData("round", 1, "target", 1, "num", 10));
+				Assert.Equal(1, vote.QueryInt("vote1"));
+				Assert.Equal(40, vote.QueryData("_update").QueryData("zonecup").QueryInt("p1"));
+				DData voted = first.Command(8252, new DData("version", cup, "round", 1));
+				Assert.Equal(1, voted.QueryInt("vote1"));
+				Assert.Equal("", first.Refused(8252, new DData("version", cup, "round", 13)));
+				Assert.Equal("ZoneCup_Voted", first.Refused(8250, new DData("round", 1, "target", 2, "num", 10)));
 			}
 			finally
 			{
