@@ -12,7 +12,8 @@ namespace Tests
 	/// poem (hero 14005, one level against a castle and its archer, won for 50 gold, its chapter
 	/// reward 100 gold, the hero then bought for 100 diamonds), the diamond
 	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), open on
-	/// Mondays from noon only, and the origin altar's map 1 (its begin node and one node after it
+	/// Mondays from noon only (the clock is moved there; a week on a role of level 100 plays level 2
+	/// through by 7507), and the origin altar's map 1 (its begin node and one node after it
 	/// for 10 picture score 1026), and the kuroshio theme 2533 (its boss the goblin 21001,
 	/// open from the server's start, a day's damage paying 100 gold) and the boss
 	/// rise theme 2550 (the goblin in every stage, one burden).
@@ -94,14 +95,37 @@ namespace Tests
 		[Fact]
 		public void TheDiamondAdventuresFirstLevelIsWalkedAndWonOnMondayAfternoons()
 		{
-			using TestClient role = this.server.Login();
-			role.Gm("role_oper", new DData("type", "unlock_system", "id", 97));
-			if (DateMgr.Game.GetDayOfWeek() != 1 || DateMgr.Game.GetHourOfDay() < 12)
+			// On a server of its own: the shift runs every timed job of the server.
+			using TestServer own = new TestServer(2, 11);
+			string account;
+			using (TestClient first = own.Login())
 			{
-				Assert.Equal("", role.Refused(7500));
-				Assert.Equal("Activity_NoOpen", role.Refused(7503));
-				return;
+				account = first.Account;
+				first.Gm("role_oper", new DData("type", "unlock_system", "id", 97));
+				if (DateMgr.Game.GetDayOfWeek() != 1 || DateMgr.Game.GetHourOfDay() < 12)
+				{
+					Assert.Equal("", first.Refused(7500));
+					Assert.Equal("Activity_NoOpen", first.Refused(7503));
+				}
+				// The clock is moved to the next Monday 13:00, and a week on for the auto play (7507).
+				long shift = DateMgr.Game.GetDayStartTime() + (8 - DateMgr.Game.GetDayOfWeek()) % 7 * 86400 + 13 * 3600 - DateMgr.Game.Now;
+				first.Gm("shift_time", new DData("value", (int)(shift < 0 ? shift + 7 * 86400 : shift)));
 			}
+			try
+			{
+				PlayTheDiamondAdventure(own, account);
+			}
+			finally
+			{
+				using TestClient other = own.Login();
+				other.Gm("shift_time", new DData("value", 0));
+			}
+		}
+
+		private static void PlayTheDiamondAdventure(TestServer own, string account)
+		{
+			TestClient role = own.Login(account);
+			Assert.Equal("", role.Refused(7507));
 			Assert.Equal(1, role.Command(7500).QueryData("_update").QueryData("diamonad").QueryInt("node"));
 			Assert.Equal("Unknow_Error", role.Refused(7504));
 			Assert.Equal(1, role.Command(7503).QueryData("_update").QueryData("diamonad").QueryInt("state"));
@@ -115,7 +139,15 @@ namespace Tests
 			Assert.True(won.QueryData("diamonad").QueryBoolean("iso"));
 			Assert.Equal(100, role.Command(7505, new DData("id", new List<int> { 1 })).QueryData("_update").QueryData("profile").QueryInt("gold"));
 			Assert.Equal("", role.Refused(7500));
+			role.Gm("unit_oper", new DData("type", "castle_lv", "lv", 100));
+			role.Gm("shift_time", new DData("value", 7 * 86400));
 			role.AssertNoError();
+			role.Dispose();
+			using TestClient week = own.Login(account);
+			// Level 1 passed, a week on 7507 plays level 2 through for its 20 diamonds.
+			Assert.Equal(30, week.Command(7507).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("", week.Refused(7507));
+			week.AssertNoError();
 		}
 
 		[Fact]
