@@ -125,6 +125,9 @@ namespace Tests
 		{
 			this.process.Kill(true);
 			this.process.WaitForExit();
+			// Every test server is app 1 on the same database, and an id is its second, app id and a
+			// sequence: the next server's ids start in a later second, so none of them repeats one.
+			System.Threading.Thread.Sleep(1100);
 			Directory.Delete(Path.Combine(this.root, "Config"));
 			Directory.Delete(this.root, true);
 		}
