@@ -63,9 +63,7 @@ namespace Tests
 			early.Gm("shift_time", new DData("value", 27 * 86400));
 			try
 			{
-				while (!early.Push(6).QueryData("_update").ContainsKey("daily"))
-				{
-				}
+				early.Push(6, push => push.QueryData("_update").ContainsKey("daily"));
 				DData score = early.Command(1503, new DData("id", 3031, "num", 2));
 				Assert.Equal(980L, score.QueryData("_update").QueryData("profile").QueryLong("diamond"));
 				Assert.Equal(2, score.QueryData("_update").QueryData("activity").QueryData("3031").QueryInt("pv"));

@@ -143,9 +143,7 @@ namespace Tests
 			role.Gm("shift_time", new DData("value", 864000));
 			try
 			{
-				while (!role.Push(6).QueryData("_update").ContainsKey("daily"))
-				{
-				}
+				role.Push(6, push => push.QueryData("_update").ContainsKey("daily"));
 				Assert.Equal(100, role.Command(9550).QueryData("bonus").QueryData("ga").QueryInt("Num"));
 				Assert.False(role.Command(9550).ContainsKey("bonus"));
 				Assert.Equal("Data_Error", role.Refused(9551, new DData("id", 2588, "day", 2)));

@@ -189,9 +189,7 @@ namespace Tests
 			role.Gm("shift_time", new DData("value", 86400));
 			try
 			{
-				while (!role.Push(6).QueryData("_update").ContainsKey("daily"))
-				{
-				}
+				role.Push(6, push => push.QueryData("_update").ContainsKey("daily"));
 				DData paid = role.Command(1723);
 				Assert.Equal(100L, paid.QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
 				Assert.Equal("Data_Error", role.Refused(1723));

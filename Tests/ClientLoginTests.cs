@@ -51,7 +51,7 @@ namespace Tests
 
 				// The role entered the world: the login notice (message 3) says it succeeded.
 				Wait(() => pushes.Pushes.ContainsKey(3), server);
-				Assert.True(pushes.Pushes[3].QueryBoolean("succ"), server.Log);
+				Assert.True(pushes.Pushes[3][^1].QueryBoolean("succ"), server.Log);
 
 				// The role's own info (command 1201, found by its message id) names the same role.
 				G2C_Common answer = Wait<G2C_Common>(game.Call(new C2G_Common { ActorId = actorId, MsgId = 1201, Data = new DData("actorId", actorId).ToProtoBytes(), Cookie = 1 }), server);

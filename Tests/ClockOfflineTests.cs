@@ -30,9 +30,7 @@ namespace Tests
 			other.Gm("shift_time", new DData("value", 864000));
 			try
 			{
-				while (!other.Push(6).QueryData("_update").ContainsKey("daily"))
-				{
-				}
+				other.Push(6, push => push.QueryData("_update").ContainsKey("daily"));
 				using TestClient back = own.Login(account);
 				Assert.Equal(60, back.Command(1201).QueryData("Basic").QueryData("figure").QueryInt("lv"));
 			}

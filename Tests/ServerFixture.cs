@@ -201,14 +201,18 @@ namespace Tests
 		/// </summary>
 		internal class Dispatcher: IMessageDispatcher
 		{
-			public readonly Dictionary<int, DData> Pushes = new Dictionary<int, DData>();
+			public readonly Dictionary<int, List<DData>> Pushes = new Dictionary<int, List<DData>>();
 
 			public void Dispatch(Session session, ushort opcode, object message)
 			{
 				switch (message)
 				{
 					case G2C_CommonM push:
-						this.Pushes[push.MsgId] = DData.FromProtoBytes(push.Data);
+						if (!this.Pushes.TryGetValue(push.MsgId, out List<DData> pushes))
+						{
+							this.Pushes[push.MsgId] = pushes = new List<DData>();
+						}
+						pushes.Add(DData.FromProtoBytes(push.Data));
 						break;
 					case RPC_MultiPacketHead _:
 						new RPC_MultiPacketHeadHandler().Handle(session, message);
@@ -295,13 +299,15 @@ namespace Tests
 		public DData Gm(string cmd, DData args) => this.Command(100, new DData("cmd", cmd, "args", args));
 
 		/// <summary>
-		/// The latest push of a message id, waited for (10 s at most) and taken, so that the next
-		/// call waits for a new one.
+		/// The latest push of a message id (that matches, if a match is given), waited for (10 s at
+		/// most) and taken with every push of the id before it, so that the next call waits for a new one.
 		/// </summary>
-		public DData Push(int msgId)
+		public DData Push(int msgId, Func<DData, bool> match = null)
 		{
-			TestSetup.RunMainLoop(() => this.dispatcher.Pushes.ContainsKey(msgId));
-			Assert.True(this.dispatcher.Pushes.Remove(msgId, out DData push), $"no push {msgId}");
+			match ??= _ => true;
+			TestSetup.RunMainLoop(() => this.dispatcher.Pushes.TryGetValue(msgId, out List<DData> pushes) && pushes.Any(match));
+			DData push = this.dispatcher.Pushes.Remove(msgId, out List<DData> taken) ? taken.LastOrDefault(match) : null;
+			Assert.True(push != null, $"no push {msgId}");
 			return push;
 		}
 
