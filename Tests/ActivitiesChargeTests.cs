@@ -9,7 +9,8 @@ namespace Tests
 	/// <summary>
 	/// Gift codes and charging through the client path on the shared test server: a gift code the
 	/// operator made, redeemed once; a login activity's bonus; an order built at a store and queried; the voucher path;
-	/// the remnant shop's exchange; a week card's first day; the questionnaire bonus.
+	/// a supply pack and the diamond monthly card bought by vouchers; the remnant shop's exchange; a
+	/// week card's first day; the questionnaire bonus.
 	/// </summary>
 	[Collection("Server")]
 	public class ActivitiesChargeTests
@@ -74,6 +75,27 @@ namespace Tests
 			Assert.True(role.Command(1401, new DData("s", "ys", "p", "diamond_6", "c", "CNY")).QueryBoolean("voucher"));
 			Assert.Equal(60, Diamond(role.Command(1402, new DData("p", "diamond_6", "c", "CNY"))));
 			Assert.Equal("NotEnough_Voucher", role.Refused(1402, new DData("p", "diamond_6", "c", "CNY")));
+		}
+
+		/// <summary>
+		/// The supply pack 3007 is bought by vouchers and pays its row once; every voucher purchase
+		/// counts towards the diamond monthly card (activity 43), which 30 activate and 1515 pays.
+		/// </summary>
+		[Fact]
+		public void VouchersBuyASupplyPackAndAMonthlyCardThatPayOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1010, "count", 30) }));
+			Assert.Equal("Activity_NoVip", role.Refused(1507, new DData("id", 3007, "no", 1)));
+			role.Command(1402, new DData("p", "diamond_6", "c", "CNY", "t", "supply", "i", 0));
+			Assert.Equal(100, role.Command(1507, new DData("id", 3007, "no", 1)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("Activity_Bonused", role.Refused(1507, new DData("id", 3007, "no", 1)));
+			long diamond = 0;
+			for (int i = 0; i < 4; i++)
+				diamond = Diamond(role.Command(1402, new DData("p", "diamond_6", "c", "CNY")));
+			Assert.Equal(diamond + 120, Diamond(role.Command(1515)));
+			Assert.False(role.Command(1515).QueryData("_update").ContainsKey("profile"));
+			role.AssertNoError();
 		}
 
 		[Fact]
