@@ -219,12 +219,16 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Sends a role command; its answer carries no error. Gives back the answer's data.
+		/// Sends a role command (its actorId this role's unless args name another, as a command on
+		/// another role does); its answer carries no error. Gives back the answer's data.
 		/// </summary>
 		public DData Command(int msgId, DData args = null)
 		{
 			args ??= new DData();
-			args["actorId"] = this.ActorId;
+			if (!args.ContainsKey("actorId"))
+			{
+				args["actorId"] = this.ActorId;
+			}
 			G2C_Common answer = Call<G2C_Common>(this.game, new C2G_Common { ActorId = this.ActorId, MsgId = msgId, Data = args.ToProtoBytes(), Cookie = ++this.cookie });
 			DData data = answer.Data == null ? new DData() : DData.FromProtoBytes(answer.Data);
 			Assert.True(answer.Error == 0 && !data.ContainsKey("_err"), $"{msgId}: {answer.Error} {data}");

@@ -1,4 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
 using ETModel;
 using MongoDB.Bson;
 using MongoDB.Driver;
@@ -105,6 +109,53 @@ namespace Tests
 			}
 			servers.AssertNoError("Cross");
 			servers.AssertNoError("Game");
+		}
+
+		/// <summary>
+		/// The jobs that cross processes work as in AllServer: an operator's mail (the ManagerServer's
+		/// web admin), a gift code (CenterServer), an order (ChargeServer), a ladder match, fight
+		/// check and board (CrossServer, BattleServer) and a god fall join (RegionServer).
+		/// </summary>
+		[Fact]
+		public void TheJobsThatCrossProcessesReachTheirRoles()
+		{
+			using SeparateServers servers = new SeparateServers();
+			using SeparateClient a = servers.Login();
+			using SeparateClient b = servers.Login();
+			using HttpClient http = new HttpClient();
+			string sent = http.PostAsync($"http://127.0.0.1:{20013 + servers.Offset}/admin/api/SendMailRoleMessage",
+				new StringContent(new DData("role", a.ActorId.UID(), "title", "Welcome", "content", "Hello").ToString())).Result.Content.ReadAsStringAsync().Result;
+			Assert.Contains("\"code\":0", sent);
+			string mails = null;
+			TestSetup.RunMainLoop(() => (mails = a.Command(2202).ToString()).Contains("Welcome"));
+			Assert.Contains("Welcome", mails);
+
+			string code = Guid.NewGuid().ToString("N").Substring(0, 12);
+			// Put into the CenterServer's code list as the load of an operator's code file puts it.
+			ProcessStartInfo save = new ProcessStartInfo("redis-cli") { ArgumentList = { "-n", "14", "hset", "gift_code", code, DData.SaveJson(new DData("t", "1")) } };
+			Process.Start(save).WaitForExit();
+			Assert.Equal(100, a.Command(1009, new DData("code", code)).QueryData("_update").QueryData("profile").QueryLong("diamond"));
+			Assert.False(string.IsNullOrEmpty(a.Command(1401, new DData("s", "ys", "p", "diamond_6", "c", "CNY")).QueryString("billNo")));
+
+			foreach (SeparateClient role in new[] { a, b })
+			{
+				role.Gm("role_oper", new DData("type", "unlock_system", "id", 16));
+				role.Gm("ladder_oper", new DData("type", "set_score", "value", 3000));
+			}
+			Thread.Sleep(3100);
+			Assert.Contains(b.Command(1622).QueryDataList("players"), p => p.QueryLong("actorId") == a.ActorId);
+			Assert.True(b.Command(1624, new DData("actorId", a.ActorId)).QueryLong("seed") != 0);
+			Assert.Equal(100, b.Command(1626, new DData("isWin", true)).QueryData("bonus").QueryData("g9").QueryLong("Num"));
+			RankMember[] board = b.Command(1601, new DData("type", 9, "from", 1, "count", 50)).Query<RankMember[]>("list");
+			Assert.Equal(3030, board.Single(m => m.Guid == b.ActorId.UID()).Score);
+
+			int[] guards = { 12301, 14005, 12005, 12424, 12025, 12026, 12027, 12028, 12525, 12526 };
+			a.Gm("item_oper", new DData("type", "get", "items", guards.Select(g => new DData("id", g, "count", 1)).ToArray()));
+			Assert.Equal(51, a.Command(9401).QueryData("_update").QueryData("godfall").QueryInt("p1"));
+			foreach (string server in SeparateServers.Roles)
+			{
+				servers.AssertNoError(server);
+			}
 		}
 	}
 }
