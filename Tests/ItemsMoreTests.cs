@@ -10,7 +10,8 @@ namespace Tests
 	/// with the shipped rows: the market theme 2301 draws with a chosen token (2311-2314, 10 gold a
 	/// draw) and exchanges 10 diamonds for 100 gold five times a day (row 1); the lens theme 2302
 	/// draws with 2316; a card emblem 1451 rolls one skill of two (1, 2); a mark 1460 stars up into
-	/// 1461 with another of its skill and 100 gold, and 1461 goes back for 10 diamonds.
+	/// 1461 with another of its skill and 100 gold, and 1461 goes back for 10 diamonds; an awakened
+	/// sword decomposes into the red sword 20004 (the awake's first level, given back in red).
 	/// </summary>
 	[Collection("Server")]
 	public class ItemsMoreTests
@@ -87,6 +88,19 @@ namespace Tests
 			Assert.Equal(90, back.QueryData("profile").QueryInt("diamond"));
 			Assert.Equal(1050, back.QueryData("profile").QueryInt("gold"));
 			Assert.Equal("Emblem_Cant_Back", role.Refused(4240, new DData(star.ToString(), 1), withActorId: false));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AnAwakenedSwordDecomposesIntoTheRedEquipItsFirstAwakeTook()
+		{
+			using TestClient role = this.server.Login();
+			Get(role, 20001, 2);
+
+			long sword = role.Command(4214, new DData("id", 20001, "mat", new DData("20001", 1))).QueryLong("id");
+			DData back = role.Command(4208, new DData("ids", new List<long> { sword })).QueryData("_update");
+			Assert.Equal(1, back.QueryData("equips").QueryData(RadixHelper.UID(20004)).QueryInt("num"));
+			Assert.Equal("Data_Error", role.Refused(4208, new DData("ids", new List<long> { sword })));
 			role.AssertNoError();
 		}
 	}
