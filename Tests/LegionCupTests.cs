@@ -205,7 +205,27 @@ namespace Tests
 			Assert.Equal(1, voted.QueryInt("vote1"));
 			Assert.Equal(40, voted.QueryData("_update").QueryData("zonelegioncup").QueryInt("p1"));
 			Assert.Equal("ZoneLegionCup_Voted", a.Refused(3551, vote));
-			Assert.True(a.Command(3557, new DData("version", version, "group", 0, "index", 2)).ContainsKey("legion1"));
+			DData match = a.Command(3557, new DData("version", version, "group", 0, "index", 2));
+			Assert.True(match.ContainsKey("legion1"));
+			// A pair's teams (3560) are named by the roles of the match's lists.
+			DData pair = a.Command(3560, new DData("version", version, "group", 0, "index", 2, "guid1", match.QueryStringList("list1")[0], "guid2", match.QueryStringList("list2")?[0]));
+			Assert.Contains(pair.QueryData("p1").QueryLong("ActorId"), new[] { a.ActorId, b.ActorId });
+			Assert.Equal("Data_Expired", a.Refused(3560, new DData("version", version - 604800, "group", 0, "index", 2)));
+			// The cup finishes at 13:23:30 and mails each member its season reward (100 gold).
+			Shift(a, ref now, sunday.AddHours(13).AddMinutes(25));
+			string reward = null;
+			for (int i = 0; i < 50 && reward == null; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				foreach (var one in a.Command(2202, new DData("version", 0L)).QueryData("data") ?? new DData())
+				{
+					if (one.Value.ToString().Contains("LegionCupSeasonFinish"))
+					{
+						reward = one.Key;
+					}
+				}
+			}
+			Assert.Equal(100, a.Command(2205, new DData("iid", long.Parse(reward))).QueryData("_bonus").QueryData("g9").QueryLong("Num"));
 			// The race's fights load each member's legion war team (team 38) and fight on the server
 			// (the zone war's own power check logs its error for these new roles' zero power).
 			Assert.DoesNotContain("Battle_Error", own.Log);
