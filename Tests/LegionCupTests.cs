@@ -8,7 +8,8 @@ namespace Tests
 	/// <summary>
 	/// The rest of the legion war, the legion cup and the impeachment through the client path, each
 	/// on a server of its own whose clock is shifted: a point won to three stars is swept, the day's
-	/// settlement gives each member a box, the week's war board enters the legions in Sunday's cup,
+	/// settlement gives each member a box, the week's war board enters the legions in Sunday's cup
+	/// (whose pair teams answer and whose finish mails the rewards),
 	/// and a leader away five days is impeached.
 	/// </summary>
 	[Collection("Server")]
