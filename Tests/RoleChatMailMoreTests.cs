@@ -4,13 +4,14 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// A role's chat through the client's path on the shared test server: a shared draw (1220) pays
-	/// the one shipped `ShareDrawConfig` row (100 gold) and keeps its id for the day.
+	/// A role's chat and head frames through the client's path on the shared test server: a shared
+	/// draw (1220) pays the one shipped `ShareDrawConfig` row (100 gold) and keeps its id for the day;
+	/// the head frame 36019 lasts 60 seconds, after which the head recovery (1219) takes it back.
 	/// </summary>
 	[Collection("Server")]
 	public class RoleChatMailMoreTests
 	{
-		private const int ShareDraw = 1220;
+		private const int ShareDraw = 1220, RecoveryHead = 1219;
 
 		private readonly ServerFixture server;
 
@@ -20,7 +21,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ASharedDrawPaysItsRowOnceAnId()
+		public void ASharedDrawPaysItsRowOnceAnIdAndARunOutHeadFrameIsTakenBack()
 		{
 			using TestClient role = this.server.Login();
 
@@ -29,6 +30,19 @@ namespace Tests
 			Assert.Contains("\"d1\"", shared.QueryData("_update").QueryData("daily").ToString());
 			Assert.Equal("Chat_SharedTheirs", role.Refused(ShareDraw, new DData("id", "d1")));
 			Assert.Equal("Chat_Empty", role.Refused(ShareDraw));
+
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 36019, "count", 1) }));
+			Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
+			role.Gm("shift_time", new DData("value", 120));
+			try
+			{
+				Assert.Equal(1, role.Command(RecoveryHead).QueryInt("num"));
+				Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
+			}
+			finally
+			{
+				role.Gm("shift_time", new DData("value", 0));
+			}
 			role.AssertNoError();
 		}
 	}
