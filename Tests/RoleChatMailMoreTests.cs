@@ -1,0 +1,49 @@
+using ETModel;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// A role's chat and head frames through the client's path on the shared test server: a shared
+	/// draw (1220) pays the one shipped `ShareDrawConfig` row (100 gold) and keeps its id for the day;
+	/// the head frame 36019 lasts 60 seconds, after which the head recovery (1219) takes it back.
+	/// </summary>
+	[Collection("Server")]
+	public class RoleChatMailMoreTests
+	{
+		private const int ShareDraw = 1220, RecoveryHead = 1219;
+
+		private readonly ServerFixture server;
+
+		public RoleChatMailMoreTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		[Fact]
+		public void ASharedDrawPaysItsRowOnceAnIdAndARunOutHeadFrameIsTakenBack()
+		{
+			using TestClient role = this.server.Login();
+
+			DData shared = role.Command(ShareDraw, new DData("id", "d1"));
+			Assert.Equal(100L, shared.QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Contains("\"d1\"", shared.QueryData("_update").QueryData("daily").ToString());
+			Assert.Equal("Chat_SharedTheirs", role.Refused(ShareDraw, new DData("id", "d1")));
+			Assert.Equal("Chat_Empty", role.Refused(ShareDraw));
+
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 36019, "count", 1) }));
+			Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
+			role.Gm("shift_time", new DData("value", 120));
+			try
+			{
+				Assert.Equal(1, role.Command(RecoveryHead).QueryInt("num"));
+				Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
+			}
+			finally
+			{
+				role.Gm("shift_time", new DData("value", 0));
+			}
+			role.AssertNoError();
+		}
+	}
+}
