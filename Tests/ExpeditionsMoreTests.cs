@@ -8,7 +8,7 @@ namespace Tests
 	/// Expeditions, the rest: the holy vault (star rewards, a level passed at nine stars, draws,
 	/// draw level, achievements), the job trial (today's job's levels, the box every five levels),
 	/// home guard (a hero put up, a fight with its assists, the chapter's progress rewards) and the
-	/// glory journey's task and bought challenge times.
+	/// glory journey's task, bought challenge times and its climb to the top tier.
 	/// </summary>
 	[Collection("Server")]
 	public class ExpeditionsMoreTests
@@ -149,6 +149,36 @@ namespace Tests
 
 			Assert.Equal(1, role.Command(8856, new DData("num", 1)).QueryData("_update").QueryData("gloryjourney").QueryInt("p2"));
 			Assert.Equal("NotEnough_Item", role.Refused(8856, new DData("num", 1)));
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Each tier's columns are swept (column 4 pays 40 gold a tier) and its end node taken
+		/// (8850 with transmit) up to the top tier, where a first raid is free and a second refused;
+		/// the crush waits for a top-tier win at 23,000,000 power even at level 125 (GM castle_lv).
+		/// </summary>
+		[Fact]
+		public void AGloryJourneyIsClimbedToItsTopTier()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("unit_oper", new DData("type", "castle_lv", "lv", 125));
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 132));
+			role.Command(8858);
+			Assert.Equal("Data_Error", role.Refused(8850, new DData("no", 13)));
+			for (int tier = 1; tier <= 3; tier++)
+			{
+				DData last = null;
+				foreach (int no in new[] { 1, 4, 7, 10 })
+				{
+					last = role.Command(8851, new DData("no", no, "isSweep", true));
+				}
+				Assert.Equal(40 * tier, last.QueryData("bonus").QueryData("g9").QueryInt("Num"));
+				Assert.Equal(tier + 1, role.Command(8850, new DData("no", 13, "transmit", true)).QueryData("_update").QueryData("gloryjourney").QueryInt("p3"));
+			}
+			Assert.True(role.Command(8855, new DData("no", 2)).QueryData("_update").QueryData("gjnode").QueryData("2").QueryBoolean("p4"));
+			Assert.Equal("GloryJourney_Sneak_Done", role.Refused(8855, new DData("no", 2)));
+			Assert.Equal("GloryJourney_Crush_Cond", role.Refused(8852));
 			role.AssertNoError();
 		}
 	}
