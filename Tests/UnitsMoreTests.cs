@@ -9,12 +9,16 @@ namespace Tests
 	/// as its pick, a quick quality raises 12301 (args keyed by the hero's iid alone), and the Archer
 	/// 12005 set to RedPlus by GM rolls back to an Orange copy for 100 dust and 10 diamonds. Then the
 	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap,
-	/// hero pieces all turn into heroes.
+	/// hero pieces all turn into heroes. Last, the audit's commands no other test sends: a head icon,
+	/// a title, a blessing, a unit's lock, link, awakening and dress and a larger unit bag, kept at the
+	/// next login.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitsMoreTests
 	{
 		private const int BoostSelect = 1516, LevelUp = 2001, QuickQuality = 2017, Rollback = 2030, AllUseUnit = 4111;
+		private const int Figure = 1212, ActiveTitle = 1214, RemoveTitle = 1216, Bless = 1217, BagCapacity = 2005, Lock = 2006;
+		private const int Link = 2028, Dislink = 2029, Awaken = 2033, AwakenBack = 2034, Dress = 2032, DressChange = 2037;
 
 		private readonly ServerFixture server;
 
@@ -80,6 +84,58 @@ namespace Tests
 			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1230101, "count", 2) }));
 			Assert.Equal(2, Units(role.Command(AllUseUnit)).Values.OfType<DData>().Count(u => u.QueryInt("UnitId") == 12301));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AFigureATitleABlessingAndAUnitsLockLinkAwakeningAndDressAreKept()
+		{
+			string account;
+			long lancer;
+			using (TestClient role = this.server.Login())
+			{
+				account = role.Account;
+				role.Gm("item_oper", new DData("type", "get", "items", new[]
+				{
+					new DData("id", 30002, "count", 1), new DData("id", 38001, "count", 1), new DData("id", 1100, "count", 3),
+					new DData("id", 1173, "count", 10), new DData("id", 1262, "count", 1),
+				}));
+				lancer = GetUnit(role, 12301);
+				long knight = GetUnit(role, 14005);
+
+				role.Command(Figure, new DData("type", 1, "id", 30002));
+				Assert.Equal("Head_Icon_Unlock", role.Refused(Figure, new DData("type", 1, "id", 30099)));
+				role.Command(ActiveTitle, new DData("id", 38001));
+				role.Command(Figure, new DData("type", 6, "id", 38001));
+				Assert.Equal("", role.Refused(RemoveTitle, new DData("type", 6, "id", 38002)));
+				Assert.Equal(3, role.Command(Bless, new DData("num", 3)).QueryData("_update").QueryData("profile").QueryInt("p21"));
+				Assert.Equal("NotEnough_Item", role.Refused(Bless, new DData("num", 1)));
+				role.Command(BagCapacity);
+				Assert.Equal("Data_Error", role.Refused(BagCapacity));
+
+				role.Command(Lock, new DData("iid", lancer));
+				role.Command(Link, new DData("iid", lancer, "link", knight));
+				Assert.Equal("Unit_Link_Other", role.Refused(Link, new DData("iid", lancer, "link", knight)));
+				DData unlinked = Units(role.Command(Dislink, new DData("iid", lancer))).QueryData(lancer.UID());
+				Assert.True(unlinked.ContainsKey("p3") && unlinked["p3"] == null, unlinked.ToString());
+				Assert.Equal("Awaken_NotCanAwaken", role.Refused(Awaken, new DData("iid", lancer)));
+				role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", lancer, "quality", 3));
+				role.Command(Awaken, new DData("iid", lancer));
+				role.Command(AwakenBack, new DData("iid", lancer));
+				role.Command(Awaken, new DData("iid", lancer));
+				role.Command(DressChange, new DData("id", 1230111));
+				role.Command(Dress, new DData("unitId", 12301, "index", 1));
+				Assert.Equal("Data_Error", role.Refused(Dress, new DData("unitId", 12301, "index", 2)));
+				role.AssertNoError();
+			}
+			using TestClient again = this.server.Server.Login(account);
+			DData kept = again.Entry.QueryData("role");
+			Assert.Equal(30002, kept.QueryData("fi").QueryInt("ic"));
+			Assert.Equal(38001, kept.QueryData("fi").QueryInt("tl"));
+			Assert.Equal(3, kept.QueryData("profile").QueryInt("p21"));
+			Assert.Equal(2, kept.QueryData("profile").QueryInt("bag"));
+			DData unit = kept.QueryData("units").QueryData(lancer.UID());
+			Assert.True(unit.QueryBoolean("p1"));
+			Assert.Equal(1, unit.QueryInt("a"));
 		}
 	}
 }
