@@ -16,6 +16,7 @@ namespace Tests
 	/// of progress 1 pays 50 gold; the trial's unlock gives the rebirth stone that revives. On the
 	/// trial's second storey node 2 is a shop whose four goods (100-400 gold for 10 diamonds each)
 	/// sell once at the node and the rest after it, and node 3's pub gives an exalted orange hero.
+	/// The jumps (unlock 121) fight the mine and the secret map's goblin on the server.
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresLodeTrialTests
@@ -119,6 +120,37 @@ namespace Tests
 			Assert.Equal("NotEnough_Diamond", role.Refused(6407, new DData("configId", 3)));
 			DData pub = role.Command(6403, new DData("nodeId", 3, "index", 0));
 			Assert.InRange(pub.QueryData("_bonus").QueryData(pub.QueryData("_bonus").Keys.First()).QueryInt("ID"), 12525, 12527);
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheJumpsFightTheMineAndTheGoblinOnTheServerAndATrialCampClosesTheOtherWay()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 1));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 121));
+			long seed = role.Command(6013, new DData("id", 1, "level", 1)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", role.Refused(6021, new DData("id", 1, "level", 2, "seed", seed)));
+			Assert.Equal(4, role.Command(6021, new DData("id", 1, "level", 1, "seed", seed)).QueryData("resultDb").QueryInt("state"));
+			DData raised = role.Command(6014, new DData("id", 1, "level", 1, "isWin", true, "isJump", true));
+			Assert.Equal(2, raised.QueryData("_update").QueryData("lode").QueryData("1").QueryInt("lv"));
+
+			role.Command(6121, new DData("Chapter", 1));
+			role.Command(6122, new DData("Node", 10002));
+			seed = role.Command(6128, new DData("TriggerPos", 10003)).QueryLong("seed");
+			Assert.Equal("Battle_NotMatch", role.Refused(6140, new DData("TriggerPos", 10003, "Layer", 0, "seed", seed + 1)));
+			Assert.Equal(4, role.Command(6140, new DData("TriggerPos", 10003, "Layer", 0, "seed", seed)).QueryData("resultDb").QueryInt("state"));
+			DData won = role.Command(6129, new DData("TriggerPos", 10003, "isWin", true, "seed", seed, "isJump", true));
+			Assert.Equal(100, won.QueryData("bonus").QueryData("g9").QueryInt("Num"));
+
+			// Storey 1's node 3 is a camp or an altar; taking it closes node 4.
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 73));
+			role.Command(6400);
+			role.Command(6408, new DData("nodeId", 2, "type", 1));
+			role.Command(6401);
+			role.Command(6402, new DData("isWin", true, "playerData", new DData(), "enemyData", new DData(), "teamNo", 32));
+			Assert.Equal(3, role.Command(6404, new DData("nodeId", 3)).QueryData("_update").QueryData("trial").QueryInt("ind"));
+			Assert.Equal("Trial_Unreachable", role.Refused(6405, new DData("nodeId", 4)));
 			role.AssertNoError();
 		}
 	}
