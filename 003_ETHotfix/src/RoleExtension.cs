@@ -5148,9 +5148,7 @@ namespace ETHotfix
 		{
 			var key = GetRecordKey(type, subType);
 			var old = type == RecordKey.DailyTask ? self.GetDailyTaskProg(subType) : self.DailyRecord.GetInt(key, 0);
-			// This writes back the old value, so the record is left unchanged and only a
-			// notification is sent.
-			self.DailyRecord.SetInt(key, old);
+			self.DailyRecord.SetInt(key, int.MaxValue - old < value ? int.MaxValue : old + value);
 			self.SendDailyRecord(type, subType, callback, true, old);
 		}
 
