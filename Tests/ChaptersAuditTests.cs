@@ -40,8 +40,8 @@ namespace Tests
 			}
 			Assert.Equal("Draw_RaceDrawAccu_Cost", role.Refused(6057, new DData("race", 2)));
 
-			Assert.Equal(1, role.Command(1016, new DData("id", 24)).QueryData("_update").QueryData("recordd").QueryInt("gj_24"));
-			Assert.False(role.Command(1016, new DData("id", 24)).QueryData("_update").ContainsKey("recordd"));
+			Assert.Equal(1, role.Command(1016, new DData("id", 5)).QueryData("_update").QueryData("recordd").QueryInt("gj_5"));
+			Assert.False(role.Command(1016, new DData("id", 5)).QueryData("_update").ContainsKey("recordd"));
 			role.AssertNoError();
 		}
 	}
