@@ -11,7 +11,9 @@ namespace Tests
 	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap,
 	/// hero pieces all turn into heroes. Last, the audit's commands no other test sends: a head icon,
 	/// a title, a blessing, a unit's lock, link, awakening and dress and a larger unit bag, kept at the
-	/// next login.
+	/// next login. Hero comments, through the data platform stand-in (stubs/DataPlatform on da_url,
+	/// which must be running): a comment and a score on the Archer 12005 at RedPlus, shown to another
+	/// role, whose like is counted and cancelled.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitsMoreTests
@@ -19,6 +21,7 @@ namespace Tests
 		private const int BoostSelect = 1516, LevelUp = 2001, QuickQuality = 2017, Rollback = 2030, AllUseUnit = 4111;
 		private const int Figure = 1212, ActiveTitle = 1214, RemoveTitle = 1216, Bless = 1217, BagCapacity = 2005, Lock = 2006;
 		private const int Link = 2028, Dislink = 2029, Awaken = 2033, AwakenBack = 2034, Dress = 2032, DressChange = 2037;
+		private const int CommentGet = 9601, CommentScore = 9602, CommentPost = 9603, CommentGood = 9604;
 
 		private readonly ServerFixture server;
 
@@ -136,6 +139,34 @@ namespace Tests
 			DData unit = kept.QueryData("units").QueryData(lancer.UID());
 			Assert.True(unit.QueryBoolean("p1"));
 			Assert.Equal(1, unit.QueryInt("a"));
+		}
+
+		[Fact]
+		public void AHeroCommentIsShownToAnotherRoleWhoseLikeIsCountedAndCancelled()
+		{
+			using TestClient author = this.server.Login();
+			long archer = GetUnit(author, 12005);
+			DData post = new DData("id", 12005, "p1", "a fine archer");
+			Assert.Equal("Hero_Comment_Quality", author.Refused(CommentPost, post));
+			author.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", archer, "quality", 41));
+			author.Command(CommentPost, post);
+			Assert.Equal("Hero_Comment_Only_One", author.Refused(CommentPost, new DData("id", 12005, "p1", "again")));
+			author.Command(CommentScore, new DData("id", 12005, "score", 3));
+			author.AssertNoError();
+
+			using TestClient reader = this.server.Login();
+			string guid = author.ActorId.UID();
+			DData get = new DData("id", 12005, "page", 1);
+			int count = reader.Command(CommentGet, get).QueryInt("count");
+			reader.Command(CommentScore, new DData("id", 12005, "score", 5));
+			DData shown = reader.Command(CommentGet, get);
+			Assert.Equal(count + 1, shown.QueryInt("count"));
+			Assert.Equal("a fine archer", shown.QueryData("p1").QueryData(guid).QueryString("p2"));
+			Assert.Equal(1, reader.Command(CommentGood, new DData("id", 12005, "guid", guid)).QueryInt("p1"));
+			Assert.Equal(1, reader.Command(CommentGet, get).QueryData("p1").QueryData(guid).QueryInt("p3"));
+			Assert.Equal(-1, reader.Command(CommentGood, new DData("id", 12005, "guid", guid)).QueryInt("p1"));
+			Assert.Equal(0, reader.Command(CommentGet, get).QueryData("p1").QueryData(guid).QueryInt("p3"));
+			reader.AssertNoError();
 		}
 	}
 }
