@@ -5,7 +5,8 @@ namespace Tests
 {
 	/// <summary>
 	/// More of the operator's tools over HTTP on the shared test server: setting a role's item
-	/// with SetItem, where diamonds are a profile field rather than a bag item.
+	/// with SetItem, where diamonds are a profile field rather than a bag item, and an account's
+	/// chat ban, which the login server hands to each later login.
 	/// </summary>
 	[Collection("Server")]
 	public class WebAdminMoreTests
@@ -41,6 +42,28 @@ namespace Tests
 			// a type other than give (1) or take (2) is refused and changes nothing
 			Assert.Equal(1001, WebAdminClient.Api(this.server, "SetItem", new DData("role", guid, "item", 1002, "type", 3, "num", 5)).QueryInt("code", -1));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AChatBanOnARolesAccountKeepsItsLaterLoginsChatToItself()
+		{
+			string account;
+			string guid;
+			using (TestClient role = this.server.Login())
+			{
+				account = role.Account;
+				guid = role.ActorId.UID();
+				Assert.Equal(0, WebAdminClient.Api(this.server, "AddBlackChatByRole", new DData("role", guid, "time", 3600, "reason", "test")).QueryInt("code", -1));
+			}
+			// a ban of no time is refused
+			Assert.Equal(4002, WebAdminClient.Api(this.server, "AddBlackChatByRole", new DData("role", guid)).QueryInt("code", -1));
+
+			// the next login carries the login server's ban, so the chat is echoed marked forbidden (1)
+			using TestClient again = this.server.Server.Login(account);
+			again.Command(1205, new DData("c", new Chat { Channel = ChatChannel.Share, Type = ChatType.ShareDraw, Message = "hi" }));
+			Chat echoed = again.Push(508).Query<Chat>("c");
+			Assert.Equal(ChatState.Forbidden, echoed.State);
+			again.AssertNoError();
 		}
 	}
 }

@@ -6,7 +6,8 @@ namespace ETModel
     /// One account, kept under its game account ("account@channel") as Index. The keys written by
     /// the account server (account, password, userId, appId, channelId, token, tokent, idCard,
     /// rname) and the client's device keys named by the reports (ta_osid, ta_mac, ta_devId,
-    /// ta_devModel) are read as they are; the other keys are this file's own.
+    /// ta_devModel) and the chat ban the login server sets (b_chat, b_chatt) are read as they are;
+    /// the other keys are this file's own.
     /// </summary>
     public class User : DDirtyObject
     {
@@ -78,8 +79,8 @@ namespace ETModel
         /// <summary>
         /// Zero is no ban, a negative time a ban for ever, otherwise the ban ends at that time.
         /// </summary>
-        public int BanChatTime { get => GetInt("bant"); set => SetInt("bant", value); }
-        public string BanChatTips { get => GetString("bans"); set => SetString("bans", value); }
+        public int BanChatTime { get => GetInt("b_chatt"); set => SetInt("b_chatt", value); }
+        public string BanChatTips { get => GetString("b_chat"); set => SetString("b_chat", value); }
         public bool IsBanChat
         {
             get
