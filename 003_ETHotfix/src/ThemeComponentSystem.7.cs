@@ -340,17 +340,18 @@ namespace ETHotfix
 			int i = 0;
 			while (theme.BetCoin > 0 || theme.SeniorBetCoin > 0)
 			{
-                var error = self.CheckRallyRushBet(role, theme, handler.Timer, i, list.QueryInt(i));
+                // Rounds are numbered from 1; the list holds round i + 1's pick at index i.
+                var error = self.CheckRallyRushBet(role, theme, handler.Timer, i + 1, list.QueryInt(i));
 				if (error != null)
 					return ResponseUtil.CommonError(error);
                 
-                if (theme.GetBetting(i) == 0)
+                if (theme.GetBetting(i + 1) == 0)
                 {
                     theme.DailyTimes++;
-                    theme.SetBetting(i, list.QueryInt(i));
+                    theme.SetBetting(i + 1, list.QueryInt(i));
 					if (theme.BetCoin > 0) theme.BetCoin--;
 					else if (theme.SeniorBetCoin > 0) theme.SeniorBetCoin--;
-					self.GetModule<RallyRushModule>("RallyRush").SetBetting(role, theme, i, list.QueryInt(i));
+					self.GetModule<RallyRushModule>("RallyRush").SetBetting(role, theme, i + 1, list.QueryInt(i));
 				}
                 i++;
             }
