@@ -73,7 +73,7 @@ namespace ETHotfix
             }
 
             int maxNo = theme.GetMaxNo();
-            int no = Theme.BonusFlag.FirstFalse(theme, maxNo);
+            int no = Theme.BonusFlag.FirstFalse(theme, maxNo, 1);
             while (no <= maxNo)
             {
                 if (!theme.IsBonused(no))
@@ -113,7 +113,7 @@ namespace ETHotfix
                 }
 
                 int maxNo = theme.GetMaxNo();
-                int no = Theme.BonusFlag.FirstFalse(theme, maxNo);
+                int no = Theme.BonusFlag.FirstFalse(theme, maxNo, 1);
                 while (no <= maxNo)
                 {
                     if (!theme.IsBonused(no))
@@ -142,7 +142,7 @@ namespace ETHotfix
                 }
 
                 int maxNo = theme.GetMaxNo();
-                int no = Theme.VipBonusFlag.FirstFalse(theme, maxNo);
+                int no = Theme.VipBonusFlag.FirstFalse(theme, maxNo, 1);
                 while (no <= maxNo)
                 {
                     if (!theme.IsVipBonused(no))
