@@ -20,6 +20,8 @@ namespace Tests
 	/// start); the rush 3352 takes one or ten tokens 3352, each a draw of 10 gold. The rally match
 	/// 3361 ladders the power board's top seven (unlock 11 puts a role on it); a first win over the
 	/// first takes its place, and its five stars open the round's 100 gold box (a lost fight leaves both).
+	/// The puzzle 3131 sells its pieces for a diamond each, item 1430 weakens a match holder, the hero
+	/// play's chapter 1 repeats in a quick fight of 10 gold a time, and the one-click bet starts at round 1.
 	/// </summary>
 	[Collection("Server")]
 	public class ThemeZoneTests
@@ -145,6 +147,38 @@ namespace Tests
 			DData rushed = role.Command(1456, new DData("id", 3352, "num", 10)).QueryData("_update");
 			Assert.Equal(100, rushed.QueryData("profile").QueryInt("gold"));
 			Assert.Equal(10, rushed.QueryData("theme").QueryData("3352").QueryInt("pv"));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ThePuzzlePiecesTheHolderWeakeningTheQuickHeroFightTheClaimAllAndTheOneClickBetPay()
+		{
+			using TestClient role = this.server.Login();
+			// Pieces are sold only in a puzzle theme's last three days: 3131 runs in three-day rounds.
+			Assert.Equal("Data_Error", role.Refused(1483, new DData("id", 3104, "num", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1002, "count", 10), new DData("id", 1430, "count", 1) }));
+			Assert.Equal(9, role.Command(1483, new DData("id", 3131, "num", 1)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			DData weak = new DData("id", 3361, "num", 1, "rank", 1, "round", 1);
+			role.Command(1486, weak);
+			Assert.Equal("NotEnough_Item", role.Refused(1486, weak));
+
+			role.Command(1458, new DData("id", 3122, "no", 1));
+			Assert.Equal(10, role.Command(1459, new DData("id", 3122, "no", 1, "isWin", true)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal(30, role.Command(1460, new DData("id", 3122, "no", 1, "num", 2)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			Assert.Equal("", role.Refused(1460, new DData("id", 3122, "no", 2, "num", 1)));
+			// Without a number the bonus claim pays every finished sign day from day 1.
+			Assert.Equal(330, role.Command(1452, new DData("id", 3101)).QueryData("_update").QueryData("profile").QueryInt("gold"));
+
+			// The one-click bet takes round 1 first, whose bets close at the day's 900th second.
+			DData easy = new DData("id", 3303, "list", new List<int> { 1, 2, 3, 4, 5, 6 });
+			if (DateMgr.Game.Now - DateMgr.Game.GetDayStartTime() >= 900 - 10)
+			{
+				Assert.Equal("", role.Refused(1484, easy));
+			}
+			else
+			{
+				Assert.Equal(6, role.Command(1484, easy).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p1"));
+			}
 			role.AssertNoError();
 		}
 
