@@ -200,6 +200,8 @@ namespace Tests
 				using TestClient role = this.server.Login();
 				Assert.Equal("Activity_Over", role.Refused(1485, new DData("id", 9999)));
 				Assert.Equal(7, role.Command(1485, new DData("id", 3361)).QueryList("list").Count);
+				// The cross-server kind 3362 ladders them on the zone.
+				Assert.Equal(7, role.Command(1485, new DData("id", 3362)).QueryList("list").Count);
 				Assert.Equal(0, role.Command(1490, new DData("id", 3361)).QueryInt("rank"));
 				role.Gm("unit_oper", new DData("type", "castle_lv", "lv", 60));
 				role.Gm("unit_oper", new DData("type", "unit_lv", "lv", 60));
