@@ -11,14 +11,14 @@ namespace Tests
 	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap,
 	/// hero pieces all turn into heroes. Last, the audit's commands no other test sends: a head icon,
 	/// a title, a blessing, a unit's lock, link, awakening and dress and a larger unit bag, kept at the
-	/// next login.
+	/// next login. Last, a resonance breakthrough needs the max resonance level.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitsMoreTests
 	{
 		private const int BoostSelect = 1516, LevelUp = 2001, QuickQuality = 2017, Rollback = 2030, AllUseUnit = 4111;
 		private const int Figure = 1212, ActiveTitle = 1214, RemoveTitle = 1216, Bless = 1217, BagCapacity = 2005, Lock = 2006;
-		private const int Link = 2028, Dislink = 2029, Awaken = 2033, AwakenBack = 2034, Dress = 2032, DressChange = 2037;
+		private const int Link = 2028, Dislink = 2029, Awaken = 2033, AwakenBack = 2034, Dress = 2032, DressChange = 2037, Breakthrough = 2105;
 
 		private readonly ServerFixture server;
 
@@ -136,6 +136,26 @@ namespace Tests
 			DData unit = kept.QueryData("units").QueryData(lancer.UID());
 			Assert.True(unit.QueryBoolean("p1"));
 			Assert.Equal(1, unit.QueryInt("a"));
+		}
+
+		/// <summary>
+		/// A breakthrough (2105) needs the resonance level of ResonanceMax's row (75, level 99), reached
+		/// by GM; the Swordsman 12002, Blue and at its cap, keeps its quality under GM and unlocks guide 204.
+		/// </summary>
+		[Fact]
+		public void ABreakthroughNeedsTheMaxResonanceLevel()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(LevelUp, new DData("iid", GetUnit(role, 12301), "lv", 10));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 75));
+			Assert.Equal("Unit_Resonate_BreakThroughLv", role.Refused(Breakthrough));
+			role.Gm("unit_oper", new DData("type", "resonate_lv", "lv", 99));
+			role.Command(Breakthrough);
+
+			long swordsman = GetUnit(role, 12002);
+			DData gm = role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", swordsman, "quality", 44));
+			Assert.False(gm.QueryData("_update").ContainsKey("units"), gm.ToString());
+			role.AssertNoError();
 		}
 	}
 }
