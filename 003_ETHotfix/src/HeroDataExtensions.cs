@@ -193,14 +193,15 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// Hooks each configured power attribute into the power calculation. If the unit type has
-        /// no entries, power is left untouched. Defend adds nothing. Atk feeds both Int and Atn
+        /// Hooks each configured power attribute into the power calculation. A hero (a guard or
+        /// charger) counts the Hero rows, as a fight unit does (UnitData.PowerValue). If the unit
+        /// type has no entries, power is left untouched. Defend adds nothing. Atk feeds both Int and Atn
         /// with their scores, and RefreshAtkType has already zeroed one of those scores.
         /// </summary>
         private static void InitPower(this HeroData self)
         {
             var cfg = self.Unit.Config();
-            var list = AttrPowerConfigCategory.Instance.GetAttrs(cfg.UnitType);
+            var list = AttrPowerConfigCategory.Instance.GetAttrs(cfg.IsHero ? UnitType.Hero : cfg.UnitType);
             if (list == null || list.Count <= 0) return;
             foreach (var v in list)
             {
