@@ -110,6 +110,8 @@ namespace ETHotfix
 			var roleInfo = role.CastlePeakInfo;
 			roleInfo.Region = region;
 			roleInfo.Score = score;
+			// The best place held, in BuildScore form, which the region and task rewards read.
+			roleInfo.MaxScore = Math.Max(roleInfo.MaxScore, CastlePeakConfig.BuildScore(region, score));
 
 			role.SetTaskMaxRecord(TaskRecord.CastlePeakRegion, region);
 		}
