@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ETModel;
 using Xunit;
 
@@ -10,7 +11,9 @@ namespace Tests
 	/// units (LadderRobot, CommonConfig's robot army, armor and turret); the ladder board (9) is
 	/// worshipped once a day for its 10 diamonds, a board without worship refused; a power set by
 	/// GM reaches the power board's (7) first server achievement, whose 100 gold each role takes
-	/// once.
+	/// once. A role's own team power counts its heroes as a fight does; the castle peak's regions
+	/// are worshipped once, its god grown a level and its first region's reward taken, and its
+	/// first task's after a win.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksMoreTests
@@ -77,6 +80,36 @@ namespace Tests
 			Assert.Equal(100, other.Command(1609, new DData("type", 7)).QueryData("_update").QueryData("profile").QueryLong("gold"));
 			role.AssertNoError();
 			other.AssertNoError();
+		}
+
+		[Fact]
+		public void ARolesPowerCountsItsHeroesAndTheCastlePeakIsWorshippedGrownAndRewarded()
+		{
+			using TestClient role = this.server.Login();
+			// the main team's swordsman counts 1000 hp and 5 * 100 attack, as in a fight
+			Assert.Equal(1500, role.Push(5, p => p.ContainsKey("_power")).QueryLong("_power"));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 98));
+			role.Command(3004, new DData("teamType", 112));
+			Assert.Equal(100, role.Command(8005, new DData("region", 1)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal("CastlePeak_No_Worship", role.Refused(8005, new DData("region", 1)));
+			// the other six regions
+			Assert.Equal(700, role.Command(8028).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1131, "count", 1) }));
+			Assert.Equal(1, role.Command(8006).QueryData("_update").QueryData("castlepeak").QueryInt("p3"));
+			Assert.Equal("Data_Error", role.Refused(8006));
+			// a role starts in region 1, whose reward it takes once; the task needs a place in it
+			Assert.Equal(700, role.Command(8007, new DData("id", 1)).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			Assert.Equal("Activity_Bonused", role.Refused(8007, new DData("id", 1)));
+			DData task = new DData("id", 1, "task", true);
+			Assert.Equal("Activity_NotFinish", role.Refused(8007, task));
+
+			role.Command(8001, new DData("actorId", 10001L, "region", 1, "score", 1));
+			bool win = role.Command(8002).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin");
+			if (win)
+				Assert.Equal(800, role.Command(8007, task).QueryData("_update").QueryData("profile").QueryLong("gold"));
+			else
+				Assert.Equal("Activity_NotFinish", role.Refused(8007, task));
+			role.AssertNoError();
 		}
 	}
 }
