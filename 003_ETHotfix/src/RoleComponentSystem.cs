@@ -46,6 +46,11 @@ namespace ETHotfix
             SpecialUnitContainer.BindProxy = SpecialUnitContainerExtension.Bind;
             HeroSpiritContainer.BindProxy = HeroSpiritContainerExtension.Bind;
             HeroSpiritEns.AfterEnsRefresh = HeroSpiritEnsExtension.AfterEnsRefresh;
+            // A hero's power queues its unit for the team's flush, and the team's power raises
+            // the role's max power (which the power board and a legion member's power read); a
+            // role whose team is not made yet (while loading) is left to the team's refresh.
+            PowerModifiableValue.s_ChangeUnitAction = (role, iid) => { if (role.Team.Team != null) role.Team.ChainUnitPower(iid); };
+            PowerModifiableValue.s_ChangeAction = role => { if (role.Team.Team != null) role.SetMaxPower(role.Team.TotalPower.Power); };
         }
 
         /// <summary>
