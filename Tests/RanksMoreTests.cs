@@ -11,9 +11,9 @@ namespace Tests
 	/// units (LadderRobot, CommonConfig's robot army, armor and turret); the ladder board (9) is
 	/// worshipped once a day for its 10 diamonds, a board without worship refused; a power set by
 	/// GM reaches the power board's (7) first server achievement, whose 100 gold each role takes
-	/// once. A role's own team power counts its heroes as a fight does; the castle peak's regions
-	/// are worshipped once, its god grown a level and its first region's reward taken, and its
-	/// first task's after a win.
+	/// once. A role's own team power counts its heroes as a fight does and is its max power; the
+	/// castle peak's regions are worshipped once, its god grown a level and its first region's
+	/// reward taken, and its first task's after a win.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksMoreTests
@@ -88,6 +88,8 @@ namespace Tests
 			using TestClient role = this.server.Login();
 			// the main team's swordsman counts 1000 hp and 5 * 100 attack, as in a fight
 			Assert.Equal(1500, role.Push(5, p => p.ContainsKey("_power")).QueryLong("_power"));
+			// and raised the role's max power, which the power board reads
+			Assert.Equal(1500, role.Entry.QueryData("role").QueryData("fi").QueryLong("mpw"));
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 98));
 			role.Command(3004, new DData("teamType", 112));
 			Assert.Equal(100, role.Command(8005, new DData("region", 1)).QueryData("_update").QueryData("profile").QueryLong("gold"));
