@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using ETHotfix;
 using ETModel;
@@ -99,6 +100,21 @@ namespace Tests
 				Assert.Equal(1, voted.QueryInt("vote1"));
 				Assert.Equal("", first.Refused(8252, new DData("version", cup, "round", 13)));
 				Assert.Equal("ZoneCup_Voted", first.Refused(8250, new DData("round", 1, "target", 2, "num", 10)));
+				// the finals run on Wednesday from 11:00; the finish (12:22) settles the cup's board
+				// (RankConfig 1009) and mails each entrant the one tier (gold 100)
+				first.Gm("shift_time", new DData("value", 3 * 86400 + 1350));
+				foreach (TestClient role in new[] { first, second })
+				{
+					DData mail = null;
+					for (int i = 0; i < 40 && mail == null; i++)
+					{
+						Thread.Sleep(250);
+						DData mails = role.Command(2202).QueryData("data");
+						mail = mails.Keys.Select(mails.QueryData).FirstOrDefault(m => m.QueryString("title") == "$Mail_ZoneCupRankTitle");
+					}
+					Assert.NotNull(mail);
+					Assert.Equal(100, mail.QueryDataArray("attach").Single().QueryInt("num"));
+				}
 			}
 			finally
 			{
