@@ -13,7 +13,8 @@ namespace Tests
 	/// of the second tier; the worship pays once. At the cup's start the season's entrants update
 	/// their team, which its first score round reads (TeamType.ZoneCup); after it the update is
 	/// refused. At 12:00 the first round's vote pays 50 vote coins; a vote of 10 on a side counts
-	/// on the round's match (8252), once a round. A void clash fight (theme 2824, open from the
+	/// on the round's match (8252), once a round; the cup's finish (Wednesday) mails its entrants
+	/// their rank reward. A void clash fight (theme 2824, open from the
 	/// server's start day) jumped to its end writes a replay log, which 3160-3162 read by its index.
 	/// </summary>
 	[Collection("Server")]
