@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using ETHotfix;
 using ETModel;
@@ -12,7 +13,8 @@ namespace Tests
 	/// of the second tier; the worship pays once. At the cup's start the season's entrants update
 	/// their team, which its first score round reads (TeamType.ZoneCup); after it the update is
 	/// refused. At 12:00 the first round's vote pays 50 vote coins; a vote of 10 on a side counts
-	/// on the round's match (8252), once a round. A void clash fight (theme 2824, open from the
+	/// on the round's match (8252), once a round; the cup's finish (Wednesday) mails its entrants
+	/// their rank reward. A void clash fight (theme 2824, open from the
 	/// server's start day) jumped to its end writes a replay log, which 3160-3162 read by its index.
 	/// </summary>
 	[Collection("Server")]
@@ -99,6 +101,21 @@ namespace Tests
 				Assert.Equal(1, voted.QueryInt("vote1"));
 				Assert.Equal("", first.Refused(8252, new DData("version", cup, "round", 13)));
 				Assert.Equal("ZoneCup_Voted", first.Refused(8250, new DData("round", 1, "target", 2, "num", 10)));
+				// the finals run on Wednesday from 11:00; the finish (12:22) settles the cup's board
+				// (RankConfig 1009) and mails each entrant the one tier (gold 100)
+				first.Gm("shift_time", new DData("value", 3 * 86400 + 1350));
+				foreach (TestClient role in new[] { first, second })
+				{
+					DData mail = null;
+					for (int i = 0; i < 40 && mail == null; i++)
+					{
+						Thread.Sleep(250);
+						DData mails = role.Command(2202).QueryData("data");
+						mail = mails.Keys.Select(mails.QueryData).FirstOrDefault(m => m.QueryString("title") == "$Mail_ZoneCupRankTitle");
+					}
+					Assert.NotNull(mail);
+					Assert.Equal(100, mail.QueryDataArray("attach").Single().QueryInt("num"));
+				}
 			}
 			finally
 			{
