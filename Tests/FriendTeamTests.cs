@@ -75,12 +75,7 @@ namespace Tests
 			BeFriends(a, b);
 			a.Command(3217, new DData("guid", Guid(b)));
 			Assert.Equal("Friend_Point_Sended", a.Refused(3217, new DData("guid", Guid(b))));
-			DData push;
-			do
-			{
-				push = b.Push(6);
-			}
-			while (push.QueryData("_update").QueryData("fri") == null);
+			b.Push(6, push => push.QueryData("_update").QueryData("fri") != null);
 			DData taken = b.Command(3218, new DData("guid", Guid(a)));
 			Assert.Equal(20, taken.QueryData("_bonus").QueryData(RadixHelper.UID(1038)).QueryLong("Num"));
 			Assert.Equal("Friend_Point_Recv", b.Refused(3218, new DData("guid", Guid(a))));

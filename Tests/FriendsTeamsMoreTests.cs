@@ -35,12 +35,7 @@ namespace Tests
 			a.Command(3216, new DData("guid", Guid(b)));
 			Assert.Equal("Friend_NoBind", a.Refused(3216, new DData("guid", Guid(a))));
 			a.Command(3219);
-			DData push;
-			do
-			{
-				push = b.Push(6);
-			}
-			while (push.QueryData("_update").QueryData("fri") == null);
+			b.Push(6, push => push.QueryData("_update").QueryData("fri") != null);
 			Assert.Equal(20, b.Command(3219).QueryData("rewards").QueryData(RadixHelper.UID(1038)).QueryLong("Num"));
 			a.Command(3210, new DData("list", new[] { Guid(b) }));
 			Assert.False(a.Command(3213).ContainsKey(Guid(b)));

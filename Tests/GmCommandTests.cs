@@ -43,12 +43,7 @@ namespace Tests
 			role.Gm("shift_time", new DData("value", 86400));
 			try
 			{
-				DData update;
-				do
-				{
-					update = role.Push(6).QueryData("_update");
-				}
-				while (!update.ContainsKey("daily"));
+				DData update = role.Push(6, push => push.QueryData("_update").ContainsKey("daily")).QueryData("_update");
 				Assert.Equal(day + 1, update.QueryData("daily").QueryInt("day"));
 				Assert.Equal(2, update.QueryData("profile").QueryInt("days"));
 			}

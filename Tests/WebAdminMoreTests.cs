@@ -32,12 +32,7 @@ namespace Tests
 			Assert.Equal(50, taken.QueryLong("oldNum"));
 			Assert.Equal(30, taken.QueryLong("newNum"));
 
-			DData profile;
-			do
-			{
-				profile = role.Push(6).QueryData("_update").QueryData("profile");
-			}
-			while (profile == null || profile.QueryLong("diamond") != 30);
+			role.Push(6, push => push.QueryData("_update").QueryData("profile")?.QueryLong("diamond") == 30);
 			Assert.Equal(30, WebAdminClient.Api(this.server, "QueryItem", new DData("role", guid, "item", 1002)).QueryData("data").QueryLong("num"));
 			// a type other than give (1) or take (2) is refused and changes nothing
 			Assert.Equal(1001, WebAdminClient.Api(this.server, "SetItem", new DData("role", guid, "item", 1002, "type", 3, "num", 5)).QueryInt("code", -1));

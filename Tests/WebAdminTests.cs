@@ -62,12 +62,7 @@ namespace Tests
 
 			Assert.Equal(5006, WebAdminClient.Api(this.server, "SendFakeMoney", new DData("role", guid, "name", name + "x", "num", 100)).QueryInt("code", -1));
 			Assert.Equal(0, WebAdminClient.Api(this.server, "SendFakeMoney", new DData("role", guid, "name", name, "num", 100)).QueryInt("code", -1));
-			DData update;
-			do
-			{
-				update = role.Push(6).QueryData("_update");
-			}
-			while (!update.ContainsKey("charge"));
+			DData update = role.Push(6, push => push.QueryData("_update").ContainsKey("charge")).QueryData("_update");
 			Assert.Equal(100, update.QueryData("charge").QueryLong("p2"));
 			role.AssertNoError();
 		}
