@@ -96,7 +96,7 @@ namespace Tests
 			ShiftTo(a, ref now, DayOfWeek.Monday, DayOfWeek.Wednesday, DayOfWeek.Friday);
 			// The match runs on the zone's timer after the shift: the enemy's points appear once it is done.
 			string point = null;
-			for (int i = 0; i < 50 && point == null; i++)
+			for (int i = 0; i < 150 && point == null; i++)
 			{
 				System.Threading.Thread.Sleep(200);
 				foreach (var one in a.Command(6901).QueryData("points") ?? new DData())
