@@ -91,6 +91,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheStressInitTeamsUpRedGuardsAndChargersOnce()
+		{
+			using TestClient role = this.server.Login();
+			DData init = role.Gm("stress_oper", new DData("type", "init", "data", new DData("name", "S" + role.ActorId % 100000000)));
+			Assert.Equal(68, init.QueryData("_update").QueryData("fi").QueryInt("lv"));
+			// The guard team (33) holds six red guards (slots 101-106) and two red chargers
+			// (201-202; the mages 11033/11034 reach red) beside the castle, army, turret and armor.
+			using TestClient again = this.server.Server.Login(role.Account);
+			DData slots = again.Entry.QueryData("role").QueryData("teams").QueryData("33").QueryData("l");
+			Assert.Equal(new[] { "101", "102", "103", "104", "105", "106", "201", "202", "301", "302", "304", "10000" }, slots.Keys.OrderBy(k => int.Parse(k)).ToArray());
+			// A second init changes nothing.
+			Assert.Empty(role.Gm("stress_oper", new DData("type", "init", "data", new DData("name", "T" + role.ActorId % 100000000))).QueryData("_update"));
+		}
+
+		[Fact]
 		public void AnUnknownGmCommandIsRefusedAndAnUnknownCaseChangesNothing()
 		{
 			using TestClient role = this.server.Login();
