@@ -147,6 +147,9 @@ namespace Tests
 			DData rushed = role.Command(1456, new DData("id", 3352, "num", 10)).QueryData("_update");
 			Assert.Equal(100, rushed.QueryData("profile").QueryInt("gold"));
 			Assert.Equal(10, rushed.QueryData("theme").QueryData("3352").QueryInt("pv"));
+			// The shared progress (ten a token) reaches the role with the theme component's next scan.
+			DData shared = role.Push(6, push => push.QueryData("_update").QueryData("theme")?.QueryData("3352")?.ContainsKey("sv") == true);
+			Assert.True(shared.QueryData("_update").QueryData("theme").QueryData("3352").QueryInt("sv") >= 100);
 			role.AssertNoError();
 		}
 

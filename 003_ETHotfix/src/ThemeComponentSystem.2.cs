@@ -351,6 +351,9 @@ namespace ETHotfix
         {
 			await self.Restore();
 			self.LoadHandlers();
+			// The scan saves the modules and hands the rush's shared progress to the roles, every 5 s
+			// (a period no file fixes); nothing started it.
+			self.Scanner = Scanner.Delay(5000, 5, self.Scan, nameof(ThemeComponent));
         }
 
 		public static async ETTask Unload(this ThemeComponent self)
@@ -377,6 +380,7 @@ namespace ETHotfix
             {
 				module.Save();
             }
+			self.GetModule<ThemeRushModule>("ThemeRush")?.Update();
         }
 
 		[Conditional("DEBUG")]
