@@ -7,14 +7,14 @@ namespace Tests
 	/// The area play services through the client on the shared test server, with the shipped rows:
 	/// god fall (service 51) reads theme 3427 (pool 177), a season starting 2037-12-25, so a join
 	/// now falls in its sign-up period; the region answers with the entry score 1000. Its five
-	/// teams each need a guard of their own, so the role gets ten guards by GM. The lucky code
-	/// theme 3428 (pool 205) runs a stage a day whose exchange is open until 22:00; its one task is
+	/// teams each need guards of their own (the last three share them out, seven hero slots
+	/// each), so the role gets fifteen guards by GM. The lucky code theme 3428 (pool 205) runs a stage a day whose exchange is open until 22:00; its one task is
 	/// done at login, and a role past server day 4 needs a power of 600000 (GM stress_oper rank).
 	/// </summary>
 	[Collection("Server")]
 	public class AreaServicesTests
 	{
-		private static readonly int[] Guards = { 12301, 14005, 12005, 12424, 12025, 12026, 12027, 12028, 12525, 12526 };
+		private static readonly int[] Guards = { 12301, 14005, 12005, 12424, 12025, 12026, 12027, 12028, 12525, 12526, 12527, 13324, 13424, 13524, 13624 };
 
 		private readonly ServerFixture server;
 

@@ -149,7 +149,7 @@ namespace Tests
 			RankMember[] board = b.Command(1601, new DData("type", 9, "from", 1, "count", 50)).Query<RankMember[]>("list");
 			Assert.Equal(3030, board.Single(m => m.Guid == b.ActorId.UID()).Score);
 
-			int[] guards = { 12301, 14005, 12005, 12424, 12025, 12026, 12027, 12028, 12525, 12526 };
+			int[] guards = { 12301, 14005, 12005, 12424, 12025, 12026, 12027, 12028, 12525, 12526, 12527, 13324, 13424, 13524, 13624 };
 			a.Gm("item_oper", new DData("type", "get", "items", guards.Select(g => new DData("id", g, "count", 1)).ToArray()));
 			Assert.Equal(51, a.Command(9401).QueryData("_update").QueryData("godfall").QueryInt("p1"));
 			foreach (string server in SeparateServers.Roles)
