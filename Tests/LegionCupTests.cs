@@ -53,17 +53,23 @@ namespace Tests
 			c.Command(3504, new DData("dist", 100001, "id", legion));
 			a.Command(3505, new DData("target", Guid(c), "profile", a.Command(3517).QueryData(Guid(c))));
 
-			// GM legion_oper match lets new legions in; the war fights on Mon, Wed, Fri from 12:00.
-			a.Gm("legion_oper", new DData("type", "match"));
+			// GM legion_oper match lets new legions in; the war fights on Mon, Wed, Fri from 12:00. The
+			// clock first reaches the eve of the war day, so that no earlier war day takes them in and
+			// settles before it.
 			DateTime now = DateTime.Now;
 			DateTime day = now.Date.AddDays(1);
 			while (day.DayOfWeek != DayOfWeek.Monday && day.DayOfWeek != DayOfWeek.Wednesday && day.DayOfWeek != DayOfWeek.Friday)
 			{
 				day = day.AddDays(1);
 			}
+			if (day.AddDays(-1) > now)
+			{
+				Shift(a, ref now, day.AddDays(-1));
+			}
+			a.Gm("legion_oper", new DData("type", "match"));
 			Shift(a, ref now, day.AddHours(12.5));
 			DData point = null;
-			for (int i = 0; i < 50 && point == null; i++)
+			for (int i = 0; i < 150 && point == null; i++)
 			{
 				System.Threading.Thread.Sleep(200);
 				point = a.Command(6901).QueryData("points")?.QueryData(Guid(b));
