@@ -455,6 +455,8 @@ namespace ETHotfix
                 (result, _) = await Api.Rank.SetAsync(Ranklist.VOID_CLASH_L30, role, theme, score, rankDate, new DData("b", bonused, "a", DateMgr.Database.Now, "l", ccr, "s", logDb));
                 (_, _) = await Api.Rank.SetAsync(Ranklist.VOID_CLASH_L30_LVL, role, DateMgr.Database.Now, level, rankDate, new DData("b", bonused, "a", DateMgr.Database.Now, "l", ccr, "s", logDb));
             }
+            // The zone's stage list (ChangerScore) takes the same score; 9685 shows what it gives.
+            await Api.Zone.SendZone(theme.StartTime, IMSGID.CMD_G2CS_THEME_VOIDCLASH_SCORE, new DData("guid", role.Guid, "id", id, "v", score));
             // The returned level and score are computed before the lane fields are updated, so
             // they are not the updated stored values.
             return (level, score, result);
