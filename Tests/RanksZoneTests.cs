@@ -14,8 +14,10 @@ namespace Tests
 	/// their team, which its first score round reads (TeamType.ZoneCup); after it the update is
 	/// refused. At 12:00 the first round's vote pays 50 vote coins; a vote of 10 on a side counts
 	/// on the round's match (8252), once a round; the cup's finish (Wednesday) mails its entrants
-	/// their rank reward. A void clash fight (theme 2824, open from the
-	/// server's start day) jumped to its end writes a replay log, which 3160-3162 read by its index.
+	/// their rank reward, and the final's matches load (8256). A void clash fight (theme 2824, open
+	/// from the server's start day) jumped to its end writes a replay log, which 3160-3162 read by
+	/// its index; on a server of its own, stage 1's settlement (69 hours on) mails the fighter its
+	/// rank and dan rewards, whose points the score (9685) then shows.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksZoneTests
@@ -43,6 +45,31 @@ namespace Tests
 			Assert.Equal("Data_Error", role.Refused(9682, new DData("id", 2824, "index", 4)));
 			role.AssertNoError();
 		}
+		[Fact]
+		public void AVoidClashStageSettlementPaysTheRankAndDanRewardsThatTheScoreShows()
+		{
+			using TestServer own = new TestServer(2, 10);
+			using TestClient role = own.Login();
+			// a lane's fight ranks a role of unlock 11 with score 1, which reaches the dan of 1 point
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 11));
+			Assert.Equal(1, role.Command(9687, new DData("id", 2824, "index", 1)).QueryInt("s"));
+			Assert.Equal(5, role.Command(9685, new DData("id", 2824)).QueryInt("show"));
+			Assert.Equal("Activity_Over", role.Refused(9685, new DData("id", 1)));
+			// stage 1 settles 69 hours after the theme's start (the server's start day), mailing its
+			// rank and dan rewards; the score then shows what they add (10 and 5)
+			role.Gm("shift_time", new DData("value", DateMgr.Game.GetDayStartTime() + 69 * 3600 + 30 - DateMgr.Game.Now));
+			string[] titles = null;
+			for (int i = 0; i < 40 && (titles == null || titles.Length < 2); i++)
+			{
+				Thread.Sleep(250);
+				DData mails = role.Command(2202).QueryData("data");
+				titles = mails.Keys.Select(k => mails.QueryData(k).QueryString("title")).Where(t => t.StartsWith("$Mail_VoidClashTitle")).ToArray();
+			}
+			Assert.Equal(new[] { "$Mail_VoidClashTitle1", "$Mail_VoidClashTitle2" }, titles.OrderBy(t => t));
+			Assert.Equal(15, role.Command(9685, new DData("id", 2824)).QueryInt("show"));
+			role.AssertNoError();
+		}
+
 		[Fact]
 		public void ADanFightBetweenTwoRolesPaysAndTheCupsEntrantsUpdateTheirTeam()
 		{
@@ -116,6 +143,9 @@ namespace Tests
 					Assert.NotNull(mail);
 					Assert.Equal(100, mail.QueryDataArray("attach").Single().QueryInt("num"));
 				}
+				// the final's first match in group 0 gave its one entrant the win, which 8256 loads
+				Assert.NotEqual(0, first.Command(8256, new DData("version", cup, "group", 0, "index", 8)).QueryLong("seed"));
+				Assert.Equal("", first.Refused(8256, new DData("version", cup, "group", 9, "index", 8)));
 			}
 			finally
 			{
