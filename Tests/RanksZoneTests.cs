@@ -17,7 +17,8 @@ namespace Tests
 	/// their rank reward, and the final's matches load (8256). A void clash fight (theme 2824, open
 	/// from the server's start day) jumped to its end writes a replay log, which 3160-3162 read by
 	/// its index; on a server of its own, stage 1's settlement (69 hours on) mails the fighter its
-	/// rank and dan rewards, whose points the score (9685) then shows.
+	/// rank and dan rewards, whose points the score (9685) then shows, and the zone's final
+	/// settlement (nine days on) mails the main rank's reward.
 	/// </summary>
 	[Collection("Server")]
 	public class RanksZoneTests
@@ -50,14 +51,16 @@ namespace Tests
 		{
 			using TestServer own = new TestServer(2, 10);
 			using TestClient role = own.Login();
-			// a lane's fight ranks a role of unlock 11 with score 1, which reaches the dan of 1 point
+			// a lane's fight ranks a role of unlock 11 with score 1, which reaches the dan of 1 point;
+			// the score shows what stage 1's rank 1 and that dan add (10 and 5)
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 11));
 			Assert.Equal(1, role.Command(9687, new DData("id", 2824, "index", 1)).QueryInt("s"));
-			Assert.Equal(5, role.Command(9685, new DData("id", 2824)).QueryInt("show"));
+			Assert.Equal(15, role.Command(9685, new DData("id", 2824)).QueryInt("show"));
 			Assert.Equal("Activity_Over", role.Refused(9685, new DData("id", 1)));
 			// stage 1 settles 69 hours after the theme's start (the server's start day), mailing its
-			// rank and dan rewards; the score then shows what they add (10 and 5)
-			role.Gm("shift_time", new DData("value", DateMgr.Game.GetDayStartTime() + 69 * 3600 + 30 - DateMgr.Game.Now));
+			// rank and dan rewards; the score then keeps what they added
+			long shifted = DateMgr.Game.GetDayStartTime() + 69 * 3600 + 30 - DateMgr.Game.Now;
+			role.Gm("shift_time", new DData("value", shifted));
 			string[] titles = null;
 			for (int i = 0; i < 40 && (titles == null || titles.Length < 2); i++)
 			{
@@ -67,6 +70,16 @@ namespace Tests
 			}
 			Assert.Equal(new[] { "$Mail_VoidClashTitle1", "$Mail_VoidClashTitle2" }, titles.OrderBy(t => t));
 			Assert.Equal(15, role.Command(9685, new DData("id", 2824)).QueryInt("show"));
+			// the zone's final settlement, nine days after the theme's start, mails the main rank 1's reward
+			role.Gm("shift_time", new DData("value", DateMgr.Game.GetDayStartTime() + 9 * 86400 + 30 - DateMgr.Game.Now - shifted));
+			bool main = false;
+			for (int i = 0; i < 40 && !main; i++)
+			{
+				Thread.Sleep(250);
+				DData mails = role.Command(2202).QueryData("data");
+				main = mails.Keys.Any(k => mails.QueryData(k).QueryString("content") == "$Mail_VoidClashMainContent|1");
+			}
+			Assert.True(main);
 			role.AssertNoError();
 		}
 

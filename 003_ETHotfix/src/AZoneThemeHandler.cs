@@ -66,7 +66,7 @@ namespace ETHotfix
                 // day.
                 if (startTime == 0)
                 {
-                    startTime = DateMgr.Game.GetDayStartTime(0);
+                    startTime = DateMgr.Game.GetDayStartTime();
                 }
 
                 Scheduler.SetTime(startTime, Config.EndTime)

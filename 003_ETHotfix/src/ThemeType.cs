@@ -46,7 +46,8 @@ namespace ETHotfix
 		public const int DodgeBall = 34;
 		public const int PaperKite = 35;
 		public const int MarketDraw = 36;
-		public const int VoidClashBattle = 37;
+		/// <summary>The void clash's main rank, on which its stage settlement adds the rewards' points: RankConfig.VoidClashMain.</summary>
+		public const int VoidClashBattle = RankConfig.VoidClashMain;
 		public const int NationalDay = 38;
 	}
 }
