@@ -98,6 +98,17 @@ namespace Tests
 			Assert.Equal(new[] { "101", "102", "103", "104", "105", "106", "201", "202", "301", "302", "304", "10000" }, slots.Keys.OrderBy(k => int.Parse(k)).ToArray());
 			// A second init changes nothing.
 			Assert.Empty(role.Gm("stress_oper", new DData("type", "init", "data", new DData("name", "T" + role.ActorId % 100000000))).QueryData("_update"));
+			// Every unlock id it probes (0-162) and every top quality it sets has its row.
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheAreaTrainResetReachesTheTrainServices()
+		{
+			using TestClient role = this.server.Login();
+			// Reset here and on the area side, which finds the train service 11 of this district.
+			Assert.Empty(role.Gm("repair_data", new DData("module", "areatrain")).QueryData("_update"));
+			role.AssertNoError();
 		}
 
 		[Fact]
