@@ -37,7 +37,8 @@ namespace ETModel
         CrystalPool = 18,
         CupWar = 19,
         Defence = 20,
-        Defense = 21,
+        /// <summary>The train camp's defending team, which the area shows of a seat's member (ViewPlayer) and its fights load, as the ladder loads its defender's: the PVP team 31, which every role has (21, where the order put it, was a team no role has).</summary>
+        Defense = PVP,
         /// <summary>The team a friend duel (3221) shows and fights with: the main team, which every role has (22, where the order put it, was a team no role has).</summary>
         Duel = Main,
         First = 23,

@@ -9,5 +9,6 @@ namespace ETHotfix
 		Game = MessageOpcode.CMD_AREA_DEFAULT_SERVICE,
 		Theme = MessageOpcode.CMD_AREA_THEME_SERVICE,
 		GodFall = MessageOpcode.CMD_AREA_GODFALL_SERVICE,
+		Train = MessageOpcode.CMD_AREA_TRAIN_SERVICE,
 	}
 }
