@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ETModel;
 using Xunit;
@@ -57,6 +58,51 @@ namespace Tests
 			Assert.Equal("Battle_Data_Expired", attacker.Refused(8108, new DData("sign", true)));
 			defender.Command(8105);
 			defender.AssertNoError();
+		}
+
+		[Fact]
+		public void AStopPaysTheSeatsScoreAndFruitAsItems()
+		{
+			using TestClient role = this.server.Login();
+			role.Command(8101);
+			AreaTrainRole empty = ((System.Collections.IEnumerable)role.Command(8111)["list"]).Cast<AreaTrainRole>().First();
+			role.Command(8103, new DData("room", empty.Room, "no", empty.Index));
+			// A seat of service 11 pays 1 score and 1 fruit a minute: ten minutes on, a stop pays 10 each.
+			role.Gm("shift_time", new DData("value", 600));
+			try
+			{
+				DData items = role.Command(8105).QueryData("_update").QueryData("items");
+				Assert.Equal(10, items.QueryData(RadixHelper.UID(1135)).QueryInt("num"));
+				Assert.Equal(10, items.QueryData(RadixHelper.UID(1136)).QueryInt("num"));
+			}
+			finally
+			{
+				role.Gm("shift_time", new DData("value", 0));
+			}
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ALowDrawTakesItsScoreGivesARowAndOpensTheFirstBox()
+		{
+			using TestClient role = this.server.Login();
+			Assert.Equal("NotEnough_Item", role.Refused(8115));
+			Assert.Equal("Data_Error", role.Refused(8117, new DData("no", 1)));
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1135, "count", 10) }));
+			Assert.Equal("Data_Error", role.Refused(8115, new DData("num", 3)));
+
+			// The low rows: 1 pays 100 gold, 2 500 gold, 3 (the grand prize) 50 diamonds.
+			DData drawn = role.Command(8115);
+			int id = Assert.Single(drawn.QueryIntArray("ids"));
+			DData bonus = drawn.QueryData("_bonus").QueryData(RadixHelper.UID(id == 3 ? 1002 : 1001));
+			Assert.Equal(id == 3 ? 50L : id == 1 ? 100L : 500L, bonus.QueryLong("Num"));
+			Assert.Equal("NotEnough_Item", role.Refused(8115));
+
+			// A draw is a point of the low bounty: box 1 (1 point) opens once, box 2 (5 points) not yet.
+			Assert.Equal("Data_Error", role.Refused(8117, new DData("no", 2)));
+			Assert.Equal(100L, role.Command(8117, new DData("no", 1)).QueryData("_bonus").QueryData(RadixHelper.UID(1001)).QueryLong("Num"));
+			Assert.Equal("Reward_Received", role.Refused(8117, new DData("no", 1)));
+			role.AssertNoError();
 		}
 	}
 }

@@ -21,10 +21,12 @@ namespace ETHotfix
         /// b: 被击败
         /// The area has ended the role's training (its time ran out, the season balanced, or an
         /// attacker took its seat), so the role's training ends too; a training started after the
-        /// balance is kept.
+        /// balance is kept. The score and fruit it earned are the role's items 1135 and 1136.
         /// </summary>
         public override async ETTask Run(Role role, DData args)
         {
+            role.GiveBonus(ItemConfig.CastleTrainCampScore, args.QueryInt("s"), LogFrom.CastleTrainCamp);
+            role.GiveBonus(ItemConfig.CastleTrainCampFruit, args.QueryInt("f"), LogFrom.CastleTrainCamp);
             var info = role.CastleTrainCampInfo;
             if (info.Time <= args.QueryLong("time"))
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ETModel;
 
 namespace ETHotfix
@@ -77,6 +78,7 @@ namespace ETHotfix
 
 			// The area ends the training in progress first, even when the seat turns out taken.
 			role.CastleTrainCampInfo.StopTrain();
+			GiveEarnings(role, response);
 			SetTrain(role, response);
 			return response;
 		}
@@ -96,6 +98,7 @@ namespace ETHotfix
 			}
 
 			role.CastleTrainCampInfo.StopTrain();
+			GiveEarnings(role, response);
 			SetTrain(role, response);
 			return response;
 		}
@@ -115,6 +118,7 @@ namespace ETHotfix
 			}
 
 			role.CastleTrainCampInfo.StopTrain();
+			GiveEarnings(role, response);
 			return response;
 		}
 
@@ -214,6 +218,7 @@ namespace ETHotfix
 			}
 
 			info.SnatchTimes++;
+			GiveEarnings(role, result);
 			// A won battle with the sign takes the defender's seat: the area starts the training.
 			SetTrain(role, result);
 			result.Set("resultDb", battle.QueryData("resultDb"));
@@ -247,6 +252,7 @@ namespace ETHotfix
 			info.StopTrain();
 			info.Camp = args.QueryInt("camp");
 			info.CampTransferTimes++;
+			GiveEarnings(role, response);
 			return response;
 		}
 
@@ -292,8 +298,212 @@ namespace ETHotfix
 				return response;
 			}
 
+			GiveEarnings(role, response);
 			SetTrain(role, response);
 			return response;
+		}
+
+		/// <summary>
+		/// 购买挑战次数
+		/// </summary>
+		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_BUY_BATTLE_TIMES)]
+		public async ETTask<DData> CMD_AREA_TRAIN_BUY_BATTLE_TIMES(Role role, DData args)
+		{
+			var info = role.CastleTrainCampInfo;
+			if (!info.CanBuyBattle())
+			{
+				return ResponseUtil.CommonError("Activity_NoBuyTimes");
+			}
+
+			int diamond = info.GetBuyBattleDiamond();
+			if (!role.CheckDiamond(diamond))
+			{
+				return ResponseUtil.CommonError("NotEnough_Diamond");
+			}
+
+			role.UseDiamond(diamond, LogFrom.CastleTrainCamp);
+			info.ExtraSnatchTimes++;
+			await ETTask.CompletedTask;
+			return new DData("left", info.GetLeftBuyBattle(), "max", info.GetMaxSnatchTimes());
+		}
+
+		/// <summary>
+		/// 抽奖：低级
+		/// </summary>
+		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_DRAW_LOW)]
+		public async ETTask<DData> CMD_AREA_TRAIN_DRAW_LOW(Role role, DData args)
+		{
+			await ETTask.CompletedTask;
+			return Draw(role, args.QueryInt("num", 1), true);
+		}
+
+		/// <summary>
+		/// 抽奖：高级
+		/// </summary>
+		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_DRAW_HIGH)]
+		public async ETTask<DData> CMD_AREA_TRAIN_DRAW_HIGH(Role role, DData args)
+		{
+			await ETTask.CompletedTask;
+			return Draw(role, args.QueryInt("num", 1), false);
+		}
+
+		/// <summary>
+		/// 领取低级赏金宝箱
+		/// </summary>
+		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_DRAW_LOW_BOX)]
+		public async ETTask<DData> CMD_AREA_TRAIN_DRAW_LOW_BOX(Role role, DData args)
+		{
+			await ETTask.CompletedTask;
+			return TakeBox(role, args.QueryInt("no"), true);
+		}
+
+		/// <summary>
+		/// 领取高级赏金宝箱
+		/// </summary>
+		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_DRAW_HIGH_BOX)]
+		public async ETTask<DData> CMD_AREA_TRAIN_DRAW_HIGH_BOX(Role role, DData args)
+		{
+			await ETTask.CompletedTask;
+			return TakeBox(role, args.QueryInt("no"), false);
+		}
+
+		/// <summary>
+		/// A draw of num (1 or 10) from the low or high pool: each costs its price in score (low) or
+		/// fruit (high), picks a row by the role's dynamic weights (the grand prize comes at the
+		/// latest half again past its average) and gives its bonus; a broadcast row goes to the
+		/// area's horn and draw record. Each draw is a point of the pool's bounty, which opens its
+		/// boxes.
+		/// </summary>
+		private static DData Draw(Role role, int num, bool isLow)
+		{
+			if (num != 1 && num != 10)
+			{
+				return ResponseUtil.CommonError("Data_Error");
+			}
+
+			var category = CastleTrainCampDrawConfigCategory.Instance;
+			List<CastleTrainCampDrawConfig> configs = category.GetConfig(isLow);
+			if (configs == null)
+			{
+				return ResponseUtil.CommonError("CastleTrainCamp_NoConfig");
+			}
+
+			int item = isLow ? ItemConfig.CastleTrainCampScore : ItemConfig.CastleTrainCampFruit;
+			int cost = num * CommonConfig.CastleTrainCampDrawCost[isLow ? 0 : 1];
+			if (!role.CheckCost(item, cost))
+			{
+				return ResponseUtil.CommonError("NotEnough_Item");
+			}
+
+			role.CostItem(item, cost, LogFrom.CastleTrainCamp);
+			DrawInfo draw = role.DrawInfo;
+			int total = isLow ? draw.CastleTrainCampLowTotal : draw.CastleTrainCampHightTotal;
+			int prizeNum = isLow ? draw.CastleTrainCampLowPrizeNum : draw.CastleTrainCampHightPrizeNum;
+			int turnDraw = isLow ? draw.CastleTrainCampLowTurnDraw : draw.CastleTrainCampHightTurnDraw;
+			int totalWeight = isLow ? category.LowTotalWight : category.HightTotalWight;
+			List<int> weights = new List<int>(configs.Count);
+			int[] ids = new int[num];
+			for (int i = 0; i < num; i++)
+			{
+				total++;
+				turnDraw++;
+				var config = configs[DrawHelper.GetDynamicCastleTrainCampDrawIndex(configs, weights, totalWeight, total, prizeNum, turnDraw)];
+				ids[i] = config.Id;
+				role.GiveBonus(config.GetFirstBonus(), LogFrom.CastleTrainCamp);
+				if (config.IsGrandPrize)
+				{
+					// As DrawHelper.Debug_CastleTrainCamp counts: the turn restarts, and after 20
+					// grand prizes the whole count does.
+					turnDraw = 0;
+					prizeNum++;
+					if (prizeNum > 20)
+					{
+						total = 0;
+						prizeNum = 0;
+					}
+				}
+
+				if (config.IsBroadcast)
+				{
+					Api.Horn.SendArea(isLow ? HornType.CastleTrainCampDrawLow : HornType.CastleTrainCampDrawHight, role.Name, config.BonusId1, config.BonusNum1);
+					Api.LogRecord.SendServer(isLow ? LogRecordType.CastleTrainCampLow : LogRecordType.CastleTrainCampHight, role.Name, config.BonusId1, config.BonusNum1);
+				}
+			}
+
+			var info = role.CastleTrainCampInfo;
+			if (isLow)
+			{
+				draw.CastleTrainCampLowTotal = total;
+				draw.CastleTrainCampLowPrizeNum = prizeNum;
+				draw.CastleTrainCampLowTurnDraw = turnDraw;
+				info.LowScore += num;
+			}
+			else
+			{
+				draw.CastleTrainCampHightTotal = total;
+				draw.CastleTrainCampHightPrizeNum = prizeNum;
+				draw.CastleTrainCampHightTurnDraw = turnDraw;
+				info.HightScore += num;
+			}
+			return new DData("ids", ids);
+		}
+
+		/// <summary>
+		/// The box no of the role's storey of the low or high bounty, once its score is reached and
+		/// once a storey; when every box of the storey is taken the next storey starts from no score.
+		/// </summary>
+		private static DData TakeBox(Role role, int no, bool isLow)
+		{
+			var info = role.CastleTrainCampInfo;
+			List<CastleTrainCampScoreConfig> configs = CastleTrainCampScoreConfigCategory.Instance.GetConfigs(isLow ? info.LowStorey : info.HightStorey, isLow);
+			CastleTrainCampScoreConfig config = configs.Find(c => c.No == no);
+			if (config == null)
+			{
+				return ResponseUtil.CommonError("CastleTrainCamp_NoConfig");
+			}
+
+			if (isLow ? info.CheckLowBoxFlag(no) : info.CheckHightBoxFlag(no))
+			{
+				return ResponseUtil.CommonError("Reward_Received");
+			}
+
+			if ((isLow ? info.LowScore : info.HightScore) < config.Score)
+			{
+				return ResponseUtil.CommonError("Data_Error");
+			}
+
+			role.GiveBonus(config.GetFirstBonus(), LogFrom.CastleTrainCamp);
+			if (isLow)
+			{
+				info.SetLowBoxFlag(no);
+				if (configs.TrueForAll(c => info.CheckLowBoxFlag(c.No)))
+				{
+					info.LowStorey++;
+					info.LowScore = 0;
+					info.ClearLowBoxFlag();
+				}
+			}
+			else
+			{
+				info.SetHightBoxFlag(no);
+				if (configs.TrueForAll(c => info.CheckHightBoxFlag(c.No)))
+				{
+					info.HightStorey++;
+					info.HightScore = 0;
+					info.ClearHightBoxFlag();
+				}
+			}
+			return ResponseUtil.Success;
+		}
+
+		/// <summary>
+		/// Gives the role the score and fruit (items 1135, 1136) the area answers for the training it
+		/// ended or the battle it won.
+		/// </summary>
+		private static void GiveEarnings(Role role, DData response)
+		{
+			role.GiveBonus(ItemConfig.CastleTrainCampScore, response.QueryInt("score"), LogFrom.CastleTrainCamp);
+			role.GiveBonus(ItemConfig.CastleTrainCampFruit, response.QueryInt("item"), LogFrom.CastleTrainCamp);
 		}
 
 		/// <summary>
