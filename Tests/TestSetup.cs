@@ -13,16 +13,22 @@ namespace Tests
 	{
 		/// <summary>
 		/// The main-loop context takes the first thread that touches it as the main thread. A
-		/// thread of its own, ended at once, keeps that from being a pool thread that socket
-		/// callbacks also run on: work posted from any thread then waits in its queue until a
-		/// test runs Update, as on the server's main loop.
+		/// thread of its own keeps that from being a pool thread that socket callbacks also run
+		/// on: work posted from any thread then waits in its queue until a test runs Update, as on
+		/// the server's main loop. The thread stays (asleep), so no later thread takes its id.
 		/// </summary>
 		[ModuleInitializer]
 		internal static void Init()
 		{
-			var thread = new Thread(() => _ = OneThreadSynchronizationContext.Instance);
+			using var touched = new ManualResetEventSlim();
+			var thread = new Thread(() =>
+			{
+				_ = OneThreadSynchronizationContext.Instance;
+				touched.Set();
+				Thread.Sleep(Timeout.Infinite);
+			}) { IsBackground = true };
 			thread.Start();
-			thread.Join();
+			touched.Wait();
 		}
 
 		/// <summary>

@@ -63,7 +63,9 @@ namespace Tests
 		[Fact]
 		public void AStopPaysTheSeatsScoreAndFruitAsItems()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own: the shift would put off the shared server's timers.
+			using TestServer own = new TestServer(2, 11);
+			using TestClient role = own.Login();
 			role.Command(8101);
 			AreaTrainRole empty = ((System.Collections.IEnumerable)role.Command(8111)["list"]).Cast<AreaTrainRole>().First();
 			role.Command(8103, new DData("room", empty.Room, "no", empty.Index));
