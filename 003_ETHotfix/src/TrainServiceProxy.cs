@@ -68,19 +68,7 @@ namespace ETHotfix
 		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_START_SENIOR)]
 		public async ETTask<DData> CMD_AREA_TRAIN_START_SENIOR(Role role, DData args)
 		{
-			FillTrain(role, args);
-			args.Set("lossless", role.CastleTrainCampInfo.Lossless);
-			var response = await SendArea(AreaTrainOpcode.StartSenior, args);
-			if (!response.IsSuccess())
-			{
-				return response;
-			}
-
-			// The area ends the training in progress first, even when the seat turns out taken.
-			role.CastleTrainCampInfo.StopTrain();
-			GiveEarnings(role, response);
-			SetTrain(role, response);
-			return response;
+			return await StartTrain(role, args, AreaTrainOpcode.StartSenior);
 		}
 
 		/// <summary>
@@ -89,9 +77,18 @@ namespace ETHotfix
 		[Command((ushort)CSGameServiceMsg.AREA_TRAIN_START_NORMAL)]
 		public async ETTask<DData> CMD_AREA_TRAIN_START_NORMAL(Role role, DData args)
 		{
+			return await StartTrain(role, args, AreaTrainOpcode.StartNormal);
+		}
+
+		/// <summary>
+		/// A senior (a seat) or normal training: the area ends the training in progress first, even
+		/// when the seat turns out taken, and pays it.
+		/// </summary>
+		private async ETTask<DData> StartTrain(Role role, DData args, ushort opcode)
+		{
 			FillTrain(role, args);
 			args.Set("lossless", role.CastleTrainCampInfo.Lossless);
-			var response = await SendArea(AreaTrainOpcode.StartNormal, args);
+			var response = await SendArea(opcode, args);
 			if (!response.IsSuccess())
 			{
 				return response;
