@@ -114,7 +114,7 @@ namespace Tests
 		/// <summary>
 		/// The jobs that cross processes work as in AllServer: an operator's mail (the ManagerServer's
 		/// web admin), a gift code (CenterServer), an order (ChargeServer), a ladder match, fight
-		/// check and board (CrossServer, BattleServer) and a god fall join (RegionServer).
+		/// check and board (CrossServer, BattleServer), a god fall and a train camp join (RegionServer).
 		/// </summary>
 		[Fact]
 		public void TheJobsThatCrossProcessesReachTheirRoles()
@@ -152,6 +152,7 @@ namespace Tests
 			int[] guards = { 12301, 14005, 12005, 12424, 12025, 12026, 12027, 12028, 12525, 12526, 12527, 13324, 13424, 13524, 13624 };
 			a.Gm("item_oper", new DData("type", "get", "items", guards.Select(g => new DData("id", g, "count", 1)).ToArray()));
 			Assert.Equal(51, a.Command(9401).QueryData("_update").QueryData("godfall").QueryInt("p1"));
+			Assert.Equal(11, b.Command(8101).QueryData("_update").QueryData("traincamp").QueryInt("p1"));
 			foreach (string server in SeparateServers.Roles)
 			{
 				servers.AssertNoError(server);
