@@ -73,6 +73,11 @@ namespace Tests
 			{
 				System.Threading.Thread.Sleep(200);
 				point = a.Command(6901).QueryData("points")?.QueryData(Guid(b));
+				// The game's war follows the zone's: until it is in play a fight answers "".
+				if (point != null && a.Refused(6902, new DData("pointGuid", Guid(b), "star", 4)) == "")
+				{
+					point = null;
+				}
 			}
 			DData target = new DData("pointGuid", Guid(b), "star", 3);
 			Assert.Equal("Legion_War_Out_Get_Balance_Box_Time", a.Refused(3529, new DData("index", 1)));

@@ -103,6 +103,11 @@ namespace Tests
 				{
 					point = one.Key;
 				}
+				// The game's war follows the zone's: until it is in play a fight answers "".
+				if (point != null && a.Refused(6902, new DData("pointGuid", point, "star", 4)) == "")
+				{
+					point = null;
+				}
 			}
 			Assert.Equal("Legion_War_No_Star", a.Refused(6902, new DData("pointGuid", point, "star", 4)));
 			Assert.True(a.Command(6902, new DData("pointGuid", point, "star", 1)).ContainsKey("opponent"));
