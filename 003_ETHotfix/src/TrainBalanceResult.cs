@@ -25,8 +25,7 @@ namespace ETHotfix
         /// </summary>
         public override async ETTask Run(Role role, DData args)
         {
-            role.GiveBonus(ItemConfig.CastleTrainCampScore, args.QueryInt("s"), LogFrom.CastleTrainCamp);
-            role.GiveBonus(ItemConfig.CastleTrainCampFruit, args.QueryInt("f"), LogFrom.CastleTrainCamp);
+            TrainServiceProxy.GiveEarnings(role, args.QueryInt("s"), args.QueryInt("f"));
             var info = role.CastleTrainCampInfo;
             if (info.Time <= args.QueryLong("time"))
             {

@@ -499,8 +499,17 @@ namespace ETHotfix
 		/// </summary>
 		private static void GiveEarnings(Role role, DData response)
 		{
-			role.GiveBonus(ItemConfig.CastleTrainCampScore, response.QueryInt("score"), LogFrom.CastleTrainCamp);
-			role.GiveBonus(ItemConfig.CastleTrainCampFruit, response.QueryInt("item"), LogFrom.CastleTrainCamp);
+			GiveEarnings(role, response.QueryInt("score"), response.QueryInt("item"));
+		}
+
+		/// <summary>
+		/// The score and fruit of a training as the role's items 1135 and 1136; the area's
+		/// TrainBalanceResult push pays through it too.
+		/// </summary>
+		public static void GiveEarnings(Role role, int score, int fruit)
+		{
+			role.GiveBonus(ItemConfig.CastleTrainCampScore, score, LogFrom.CastleTrainCamp);
+			role.GiveBonus(ItemConfig.CastleTrainCampFruit, fruit, LogFrom.CastleTrainCamp);
 		}
 
 		/// <summary>
