@@ -6,12 +6,13 @@ namespace Tests
 	/// <summary>
 	/// A role's chat and head frames through the client's path on the shared test server: a shared
 	/// draw (1220) pays the one shipped `ShareDrawConfig` row (100 gold) and keeps its id for the day;
-	/// the head frame 36019 lasts 60 seconds, after which the head recovery (1219) takes it back.
+	/// the head frame 36019 lasts 60 seconds, after which the head recovery (1219) takes it back; the
+	/// group query (1221) answers the shipped `QQGroupConfig` row when its remote list can't be read.
 	/// </summary>
 	[Collection("Server")]
 	public class RoleChatMailMoreTests
 	{
-		private const int ShareDraw = 1220, RecoveryHead = 1219;
+		private const int ShareDraw = 1220, RecoveryHead = 1219, QQGroup = 1221;
 
 		private readonly ServerFixture server;
 
@@ -44,6 +45,17 @@ namespace Tests
 				role.Gm("shift_time", new DData("value", 0));
 			}
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void TheGroupQueryAnswersTheLocalRowWhenTheRemoteListCantBeRead()
+		{
+			using TestClient role = this.server.Login();
+
+			// The remote list's .example address never resolves, so HttpX logs its ERROR.
+			DData group = role.Command(QQGroup);
+			Assert.Equal("100001", group.QueryString("g"));
+			Assert.Equal("https://group.example/join/100001", group.QueryString("u"));
 		}
 	}
 }
