@@ -300,9 +300,10 @@ namespace ETHotfix
 		/// <summary>
 		/// 角色邮件及邮件版本
 		/// </summary>
-		public static ETTask<DData> QueryMailAsync(this MailComponent self, Role role, long clientVersions)
+		public static async ETTask<DData> QueryMailAsync(this MailComponent self, Role role, long clientVersions)
 		{
-			return self.LoadAllMailAsync(role, clientVersions);
+			await self.SyncEveryoneMail(role);
+			return await self.LoadAllMailAsync(role, clientVersions);
 		}
 		
 		/// <summary>
