@@ -36,6 +36,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ADistrictMailReachesALoggedInRolesNextMailRefreshAndALaterRoleOnce()
+		{
+			using TestClient role = this.server.Login();
+			string title = "Dist" + role.ActorId % 100000000;
+			int Listed(TestClient one) => one.Command(2202).QueryData("data").ToString().Split($"\"title\":\"{title}\"").Length - 1;
+
+			Assert.Equal(0, WebAdminClient.Api(this.server, "SendMailDistMessage", new DData("dist", 100001, "title", title, "content", "Hello")).QueryInt("code", -1));
+			Assert.Equal(1, Listed(role));
+			Assert.Equal(1, Listed(role));
+			using TestClient later = this.server.Login();
+			Assert.Equal(1, Listed(later));
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void AMadeAdminUserLogsInWithItsPasswordAndItsGrantsLimitWhatItsSessionMayCall()
 		{
 			string account = "op" + Guid.NewGuid().ToString("N").Substring(0, 6);
