@@ -8,9 +8,10 @@ namespace Tests
 	/// More activities and events through the client, with the shipped rows: the daily gift 3030
 	/// sells 100 gold for 50 diamonds once, the chain gift theme 3230 takes one group, the daily
 	/// active pack (gift pack 11, unlock 47) is pushed at 10 active and takes its custom reward;
-	/// on a server of its own with the clock shifted, the trial pass 3031 sells its score in its
-	/// round's last four days, and a role come in on a later day takes the new spring step of five
-	/// days and buys a spring exchange cost once.
+	/// on a server of its own with the clock shifted, a role with unlock 47 runs its daily reset
+	/// to the end and takes the date pack (type 12) on a month's first day, the trial pass 3031
+	/// sells its score in its round's last four days, and a role come in on a later day takes the
+	/// new spring step of five days and buys a spring exchange cost once.
 	/// </summary>
 	[Collection("Server")]
 	public class ActivitiesMoreTests
@@ -48,6 +49,32 @@ namespace Tests
 			Assert.Equal("Data_Error", role.Refused(1551, new DData("type", 11, "id", 101, "list", new List<int> { 1, 2 })));
 			Assert.Equal(1, role.Command(1551, new DData("type", 11, "id", 101, "list", new List<int> { 1, 1 })).QueryData("_update").QueryData("gpack").QueryData("11").QueryInt("0a0"));
 			role.AssertNoError();
+		}
+
+		[Fact]
+		public void ARoleWithPacksUnlockedRunsItsDailyResetAndTakesTheDatePackOnTheFirst()
+		{
+			// On a server of its own: the shift runs every timed job of the server.
+			using TestServer own = new TestServer(2, 11);
+			using TestClient role = own.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 47));
+			// The date pack (type 12) has its one stage on a month's first day: the clock goes there.
+			System.DateTime today = DateMgr.Game.GetDate();
+			role.Gm("shift_time", new DData("value", (System.DateTime.DaysInMonth(today.Year, today.Month) - today.Day + 1) * 86400));
+			try
+			{
+				DData day = role.Push(6, push => push.QueryData("_update").ContainsKey("daily"));
+				Assert.Contains(day.QueryDataList("_extra"), extra => extra.QueryInt("id") == 83 && extra.QueryInt("p1") == 12);
+				Assert.Equal(101, day.QueryData("_update").QueryData("gpack").QueryData("12").QueryInt("i"));
+				// The reset ran on to its end: the home guard's battles are renewed.
+				Assert.Equal(5, day.QueryData("_update").QueryData("homeguard").QueryInt("p3"));
+				role.Command(1201);
+				role.AssertNoError();
+			}
+			finally
+			{
+				role.Gm("shift_time", new DData("value", 0));
+			}
 		}
 
 		[Fact]
