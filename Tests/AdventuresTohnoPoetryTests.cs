@@ -12,11 +12,11 @@ namespace Tests
 	/// poem (hero 14005, one level against a castle and its archer, won for 50 gold, its chapter
 	/// reward 100 gold, the hero then bought for 100 diamonds), the diamond
 	/// adventure's first level (a walk, a wheel, a box and a fight paying 10 diamonds), open on
-	/// Mondays from noon only (the clock is moved there; a week on a role of level 100 plays level 2
-	/// through by 7507), and the origin altar's map 1 (its begin node and one node after it
-	/// for 10 picture score 1026), and the kuroshio theme 2533 (its boss the goblin 21001,
-	/// open from the server's start, a day's damage paying 100 gold) and the boss
-	/// rise theme 2550 (the goblin in every stage, one burden).
+	/// Tuesdays, Thursdays and Saturdays from noon only (the clock is moved to a Tuesday; on the
+	/// Thursday a role of level 100 plays level 2 through by 7507), and the origin altar's map 1
+	/// (its begin node and one node after it for 10 picture score 1026), and the kuroshio theme
+	/// 2533 (its boss the goblin 21001, open from the server's start, a day's damage paying 100
+	/// gold) and the boss rise theme 2550 (the goblin in every stage, one burden).
 	/// </summary>
 	[Collection("Server")]
 	public class AdventuresTohnoPoetryTests
@@ -93,7 +93,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheDiamondAdventuresFirstLevelIsWalkedAndWonOnMondayAfternoons()
+		public void TheDiamondAdventuresFirstLevelIsWalkedAndWonOnItsDaysAfternoons()
 		{
 			// On a server of its own: the shift runs every timed job of the server.
 			using TestServer own = new TestServer(2, 11);
@@ -102,13 +102,13 @@ namespace Tests
 			{
 				account = first.Account;
 				first.Gm("role_oper", new DData("type", "unlock_system", "id", 97));
-				if (DateMgr.Game.GetDayOfWeek() != 1 || DateMgr.Game.GetHourOfDay() < 12)
+				if (DateMgr.Game.GetDayOfWeek() % 2 == 1 || DateMgr.Game.GetHourOfDay() < 12)
 				{
 					Assert.Equal("", first.Refused(7500));
 					Assert.Equal("Activity_NoOpen", first.Refused(7503));
 				}
-				// The clock is moved to the next Monday 13:00, and a week on for the auto play (7507).
-				long shift = DateMgr.Game.GetDayStartTime() + (8 - DateMgr.Game.GetDayOfWeek()) % 7 * 86400 + 13 * 3600 - DateMgr.Game.Now;
+				// The clock is moved to the next Tuesday 13:00, and to the Thursday for the auto play (7507).
+				long shift = DateMgr.Game.GetDayStartTime() + (9 - DateMgr.Game.GetDayOfWeek()) % 7 * 86400 + 13 * 3600 - DateMgr.Game.Now;
 				first.Gm("shift_time", new DData("value", (int)(shift < 0 ? shift + 7 * 86400 : shift)));
 			}
 			try
@@ -140,14 +140,14 @@ namespace Tests
 			Assert.Equal(100, role.Command(7505, new DData("id", new List<int> { 1 })).QueryData("_update").QueryData("profile").QueryInt("gold"));
 			Assert.Equal("", role.Refused(7500));
 			role.Gm("unit_oper", new DData("type", "castle_lv", "lv", 100));
-			role.Gm("shift_time", new DData("value", 7 * 86400));
+			role.Gm("shift_time", new DData("value", 2 * 86400));
 			role.AssertNoError();
 			role.Dispose();
-			using TestClient week = own.Login(account);
-			// Level 1 passed, a week on 7507 plays level 2 through for its 20 diamonds.
-			Assert.Equal(30, week.Command(7507).QueryData("_update").QueryData("profile").QueryInt("diamond"));
-			Assert.Equal("", week.Refused(7507));
-			week.AssertNoError();
+			using TestClient thursday = own.Login(account);
+			// Level 1 passed, on the Thursday 7507 plays level 2 through for its 20 diamonds.
+			Assert.Equal(30, thursday.Command(7507).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal("", thursday.Refused(7507));
+			thursday.AssertNoError();
 		}
 
 		[Fact]

@@ -36,19 +36,19 @@ namespace Tests
 		[Fact]
 		public void TheThemeBossIsFoughtAgainstTheZonesDamageThenSweptThreeTimesAStage()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own, its clock moved to the next round's first day at 10:00: the zone
+			// then holds its first fill (10% of the target; none before 9:00, all of it from the
+			// stage's third day at 13:00), which the fight adds to.
+			using TestServer own = new TestServer(2, 11);
+			using (TestClient first = own.Login())
+			{
+				first.Gm("shift_time", new DData("value", 1577836800L + ((DateMgr.Game.Now - 1577836800L) / (7 * 86400) + 1) * 7 * 86400 + 10 * 3600 - DateMgr.Game.Now));
+			}
+			using TestClient role = own.Login();
 			Assert.Equal("Data_Error", role.Refused(1431, new DData("id", 9999)));
 			Assert.Equal("Daily_Boss_CantSweep", role.Refused(1432, new DData("id", 3301)));
 			Assert.Equal("Data_Error", role.Refused(1433, new DData("id", 3301, "isFill", true)));
 			role.Command(1434, new DData("id", 3301));
-			// The round's rest day and each stage's last ten minutes have no fight.
-			long offset = (DateMgr.Game.Now - 1577836800L) % (7 * 86400);
-			if (offset % (3 * 86400) >= 3 * 86400 - 600 || offset >= 6 * 86400)
-			{
-				Assert.Contains(role.Refused(1431, new DData("id", 3301)), new[] { "Daily_Boss_NoOpen", "Daily_Boss_Finish" });
-				role.AssertNoError();
-				return;
-			}
 			DData fought = role.Command(1431, new DData("id", 3301));
 			DData boss = fought.QueryData("_update").QueryData("theme").QueryData("3301");
 			Assert.Equal(1, boss.QueryInt("p2"));
