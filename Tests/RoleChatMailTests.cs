@@ -146,7 +146,8 @@ namespace Tests
 
 			DData deleted = role.Command(MailDelete, new DData("list", new[] { (int)version }));
 			Assert.Equal(30L, deleted.QueryData("_update").QueryData("profile").QueryLong("gold"));
-			Assert.Null(role.Command(MailRefresh, new DData("version", 0L)).QueryData("data"));
+			// A district mail that another test sent may stand beside it on the shared server.
+			Assert.Null(role.Command(MailRefresh, new DData("version", 0L)).QueryData("data")?.QueryData(version.ToString()));
 			Assert.Equal("Data_Error", role.Refused(MailDelete));
 		}
 
