@@ -27,7 +27,7 @@ namespace ETHotfix
 		/// The built-in accounts have no password, so no login reaches them: Root runs the internal
 		/// calls, Agent the requests of /admin/api/ that carry no session token, Auditor the audit
 		/// requests (black users and chat by role, black ips, filter words, role and party names,
-		/// role mail: the operations HttpAuditServer calls).
+		/// role mail: the operations HttpAuditServer calls; attachment mail: the hive bonus's 3006).
 		/// </summary>
 		public static void Awake(this WebAdminComponent self)
 		{
@@ -40,6 +40,7 @@ namespace ETHotfix
 			self.Auditor.SetPermission(AdminPermission.FilterWord);
 			self.Auditor.SetPermission(AdminPermission.GMToolUserName);
 			self.Auditor.SetPermission(AdminPermission.RoleMailMessage);
+			self.Auditor.SetPermission(AdminPermission.RoleMailAttach);
 			self.Proxy = new WebAdminApi();
 			// Drops the sessions whose token has expired, once a minute.
 			self.Scanner = Scanner.Delay(60000, 60, self.Scan, nameof(WebAdminComponent));
