@@ -37,6 +37,11 @@ namespace Tests
 				RedirectStandardOutput = true,
 			};
 			var output = new StringBuilder();
+			// The output grows on the reader's thread while the test reads it.
+			bool Logged(string text)
+			{
+				lock (output) return output.ToString().Contains(text);
+			}
 			using Process server = Process.Start(start);
 			server.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
 			server.BeginOutputReadLine();
@@ -58,7 +63,7 @@ namespace Tests
 						Assert.Contains("Authenticate fail", ReadUntil(stream, "Bye bye!"));
 						// The start ran every role's init to its end (tables loaded, components awake,
 						// the DB reached) and logged no error.
-						while (DateTime.UtcNow < deadline && !output.ToString().Contains("服务器初始化完毕"))
+						while (DateTime.UtcNow < deadline && !Logged("服务器初始化完毕"))
 						{
 							Thread.Sleep(200);
 						}
