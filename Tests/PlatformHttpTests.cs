@@ -17,8 +17,6 @@ namespace Tests
 	[Collection("Server")]
 	public class PlatformHttpTests
 	{
-		private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-
 		private readonly ServerFixture server;
 
 		public PlatformHttpTests(ServerFixture server)
@@ -28,16 +26,7 @@ namespace Tests
 
 		private DData Post(int basePort, string path, string body, string apiHash = null)
 		{
-			using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, $"http://127.0.0.1:{this.server.HttpPort(basePort)}/{path}")
-			{
-				Content = new StringContent(body, Encoding.UTF8, "application/json"),
-			};
-			if (apiHash != null)
-			{
-				request.Headers.TryAddWithoutValidation("Apihash", apiHash);
-			}
-			using HttpResponseMessage response = http.Send(request);
-			string text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+			string text = WebAdminClient.Post(this.server, basePort, path, new StringContent(body, Encoding.UTF8, "application/json"), apiHash == null ? null : "Apihash", apiHash);
 			return text.StartsWith("{") ? DData.RestoreJson(text) : new DData("text", text);
 		}
 

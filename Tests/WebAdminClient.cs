@@ -104,15 +104,24 @@ namespace Tests
 			return (T)task.GetResult();
 		}
 
-		private static DData Post(ServerFixture server, string path, HttpContent content, string token)
+		/// <summary>
+		/// A POST of a path on a role's HTTP port, with one header where its name is given; gives back
+		/// the answer's text.
+		/// </summary>
+		public static string Post(ServerFixture server, int basePort, string path, HttpContent content, string header, string value)
 		{
-			using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, $"http://127.0.0.1:{server.HttpPort(20013)}/{path}") { Content = content };
-			if (token != null)
+			using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, $"http://127.0.0.1:{server.HttpPort(basePort)}/{path}") { Content = content };
+			if (header != null)
 			{
-				request.Headers.TryAddWithoutValidation("Authorization", "Bearer " + token);
+				request.Headers.TryAddWithoutValidation(header, value);
 			}
 			using HttpResponseMessage response = http.Send(request);
-			return DData.RestoreJson(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
+			return response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+		}
+
+		private static DData Post(ServerFixture server, string path, HttpContent content, string token)
+		{
+			return DData.RestoreJson(Post(server, 20013, path, content, token == null ? null : "Authorization", "Bearer " + token));
 		}
 	}
 }
