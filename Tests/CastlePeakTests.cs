@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The castle peak through the client path on the shared test server: a role with the castle
+	/// The castle peak through the client path on a test server of its own: a role with the castle
 	/// peak unlocked (98) is matched against the robots above its place in region 1 and loads one;
 	/// a place beyond the region's ten is refused, and so is a match before the unlock.
 	/// </summary>
@@ -22,7 +22,14 @@ namespace Tests
 		[Fact]
 		public void ARoleIsMatchedWithTheRobotsAboveItsPlaceAndLoadsOne()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own, its clock moved to the next day's 10:00: the castle peak settles
+			// its day from 21:00 to 21:10, when it matches no one.
+			using TestServer own = new TestServer(2, 11);
+			using (TestClient first = own.Login())
+			{
+				first.Gm("shift_time", new DData("value", DateMgr.Game.GetDayStartTime() + 86400 + 10 * 3600 - DateMgr.Game.Now));
+			}
+			using TestClient role = own.Login();
 			Assert.Equal("", role.Refused(8000));
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 98));
 

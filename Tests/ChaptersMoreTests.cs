@@ -59,16 +59,17 @@ namespace Tests
 		[Fact]
 		public void ATrialTowerStoreyIsWonAndItsRewardPaidOnce()
 		{
-			using TestClient role = this.server.Login();
-			role.Gm("role_oper", new DData("type", "unlock_system", "id", 120));
-			Assert.Equal("Battle_NotMatch", role.Refused(8500, new DData("level", 2, "s", true)));
-			DData start = new DData("level", 1, "s", true);
-			// The single tower's days (CommonConfig.TrialTowerOpenTimeSingle).
-			if (System.Array.IndexOf(new[] { 1, 3, 5, 7 }, DateMgr.Game.GetDayOfWeek()) < 0)
+			// On a server of its own, its clock moved to the next Wednesday at 10:00, a single
+			// tower's day (CommonConfig.TrialTowerOpenTimeSingle).
+			using TestServer own = new TestServer(2, 11);
+			using (TestClient first = own.Login())
 			{
-				Assert.Equal("TrialTower_DailyChange", role.Refused(8500, start));
-				return;
+				first.Gm("shift_time", new DData("value", 1577836800L + ((DateMgr.Game.Now - 1577836800L) / (7 * 86400) + 1) * 7 * 86400 + 10 * 3600 - DateMgr.Game.Now));
 			}
+			using TestClient role = own.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 120));
+			DData start = new DData("level", 1, "s", true);
+			Assert.Equal("Battle_NotMatch", role.Refused(8500, new DData("level", 2, "s", true)));
 			Assert.Equal("TrialTower_DailyChange", role.Refused(8500, new DData("level", 1, "s", false)));
 			role.Command(8500, start);
 			role.Command(5011, new DData("battleType", 33, "TrialTowerCheckData", new DData("PvpEnmeyWave", 0, "PvpMyMaxWave", 1, "PvpMyWave", 0, "Shape", 100)));

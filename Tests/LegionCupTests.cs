@@ -164,7 +164,6 @@ namespace Tests
 			Ready(b, true);
 			// The zone's war of the week enters both legions (GM legion_oper match), GM legion_oper
 			// setscore scores them on its board, and the cup of the Sunday after takes its 16 best.
-			a.Gm("legion_oper", new DData("type", "match"));
 			a.Gm("role_oper", new DData("type", "unlock_system", "id", 142));
 			DateTime now = DateTime.Now;
 			DateTime wednesday = now.Date.AddDays(1);
@@ -173,6 +172,14 @@ namespace Tests
 				wednesday = wednesday.AddDays(1);
 			}
 			DateTime sunday = wednesday.AddDays(4);
+			// The clock first reaches the eve of that Wednesday, and the zone's timers catch up with
+			// it, so that no earlier war day (of the week before) takes them in.
+			if (wednesday.AddDays(-1) > now)
+			{
+				Shift(a, ref now, wednesday.AddDays(-1));
+				System.Threading.Thread.Sleep(2000);
+			}
+			a.Gm("legion_oper", new DData("type", "match"));
 			Shift(a, ref now, wednesday.AddHours(12.5));
 			for (int i = 0; i < 50 && a.Command(6901).QueryData("points") == null; i++)
 			{

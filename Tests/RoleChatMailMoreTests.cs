@@ -4,7 +4,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// A role's chat and head frames through the client's path on the shared test server: a shared
+	/// A role's chat and head frames through the client's path: a shared
 	/// draw (1220) pays the one shipped `ShareDrawConfig` row (100 gold) and keeps its id for the day;
 	/// the head frame 36019 lasts 60 seconds, after which the head recovery (1219) takes it back; the
 	/// group query (1221) answers the shipped `QQGroupConfig` row when its remote list can't be read.
@@ -24,7 +24,10 @@ namespace Tests
 		[Fact]
 		public void ASharedDrawPaysItsRowOnceAnIdAndARunOutHeadFrameIsTakenBack()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own: the clock's shift would move the shared server's day and week
+			// jobs (the ladder's season among them) on when it is run near midnight.
+			using TestServer own = new TestServer(2, 11);
+			using TestClient role = own.Login();
 
 			DData shared = role.Command(ShareDraw, new DData("id", "d1"));
 			Assert.Equal(100L, shared.QueryData("_update").QueryData("profile").QueryLong("gold"));
