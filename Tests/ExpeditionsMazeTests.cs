@@ -40,10 +40,7 @@ namespace Tests
 		[Fact]
 		public void AMazeRunIsStartedMovedFoughtAndSwept()
 		{
-			using TestClient role = this.server.Login();
-			Dictionary<int, DData> nodes = Started(role);
-			Assert.Equal("Data_Error", role.Refused(9503, new DData("id", "21")));
-			int fight = ToAFight(role, nodes);
+			using TestClient role = this.WalkedToAFight(10000, out int fight);
 			Assert.NotNull(role.Command(9501, new DData("id", fight.ToString())).QueryData("team"));
 			long seed = role.Command(9517).QueryLong("seed");
 			Assert.Equal("Battle_NotMatch", role.Refused(9518, new DData("seed", seed + 1)));
@@ -66,15 +63,41 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Plain nodes next to a finished one are clicked until one turns into a fight.
+		/// A new role's maze run (Started at the given power) walked to a fight. The random layout
+		/// can leave no plain node next to a finished one before a fight comes; another role's run
+		/// is then walked.
+		/// </summary>
+		private TestClient WalkedToAFight(int power, out int fight)
+		{
+			while (true)
+			{
+				TestClient role = this.server.Login();
+				Dictionary<int, DData> nodes = Started(role, power);
+				Assert.Equal("Data_Error", role.Refused(9503, new DData("id", "21")));
+				fight = ToAFight(role, nodes);
+				if (fight != 0)
+				{
+					return role;
+				}
+				role.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// Plain nodes next to a finished one are clicked until one turns into a fight; 0 when the
+		/// layout leaves no such node first.
 		/// </summary>
 		private static int ToAFight(TestClient role, Dictionary<int, DData> nodes)
 		{
 			int fight = 0;
 			while (fight == 0)
 			{
-				int id = nodes.Keys.First(n => nodes[n].QueryInt("t") == 0 && nodes[n].QueryInt("s") != 4
+				int id = nodes.Keys.FirstOrDefault(n => nodes[n].QueryInt("t") == 0 && nodes[n].QueryInt("s") != 4
 					&& new[] { 1, -1, 10, -10 }.Any(o => nodes.TryGetValue(n + o, out DData d) && d.QueryInt("s") == 4 && d.QueryInt("t") != 4));
+				if (id == 0)
+				{
+					return 0;
+				}
 				DData clicked = role.Command(9503, new DData("id", id.ToString()));
 				nodes[id].Set("s", 4);
 				fight = clicked.QueryBoolean("b") ? id : 0;
@@ -91,9 +114,7 @@ namespace Tests
 		[Fact]
 		public void AMazeFightIsWonAndTheHospitalOpens()
 		{
-			using TestClient role = this.server.Login();
-			Dictionary<int, DData> nodes = Started(role, 1000);
-			int fight = ToAFight(role, nodes);
+			using TestClient role = this.WalkedToAFight(1000, out int fight);
 			role.Command(9501, new DData("id", fight.ToString()));
 			long seed = role.Command(9517).QueryLong("seed");
 			Assert.True(role.Command(9518, new DData("seed", seed)).QueryData("resultDb").QueryData("damageCount").QueryBoolean("iswin"));
