@@ -12,23 +12,13 @@ namespace Tests
 	[Collection("Server")]
 	public class CastlePeakTests
 	{
-		private readonly ServerFixture server;
-
-		public CastlePeakTests(ServerFixture server)
-		{
-			this.server = server;
-		}
-
 		[Fact]
 		public void ARoleIsMatchedWithTheRobotsAboveItsPlaceAndLoadsOne()
 		{
 			// On a server of its own, its clock moved to the next day's 10:00: the castle peak settles
 			// its day from 21:00 to 21:10, when it matches no one.
 			using TestServer own = new TestServer(2, 11);
-			using (TestClient first = own.Login())
-			{
-				first.Gm("shift_time", new DData("value", DateMgr.Game.GetDayStartTime() + 86400 + 10 * 3600 - DateMgr.Game.Now));
-			}
+			own.ShiftTo(DateMgr.Game.GetDayStartTime() + 86400 + 10 * 3600);
 			using TestClient role = own.Login();
 			Assert.Equal("", role.Refused(8000));
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 98));

@@ -62,10 +62,7 @@ namespace Tests
 			// On a server of its own, its clock moved to the next Wednesday at 10:00, a single
 			// tower's day (CommonConfig.TrialTowerOpenTimeSingle).
 			using TestServer own = new TestServer(2, 11);
-			using (TestClient first = own.Login())
-			{
-				first.Gm("shift_time", new DData("value", 1577836800L + ((DateMgr.Game.Now - 1577836800L) / (7 * 86400) + 1) * 7 * 86400 + 10 * 3600 - DateMgr.Game.Now));
-			}
+			own.ShiftTo(1577836800L + ((DateMgr.Game.Now - 1577836800L) / (7 * 86400) + 1) * 7 * 86400 + 10 * 3600);
 			using TestClient role = own.Login();
 			role.Gm("role_oper", new DData("type", "unlock_system", "id", 120));
 			DData start = new DData("level", 1, "s", true);

@@ -88,10 +88,7 @@ namespace Tests
 			// On a server of its own, its clock moved to the next day's 10:00: the castle peak settles
 			// its day from 21:00 to 21:10, when it matches no one.
 			using TestServer own = new TestServer(2, 11);
-			using (TestClient first = own.Login())
-			{
-				first.Gm("shift_time", new DData("value", DateMgr.Game.GetDayStartTime() + 86400 + 10 * 3600 - DateMgr.Game.Now));
-			}
+			own.ShiftTo(DateMgr.Game.GetDayStartTime() + 86400 + 10 * 3600);
 			using TestClient role = own.Login();
 			// the main team's swordsman counts 1000 hp and 5 * 100 attack, as in a fight
 			Assert.Equal(1500, role.Push(5, p => p.ContainsKey("_power")).QueryLong("_power"));

@@ -38,15 +38,8 @@ namespace Tests
 			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 36019, "count", 1) }));
 			Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
 			role.Gm("shift_time", new DData("value", 120));
-			try
-			{
-				Assert.Equal(1, role.Command(RecoveryHead).QueryInt("num"));
-				Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
-			}
-			finally
-			{
-				role.Gm("shift_time", new DData("value", 0));
-			}
+			Assert.Equal(1, role.Command(RecoveryHead).QueryInt("num"));
+			Assert.False(role.Command(RecoveryHead).ContainsKey("num"));
 			role.AssertNoError();
 		}
 

@@ -117,6 +117,16 @@ namespace Tests
 		public TestClient Login() => new TestClient(this);
 
 		/// <summary>
+		/// This server's clock moved to the given time, through a role of its own, before the roles
+		/// that a test then logs in.
+		/// </summary>
+		public void ShiftTo(long time)
+		{
+			using TestClient first = this.Login();
+			first.Gm("shift_time", new DData("value", time - DateMgr.Game.Now));
+		}
+
+		/// <summary>
 		/// The role of an account that a client registered before, logged into the world again.
 		/// </summary>
 		public TestClient Login(string account) => new TestClient(this, account);

@@ -40,10 +40,7 @@ namespace Tests
 			// then holds its first fill (10% of the target; none before 9:00, all of it from the
 			// stage's third day at 13:00), which the fight adds to.
 			using TestServer own = new TestServer(2, 11);
-			using (TestClient first = own.Login())
-			{
-				first.Gm("shift_time", new DData("value", 1577836800L + ((DateMgr.Game.Now - 1577836800L) / (7 * 86400) + 1) * 7 * 86400 + 10 * 3600 - DateMgr.Game.Now));
-			}
+			own.ShiftTo(1577836800L + ((DateMgr.Game.Now - 1577836800L) / (7 * 86400) + 1) * 7 * 86400 + 10 * 3600);
 			using TestClient role = own.Login();
 			Assert.Equal("Data_Error", role.Refused(1431, new DData("id", 9999)));
 			Assert.Equal("Daily_Boss_CantSweep", role.Refused(1432, new DData("id", 3301)));
