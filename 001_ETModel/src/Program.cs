@@ -102,6 +102,7 @@ namespace ETModel
                 LoadAccountServer();
                 LoadProxyServer();
                 LoadCenterServer();
+                LoadLocationServer();
                 LoadMongoServer();
                 LoadChargeServer();
                 LoadLoginServer();
@@ -200,7 +201,7 @@ namespace ETModel
         }
 
         /// <summary>
-        /// Not called from Main, so the components in this method are never added at startup.
+        /// Called from Main, so the components in this method are added at startup for the Location role.
         /// </summary>
         private static void LoadLocationServer()
         {
