@@ -169,7 +169,7 @@ namespace ETModel
                 return base.GetHashCode();
             }
 
-            return this.m_Action.GetHashCode() ^ this.m_Arg.GetHashCode(); 
+            return this.m_Action.GetHashCode() ^ EqualityComparer<T>.Default.GetHashCode(this.m_Arg); 
         }
         
         public override void Dispose()
@@ -273,7 +273,7 @@ namespace ETModel
                 return base.GetHashCode();
             }
 
-            return this.m_Action.GetHashCode() ^ this.m_Arg.GetHashCode() ^ this.m_Arg2.GetHashCode(); 
+            return this.m_Action.GetHashCode() ^ EqualityComparer<T>.Default.GetHashCode(this.m_Arg) ^ EqualityComparer<T2>.Default.GetHashCode(this.m_Arg2); 
         }
         
         public override void Dispose()
@@ -395,7 +395,7 @@ namespace ETModel
                 return base.GetHashCode();
             }
 
-            return this.m_Action.GetHashCode() ^ this.m_Arg.GetHashCode() ^ this.m_Arg2.GetHashCode() ^ this.m_Arg3.GetHashCode(); 
+            return this.m_Action.GetHashCode() ^ EqualityComparer<T>.Default.GetHashCode(this.m_Arg) ^ EqualityComparer<T2>.Default.GetHashCode(this.m_Arg2) ^ EqualityComparer<T3>.Default.GetHashCode(this.m_Arg3); 
         }
         
         public override void Dispose()
