@@ -287,8 +287,8 @@ namespace ETModel
         {
             if (Camps.Count > 0)
             {
-                // Throws KeyNotFoundException for a camp absent from the map once any camp exists.
-                return Camps[camp];      
+                // A camp absent from the map has no members yet.
+                return Camps.TryGetValue(camp, out int num) ? num : 0;
             }
             return 0;
         }
