@@ -169,9 +169,12 @@ namespace ETModel
             if (array.Length != 0)
             {
                 Array.Copy(array, 0, rent, 0, array.Length);
-                // The old array is cleared and pooled, so callers must drop any other reference to
-                // it.
-                Return(array, true);
+                // The old array, when its length is a bucket size, is cleared and pooled, so
+                // callers must drop any other reference to it.
+                if (array.Length == ArrayPoolUtil.GetMaxSizeForBucket(ArrayPoolUtil.SelectBucketIndex(array.Length)))
+                {
+                    Return(array, true);
+                }
             }
 
             array = rent;
