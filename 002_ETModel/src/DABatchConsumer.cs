@@ -7,6 +7,7 @@ using System.Timers;
 using System.IO;
 using System.IO.Compression;
 using System.Text.Json;
+using System.Globalization;
 using ETModel;
 
 namespace ETModel
@@ -339,7 +340,7 @@ namespace ETModel
 			var message = new Dictionary<string, object>(4);
 			message.Add("event_type", eventName);
 			message.Add("event_id", Guid.NewGuid().ToString("D"));
-			message.Add("event_time", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+			message.Add("event_time", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
 			message.Add("properties", data);
 			this.Send(message);
 		}
