@@ -421,6 +421,7 @@ namespace ETModel
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
