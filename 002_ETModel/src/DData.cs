@@ -1053,9 +1053,9 @@ namespace ETModel {
 
             while (off < end) {
                 aChar = inChars[off++];
-                if (aChar == '\\') {
+                if (aChar == '\\' && off < end) {
                     aChar = inChars[off++];
-                    if(aChar == 'u') {
+                    if(aChar == 'u' && end - off >= 4) {
                         // Read the xxxx
                         int val = 0;
                         for (int i = 0; i < 4; i++) {
