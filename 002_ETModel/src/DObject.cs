@@ -21,6 +21,7 @@ namespace ETModel
         protected   DData               m_DirtyFields;
         protected   DDomain             m_Domain;
         protected readonly bool         m_MarkAsDirty;
+        private     int                 m_DirtyWrites;
 
         public abstract string DataKey              { get; }
 
@@ -596,6 +597,7 @@ namespace ETModel
         {
             if (m_MarkAsDirty)
             {
+                m_DirtyWrites++;
                 if (m_DirtyFields == null)
                 {
                     m_DirtyFields = new DData();
@@ -648,11 +650,23 @@ namespace ETModel
         }
         /// <summary>
         /// The dirty set is cleared only after OnFlushAsync completes, so a failing save leaves it
-        /// for a retry. Writes made during the await are dropped along with it.
+        /// for a retry. Writes made during the await keep the set and queue the object again.
         /// </summary>
         public virtual async ETTask FlushAsync()
         {
+            DData dirty = m_DirtyFields;
+            int writes = m_DirtyWrites;
             await OnFlushAsync();
+            if (m_DirtyFields != dirty)
+            {
+                // A set created during the save is already queued with the domain.
+                return;
+            }
+            if (dirty != null && m_DirtyWrites != writes)
+            {
+                m_Domain.AddDirtyObject(this);
+                return;
+            }
             m_DirtyFields = null;
             OnFlushDirty();
         }
