@@ -74,6 +74,8 @@ namespace ETModel
         {
             if (GetLong("IID", 0) <= 0)
                 IID = RadixHelper.UID(Index);
+            else
+                IID = GetLong("IID", 0);
         }
 
         /// <summary>
