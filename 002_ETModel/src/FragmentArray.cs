@@ -77,9 +77,9 @@ namespace ETModel
             int offset = FIELD_KEY(no);
             int field_index = FIELD_INDEX(no);
             long data = Array[offset];
-            // The result is clamped at 0 but not at m_MaxValue, so a sum wider than FragmentBits
-            // is handed to SetBitsValue as is.
+            // The result is clamped at 0 and at m_MaxValue, so it always fits in FragmentBits.
             value = System.Math.Max(BitsHelper.GetBitsValue32(data, field_index, FragmentBits) + value, 0);
+            if (m_MaxValue > 0 && value > m_MaxValue) value = m_MaxValue;
             Array[offset] = BitsHelper.SetBitsValue(data, field_index, FragmentBits, value);
             return value;
         }
@@ -239,8 +239,9 @@ namespace ETModel
             int offset = FIELD_KEY(no);
             int field_index = FIELD_INDEX(no);
             int data = Array[offset];
-            // The sum is clamped at 0 only, so it can exceed what FragmentBits bits can hold.
+            // The sum is clamped at 0 and at m_MaxValue, so it fits in FragmentBits bits.
             value = System.Math.Max(BitsHelper.GetBitsValue(data, field_index, FragmentBits) + value, 0);
+            if (m_MaxValue > 0 && value > m_MaxValue) value = m_MaxValue;
             Array[offset] = BitsHelper.SetBitsValue(data, field_index, FragmentBits, value);
             return value;
         }
