@@ -33,9 +33,9 @@ namespace ETModel
             // With bits 8 there are 8 slots per long, so no 1..8 share key index 0 and no 9 starts
             // key index 1. A bits value that does not divide 64 leaves the top bits unused.
             m_MaxFragment = 64 / m_FragmentBits;
-            // The shift is done on an int, so bits 32 gives (1<<32)-1, which is 0 because C# masks
-            // the shift count to 0. With that width Add always clamps to 0.
-            MaxValue = (1 << m_FragmentBits) - 1;
+            // The shift is done on a long so bits 32 does not wrap, and the result is capped at
+            // int.MaxValue because slot values are handled as int.
+            MaxValue = (int)Math.Min((1L << m_FragmentBits) - 1, int.MaxValue);
         }
 
         private string GetIndexKey(int index)
