@@ -102,7 +102,7 @@ namespace ETModel
 
         public override int GetHashCode()
         {
-            return m_Func.GetHashCode() ^ this.m_Arg.GetHashCode() ^ this.m_Arg2.GetHashCode() ^ this.m_Arg3.GetHashCode();
+            return m_Func.GetHashCode() ^ EqualityComparer<T>.Default.GetHashCode(this.m_Arg) ^ EqualityComparer<T2>.Default.GetHashCode(this.m_Arg2) ^ EqualityComparer<T3>.Default.GetHashCode(this.m_Arg3);
         }
 
         /// <summary>
