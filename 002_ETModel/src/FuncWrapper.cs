@@ -126,7 +126,7 @@ namespace ETModel
 
 		public override int GetHashCode()
 		{
-			return m_Func.GetHashCode() ^ m_Arg.GetHashCode();
+			return m_Func.GetHashCode() ^ EqualityComparer<T>.Default.GetHashCode(m_Arg);
 		}
 
 		public override void Dispose()
@@ -220,7 +220,7 @@ namespace ETModel
 
 		public override int GetHashCode()
 		{
-			return m_Func.GetHashCode() ^ m_Arg.GetHashCode() ^ m_Arg2.GetHashCode();
+			return m_Func.GetHashCode() ^ EqualityComparer<T>.Default.GetHashCode(m_Arg) ^ EqualityComparer<T2>.Default.GetHashCode(m_Arg2);
 		}
 
 		public override void Dispose()
