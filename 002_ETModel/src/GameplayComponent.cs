@@ -53,7 +53,10 @@ namespace ETModel
 
         public void FlushDirty(GameplayDomain domain)
         {
-            Dirties.Remove(domain.DomainKey);
+            if (Dirties.TryGetValue(domain.DomainKey, out GameplayDomain self) && domain == self)
+            {
+                Dirties.Remove(domain.DomainKey);
+            }
         }
 
         /// <summary>
