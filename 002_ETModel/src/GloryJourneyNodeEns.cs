@@ -30,6 +30,10 @@ namespace ETModel
             {
                 this.IID = RadixHelper.UID(this.Index);
             }
+            else
+            {
+                this.IID = this.GetLong("IID");
+            }
         }
     }
 }
