@@ -60,8 +60,7 @@ public class HiveBatchConsumer : ThinkingData.Analytics.ITDConsumer
         this._requestTimeoutMillisecond = requestTimeoutSecond * 1000;
 
         _httpClient.Timeout = TimeSpan.FromMilliseconds(_requestTimeoutMillisecond);
-        // The body is sent as plain StringContent and GetBytes is not called, so this header does
-        // not match the payload when compress is true.
+        // The body is built by GetBytes, so this header matches the payload encoding.
         _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("compress", _compress ? "gzip" : "none");
         _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "application/json");
 
@@ -168,8 +167,10 @@ public class HiveBatchConsumer : ThinkingData.Analytics.ITDConsumer
         {
             try
             {
-                // The body is always sent uncompressed UTF-8 JSON.
-                using var response = await _httpClient.PostAsync(_url, new StringContent(dataStr, Encoding.UTF8, "application/json"));
+                // The body is UTF-8 JSON, gzip-compressed when _compress is true.
+                using var content = new ByteArrayContent(GetBytes(dataStr));
+                content.Headers.TryAddWithoutValidation("Content-Type", "application/json; charset=utf-8");
+                using var response = await _httpClient.PostAsync(_url, content);
                 var stream = await response.EnsureSuccessStatusCode().Content.ReadAsStreamAsync();
                 var resultJson = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(stream);
                 if (TDLog.Enable)
