@@ -26,10 +26,11 @@ namespace ETModel
 
         public void Update()
         {
-            while (true)
+            int count = this.queue.Count;
+            while (count-- > 0)
             {
-                // Drains until empty. Items enqueued while draining, including PostNext from a
-                // running action, run in this same call.
+                // Drains only what was queued when this call began. Items enqueued while draining,
+                // including PostNext from a running action, run in the next call.
                 if (!this.queue.TryDequeue(out this.currentAction))
                 {
                     return;
