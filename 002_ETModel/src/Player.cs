@@ -142,10 +142,10 @@ namespace ETModel
 
 		public void AddExtraMessage(int id)
 		{
-			// When no batch is open, m_SingleMsg is null and "?? true" makes this return early.
-			// This overload never sends anything outside a batch. Within a batch, a repeat of the
+			// When no batch is open, m_SingleMsg is null and "?? false" lets the message through,
+			// so it is sent at once. Within a batch, a repeat of the
 			// same id is dropped.
-			if (m_SingleMsg?.ContainsKey((id, 0,0 )) ?? true)
+			if (m_SingleMsg?.ContainsKey((id, 0,0 )) ?? false)
 				return;
 			var msg = new DData(1);
 			msg.Set("id", id);
@@ -156,8 +156,8 @@ namespace ETModel
 		public void AddExtraMessage(int id, object para1)
 		{
 			// Same rule as the one-argument overload. The key is (id, para1, 0), so a repeat with
-			// equal id and para1 is dropped, and nothing is sent outside a batch.
-			if (m_SingleMsg?.ContainsKey((id, para1, 0)) ?? true)
+			// equal id and para1 is dropped, and outside a batch the message is sent at once.
+			if (m_SingleMsg?.ContainsKey((id, para1, 0)) ?? false)
 				return;
 			var msg = new DData(2);
 			msg.Set("id", id);
@@ -169,9 +169,9 @@ namespace ETModel
 		public void AddExtraMessage(int id, object para1, object para2)
 		{
 			var msg = new DData(2);
-			// A hit on (id, para1, para2) returns early. "?? true" also returns when no batch is
-			// open, so this overload is silent outside a batch.
-			if (m_SingleMsg?.TryGetValue((id, para1, para2), out msg) ?? true)
+			// A hit on (id, para1, para2) returns early. When no batch is open, "?? false" lets
+			// the message through, so it is sent at once.
+			if (m_SingleMsg?.TryGetValue((id, para1, para2), out msg) ?? false)
 				return;
 			if (msg == null)
 				msg = new DData(2);
@@ -186,9 +186,9 @@ namespace ETModel
 		{
 			var msg = new DData(2);
 			// On a hit, para3 overwrites p3 on the message already queued, so the last value in a
-			// batch wins. Outside a batch this branch runs with msg set to null by TryGetValue's
-			// fallback path.
-			if (m_SingleMsg?.TryGetValue((id, para1, para2), out msg) ?? true)
+			// batch wins. Outside a batch the lookup is skipped and a new message is sent at
+			// once.
+			if (m_SingleMsg?.TryGetValue((id, para1, para2), out msg) ?? false)
 			{
 				msg.Set("p3", para3);
 				return;
