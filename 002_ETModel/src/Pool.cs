@@ -67,6 +67,8 @@ namespace ETModel
 
         public static void GC(GCCollectionMode mode = GCCollectionMode.Default)
         {
+            lock (s_Pool)
+            {
             switch (mode)
             {
             case GCCollectionMode.Forced:
@@ -97,6 +99,7 @@ namespace ETModel
                     }
                 }
                 break;
+            }
             }
         }
 
