@@ -88,16 +88,38 @@ namespace ETModel
         }
 
         /// <summary>
-        /// Only dimension 0 is walked; a non-zero lower bound is honoured, so bounds 1..3 print
-        /// three items.
+        /// Multi-dimensional arrays print as nested lists; a non-zero lower bound is honoured, so
+        /// bounds 1..3 print three items.
         /// </summary>
         private static void WriteArray(StringBuilder builder, Array arr)
         {
+            if (arr.Rank > 1)
+            {
+                WriteArrayDimension(builder, arr, new int[arr.Rank], 0);
+                return;
+            }
             var last = arr.GetUpperBound(0);
             builder.Append('[');
             for (int i = arr.GetLowerBound(0); i <= last; i++)
             {
                 Write(builder, arr.GetValue(i));
+                if (i != last)
+                    builder.Append(", ");
+            }
+            builder.Append(']');
+        }
+
+        private static void WriteArrayDimension(StringBuilder builder, Array arr, int[] indices, int dim)
+        {
+            var last = arr.GetUpperBound(dim);
+            builder.Append('[');
+            for (int i = arr.GetLowerBound(dim); i <= last; i++)
+            {
+                indices[dim] = i;
+                if (dim == arr.Rank - 1)
+                    Write(builder, arr.GetValue(indices));
+                else
+                    WriteArrayDimension(builder, arr, indices, dim + 1);
                 if (i != last)
                     builder.Append(", ");
             }
