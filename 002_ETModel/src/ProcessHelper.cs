@@ -15,8 +15,8 @@ namespace ETModel
         {
             try
             {
-                bool redirectStandardOutput = true;
-                bool redirectStandardError = true;
+                bool redirectStandardOutput = false;
+                bool redirectStandardError = false;
                 bool useShellExecute = false;
 
                 if (IsWindows())
@@ -54,12 +54,15 @@ namespace ETModel
                                                 });
                 if (waitExit)
                 {
+                    var errorTask = process.StandardError.ReadToEndAsync();
+                    string output = process.StandardOutput.ReadToEnd();
+                    string error = errorTask.Result;
                     process.WaitForExit();
                     if (process.ExitCode != 0)
                     {
                         // The exit code is only checked when waiting. Without waitExit a failing
                         // command goes unnoticed here.
-                        throw new Exception($"{process.StandardOutput.ReadToEnd()} {process.StandardError.ReadToEnd()}");
+                        throw new Exception($"{output} {error}");
                     }
                 }
 
