@@ -39,7 +39,7 @@ namespace ETModel
                     Array.Resize(ref bytes, additionalCapacity);
                     value = new Memory<byte>(bytes);
                 }
-                else if (bytes.Length > additionalCapacity)
+                else if (value.Length != additionalCapacity)
                 {
                     value = new Memory<byte>(bytes, 0, additionalCapacity);
                 }
@@ -72,7 +72,7 @@ namespace ETModel
 
             // The segment always starts at offset 0 of the array, so an offset in the incoming
             // segment is dropped.
-            if (value.Count != additionalCapacity)
+            if (value.Count != additionalCapacity || value.Offset != 0)
             {
                 value = new ArraySegment<byte>(arr, 0, additionalCapacity);
             }
