@@ -890,7 +890,7 @@ namespace ETModel
         public static UInt64 RandUInt64()
         {
             var arr = new byte[8];
-            s_Random.NextBytes(arr);
+            lock (s_Random) s_Random.NextBytes(arr);
 
             return BitConverter.ToUInt64(arr, 0);
         }
@@ -898,7 +898,7 @@ namespace ETModel
         public static Int64 RandInt64()
         {
             var arr = new byte[8];
-            s_Random.NextBytes(arr);
+            lock (s_Random) s_Random.NextBytes(arr);
 
             return BitConverter.ToInt64(arr, 0);
         }
