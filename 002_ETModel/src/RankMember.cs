@@ -68,7 +68,7 @@ namespace ETModel
         {
             // The fraction of the score is cut off: 12.9 becomes SortValue 12. SortValue is not a
             // ProtoMember, so it is lost on serialization.
-            return new RankMember { Guid = guid, SortValue = (long)score, };
+            return new RankMember { Guid = guid, Score = (long)score, SortValue = (long)score, };
         }
 
         /// <summary>

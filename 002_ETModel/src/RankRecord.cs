@@ -33,7 +33,7 @@ namespace ETModel
         {
             // The score is cast to long, so the fraction is cut off: 12.9 becomes 12. SortValue
             // has no ProtoMember, so it is not serialized.
-            return new RankRecord { Guid = guid, SortValue = (long)score, };
+            return new RankRecord { Guid = guid, Score = (long)score, SortValue = (long)score, };
         }
 
         /// <summary>
