@@ -316,8 +316,10 @@ namespace ETModel
 
                 IEnumerable<string> remainingSetIds = sources.Skip(2);
 
-                return await RedisManager.Get(destination).ZUnionStoreAsync(destination, weights: new double[] { 1, 1 },
-                    aggregate: SetOperation.SUM, keys: new string[] { firstSetId, secondSetId }.Union(remainingSetIds).ToArray());
+                string[] keys = new string[] { firstSetId, secondSetId }.Union(remainingSetIds).ToArray();
+
+                return await RedisManager.Get(destination).ZUnionStoreAsync(destination, weights: Enumerable.Repeat(1.0, keys.Length).ToArray(),
+                    aggregate: SetOperation.SUM, keys: keys);
             }
 
             // With fewer than two sources, only sources[0] is used. An empty array throws
