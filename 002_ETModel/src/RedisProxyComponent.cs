@@ -470,9 +470,9 @@ namespace ETModel
                     ++subSetTtlsUpdated;
                 }
 
-                // The loop ends only when a batch contains neither a repeated key nor a live new
-                // key. The cursor going back to 0 does not stop it.
-                if (subSetTtlsUpdated == 0)
+                // The loop ends when a batch contains neither a repeated key nor a live new
+                // key, or when the cursor goes back to 0 after a full pass.
+                if (subSetTtlsUpdated == 0 || cursor == 0)
                     return; // nothing expired
             }
         }
