@@ -376,6 +376,7 @@ namespace ETModel
                     Type type1 = pars[i].ParameterType;
                     Type type2 = types[i];
                     if (type1 == type2) continue;
+                    if (match && args != null && i < args.Length && args[i] == null && (!type1.IsValueType || Nullable.GetUnderlyingType(type1) != null)) continue;
                     if (!match || !(type1.IsImplictFrom(type2)))
                     {
                         if (conver && args != null)
