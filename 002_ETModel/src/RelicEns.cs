@@ -19,7 +19,7 @@ namespace ETModel
         /// <summary>
         /// 结算时间
         /// </summary>
-        public long BalanceTime { get => GetInt("t"); set => SetLong("t", value); }
+        public long BalanceTime { get => GetLong("t"); set => SetLong("t", value); }
         public int OldValue1 { get => GetInt("o1"); set => SetLong("o1", value); }
         public int OldValue2 { get => GetInt("o2"); set => SetLong("o2", value); }
 

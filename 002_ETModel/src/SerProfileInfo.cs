@@ -22,7 +22,7 @@ namespace ETModel
 		/// The value is read as an int but written as a long, so times above int range may not read
 		/// back intact.
 		/// </summary>
-		public long MailFilterTime { get => GetInt("t_mf", 0); set => SetLong("t_mf", value); }// 邮件精简时间戳
+		public long MailFilterTime { get => GetLong("t_mf", 0); set => SetLong("t_mf", value); }// 邮件精简时间戳
 
 		public List<int> MailDeletedList { get => GetIntList("dl_m"); set => Set("dl_m", value); }// 删除或精简的邮件集合
 
