@@ -56,6 +56,8 @@ namespace ETModel
             info.Id = id;
             info.Num = num;
             info.MagicType = magicType;
+            info.Star = 0;
+            info.Level = 0;
             info.Init();
 
             return info;
@@ -69,6 +71,8 @@ namespace ETModel
             info.Num = num;
             info.MagicType = magicType;
             info.Rate = rate;
+            info.Star = 0;
+            info.Level = 0;
             info.Init();
 
             return info;
@@ -80,12 +84,13 @@ namespace ETModel
         public static RewardInfo Create(int id, long num, int magicType = 0)
         {
             RewardInfo info = Pool<RewardInfo>.Take(true);
-            // Rate, Star and Quality are not reset here, so a pooled instance may keep old values.
+            // Rate and Quality are not reset here, so a pooled instance may keep old values.
             info.IID = 0;
             info.Id = id;
             info.Num = num;
             info.MagicType = magicType;
             info.Level = 0;            
+            info.Star = 0;
             info.Init();
             return info;
         }
@@ -102,6 +107,7 @@ namespace ETModel
             info.Rate = rate;
             info.MagicType = 0;
             info.Level = 0;
+            info.Star = 0;
             info.Init();
             return info;
         }
@@ -118,8 +124,8 @@ namespace ETModel
             info.Rate = 0;
             info.Star = star;
             info.Level = level;
-            // MagicType is always 0; the magicType argument is ignored.
-            info.MagicType = 0;
+            // MagicType comes from the magicType argument.
+            info.MagicType = magicType;
             info.Init();
 
             return info;
