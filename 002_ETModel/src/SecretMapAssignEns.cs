@@ -52,9 +52,11 @@ namespace ETModel
         protected override void OnCreated()
         {
             // IID is derived from the index only when no positive "IID" value is stored in the
-            // record. Otherwise the property keeps its default.
+            // record. Otherwise the stored value is used.
             if (GetLong("IID", 0) <= 0)
                 IID = RadixHelper.UID(Index);
+            else
+                IID = GetLong("IID", 0);
         }
     }
 }
