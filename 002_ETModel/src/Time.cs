@@ -86,9 +86,10 @@ namespace ETModel
                 return;
             }
 
-            // 10000 ticks make one millisecond, and the remainder is dropped. For example, 165000
-            // ticks gives 16 ms.
-            UnscaleDeltaTimeMs = (DateTime.UtcNow.Ticks - Ticks) / 10000;
+            // 10000 ticks make one millisecond, and the remainder carries into the next frame. For
+            // example, 165000 ticks gives 16 ms.
+            long nowTicks = DateTime.UtcNow.Ticks;
+            UnscaleDeltaTimeMs = (nowTicks - Ticks) / 10000;
             UnscaleDeltaTime = UnscaleDeltaTimeMs / 1000f;
             UnscaleGameTime += UnscaleDeltaTimeMs;
 
@@ -106,7 +107,7 @@ namespace ETModel
                 GameTime += DeltaTimeMs;
             }
             
-            Ticks = DateTime.UtcNow.Ticks;
+            Ticks += UnscaleDeltaTimeMs * 10000;
         }
 
         /// <summary>
