@@ -62,10 +62,9 @@ namespace ETModel
                 }
                 else
                 {
-                    // The elapsed time is cast to int before dividing, so gaps over int.MaxValue
-                    // milliseconds wrap. Whole periods only: 250 ms elapsed with a period of 100
-                    // gives pass 2.
-                    int pass = (int)(now - Time) / period;
+                    // The elapsed time is divided as a long before the cast to int. Whole periods
+                    // only: 250 ms elapsed with a period of 100 gives pass 2.
+                    int pass = (int)((now - Time) / period);
                     if (pass != 0)
                     {
                         // The cap limits what is added. For example, with Value 8, capacity 10,
@@ -74,7 +73,7 @@ namespace ETModel
                         // Time moves by whole periods only, keeping the leftover. For example, 250
                         // ms elapsed with a period of 100 leaves 50 ms toward the next period.
                         // This happens even when the cap trims the amount added.
-                        Time += period * pass;
+                        Time += (long)period * pass;
                         Value += balance;
                     }
                 }
@@ -90,7 +89,7 @@ namespace ETModel
         {
             // This is the time left in the current period. For example, with a period of 100 and
             // 30 elapsed, it returns 70. It returns a full period, not 0, on a boundary.
-            return period - (int)(now - Time) % period;
+            return period - (int)((now - Time) % period);
         }
 
         /// <summary>
@@ -98,7 +97,7 @@ namespace ETModel
         /// </summary>
         public int GetPeriodPassTime(int period, long now)
         {
-            return (int)(now - Time) % period;
+            return (int)((now - Time) % period);
         }
     }
 
@@ -133,8 +132,7 @@ namespace ETModel
         }
 
         /// <summary>
-        /// Times is overwritten only when at least one period completes. Otherwise it keeps the
-        /// previous call's count.
+        /// Times is the number of periods completed by this call, or 0 when none completes.
         /// </summary>
         public void Update(int pass)
         {
@@ -146,6 +144,8 @@ namespace ETModel
                 Times = Progress / Period;
                 Progress -= Times * Period;
             }
+            else
+                Times = 0;
         }
     }
 }
