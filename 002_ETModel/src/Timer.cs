@@ -105,7 +105,8 @@ namespace ETModel
 				case TimerType.Multi:
 					try
 					{
-						(this.State as Action)?.Invoke();
+						if (!disposed)
+							(this.State as Action)?.Invoke();
 						// The end action runs after the last tick, or on teardown when one was
 						// given.
 						if (Count == 0 || (disposed && EndState != null))
