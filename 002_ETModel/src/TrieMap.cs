@@ -253,8 +253,9 @@ namespace ETModel
 				}
 			}
 
-			// Only separators leaves node at the root, which counts as not found.
-			if (node == null || node.IsRoot)
+			// Only separators leaves node at the root, which counts as not found, as does a
+			// node that only lies on the path of a longer key.
+			if (node == null || node.IsRoot || !node.IsTerminal)
 				return null;
 
 			return node;
