@@ -80,22 +80,24 @@ namespace ETModel
             if (ranks == null || ranks.Count == 0)
                 return null;
 
-            // count is capped at the list size. For example, asking for 10 with 3 players gives 3
-            // records.
-            if (ranks.Count < count)
-                count = ranks.Count;
+            // count is capped at the players from rank from onwards. For example, asking for 10 from
+            // rank 1 with 3 players gives 3 records.
+            if (ranks.Count - from + 1 < count)
+                count = ranks.Count - from + 1;
+            if (count < 0)
+                count = 0;
             
 
             var records = new RankMember[count];
 
-            // The loop index i is a 1-based rank, so i - 1 is both the list position and the array
-            // slot.
-            for (int i = from; i <= count; i++)
+            // The loop index i is the array slot, and rank from + i sits at list position
+            // from + i - 1.
+            for (int i = 0; i < count; i++)
             {
-                var power = GetPlayerData(ranks[i - 1]);
+                var power = GetPlayerData(ranks[from + i - 1]);
                 // Score comes from the player data's "show" value and falls back to 0 when there
                 // is no data.
-                records[i - 1] = new RankMember {Guid = ranks[i - 1], Rank = i, Score = power?.QueryInt("show", 0) ?? 0 };
+                records[i] = new RankMember {Guid = ranks[from + i - 1], Rank = from + i, Score = power?.QueryInt("show", 0) ?? 0 };
             }
 
             return records;
