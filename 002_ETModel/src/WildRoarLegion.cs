@@ -46,8 +46,7 @@ namespace ETModel
         /// </summary>
         public List<string> Members
         {
-            // Null when the list was never stored; CheckJoin guards this, but GetData reads
-            // Members.Count without a check.
+            // Null when the list was never stored; CheckJoin and GetData guard this.
             get => GetStringList("p1");
             set => Set("p1", value);
         }
@@ -130,7 +129,7 @@ namespace ETModel
             data.Set("name", Name);
             data.Set("icon", Icon);
             data.Set("dist", Dist);
-            data.Set("p", Members.Count);
+            data.Set("p", Members?.Count ?? 0);
             data.Set("jp", JoinPlayer);
             data.Set("s", NewSpeed);
             data.Set("d", Distance);
