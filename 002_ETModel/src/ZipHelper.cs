@@ -59,6 +59,10 @@ namespace ETModel
                 while (!inflater.IsFinished)
                 {
                     int n = inflater.Inflate(buf);
+                    if (n == 0 && (inflater.IsNeedingInput || inflater.IsNeedingDictionary))
+                    {
+                        throw new InvalidDataException("compressed data is incomplete");
+                    }
                     memoryStream.Write(buf, 0, n);
                 }
                 return memoryStream.ToArray();
