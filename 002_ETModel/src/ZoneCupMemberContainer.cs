@@ -43,6 +43,7 @@ namespace ETModel
             Array.Clear(Members);
             foreach (ZoneCupMember member in Values)
             {
+                if (member.No <= 0) continue;
                 Members[member.No-1] = member;
             }
         }
