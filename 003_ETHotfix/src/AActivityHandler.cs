@@ -412,7 +412,7 @@ namespace ETHotfix
 				}
 				else
 				{
-					if(Config.OpenDelay > 0 && App.OpenDayTime + Config.OpenDelay < Scheduler.StartTime)
+					if(Config.OpenDelay > 0 && Scheduler.Date.Now < App.OpenDayTime + Config.OpenDelay)
                     {
 						Stop(role, activity);
 						return;
