@@ -202,16 +202,22 @@ namespace ETHotfix
             data = this.Filter(data);
             var time = DateMgr.Game.Now;
             var bytes = data.ToBytes();
-            var id = this.InsertByTime(group, bytes, time);
-            var records = SingleComponent<BattleRecordComponent>.Instance.GetRecords(KeyForTime);
-            records.Insert(group, id, guid, power, time, this.Capacity, false);
-
-            var pRecords = SingleComponent<BattleRecordComponent>.Instance.GetRecords(KeyForPower);
-            // Both lists share the same bytes and time, but they get separate stored log ids.
-            if (pRecords.CheckInsert(group, power, this.Capacity))
+            if (KeyForTime != null)
             {
-                var pid = this.InsertByPower(group, bytes, power);
-                pRecords.Insert(group, pid, guid, power, time, this.Capacity, true);
+                var id = this.InsertByTime(group, bytes, time);
+                var records = SingleComponent<BattleRecordComponent>.Instance.GetRecords(KeyForTime);
+                records.Insert(group, id, guid, power, time, this.Capacity, false);
+            }
+
+            if (KeyForPower != null)
+            {
+                var pRecords = SingleComponent<BattleRecordComponent>.Instance.GetRecords(KeyForPower);
+                // Both lists share the same bytes and time, but they get separate stored log ids.
+                if (pRecords.CheckInsert(group, power, this.Capacity))
+                {
+                    var pid = this.InsertByPower(group, bytes, power);
+                    pRecords.Insert(group, pid, guid, power, time, this.Capacity, true);
+                }
             }
             return null;
         }
