@@ -411,7 +411,7 @@ namespace ETHotfix
             var num = (int)await Redis.GetSortedSetCountAsync(key);
             if (num <= capacity)
                 return 0;
-            return (int)await Redis.RemoveRangeFromSortedSetAsync(key, 0, capacity - num - 1);
+            return (int)await Redis.RemoveRangeFromSortedSetAsync(key, 0, num - capacity - 1);
         }
 
         /// <summary>
