@@ -532,7 +532,7 @@ namespace ETHotfix
 
             // Values not flagged IsValue are stored scaled by 10000 and divided back here; a
             // stored 30000 returns 3. IsValue entries are returned as sent.
-            return config.IsValue ? origin : origin / 10000;
+            return config.IsValue ? origin : (Fix64)origin / 10000;
         }
 
 
