@@ -566,9 +566,9 @@ namespace ETHotfix
             var theme = role.GetTheme(Index);
             if (theme != null)
             {
-                // This stops the theme when the open limit applies, or when a positive open delay
-                // puts the server-based start before the scheduler's start.
-                if (IsOpenLimit() || Config.OpenDelay > 0 && App.OpenDayTime + Config.OpenDelay < Scheduler.StartTime) Stop(role, theme);
+                // This stops the theme when the open limit applies, or while a positive open delay
+                // has not yet passed since the server opened.
+                if (IsOpenLimit() || Config.OpenDelay > 0 && Scheduler.Date.Now < App.OpenDayTime + Config.OpenDelay) Stop(role, theme);
                 else if (theme.StartTime != Scheduler.StartTime && Scheduler.StartTime > 0 || theme.EndTime != Scheduler.EndTime)
                 {
                     Stop(role, theme);
@@ -1038,6 +1038,7 @@ namespace ETHotfix
             // Buying num entries targets entry no + num − 1. For example, with progress 30, entry
             // 2 at condition 50, and num 2, it pays up to entry 3's condition.
             var config = theme.GetConfig(no + num - 1);
+            if (config == null || config.Cond <= value) return string.Empty;
             // The diamond cost equals the missing progress, one diamond per point. For example,
             // condition 80 with progress 30 costs 50.
             var diamond = config.Cond - value;
