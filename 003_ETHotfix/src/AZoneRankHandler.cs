@@ -172,6 +172,7 @@ namespace ETHotfix
 			{
 				return await CopyAsync(TOPKEY(subType, rankDate), handler.TOPKEY(toSubType, toRankDate));
 			}
+			if (count == 0) { return 0; }
 			// Reading starts at rank 1.
 			var scores = await GetRawZoneAsync(subType, 1, count, rankDate);
 			if (scores == null) { return 0; }
