@@ -607,12 +607,17 @@ namespace ETHotfix
             }
             else
             {
-                if(ticket) role.CostItem(1016, 1, "广告", true);
                 activity.ProgValue++;
                 activity.AddProgress(no, 1);
 
                 result = self.CheckBonus(role, activityId, no);
-                if(result != null) return ETModel.ResponseUtil.CommonError(result);
+                if(result != null)
+                {
+                    activity.SubProgress(no, 1);
+                    activity.ProgValue--;
+                    return ETModel.ResponseUtil.CommonError(result);
+                }
+                if(ticket) role.CostItem(1016, 1, "广告", true);
                 role.Player.AddGlobalAttrRecord(GlobalAttrRequire.WatchAds, 1);
                 role.AddDailyTaskProg(13, 1);
                 handler.DoBonus(role, no);
