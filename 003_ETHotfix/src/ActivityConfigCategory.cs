@@ -155,16 +155,15 @@ namespace ETHotfix
             var loopsType = activity == null ? 0 : ActivityExtension.GetLoopsType(activity);
             if (m_LoopsDict.TryGetValue(loopsType, out var map))
             {
-                // The activity is cast without a null check, so a null activity throws here
-                // whenever round 0 exists.
-                Role role = ((IRoleEntity)activity).Domain;
+                // A null activity has no owning role, so no unlock filter applies.
+                Role role = activity == null ? null : ((IRoleEntity)activity).Domain;
                 foreach (var pair in map)
                 {
                     if (pair.Value.Disabled)
                     {
                         continue;
                     }
-                    if (pair.Value.IsUnlock(role))
+                    if (role == null || pair.Value.IsUnlock(role))
                     {
                         if (except != null)
                         {
@@ -188,14 +187,14 @@ namespace ETHotfix
             var loopsType = activity == null ? 0 : ActivityExtension.GetLoopsType(activity);
             if (m_LoopsDict.TryGetValue(loopsType, out var map))
             {
-                Role role = ((IRoleEntity)activity).Domain;
+                Role role = activity == null ? null : ((IRoleEntity)activity).Domain;
                 foreach (var pair in map)
                 {
                     if (pair.Value.Disabled)
                     {
                         continue;
                     }
-                    if (pair.Value.IsUnlock(role))
+                    if (role == null || pair.Value.IsUnlock(role))
                     {
                         if (except == pair.Key)
                         {
