@@ -46,6 +46,8 @@ namespace ETHotfix
             {
                 for (int i = from; i <= upper; i++)
                 {
+                    if (activity.IsTaskBonused(i))
+                        continue;
                     if (!activity.IsTaskFinish(i))
                         break;
                     ActivityTaskConfig config = category.Get(i);
