@@ -282,7 +282,7 @@ namespace ETHotfix
 			// The quit runs as the target player, so the target is loaded even though the guild
 			// check passed.
 			var result = await LegionSystem.CMD_LEGION_QUIT(LegionComponent.Instance, player.Role, new DData());
-			if (result.Count == 0)
+			if (result.Count != 0)
 				return result;
 
 			return AdminResult.Success();
