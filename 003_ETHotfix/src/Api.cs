@@ -3521,8 +3521,8 @@ namespace ETHotfix
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             public override ETTask BalanceDistRankAsync(int distId, int type, int subType, long rankDate, long bonusTime, int balanceType = 0)
             {
-                // subType is not passed on for this call.
-                return ZoneRankComponentSystem.BalanceDistRankAsync(SingleComponent<ZoneRankComponent>.Instance, distId, type, rankDate, bonusTime, balanceType);
+                // subType is passed on so the matching sub-board is settled.
+                return ZoneRankComponentSystem.BalanceDistRankAsync(SingleComponent<ZoneRankComponent>.Instance, distId, type, subType, rankDate, bonusTime, balanceType);
             }
             
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
