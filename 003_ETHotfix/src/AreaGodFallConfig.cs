@@ -281,9 +281,9 @@ namespace ETHotfix
 		/// <returns></returns>
 		public static bool CanMatch(int state, int joinState)
 		{
-			// This works because the encoded states grow with time; the non-fighting codes 0 to 3
-			// are all below any fight state.
-			return joinState <= state;
+			// Encoded fight states grow with time; the non-fighting codes 0 to 3 are all below any
+			// fight state, so a Balance or Finish join state never matches during a fight.
+			return joinState <= state && (InSeason(joinState) || !IsFighting(state));
 		}
 	}
 }
