@@ -822,9 +822,9 @@ namespace ETHotfix
 			GodFallRankConfig newConfig = GodFallRankConfigCategory.Instance.GetConfig(ma.Score);
 			int rankMajor = newConfig?.RankMajor ?? 0;
 			int rankMinor = newConfig?.RankMinor ?? 0;
-			// PrevRankMajor is updated only on promotion. A later drop back to major 1 then shows
-			// up as "dropped" in TryMatch.
-			if (rankMajor > ma.RankMajor)
+			// PrevRankMajor is updated whenever the major rank changes. A drop back to major 1 then
+			// shows up as "dropped" in TryMatch.
+			if (rankMajor != ma.RankMajor)
 			{
 				ma.PrevRankMajor = ma.RankMajor;
 			}
