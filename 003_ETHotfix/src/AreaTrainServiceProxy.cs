@@ -1372,8 +1372,11 @@ namespace ETHotfix
             result.Set("item", atkFruit);
             if (args.QueryBoolean("sign"))
             {
-                StartTrain(result, mine, seat, args.QueryLong("power"), args.QueryFix64("add"),
-                    args.QueryBoolean("isVip"));
+                if (members.GetMember(mine.Camp, seat) != null)
+                    result.Set("msg", "CastleTrainCamp_HavePlayer");
+                else
+                    StartTrain(result, mine, seat, args.QueryLong("power"), args.QueryFix64("add"),
+                        args.QueryBoolean("isVip"));
             }
 
             return result;
