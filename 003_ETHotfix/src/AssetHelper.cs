@@ -57,8 +57,8 @@ namespace ETHotfix
 						{
 							//精确配置
 							var assets = prefab.QueryData("assets");
-							// An exact asset entry takes priority. Otherwise every asset of this
-							// type maps to one shared name built from the prefix and tail.
+							// An exact asset entry takes priority. Otherwise the name is built from
+							// the prefix, the asset and the tail.
 							if (assets != null && assets.ContainsKey(asset))
 							{
 								//精确配置
@@ -67,7 +67,7 @@ namespace ETHotfix
 							else
 							{
 								//历史兼容模式（新的方式会浪费较大空间）
-								ab = prefab.QueryString("prefix") + prefab.QueryString("tail");
+								ab = prefab.QueryString("prefix") + asset + prefab.QueryString("tail");
 							}
 						}
 					}
