@@ -251,7 +251,7 @@ namespace ETHotfix
         /// </summary>
         private void DoAttack()
         {
-            if (m_Unit.IsDie)
+            if (m_Unit == null || m_Unit.IsDie)
                 return;
             m_Unit.UnitData.BattleData.AtkNums++;
             m_Unit.SkillComponent?.OnTriggerSkill(RefTriggerType.BeforeAttack, BattleField.GetUnit(m_TargetId));
@@ -371,7 +371,7 @@ namespace ETHotfix
             m_Unit.SetUnitState(UnitState.Attack, () =>
             {
                 //脚底魔法光效
-                if (isPlayFallEffect)
+                if (isPlayFallEffect && m_Unit != null)
                 {
                     isPlayFallEffect = false;
                     Fix3 pos = unitPos + FixHelper.GetRealOffset(m_Unit.UnitData.ArrowOffset, m_Unit.Forward);
@@ -633,8 +633,8 @@ namespace ETHotfix
                 }
 
                 SubUnit unitBase = BattleField.FightComponent.GetEnemyUnit(unitId);
-                // Every Attack call below uses targetId, so each qualifying unit in the loop deals
-                // another hit to the same target.
+                // Every Attack call below uses the looped unit's id, so each qualifying unit in the
+                // loop takes its own hit.
                 SubUnit target = unitBase != null ? BattleField.GetUnit(unitBase.Id) : null;//单位攻击目标
 
                 List<long> keys = BattleField.FightComponent.GetFightInfos(unitId);
@@ -672,13 +672,13 @@ namespace ETHotfix
                                 {
                                     if (m_Unit == null || m_Unit.IsDie)
                                         return;
-                                    BattleField.FightComponent.Attack(unitId, targetId, m_Unit.UnitData.SputDamage,
+                                    BattleField.FightComponent.Attack(unitId, sunitBase.Id, m_Unit.UnitData.SputDamage,
                                         true, 0, m_Unit.UnitData.AtkAttr);
                                 });
                             }
                             else
                             {
-                                BattleField.FightComponent.Attack(unitId, targetId, m_Unit.UnitData.SputDamage, true,
+                                BattleField.FightComponent.Attack(unitId, sunitBase.Id, m_Unit.UnitData.SputDamage, true,
                                     0, m_Unit.UnitData.AtkAttr);
                             }
                         }
@@ -703,13 +703,13 @@ namespace ETHotfix
                                 {
                                     if (m_Unit == null || m_Unit.IsDie)
                                         return;
-                                    BattleField.FightComponent.Attack(unitId, targetId, 1,
+                                    BattleField.FightComponent.Attack(unitId, sunitBase.Id, 1,
                                         true, 0, m_Unit.UnitData.AtkAttr);
                                 });
                             }
                             else
                             {
-                                BattleField.FightComponent.Attack(unitId, targetId, 1, true,
+                                BattleField.FightComponent.Attack(unitId, sunitBase.Id, 1, true,
                                     0, m_Unit.UnitData.AtkAttr);
                             }
                             atkCount--;
