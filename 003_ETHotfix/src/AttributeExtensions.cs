@@ -129,6 +129,10 @@ namespace ETHotfix
                 if (extCfg != null)
                 {
                     var baseAttr = AttrConfigCategory.Instance.Get(extCfg.KeyStr);
+                    if (baseAttr == null)
+                    {
+                        return;
+                    }
                     self.RefreshGroup(baseAttr.Key, cfg);
                     return;
                 }
