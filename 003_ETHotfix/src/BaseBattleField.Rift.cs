@@ -259,11 +259,14 @@ namespace ETHotfix
                             curTime += delta;
 
                             // Each wave fills an equal slice of the bar, and the slice count is
-                            // Wave - 1; with a single wave or a zero-length wave this divisor is
-                            // zero.
-                            Progress = hasProcess + (curTime * 1f / wavedelay[this.CurWave] / (LevelConfig.Wave - 1)); //刷怪节点改变进度条显示
-                            if (Progress > Fix64.one)
-                                Progress = Fix64.one;
+                            // Wave - 1 (at least one); a zero-length wave leaves the bar as it is.
+                            var waveLength = wavedelay[this.CurWave];
+                            if (waveLength > 0)
+                            {
+                                Progress = hasProcess + (curTime * 1f / waveLength / System.Math.Max(1, LevelConfig.Wave - 1)); //刷怪节点改变进度条显示
+                                if (Progress > Fix64.one)
+                                    Progress = Fix64.one;
+                            }
                         }
                         int damageIndex = 0;
                         int enemyLv = BattleLevel;
@@ -292,6 +295,10 @@ namespace ETHotfix
                     }
 
                     CurWave++;
+                    if (IsOver)
+                    {
+                        break;
+                    }
                     // Looping kinds replay the whole list after lifeTime; every other kind stops
                     // after a single pass.
                     if (IsLoopType(BattleKind))

@@ -259,10 +259,13 @@ namespace ETHotfix
 							delayPass += tempPass;
 							passTime += tempPass;
 							wavePass += tempPass;
-							Progress = preProgress + wavePass * 1f / waveTimeDict[CurWave] / (LevelConfig.Wave - 1);
-							if (Progress > 1)
+							if (waveTimeDict[CurWave] > 0)
 							{
-								Progress = 1;
+								Progress = preProgress + wavePass * 1f / waveTimeDict[CurWave] / System.Math.Max(1, LevelConfig.Wave - 1);
+								if (Progress > 1)
+								{
+									Progress = 1;
+								}
 							}
 						}
 						

@@ -379,9 +379,12 @@ namespace ETHotfix
                             // fraction, each scaled by 1/(Wave-1). For example, with 5 waves,
                             // being halfway through wave 3 gives 2/4 + 0.5/4 = 0.625. The result
                             // is clamped to 1 because the last wave pushes past it.
-                            Progress = tempCountTime + waveEntireTime * 1f / waveCount[CurWave] / (LevelConfig.Wave - 1);
-                            if (Progress > Fix64.one)
-                                Progress = Fix64.one;
+                            if (waveCount[CurWave] > 0)
+                            {
+                                Progress = tempCountTime + waveEntireTime * 1f / waveCount[CurWave] / System.Math.Max(1, LevelConfig.Wave - 1);
+                                if (Progress > Fix64.one)
+                                    Progress = Fix64.one;
+                            }
                         }
                         if (IsOver)
                             break;
@@ -431,7 +434,7 @@ namespace ETHotfix
                     }
 
                     CurWave++;
-                    if (!IsLoopType(BattleKind))
+                    if (IsOver || !IsLoopType(BattleKind))
                         break;
 
                     if (lb_time > 0)

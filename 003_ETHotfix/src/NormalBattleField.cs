@@ -297,12 +297,15 @@ namespace ETHotfix
                             tarTime += addTime;
                             // 更新进度条
                             curTime += addTime;
-                            // Each wave fills an equal share of the bar; a level with one wave
-                            // divides by zero here.
-                            Progress = tarPro + curTime*1f / waveLoadTime[CurWave] / (LevelConfig.Wave - 1);
-                            if (Progress > 1)
+                            // Each wave fills an equal share of the bar (at least one share); a
+                            // zero-length wave leaves the bar as it is.
+                            if (waveLoadTime[CurWave] > 0)
                             {
-                                Progress = Fix64.one;
+                                Progress = tarPro + curTime*1f / waveLoadTime[CurWave] / System.Math.Max(1, LevelConfig.Wave - 1);
+                                if (Progress > 1)
+                                {
+                                    Progress = Fix64.one;
+                                }
                             }
                         }
                         if (IsOver)
@@ -341,7 +344,7 @@ namespace ETHotfix
                     // the end.
                     CurWave++;
 
-                    if (IsLoopType(BattleKind))
+                    if (IsLoopType(BattleKind) && !IsOver)
                     {
                         if (loopTime > 0)
                         {

@@ -149,7 +149,7 @@ namespace ETHotfix
                     }
                     // Only loop-type battles run the full spawn list again after m_LoopTime; every
                     // other kind runs the list once.
-                    if (IsLoopType(BattleKind)) {
+                    if (IsLoopType(BattleKind) && !IsOver) {
                         if (m_LoopTime > 0) {
                             if (!await FrameTimer.WaitAsync(m_LoopTime, LoadToken.Token)) {
                                 return;
@@ -160,8 +160,9 @@ namespace ETHotfix
                         break;
                 }
 
-                // Reached only after the list stops for a non-loop kind; loop kinds leave this
-                // method only through a cancelled wait or an exception.
+                // Reached after the list stops for a non-loop kind, or once the battle is over;
+                // otherwise loop kinds leave this method only through a cancelled wait or an
+                // exception.
                 RefreshLoadState();
             }
             catch (Exception _e) {
