@@ -111,9 +111,9 @@ namespace ETHotfix
         public override void FillData(DData data)
         {
             this.ThemeId = data.QueryInt("tId", 0);
-            // Reads "tDay", but OnEnterBattle logs the day as "tday", so a replay reads a day of
-            // 0.
-            this.ThemeDay = data.QueryInt("tDay", 0);
+            // The battle request fills the day as "tDay"; a replay of the log reads the "tday"
+            // key that OnEnterBattle writes.
+            this.ThemeDay = data.QueryInt("tDay", data.QueryInt("tday", 0));
             this.BossId = data.QueryInt("boss", 0);
         }
 
