@@ -706,7 +706,7 @@ namespace ETHotfix
                         long hp = 0;
                         if (config.IsTeam)
                         {
-                            tempHp = CreateTeamByConfig(TeamConfigCategory.Instance.Get(config.UnitID), config.Level);
+                            tempHp += CreateTeamByConfig(TeamConfigCategory.Instance.Get(config.UnitID), config.Level);
                         }
                         else
                         {
@@ -1053,7 +1053,7 @@ namespace ETHotfix
                 }
             }
             #endregion
-            var record = teamData.Castle.SubUnit?.SkillComponent?.GetShapeSkillCache();
+            var record = teamData.Castle?.SubUnit?.SkillComponent?.GetShapeSkillCache();
             if (record != null && record.Count > 0)
                 root.Set("ShapeSkillRecord", record);
             return root;
@@ -1189,13 +1189,13 @@ namespace ETHotfix
             long diff = power - enemyPower;
             // Suppression applies only when both camps have at least 50000 power. The stronger
             // camp receives a final damage multiplier. For example, with player 100000 and enemy
-            // 60000: diff = 40000, bufPlus = 40000 / 100000 / 0.1 / 100 = 4, plusValue = 4 / (50 +
+            // 60000: diff = 40000, bufPlus = 40000 / 100000 * 100 / 0.1 / 100 = 4, plusValue = 4 / (50 +
             // 4) ≈ 0.074, so the player camp gets about 1.074. The bonus approaches but never
             // reaches +1, however large the gap.
             if (power > 0 && power >= 50000L && enemyPower >= 50000L)
             {
                 //战力差转换为百分比，再压制0.1%
-                Fix64 bufPlus = Fix64.New(1f * Mathf.Abs(diff) / power / 0.1f / 100f);
+                Fix64 bufPlus = Fix64.New(1f * Mathf.Abs(diff) / power * 100f / 0.1f / 100f);
                 //大于50%的加成计算公式
                 Fix64 plusValue = bufPlus / (50 + bufPlus);
                 if (plusValue != Fix64.zero)
