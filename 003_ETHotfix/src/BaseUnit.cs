@@ -171,7 +171,7 @@ namespace ETHotfix
 
         public virtual void PreDispose()
         {
-            Logic.PreDispose();
+            Logic?.PreDispose();
         }
 
         public virtual void LoadGameObject(SpawnType spawnType)
