@@ -541,7 +541,10 @@ namespace ETHotfix
             var edb = SingleComponent<LevelHelper>.Instance.GetLevelTeam(ecfg);
             var evcfg = HolyVaultConfigCategory.Instance.GetConfig(player.Role.HolyVaultInfo.Difficulty, player.Role.HolyVaultInfo.Level);
             edb.SetBoolean("IsRobot", true);
-            edb.Set("HolyVault", new DData(evcfg.TargetUnit.ToString(), evcfg.StarBuff3[p3 - 1]));
+            if (p3 >= 1 && p3 <= evcfg.StarBuff3.Length)
+            {
+                edb.Set("HolyVault", new DData(evcfg.TargetUnit.ToString(), evcfg.StarBuff3[p3 - 1]));
+            }
             battleDb.SetData("eteam", edb);
             return data;
         }
