@@ -15,7 +15,7 @@ namespace ETHotfix
         protected override BattleCheckKind GetCheckKind()
         {
             if (args.QueryBoolean("isWin") == false) return BattleCheckKind.None;
-            if (args.QueryInt("level") % 10 != 0) return BattleCheckKind.None;
+            if (player.Profile.TowerLevel % 10 != 0) return BattleCheckKind.None;
             return BattleCheckKind.Direct;
         }
 
