@@ -74,9 +74,9 @@ namespace ETHotfix
 			if (hasLife)
 			{
 				var curHp = unit.LifeComponent.CurHp;
-				// This field spans bits 20 to 59, so it covers bit 40 that is set below; the flag
-				// is written after the hp.
-				SortHelper.SetSortValueBits(ref comparison, 20, 40, curHp.ShortInt(), true);
+				// This field spans bits 20 to 39, just below the life flag at bit 40 that is set
+				// below.
+				SortHelper.SetSortValueBits(ref comparison, 20, 20, curHp.ShortInt(), true);
 			}
 
 			SortHelper.SetSortValueBits(ref comparison, 40, hasLife);
@@ -351,7 +351,8 @@ namespace ETHotfix
 			{
 				// Here hp takes bits 0-19 and x-axis distance times 10000 takes bits 20-39, so
 				// distance outranks hp.
-				SortHelper.SetSortValueBits(ref comparison, 0, 20, unit.LifeComponent.CurHp.ShortInt(), true);
+				if (unit.LifeComponent != null)
+					SortHelper.SetSortValueBits(ref comparison, 0, 20, unit.LifeComponent.CurHp.ShortInt(), true);
 				SortHelper.SetSortValueBits(ref comparison, 20, 20, (Fix64.Abs(unit.GetComparePos().x - fromPos.x) * 10000).int_value, isNear);
 				if (fromUnit.UnitData != null && unit.TeamData != null)
 				{
