@@ -83,6 +83,10 @@ namespace ETHotfix
 
         protected override void OnDisposed()
         {
+            if (BattleFrame != null)
+            {
+                BattleFrame.BattleFrameUpdate -= Update;
+            }
             CoolDownInfos.Clear();
             CoolDownInfos = null;
         }
@@ -90,11 +94,11 @@ namespace ETHotfix
         //每帧更新
         private void Update()
         {
-            foreach (var pair in CoolDownInfos)
+            foreach (var pair in new List<KeyValuePair<long, Dictionary<string, CoolDownInfo>>>(CoolDownInfos))
             {
-                // Adding a cooldown from an OnComplete handler changes these dictionaries
-                // mid-iteration, which throws.
-                foreach (var info in pair.Value)
+                // Copies are iterated, so an OnComplete handler may add cooldowns
+                // while this loop runs.
+                foreach (var info in new List<KeyValuePair<string, CoolDownInfo>>(pair.Value))
                 {
                     info.Value?.Update();
                 }
