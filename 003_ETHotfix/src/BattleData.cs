@@ -178,15 +178,15 @@ namespace ETHotfix
                 // keys are appended.
                 VirtualHpIds.Add(buffId);
             }
+            int oldVirtualHp = VirtualHps[buffId];
             VirtualHps[buffId] += value;
-            // The per-buff shield is floored at zero, but the total below takes the raw value, so
-            // a drain larger than the buff's remainder leaves the total lower than the sum of the
-            // per-buff values.
+            // The per-buff shield is floored at zero, and the total below takes only the change
+            // actually applied, so it stays equal to the sum of the per-buff values.
             if (VirtualHps[buffId] < 0)
             {
                 VirtualHps[buffId] = 0;
             }
-            TotalVirtualHp += value;
+            TotalVirtualHp += VirtualHps[buffId] - oldVirtualHp;
             if (m_UnitData != null)
             {
                 // Subscribers are told to refresh after each change; units with no owner skip the
@@ -948,7 +948,9 @@ namespace ETHotfix
             ClearTemp();
             Anger = 0;
             Hatred = 0;
+            Defy = false;
             AtkNums = 0;
+            AtkCount = 0;
             m_UnitData = null;
             TotalVirtualHp = 0;
             FirstLockTarget = 0;
