@@ -1210,7 +1210,7 @@ namespace ETHotfix
                         {
                             m_NearPlayerAirUnit = unit;
                         }
-                        if (m_FarPlayerAirUnit == null || m_FarPlayerAirUnit.CantSelected || unit.Position.x > m_FarPlayerAirUnit.Position.x) // 从左向右
+                        if (m_FarPlayerAirUnit == null || m_FarPlayerAirUnit.CantSelected || unit.Position.x < m_FarPlayerAirUnit.Position.x) // 从左向右
                         {
                             m_FarPlayerAirUnit = unit;
                         }
@@ -1222,7 +1222,7 @@ namespace ETHotfix
                         {
                             m_NearPlayerLandUnit = unit;
                         }
-                        if (m_FarPlayerLandUnit == null || m_FarPlayerLandUnit.CantSelected || unit.Position.x > m_FarPlayerLandUnit.Position.x) // 从左向右
+                        if (m_FarPlayerLandUnit == null || m_FarPlayerLandUnit.CantSelected || unit.Position.x < m_FarPlayerLandUnit.Position.x) // 从左向右
                         {
                             m_FarPlayerLandUnit = unit;
                         }
@@ -1784,7 +1784,7 @@ namespace ETHotfix
 
         public void CopyBattleResult(DData other)
         {
-            EnemyDieNum = other.QueryInt("enemyDieNum");
+            EnemyDieNum = other.QueryInt("killenemy", other.QueryInt("enemyDieNum"));
             FinalSeed = other.QueryLong("fseed");
             // A stored result without a wave still counts as wave 1.
             Wave = Math.Max(1, other.QueryInt("fwave"));
