@@ -73,7 +73,12 @@ class BattleServerData
 			s = $"[{this.BattleType}]  当前|{Count} 最大|{MaxCount} 最短|{MinTime}秒 最长|{MaxTime}秒 平均|{TotalTime / MaxCount}秒";
 		
 		if (hour != this.Hour)
+		{
+			// Battles still running carry over into the new hour.
+			int count = this.Count;
 			this.InitHour(hour);
+			this.Count = count;
+		}
 
 		return s;
 	}
