@@ -555,7 +555,7 @@ namespace ETHotfix
         public ShapeEns CurShape => (m_Shapes?.ContainsKey(Shape) ?? false) ? m_Shapes[Shape] : null;
         public override ShapeEns GetCurShapeEns()
         {
-            if (m_Shapes.TryGetValue(m_Shape, out var shapeEns))
+            if (m_Shapes != null && m_Shapes.TryGetValue(m_Shape, out var shapeEns))
             {
                 return shapeEns;
             }
@@ -1220,10 +1220,9 @@ namespace ETHotfix
         }
         public override int GetHolyCoreLevel(int unitId)
         {
-            // The resonance slot returns the holy item level here, not the core level read from
-            // p8.
+            // The resonance slot returns the core level read from p8.
             if (InResonanceHolyItem(unitId))// 检查是否在共鸣槽位
-                return m_ResonanceHolyItemLevel;
+                return m_ResonanceHolyItemCoreLevel;
             return base.GetHolyCoreLevel(unitId);
         }
 
