@@ -428,6 +428,7 @@ namespace ETHotfix
 				// 若单位不会播放死亡，则立即移出战场
 				if (isDispose)
 				{
+					BattleField.FightComponent.RemoveUnit(id);
 					m_AllUnits.Remove(id);
 					unit.Dispose();
 				}
@@ -1060,33 +1061,22 @@ namespace ETHotfix
 				m_UnitSite.Remove(unit.Id);
 				return;
 			}
-			// IsInvincible is read again at removal time. If it changed since RefreshCamp, the id
-			// is looked up in the wrong group and the real entry is left behind.
-			bool isValid = unit.UnitData.IsInvincible;
+			// Both the invalid group and the stored site are checked, so the entry is dropped even
+			// if IsInvincible changed since RefreshCamp.
 			int current_site = 0;
 			switch (m_UnitCamp[unit.Id])
 			{
 				case 0:
-					if (isValid)
+					m_InvalidPlayerUnits.Remove(unit.Id);
+					if (m_UnitSite.TryGetValue(unit.Id, out current_site))
 					{
-						m_InvalidPlayerUnits.Remove(unit.Id);
-					}
-					else
-					{
-						// Non-invincible units are assumed to have an entry in m_UnitSite here;
-						// the indexer throws if RefreshSite was never run for this id.
-						current_site = m_UnitSite[unit.Id];
 						m_PlayerUnitDict[current_site].Remove(unit.Id);
 					}
 					break;
 				case 1:
-					if (isValid)
+					m_InvalidEnemyUnits.Remove(unit.Id);
+					if (m_UnitSite.TryGetValue(unit.Id, out current_site))
 					{
-						m_InvalidEnemyUnits.Remove(unit.Id);
-					}
-					else
-					{
-						current_site = m_UnitSite[unit.Id];
 						m_EnemyUnitDict[current_site].Remove(unit.Id);
 					}
 					break;
