@@ -65,8 +65,8 @@ namespace ETHotfix
 			var reduced = new Vector2[count];
 			for (int i = 1; i < count; i++)
 			{
-				reduced[i - 1].x = points[i - 1].x * t + points[i].x * (1f - t);
-				reduced[i - 1].y = points[i - 1].y * t + points[i].y * (1f - t);
+				reduced[i - 1].x = points[i - 1].x * (1f - t) + points[i].x * t;
+				reduced[i - 1].y = points[i - 1].y * (1f - t) + points[i].y * t;
 			}
 
 			return BezierInterpolationFuncEx(t, reduced, count - 1);
