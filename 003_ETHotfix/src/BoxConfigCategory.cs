@@ -39,12 +39,11 @@ namespace ETHotfix
                     groupConfig.Add(item);
                     if (groupConfig.BoxType.Is(BoxType.Title) || groupConfig.BoxType.Is(BoxType.Annral))
                     {
-                        // Time boxes are indexed by the class id of their first row. Because this
-                        // runs once per row, the same group id is appended again for every
-                        // additional row.
+                        // Time boxes are indexed by the class id of their first row. This runs
+                        // once per row, so the group id is appended only if not already present.
                         var boxItem = groupConfig.GetItems()[0];
                         if (!m_TimeBoxs.ContainsKey(boxItem.ClassId)) { m_TimeBoxs.Add(boxItem.ClassId, new List<int>()); }
-                        m_TimeBoxs[boxItem.ClassId].Add(groupConfig.Id);
+                        if (!m_TimeBoxs[boxItem.ClassId].Contains(groupConfig.Id)) { m_TimeBoxs[boxItem.ClassId].Add(groupConfig.Id); }
                     }
                 }
             }
