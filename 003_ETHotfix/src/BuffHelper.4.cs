@@ -150,7 +150,7 @@ namespace ETHotfix
                 // The HP that is checked belongs to the summoner, but the child buff is still
                 // added to and removed from this unit.
                 var summoner = buffData.BattleField.GetUnit(buffData.Unit.UnitData.MasterID);
-                var lifeComp = summoner.LifeComponent;
+                var lifeComp = summoner?.LifeComponent;
                 if (lifeComp != null && bc != null)
                 {
                     var curHpPercent = lifeComp.HpPercent * 100;
@@ -312,12 +312,19 @@ namespace ETHotfix
             {
                 percent = percent / 2f;
             }
-            // The source's MarinShellDefedDeeper value is subtracted on both add and remove. Add
+            // The source's MarinShellDefedDeeper value is subtracted on add and added back on remove. Add
             // and remove therefore stay symmetric only while that value is unchanged.
             var counter = buffData.FromUnit.UnitData.GetBuffValue(BufferEffect.MarinShellDefedDeeper);
             if (counter > 0)
             {
-                percent -= counter;
+                if (isAdd)
+                {
+                    percent -= counter;
+                }
+                else
+                {
+                    percent += counter;
+                }
             }
             // UpdateBuff receives a 0-1 ratio, so 15 becomes 0.15.
             buffData.Unit.BattleUnitData.UpdateBuff(BufferEffect.DamageModPercent, percent / 100f);
