@@ -276,6 +276,10 @@ namespace ETHotfix
                     lastUnit.BuffComponent?.RemoveBuff(buffData.SonBuffData.Id);
                 }
             }
+            if (!isAdd)
+            {
+                return;
+            }
             // The new target id is stored before the check below, so a target that is refused is
             // still remembered and will not be cleaned up later.
             buffData.LastLongValue = targetId;
@@ -424,7 +428,7 @@ namespace ETHotfix
             }
             if (isAdd)
             {
-                int cureHp = buffData.Value.int_value / 100 * buffData.Unit.UnitData.Attack;
+                int cureHp = (buffData.Value / 100 * buffData.Unit.UnitData.Attack).int_value;
                 var finallyValue = buffData.Unit.LifeComponent.DoCure(cureHp, buffData.Unit, "None", false, buffData.GetSkillKind());
                 if (GlobalConstant.PrintBattleLog)
                 {
@@ -616,24 +620,25 @@ namespace ETHotfix
             // The layer is the count of matching units; each change is applied to the owner.
             int layerUnitCount = calUnits?.Count ?? 0;
             void AddLayer(int layer) => AddBuffLayer(attrUnit, buffData, layer, log);
-            calUnits?.Dispose();
-
             AddLayer(calUnits?.Count ?? 0);
+
+            calUnits?.Dispose();
             // After the initial count, the layer follows units of the matching kind as they die or
             // appear.
-            buffData.Subscribe<long, bool>("UnitAlive", (aliveUnitId, isDead) =>
+            // UnitAlive carries true when a unit appears and false when it dies.
+            buffData.Subscribe<long, bool>("UnitAlive", (aliveUnitId, isAlive) =>
             {
                 SubUnit attrTarget = buffData.BattleField.GetUnit(aliveUnitId, true);
-                if (attrTarget != null && attrTarget.UnitData.Id == unitId &&
-                     (unitIds == null || unitIds.Contains(attrTarget.UnitData.UnitId)))
+                if (attrTarget != null && (attrTarget.UnitId == unitId || unitIds != null && unitIds.Contains(attrTarget.UnitId)) &&
+                    (buffData.DamagePercent == 0 || attrTarget.BattleCamp == (buffData.DamagePercent > 0 ? attrUnit.EnemyCamp : attrUnit.BattleCamp)))
                 {
-                    if (isDead)
+                    if (isAlive)
                     {
-                        AddLayer(--layerUnitCount);
+                        AddLayer(++layerUnitCount);
                     }
                     else
                     {
-                        AddLayer(++layerUnitCount);
+                        AddLayer(--layerUnitCount);
                     }
                 }
             });
