@@ -205,8 +205,8 @@ namespace ETHotfix
 							if (GlobalConstant.PrintBattleLog)
 								buffData.BattleField.BattleInfo.AddLog($"[{UnitHelper.Instance.GetName(buffData.Unit.UnitId)}] 进入破甲状态: 易伤{buffData.DamagePercent}%");
 							// After Area milliseconds the unit goes back to iron wall. A unit dead
-							// by then is skipped. Note that Hurt is reverted by Area while
-							// DamageReduce is restored by DamagePercent.
+							// by then is skipped. Note that Hurt is reverted by DamagePercent while
+							// DamageReduce is restored by Value.
 							battleField.FrameTimer.Delay(buffData.Area.MicroSec(), () =>
 							{
 								var unit = battleField.GetUnit(id);
@@ -217,8 +217,8 @@ namespace ETHotfix
 
 								buffData.RefCounter.Reset(0);
 								buffData.LastValue = 0;
-								GlobalAttrHelper.Instance.Invoke(unit.BattleData, "Hurt", -buffData.Area, key);
-								GlobalAttrHelper.Instance.Invoke(unit.BattleData, "DamageReduce", buffData.DamagePercent, key);
+								GlobalAttrHelper.Instance.Invoke(unit.BattleData, "Hurt", -buffData.DamagePercent, key);
+								GlobalAttrHelper.Instance.Invoke(unit.BattleData, "DamageReduce", buffData.Value, key);
 								unit.BattleUnitData.UpdateBuff((int)buffData.Config.BuffType, Fix64.one, true);
 								if (GlobalConstant.PrintBattleLog)
 									battleField.BattleInfo.AddLog($"[{UnitHelper.Instance.GetName(unit.UnitId)}] 进入铁壁状态");
@@ -848,6 +848,12 @@ namespace ETHotfix
 					}
 					else
 					{
+						if (buffData.LastFixValue <= 0)
+						{
+							buffData.Unit.BattleUnitData.UpdateBuff(oppositeType, Fix64.one, false);
+							// A new buff compounds with the product of the ones already active.
+							buffValue = multiUp ? 1 + buffValue : 1 - buffValue;
+						}
 						// This buff's previous factor is divided out of the combined product
 						// before the new factor is multiplied in, so refreshing a stack does not
 						// compound with itself. For example, stored 0.3 with previous 1.3 gives
