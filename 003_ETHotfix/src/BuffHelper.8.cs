@@ -166,7 +166,7 @@ namespace ETHotfix
                     targetUnit.Position = unit.Position;
                     targetUnit.RefreshPos();
                     targetUnit.LocalScale = (FP3)(UnityEngine.Vector3.one * targetUnit.RefData.Scale);
-                    targetUnit.SpineBone.DieAction = null;
+                    if (targetUnit.SpineBone != null) targetUnit.SpineBone.DieAction = null;
                     targetUnit.ReleaseCanSelect(-1);
                     targetUnit.RefreshCustomeAI(false, (int) CustomeAIType.SwallowSummon);
                 }
@@ -192,7 +192,7 @@ namespace ETHotfix
             isAbortMove?.Dispose();
             isAbortMove = null;
             unit.MoveComponent?.RefreshBuffSpeed(reduceSpeed, false);
-            buffData.Unit.UnitData.BattleData.RemoveOther("Motion_Move");
+            unit.UnitData.BattleData.RemoveOther("Motion_Move");
             // After the target dies, this waits TriggerInteval before clearing LastIntValue, so
             // the effect cannot trigger again during that time.
             if (!await unit.BattleField.FrameTimer.WaitAsync(FixHelper.MicroSec(buffData.Config.TriggerInteval)))
@@ -227,6 +227,7 @@ namespace ETHotfix
             SubUnit startBuffUnit = buffData.Unit; //需要存储buff挂载单位，以免buffData.Unit被销毁为null
             SubUnit fromUnitInfo = buffData.FromUnit;
             FP3 startPos = startBuffUnit.CenterPos;
+            List<SubUnit> hitUnits = new List<SubUnit>();
 
             while (!fromUnitInfo.IsDie)
             {
@@ -241,7 +242,7 @@ namespace ETHotfix
                         continue;
                     }
 
-                    if (hitUnit.CantSelected || hitUnit == startBuffUnit)
+                    if (hitUnit.CantSelected || hitUnit == startBuffUnit || hitUnits.Contains(hitUnit))
                     {
                         continue;
                     }
@@ -273,6 +274,7 @@ namespace ETHotfix
                         }
 
                         startPos = hitUnit.HitedPos;
+                        hitUnits.Add(hitUnit);
                         num--;
                         // Only one unit is hit per pass, and the next search starts from that
                         // unit's HitedPos.
@@ -295,7 +297,7 @@ namespace ETHotfix
             }
             
             // The buff removes itself once the chain ends, but not if the wait was cancelled.
-            buffData.Unit.BuffComponent.RemoveBuff(buffData.Id);
+            startBuffUnit.BuffComponent?.RemoveBuff(buffData.Id);
         }
 
         private sealed class UnitLayerCounter
