@@ -212,7 +212,7 @@ namespace ETHotfix
 				// A configured flat Damage takes priority; otherwise Value is a percent of the
 				// victim's max HP. Example: Value 5 and MaxHp 2000 give 100, and 3 stacks give
 				// 300.
-				int damage = buffData.DamagePercent > 0 ? buffData.Damage : (buffData.Value / Fix64.hundred * buffData.Unit.MaxHp).int_value;
+				int damage = buffData.Damage > 0 ? buffData.Damage : (buffData.Value / Fix64.hundred * buffData.Unit.MaxHp).int_value;
 				damage *= count;
 
 				// 发给前端的伤害上限，但是没有实产值	结算时给敌方回血
