@@ -57,7 +57,7 @@ namespace ETHotfix
 				}
 
 				//仙剑奇侠传的效果
-				Fix64 damage = castle.UnitData.BattleData.OnceCastleSkill;
+				Fix64 damage = castle != null && !castle.IsDisposed ? castle.UnitData.BattleData.OnceCastleSkill : Fix64.zero;
 				if (damage > Fix64.zero)
 				{
 					damagePercent += damage;
@@ -77,7 +77,7 @@ namespace ETHotfix
 			else
 			{
 				// Later waves reuse the bonus saved on wave one.
-				damagePercent += castle.UnitData.BattleData.OnceCastleSkillDamage;
+				damagePercent += castle != null && !castle.IsDisposed ? castle.UnitData.BattleData.OnceCastleSkillDamage : Fix64.zero;
 			}
 
 			Fix64[] damageList = skillData.Other.QueryFix64Array("TankDamage");
@@ -90,11 +90,11 @@ namespace ETHotfix
 				releaseData.SetFix64(Attr.SkillDamage, skillDamage * finalPercent);
 				if (GlobalConstant.PrintBattleLog)
 				{
-					skillData.BattleField.BattleInfo.AddLog($"人间大炮伤害比例：{damageList[wave - 1]} * {damagePercent} = {finalPercent}", skillData.Unit.IsEnemy, false, false);
+					skillData.BattleField.BattleInfo.AddLog($"人间大炮伤害比例：{damageList[wave - 1]} * {damagePercent} = {finalPercent}", castle != null && castle.IsEnemy, false, false);
 				}
 
 				// The last wave clears the stored bonus so the next cast starts fresh.
-				if (wave >= skillData.Wave)
+				if (wave >= skillData.Wave && castle != null && !castle.IsDisposed)
 				{
 					castle.UnitData.BattleData.OnceCastleSkillDamage = Fix64.zero;
 				}
