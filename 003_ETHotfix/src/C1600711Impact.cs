@@ -31,8 +31,8 @@ namespace ETHotfix
             }
             
             var hp1 = buff.Value / 100 * skillData.Unit.MaxHp;
-            // The buff value is only rewritten when OtherValue is positive; otherwise the buff
-            // keeps its configured value.
+            buff.Value = hp1;
+            // When OtherValue is positive the team base's share is added to the shield as well.
             if (skillData.OtherValue > 0)
             {
                 var fixUnit = skillData.Unit.TeamData.GetBattleBottom();
