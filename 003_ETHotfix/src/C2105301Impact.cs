@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using ETModel;
 
 namespace ETHotfix
@@ -5,6 +7,9 @@ namespace ETHotfix
     // 强制减少英雄cd并增加攻击力
     public class C2105301Impact : AImpactEffect
     {
+        private static readonly ConditionalWeakTable<object, Dictionary<object, PropertyValue>> SharedCdDec =
+            new ConditionalWeakTable<object, Dictionary<object, PropertyValue>>();
+
         /// <summary>
         /// Counts stacks of this unit per team. The first stack raises skill cooldown on enemy
         /// magic heroes; every stack adds attack for each such hero, and that bonus falls as they
@@ -31,7 +36,13 @@ namespace ETHotfix
             var magicCount = units.Count;
             // One PropertyValue instance is shared by all heroes, so setting it to 0 later clears
             // the change on every one of them.
-            var cdDec = PropertyValue.Create(skillData.Config.OtherValue / 100);
+            var cdStore = SharedCdDec.GetOrCreateValue(battleField1);
+            PropertyValue cdDec;
+            if (unitNum == 1 || !cdStore.TryGetValue(skillData.Unit.UnitId, out cdDec))
+            {
+                cdDec = PropertyValue.Create(skillData.Config.OtherValue / 100);
+                cdStore[skillData.Unit.UnitId] = cdDec;
+            }
 
             // 设置或增加属性
             if (unitNum == 1)
