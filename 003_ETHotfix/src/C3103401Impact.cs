@@ -27,13 +27,20 @@ namespace ETHotfix
 			// Initial takeoff skips the fly tween and selection lock because the unit is placed in
 			// the air directly.
 			EnterAir(target, skillData, true).Coroutine();
+			bool landing = false;
+			async ETTask LandOnce()
+			{
+				landing = true;
+				await EnterLand(target, skillData);
+				landing = false;
+			}
 			// Subscribes for the life of the skill; fires for any unit, so the id filter is
 			// needed.
 			skillData.Subscribe<long>("RefreshControlValue", (id) =>
 			{
-				if (id == target.Id && target.BattleData.QueryInt("ControlValue") <= 0)
+				if (id == target.Id && !landing && target.BattleData.QueryInt("ControlValue") <= 0)
 				{
-					EnterLand(target, skillData).Coroutine();
+					LandOnce().Coroutine();
 				}
 			}, true);
 			await ETTask.CompletedTask;
