@@ -141,7 +141,7 @@ namespace ETHotfix
 			{
 				return ResponseUtil.CommonError("Daily_Boss_Finish");
 			}
-			if (role.DailyBossInfo.BattleBuy + time > role.GetDailyBossBuyCount())
+			if ((long)role.DailyBossInfo.BattleBuy + time > role.GetDailyBossBuyCount())
 			{
 				return ResponseUtil.CommonError("Daily_Boss_BuyLimit");
 			}
