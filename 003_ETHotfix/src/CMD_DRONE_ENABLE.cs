@@ -30,10 +30,13 @@ namespace ETHotfix
 				return ResponseUtil.CommonError("Data_Error");
 			}
 
-			// The true argument lets GetDrone create the drone; level is set to 1 even when it
-			// already exists.
+			// The true argument lets GetDrone create the drone; level is set to 1 only when it
+			// is not yet unlocked.
 			var drone = role.DroneContainer.GetDrone(id, true);
-			drone.Level = 1;
+			if (drone.Level < 1)
+			{
+				drone.Level = 1;
+			}
 			
 			role.CultivateData.RefreshDrone();
 			role.AddExtraMessage(MessageMode.User, MessageMask.MASK_CULTIVATE_DRONE);
