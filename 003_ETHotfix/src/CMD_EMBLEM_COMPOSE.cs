@@ -20,10 +20,11 @@ namespace ETHotfix
             }
             //检测类型
             var koilID = 0;
+            var seen = new HashSet<long>();
             foreach (var iid in iids)
             {
                 var emblem = player.Emblems.Get(iid);
-                if (emblem == null)
+                if (emblem == null || !seen.Add(iid))
                 {
                     return ResponseUtil.CommonError("Data_Error");
                 }
