@@ -16,6 +16,14 @@ namespace ETHotfix
             var coin = 0;
             foreach (var iid in iids)
             {
+                var locked = player.Emblems.Get(iid);
+                if (locked != null && locked.Lock)
+                {
+                    return ResponseUtil.CommonError("Emblem_Cant_CostLock");
+                }
+            }
+            foreach (var iid in iids)
+            {
                 var emblem = player.Emblems.Get(iid);
                 if (emblem != null)
                 {
