@@ -33,6 +33,10 @@ namespace ETHotfix
                     price += unitPrice;
                     var (extID, extPrice) = fishConfig.GetExtBonus();
                     bool extBonus = extID > 0 && extPrice > 0;
+                    if (extBonus)
+                    {
+                        role.GiveBonus(extID, extPrice, "卖鱼", 101);
+                    }
                     // Starts at 1 because the first fish was paid above; each further fish rolls
                     // its own price. Example: amount 3 pays one stored price plus two rolled ones.
                     for(int i = 1; i < amount; ++i)
@@ -40,8 +44,7 @@ namespace ETHotfix
                         unitPrice = fishConfig.GetFishPrice();
                         role.GiveBonus(1280, unitPrice, "卖鱼", 101);
                         price += unitPrice;
-                        // The extra bonus is only given for the second fish onward, never for the
-                        // first.
+                        // Each further fish also gives the extra bonus, as the first one did above.
                         if (extBonus)
                         {
                             role.GiveBonus(extID, extPrice, "卖鱼", 101);
