@@ -33,10 +33,12 @@ namespace ETHotfix
 				return ResponseUtil.CommonError("Hero_Comment_Quality");
 			}
 			
+			var oldComment = hcEns.Comment;
 			hcEns.Comment = message;
 			var rst = await DA.SendHeroComment(unitId, role.Guid, role.Name, App.DistId, App.DistIdStr, 0, hcEns.Comment);
 			if (rst.QueryInt("code") != 200)
 			{
+				hcEns.Comment = oldComment;
 				var errMessage = rst.QueryString("message");
 				return ResponseUtil.CommonError(errMessage);
 			}
