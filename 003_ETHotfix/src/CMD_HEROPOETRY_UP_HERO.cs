@@ -136,13 +136,13 @@ namespace ETHotfix
 
 					if (flag)
 					{
-						if (furSlot > 0)
-						{
-							oriTeam.UnitUp(furSlot, unit);
-						}else if (freeSlot > 0)
+						if (freeSlot > 0)
 						{
 							oriTeam.UnitUp(freeSlot, unit);
 							furSlot = freeSlot;
+						}else if (furSlot > 0)
+						{
+							oriTeam.UnitUp(furSlot, unit);
 						}
 					}
 					else
