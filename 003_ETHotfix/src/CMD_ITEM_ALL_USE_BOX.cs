@@ -94,7 +94,7 @@ namespace ETHotfix
                             // Opening is capped at the free hero slots. With a limit of 100 and 97
                             // heroes, at most 3 boxes open.
                             int canGetHeroNum = heroBagLimit - player.UnitContainer.GetHerosCount();
-                            if (canGetHeroNum == 0)
+                            if (canGetHeroNum <= 0)
                             {
                                 bagFullType |= ItemType.UNIT_BAG;
                                 continue;
