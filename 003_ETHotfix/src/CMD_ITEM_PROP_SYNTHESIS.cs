@@ -20,7 +20,7 @@ namespace ETHotfix
             int num = args.QueryInt("n");
             // num comes from the client, so zero or negative counts are rejected.
             PropSynthesisConfig config = PropSynthesisConfigCategory.Instance.Get(id);
-            if (config == null || num <= 0)
+            if (config == null || num <= 0 || (long)config.ItemNum * num > int.MaxValue)
             {
                 return ResponseUtil.CommonError("Data_Error");
             }
@@ -35,7 +35,8 @@ namespace ETHotfix
             for (int i = 0; i < config.CostId.Length; i++)
             {
                 // Cost scales with num, so CostNum 3 with n 4 needs 12.
-                if (!player.Role.CheckCost(config.CostId[i], config.CostNum[i] * num))
+                long cost = (long)config.CostNum[i] * num;
+                if (cost > int.MaxValue || !player.Role.CheckCost(config.CostId[i], (int)cost))
                 {
                     return ResponseUtil.CommonError("NotEnough_Material");
                 }
