@@ -50,6 +50,11 @@ namespace ETHotfix
             if (battleData == null)
             {
                 battleData = await BattleHelper.QueryBattleAuto(BattleType.Maze, player, args);
+                if (battleData == null)
+                {
+                    return ResponseUtil.CommonError("Data_Error");
+                }
+
                 if (battleData != null && !ErrType.IsSuccess(battleData))
                 {
                     return player.CommonError(BattleType.Maze, battleData);
