@@ -37,6 +37,7 @@ namespace ETHotfix
                     // 消费
                     player.UseDiamond(cost, "秘境战斗");
                     ens.EndTime = 0;
+                    endTime = 0;
                 }
                 else if (player.Profile.Diamond < cost && cost > 0)
                 {
