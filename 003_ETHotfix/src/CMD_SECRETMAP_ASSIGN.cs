@@ -94,10 +94,11 @@ namespace ETHotfix
 			var score = config.NeedStar;
 			//N-需要品质条件
 			var dic = new Dictionary<int, int>();
+			var used = new HashSet<long>();
 			for (var index = 0; index < collections.Length; index++)
 			{
 				var collection = player.Role.Collections.Get((int)collections[index]);
-				if (collection == null || player.Role.IsArtifactAssign((int)collections[index]))
+				if (collection == null || player.Role.IsArtifactAssign((int)collections[index]) || !used.Add(collections[index]))
 				{
 					return ResponseUtil.CommonError("Data_Error");
 				}
@@ -241,6 +242,7 @@ namespace ETHotfix
 		    foreach (var need in dic)
 		    {
 			    var count = 0;
+			    var used = new Dictionary<long, int>();
 			    for (var index = 0; index < heros.Count; index++)
 			    {
 				    var hero=player.GetItem(heros[index]);
@@ -248,8 +250,9 @@ namespace ETHotfix
 				    {
 					    return ResponseUtil.CommonError("Data_Error");
 				    }
-				    if (hero.ClassId == need.Key)
+				    if (hero.ClassId == need.Key && used.GetValue(heros[index]) < hero.Amount)
 				    {
+					    used[heros[index]] = used.GetValue(heros[index]) + 1;
 					    count++;
 				    }
 
