@@ -24,7 +24,7 @@ namespace ETHotfix
 		    var chapter = info.Chapter;
 		    var map = info.Map;
             if (!EdittorConstConfig.IgnoreCheck
-                && player.Name != "Test001"
+                || (player.Name != "Test001"
                 && player.Name != "Test0010"
                 && player.Name != "Test002"
 #if ENABLE_TDANALYTICS
@@ -33,7 +33,7 @@ namespace ETHotfix
                 && player.UUID != "e1f771f7641c4734"
                 && player.UUID != "6ef08b23a04664ad"
 #endif
-                )
+                ))
 		    {
 			    if (player.Role.SecretMapNodeContainer.GetNode(chapter, map, targetNodeIndex)?.IsDone == true)
 			    {
