@@ -33,6 +33,10 @@ namespace ETHotfix
             for (int i = 0; i < dismissList.Count; i++)
             {
                 long iid = dismissList[i];
+                if (dismissList.IndexOf(iid) != i)
+                {
+                    continue;
+                }
                 if (!player.ContainsUnit(iid))
                 {
                     return ResponseUtil.CommonError("Unit_NoFound");
