@@ -47,7 +47,7 @@ namespace ETHotfix
                 case UnitRace.Darkin: count = 3; break;
             }
 
-            if (count > iidList.Count)
+            if (count > iidList.Count || new HashSet<long>(iidList).Count != iidList.Count)
             {
                 return ResponseUtil.CommonError("");
             }
