@@ -68,12 +68,6 @@ namespace ETHotfix
                     {
                         return ResponseUtil.CommonError("Unit_Max_Level");
                     }
-
-                    //角色修正
-                    if (ens.Level + upgradeLv > role.GetRecord(RecordType.Unit_HeroLv, ens.UnitId))
-                    {
-                        role.SetRecord(RecordType.Unit_HeroLv, ens.UnitId, ens.Level + upgradeLv);
-                    }
                 }
                 else
                 {
@@ -121,6 +115,11 @@ namespace ETHotfix
             //升级
             var preLevel = ens.Level;
             ens.Level += upgradeLv;
+            //角色修正
+            if (isHero && ens.Level > role.GetRecord(RecordType.Unit_HeroLv, ens.UnitId))
+            {
+                role.SetRecord(RecordType.Unit_HeroLv, ens.UnitId, ens.Level);
+            }
             //执行附加的属性变更
             ens.RefreshGrow();
             
