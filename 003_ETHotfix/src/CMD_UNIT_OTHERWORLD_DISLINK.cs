@@ -13,11 +13,12 @@ namespace ETHotfix
         {
             long iid = args.QueryLong("iid");
             if (!player.ContainsUnit(iid)) return ResponseUtil.CommonError(Lang.Data_Error);
+            UnitEns unit = player.GetUnit(iid);
+            UnitEns link = player.GetUnit(unit.Link);
+            if (link == null) return ResponseUtil.CommonError(Lang.Data_Error);
             if (!player.CheckDiamond(100))
                 return ResponseUtil.CommonError(Lang.NotEnough_Diamond);
             player.UseDiamond(100, "英雄解除共鸣");
-            UnitEns unit = player.GetUnit(iid);
-            UnitEns link = player.GetUnit(unit.Link);
             unit.Link = 0;
             link.Linked = 0;
             return await ResponseUtil.SuccessTask();
