@@ -39,6 +39,22 @@ namespace ETHotfix
                 if (qualityresult != null) return qualityresult;
             }
 
+            HashSet<long> allMat = new HashSet<long>();
+            foreach (var kv in args)
+            {
+                DData matCheck = kv.Value as DData;
+                for (int i = 0; i < matCheck.Count; i++)
+                {
+                    List<long> list = matCheck.QueryLongList($"{i}list");
+                    if (list == null) continue;
+                    foreach (long hid in list)
+                    {
+                        if (!allMat.Add(hid) || check.ContainsKey(hid))
+                            return ResponseUtil.CommonError(Lang.Data_Error);
+                    }
+                }
+            }
+
             foreach (var kv in args)
             {
                 long iid = long.Parse(kv.Key);
