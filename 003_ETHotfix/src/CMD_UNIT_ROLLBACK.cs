@@ -54,7 +54,7 @@ namespace ETHotfix
             player.Role.TeamUpWhenEmpty();
 
             //判断是否是英雄共鸣中的英雄，如果是需要刷新共鸣等级
-            if (player.ResonanceInfo.CheckResonanceUnit(iid))
+            if (player.ResonanceInfo?.CheckResonanceUnit(iid) == true)
             {
                 player.Role.RefreshResonateLevel(true);
             }
