@@ -43,6 +43,7 @@ namespace ETHotfix
 		{
 			CarnivalDungeonConfig temp = null;
 			var config = GetGroup(degree);
+			if (config == null) return 0;
 			foreach (var item in config.Configs)
 			{
 				if (damage < item.Damage)
