@@ -1237,9 +1237,9 @@ namespace ETHotfix
                 return reply;
             int godIntegral = reply.QueryInt("g");
             int expA = reply.QueryInt("e");
-            // A reward is only granted when both values are positive; otherwise nothing is given
-            // and an error is returned.
-            if (godIntegral <= 0 || expA <= 0)
+            // Each positive value is granted; when neither is positive nothing is given and an
+            // error is returned.
+            if (godIntegral <= 0 && expA <= 0)
                 return ResponseUtil.CommonError("GodRegion_No_HostReward");
 
             if (godIntegral > 0)
