@@ -68,9 +68,9 @@ namespace ETHotfix
             if (self.MaxMap >= maxMap)
                 return;
             int score = self.GetAllScore();
-            // Starts at the current MaxMap (at least 1), so the check for map n decides whether
-            // MaxMap may grow past n.
-            for (int map = Math.Max(1, self.MaxMap); map <= maxMap; map++)
+            // Starts at the map after the current MaxMap, so the check for map n decides whether
+            // MaxMap may grow to n.
+            for (int map = self.MaxMap + 1; map <= maxMap; map++)
             {
                 OriginAltarMapListConfig cfg = OriginAltarMapListConfigCategory.Instance.Get(map);
                 // Re-checking MaxMap inside the loop stops it from unlocking past MaxId, because
@@ -596,7 +596,7 @@ namespace ETHotfix
                 return;
 
             // Subtraction clamps at zero instead of going negative.
-            if (self.GetValue(cfg.Id) > value)
+            if (self.GetValue(cfg.Id) > (cfg.IsValue ? value : value * 100))
             {
                 self.SubValue(cfg.Id, value, cfg.IsValue);
             }
