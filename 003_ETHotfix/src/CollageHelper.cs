@@ -286,6 +286,8 @@ namespace ETHotfix
 			var slot = args.QueryInt("slot", 0);
 			var team = args.QueryInt("teamType", 0);
 			if (player.GetCollectUnlockSlot() < slot) return ResponseUtil.CommonError("Data_Error");
+			var info = player.CheckSetCollectionSkill(slot, skillId, team);
+			if (info != null) return ResponseUtil.CommonError(info);
 			var oldSkillId = player.GetCollectionSkill(slot, team);
 			var oldSkillSlot = player.GetCollectionSkillSlot(skillId, team);//要交换的技能所在的槽
 			player.SetCollectionSkill( slot, skillId ,team);
