@@ -23,7 +23,7 @@ namespace ETHotfix
         private Dictionary<int, CollectionMapInfo> m_MapInfo = new Dictionary<int, CollectionMapInfo>();
 
         /// <summary>
-        /// Loads on demand. The indexer throws KeyNotFoundException when loading aborted on a bad
+        /// Loads on demand. Returns null when loading aborted on a bad
         /// tile type.
         /// </summary>
         public CollectionMapInfo GetMapInfo(int map)
@@ -34,7 +34,8 @@ namespace ETHotfix
             }
 
             TryLoadMapInfo(map);
-            return m_MapInfo[map];
+            m_MapInfo.TryGetValue(map, out info);
+            return info;
         }
 
         /// <summary>
