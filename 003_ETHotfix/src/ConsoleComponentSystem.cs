@@ -25,14 +25,18 @@ namespace ETHotfix
 			Console.InputEncoding = System.Text.Encoding.UTF8;
 			Console.OutputEncoding = System.Text.Encoding.UTF8;
 			self.CancellationTokenSource = new System.Threading.CancellationTokenSource();
-            // The loop never ends. A failed command is printed and the prompt comes back.
-            while (true)
+            // The loop runs until cancelled or input is closed. A failed command is printed and the prompt comes back.
+            while (!self.CancellationTokenSource.IsCancellationRequested)
             {
                 try
                 {
 					// The blocking read runs on a separate task, so waiting for input does not
 					// stall the game thread.
 					var cmd = await Task.Factory.StartNew(() => { Console.Write(self.Prompt + ">"); return Console.In.ReadLine(); }, self.CancellationTokenSource.Token);
+					if (cmd == null)
+					{
+						break;
+					}
 					await self.Context.Run(self.Options, cmd);
 				}
 				catch (Exception ex)
