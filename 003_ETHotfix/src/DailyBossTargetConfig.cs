@@ -137,8 +137,8 @@ namespace ETHotfix
         /// <returns></returns>
         public long GetDamage(int index)
         {
-            // A negative index is not rejected by this check.
-            if (DamageList != null && DamageList.Count > index)
+            // A negative index is rejected by this check.
+            if (DamageList != null && index >= 0 && DamageList.Count > index)
             {
                 return DamageList[index];
             }
