@@ -28,7 +28,10 @@ namespace ETHotfix
             DiamondAdventureDataConfig config = DiamondAdventureDataConfigCategory.Instance.GetConfig(this.Level, this.Node);
             // The enemy level must be set before base entry so the monsters are created at that
             // level.
-            this.ExtMonsterLv = config.EnmyLevel;
+            if (config != null)
+            {
+                this.ExtMonsterLv = config.EnmyLevel;
+            }
             base.OnEnterBattle();
             BattleTime = 180;
             FillLogDb.SetInt("dLv", Level);
