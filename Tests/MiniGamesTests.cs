@@ -115,8 +115,9 @@ namespace Tests
 		/// A role with a match (type 16, given by GM) fetches candidates from the zone until the host,
 		/// a role on board level 2 (the level above its own), is among them, visits the host's board
 		/// (its random nodes 5, 7 and 8: a black shop, a coin and the match node the visit starts on;
-		/// a box on 3 and a rush on 6 hold the roll until finished), rolls until it reaches the match
-		/// node again and returns; the host is told of its visitor.
+		/// a box on 3 and a rush on 6 hold the roll until finished, and the rush carries the role five
+		/// nodes on, to the box on 3, which holds it too until opened once), rolls until it reaches the
+		/// match node again and returns; the host is told of its visitor.
 		/// </summary>
 		[Fact]
 		public void ARoleVisitsAnotherRolesBoardThroughTheZoneAndTheHostLearnsOfIt()
@@ -137,14 +138,18 @@ namespace Tests
 			DData board = role.Command(8412, new DData("guid", hostGuid, "type", 16)).QueryData("_update").QueryData("dice").QueryData("p16");
 			Assert.Equal(2, board.QueryInt("p1"));
 
-			bool returned = false;
+			bool returned = false, boxOpened = false;
 			for (int i = 0; i < 30 && !returned; i++)
 			{
 				DData roll = role.Command(8413);
 				returned = roll.QueryData("_update").QueryData("dice")?.QueryBoolean("p20", false) ?? false;
 				if (!returned && (roll.QueryInt("t") == 3 || roll.QueryInt("t") == 6))
 				{
-					role.Command(8401);
+					if (role.Command(8401).QueryData("e").QueryInt("t") == 3 && !boxOpened)
+					{
+						role.Command(8401);
+					}
+					boxOpened = true;
 				}
 			}
 			Assert.True(returned);

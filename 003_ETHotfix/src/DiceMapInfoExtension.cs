@@ -471,7 +471,7 @@ namespace ETHotfix
                     {
                         index = (i + posIndex) > lvInfo.MaxIndex ? (i + posIndex) % lvInfo.MaxIndex : (i + posIndex);
                         DiceMapNodeInfo info = lvInfo.GetNode(index);
-                        DiceMapNodeEns nEns = role.DiceMapNodeContainer.GetNode(level, index);
+                        DiceMapNodeEns nEns = role.DiceMapNodeContainer.GetNode(self.GetMapLevel(), index);
                         if (nEns.RandomEvent == (int)DiceMapNodeType.Coin || nEns.RandomEvent == (int)DiceMapNodeType.Coin2)
                         {
                             self.GiveBonusEvent(nEns.RandomEvent * 10000 + level, null);
@@ -507,7 +507,10 @@ namespace ETHotfix
                         result.Set("s", new DData(own.ToString(),
                             new DData("bonus", role.ExportBonus())));
                     }
-                    self.PosIndex = index;
+                    if (self.InMatchMap)
+                        self.MatchPosIndex = index;
+                    else
+                        self.PosIndex = index;
                     nodeEns.SetDone(true);
                     break;
                 case DiceMapNodeType.Treasure:
