@@ -121,11 +121,19 @@ namespace ETHotfix
 			// are checked before moving.
 			if (Data.DelayTime > 0)
 			{
-				if (!await runtimeTree.BattleField.FrameTimer.WaitAsync(FixHelper.MicroSec(Data.DelayTime)))
+				if (!await runtimeTree.BattleField.FrameTimer.WaitAsync(FixHelper.MicroSec(Data.DelayTime)) || UnAvailable)
 				{
+					if (!target.IsDie)
+					{
+						if (!string.IsNullOrEmpty(Data.AnimName))
+						{
+							target.BattleData.SetOther("Motion_Move", string.Empty);
+						}
+						target.SetUnitState(UnitState.Idle);
+						target.RefreshCustomeAI(false);
+					}
 					return false;
 				}
-				if(UnAvailable) return false;
 			}
 
 			// An Area of zero is filled from the horizontal gap to the release position and
