@@ -63,9 +63,9 @@ namespace ETHotfix
 				}
 			}
 			
-			// The thresholds come only from normal-prop groups, in dictionary order. The lookup
+			// The thresholds come only from normal-prop groups, sorted ascending. The lookup
 			// below assumes that order is ascending.
-			m_Groups = m_Props.Keys.ToList();
+			m_Groups = m_Props.Keys.OrderBy(g => g).ToList();
 		}
 
 		/// <summary>
