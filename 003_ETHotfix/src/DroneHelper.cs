@@ -123,13 +123,13 @@ namespace ETHotfix
             dict.AddValue("Res", (Fix64)config.Res);
 
             // Each level range adds its per-level gain for every level reached in it. With Min 11
-            // and level 15, upCount is 5. A range that is passed is not capped at Max, so its
-            // upCount keeps growing with level.
+            // and level 15, upCount is 5. A range that is passed is capped at Max, so its
+            // upCount stops growing past that range.
             foreach (var levelConfig in levelConfigs)
             {
                 if (level >= levelConfig.Min)
                 {
-                    var upCount = level - levelConfig.Min + 1;
+                    var upCount = Math.Min(level, levelConfig.Max) - levelConfig.Min + 1;
                     dict.AddValue("Atk", (Fix64)(levelConfig.Atk * upCount + levelConfig.SlotAtk * upCount));
                     dict.AddValue("Hp", (Fix64)(levelConfig.Hp * upCount + levelConfig.SlotHp * upCount));
                     dict.AddValue("Def", (Fix64)(levelConfig.Def * upCount + levelConfig.SlotDef * upCount));
@@ -240,7 +240,7 @@ namespace ETHotfix
             {
                 if (ens != null && ens.Level >= config.Min)
                 {
-                    var upCount = ens.Level - config.Min + 1;
+                    var upCount = Math.Min(ens.Level, config.Max) - config.Min + 1;
 
                     score += config.LevelScore * upCount;
                     if (ens.BreakLevel >= config.Index)
