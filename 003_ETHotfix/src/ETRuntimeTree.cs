@@ -71,7 +71,12 @@ namespace ETHotfix
             {
                 // Disposal is deferred by a zero-delay timer rather than done inside the caller,
                 // which may still be running within this tree.
-                BattleField.FrameTimer.Delay(0, ()=>Dispose());
+                PreClear();
+                long stopId = Id;
+                BattleField.FrameTimer.Delay(0, ()=>
+                {
+                    if (Id == stopId) Dispose();
+                });
             }
             else
             {
@@ -191,6 +196,8 @@ namespace ETHotfix
             this.DData = new DData();
             MainData = DData;
             this.Id = this.BattleField.IDGenerater.Get();
+            this.UniquId = 0;
+            this.ChildUniquId = 0;
             // ReleaseId must already be set, because the starting position is copied from the
             // release data. With no release data, Position is stored as null.
             DData.Set("Position", battleField.SkillRelease.Get(ReleaseId)?.QueryFix3("Position"));
@@ -326,6 +333,7 @@ namespace ETHotfix
             {
                 // Main mode follows the MainIID stored in this release to the main skill's release
                 // data, and returns null once that release is unavailable.
+                if (releaseData == null) return null;
                 var mainId = releaseData.QueryLong("MainIID");
                 if (BattleField.UnAvailableSkill(mainId)) return null;
                 releaseData = BattleField.SkillRelease.Get(mainId);
