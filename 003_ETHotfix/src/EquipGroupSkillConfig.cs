@@ -27,7 +27,7 @@ namespace ETHotfix
 			foreach (int item in GetItems())
 			{
 				var itemConfig = ItemConfigCategory.Instance.Get(item);
-				if (CompareUtil.Is(equipType, (EquipType)(1 << itemConfig.ChildType)))
+				if (itemConfig != null && CompareUtil.Is(equipType, (EquipType)(1 << itemConfig.ChildType)))
 				{
 					return item;
 				}
