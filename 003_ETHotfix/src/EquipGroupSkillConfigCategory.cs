@@ -49,8 +49,8 @@ namespace ETHotfix
 		}
 
 		/// <summary>
-		/// Counts equipped pieces per set id, considering only gold-or-better items. A gold item
-		/// must belong to some set, or GetConfig returns null and config.Id throws.
+		/// Counts equipped pieces per set id, considering only gold-or-better items. Gold items
+		/// that belong to no set are skipped.
 		/// </summary>
 		public Dictionary<int, int> GetEquipGroupSkills(List<HeroEquipEns> equips)
 		{
@@ -64,6 +64,7 @@ namespace ETHotfix
 				var itemConfig = ItemConfigCategory.Instance.Get(equip.ClassId);
 				if (itemConfig.Quality.IsQualitySmaller(Quality.Gold)) continue;
 				var config =  GetConfig(equip.ClassId);
+				if (config == null) continue;
 				result.AddValue(config.Id);
 			}
 			return result;
@@ -84,6 +85,7 @@ namespace ETHotfix
 				var itemConfig = ItemConfigCategory.Instance.Get(equip.QueryInt("EquipId"));
 				if (itemConfig.Quality.IsQualitySmaller(Quality.Gold)) continue;
 				var config =  GetConfig(equip.QueryInt("EquipId"));
+				if (config == null) continue;
 				result.AddValue(config.Id);
 			}
 			return result;
@@ -101,6 +103,7 @@ namespace ETHotfix
 				var itemConfig = ItemConfigCategory.Instance.Get(equip.ClassId);
 				if (itemConfig.Quality.IsQualitySmaller(Quality.Gold)) continue;
 				var config =  GetConfig(equip.ClassId);
+				if (config == null) continue;
 				result.AddValue(config.Id);
 			}
 			return result;
