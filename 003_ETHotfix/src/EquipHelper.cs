@@ -397,7 +397,7 @@ namespace ETHotfix
             }
 
             //满级，溢出经验保留
-            return (null, level >= maxLevel, offerExp);
+            return (null, level > maxLevel, offerExp);
         }
 
         /// <summary>
