@@ -955,7 +955,7 @@ namespace ETHotfix
         public const string Activity_AdvLevelLimit = nameof(Activity_AdvLevelLimit);
         public const string Activity_DrawFinish = nameof(Activity_DrawFinish);
         public const string Activity_DrawSelected = nameof(Activity_DrawSelected);
-        public const string Activity_UnDrawSelected = nameof(Activity_DrawSelected);
+        public const string Activity_UnDrawSelected = nameof(Activity_UnDrawSelected);
         public const string Activity_NoDrawTime = nameof(Activity_NoDrawTime);
         public const string Activity_ReceiveTomorrow = nameof(Activity_ReceiveTomorrow);
         public const string Activity_Unlocked = nameof(Activity_Unlocked);
