@@ -279,7 +279,7 @@ namespace ETHotfix
                             //上面为刷怪逻辑，1次只模拟1次，下面为循环操作
 
                             //判断是否是循环关卡
-                            if (!IsLoopType(BattleKind))
+                            if (IsOver || !IsLoopType(BattleKind))
                             {
                                 break;
                             }
