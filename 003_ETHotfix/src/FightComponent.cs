@@ -255,13 +255,14 @@ namespace ETHotfix
                 if (isReset)
                 {
                     long preTarget = m_AllUnits[unit.Id].TargetId;
-                    // Releases the old target's attacked link and hatred before the reset. It does
-                    // not check Defy, unlike the target-change paths.
+                    // Releases the old target's attacked link and hatred before the reset. Hatred
+                    // is skipped for Defy units, as in the target-change paths.
                     if (preTarget > 0)
                     {
                         if (m_AllUnits.ContainsKey(preTarget))
                             m_AllUnits[preTarget]?.UpdateAttacked(unit.Id, false);
-                        UpdateHatredCount(preTarget, false);
+                        if (unit.BattleData != null && !unit.BattleData.Defy)
+                            UpdateHatredCount(preTarget, false);
                     }
                 }
                 m_AllUnits[unit.Id].UpdateCurAttack(isReset);
@@ -457,7 +458,9 @@ namespace ETHotfix
                 {
                     if (m_AllUnits.ContainsKey(fight.TargetId))
                         m_AllUnits[fight.TargetId]?.UpdateAttacked(id, false);
-                    UpdateHatredCount(fight.TargetId, false);
+                    var owner = BattleField.GetUnit(id, false);
+                    if (owner == null || (owner.BattleData != null && !owner.BattleData.Defy))
+                        UpdateHatredCount(fight.TargetId, false);
                     fight.Dispose();
                 }
                 m_AllUnits.Remove(id);
