@@ -323,8 +323,8 @@ namespace ETHotfix
             if (SelfUnit.UnitData.IsClose && curTarget == 0 && TargetId > 0 && SelfUnit.UnitData.SkillSite == SkillSite.Land
                 && SelfUnit.UnitData.BattleData.FirstLockTarget == 0)
             {
-                // curTarget is 0 in this branch, so the lookup is by id 0.
-                SubUnit curTargetUnit = BattleField.GetUnit(curTarget);
+                // Looks up the newly chosen target.
+                SubUnit curTargetUnit = BattleField.GetUnit(TargetId);
                 if (curTargetUnit == null)
                 {
                     return;
