@@ -138,10 +138,13 @@ namespace ETHotfix
             }
             else
             {
-                // Offline local players are read from Redis. LoadFromRedisAsync keeps an entry
-                // that is already cached, so a live Sync that finished first is not replaced by
-                // stored data.
-                await LoadFromRedisAsync(self, guid);
+                // Offline local players are read from Redis and replace the cached entry. If the
+                // player came online while Redis was being read, the stored data is not used.
+                var figure = await Redis.USER.LoadDDataAsync(RedisConst.GenerateKey(guid, "fi"));
+                if (SingleComponent<PlayerComponent>.Instance.Get(guid) is null && figure is not null && figure.Count > 0)
+                {
+                    self.Datas[guid] = figure;
+                }
             }
         }
 
