@@ -101,8 +101,8 @@ namespace ETHotfix
         public int GetMaxLevel()
         {
             // Above orange quality each fish has its own attribute group keyed by its id;
-            // otherwise the group is shared by quality.
-            return FishQualityAttrConfigCategory.Instance.GetGroup(this.Quality.IsQualityGreater(ETHotfix.Quality.Orange) ? Id : Quality).Count;
+            // otherwise GrowGroup when positive, else the group is shared by quality.
+            return FishQualityAttrConfigCategory.Instance.GetGroup(this.Quality.IsQualityGreater(ETHotfix.Quality.Orange) ? Id : GrowGroup > 0 ? m_GrowGroup : Quality).Count;
         }
 
         public FishQualityAttrConfig GetAttrConfig(int level)
