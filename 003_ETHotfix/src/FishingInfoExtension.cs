@@ -19,8 +19,8 @@ namespace ETHotfix
             {
                 return addLevel;
             }
-            // config is read once before the loop, so every level gained in one call uses the
-            // current level's threshold.
+            // config is read again after each level gained, so every level gained in one call uses
+            // its own threshold.
             do
             {
                 if (self.FishingExp < config.Exp)
@@ -30,6 +30,7 @@ namespace ETHotfix
                 addLevel++;
                 self.FishingLevel++;
                 self.FishingExp -= config.Exp;
+                config = FishLevelConfigCategory.Instance.GetConfig(self.FishingLevel);
             } while (self.FishingLevel < FishLevelConfigCategory.Instance.Count);
             return addLevel;
         }
