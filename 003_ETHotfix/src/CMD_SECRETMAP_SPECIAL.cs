@@ -51,7 +51,7 @@ namespace ETHotfix
                             if (ens != null)
                             {
                                 var node = SecretMapHelper.Instance.GetMapInfo(ens.Chapter, ens.Map).GetNode(SecretMapLvInfo.Int2Vec(triggerPos));
-                                if(node.Type == 1 && node.Config == 0)
+                                if(node != null && node.Type == 1 && node.Config == 0)
                                 {
                                     player.SecretMapNodeContainer.Remove(ens.Index);
                                     break;

@@ -169,6 +169,11 @@ namespace ETHotfix
             // 判断请求的节点是否存在
             var mapData = SecretMapHelper.Instance.GetMapInfo(mapInfo.Chapter, map);
             var nodeData = mapData.GetNode(pos);
+            if (nodeData == null && (node == null || node.Config == 0))
+            {
+                return ResponseUtil.CommonError("Data_Error");
+            }
+
             // A persisted config of 0 means "use the map's static config". The same fallback is
             // used in DoSecretMapMoveByConfig, MoveNode and AddSubNodeData.
             var config = (node == null || node.Config == 0) ? nodeData.Config : node.Config;
