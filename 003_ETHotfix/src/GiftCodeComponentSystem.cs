@@ -81,12 +81,10 @@ namespace ETHotfix
                 var lastData = DData.RestoreJson(last);
                 count = lastData.QueryInt("total");
             }
-            await Redis.GLOBAL.SetHashAsync(KeyGiftData, type, content);
-
-            Log.Info($"成功更新{config.Name}礼包数据。");
-
+            int stored = total;
             if (count < total)
             {
+                stored = count;
                 last = ConfigHelper.GetText("Cluster/GiftCode/" + App.Options.Channel + "/" + type, ".txt");
                 if (!string.IsNullOrEmpty(last))
                 {
@@ -104,9 +102,15 @@ namespace ETHotfix
                         //插入新的
                         await Redis.GLOBAL.SetMultiHashAsync(KeyGiftCode, dict);
                         Log.Info($"成功插入{total - count}个{config.Name}礼包码。");
+                        stored = total;
                     }
                 }
             }
+
+            data.Set("total", stored);
+            await Redis.GLOBAL.SetHashAsync(KeyGiftData, type, Serializer.JsonText.Serialize(data, false));
+
+            Log.Info($"成功更新{config.Name}礼包数据。");
         }
 
         private static DData BuildData(GiftCodeConfig config)
