@@ -41,7 +41,6 @@ namespace ETHotfix
             // from RandomId + diff.
             self.RandomId = IdGenerater.GenerateId();
             self.SneakTimes = 0;
-            self.SneakDayTimes = 0;
             // Enemy strength is scaled from this snapshot of MaxPower, capped at 27,500,000. Later
             // power growth does not change it until the next InitData.
             self.Power = self.Domain.MaxPower;
