@@ -46,16 +46,15 @@ namespace ETHotfix
                 {
                     var _Mail = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle1, this.Mail_GodRegionBlessingSettlContent1, null);
                     _Mail.SetAttach(_BonusArray, "跨服神域", false);
-                    // The time is read as an int and widened, so only values that fit in an int
-                    // arrive intact.
-                    _Mail.SetSendTime((long)args.QueryInt("time"));
+                    // The time is read as a long.
+                    _Mail.SetSendTime(args.QueryLong("time"));
                     MailComponentSystem.Post(_Mail, role.Guid);
                 }
                 else
                 {
                     var _Mail2 = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle2, this.Mail_GodRegionBlessingSettlContent2, null);
                     _Mail2.SetAttach(_BonusArray, "跨服神域", false);
-                    _Mail2.SetSendTime((long)args.QueryInt("time"));
+                    _Mail2.SetSendTime(args.QueryLong("time"));
                     MailComponentSystem.Post(_Mail2, role.Guid);
                 }
             }
