@@ -54,7 +54,7 @@ namespace ETHotfix
             else
             {
                 var account = request.Account;
-                if (account.Length < 6 || account.Length > 12 || !Regex.IsMatch(account, "^([a-zA-Z0-9])"))
+                if (account.Length < 6 || account.Length > 12 || !Regex.IsMatch(account, @"^([a-zA-Z0-9]+)\z"))
                 {
                     result = ResponseUtil.CommonError("User_Create_Wrongful");
                 }
