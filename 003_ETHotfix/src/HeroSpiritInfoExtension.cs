@@ -116,9 +116,8 @@ namespace ETHotfix
             if (result == null || result.Count <= 0)
             {
                 result = new();
-                // With no stored order, chapters 0..MaxChapter-1 are used in order; stored lists
-                // must hold at least MaxChapter entries, since the selection loop indexes them
-                // directly.
+                // With no stored order, chapters 0..MaxChapter-1 are used in order; with a shorter
+                // stored list, the selection loop uses only the chapters it holds.
                 for (int i = 0; i < HeroSpiritConfigCategory.Instance.MaxChapter; i++)
                     result.Add(i);
             }
@@ -294,7 +293,7 @@ namespace ETHotfix
             // 筛选章节，开启并且未达到上限筛选
             var cptOrderList = self.GetPlanChapterOrder(plan);
             Dictionary<int, int> cptRule = new();
-            for (int i = 0, num = HeroSpiritConfigCategory.Instance.MaxChapter; i < num; i++)
+            for (int i = 0, num = System.Math.Min(HeroSpiritConfigCategory.Instance.MaxChapter, cptOrderList.Count); i < num; i++)
             {
                 // cptOrderList holds zero-based chapters, while configs use one-based chapter
                 // numbers, hence cpt + 1.
