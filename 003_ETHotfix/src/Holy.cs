@@ -36,7 +36,10 @@ namespace ETHotfix
                     {
                         return ResponseUtil.CommonError("HolyItem_UpgradeItem_Deficiency");
                     }
+                }
 
+                for (var i = 0; i < itemTypes.Length; i++)
+                {
                     player.Role.CostItem(itemTypes[i], itemCnts[i], "圣物升级", true);
                 }
 
@@ -101,7 +104,10 @@ namespace ETHotfix
                 {
                     return ResponseUtil.CommonError("HolyItem_UpgradeItem_Deficiency");
                 }
+            }
 
+            for (var i = 0; i < itemTypes.Length; i++)
+            {
                 player.Role.CostItem(itemTypes[i], itemCnts[i], "圣物升级", true);
             }
 
