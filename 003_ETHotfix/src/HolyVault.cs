@@ -204,7 +204,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            if (player.Role.HolyVaultInfo.BuyDrawTimes + count > 3)
+            if (count > 3 - player.Role.HolyVaultInfo.BuyDrawTimes)
             {
                 return ResponseUtil.CommonError("Daily_Boss_BuyLimit");
             }
