@@ -472,7 +472,7 @@ namespace ETHotfix
 		{
 			if (m_UnitLevel.ContainsKey(iid))
 			{
-				return m_UnitLevel[iid] + 1;
+				return m_UnitLevel[iid];
 			}
 
 			return 0;
