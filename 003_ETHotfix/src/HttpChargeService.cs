@@ -162,6 +162,8 @@ namespace ETHotfix
             public string ExtrasParams { get; set; }
         }
 
+        private static readonly XmlSerializer QuicksdkSerializer = new XmlSerializer(typeof(QuicksdkMessage), new XmlRootAttribute("quicksdk_message"));
+
         [Get("qqquick")]
         [Post("qqquick")]
         public async ETTask<string> RelayQQQuick(HttpListenerRequest request, CpuProfiler profiler)
@@ -212,7 +214,7 @@ namespace ETHotfix
             }
 
             // Deserialize XML to QuicksdkMessage
-            XmlSerializer serializer = new XmlSerializer(typeof(QuicksdkMessage), new XmlRootAttribute("quicksdk_message"));
+            XmlSerializer serializer = QuicksdkSerializer;
             QuicksdkMessage message;
             try
             {
