@@ -52,10 +52,18 @@ namespace ETHotfix
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		public static ETTask<DData> Send(int distId, ushort msgId, DData args)
 		{
-			// Resolves the dist's config; a missing dist is not checked here, unlike
-			// Post(int,...).
+			// Resolves the dist's config; a missing dist yields a Server_Dist_Null reply.
 			AServerConfig server = GameServerConfigCategory.Instance.GetDist(distId);
+			if (server == null)
+			{
+				return DistNullReply();
+			}
 			return Send(server.InnerIPPort, msgId, args);
+		}
+
+		private static async ETTask<DData> DistNullReply()
+		{
+			return ResponseUtil.CommonError("Server_Dist_Null");
 		}
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
