@@ -738,8 +738,8 @@ namespace ETHotfix
                     {
                         foreach (var dItem in dict)
                         {
-                            if (!result.ContainsKey(dItem.Key)) { result[dItem.Key] = 1; }
-                            else { result[dItem.Key] += 1; }
+                            if (!result.ContainsKey(dItem.Key)) { result[dItem.Key] = dItem.Value; }
+                            else { result[dItem.Key] += dItem.Value; }
                         }
                     }
                 }
@@ -771,7 +771,7 @@ namespace ETHotfix
         /// <returns></returns>
         private Dictionary<int, int> GetRandomCollection(ItemConfig config, int amount, RandomX random)
         {
-            // The same roll as for artifact pieces, but for whole artifacts; here too each
+            // The same roll as for artifact pieces, but for whole artifacts; here each
             // returned key counts 1 and not the amount drawn.
             if (config.Quality > 5)
             {
