@@ -45,9 +45,9 @@ namespace ETHotfix
             // The hero level is drawn from the ten levels below the ladder level, floored at 1 so
             // low ladder levels never give zero or negative.
             var level = Mathf.Max(1, random.Next(ladderLevel - 10, ladderLevel));
-            // Unit level spans from 15 below the ladder unit level up to 5 below the ladder level,
-            // also floored at 1.
-            var unitLevel = Mathf.Max(1, random.Next(player.LadderInfo.LadderUnitLevel - 15, ladderLevel - 5));
+            // Unit level spans from 15 below the ladder unit level up to 5 below the ladder unit
+            // level, also floored at 1.
+            var unitLevel = Mathf.Max(1, random.Next(player.LadderInfo.LadderUnitLevel - 15, player.LadderInfo.LadderUnitLevel - 5));
             var slotInfos = new List<DData>();
             slotInfos.Add(new DData("Slot", 10000, "UnitId", 90001, "Level", level, "Skill", string.Empty));
             var unitIds = new List<int>();
