@@ -8,7 +8,7 @@ namespace ETHotfix
 	{
         private static async ETTask<IEnumerable<IRankEntry>> QueryBossRankAsync(string legion, int difficulty, int from, int count, bool withMember)
         {
-            var list = await QueryAsync(BossTopKey(legion, difficulty), from - 1, (from + count) - 1, withMember);
+            var list = await QueryAsync(BossTopKey(legion, difficulty), from - 1, (from + count) - 2, withMember);
             if (withMember && list != null)
                 await ResolveAsync(list as RankMember[]);
             return list;
