@@ -124,8 +124,10 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("");
             }
 
-            role.Legion.LegionBossTimes++;
-            return await self.CMD_LEGIONBOSS_BALANCE_GAME(role, difficulty, role.Legion.LegionBossDamage);
+            var result = await self.CMD_LEGIONBOSS_BALANCE_GAME(role, difficulty, role.Legion.LegionBossDamage);
+            if (ErrType.IsSuccess(result))
+                role.Legion.LegionBossTimes++;
+            return result;
         }
 
         public static async ETTask<DData> CMD_LEGIONBOSS_BUY(this LegionComponent self, Role role, DData args)
