@@ -1260,7 +1260,12 @@ namespace ETHotfix
             {
                 return ResponseUtil.CommonError("Legion_War_No_Join");
             }
-            if (rlegion.GetPoint(role.Guid).AtkPointTimes >= 2)
+            LegionPoint myPoint = rlegion.GetPoint(role.Guid);
+            if (myPoint == null)
+            {
+                return ResponseUtil.CommonError("Legion_War_No_Join");
+            }
+            if (myPoint.AtkPointTimes >= 2)
             {
                 return ResponseUtil.CommonError();
             }
@@ -1449,7 +1454,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Legion_LoadFailed");
             }
             LegionPoint myPoint = myLegion.GetPoint(role.Guid);
-            if (myPoint.AtkPointTimes >= 2)
+            if (myPoint == null || myPoint.AtkPointTimes >= 2)
             {
                 return ResponseUtil.CommonError();
             }
@@ -1524,7 +1529,7 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Legion_LoadFailed");
             }
 
-            if (legion.GetPoint(role.Guid).AtkPointTimes >= 2) // 扫荡会占用次数，放在外面
+            if ((legion.GetPoint(role.Guid)?.AtkPointTimes ?? 2) >= 2) // 扫荡会占用次数，放在外面
             {
                 return ResponseUtil.CommonError();
             }
