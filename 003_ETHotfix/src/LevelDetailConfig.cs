@@ -55,6 +55,7 @@ namespace ETHotfix
         /// </summary>
         public void SetLevel(int lv, int showLv)
         {
+            Initialize();
             Level = lv;
             ShowLv = showLv;
         }
