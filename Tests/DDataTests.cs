@@ -48,6 +48,15 @@ namespace Tests
 		{
 			public override string DataKey => "profile";
 			public Profile(DDomain domain, DData db) : base(domain, db) { }
+
+			// When set, a flush waits on it as on a slow save.
+			public ETTask Saving;
+
+			protected override async ETTask OnFlushAsync()
+			{
+				if (Saving != null)
+					await Saving;
+			}
 		}
 
 		private class Items : DContainer
@@ -118,6 +127,21 @@ namespace Tests
 
 			bag.Profile.SetLong("gold", 9);
 			Assert.Equal(1, bag.DirtyCount);
+		}
+
+		[Fact]
+		public void AWriteMadeWhileItsPartSavesIsKeptForTheNextFlush()
+		{
+			var bag = Load();
+			bag.Profile.Saving = ETTask.Create();
+			bag.Profile.SetLong("gold", 7);
+			var flush = bag.FlushAsync();
+			bag.Profile.SetLong("gold", 8);
+			bag.Profile.Saving.SetResult();
+			Assert.True(flush.IsCompleted);
+
+			Assert.True(bag.IsDirty);
+			Assert.Equal(8L, bag.ExportToUpdate().QueryData("profile").QueryLong("gold"));
 		}
 
 		[Fact]
