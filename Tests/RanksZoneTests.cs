@@ -46,6 +46,15 @@ namespace Tests
 			Assert.Equal("Data_Error", role.Refused(9682, new DData("id", 2824, "index", 4)));
 			role.AssertNoError();
 		}
+
+		[Fact]
+		public void AVoidClashRankPageFromTheSecondRankHoldsTheRanksThatFollow()
+		{
+			var data = new VoidClashBattleData(RadixHelper.UID(1L), new DData("allPlayers", new[] { "a", "b", "c", "d" }.ToList()));
+			RankMember[] page = data.GetRankRecords(2, 2);
+			Assert.Equal(new[] { "b", "c" }, page.Select(member => member.Guid));
+			Assert.Equal(new[] { 2, 3 }, page.Select(member => member.Rank));
+		}
 		[Fact]
 		public void AVoidClashStageSettlementPaysTheRankAndDanRewardsThatTheScoreShows()
 		{

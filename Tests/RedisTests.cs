@@ -74,5 +74,27 @@ namespace Tests
 			DData[] datas = await Test.LoadDDatasAsync(new[] { Run + ":c" });
 			Assert.Equal(3, datas[0].QueryInt("n"));
 		}
+
+		[Fact]
+		public async Task TruncatingABoardOfTwelveToTenKeepsTheTenHighest()
+		{
+			string key = Run + ":board";
+			for (int i = 1; i <= 12; i++)
+				await Test.AddItemToSortedSetAsync(key, "m" + i, i);
+
+			Assert.Equal(2, await new Board().Truncate(key, 10));
+			Assert.Equal(10, await Test.GetSortedSetCountAsync(key));
+			Assert.False(await Test.ContainsSortedSetItemAsync(key, "m2"));
+			Assert.True(await Test.ContainsSortedSetItemAsync(key, "m3"));
+		}
+
+		private class Board : ETHotfix.AIRankHandler
+		{
+			public override int Type => 0;
+			public override RedisProxyComponent Redis => Test;
+			protected override int RankKind => RANK_KIND_DIST;
+			protected override int Period => 99;
+			public ETTask<int> Truncate(string key, int capacity) => TruncateAsync(key, capacity);
+		}
 	}
 }

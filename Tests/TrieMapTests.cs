@@ -19,5 +19,16 @@ namespace Tests
 			Assert.False(map.ContainsKey("data/maps"));
 			Assert.Equal(new[] { "data" }, map.GetNodes().Select(node => node.Word));
 		}
+
+		[Fact]
+		public void APrefixOfAnAddedWordIsNotAKeyOfItsOwn()
+		{
+			var map = new TrieMap<int>();
+			map.Add("sword", 3);
+			Assert.False(map.ContainsKey("swo"));
+			Assert.False(map.TryGetValue("swo", out _));
+			Assert.True(map.TryGetValue("sword", out int value));
+			Assert.Equal(3, value);
+		}
 	}
 }
