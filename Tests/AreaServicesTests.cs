@@ -55,6 +55,18 @@ namespace Tests
 			role.AssertNoError();
 		}
 
+		/// <summary>
+		/// A join during the last fight (day 6, round 2) waits for the balance: the later sub-rounds
+		/// of that fight don't match it.
+		/// </summary>
+		[Fact]
+		public void AGodFallJoinDuringTheLastFightIsNotMatchedInIt()
+		{
+			int joinState = ETHotfix.AreaGodFallState.GetJoinState(ETHotfix.AreaGodFallState.Day6Round2);
+			Assert.False(ETHotfix.AreaGodFallState.CanMatch(ETHotfix.AreaGodFallState.Day6Round2, joinState));
+			Assert.True(ETHotfix.AreaGodFallState.CanMatch(ETHotfix.AreaGodFallState.Day6Round2, ETHotfix.AreaGodFallState.Day6Round2));
+		}
+
 		[Fact]
 		public void ALuckyCodeIsExchangedOnceATaskAndItsNumbersRiseAcrossRoles()
 		{

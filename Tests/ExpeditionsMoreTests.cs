@@ -78,6 +78,21 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A win whose third star was not earned (p3 0) settles with the stars it has: 2 + 1 stars
+		/// pay the three-star tier's 100 gold.
+		/// </summary>
+		[Fact]
+		public void AHolyVaultWinWithoutItsThirdStarIsSettled()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 150));
+			role.Command(9300, new DData("diff", 1, "lv", 1, "p1", 2, "p2", 1, "p3", 0));
+			DData args = new DData("p1", 2, "p2", 1, "p3", 0, "gm", true, "isWin", true);
+			Assert.Equal(100, role.Command(9301, args).QueryData("_update").QueryData("profile").QueryInt("gold"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
 		/// Only today's job (of four, by the server's day) fights, its next level only; five won
 		/// levels pay 10 to 50 gold and open the first box (100 gold), once; the second box waits
 		/// for ten.
