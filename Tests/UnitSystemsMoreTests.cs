@@ -146,6 +146,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ADroneEnabledAgainKeepsItsLevel()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", Items(1180, 4, 1181, 2, 1001, 200));
+			role.Command(9106, new DData("id", 1));
+			role.Command(9101, new DData("id", 1));
+			role.Command(9103, new DData("id", 1));
+			Assert.Equal(2, role.Command(9102, new DData("id", 1)).QueryData("_update").QueryData("drone").QueryData("1").QueryInt("p1"));
+			role.Command(9106, new DData("id", 1));
+			role.AssertNoError();
+			using TestClient again = this.server.Server.Login(role.Account);
+			Assert.Equal(2, again.Entry.QueryData("role").QueryData("drone").QueryData("1").QueryInt("p1"));
+		}
+
+		[Fact]
 		public void TheDecompositionsPayTenGoldAPieceOfAThroneACollectionAndAShape()
 		{
 			using TestClient role = this.server.Login();
