@@ -91,6 +91,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ADecomposeRefusedForALockedEmblemKeepsTheOthersInTheList()
+		{
+			using TestClient role = this.server.Login();
+			DData got = role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1450, "count", 2) }));
+			List<long> emblems = got.QueryData("_bonus").Values.Cast<DData>().Where(b => b.QueryInt("ID") == 1450).Select(b => b.QueryLong("IID")).ToList();
+
+			role.Command(4239, new DData("id", emblems[1]));
+			Assert.Equal("Emblem_Cant_CostLock", role.Refused(4233, new DData("ids", emblems)));
+			role.Command(4239, new DData("id", emblems[1]));
+			Assert.Equal(20, role.Command(4233, new DData("ids", emblems)).QueryData("_update").QueryData("items").QueryData(RadixHelper.UID(1431)).QueryInt("num"));
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void AHolyItemRisesToItsCapAndARollbackReturnsEveryLevelsStones()
 		{
 			using TestClient role = this.server.Login();

@@ -143,6 +143,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnUnlinkedUnitIsRefusedADislinkAndPaysNothing()
+		{
+			using TestClient role = this.server.Login();
+			long lancer = GetUnit(role, 12301);
+			Assert.Equal("Data_Error", role.Refused(Dislink, new DData("iid", lancer)));
+
+			long knight = GetUnit(role, 14005);
+			role.Command(Link, new DData("iid", lancer, "link", knight));
+			Assert.Equal(100, role.Command(Dislink, new DData("iid", lancer)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void AHeroCommentIsShownToAnotherRoleWhoseLikeIsCountedAndCancelled()
 		{
 			using TestClient author = this.server.Login();
