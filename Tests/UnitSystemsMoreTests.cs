@@ -129,6 +129,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASwapEquipsNoCollectionSkillWhoseSetIsNotActive()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", Items(202211, 10));
+			role.Command(4001, new DData("id", 20221));
+			Assert.Equal("Collection_SkillLock", role.Refused(4005, new DData("skill", 22001, "slot", 0)));
+		}
+
+		[Fact]
 		public void AStarResetRefundsItsPartsOnceInThreeDaysAndASteleResetItsNodes()
 		{
 			using TestClient role = this.server.Login();
