@@ -196,5 +196,23 @@ namespace Tests
 			Assert.Equal("GloryJourney_Crush_Cond", role.Refused(8852));
 			role.AssertNoError();
 		}
+
+		/// <summary>
+		/// A glory journey's reset keeps the day's raid count: the first raid is free, and after a
+		/// reset (500 diamonds) the next raid costs 100.
+		/// </summary>
+		[Fact]
+		public void AGloryJourneyResetKeepsTheDaysRaidCount()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("stress_oper", new DData("type", "rank", "data", new DData("value", 10000)));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 132));
+			role.Command(8858);
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 1000) }));
+			role.Command(8855, new DData("no", 2));
+			Assert.Equal(500, role.Command(8853).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			Assert.Equal(400, role.Command(8855, new DData("no", 2)).QueryData("_update").QueryData("profile").QueryInt("diamond"));
+			role.AssertNoError();
+		}
 	}
 }

@@ -166,5 +166,25 @@ namespace Tests
 			Assert.Equal(10, b.Command(3532, new DData("guid", packet)).QueryData("_update").QueryData("profile").QueryLong("diamond"));
 			Assert.Equal("Theme_RedPacket_OutTime", b.Refused(3532, new DData("guid", packet)));
 		}
+
+		/// <summary>
+		/// A sweep of a boss that is already down (GM legion_oper sethp 0) is refused and spends no
+		/// attempt: once the boss stands again (sethp 100) the second of the two daily attempts
+		/// sweeps it.
+		/// </summary>
+		[Fact]
+		public void ARefusedBossSweepSpendsNoAttempt()
+		{
+			using TestClient a = this.server.Login();
+			Ready(a);
+			Create(a);
+			a.Command(3004, new DData("teamType", 116));
+			Assert.Equal(1, a.Command(6700, new DData("id", 1)).QueryData("_update").QueryData("leg").QueryInt("p2"));
+
+			a.Gm("legion_oper", new DData("type", "sethp", "num", 0));
+			Assert.Equal("Legion_Boss_Finish", a.Refused(6705, new DData("id", 1)));
+			a.Gm("legion_oper", new DData("type", "sethp", "num", 100));
+			Assert.Equal(2, a.Command(6705, new DData("id", 1)).QueryData("_update").QueryData("leg").QueryInt("p2"));
+		}
 	}
 }
