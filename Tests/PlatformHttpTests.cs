@@ -56,6 +56,12 @@ namespace Tests
 			Assert.Equal(100, role.Command(2205, new DData("iid", long.Parse(mail))).QueryData("_update").QueryData("profile").QueryLong("gold"));
 			role.AssertNoError();
 			Assert.Equal(40002, this.Post(20043, "hive/bonus", body, new string('0', 40)).QueryInt("code"));
+			// The refusal's error reaches the shared log a moment after the answer; it is awaited here so
+			// that the next test's clean-log check does not read it.
+			for (int i = 0; i < 50 && !this.server.Log.Contains("Apihash:[" + new string('0', 40)); i++)
+			{
+				System.Threading.Thread.Sleep(100);
+			}
 		}
 
 		[Fact]
