@@ -55,6 +55,7 @@ namespace Tests
 			Assert.Equal(new[] { "b", "c" }, page.Select(member => member.Guid));
 			Assert.Equal(new[] { 2, 3 }, page.Select(member => member.Rank));
 		}
+
 		[Fact]
 		public void AVoidClashStageSettlementPaysTheRankAndDanRewardsThatTheScoreShows()
 		{

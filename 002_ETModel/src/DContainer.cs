@@ -419,10 +419,6 @@ namespace ETModel
                 }
                 OnFlushDirty();
             }
-            catch (Exception)
-            {
-                throw;
-            }
             finally
             {
                 m_InFlush = false;

@@ -88,8 +88,7 @@ namespace ETModel
 
             // 10000 ticks make one millisecond, and the remainder carries into the next frame. For
             // example, 165000 ticks gives 16 ms.
-            long nowTicks = DateTime.UtcNow.Ticks;
-            UnscaleDeltaTimeMs = (nowTicks - Ticks) / 10000;
+            UnscaleDeltaTimeMs = (DateTime.UtcNow.Ticks - Ticks) / 10000;
             UnscaleDeltaTime = UnscaleDeltaTimeMs / 1000f;
             UnscaleGameTime += UnscaleDeltaTimeMs;
 

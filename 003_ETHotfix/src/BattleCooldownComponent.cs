@@ -91,16 +91,24 @@ namespace ETHotfix
             CoolDownInfos = null;
         }
 
+        // Reused each frame for the copies that Update iterates.
+        private readonly List<Dictionary<string, CoolDownInfo>> m_UpdatingIds = new List<Dictionary<string, CoolDownInfo>>();
+        private readonly List<CoolDownInfo> m_UpdatingInfos = new List<CoolDownInfo>();
+
         //每帧更新
         private void Update()
         {
-            foreach (var pair in new List<KeyValuePair<long, Dictionary<string, CoolDownInfo>>>(CoolDownInfos))
+            m_UpdatingIds.Clear();
+            m_UpdatingIds.AddRange(CoolDownInfos.Values);
+            foreach (var infos in m_UpdatingIds)
             {
                 // Copies are iterated, so an OnComplete handler may add cooldowns
                 // while this loop runs.
-                foreach (var info in new List<KeyValuePair<string, CoolDownInfo>>(pair.Value))
+                m_UpdatingInfos.Clear();
+                m_UpdatingInfos.AddRange(infos.Values);
+                foreach (var info in m_UpdatingInfos)
                 {
-                    info.Value?.Update();
+                    info?.Update();
                 }
             }
         }

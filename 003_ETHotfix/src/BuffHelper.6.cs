@@ -620,9 +620,9 @@ namespace ETHotfix
             // The layer is the count of matching units; each change is applied to the owner.
             int layerUnitCount = calUnits?.Count ?? 0;
             void AddLayer(int layer) => AddBuffLayer(attrUnit, buffData, layer, log);
-            AddLayer(calUnits?.Count ?? 0);
-
             calUnits?.Dispose();
+
+            AddLayer(layerUnitCount);
             // After the initial count, the layer follows units of the matching kind as they die or
             // appear.
             // UnitAlive carries true when a unit appears and false when it dies.

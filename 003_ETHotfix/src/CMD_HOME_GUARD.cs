@@ -88,14 +88,8 @@ namespace ETHotfix
                     return ResponseUtil.CommonError(ErrCode.Data_Error);
 
                 var slots = unit.Config().UnitType == UnitType.Guard ? GlobalConstant.HomeGuardSlotGuard : GlobalConstant.HomeGuardSlotCharger;
-                bool validSlot = false;
-                foreach (int i in slots)
-                {
-                    if (i == toSlot)
-                        validSlot = true;
-                }
                 HomeGuardLevelConfig nextConfig = HomeGuardLevelConfigCategory.Instance.Get(player.HomeGuardInfo.Level + 1);
-                if (!validSlot || (nextConfig?.LockSlot != null && System.Array.IndexOf(nextConfig.LockSlot, toSlot) >= 0))
+                if (System.Array.IndexOf(slots, toSlot) < 0 || (nextConfig?.LockSlot != null && System.Array.IndexOf(nextConfig.LockSlot, toSlot) >= 0))
                     return ResponseUtil.CommonError(ErrCode.Data_Error);
 
                 long toIid = 0;
