@@ -17,8 +17,8 @@ namespace ETHotfix
         /// </summary>
         private Dictionary<int, LevelConfig> m_LevelDict;
         /// <summary>
-        /// Outer key is the chapter. Inner key is the detail id, which is the config row Id or a
-        /// running index for template-expanded units.
+        /// Outer key is the chapter. Inner key is the detail id, which is the config row Id or, for
+        /// template-expanded units, minus (row Id * 100 + template row number).
         /// </summary>
         private Dictionary<int, Dictionary<int, LevelDetailConfig>> m_LevelDetailDict;
         /// <summary>
@@ -172,11 +172,10 @@ namespace ETHotfix
 
                 LevelConfig levelConfig = null;
                 int newLevelKey = 0;
-                int detailIndex = 1;
                 List<int> detailList = Pools.GetList<int>();
                 // Saves the level that is being collected. Details are sorted by SortDetail, so
-                // every id must already be in m_LevelDetailDict before this runs. The list and
-                // counters are reset for the next level.
+                // every id must already be in m_LevelDetailDict before this runs. The list is
+                // reset for the next level.
                 void FixClear()
                 {
                     if (levelConfig != null)
@@ -187,7 +186,6 @@ namespace ETHotfix
                         m_LevelDict[levelConfig.Id] = levelConfig;
                         detailList.Clear();
                         levelConfig = null;
-                        detailIndex = 1;
                     }
                 }
 
@@ -213,6 +211,7 @@ namespace ETHotfix
                         continue;
                     }
 
+                    int rowId = newId;
                     int unitId = 0;
                     int totalLevel = 0;
                     int totalLv = newDetail.Level;
@@ -226,7 +225,11 @@ namespace ETHotfix
 
                     // The level entry is created only after a row that is enabled and not null. A
                     // level whose rows are all disabled never gets stored.
-                    levelConfig ??= LevelConfig.Create(newLevelKey);
+                    if (levelConfig == null)
+                    {
+                        m_LevelBoss.Remove(newLevelKey);
+                        levelConfig = LevelConfig.Create(newLevelKey);
+                    }
                     while (true)
                     {
                         if (unitId > 0)
@@ -248,10 +251,9 @@ namespace ETHotfix
                                 continue;
                             }
 
-                            // Details from templates get sequential ids starting at 1, which
-                            // replace the row Id. These ids can collide with other rows in the
-                            // same chapter, and the later one wins in m_LevelDetailDict.
-                            newId = detailIndex++;
+                            // Details from templates get negative ids made from the referring row
+                            // Id and the template row number, which replace the row Id.
+                            newId = -(rowId * 100 + totalLevel);
                         }
 
                         if (!newDetail.IsTeam)
