@@ -62,6 +62,7 @@ namespace ETHotfix
                 }
                 
                 bool exist = false;
+                bool ended = false;
                 for (int i = 0; i < array.Length; i++)
                 {
                     long id = array[i];
@@ -95,6 +96,7 @@ namespace ETHotfix
                         || BattleField == null
                         || this.BattleField.UnAvailableSkill(releaseID))
                     {
+                        ended = true;
                         break;
                     }
 
@@ -123,6 +125,7 @@ namespace ETHotfix
                         if (BattleField == null
                             || this.BattleField.UnAvailableSkill(releaseID))
                         {
+                            ended = true;
                             break;
                         }
                     }
@@ -143,7 +146,7 @@ namespace ETHotfix
                 array = null;
                 
                 // A full pass that linked no new target ends the chain so it cannot loop forever.
-                if (!exist)
+                if (!exist || ended)
                 {
                     break;
                 }
