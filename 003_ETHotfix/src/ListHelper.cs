@@ -35,8 +35,8 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// Next(0, i) is assumed here to exclude i, so an element never stays in place by its own
-        /// swap. If the upper bound is exclusive, this is Sattolo's variant and not a uniform
+        /// Next(0, i + 1) is assumed here to exclude i + 1, so an element may stay in place by its
+        /// own swap. If the upper bound is exclusive, this is a uniform Fisher-Yates
         /// shuffle.
         /// </summary>
         public static void SortRandom<T>(this List<T> list)
@@ -44,7 +44,7 @@ namespace ETHotfix
             int random;
             for (var i = list.Count - 1; i > 0; i--)
             {
-                random = RandomX.I.Next(0, i);
+                random = RandomX.I.Next(0, i + 1);
                 list.Swap(random, i);
             }
         }
@@ -57,7 +57,7 @@ namespace ETHotfix
             int random;
             for (var i = list.Count - 1; i > 0; i--)
             {
-                random = randomX.Next(0, i);
+                random = randomX.Next(0, i + 1);
                 list.Swap(random, i);
             }
         }
