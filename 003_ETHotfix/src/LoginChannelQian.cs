@@ -56,7 +56,7 @@ namespace ETHotfix {
 			data.Set("appId", appId);
 			data.Set("userId", userId);
 			data.Set("channelId", channelId);
-            var result = await HttpX.PostFormAsync(APP_URL_CHECKUSERINFO, data.ToHttpParam());
+            var result = await HttpX.PostFormAsync(APP_URL_CHECKREALUSER, data.ToHttpParam());
             if (string.IsNullOrEmpty(result) || result.Trim() != "1")
             {
                 Log.Info($"{userId}&{appId}&{channelId} {nameof(CheckLogin)}: {result}");
