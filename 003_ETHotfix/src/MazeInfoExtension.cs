@@ -83,7 +83,6 @@ namespace ETHotfix
                     player.RemoveSpecialUnit(ens.IID, "迷宫");
                 }
             }
-            self.RandomSeed = IdGenerater.GenerateId();
             self.RefreshTime = DateMgr.Game.GetDayStartTime();
             self.InChapter = player.Profile.BattleChapter;
             self.InStorey = 1;
