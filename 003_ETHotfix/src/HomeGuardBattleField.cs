@@ -162,7 +162,7 @@ namespace ETHotfix
 					if (LevelDict.ContainsKey(i))
 					{
 						var levelDetailList = LevelDict[i];
-						var maxTime = 0;
+						var maxTime = totalTime;
 						waveTimeDict[i] = 0;
 
 						for (var j = 0; j < levelDetailList.Count; j++)

@@ -268,7 +268,7 @@ namespace ETHotfix
                 {
                     if (LevelDict.TryGetValue(i, out List<LevelDetailConfig> details))
                     {
-                        int maxTime = 0;
+                        int maxTime = time;
                         waveCount[i] = 0;
                         for (int j = 0; j < details.Count; j++)
                         {
