@@ -145,7 +145,7 @@ namespace ETHotfix
                     {
                         // One means "outside"; the next entry restarts the stay timer from zero.
                         buffLastTimes[unit.Id] = Fix64._one;
-                        SingleComponent<SkillHelper>.Instance.RemoveBuffs(unit, Data.BuffList.List, true);
+                        SingleComponent<SkillHelper>.Instance.RemoveBuffs(unit, Data.BuffList?.List, true);
                         releaseData.SetBoolean("IsAdd", true);
                         if(skillData1.SkillComponent != null)
                         {
@@ -176,7 +176,7 @@ namespace ETHotfix
                     if (buffLastTimes[unit.Id] == Fix64._one) { buffCurTimes[unit.Id] = Fix64.zero; }
                     if (buffCurTimes[unit.Id] != buffLastTimes[unit.Id])
                     {
-                        for (int i = 0; i < Data.BuffList.List.Count; i++)
+                        for (int i = 0; i < (Data.BuffList?.List?.Count ?? 0); i++)
                         {
                             var buffData = Data.BuffList.List[i];
                             var time = Data.DelayTime.List.Count > i ? ((Fix64)Data.DelayTime.List[i]) : Fix64.zero;
@@ -289,7 +289,7 @@ namespace ETHotfix
                 else if (buffLastTimes.ContainsKey(unit.Id) && buffLastTimes[unit.Id] >= 0)
                 {
                     buffLastTimes[unit.Id] = Fix64._one;
-                    SingleComponent<SkillHelper>.Instance.RemoveBuffs(unit, Data.BuffList.List, true);
+                    SingleComponent<SkillHelper>.Instance.RemoveBuffs(unit, Data.BuffList?.List, true);
                     releaseData.SetBoolean("IsAdd", true);
                     skillData1.SkillComponent?.OnTriggerSkill(RefTriggerType.Buff, releaseID, unit);
                 }
@@ -325,7 +325,7 @@ namespace ETHotfix
                     var unit = battleField.GetUnit(key);
                     if (unit != null)
                     {
-                        SingleComponent<SkillHelper>.Instance.RemoveBuffs(unit, Data.BuffList.List, true);
+                        SingleComponent<SkillHelper>.Instance.RemoveBuffs(unit, Data.BuffList?.List, true);
                         releaseData.SetBoolean("IsAdd", true);
                         skillData1.SkillComponent?.OnTriggerSkill(RefTriggerType.Buff, releaseID, unit);
                     }
