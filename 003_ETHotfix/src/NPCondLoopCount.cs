@@ -49,7 +49,7 @@ namespace ETHotfix
             bool result = m_Count++ < count;
             ddata.SetInt("LoopCount", m_Count);
 
-            if (IsAsync && !result)
+            if (IsAsync && !result && (m_Count == 1 || m_Count - 2 < count))
             {
                 RuntimeTree.DData.AddInt("TraverseTaskCount", -1);
             }
