@@ -266,11 +266,11 @@ namespace ETHotfix
 			// queries do not see a stale binding.
 			if (site == ETHotfix.SkillSite.SkillBindUnit)
 			{
-				unit.BattleData.SetOther("TempSkillBindId", skillConfig.MainID);
+				if (skillConfig != null) unit.BattleData.SetOther("TempSkillBindId", skillConfig.MainID);
             }
 
 			// 获取被选择的敌方目标array，可能为null
-			LongArray availableUnits = runtimeTree.BattleField.BattleUnit.GetUnitBySkillSite(battleCamp, site, unit, IsSelectDie);
+			LongArray availableUnits = runtimeTree.BattleField.BattleUnit.GetUnitBySkillSite(battleCamp, site, unit, selectDie);
 
 			if (site == ETHotfix.SkillSite.SkillBindUnit)
 			{
@@ -313,14 +313,14 @@ namespace ETHotfix
 			}
 
 			SingleComponent<SkillHelper>.Instance.CheckTargetsGuard(availableUnits, unit, scope, site, 
-				isEnemy, IsSelectDie, ignoreArmor,IsCastleSort, AssignFloors?.List,AssignColumns?.List,
+				isEnemy, selectDie, ignoreArmor,IsCastleSort, AssignFloors?.List,AssignColumns?.List,
 				column,floors,floor,columns);
 
 			bool isImpactResult = false;
 			//处理需求
 			if (skillRequire == ETHotfix.SkillRequire.ContainBuffFirst)
             {
-				isImpactResult = SingleComponent<SkillHelper>.Instance.CheckTargetsBuff(availableUnits, unit, SkillRequireValue2);
+				isImpactResult = SingleComponent<SkillHelper>.Instance.CheckTargetsBuff(availableUnits, unit, (int)skillRequireValue);
 			}
 			else
             {

@@ -920,6 +920,7 @@ namespace ETHotfix
             switch (require)
             {
                 case SkillRequire.LowHpPercent:
+                case SkillRequire.ContainBuffFirst:
                 case SkillRequire.ContainBuff:
                 case SkillRequire.NoRace:
                     return true;
