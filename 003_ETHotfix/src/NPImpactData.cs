@@ -516,7 +516,7 @@ namespace ETHotfix
                     // declare IsChangePos move that starting point for the tasks after them.
                     runtimeTree.SetPosition(lastPos);
                     bool result;
-                    if (!IsArray && IsSelfTarget)
+                    if (!taskList[i].IsArray && taskList[i].IsSelfTarget)
                     {
                         result = await taskList[i].DoTarget(battleField, releaseID, runtimeTree.SubUnit);
                     }
