@@ -119,9 +119,9 @@ namespace ETHotfix
 					return true;
 				}
 			}
-			// Reached with a null target only when Target is 31. Combining that mode with
-			// TargetLive needs care.
-			if (TargetLive && target.IsDie) { return true; }
+			// Reached with a null target only when Target is 31; TargetLive then has no target to
+			// check.
+			if (TargetLive && target != null && target.IsDie) { return true; }
 			if (CheckNoFirst(battleField, releaseID)) { return true; }
 			if (!BehaviourHelper.CheckNodeCond(RuntimeTree, Condition)) { return true; }
 			// The node is held here only when IsWait is set and Time is positive, which converts
