@@ -133,6 +133,8 @@ namespace ETHotfix
                     else if (targets != null && targets.Length > 0)
                     {
                         tmpArr = LongArray.Create(targets.Length, true);
+                        for (int i = 0; i < targets.Length; i++)
+                            tmpArr[i] = targets[i];
                     }
                     break;
                 case "Heros":
