@@ -63,7 +63,7 @@ namespace ETHotfix
                     break;
                 case (int)SkillTargetType.Summoner:
                     // Only summons have a summoner; for anything else no unit casts.
-                    skillTarget = target.IsSummon ? battleField.BattleUnit.Get(target.MasterID) : null;
+                    skillTarget = target != null && target.IsSummon ? battleField.BattleUnit.Get(target.MasterID) : null;
                     break;
                 case (int)SkillTargetType.Specify:
                     skillTarget = target?.TeamData.GetSubUnitByUnitId(this.SpecifyId);
@@ -123,12 +123,12 @@ namespace ETHotfix
                             lockTarget = battleField.BattleUnit.Get(skillData.GetReleaseData().QueryLong("FromUnitId"));
                             break;
                         case (int)SkillTargetType.Summoner:
-                            lockTarget = target.IsSummon ? battleField.BattleUnit.Get(target.MasterID) : null;
+                            lockTarget = target != null && target.IsSummon ? battleField.BattleUnit.Get(target.MasterID) : null;
                             break;
                         case (int)SkillTargetType.Target2:
                             // Picks an enemy unit from the summoner's side, so it needs a summoned
                             // target.
-                            lockTarget = target.IsSummon ? battleField.FightComponent.GetEnemyUnit(target.MasterID) : null;
+                            lockTarget = target != null && target.IsSummon ? battleField.FightComponent.GetEnemyUnit(target.MasterID) : null;
                             break;
                     }
 
