@@ -21,7 +21,7 @@ namespace ETHotfix
         {
             if (targets == null)
                 return true;
-            if (targets.Count <= 0)
+            if (targets.Count <= 0 && !IsAdd)
                 return true;
             var self = RuntimeTree.SubUnit.Id;
             bool has = false;
