@@ -42,9 +42,8 @@ namespace ETHotfix
                     skill.SkillComponent?.SetInSkill(false);
                     // Clearing also resets this release's attack timing.
                     skill.ClearAtkTime(releaseID);
-                    // The reset is written to the current release rather than the main release
-                    // read above.
-                    skillData.SetBoolean("InSkill", false);
+                    // The reset is written to the main release read above.
+                    mData.SetBoolean("InSkill", false);
                 }
             }
             return true;

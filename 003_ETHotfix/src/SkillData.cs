@@ -1951,7 +1951,7 @@ namespace ETHotfix {
                         if (isRelease) {
                             ClearAtkTime(releaseID);
                         }
-                        data.SetBoolean("InSkill", false);
+                        BattleField.SkillRelease.Get(mainID).SetBoolean("InSkill", false);
                     }
                 }
                 // Each AfterRelease returns one reference taken for this release.
