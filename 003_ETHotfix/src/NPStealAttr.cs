@@ -137,6 +137,11 @@ namespace ETHotfix
                     break;
             }
 
+            if (LimitPercent <= 0)
+            {
+                limitDamageAttr = damageAttr;
+            }
+
             // Both sides are written under the same key so that NPRemoveStealAttr can clear them
             // together. With no AttrKey set, the key comes from 100 and the skill MainID.
             long key = AttrKey > 0 ? AttrKey : ETHotfix.AttrType.BuildKey(100, RuntimeTree.SkillConfig.MainID);
