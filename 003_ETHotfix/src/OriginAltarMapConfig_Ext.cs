@@ -90,8 +90,7 @@ namespace ETHotfix
             for (int id = map * 100 + 1; id <= map * 100 + 30; id++)
             {
                 IntGroupConfig data = Get(id);
-                // The environment row is read without a null check, so a missing one throws once
-                // its tile row exists.
+                // A missing environment row is read as all zero environment.
                 IntGroupConfig data_s = Get(id + 30);
                 if (data==null)
                 {
@@ -101,7 +100,7 @@ namespace ETHotfix
                 for (int x = 0; x < s_MaxCell; x++)
                 {
                     var t = data.QueryInt(GetCellKey(x));
-                    var s = data_s.QueryInt(GetCellKey(x));
+                    var s = data_s != null ? data_s.QueryInt(GetCellKey(x)) : 0;
                     if (t==0 && s==0)
                     {
                         continue;
