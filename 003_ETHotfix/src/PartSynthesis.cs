@@ -118,13 +118,13 @@ namespace ETHotfix
                     {
                         continue;
                     }
-                    // path keeps its last value if no part matches. A stale positive value from an
-                    // earlier step would then be used with target 0.
+                    // path keeps its last value if no part matches, so target must also be set
+                    // before a merge runs.
                     path = PartSyntgesisConfigCategory.Instance.GetMaxSynthesCount(item, iid, player);
                     target = iid;
                     break;
                 }
-                if (path <= 0)
+                if (target == 0 || path <= 0)
                     continue;
                 player.PartSyntgesis(item, path, target, teamEns);
             }
