@@ -109,7 +109,7 @@ namespace ETHotfix
                     total += heroConfig?.UpScore[1] ?? 0;
                     total += heroConfig?.LevelScore[1] * hero.QueryInt("Level") ?? 0;
                     total += heroConfig?.StarScore[1] * SingleComponent<CollectionUtil>.Instance.GetHeroQualityStar(hero.QueryInt("Quality")) ?? 0;
-                    total += heroConfig?.AwakonScore[1] * SingleComponent<CollectionUtil>.Instance.GetHeroQualityStar(hero.QueryInt("Awaken")) ?? 0;
+                    total += heroConfig?.AwakonScore[1] * hero.QueryInt("Awaken") ?? 0;
                 }
             }
 
