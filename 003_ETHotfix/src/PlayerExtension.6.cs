@@ -32,11 +32,15 @@ namespace ETHotfix
 					readOnlyInfos.Add((int)RadixHelper.UID(child.Index), child.GetReadOnlyData());
 					isBroken = true;
 				}
+				else
+				{
+					readOnlyInfos[iid] = child.GetReadOnlyData();
+				}
 			}
 			if (isBroken)
 			{
 				// The container is cleared and then refilled only from readOnlyInfos, which are
-				// keyed by the decimal form of the UID.
+				// keyed by the parsed index or the decimal form of the UID.
 				self.Collections.Clear();
 				foreach (var info in readOnlyInfos)
 				{
@@ -371,12 +375,12 @@ namespace ETHotfix
 			var config = UnitRollbackConfigCategory.Instance.GetConfig(unitId, unit.Quality);
 			if (needCost)
 			{
-				// CheckCost tests RollbackCost, but CostItem below charges 1.
+				// CheckCost tests RollbackCost, and CostItem below charges the same amount.
 				if (!player.Role.CheckCost(config.CostItem, config.RollbackCost))
 				{
 					return StringConst.NOT_ENOUGH_ITEM;
 				}
-				player.CostItem(config.CostItem, 1, "单位回退", true);
+				player.CostItem(config.CostItem, config.RollbackCost, "单位回退", true);
 			}
 
 			// The unit is removed before the rewards are given out.
