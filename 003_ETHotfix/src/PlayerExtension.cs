@@ -395,6 +395,7 @@ namespace ETHotfix
             switch (itemConfig.ItemType) {
                 case ItemType.SoulStone: {
                         specialUse = player.UseSoulStone(itemConfig, count, out canUse);
+                        count -= count % CommonConfig.SoulStoneCount[itemConfig.Quality];
                         break;
                     }
                 case ItemType.Chip: {
