@@ -18,7 +18,7 @@ namespace ETHotfix
         /// takes to rise to maxHeight and fall back to to.y; gravity is expected to be negative for
         /// the square roots to be non-zero.
         /// </summary>
-        public static Vector3 GetParabolaInitVelocity(Vector3 from, Vector3 to, float gravity = 9.8f,float heightOff = 0f, float rangeOff = 0.11f)
+        public static Vector3 GetParabolaInitVelocity(Vector3 from, Vector3 to, float gravity = -9.8f,float heightOff = 0f, float rangeOff = 0.11f)
         {
             Vector3 initialVelocity = new Vector3();
             Vector3 to2 = new Vector3(to.x, 0, to.z);
