@@ -373,6 +373,12 @@ namespace ETHotfix
                 // is not defined which holder wins.
                 list.Sort((a, b) => b.power.CompareTo(a.power));
 
+                var holdEmblem = self.Emblems.Get(emblemIt);
+                if (holdEmblem != null)
+                {
+                    holdEmblem.Equiper = list[0].unitIid;
+                }
+
                 for (int i = 1; i < list.Count; i++)
                 {
                     UnitEns unit = self.GetUnit(list[i].unitIid);
