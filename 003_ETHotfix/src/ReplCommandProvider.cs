@@ -2201,12 +2201,13 @@ namespace ETHotfix
 
             Dictionary<string, long> map = null;
             RankRecord[] records;
-            // Pages of up to 1000 top records are read until one comes back short. The map is
-            // keyed by guid, so a record returned more than once keeps a single entry with the
-            // last score seen.
+            // Top records are read with a doubling size, starting at 1000, until a read comes
+            // back short. The map is keyed by guid, so a record returned more than once keeps a
+            // single entry with the last score seen.
             do
             {
                 records = await Api.Rank.QueryTopRecordsAsync(type, subType, size, rankDate);
+                size *= 2;
                 if (records != null)
                 {
                     if (map == null)
@@ -2223,7 +2224,7 @@ namespace ETHotfix
                         map[record.Guid] = (long)((ulong)record.Score >> 30);
                     }
                 }
-            } while (records != null && records.Length >= size);
+            } while (records != null && records.Length >= size / 2);
 
             // A null map means no page returned records, so nothing is inserted and nothing is
             // printed.
@@ -3268,13 +3269,13 @@ namespace ETHotfix
                     if (unitEn != null)
                     {
                         unitEn.SetEquip(eType, 0);
+
+                        // 通知脱掉装备消息
+                        r.Player.AddExtraMessage(23, unitEn.IID);
                     }
                     eq.Equiper = 0;
-                    r.Player.HeroEquips.Remove(eq.Index);
-
-                    // 通知脱掉装备消息
-                    r.Player.AddExtraMessage(23, unitEn.IID);
                 }
+                r.Player.HeroEquips.Remove(eq.Index);
 
                 r.Player.GiveBonus(reward, "GM");
                 // Every fix also grants one of item 8400.
