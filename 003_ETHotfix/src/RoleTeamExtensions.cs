@@ -80,6 +80,14 @@ namespace ETHotfix
             // counted.
             self.TotalPower.Clear();
 
+            // Part slots keep their values between rebuilds, so their modifiers are put back into
+            // the total here and the values are set again from the team below.
+            foreach (PropertyValue partPower in self.PartPowers.Values)
+            {
+                partPower.Value = 0;
+                self.TotalPower.Modifiers.Add(Modifier.IntegerPlus(partPower));
+            }
+
             foreach (var key in self.Team.IID2Slot)
             {
                 UnitEns unitEns = self.Team.Domain.GetUnit(key.Key);
