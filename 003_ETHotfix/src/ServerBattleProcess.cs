@@ -30,6 +30,7 @@ namespace ETHotfix
         protected override void OnDisposed()
         {
             base.OnDisposed();
+            if (WaitBattleTask != null && !WaitBattleTask.IsCompleted) WaitBattleTask.SetResult();
             WaitBattleTask = null;
             // Releases anyone waiting in CheckBattleEnd when the process is torn down.
             DisposeTask?.SetResult();
@@ -110,7 +111,8 @@ namespace ETHotfix
                     return;
                 }
 
-                WaitBattleTask = ETTask.Create();
+                ETTask waitTask = ETTask.Create();
+                WaitBattleTask = waitTask;
                 RefCounter rrr = Pool<RefCounter>.Take(true);
                 rrr.SetZeroAction(() =>
                 {
@@ -118,7 +120,7 @@ namespace ETHotfix
                     // the last battle's EndAction.
                     OneThreadSynchronizationContext.Instance.PostNext(() =>
                     {
-                        WaitBattleTask.SetResult();
+                        if (!waitTask.IsCompleted) waitTask.SetResult();
                         rrr.Dispose();
                     });
                 });
