@@ -25,6 +25,15 @@ namespace ETHotfix
 
         public void OnBeforeSerialize()
         {
+            m_Fix3ValueX = (float) Value.x;
+            m_Fix3ValueY = (float) Value.y;
+            m_Fix3ValueZ = (float) Value.z;
+        }
+
+        [System.Runtime.Serialization.OnSerializing]
+        private void OnSerializing(System.Runtime.Serialization.StreamingContext context)
+        {
+            OnBeforeSerialize();
         }
 
         public void OnAfterDeserialize()

@@ -21,6 +21,13 @@ namespace ETHotfix
 
         public void OnBeforeSerialize()
         {
+            m_Fix64Value = (float) Value;
+        }
+
+        [System.Runtime.Serialization.OnSerializing]
+        private void OnSerializing(System.Runtime.Serialization.StreamingContext context)
+        {
+            OnBeforeSerialize();
         }
 
         public void OnAfterDeserialize()
