@@ -542,6 +542,9 @@ namespace ETHotfix {
             // The cooldown is truncated to whole units before dividing, so a cooldown of 4.8 is
             // treated as 4.
             var cd = CoolTime.int_value;
+            if (cd <= 0) {
+                return (CDPercent * 100).int_value;
+            }
             Fix64 percent = m_PassTime / cd * 100;
             return percent.int_value;
         }
