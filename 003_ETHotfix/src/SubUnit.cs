@@ -2978,7 +2978,7 @@ namespace ETHotfix
 					damage = 999999999;
 				}
 			}
-			else if (damage > 0 && damageType != 101) // 召唤物只处理第一次伤害（屏蔽分摊伤害与召唤物死亡时的伤害）
+			if (damage > 0 && damageType != 101) // 召唤物只处理第一次伤害（屏蔽分摊伤害与召唤物死亡时的伤害）
 			{
 				//是否是支援赛事的召唤物，同时队伍相同召唤物大于2个
 				int sumSum = this.UnitData.TeamData.BattleData.SummonNum;
