@@ -557,6 +557,10 @@ namespace ETHotfix
             var isWin = args.QueryBoolean("isWin");
             var result = new DData("isWin", isWin);
             var theme = role.GetTheme<ThemeHeroPlay>(args.QueryInt("id"));
+            if (theme == null)
+            {
+                return ResponseUtil.CommonError("Activity_Over");
+            }
 
             var type = BattleType.ThemeHero;
             var config = theme.GetConfig();
