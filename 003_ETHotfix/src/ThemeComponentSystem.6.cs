@@ -40,8 +40,6 @@ namespace ETHotfix
                         theme.SetBonusSelect(no, true);
                         break;
                 }
-
-                theme.SetBonusSelect(no, true);
             }
 
             return ResponseUtil.Success;
