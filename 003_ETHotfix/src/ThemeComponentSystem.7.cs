@@ -338,7 +338,7 @@ namespace ETHotfix
 			if (list.Count <= 0)
                 return ResponseUtil.CommonError("Data_Error");
 			int i = 0;
-			while (theme.BetCoin > 0 || theme.SeniorBetCoin > 0)
+			while (i < list.Count && (theme.BetCoin > 0 || theme.SeniorBetCoin > 0))
 			{
                 // Rounds are numbered from 1; the list holds round i + 1's pick at index i.
                 var error = self.CheckRallyRushBet(role, theme, handler.Timer, i + 1, list.QueryInt(i));
@@ -442,6 +442,8 @@ namespace ETHotfix
 		{
 			var theme = role.GetTheme<RallyMatch>(args.QueryInt(Key.ID));
 			var num = args.QueryInt(Key.NUM);
+			if (num <= 0)
+				return ResponseUtil.CommonError("Data_Error");
 			var rank = args.QueryInt(Key.RANK);
 			var round = args.QueryInt(Key.ROUND);
 			var diamond = args.QueryBoolean(Key.DIAMOND, false);
@@ -538,6 +540,8 @@ namespace ETHotfix
             logDb.Set("RallyMatch", battleResult);
 			
 			var dd = await BalanceBattle(role, isWin, theme, round, no, rank, logDb);
+			if (!ErrType.IsSuccess(dd))
+				return player.CommonError(battleType, dd);
 			dd.Set(Key.LOG_DB, temp);
 			dd.Set(Key.ID, themeId);
 			if (isWin && Define.CheckTeam)
