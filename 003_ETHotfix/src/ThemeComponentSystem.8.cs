@@ -22,7 +22,7 @@ namespace ETHotfix
 			// The check reads theme.QuestionIndex, not the client's "p1"; "p1" only picks which of
 			// the shuffled options was chosen. QuestionIndex advances only at the end, so every
 			// step below scores the current question.
-			var error = CheckValentineQuestionVerify(self, role, theme, theme.QuestionIndex);
+			var error = CheckValentineQuestionVerify(self, role, theme, theme != null ? theme.QuestionIndex : 0);
 
 			if (error != null)
 			{
