@@ -273,6 +273,10 @@ namespace ETHotfix
             int id = args.QueryInt("id");
 
             YummySynthesis theme = role.GetTheme<YummySynthesis>(id);
+            if (theme == null)
+            {
+                return ResponseUtil.CommonError(ErrorCode.Activity_Over);
+            }
             List<YummySynthesisLevelConfig> configs = YummySynthesisLevelConfigCategory.Instance.GetConfigs(lv);
 
             for (int i = 0, size = configs.Count; i < size; i++)
@@ -294,6 +298,10 @@ namespace ETHotfix
         {
             int id = args.QueryInt("id");
             YummySynthesis theme = role.GetTheme<YummySynthesis>(id);
+            if (theme == null)
+            {
+                return ResponseUtil.CommonError(ErrorCode.Activity_Over);
+            }
             int level = 1;
             if (theme.Step >= 2)
             {
@@ -475,6 +483,10 @@ namespace ETHotfix
             int id = args.QueryInt("id");
 
             BubbleDragon theme = role.GetTheme<BubbleDragon>(id);
+            if (theme == null)
+            {
+                return ResponseUtil.CommonError(ErrorCode.Activity_Over);
+            }
             List<HalloweenBubbleLevelConfig> configs = HalloweenBubbleLevelConfigCategory.Instance.GetConfigs(lv);
 
             for (int i = 0, size = configs.Count; i < size; i++)
@@ -621,6 +633,10 @@ namespace ETHotfix
             int id = args.QueryInt("id");
 
             ThemeJumpMapGame theme = role.GetTheme<ThemeJumpMapGame>(id);
+            if (theme == null)
+            {
+                return ResponseUtil.CommonError(ErrorCode.Activity_Over);
+            }
             List<JumpMapGameLevelConfig> configs = JumpMapGameLevelConfigCategory.Instance.GetConfigs(lv);
 
             for (int i = 0, size = configs.Count; i < size; i++)
@@ -653,6 +669,10 @@ namespace ETHotfix
         {
             int id = args.QueryInt("id");
             ThemeJumpMapGame theme = role.GetTheme<ThemeJumpMapGame>(id);
+            if (theme == null)
+            {
+                return ResponseUtil.CommonError(ErrorCode.Activity_Over);
+            }
             int level = 1;
             if (theme.Step >= 2)
             {
