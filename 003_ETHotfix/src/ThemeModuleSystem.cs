@@ -80,7 +80,7 @@ namespace ETHotfix
         {
             // Rounds are 1-based. Round 3 reads seeds[2], and round 0, a negative round or one
             // above 30 gives 0.
-            if (round > 30) return 0;
+            if (round <= 0 || round > 30) return 0;
             if (self.GetWorking(themeId) is RallyRushData data)
             {
                 var seeds = data.Seeds;
