@@ -80,6 +80,7 @@ namespace ETHotfix
 								{
 									theme.SetVipBonused(vipIndex, true);
 									bonus.Add(task.GetBonusInfos());
+									extraBonus = BuildExtraBonus(role, levelVip, levelVip.GetConfig(i.Key), extraBonus);
 									LogToDB(role, vipIndex, expired, true);
 								}
 							}
