@@ -406,13 +406,20 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// A non-daily task from another step is refused as not open. theme is not null-checked
-        /// here.
+        /// A non-daily task from another step is refused as not open.
         /// </summary>
         public override string DoBonusTask(Role role, int task)
         {
             var theme = role.GetTheme(Index);
+            if (theme == null)
+            {
+                return TLanguage.Activity_Expired;
+            }
             var config = theme.GetTaskConfig(task);
+            if (config == null)
+            {
+                return TLanguage.Activity_NoOpen;
+            }
             if (config.Reset != 1)
             {
                 if (theme.TaskStep != config.TaskArg)
