@@ -15,8 +15,8 @@ namespace ETHotfix
         /// </summary>
         protected Dictionary<int, ThemeTaskPoolConfig> m_TaskTypes = new Dictionary<int, ThemeTaskPoolConfig>();
         /// <summary>
-        /// Map from task type id to all configs of that type; OnInitialized uses Add, so a repeated
-        /// TaskId would throw.
+        /// Map from task type id to all configs of that type; OnInitialized groups configs that
+        /// share a TaskId into one list.
         /// </summary>
         protected Dictionary<int, List<ThemeTaskConfig>> m_Tasks = new Dictionary<int, List<ThemeTaskConfig>>();
 
@@ -31,7 +31,12 @@ namespace ETHotfix
 
             foreach (var item in category.Values)
             {
-                m_Tasks.Add(item.TaskId, item);
+                if (!m_Tasks.TryGetValue(item.TaskId, out var list))
+                {
+                    list = new List<ThemeTaskConfig>();
+                    m_Tasks.Add(item.TaskId, list);
+                }
+                list.Add(item);
                 m_TaskTypes[item.TaskId] = item.Task;
             }
 
