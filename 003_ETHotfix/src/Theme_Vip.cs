@@ -10,6 +10,8 @@ namespace ETHotfix
             if (theme is null)
                 return "Activity_Expired";
             var config = theme.GetConfig(no);
+            if (config is null || !theme.IsFinish(no) || (theme.IsVip ? theme.IsVipBonused(no) : theme.IsBonused(no)))
+                return "Activity_Expired";
             if (theme.IsVip)
             {
                 var infos = theme.IsBonused(no) ? config.GetVipBonusInfos() : config.GetBonusInfos();
