@@ -27,7 +27,7 @@ namespace ETHotfix
             if (m_Support && theme is ThemeWishDraw wish)
             {
                 int serverDay = DateMgr.Game.GetLocalDay();
-                int playerDay = DateMgr.Game.GetLocalDay(wish.StartTime);
+                int playerDay = wish.Days > 0 ? wish.Days : DateMgr.Game.GetLocalDay(wish.StartTime);
 
                 // 玩家可能会跨天未登录
                 if (playerDay < serverDay)
