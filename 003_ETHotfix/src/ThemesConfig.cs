@@ -209,7 +209,7 @@ namespace ETHotfix
         /// </summary>
         public int[] GetItems()
         {
-            if (m_Items.Length == 0)
+            if (Items.Length == 0)
             {
                 return Theme.Items;
             }
