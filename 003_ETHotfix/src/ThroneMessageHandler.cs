@@ -483,7 +483,7 @@ namespace ETHotfix
                     TohnoConfig config = TohnoConfigCategory.Instance.Get(i);
                     var dia = 0;
 
-                    for (int j = 0; j < n; j++)
+                    for (int j = player.TohnoInfo.WipeOutCount; j < player.TohnoInfo.WipeOutCount + n; j++)
                     {
                         var use = player.TohnoInfo.WipeOutCount > j ? 0 : config.WipeOut[j];
                         dia += use;
@@ -494,7 +494,7 @@ namespace ETHotfix
                     player.UseDiamond(dia, "远野之战");
 
                     var w = player.TohnoInfo.WipeOutCount;
-                    for (int j = 0; j < n; j++)
+                    for (int j = w; j < w + n; j++)
                     {
                         if (w <= j)
                         {
