@@ -501,8 +501,10 @@ namespace ETHotfix
 
             int index = 0;
 
+            int maxNum = num;
             foreach (EquipType equipType in GlobalConstant.EquipTypes)
             {
+                num = maxNum;
                 List<EquipEns> typeList = new List<EquipEns>() { };
 
                 foreach (EquipEns equip in self.Values)
@@ -554,7 +556,7 @@ namespace ETHotfix
                 {
                     l = l / num;
                 }
-                level[index] = 0;
+                level[index] = l;
                 index++;
             }
         }
