@@ -8,7 +8,7 @@ namespace ETHotfix
     public class TrialLevelConfigCategory : ACategory<TrialLevelConfig>
     {
         /// <summary>
-        /// Difficulty tiers in dict order. GetConfig needs them ascending by MaxPower.
+        /// Difficulty tiers sorted ascending by MaxPower, as GetConfig needs them.
         /// </summary>
         private List<TrialLevelConfig> m_Configs;
         public static TrialLevelConfigCategory Instance;
@@ -20,6 +20,7 @@ namespace ETHotfix
             {
                 m_Configs.Add(dict[key]);
             });
+            m_Configs.Sort((a, b) => a.MaxPower.CompareTo(b.MaxPower));
         }
         /// <summary>
         /// Picks the first tier whose MaxPower is strictly greater than power, so a power equal to
