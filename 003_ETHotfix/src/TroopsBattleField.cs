@@ -236,9 +236,10 @@ namespace ETHotfix
                 int waveInterval = GetWaveInterval();
                 for (int i = 0, length = result.Count; i < length; i++) {
                     LoadData data = result[i];
-                    // The wave variable is never updated, so every wave other than the first gets
-                    // the offset added again on each row.
+                    // The wave variable follows the current wave, so the offset grows once per
+                    // wave change.
                     if (data.Wave != wave) {
+                        wave = data.Wave;
                         offTime += waveInterval;
                         offTime += maxTime;
                         maxTime = 0;
@@ -246,9 +247,9 @@ namespace ETHotfix
                     if (maxTime < data.Time)
                         maxTime = data.Time;
                     if (offTime > 0) {
-                        // data is a struct copy, and it is never written back into result, so
-                        // result itself keeps the old times.
+                        // data is a struct copy, so it is written back into result.
                         data.Time += offTime;
+                        result[i] = data;
                     }
                 }
                 // Final order puts time first, then config index, then unit number, which is the
