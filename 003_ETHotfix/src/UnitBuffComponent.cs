@@ -213,7 +213,6 @@ namespace ETHotfix
                     if (m_Unit.UnitData.IsCastle)
                     {
                         buffs = refBuffs.GetBuffs(AttrBuffType.EnemyCastleBuff);
-                        AddTeamBuff(buffs, teamData);
                     }
                     else if (m_Unit.UnitData.IsHero)
                     {
@@ -945,6 +944,7 @@ namespace ETHotfix
             List<long> buffIds = GetBuffList(buffType);
             if (buffIds != null)
             {
+                buffIds = new List<long>(buffIds);
                 for (int i = 0; i < buffIds.Count; i++)
                 {
                     BuffData buffData = GetBuff(buffIds[i]);
@@ -1248,7 +1248,7 @@ namespace ETHotfix
                 {
                     if (buffData.IsReuse)
                     {
-                        InvokeBuff(buffType, topBuffData, true, false);
+                        InvokeBuff(buffType, buffData, true, false);
                     }
                     return;
                 }
