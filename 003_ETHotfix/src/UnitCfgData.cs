@@ -110,8 +110,13 @@ namespace ETHotfix
             // Equips is shared by reference with the source snapshot.
             this.Equips = data.Equips;
             this.Awaken = data.Awaken;
-            // Emblems is given a new empty container, so a copy carries no emblem values.
+            // Emblems is given a new container holding the source's emblem values.
             this.Emblems = new DData();
+            for (int i = 0; i < 4; i++)
+            {
+                var key = $"es{i + 1}";
+                Emblems.Add(key, data.Emblems != null ? data.Emblems.QueryLong(key, 0) : 0);
+            }
         }
 
         /// <summary>
