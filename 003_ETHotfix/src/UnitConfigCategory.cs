@@ -308,7 +308,7 @@ namespace ETHotfix
 		public List<int> GetCheckUnitIdList(UnitType unitType, UnitCheckType checkType = UnitCheckType.Disable)
 		{
 			// The copy keeps CheckUnitList from pruning the shared m_SortIds list. If the type has
-			// no entry, GetUnitIdList returns null and this constructor throws.
+			// no entry, GetUnitIdList returns an empty list.
 			var retList = new List<int>(GetUnitIdList(unitType));
 			CheckUnitList(retList, checkType);
 
@@ -351,9 +351,8 @@ namespace ETHotfix
 		{
 			if(!m_SortIds.ContainsKey(unitType))
 			{
-				// This stores a null entry for an unknown type, so callers can get null back and
-				// GetAllSorIds will hit a null value.
-				m_SortIds[unitType] = null;
+				// An unknown type gets a new empty list, and nothing is stored for it.
+				return new List<int>();
 			}
 			return m_SortIds[unitType];
 		}
