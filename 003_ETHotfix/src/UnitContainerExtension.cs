@@ -584,15 +584,12 @@ namespace ETHotfix
             }, true);
 
             int lvSum = 0;
-            // With no heroes num becomes 0 and the division below throws DivideByZeroException;
-            // callers must ensure at least one hero. A negative num makes the loop do nothing and
-            // then divides by that value.
             for (int i = 0; i < num; i++)
             {
                 lvSum += units[i];
             }
 
-            return lvSum / num;
+            return num > 0 ? lvSum / num : 0;
         }
 
         public static int GetEqualQuality(this UnitContainer self, int num)
@@ -625,8 +622,11 @@ namespace ETHotfix
                 qualitySum += SingleComponent<CollectionUtil>.Instance.HeroQualities.IndexOf(units[i]);
             }
 
-            qualitySum = qualitySum / num;
-            // Clamps the averaged index into range; a negative average is not clamped.
+            if (num > 0)
+                qualitySum = qualitySum / num;
+            // Clamps the averaged index into range.
+            if (qualitySum < 0)
+                qualitySum = 0;
             if (qualitySum >= SingleComponent<CollectionUtil>.Instance.HeroQualities.Count)
                 qualitySum = SingleComponent<CollectionUtil>.Instance.HeroQualities.Count - 1;
 
@@ -660,7 +660,7 @@ namespace ETHotfix
                 lvSum += units[i];
             }
 
-            return lvSum / num;
+            return num > 0 ? lvSum / num : 0;
         }
         
         public static List<UnitEns> GetOptimalParts(this UnitContainer self, UnitType unitType = UnitType.Flag)
