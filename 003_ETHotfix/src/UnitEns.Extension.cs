@@ -117,9 +117,9 @@ namespace ETHotfix
 			List<long> unitIds = matData.QueryLongList(index + "list", false);
 			DData itemData = matData.QueryData(index + "dict");
 
-			// count stays null when no unit list was uploaded, and null += value stays null, so an
-			// upload holding only items never equals num and is rejected.
-			int? count = unitIds?.Count;
+			// count starts at 0 when no unit list was uploaded, so an upload holding only items is
+			// counted by its item amounts alone.
+			int count = unitIds?.Count ?? 0;
 			if (itemData != null)
 			{
 				foreach (KeyValuePair<string, object> data in itemData)
@@ -166,7 +166,7 @@ namespace ETHotfix
 					ItemConfig config = ItemConfigCategory.Instance.Get(itemId);
 					// The casts assume every dictionary value is boxed as an int; other numeric
 					// types would throw here.
-					if ((int) data.Value > num1 || !ItemConfigCategory.Instance.IsUnitQualityUpItem(itemId))
+					if ((int) data.Value < 0 || (int) data.Value > num1 || !ItemConfigCategory.Instance.IsUnitQualityUpItem(itemId))
 					{
 						return false;
 					}
@@ -580,6 +580,10 @@ namespace ETHotfix
 			if (self.Link > 0)
 			{
 				UnitEns link = self.Domain.UnitContainer.GetUnit(self.Link);
+				if (link == null)
+				{
+					return;
+				}
 				if (link.CheckUnitInResonance())
 				{
 					data.Set("ResonateLv", self.Domain.ResonanceInfo.UnitLevel);
@@ -629,9 +633,9 @@ namespace ETHotfix
 				}
 			}
 
-			if (self.Link > 0)
+			UnitEns link = self.Link > 0 ? self.Domain.UnitContainer.GetUnit(self.Link) : null;
+			if (link != null)
 			{
-				UnitEns link = self.Domain.UnitContainer.GetUnit(self.Link);
 				if (link.CheckUnitInResonance())
 				{
 					data.Set("ResonateLv", self.Domain.ResonanceInfo.UnitLevel);
