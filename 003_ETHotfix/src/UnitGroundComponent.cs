@@ -77,9 +77,8 @@ namespace ETHotfix
             }, false, false);
 
             Fix3 targetPos = m_Unit.Position;
-            // The slide cap is a fixed X coordinate, 0.3 times Forward, not an offset from the
-            // start. Facing +1 clamps to x≤0.3 and facing -1 to x≥-0.3.
-            float maxX = 0.3f * m_Unit.Forward;
+            // The slide cap is an offset of 0.3 times Forward from the start position.
+            var maxX = targetPos.x + 0.3f * m_Unit.Forward;
             while (InAnim)
             {
                 targetPos.x += 0.3f * m_Unit.Forward;
@@ -109,6 +108,10 @@ namespace ETHotfix
                 return;
             }
             m_Unit.RefreshCustomeAI(false, 1);
+            if (!InGround)
+            {
+                return;
+            }
             m_Unit.AddCanSelect();
             m_CanSelectValue++;
         }
@@ -145,7 +148,7 @@ namespace ETHotfix
             }, false, false);
 
             Fix3 targetPos = m_Unit.Position;
-            float maxX = 1f * m_Unit.Forward;
+            var maxX = targetPos.x + 1f * m_Unit.Forward;
             while (InAnim)
             {
                 targetPos.x += 0.6f * m_Unit.Forward;
