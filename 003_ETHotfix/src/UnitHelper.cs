@@ -474,7 +474,7 @@ namespace ETHotfix
                 }
 
                 List<int> list = UnitConfigCategory.Instance.GetUnitListByRace((int) unitConfig.UnitRace);
-                for (int k = 0; k < config.Race.Length; k += 2)
+                for (int k = 0; k < config.Race.Length && needCount <= 0; k += 2)
                 {
                     needCount = config.Race[k + 1];
 
@@ -786,8 +786,7 @@ namespace ETHotfix
         /// </summary>
         public void SkillSite_Army(LongArray array, int battleType, int camp, SubUnit fromUnit, bool containDead)
         {
-            // For each castle team, the army's own id is added once for every child still present
-            // on the field.
+            // For each castle team, every child of the army still present on the field is added.
             BaseBattleField battle = fromUnit.BattleField;
             List<TeamData> allCampTeams = battle.GetCampTeamsByUnit((BattleCamp) camp, fromUnit);
             for (int i = 0; i < allCampTeams.Count; ++i)
@@ -804,7 +803,7 @@ namespace ETHotfix
                     {
                         if (battle.GetUnit(armyUnit.Children[j]) != null)
                         {
-                            array.Add(armyUnit.Id);
+                            array.Add(armyUnit.Children[j]);
                         }
                     }
                 }
@@ -1760,15 +1759,15 @@ namespace ETHotfix
                 if (fInfo.IsGuard && fInfo.TeamData.ExistBattleBottom())
                     continue;
 
-                // The castle bonus is added to atkArea for each castle-vs-castle pair met, so the
-                // range keeps growing over the loop.
+                // The castle bonus is added to the range for a castle-vs-castle pair only.
+                Fix64 range = atkArea;
                 if (fromUnit.UnitData.IsCastleUnit && fInfo.IsCastleUnit)
                 {
-                    atkArea += GlobalConstant.CastleAtkArea;
+                    range += GlobalConstant.CastleAtkArea;
                 }
 
                 // A castle caster ignores distance when the battle has IgnoreDistance set.
-                if (FixHelper.GetArea(fInfo.Position, fromUnit.Position) < atkArea ||
+                if (FixHelper.GetArea(fInfo.Position, fromUnit.Position) < range ||
                     fromUnit.IsCastleUnit && battle.IgnoreDistance)
                 {
                     array.Add(fightInfos[i]);
