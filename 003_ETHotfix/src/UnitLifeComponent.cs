@@ -128,7 +128,7 @@ namespace ETHotfix
         /// </summary>
         public int GetRealCure(int cureHp, SubUnit fromUnit, string cureType = "None")
         {
-            if (m_Unit.BuffComponent.ExistBuff(BuffType.NoCure))
+            if (cureType != "Custom" && m_Unit.BuffComponent.ExistBuff(BuffType.NoCure))
             {
                 return 0;
             }
