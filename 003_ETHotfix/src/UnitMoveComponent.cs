@@ -995,7 +995,7 @@ namespace ETHotfix
                 dist /= 2;
             }
 
-            if (!CanHitBack(dist))
+            if (!CanHitFly(dist))
             {
                 return false;
             }
@@ -1011,11 +1011,6 @@ namespace ETHotfix
             m_HitFlyCancel = BattleComponent.Create<BattleCancellationTokenSource>(BattleField);
 
       
-            if (m_Unit.IsBoss)
-            {
-                dist /= 2;
-            }
-
 
             var oldPos = m_Unit.Position;
             hitPos.z = oldPos.z;
