@@ -175,7 +175,7 @@ namespace ETHotfix
                 pictureLv += 1;
             }
             var config = GetPictureConfigs(unit.Quality);
-            // A missing row here leaves newConfig null.
+            // A level past the group's highest uses the highest row.
             if (config.Count == 0 || pictureLv == 0)
             {
                 if (pictureLv == 0 && config.Count > 0)
@@ -184,7 +184,7 @@ namespace ETHotfix
                 }
                 return Quality.Green;
             }
-            var newConfig = GetNewConfig(unit.Quality, pictureLv);
+            var newConfig = GetNewConfig(unit.Quality, pictureLv) ?? GetNewConfig(unit.Quality, config.Max(a => a.Lv));
             if (newConfig.ToQuality != 0)
             {
                 return (Quality)newConfig.ToQuality;
