@@ -1841,7 +1841,7 @@ namespace ETHotfix
             {
                 SkillData skill = skills[i];
 
-                if (skill.Config.SkillType == SkillType.Summon && skill.SummonUnit != null)
+                if (skill != null && skill.Config.SkillType == SkillType.Summon && skill.SummonUnit != null)
                 {
                     // The summon list is refreshed before it is copied.
                     skill.RefreshSummon();

@@ -302,7 +302,11 @@ namespace ETHotfix
                     {
                         // Start progress of the first qualifying skill as a percentage. E.g.
                         // StartTime 3, CoolTime 10 gives 30. Dictionary order decides which skill
-                        // is "first". A CoolTime of 0 would divide by zero.
+                        // is "first". A CoolTime of 0 gives 0.
+                        if (skillConfig.CoolTime <= 0)
+                        {
+                            return 0;
+                        }
                         return skillConfig.StartTime / skillConfig.CoolTime * 100;
                     }
                 }
@@ -383,7 +387,7 @@ namespace ETHotfix
             this.ShowHolyItemSkill(false);
             if (m_Unit.UnitData.BattleData.Behaves != null)
             {
-                int index = this.m_Unit?.UnitData?.TeamData.GetHolyItemLevel(this.m_Unit.UnitId) ?? -1;
+                int index = this.m_Unit?.UnitData?.TeamData?.GetHolyItemLevel(this.m_Unit.UnitId) ?? -1;
                 string holyItemSkillId = HolyItemConfigCategory.Instance.GetSkillForLevel(this.m_Unit.UnitId, index);
                 List<string> behaves = this.m_Unit.UnitData.BattleData.Behaves;
                 for (int i = 0; i < behaves.Count; i++)
@@ -634,9 +638,9 @@ namespace ETHotfix
             if (m_SkillDatas == null || m_SkillDatas.Count <= 0) return;
             for (int i = 0; i < m_SkillDatas.Count; i++)
             {
-                // This loop also dereferences without a null check. The first match wins, and
+                // This loop skips null slots. The first match wins, and
                 // AddSkillData keeps MainIDs unique.
-                if (m_SkillDatas[i].Config.MainID == skillID)
+                if (m_SkillDatas[i] != null && m_SkillDatas[i].Config.MainID == skillID)
                 {
                     this.RemoveSkillByIndex(i);
                     break;
@@ -830,9 +834,9 @@ namespace ETHotfix
                 {
                     for (int i = 0; i < skills.Count; i++)
                     {
-                        // Unlike GetSkillData, this loop reads Config before any null check, so a
-                        // slot nulled by RemoveSkillByIndex would throw here.
-                        if (skills[i].Config != null && skills[i].Config.MainID == skillID)
+                        // Like GetSkillData, this loop skips slots nulled by
+                        // RemoveSkillByIndex.
+                        if (skills[i] != null && skills[i].Config != null && skills[i].Config.MainID == skillID)
                         {
                             skills[i]?.ReleaseSkill(pos, false);
                             return;
