@@ -17,7 +17,7 @@ namespace ETHotfix
 			{
 				skillData.SkillComponent?.SetInSkill(false);
 				skillData.ClearAtkTime(releaseID);
-				releaseData.SetBoolean("InSkill", false);
+				battleField.SkillRelease.Get(mainID).SetBoolean("InSkill", false);
 			}
 			await ETTask.CompletedTask;
 			return true;
