@@ -478,7 +478,7 @@ namespace ETHotfix
             // The list is assigned to itself to raise the change notice after an in-place Add.
             wildRoarLegion.Members = wildRoarLegion.Members;//数据修改唤醒一次
             wildRoarLegion.JoinPlayer += 1;
-            await self.PlayerJoin(role, legion, true);
+            await self.PlayerJoin(role, legion, false);
             //如果在活动期间 说明有人加入 通知一下客户端日志有变化
             if (WildRoarState.IsPlay(self.Data.Profile.State))
             {
