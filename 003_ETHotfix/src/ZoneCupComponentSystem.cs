@@ -936,8 +936,8 @@ namespace ETHotfix
                             if (itemp > max)
                             {
                                 max = itemp;
-                                winner1 = team1;
-                                winner2 = team2;
+                                winner1 = team1 != 0 ? team1 : team2;
+                                winner2 = team1 != 0 ? team2 : team1;
                                 winner3 = results[index];
                                 seed = BuildFinalSeed(time, k, index);
                                 voteIndex = ZoneCupConfig.BuildVoteIndex(k, index);
