@@ -41,7 +41,7 @@ namespace ETHotfix
         /// <summary>
         /// Slot pairing order for eight final groups.
         /// </summary>
-        public static readonly int[] SlotOrder = new[] { 0, 4, 2, 6, 1, 3, 5, 7 };
+        public static readonly int[] SlotOrder = new[] { 0, 4, 2, 6, 1, 5, 3, 7 };
         /// <summary>
         /// Symmetric map: each semifinal slot points to its opposite, 0 with 2 and 4 with 6.
         /// </summary>
