@@ -350,10 +350,10 @@ namespace ETHotfix
             }
             else
             {
-                defScore = (int)(1.8f * (-0.015f * (defResult - atkResult) + atkCfg.BaseScore));
+                defScore = (int)(1.8f * (-0.015f * (defResult - atkResult) + defCfg.BaseScore));
                 defScore = Math.Max(defScore, 1);
                 defender.Score += defScore;
-                atkScore = (int)(-0.015f * (atkResult - defResult) - defCfg.BaseScore);
+                atkScore = (int)(-0.015f * (atkResult - defResult) - atkCfg.BaseScore);
                 atkScore = Math.Min(atkScore, 0);
                 attacker.Score += atkScore;
                 if (attacker.Score <= 0)
