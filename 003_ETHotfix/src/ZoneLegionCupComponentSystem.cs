@@ -573,7 +573,7 @@ namespace ETHotfix
             for (int i = 0; i < list.Count; i++)
             {
                 var member = self.Data.Members.GetMember(list[i].Guid);
-                if (member.MaxMemberWinTimes?.Count > 0)
+                if (member?.MaxMemberWinTimes?.Count > 0)
                     times.Add(list[i].Guid, member.MaxMemberWinTimes);
             }
             var args = new DData("list", list, "time", time, "times", times);
@@ -763,7 +763,7 @@ namespace ETHotfix
 
         static void RefreshFinalOpponent(this ZoneLegionCupComponent self, int begin, int num)
         {
-            for (var i = 0; i < 5; i++)
+            for (var i = 0; i < 8; i++)
                 self.RefreshFinalOpponent(i, begin, num);
         }
 
@@ -1164,10 +1164,10 @@ namespace ETHotfix
                     //队伍1战斗
                     if (isBattle1)
                     {
-                        // The cache for each fighter is looked up under the current round. The
+                        // The cache for each fighter is the latest one stored up to the current round. The
                         // winner's cache is stored under round + 1 below, so only a fighter who
                         // stays on stage brings state into the next duel.
-                        var radarDB = await TryStartBattle(member1, member2, slotArr1, seed, cacheData.QueryData($"{member1.TeamList[slotArr1[0]]}_{round}"), cacheData.QueryData($"{member2.TeamList[slotArr1[1]]}_{round}"));
+                        var radarDB = await TryStartBattle(member1, member2, slotArr1, seed, QueryCache(cacheData, member1.TeamList[slotArr1[0]], round), QueryCache(cacheData, member2.TeamList[slotArr1[1]], round));
                         var iswin = radarDB.QueryBoolean("iswin");
                         var fill = radarDB.QueryData("fill");
                         // Only the winner's post-battle state is kept. The loser's side is cleared
@@ -1189,7 +1189,7 @@ namespace ETHotfix
                     //队伍2战斗
                     if (isBattle2)
                     {
-                        var radarDB = await TryStartBattle(member1, member2, slotArr2, seed, cacheData.QueryData($"{member1.TeamList[slotArr2[0]]}_{round}"), cacheData.QueryData($"{member2.TeamList[slotArr2[1]]}_{round}"));
+                        var radarDB = await TryStartBattle(member1, member2, slotArr2, seed, QueryCache(cacheData, member1.TeamList[slotArr2[0]], round), QueryCache(cacheData, member2.TeamList[slotArr2[1]], round));
                         var iswin = radarDB.QueryBoolean("iswin");
                         var fill = radarDB.QueryData("fill");
                         var tcache = iswin ? fill?.QueryData("teamcache") : fill?.QueryData("eteamcache");
@@ -1209,7 +1209,7 @@ namespace ETHotfix
                     //队伍3战斗
                     if (isBattle3)
                     {
-                        var radarDB = await TryStartBattle(member1, member2, slotArr3, seed, cacheData.QueryData($"{member1.TeamList[slotArr3[0]]}_{round}"), cacheData.QueryData($"{member2.TeamList[slotArr3[1]]}_{round}"));
+                        var radarDB = await TryStartBattle(member1, member2, slotArr3, seed, QueryCache(cacheData, member1.TeamList[slotArr3[0]], round), QueryCache(cacheData, member2.TeamList[slotArr3[1]], round));
                         var iswin = radarDB.QueryBoolean("iswin");
                         var fill = radarDB.QueryData("fill");
                         var tcache = iswin ? fill?.QueryData("teamcache") : fill?.QueryData("eteamcache");
@@ -1319,6 +1319,17 @@ namespace ETHotfix
                 return true;
             }
             return false;
+        }
+
+        private static DData QueryCache(DData cacheData, string guid, int round)
+        {
+            for (var r = round; r > 0; r--)
+            {
+                var key = $"{guid}_{r}";
+                if (cacheData.ContainsKey(key))
+                    return cacheData.QueryData(key);
+            }
+            return null;
         }
 
         #endregion
