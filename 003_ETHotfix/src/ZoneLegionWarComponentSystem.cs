@@ -344,8 +344,11 @@ namespace ETHotfix
                     match.RemoveAt(0);
                     if (string.IsNullOrEmpty(team1.Enemy))
                     {
-                        // 没有对手的队伍对战机器人
-                        self.AddTeamScore(team1, 10, time, notify: true);
+                        // 没有对手的队伍对战机器人，仅在全战区结算时加分
+                        if (target == 0)
+                        {
+                            self.AddTeamScore(team1, 10, time, notify: true);
+                        }
                         EachLegion(guids, states, team1.Guid, 3, target);
                         continue;
                     }
