@@ -477,7 +477,11 @@ namespace ETHotfix
             wildRoarLegion.Members.Add(role.Guid);
             // The list is assigned to itself to raise the change notice after an in-place Add.
             wildRoarLegion.Members = wildRoarLegion.Members;//数据修改唤醒一次
-            wildRoarLegion.JoinPlayer += 1;
+            // A player still knocked out is counted again when their knockout expires.
+            if (!WildRoarState.IsPlay(self.Data.Profile.State) || !self.CheckPlayerIsDown(wildRoarLegion, role.Guid))
+            {
+                wildRoarLegion.JoinPlayer += 1;
+            }
             await self.PlayerJoin(role, legion, false);
             //如果在活动期间 说明有人加入 通知一下客户端日志有变化
             if (WildRoarState.IsPlay(self.Data.Profile.State))

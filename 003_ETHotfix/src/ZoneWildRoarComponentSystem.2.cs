@@ -153,7 +153,11 @@ namespace ETHotfix
             legion.Members.Add(p);
             //强制对象脏设置
             legion.Members = legion.Members;
-            legion.JoinPlayer++;
+            // A player still knocked out is counted again when their knockout expires.
+            if (!WildRoarState.IsPlay(self.Data.Profile.State) || !self.CheckPlayerIsDown(legion, p))
+            {
+                legion.JoinPlayer++;
+            }
 
             // During play a new member changes the speed. Pending expiries are applied first so
             // distance is accrued from the correct segment.
