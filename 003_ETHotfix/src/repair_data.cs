@@ -83,9 +83,8 @@ namespace ETHotfix
                     foreach(int heroId in UnitConfigCategory.Instance.GetAllHero())
                     {
                         int iconId = FigureItemConfigCategory.Instance.GetUnitIcon(heroId);
-                        // The GotUnit check does not depend on heroId, so either every hero icon
-                        // is granted or none is.
-                        if(iconId > 0 && player.HasRecord(PlayerRecordType.GotUnit))
+                        // Only heroes the player has obtained get their head icon.
+                        if(iconId > 0 && player.HasRecord(RecordKey.UnitGain, heroId))
                         { 
                             player.Profile.SetGotHeadIcon(iconId);
                         }
