@@ -45,11 +45,11 @@ namespace ETHotfix
 
                 #region 转发至本地服
 
-                // These codes go to the zone server, 69x codes to the area service named by
+                // These codes go to the zone server, 69x codes and 633 to the area service named by
                 // "service", and 333/399 to the manager. Any other code is handled on this server.
                 case 933 or 999 or 998:
                     return await SingleComponent<DebugComponent>.Instance.SendZone(nameof(shift_time), args);
-                case 699 or 698 or 693:
+                case 699 or 698 or 693 or 633:
                     return await SingleComponent<DebugComponent>.Instance.SendArea(args.QueryInt("service", 0), nameof(shift_time), args);
                 case 333 or 399:
                     return await SingleComponent<DebugComponent>.Instance.SendManager(nameof(shift_time), args);
