@@ -595,11 +595,10 @@ namespace ETHotfix
             {
                 foreach (UnitEns unit in player.Role.UnitContainer.Values)
                 {
-                    // Checks the iid argument, which is zero or below here, not each unit's own
-                    // iid.
-                    if (player.ResonanceInfo.CheckUnit(iid))
+                    // Checks each unit's own iid and skips units taking part in resonance.
+                    if (player.ResonanceInfo.CheckUnit(unit.IID))
                     {
-                        return;
+                        continue;
                     }
 
                     SetUnitLevel(player, unit, level);
