@@ -51,6 +51,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SortRandomLeavesATwoItemListInItsOrderAboutHalfTheTime()
+		{
+			// every order of a shuffled list can come up, the one it had included
+			int kept = 0;
+			for (int seed = 1; seed <= 100; seed++)
+			{
+				var list = new System.Collections.Generic.List<int> { 1, 2 };
+				ETHotfix.ListHelper.SortRandom(list, new RandomX(seed));
+				kept += list[0] == 1 ? 1 : 0;
+			}
+			Assert.InRange(kept, 20, 80);
+		}
+
+		[Fact]
 		public void WordFilterChecksListsAndRegexesAndMasksWords()
 		{
 			var filter = new WordFilter();
