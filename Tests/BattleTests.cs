@@ -285,6 +285,9 @@ namespace Tests
 		/// state and the hp (now, total) of the winner's and the loser's guards.
 		/// </summary>
 		private static (BattleState state, (long hp, long total) winner, (long hp, long total) loser) Fight(int playerLevel, int enemyLevel, params int[] playerSkills)
+			=> Fight(ExecuteTree, playerLevel, enemyLevel, playerSkills);
+
+		private static (BattleState state, (long hp, long total) winner, (long hp, long total) loser) Fight(string tree, int playerLevel, int enemyLevel, params int[] playerSkills)
 		{
 			ETModel.Game.EventSystem.Add("ETModel", typeof(ETModel.Game).Assembly);
 			ETModel.Game.EventSystem.Add("ETHotfix", typeof(BattleMgr).Assembly);
@@ -295,7 +298,7 @@ namespace Tests
 			{
 				// The battle's tree folder, read when the battle manager starts.
 				System.IO.Directory.CreateDirectory("../Config/Other/NPBehave");
-				System.IO.File.WriteAllText("../Config/Other/NPBehave/2001.json", ExecuteTree.Replace('\'', '"'));
+				System.IO.File.WriteAllText("../Config/Other/NPBehave/2001.json", tree.Replace('\'', '"'));
 				ConfigComponentHelper.Load(new ETModel.ConfigComponent());
 				ETModel.ComponentFactory.Create<ETModel.InformationComponent>(false);
 				BattleMgr battleMgr = ETModel.ComponentFactory.Create<BattleMgr>(false);
@@ -355,6 +358,20 @@ namespace Tests
 			Assert.Equal(BattleState.WinOver, state);
 			Assert.Equal(0L, loser.hp);
 			Assert.InRange(winner.hp, 1L, winner.total);
+		}
+
+		/// <summary>
+		/// An effect played at the skill's position has no unit, so asking for a live target lets
+		/// it through, and the tree goes on to kill the enemy swordsman.
+		/// </summary>
+		[Fact]
+		public void AnEffectAtTheSkillPositionThatNeedsALiveTargetLetsTheTreeGoOn()
+		{
+			string tree = ExecuteTree.Replace("'linkedIds':[3,4,5]", "'linkedIds':[3,6,4,5]").Replace("'allNode':{",
+				"'allNode':{'6':{'$type':'NPBehave.NPActionNodeData, Hotfix','NodeType':2,'actionData':{'$type':'ETHotfix.NPPlayEffect, Hotfix','Target':31,'TargetLive':true}},");
+			var (state, _, loser) = Fight(tree, 1, 10, 2001);
+			Assert.Equal(BattleState.WinOver, state);
+			Assert.Equal(0L, loser.hp);
 		}
 	}
 }
