@@ -120,6 +120,16 @@ namespace Tests
 			Assert.Equal("HolyItem_UnLock", role.Refused(6193, new DData("unitId", 12002)));
 		}
 
+		[Fact]
+		public void SoulStonesBeyondWholeSetsStayInTheBag()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1812, "count", 15) }));
+
+			DData used = role.Command(4104, new DData("items", new List<int> { 1812 }, "nums", new List<int> { 15 })).QueryData("_update");
+			Assert.Equal(5, used.QueryData("items").QueryData(RadixHelper.UID(1812)).QueryInt("num"));
+		}
+
 		/// <summary>
 		/// The hero a new role has in slot 101 of its first team.
 		/// </summary>
