@@ -120,6 +120,17 @@ namespace Tests
 			role.AssertNoError();
 		}
 
+		[Fact]
+		public void AnEventThatIsNotOnRefusesItsStarsAutoPlaysQuizAndHeroBalanceAsOver()
+		{
+			using TestClient role = this.server.Login();
+			foreach (int msgId in new[] { 1499, 1519, 1933, 1800, 1808, 1906, 1459 })
+			{
+				Assert.Equal("Activity_Over", role.Refused(msgId, new DData("id", 3299, "lv", 1, "no", 1, "p1", 1)));
+			}
+			role.AssertNoError();
+		}
+
 		/// <summary>
 		/// Starts a game of a theme and gives back the seed its balance must carry.
 		/// </summary>
