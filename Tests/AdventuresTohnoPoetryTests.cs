@@ -66,6 +66,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SweepingAllAfterTheFreeSweepGrantsAndPricesEveryAskedSweep()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "tohnowin"));
+			role.Command(6953, new DData("id", 1));
+			// The second and third sweeps of the day cost 10 and 20 diamonds.
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1002, "count", 30) }));
+			DData swept = role.Command(6955, new DData("n", 2)).QueryData("_update");
+			Assert.Equal(0, swept.QueryData("profile").QueryInt("diamond"));
+			Assert.Equal(300, swept.QueryData("profile").QueryInt("gold"));
+			Assert.Equal(3, swept.QueryData("tohno").QueryInt("p1"));
+		}
+
+		[Fact]
 		public void TheHeroPoetryLevelIsWonThroughTheJumpForItsChapterRewardAndTheHerosPurchase()
 		{
 			using TestClient role = this.server.Login();
