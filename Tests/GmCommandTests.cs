@@ -103,6 +103,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFigureRepairGivesOnlyTheHeadIconsOfHeroesTheRoleGot()
+		{
+			using TestClient role = this.server.Login();
+			// A renamed role (message 1008) that got the Lancer (12301, head icon 30003).
+			role.Command(1008, new DData("name", "F" + role.ActorId % 100000000));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 12301, "count", 1) }));
+			role.Gm("repair_data", new DData("module", "figure"));
+			// Head icon flags are profile words "0e" + word: 30003 is flag 2 of word 0, while
+			// 30424 (the DarkinGuard 12424, never got) would be flag 39 of word 6.
+			using TestClient again = this.server.Server.Login(role.Account);
+			DData profile = again.Entry.QueryData("role").QueryData("profile");
+			Assert.Equal(1L, (profile.QueryLong("0e" + RadixHelper.UID(0)) >> 2) & 1);
+			Assert.Equal(0L, (profile.QueryLong("0e" + RadixHelper.UID(6)) >> 39) & 1);
+		}
+
+		[Fact]
 		public void TheAreaTrainResetReachesTheTrainServices()
 		{
 			using TestClient role = this.server.Login();
