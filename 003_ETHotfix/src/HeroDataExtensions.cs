@@ -151,9 +151,9 @@ namespace ETHotfix
             var growCfg = UnitGrowConfigCategory.Instance.Get(unitCfg.GrowConfig);
             var quality = 0;
             var level = 1;
-            if (self.Unit.Link > 0 && self.Unit.Domain.GetUnit(self.Unit.Link) != null)
+            var target = self.Unit.Link > 0 ? self.Unit.Domain.GetUnit(self.Unit.Link) : null;
+            if (target != null)
             {
-                var target = self.Unit.Domain.GetUnit(self.Unit.Link);
                 quality = target.Quality;
                 level = target.Level;
             }
