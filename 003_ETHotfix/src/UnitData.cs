@@ -703,7 +703,7 @@ namespace ETHotfix
         public int Def => UnitAttr.GetInt("Def");
         public int Res => UnitAttr.GetInt("Res");
         /// <summary>The attack the unit hits with: Atn for physical attackers, Int for magic ones (an int like Atn and Int).</summary>
-        public int Attack => (int)GetAttack(AtkType);
+        public int Attack => GetAttack(AtkType);
         public Fix64 BaseAttack => AtkType == AtkType.Magic ? UnitAttr.GetBaseValue("Int") : UnitAttr.GetBaseValue("Atn");
         public Fix64 AtkSpeed => UnitAttr.Get("AtkSpeed");
         public Fix64 Speed => UnitAttr.Get("Speed");
