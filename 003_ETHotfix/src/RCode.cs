@@ -10,6 +10,6 @@ namespace ETHotfix
 		public const int ShapeDrawToken = 2;
 		public const int ShapeMagicDrawTimes = 1015; // RecordKey.DailyShapeDrawCount
 		public const int TutorialShapeDraw = 3;
-		public const int DrawShape = 1081; // TaskPoolConfig.TotalShapeDraw
+		public const int DrawShape = TaskPoolConfig.TotalShapeDraw;
 	}
 }

@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// </summary>
 	public static class eRoleRecordType
 	{
-		public const int TotalPassLevel = 1002; // TaskPoolConfig.TotalPass
+		public const int TotalPassLevel = TaskPoolConfig.TotalPass;
 		public const int RaceTowerLevel = 1516; // RecordKey.RaceTower
 		public const int RaceTowerDailyReset = 1056; // RecordKey.RaceTowerRefreshTime
 		public const int RaceTowerBattleNum = 1556; // RecordKey.RaceTowerBuy, the times left that a race tower start reads
