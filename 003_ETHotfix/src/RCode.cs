@@ -8,7 +8,7 @@ namespace ETHotfix
 		// The ark's experience item, which the artisan's upgrade checks (CurrencyType.ShapeExp) and spends.
 		public const int ArkExp = 1222;
 		public const int ShapeDrawToken = 2;
-		public const int ShapeMagicDrawTimes = 1015; // RecordKey.DailyShapeDrawCount
+		public const int ShapeMagicDrawTimes = RecordKey.DailyShapeDrawCount;
 		public const int TutorialShapeDraw = 3;
 		public const int DrawShape = TaskPoolConfig.TotalShapeDraw;
 	}

@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// </summary>
 	public static class RecordTypeKR
 	{
-		public const int FirstOrange = 507; // RecordKey.FirstDrawOrange
+		public const int FirstOrange = RecordKey.FirstDrawOrange;
 		public const int FirstOrangeF = 1;
 		public const int ShapeSpecial = 2;
 	}

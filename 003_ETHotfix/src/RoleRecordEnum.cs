@@ -10,7 +10,7 @@ namespace ETHotfix
 		public const int Draw_SssNoFree = 3;
 		public const int Draw_Guard = 4;
 		public const int Draw_Sss = 5;
-		public const int UnitLevel = 1510; // RecordKey.UnitMaxLevel
+		public const int UnitLevel = RecordKey.UnitMaxLevel;
 		public const int UnitLevelMax = 6;
 	}
 }

@@ -6,8 +6,8 @@ namespace ETHotfix
 	public static class eRoleRecordType
 	{
 		public const int TotalPassLevel = TaskPoolConfig.TotalPass;
-		public const int RaceTowerLevel = 1516; // RecordKey.RaceTower
-		public const int RaceTowerDailyReset = 1056; // RecordKey.RaceTowerRefreshTime
-		public const int RaceTowerBattleNum = 1556; // RecordKey.RaceTowerBuy, the times left that a race tower start reads
+		public const int RaceTowerLevel = RecordKey.RaceTower;
+		public const int RaceTowerDailyReset = RecordKey.RaceTowerRefreshTime;
+		public const int RaceTowerBattleNum = RecordKey.RaceTowerBuy; // the times left that a race tower start reads
 	}
 }
