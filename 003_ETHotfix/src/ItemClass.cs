@@ -7,11 +7,11 @@ namespace ETHotfix
 	{
 		public const int BoardPoints = 1;
 		public const int BlueStardust = 2;
-		public const int Gold = 1001;
+		public const int Gold = ItemConfig.Gold;
 		public const int RoleExp = 3;
-		public const int UnitExp = 1012;
-		public const int Dust = 1239;
-		public const int Diamond = 1002;
-		public const int Bait = 1282;
+		public const int UnitExp = ItemConfig.UnitExp;
+		public const int Dust = ItemConfig.HeroDust;
+		public const int Diamond = ItemConfig.Diamond;
+		public const int Bait = ItemConfig.FishBait;
 	}
 }

@@ -6,7 +6,7 @@ namespace ETHotfix
 	/// </summary>
 	public enum SpItemID
 	{
-		Ladder = 1217, // ItemConfig.LadderChallenge
+		Ladder = ItemConfig.LadderChallenge,
 		Ration = 1219,
 	}
 }
