@@ -1,16 +1,16 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Function unlock ids of the push notifications; legion 64 and dice map 119 as the unlock
-	/// checks use them; explore, fishing and zone dan are the UnlockKind kinds of the same name.
+	/// Function unlock ids of the push notifications; legion, dice map, explore, fishing and zone
+	/// dan are the UnlockKind kinds of the same name.
 	/// </summary>
 	public static class FunctionUnlockIdConst
 	{
 		public const int Explore = UnlockKind.Explore;
-		public const int DiceMap = 119;
+		public const int DiceMap = UnlockKind.DiceMap;
 		public const int DiamondFree = 2;
 		public const int Fishing = UnlockKind.Fishing;
-		public const int Legion = 64;
+		public const int Legion = UnlockKind.Legion;
 		public const int LanderBoard = 4;
 		public const int ZoneDan = UnlockKind.ZoneDan;
 		// The values below are fixed by no file: the next free values.

@@ -6,6 +6,6 @@ namespace ETHotfix
 	/// </summary>
 	public static class FunctionUnlockType
 	{
-		public const int Type_33 = 16;
+		public const int Type_33 = UnlockKind.Ladder;
 	}
 }
