@@ -1,4 +1,3 @@
-// Pending: becomes ThemeIdExtension.cs once RoleExtension.cs (Role.GetTheme<T>) builds.
 namespace ETHotfix
 {
 	/// <summary>
