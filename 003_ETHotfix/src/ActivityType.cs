@@ -6,7 +6,7 @@ namespace ETHotfix
 	public static class ActivityType
 	{
 		/// <summary>
-		/// The maze's activity, ActivitiesConfig.Maze (1, made up before, is the seven-day login's row).
+		/// The maze's activity, ActivitiesConfig.Maze.
 		/// </summary>
 		public const int Maze = ActivitiesConfig.Maze;
 		/// <summary>
