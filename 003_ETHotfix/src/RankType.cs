@@ -6,15 +6,15 @@ namespace ETHotfix
 	/// </summary>
 	public static class RankType
 	{
-		public const int 月深渊评分 = 31; // RankConfig.Abyss
-		public const int 深渊评分 = 1012; // RankConfig.ZoneAbyss
-		public const int Shopgurad = 24; // RankConfig.HomeGuard
-		public const int CastlePeak = 22; // RankConfig.CastlePeak
-		public const int Ladder = 9; // RankConfig.Ladder
-		public const int GLLYM = 12; // RankConfig.RaceTower1
-		public const int ShouCangZhi = 10; // RankConfig.Collect
-		public const int WorldTreeLevel = 30; // RankConfig.WorldTree
+		public const int 月深渊评分 = RankConfig.Abyss;
+		public const int 深渊评分 = RankConfig.ZoneAbyss;
+		public const int Shopgurad = RankConfig.HomeGuard;
+		public const int CastlePeak = RankConfig.CastlePeak;
+		public const int Ladder = RankConfig.Ladder;
+		public const int GLLYM = RankConfig.RaceTower1;
+		public const int ShouCangZhi = RankConfig.Collect;
+		public const int WorldTreeLevel = RankConfig.WorldTree;
 		public const int MONSTERDISPELBOTTLE = 1;
-		public const int ADVENTURE_MAP_LEVEL = 16002;
+		public const int ADVENTURE_MAP_LEVEL = IMSGID.MSG_G2CS_ZONE_DICEMAP_UPDATE_PLAYER;
 	}
 }
