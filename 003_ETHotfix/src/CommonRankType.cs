@@ -7,9 +7,9 @@ namespace ETHotfix
 	/// </summary>
 	public static class CommonRankType
 	{
-		public const int Power = 7; // RankConfig.Power
-		public const int MaxPower = 1001; // RankConfig.ZonePower
-		public const int Robot = 1002; // RankConfig.ZoneHero
-		public const int HumanPower = 1; // RankConfig.Hero1
+		public const int Power = RankConfig.Power;
+		public const int MaxPower = RankConfig.ZonePower;
+		public const int Robot = RankConfig.ZoneHero;
+		public const int HumanPower = RankConfig.Hero1;
 	}
 }
