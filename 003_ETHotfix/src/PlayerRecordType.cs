@@ -22,6 +22,6 @@ namespace ETHotfix
 		public const int TreasureDraw = 15;
 		public const int TreasureFree = 16;
 		public const int FirstCharge = 17;
-		public const int Fish = 508; // RecordKey.FishNewFlag
+		public const int Fish = RecordKey.FishNewFlag;
 	}
 }
