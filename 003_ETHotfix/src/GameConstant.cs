@@ -7,7 +7,7 @@ namespace ETHotfix
 	{
 		public const int OneDaySec = 86400;
 		public const int MAX_BAG_LIMIT = 500;
-		public const int EMBLEMPIECE = 100000; // EmblemEnsExtension.HOLYCLASSID
+		public const int EMBLEMPIECE = EmblemEnsExtension.HOLYCLASSID;
 		public const int MINUTE_TO_SECOND = 60;
 		public const int CHAPTER_10 = 10;
 	}
