@@ -12,7 +12,7 @@ namespace ETHotfix
 		/// <summary>
 		/// The daily sign-in, row 14 of ActivitiesConfig (entity ActivityDailySign).
 		/// </summary>
-		public const int DailySign = 14;
+		public const int DailySign = ActivitiesConfig.DailySign;
 		public const int Punish = 3;
 		/// <summary>
 		/// The feature card activity: PlayerExtension asks for activity 9 before it reads a feature card.
