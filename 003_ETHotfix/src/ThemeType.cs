@@ -31,7 +31,7 @@ namespace ETHotfix
 		public const int Halloween = 23;
 		public const int VoidClash = 24;
 		public const int SpringOuting = 25;
-		public const int GodFall = 177;
+		public const int GodFall = ThemePoolConfig.GodFall;
 		/// <summary>The welcome back's main theme: its ThemeId, the theme pool's kind ThemePoolConfig.WelcomeBack.</summary>
 		public const int WelcomeBackMain = ThemePoolConfig.WelcomeBack;
 		public const int ExploreLimit = 27;
