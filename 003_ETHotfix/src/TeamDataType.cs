@@ -1,11 +1,11 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// The kinds of team data (TeamData.DataType). Battle is 2, TeamData.TYPE_COMBAT, the kind the
+	/// The kinds of team data (TeamData.DataType). Battle is TeamData.TYPE_COMBAT, the kind the
 	/// battle units report.
 	/// </summary>
 	public enum TeamDataType
 	{
-		Battle = 2,
+		Battle = TeamData.TYPE_COMBAT,
 	}
 }
