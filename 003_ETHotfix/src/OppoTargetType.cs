@@ -1,11 +1,11 @@
 namespace ETHotfix
 {
 	/// <summary>
-	/// Whom a bonus is for, as the attribute source it is refreshed under. Not fixed by any file:
-	/// Team is AttributeType.Team (1), the team-only source.
+	/// Whom a bonus is for, as the attribute source it is refreshed under: Team is
+	/// AttributeType.Team, the team-only source.
 	/// </summary>
 	public enum OppoTargetType
 	{
-		Team = 1,
+		Team = (int)AttributeType.Team,
 	}
 }
