@@ -5,10 +5,10 @@ namespace ETHotfix
 	/// </summary>
 	public static class DailyTaskType
 	{
-		public const int Remnant = 19; // TaskPoolConfig.DailyRemnant
-		public const int e_GoldGiftMax = 20; // TaskPoolConfig.DailyGoldPresent
+		public const int Remnant = TaskPoolConfig.DailyRemnant;
+		public const int e_GoldGiftMax = TaskPoolConfig.DailyGoldPresent;
 		public const int CommonTask = 1;
-		public const int GlobalTower = 15; // TaskPoolConfig.DailyTower
+		public const int GlobalTower = TaskPoolConfig.DailyTower;
 		public const int Trial = 2;
 		public const int Skill = 3;
 		public const int Formation = 4;
