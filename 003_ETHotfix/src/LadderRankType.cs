@@ -5,8 +5,8 @@ namespace ETHotfix
 	/// </summary>
 	public static class LadderRankType
 	{
-		public const int TrialTower = 25; // RankConfig.TrialTowerSingle
-		public const int TrialTowerTime = 26; // RankConfig.TrialTowerAll
-		public const int Team = 9; // RankConfig.Ladder
+		public const int TrialTower = RankConfig.TrialTowerSingle;
+		public const int TrialTowerTime = RankConfig.TrialTowerAll;
+		public const int Team = RankConfig.Ladder;
 	}
 }
