@@ -6,8 +6,8 @@ namespace ETHotfix
 	/// </summary>
 	public static class ThemeGoalType
 	{
-		public const int ArenaBattleCount = 9; // ThemeTaskPoolConfig.LadderTimes
-		public const int ArenaWinCount = 8; // ThemeTaskPoolConfig.LadderWin
+		public const int ArenaBattleCount = ThemeTaskPoolConfig.LadderTimes;
+		public const int ArenaWinCount = ThemeTaskPoolConfig.LadderWin;
 		public const int CopyChallenge = 113;
 	}
 }
