@@ -5,13 +5,13 @@ namespace ETHotfix
 	/// </summary>
 	public static class RecordKind
 	{
-		public const int Global = 1501; // RecordKey.GlobalAttr
+		public const int Global = RecordKey.GlobalAttr;
 		public const int Item = 1;
-		public const int MailConfigId = 510; // RecordKey.SendMailConfig
-		public const int HandBook = 506; // RecordKey.HandBookReword
-		public const int FinishBattle = 1003; // RecordKey.FinishBattle
-		public const int RacingTower = 1516; // RecordKey.RaceTower
-		public const int RelicAccuDrawIndex = 1054; // RecordKey.RelicAccuGroup
-		public const int RelicAccuDrawTimes = 1053; // RecordKey.RelicAccu
+		public const int MailConfigId = RecordKey.SendMailConfig;
+		public const int HandBook = RecordKey.HandBookReword;
+		public const int FinishBattle = RecordKey.FinishBattle;
+		public const int RacingTower = RecordKey.RaceTower;
+		public const int RelicAccuDrawIndex = RecordKey.RelicAccuGroup;
+		public const int RelicAccuDrawTimes = RecordKey.RelicAccu;
 	}
 }
