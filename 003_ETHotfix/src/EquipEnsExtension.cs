@@ -64,7 +64,7 @@ namespace ETHotfix
 
         /// <summary>
         /// Takes amount copies off the bag entry with this id: a stack used up is removed, a part
-        /// spend lowers its num and sends message 27 with the entry's id, as ItemContainer does.
+        /// spend lowers its num and sends RefreshItem with the entry's id, as ItemContainer does.
         /// An unknown id costs nothing.
         /// </summary>
         public static void CostEquip(this EquipContainer self, long iid, int amount, string logFrom)
@@ -83,7 +83,7 @@ namespace ETHotfix
             else
             {
                 ens.Amount -= amount;
-                self.Domain.AddExtraMessage(27, ens.IID);
+                self.Domain.AddExtraMessage(ExtraMessageType.RefreshItem, ens.IID);
             }
 
             self.Domain.LogItem(ens.ClassId, self.GetCount(ens.ClassId), amount, logFrom, false);
