@@ -192,18 +192,18 @@ namespace ETHotfix
 
             foreach (var type in GlobalConstant.EquipTypes)
             {
-                var a = player.GetHeroEquip(unit.GetEquip(type));
-                var b = player.GetHeroEquip(target.GetEquip(type));
-                unit.SetEquip(type, b?.IID ?? 0L);
-                target.SetEquip(type, a?.IID ?? 0L);
-                if (a != null)
+                var unitEquip = player.GetHeroEquip(unit.GetEquip(type));
+                var targetEquip = player.GetHeroEquip(target.GetEquip(type));
+                unit.SetEquip(type, targetEquip?.IID ?? 0L);
+                target.SetEquip(type, unitEquip?.IID ?? 0L);
+                if (unitEquip != null)
                 {
-                    a.Equiper = target.IID;
+                    unitEquip.Equiper = target.IID;
                 }
 
-                if (b != null)
+                if (targetEquip != null)
                 {
-                    b.Equiper = unit.IID;
+                    targetEquip.Equiper = unit.IID;
                 }
             }
 
