@@ -3,7 +3,7 @@ namespace ETModel
     /// <summary>
     /// Kinds of items and rewards. The code tests them as bit sets (CompareUtil.Is is a &amp; b != 0,
     /// and masks are built with |), so each kind has a bit of its own; Chips and Random cover
-    /// their kinds, and MinValue is the top bit. The first commit holds no numbers for them, so
+    /// their kinds, and MinValue is the top bit. No file fixes numbers for them, so
     /// the bits are given here in order; Collection, which CMD_DRAW_RUINS compares as an int, lies
     /// in the low 32 bits.
     /// </summary>
