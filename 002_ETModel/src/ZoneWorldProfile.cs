@@ -2,7 +2,7 @@ namespace ETModel
 {
     /// <summary>
     /// Values of the whole zone, stored under "p2": the zone world owns and saves them, and each
-    /// game world holds a replica. The first commit names no keys for them, so the keys are this
+    /// game world holds a replica. No file names keys for them, so the keys are this
     /// file's own.
     /// </summary>
     public class ZoneWorldProfile : AServerObject
