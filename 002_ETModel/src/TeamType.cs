@@ -3,8 +3,8 @@ namespace ETModel
     /// <summary>
     /// Kinds of team. Types from 100 to 999 stand for team numbers 30 to 929 (TeamConfig.GetTeam),
     /// so the types named after a TeamConfig team number take 100 + (number - 30); HeroPoetry 111
-    /// and HolyVault 115 are also the numbers their battle fields use. The rest, which the first
-    /// commit gives no number, follow in order from 4.
+    /// and HolyVault 115 are also the numbers their battle fields use. The rest, which no file
+    /// gives a number, follow in order from 4.
     /// </summary>
     public enum TeamType
     {
@@ -17,12 +17,12 @@ namespace ETModel
         /// <summary>The ladder's team: team 31 (TeamConfig.TeamPVP), which the ladder unlock copies the main team into.</summary>
         TeamType_3 = PVP,
         Abyss = 4,
-        /// <summary>The team a part synthesis asks for, which it only needs to exist: the main team, which every role has (5, where the order put it, was a team no role has).</summary>
+        /// <summary>The team a part synthesis asks for, which it only needs to exist: the main team, which every role has.</summary>
         ArmyTeam = Main,
         Attack = 6,
         /// <summary>The attack team of a PVE fight (daily boss, diamond adventure): the main team, which every role has.</summary>
         Attacker = Main,
-        /// <summary>The void clash's three teams, which its theme's start makes and its fight (9680, lanes 1-3) reads as VoidClash1-3 (8-10, where the order put them, were teams no fight reads).</summary>
+        /// <summary>The void clash's three teams, which its theme's start makes and its fight (9680, lanes 1-3) reads as VoidClash1-3.</summary>
         Battle_0 = VoidClash1,
         Battle_1 = VoidClash2,
         Battle_2 = VoidClash3,
@@ -32,14 +32,14 @@ namespace ETModel
         BossSceneBattle = 14,
         CastlePeak = 15,
         Colosseum = 16,
-        /// <summary>The team the carnival dungeon fights with: the main team (17, where the order put it, was a team no role has).</summary>
+        /// <summary>The team the carnival dungeon fights with: the main team.</summary>
         Const = Main,
         CrystalPool = 18,
         CupWar = 19,
         Defence = 20,
-        /// <summary>The train camp's defending team, which the area shows of a seat's member (ViewPlayer) and its fights load, as the ladder loads its defender's: the PVP team 31, which every role has (21, where the order put it, was a team no role has).</summary>
+        /// <summary>The train camp's defending team, which the area shows of a seat's member (ViewPlayer) and its fights load, as the ladder loads its defender's: the PVP team 31, which every role has.</summary>
         Defense = PVP,
-        /// <summary>The team a friend duel (3221) shows and fights with: the main team, which every role has (22, where the order put it, was a team no role has).</summary>
+        /// <summary>The team a friend duel (3221) shows and fights with: the main team, which every role has.</summary>
         Duel = Main,
         First = 23,
         God = 24,
@@ -55,17 +55,17 @@ namespace ETModel
         Invasion = 34,
         LegionWar = 38,
         Level = 39,
-        /// <summary>The maze's team 49 (TeamConfig.Maze), which the maze's start fills; 40, where the order put it, is the boss rise team.</summary>
+        /// <summary>The maze's team 49 (TeamConfig.Maze), which the maze's start fills.</summary>
         MAZE = Maze,
         MazeBattle = 41,
         MultiplePve = 42,
-        /// <summary>The role's own team that the theme boss and the rally match fight with: the main team (43, where the order put it, was a team no role has).</summary>
+        /// <summary>The role's own team that the theme boss and the rally match fight with: the main team.</summary>
         My = Main,
         PVE_ELITE_CHALLENGE = 44,
         Player = 45,
         Player2 = 46,
         Race = 47,
-        /// <summary>The rift's fight team: the main team, which every role has (48, where the order put it, is the god fall's third team).</summary>
+        /// <summary>The rift's fight team: the main team, which every role has.</summary>
         RiftBoss = Main,
         Ring = 49,
         Robot = 50,
@@ -74,7 +74,7 @@ namespace ETModel
         SecretMapMonster = SecretMap,
         /// <summary>The race tower's own team, which its start and balance name so and its check and fight read as RaceTower.</summary>
         Self = RaceTower,
-        /// <summary>The zone dan's team, which its fight sends and reads from the defender as a ladder or abyss fight does: the PVP team 31, which every role has (RoleSystem.CreateTeams; 54, where the order put it, was a team no role has).</summary>
+        /// <summary>The zone dan's team, which its fight sends and reads from the defender as a ladder or abyss fight does: the PVP team 31, which every role has (RoleSystem.CreateTeams).</summary>
         StarChallenge = PVP,
         TeamGodFallDef1 = 55,
         TeamGodFallDef2 = 56,
@@ -98,13 +98,13 @@ namespace ETModel
         /// <summary>The trial tower's all (death) start's team, which the fight's save and hook read as TrialTowerAll.</summary>
         TrialTowerDeath = TrialTowerAll,
         TrialUnit = 71,
-        /// <summary>The zone cup's team, which the zone loads for an entrant: the team the cup's update (8255) sends, StarChallenge (72, where the order put it, was a team no role has).</summary>
+        /// <summary>The zone cup's team, which the zone loads for an entrant: the team the cup's update (8255) sends, StarChallenge.</summary>
         ZoneCup = StarChallenge,
-        /// <summary>The legion cup's team, which a member's update (13710) sends and the zone loads per member for the cup's fights: the legion war's team 38 (TeamConfig.LegionWarAtk), which a member makes for the war (73, where the order put it, was a team no role has).</summary>
+        /// <summary>The legion cup's team, which a member's update (13710) sends and the zone loads per member for the cup's fights: the legion war's team 38 (TeamConfig.LegionWarAtk), which a member makes for the war.</summary>
         ZoneLegionCup = LegionWar,
         竞技场 = 74,
         Max = 75,
-        /// <summary>The team the holy resonance ranks its items against and the tower jump counts power of: the main team, which every role has (100, team 30, was a team no role has).</summary>
+        /// <summary>The team the holy resonance ranks its items against and the tower jump counts power of: the main team, which every role has.</summary>
         Common = Main,
         PVP = 101,
         Trial = 102,
