@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// </summary>
 	public static class AttrTypeDefine
 	{
-		public const int Collage = (int)AttributeType.Collection;
+		public const int Collage = AttributeType.Collection;
 		public const int CollectionStele = AttributeType.CollectionStele;
 		public const int OriginAltar = AttributeType.OriginAltar;
 		public const int VipAttr = (int)AttributeType.VipLevel;
