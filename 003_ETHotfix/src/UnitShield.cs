@@ -99,7 +99,7 @@ namespace ETHotfix
             {
                 return;
             }
-            Fix64 now = (Fix64)unit.BattleField.FrameTimer.FixedTime;
+            Fix64 now = unit.BattleField.FrameTimer.FixedTime;
             if (now < steal.LastFixValue)
             {
                 return;
