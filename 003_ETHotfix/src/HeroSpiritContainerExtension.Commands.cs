@@ -53,7 +53,7 @@ namespace ETHotfix
             if (role.HeroSpiritInfo.MaxAchieve < achieve)
             {
                 role.HeroSpiritInfo.MaxAchieve = achieve;
-                Api.Rank.TryInsertAsync(1019, role.Guid, achieve);
+                Api.Rank.TryInsertAsync(RankConfig.ZoneHeroSpirit, role.Guid, achieve);
             }
         }
 
