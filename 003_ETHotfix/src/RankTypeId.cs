@@ -5,6 +5,6 @@ namespace ETHotfix
 	/// </summary>
 	public static class RankTypeId
 	{
-		public const int LegionWar = 1006; // RankConfig.ZoneLegionWar
+		public const int LegionWar = RankConfig.ZoneLegionWar;
 	}
 }
