@@ -6,8 +6,8 @@ namespace ETHotfix
 	/// </summary>
 	public enum ThemeAchieveType
 	{
-		Theme_Quarter_DeliverySuccess = 25, // ThemeTaskPoolConfig.LegionDonate
-		Theme_Quarter_Leader_Subdue = 29, // ThemeTaskPoolConfig.LegionBoss
-		Theme_Quarter_Sweatshop_Boost = 28, // ThemeTaskPoolConfig.LegionAid
+		Theme_Quarter_DeliverySuccess = ThemeTaskPoolConfig.LegionDonate,
+		Theme_Quarter_Leader_Subdue = ThemeTaskPoolConfig.LegionBoss,
+		Theme_Quarter_Sweatshop_Boost = ThemeTaskPoolConfig.LegionAid,
 	}
 }
