@@ -2,8 +2,8 @@ namespace ETModel
 {
     /// <summary>
     /// Server-wide purchase counts of the charge activities, stored under "p7" of the world: one
-    /// count for the battle pass and one per fund index for each fund. The first commit names no
-    /// keys or widths, so these are this file's own (16 bits, up to 65535, per fund index).
+    /// count for the battle pass and one per fund index for each fund. No other file fixes the
+    /// keys or widths; these are this file's own (16 bits, up to 65535, per fund index).
     /// </summary>
     public class GameChargeProfile : AServerObject
     {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace ETModel
 {
     /// <summary>
-    /// World-wide values of one game server, stored under "p1" of the world. The first commit names
-    /// no keys for them, so the keys are this file's own.
+    /// World-wide values of one game server, stored under "p1" of the world. No other file fixes
+    /// their keys; the keys are this file's own.
     /// </summary>
     public class GameWorldProfile : AServerObject
     {
