@@ -7,9 +7,8 @@ namespace ETHotfix
 	public class App_State : AAsyncEvent<AppState>
 	{
 		/// <summary>
-		/// Peers are notified of every state except the start's (the first commit's "Opened", a
-		/// name no state has): the login server and the manager learn a game server's opening, and
-		/// its end of maintenance, only from this notice.
+		/// Peers are notified of every state except Startup: the login server and the manager learn
+		/// a game server's opening, and its end of maintenance, only from this notice.
 		/// </summary>
 		protected override async ETTask Run(AppState arg)
 		{

@@ -3,8 +3,7 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// These two commands (the first commit's Login app type) and the rest of this file (its
-    /// Parallel) all register on the game server.
+    /// These two commands and the rest of this file all register on the game server.
     /// </summary>
     [MessageHandler(AppType.GameServer)]
 	public class CMD_C2G_NOTIFY_CHARGED : AInnerCommand

@@ -3,8 +3,8 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// All handlers in this file register on the game server (the first commit's Login app type),
-    /// even those that forward to the chat component.
+    /// All handlers in this file register on the game server, even those that forward to the chat
+    /// component.
     /// </summary>
     [MessageHandler(AppType.GameServer)]
     public class CMD_L2G_CREATE_ROLE : AInnerCommand

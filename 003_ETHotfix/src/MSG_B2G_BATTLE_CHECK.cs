@@ -3,8 +3,7 @@ using ETModel;
 namespace ETHotfix
 {
     /// <summary>
-    /// This command is registered on the game server (the first commit's Login app type) under the
-    /// 7xxx block.
+    /// This command is registered on the game server under the 7xxx block.
     /// </summary>
     [MessageHandler(AppType.GameServer)]
     public class MSG_B2G_BATTLE_CHECK : AInnerCommand
