@@ -24,7 +24,7 @@ namespace ETHotfix
         public Clock Clock;
 
         /// <summary>
-        /// The battle's seeded random, the one BattleInfo keeps for the fight (read from the caller).
+        /// The battle's seeded random, the one BattleInfo keeps for the fight.
         /// </summary>
         public RandomX FrameRandom => BattleInfo.FightRandom;
 

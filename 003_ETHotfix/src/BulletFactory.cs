@@ -125,7 +125,7 @@ namespace ETHotfix
         /// Launches a bullet a Weapon built: it is registered as a flying arrow and, after its flight
         /// time, hits its target for damage as the bullet's damage type and then for resDamage as a
         /// plain hit (the form chain lightning deals its resDamage in); a dead shooter deals
-        /// nothing. The meaning of the two amounts is read from the caller.
+        /// nothing.
         /// </summary>
         public static void Shoot(ArrowUnit bullet, int damage, int resDamage)
         {

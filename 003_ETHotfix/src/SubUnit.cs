@@ -3582,8 +3582,7 @@ namespace ETHotfix
 		}
 
 		/// <summary>
-		/// Holds the unit's reference counter (the custom AI hold) for delayMs; the meaning is read
-		/// from the caller.
+		/// Holds the unit's reference counter (the custom AI hold) for delayMs.
 		/// </summary>
 		public void Ref(int delayMs)
 		{
@@ -3600,8 +3599,7 @@ namespace ETHotfix
 
 		/// <summary>
 		/// Stops the skills cooling down for time ms, so their remaining cooldown grows by that
-		/// time; cantRelease also holds their release meanwhile. The meaning is read from the
-		/// caller.
+		/// time; cantRelease also holds their release meanwhile.
 		/// </summary>
 		public async ETTask AddSkillCoolTime(int time, bool cantRelease, ETCancellationToken cancellationToken)
 		{
