@@ -12,7 +12,7 @@ namespace ETHotfix
 
 		public override async ETTask<DData> ProcessCommand(Role role, DData args)
 		{
-			if (!role.IsUnlock((int) FunctionUnlockIdConst.JumpBattle))
+			if (!role.IsUnlock(FunctionUnlockIdConst.JumpBattle))
 			{
 				return ResponseUtil.CommonError( "Data_Error");
 			}

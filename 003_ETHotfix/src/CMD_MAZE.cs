@@ -12,7 +12,7 @@ namespace ETHotfix
 		public override async ETTask<DData> ProcessCommand(Player player, DData args)
 		{
 			// The maze stays closed until the player has unlocked it.
-			if (!player.IsUnlock((int)UnlockKind.Maze))
+			if (!player.IsUnlock(UnlockKind.Maze))
 				return ResponseUtil.CommonError("Unlock_Function");
 
 			// The maze data is rebuilt only when the day start is at least 172800 seconds (two

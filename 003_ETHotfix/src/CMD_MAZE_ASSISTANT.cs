@@ -12,7 +12,7 @@ namespace ETHotfix
 
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
-            if (!(player.IsUnlock((int) FunctionUnlockIdConst.GuideMazeRemain) &&
+            if (!(player.IsUnlock(FunctionUnlockIdConst.GuideMazeRemain) &&
                   player.MaxPower >= CommonConfig.MazeAssistant[0]
                   && player.Role.GetTaskRecord(1142)
                   >= CommonConfig.MazeAssistant[1]))

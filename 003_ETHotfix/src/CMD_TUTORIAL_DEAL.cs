@@ -80,7 +80,7 @@ namespace ETHotfix
                     if (!player.HasRecord(RecordType.Record_Tutorial_ArkLab, 2))
                     {
                         var shapeConfig = ShapesConfigCategory.Instance.Get(101);
-                        if (shapeConfig != null && player.GetItemNum(shapeConfig.Item) > 0 && player.IsUnlock((int)UnlockKind.ArkLab))
+                        if (shapeConfig != null && player.GetItemNum(shapeConfig.Item) > 0 && player.IsUnlock(UnlockKind.ArkLab))
                         {
                             player.ShapeContainer.AddItemShape(shapeConfig.Item);
                             player.CostItem(shapeConfig.Item, 1, "指引", true);

@@ -14,7 +14,7 @@ namespace ETHotfix
         //请求处理消息抽象方法
         public override async ETTask<DData> ProcessCommand(Player player, DData args)
         {
-            if (!player.IsUnlock((int) UnlockKind.Displace))
+            if (!player.IsUnlock(UnlockKind.Displace))
             {
                 return ResponseUtil.CommonError("Data_Error");
             }

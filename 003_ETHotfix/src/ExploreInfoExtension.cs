@@ -35,7 +35,7 @@ namespace ETHotfix
         /// </summary>
         public static bool ExploreBalance(this Role self, bool force = true)
         {
-            if (!self.IsUnlock((int)UnlockKind.Explore))
+            if (!self.IsUnlock(UnlockKind.Explore))
             {
                 return false;
             }
@@ -669,7 +669,7 @@ namespace ETHotfix
 
         public static void PreUpdateDaily(this ExploreInfo self, DailyData daily, int day)
         {
-            if (self.Domain.IsUnlock((int)UnlockKind.QuickExplore))
+            if (self.Domain.IsUnlock(UnlockKind.QuickExplore))
             {
                 // Daily counts carry over only when the stored day is yesterday or today;
                 // otherwise they are taken as zero.

@@ -119,7 +119,7 @@ namespace ETHotfix
             self.BaitBuyCount = 0;
             self.FreeBait = 0;
             self.BalanceValue = 0;
-            if (!self.Domain.IsUnlock((int)UnlockKind.Fishing))
+            if (!self.Domain.IsUnlock(UnlockKind.Fishing))
             {
                 return;
             }

@@ -87,7 +87,7 @@ namespace ETHotfix
             godFall.MaxScore = godFall.Score;
             godFall.BattleCount = 0;
             godFall.WinCount = 0;
-            role.DoUnlock((int)UnlockKind.GodFall);
+            role.DoUnlock(UnlockKind.GodFall);
 			return ResponseUtil.Success;
 		}
 

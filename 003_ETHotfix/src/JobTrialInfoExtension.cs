@@ -161,7 +161,7 @@ namespace ETHotfix
         /// </summary>
         public static void UpdateDaily(this JobTrialInfo self)
         {
-            if (!self.Domain.IsUnlock((int)UnlockKind.JobTrial))
+            if (!self.Domain.IsUnlock(UnlockKind.JobTrial))
             {
                 return;
             }

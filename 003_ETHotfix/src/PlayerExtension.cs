@@ -25,7 +25,7 @@ namespace ETHotfix
         {
             self.ProfitData.Reset();
 
-            if (self.Collections != null && self.IsUnlock((int)UnlockKind.Collections)) {
+            if (self.Collections != null && self.IsUnlock(UnlockKind.Collections)) {
                 foreach (CollectionEns ens in self.Collections.Values) {
                     if (ens.IsActive) {
                         CollectionConfig config = CollectionConfigCategory.Instance.Get(ens.ID);
@@ -641,7 +641,7 @@ namespace ETHotfix
             canUse = false;
             realCount = count;
 
-            if (!player.IsUnlock((int)UnlockKind.Book)) {
+            if (!player.IsUnlock(UnlockKind.Book)) {
                 return ResponseUtil.CommonError("ItemUse_BookLevel");
             }
 

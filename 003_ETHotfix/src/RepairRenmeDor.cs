@@ -82,7 +82,7 @@ namespace ETHotfix
 
             // Locked players get no refresh. A missing shop also ends the repair, and the key
             // stays marked.
-            if (self.IsUnlock((int)UnlockKind.RaceTower) == true)
+            if (self.IsUnlock(UnlockKind.RaceTower) == true)
             {
                 PlayShop playShop = self.Shops.Get((int)PlayShopType.Race);
                 if (playShop == null) return;
@@ -99,7 +99,7 @@ namespace ETHotfix
         {
             if (!self.SerProfile.TrySetFixed(key)) return;
 
-            if (self.IsUnlock((int)UnlockKind.ZoneCupDan) == true)
+            if (self.IsUnlock(UnlockKind.ZoneCupDan) == true)
             {
                 PlayShop playShop = self.Shops.Get((int)PlayShopType.ZoneCup);
                 if (playShop == null) return;
@@ -115,7 +115,7 @@ namespace ETHotfix
         {
             if (!self.SerProfile.TrySetFixed(key)) return;
 
-            if (self.IsUnlock((int)UnlockKind.GodFall) == true)
+            if (self.IsUnlock(UnlockKind.GodFall) == true)
             {
                 PlayShop playShop = self.Shops.Get((int)PlayShopType.GodFallPvP);
                 if (playShop == null) return;

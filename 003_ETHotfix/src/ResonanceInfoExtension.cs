@@ -150,7 +150,7 @@ namespace ETHotfix {
                 }
                 self.Units = self.Units;
 
-                var lastConfig = SingleComponent<UnlockHelper>.Instance.GetConfig((int) UnlockKind.ResonanceMax, true);
+                var lastConfig = SingleComponent<UnlockHelper>.Instance.GetConfig(UnlockKind.ResonanceMax, true);
                 // Reaching the unlock threshold pins the shared level to that threshold and
                 // unlocks max mapping at once. Passing unlockMax = false only keeps the level in
                 // step.

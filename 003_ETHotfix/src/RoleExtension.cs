@@ -49,10 +49,10 @@ namespace ETHotfix
 		/// </summary>
 		public static void RefreshResonateLevel(this Role self, bool unlockMax = true)
 		{
-			if (!self.IsUnlock((int)UnlockKind.Resonance))
+			if (!self.IsUnlock(UnlockKind.Resonance))
 				return;
 
-			if (self.IsUnlock((int)UnlockKind.Freedom))
+			if (self.IsUnlock(UnlockKind.Freedom))
 				return;
 
 			var beforeLevel = self.ResonanceInfo.UnitLevel;
@@ -389,7 +389,7 @@ namespace ETHotfix
 				ens.UpdateFigure();
 				role.AddReward(classId, 1, magicType);
 
-				role.DoUnlock((int)UnlockKind.HolyItem);
+				role.DoUnlock(UnlockKind.HolyItem);
 
 				// log
 				LogUtil.LogRelic(role, classId, 1, 1, logFrom);
@@ -1383,7 +1383,7 @@ namespace ETHotfix
 
 			var config = ItemConfigCategory.Instance.Get(classId);
 			if (config == null) { role.LogError($"Bad random item({classId}) to add, please check!!!"); return; }
-            bool fogWeek = role.IsSlotUnlock((int)UnlockKind.FogWeek);
+            bool fogWeek = role.IsSlotUnlock(UnlockKind.FogWeek);
             var randomItems = ItemConfigCategory.Instance.GetRandomItems(config, amount, containCharger: !fogWeek);
             if (randomItems != null)
             {
@@ -1396,7 +1396,7 @@ namespace ETHotfix
 
 		public static void AddShape(this Role role, int classId, int amount, string from, int magicType = 0)
 		{
-			if (role.Player.IsUnlock((int)UnlockKind.Shape))
+			if (role.Player.IsUnlock(UnlockKind.Shape))
 			{
 				// 检查是否可以兑换成形态
 				var shapeConfig = ShapesConfigCategory.Instance.GetConfig(classId);
@@ -1940,7 +1940,7 @@ namespace ETHotfix
 		public static void GetRandomBoxWeights(this Role role, List<BoxConfig> items, List<int> weights, ref bool needRandomLimit, bool needRecord, int stepUse)
 		{
 			weights.Clear();
-			bool fogWeek = !role.IsSlotUnlock((int)UnlockKind.FogWeek);
+			bool fogWeek = !role.IsSlotUnlock(UnlockKind.FogWeek);
 			foreach (var item in items)
 			{
 				if (fogWeek)
@@ -4539,7 +4539,7 @@ namespace ETHotfix
 				case ItemType.Shape:
 					// Shapes take a slot only while the shape feature is locked, since they are
 					// then added as plain items.
-					if (!role.IsUnlock((int)UnlockKind.Shape)) return 1;
+					if (!role.IsUnlock(UnlockKind.Shape)) return 1;
 					return 0;
 				case ItemType.Equip:
 					if (ItemConfigCategory.Instance.GetItemQuality(info.ClassId).IsGreaterOrEqual(Quality.Gold)) return (int)info.Amount;
