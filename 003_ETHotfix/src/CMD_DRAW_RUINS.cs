@@ -63,7 +63,7 @@ namespace ETHotfix
 		    var isGetRemnant = DrawRemnant(role, drawCount, out var bonus);
 		    
 		    //N-给包裹
-		    role.GiveBonus((int)ItemConfig.Remnant,drawCount*10,"遗迹抽奖");
+		    role.GiveBonus(ItemConfig.Remnant,drawCount*10,"遗迹抽奖");
 		    
 		    //N-每日任务
 		    role.Player.AddGlobalAttrRecord(GlobalAttrRequire.RemnantExplore,drawCount);

@@ -451,7 +451,7 @@ namespace ETHotfix
 				return ResponseUtil.CommonError("MazeTimeOver");
 
 			// One revive item is needed; it is spent after the unit lists are built.
-			if (0 >= player.GetItemNum( (int)ItemConfig.MazeRevive) )
+			if (0 >= player.GetItemNum( ItemConfig.MazeRevive) )
 				return ResponseUtil.CommonError("NotEnough_Item");
 
 			DData playerData = player.MazeInfo.PlayerData;
@@ -475,7 +475,7 @@ namespace ETHotfix
 				}
 			}
 
-			player.CostItem((int)ItemConfig.MazeRevive, 1, "迷宫");
+			player.CostItem(ItemConfig.MazeRevive, 1, "迷宫");
 
 			var team = player.GetTeam(TeamType.Maze);
 			// Every dead unit comes back at full hp with 50 skill points and, when its slot is

@@ -183,7 +183,7 @@ namespace ETHotfix
 			var res = new DData();
 			if (reward > 0)
 			{
-				player.GiveBonus((int)ItemConfig.Dungeon, reward, "试炼塔");
+				player.GiveBonus(ItemConfig.Dungeon, reward, "试炼塔");
 				DData exportBonus = player.Role.ExportBonus();
 				res.Set("bonus", exportBonus);
 			}

@@ -30,7 +30,7 @@ namespace ETHotfix
             player.Profile.WorldTreeArrears -= sum;
             if(player.Profile.WorldTreeArrears < 0)
             {
-                player.GiveBonus((int)ItemConfig.WorldTreeArrears, -player.Profile.WorldTreeArrears, "世界树");
+                player.GiveBonus(ItemConfig.WorldTreeArrears, -player.Profile.WorldTreeArrears, "世界树");
                 player.Profile.WorldTreeArrears = 0;
             }
             
@@ -54,12 +54,12 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Data_Error");
             }
 
-            if(player.GetItemNum((int)ItemConfig.WorldTreeArrears) < config.Cost)
+            if(player.GetItemNum(ItemConfig.WorldTreeArrears) < config.Cost)
             {
                 return ResponseUtil.CommonError("NotEnough_Item");
             }
 
-            player.CostItem((int)ItemConfig.WorldTreeArrears, config.Cost, "世界树");
+            player.CostItem(ItemConfig.WorldTreeArrears, config.Cost, "世界树");
 
             player.Profile.WorldTreeLevel = next;
             player.Role.CultivateData.RefreshWorldTreeAttr();
