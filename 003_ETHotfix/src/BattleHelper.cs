@@ -276,14 +276,14 @@ namespace ETHotfix
                 case BattleCheckKind.Lazy:
                     //同步发给战斗服
                     // ReSharper disable once RedundantAssignment
-                    InnerCommand.Post(GetSession(battleType), (ushort)InnerOpcode.C2B_StartBattle, args);
+                    InnerCommand.Post(GetSession(battleType), InnerOpcode.C2B_StartBattle, args);
                     break;
                 case BattleCheckKind.Battle:
                     // ReSharper disable once RedundantAssignment
                     int retryCount = 0;
                     while (true)
                     {
-                        temp = await InnerCommand.Send(GetSession(battleType), (ushort)InnerOpcode.C2B_StartBattle, args);
+                        temp = await InnerCommand.Send(GetSession(battleType), InnerOpcode.C2B_StartBattle, args);
                         // 只有GodFall允许重试
                         if (retryCount >= maxRetryCount || ErrType.GetErrorDesc(temp) != "Battle_Maintain")
                         {
@@ -301,7 +301,7 @@ namespace ETHotfix
                     int retry = 0;
                     while (true)
                     {
-                        temp = await InnerCommand.Send(GetSession(battleType), (ushort)InnerOpcode.C2B_StartBattle, args);
+                        temp = await InnerCommand.Send(GetSession(battleType), InnerOpcode.C2B_StartBattle, args);
                         // 只有GodFall允许重试
                         if (retry >= maxRetryCount || ErrType.GetErrorDesc(temp) != "Battle_Maintain")
                         {

@@ -107,7 +107,7 @@ namespace ETHotfix
 
             #endregion
 
-            Api.Zone.PostZone(self.Version, (ushort)IMSGID.MSG_G2CS_ZONE_DAILYBOSS_ADD_DAMAGE
+            Api.Zone.PostZone(self.Version, IMSGID.MSG_G2CS_ZONE_DAILYBOSS_ADD_DAMAGE
                 , new DData("damage", damage, "version", self.Version));
             // 扫荡不统计
             if (!isSweep)

@@ -610,7 +610,7 @@ namespace ETHotfix
             while (true)
             {
                 // DData.Empty is sent because the handler ignores its arguments.
-                result = await InnerCommand.Send(AppType.ManagerServer, (ushort)InnerOpcode.CMD_A2M_LOAD_WHITELIST, DData.Empty);
+                result = await InnerCommand.Send(AppType.ManagerServer, InnerOpcode.CMD_A2M_LOAD_WHITELIST, DData.Empty);
                 if (ErrType.IsSuccess(result))
                 {
                     break;
