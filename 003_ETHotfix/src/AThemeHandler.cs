@@ -179,7 +179,7 @@ namespace ETHotfix
             // Enable is read before the scheduler is built. Line 193 copies it into the scheduler,
             // and only an enabled theme reaches OnScheduled.
             Enable = Config.IsEnable(App.OpenDayTime);
-            if (Config.OpenType == (int)ThemeOpenType.Server) {
+            if (Config.OpenType == ThemeOpenType.Server) {
                 // For server-open themes, time is counted from the server open day plus the delay.
                 // An end of 0 leaves the end to duration and loops.
                 m_InitialTime = App.OpenDayTime + Config.OpenDelay;
@@ -188,7 +188,7 @@ namespace ETHotfix
                          .SetInterval(Config.Interval, Config.IntervalUnit)
                          .SetStep(Config.GetStep(), Config.GetStepUnit())
                          .SetLoops(Config.Loops);
-            } else if (Config.OpenType == (int)ThemeOpenType.Role) {
+            } else if (Config.OpenType == ThemeOpenType.Role) {
                 // Role-creation themes use a daily step from today's start. The real per-role
                 // timing is computed in SyncForCreateRole.
                 m_InitialTime = DateMgr.Game.GetDayStartTime();
@@ -313,10 +313,10 @@ namespace ETHotfix
         {
             switch (Config.OpenType)
             {
-                case (int) ThemeOpenType.Server:
+                case ThemeOpenType.Server:
                     SyncForOpenServer(role);
                     break;
-                case (int) ThemeOpenType.Role:
+                case ThemeOpenType.Role:
                     SyncForCreateRole(role);
                     break;
                 default:
@@ -614,7 +614,7 @@ namespace ETHotfix
             // Any open-limit hit counts as expired, whatever the open type.
             if (IsOpenLimit()) return true;
 
-            if (Config.OpenType == (int) ThemeOpenType.Role)
+            if (Config.OpenType == ThemeOpenType.Role)
             {
                 var now = Scheduler.Date.Now;
                 var startTime = role.CreateDayStartTime + Config.OpenDelay;
@@ -650,14 +650,14 @@ namespace ETHotfix
             if (IsOpenLimit()) return false;
             switch (Config.OpenType)
             {
-                case (int) ThemeOpenType.None: {
+                case ThemeOpenType.None: {
                     // A zero or negative delay means a common theme is open as soon as the
                     // scheduler is open.
                     if (Config.OpenDelay <= 0) return true;
                     var startTime = App.OpenDayTime + Config.OpenDelay;
                     return Scheduler.Date.Now >= startTime;
                 }
-                case (int) ThemeOpenType.Role: {
+                case ThemeOpenType.Role: {
                     var now = Scheduler.Date.Now;
                     var startTime = role.CreateDayStartTime + Config.OpenDelay;
                     if (now < startTime) return false;
@@ -693,7 +693,7 @@ namespace ETHotfix
         protected virtual DData Export(Role role)
         {
             var data = new DData();
-            if (Config.OpenType != (int) ThemeOpenType.Role)
+            if (Config.OpenType != ThemeOpenType.Role)
             {
                 if (Scheduler.StartTime > 0) data.Set("st", Scheduler.StartTime);
                 if (Scheduler.EndTime > 0) data.Set("et", Scheduler.EndTime);
@@ -748,7 +748,7 @@ namespace ETHotfix
             // start it twice.
             if (!role.HasTheme(Index) && IsOpening(role))
             {
-                if (Config.OpenType == (int) ThemeOpenType.Role)
+                if (Config.OpenType == ThemeOpenType.Role)
                 {
                     // Role-creation themes build their per-role timing instead of using the
                     // exported scheduler data.
