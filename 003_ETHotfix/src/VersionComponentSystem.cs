@@ -44,7 +44,7 @@ namespace ETHotfix
 
         public static VersionInfo GetClientVersion(this VersionComponent self, int client)
         {
-            if (client == (int)ClientType.WebGL)
+            if (client == ClientType.WebGL)
             {
                 return self.WxClientVersion;
             }
@@ -67,7 +67,7 @@ namespace ETHotfix
                 }
             }
 
-            if (client == (int)ClientType.WebGL)
+            if (client == ClientType.WebGL)
             {
                 return self.WxPackageVerssion;
             }
@@ -120,7 +120,7 @@ namespace ETHotfix
                 }
             }
 
-            if (client == (int)ClientType.WebGL)
+            if (client == ClientType.WebGL)
             {
                 return self.WxReviewVersion.Version == version;
             }
@@ -136,7 +136,7 @@ namespace ETHotfix
                 return App.Config.DistServer.HttpAddress;
             }
             
-            if (client == (int)ClientType.WebGL)
+            if (client == ClientType.WebGL)
             {
                 return self.WxReviewServer;
             }
@@ -170,7 +170,7 @@ namespace ETHotfix
         public static bool CheckLogin(this VersionComponent self, string clientVersion, int client)
         {
             VersionInfo server = null;
-            if (client == (int)ClientType.WebGL)
+            if (client == ClientType.WebGL)
             {
                 server = self.WxServerVersion;
             }
@@ -190,10 +190,10 @@ namespace ETHotfix
             var content = new DData("client", self.ClientVersion.Version, "server", self.ServerVersion.Version, "push", self.Config.QueryString("PushVersion"));
             // Two broadcasts with message 509 split players by client type; players without a User
             // get neither.
-            SingleComponent<PlayerComponent>.Instance.Broadcast(509, content, v => v.User != null &&v.User.ClientType != (int)ClientType.WebGL);
+            SingleComponent<PlayerComponent>.Instance.Broadcast(509, content, v => v.User != null &&v.User.ClientType != ClientType.WebGL);
 
             var wxcontent = new DData("client", self.WxClientVersion.Version, "server", self.WxServerVersion.Version, "push", self.Config.QueryString("WxPushVersion"));
-            SingleComponent<PlayerComponent>.Instance.Broadcast(509, wxcontent, v => v.User != null && v.User.ClientType == (int)ClientType.WebGL);
+            SingleComponent<PlayerComponent>.Instance.Broadcast(509, wxcontent, v => v.User != null && v.User.ClientType == ClientType.WebGL);
         }
     }
 }
