@@ -5,7 +5,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [PlayServiceProxy(AppType.RegionServer, (int)PlayServiceType.GodFall)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.GodFall)]
 	public class AreaGodFallServiceProxy : AreaPlayServiceProxy
 	{
 		#region AreaGodFallService
