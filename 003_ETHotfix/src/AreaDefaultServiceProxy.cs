@@ -2,7 +2,7 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [PlayServiceProxy(AppType.RegionServer, 1)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.Default)]
     public class AreaDefaultServiceProxy : AreaPlayServiceProxy
     {
         protected AreaDefaultService self;

@@ -7,7 +7,7 @@ namespace ETHotfix
     /// Registered as play service 2 on the Area app. All theme handlers live in the shared
     /// AreaThemeService, which this proxy looks up or creates by Id.
     /// </summary>
-    [PlayServiceProxy(AppType.RegionServer, 2)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.Theme)]
     public class AreaThemeServiceProxy: AreaPlayServiceProxy
     {
         override public IPlayService Provider

@@ -6,16 +6,16 @@ using ETModel;
 
 namespace ETHotfix
 {
-    [PlayServiceProxy(AppType.RegionServer, 11)]
-    [PlayServiceProxy(AppType.RegionServer, 12)]
-    [PlayServiceProxy(AppType.RegionServer, 13)]
-    [PlayServiceProxy(AppType.RegionServer, 14)]
-    [PlayServiceProxy(AppType.RegionServer, 15)]
-    [PlayServiceProxy(AppType.RegionServer, 16)]
-    [PlayServiceProxy(AppType.RegionServer, 17)]
-    [PlayServiceProxy(AppType.RegionServer, 18)]
-    [PlayServiceProxy(AppType.RegionServer, 19)]
-    [PlayServiceProxy(AppType.RegionServer, 20)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainI)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainII)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainIII)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainIV)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainV)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainVI)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainVII)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainVIII)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainIX)]
+    [PlayServiceProxy(AppType.RegionServer, PlayServiceType.TrainX)]
     public class AreaTrainServiceProxy : AreaPlayServiceProxy
     {
         protected AreaTrainService self;
