@@ -30,7 +30,7 @@ namespace ETHotfix
                         if (explore != null)
                         {
                             explore.AddReward(1001, 20000);
-                            explore.AddReward((int)ExploreItemType.Diamond, 0);
+                            explore.AddReward(ExploreItemType.Diamond, 0);
                             explore.AddReward(1012, 15000);
                             explore.AddReward(1002, 10);
                             var tutorialItems = CommonConfig.ExploreTutorialItems;
@@ -55,7 +55,7 @@ namespace ETHotfix
                             var unit = player.GetUnit(uids[i]);
                             if (unit != null && unit.Type == 1)
                             {
-                                player.Role.GetTeam().UnitUp((int)UnitSlotConfig.Leader, unit);
+                                player.Role.GetTeam().UnitUp(UnitSlotConfig.Leader, unit);
                                 break;
                             }
                         }
