@@ -25,9 +25,9 @@ namespace ETHotfix
             
             for (int i = 0; i < types.Count; i++)
             {
-                if (player.Role.Profile.GetTactics((int)types[i]) != values[i])
+                if (player.Role.Profile.GetTactics(types[i]) != values[i])
                 {
-                    player.Role.Profile.SetTactics((int)types[i], values[i]);
+                    player.Role.Profile.SetTactics(types[i], values[i]);
                 }
             }
             player.AddExtraMessage(ExtraMessageType.OnTacticsChange);
