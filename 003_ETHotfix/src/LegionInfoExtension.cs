@@ -148,7 +148,7 @@ namespace ETHotfix
             string messageKey = "a";
             // Key "a" carries the guild message and is removed for posts ranked below
             // SecondLeader; a map holding only that key then sends nothing.
-            if (diffChanges.ContainsKey(messageKey) && member.Post < (int)LegionPost.ViceLeader)
+            if (diffChanges.ContainsKey(messageKey) && member.Post < LegionPost.ViceLeader)
             {
                 diffChanges.Remove(messageKey);
             }
