@@ -42,7 +42,7 @@ namespace ETHotfix
                 item.UpdateTask();
                 // Every entry is refreshed before its state is checked, so a task whose cooldown
                 // just ended can be reused in this pass.
-                if (item.State == (int) RewardBoardState.None || item.State == (int) RewardBoardState.Finish || item.ConfigID <= 0)
+                if (item.State == RewardBoardState.None || item.State == RewardBoardState.Finish || item.ConfigID <= 0)
                 {
                     item.InitTask(type, overAuto, acceptIds);
                     count--;
