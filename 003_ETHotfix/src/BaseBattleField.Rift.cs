@@ -290,7 +290,7 @@ namespace ETHotfix
                                 Boss = unit;
                             }
 
-                            MsgManager.Publish(BattleMsg.MonsterAppear, config.UnitID, (int)enemyLv);
+                            MsgManager.Publish(BattleMsg.MonsterAppear, config.UnitID, enemyLv);
                         }
                     }
 
@@ -412,7 +412,7 @@ namespace ETHotfix
                                             Boss = unit;
                                         }
 
-                                        MsgManager.Publish(BattleMsg.MonsterAppear, data.UnitId, (int)enemyLv);
+                                        MsgManager.Publish(BattleMsg.MonsterAppear, data.UnitId, enemyLv);
                                         BattleInfo.Other.Set("BossUnit", unit);
                                     }
                                     else

@@ -207,7 +207,7 @@ namespace ETHotfix
 
                 Boss.OnDying += this.OnBossDying;
 
-                MsgManager.Publish(BattleMsg.MonsterAppear, uConfig.Id, (int)damageIndex);
+                MsgManager.Publish(BattleMsg.MonsterAppear, uConfig.Id, damageIndex);
 
 
                 if (!await BattleInfo.PreloadBattle(false))
