@@ -46,7 +46,6 @@ namespace ETHotfix
                 {
                     var _Mail = Mail.Personal.Create(this.Mail_GodRegionBlessingSettle1, this.Mail_GodRegionBlessingSettlContent1, null);
                     _Mail.SetAttach(_BonusArray, "跨服神域", false);
-                    // The time is read as a long.
                     _Mail.SetSendTime(args.QueryLong("time"));
                     MailComponentSystem.Post(_Mail, role.Guid);
                 }
