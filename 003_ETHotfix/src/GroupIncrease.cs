@@ -205,7 +205,7 @@ namespace ETHotfix
         public const int UnlockTheaterFlag = 198;
         public const int UnlockLT13 = 199;
         public const int UnlockLC14 = 200;
-        // Feature kinds added after the review-only ones.
+        // Feature kinds numbered after the review-only ones.
         public const int DiceBalance = 201;
         public const int Diviner = 202;
         public const int Theme = 203;
