@@ -112,9 +112,8 @@ namespace ETHotfix
         /// <param name="exclude">排除检查的矿id</param>
         public static bool CheckHeroLock(this LodeContainer self, long iid, int exclude)
         {
-            foreach (LodeEns entryUnit in self.Values)
+            foreach (LodeEns entry in self.Values)
             {
-                var entry = entryUnit;
                 if (entry.LockHeros == null)
                     continue;
                 // A hero locked in the excluded mine does not count, so it can stay in the mine it
@@ -170,9 +169,8 @@ namespace ETHotfix
                 if (v.IsHero())
                     allUnits.Add(v);
 
-            foreach (LodeEns entryUnit in self.Values)
+            foreach (LodeEns entry in self.Values)
             {
-                var entry = entryUnit;
                 // 剔除正在使用的英雄(其他矿脉中)
                 if (entry.EntryHero != null && entry.EntryHero.Length != 0 && entry.ID != excludeId)
                 {
