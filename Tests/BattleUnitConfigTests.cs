@@ -1,5 +1,3 @@
-// Pending: rename to BattleUnitConfigTests.cs once UnitConfig.cs leaves Hotfix/NotBuilt.props
-// (it builds with Expansion.cs, CollectionUtil.cs and CollectionUtilAwakeSystem.cs in a local refresh).
 using ETHotfix;
 using Xunit;
 
