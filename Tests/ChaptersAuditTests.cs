@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// What the chapters and draws audit made work, through the client on the shared test server:
+	/// Race draws and red dots, through the client on the shared test server:
 	/// every race's crystal draw gives an orange hero of its race (the common races 2, 3, 4 and 6
 	/// and the Darkin 5 each ship one with a draw weight), and a red dot once seen is kept for the
 	/// day.
