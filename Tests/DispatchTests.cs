@@ -61,7 +61,7 @@ namespace Tests
 			try
 			{
 				using HttpClient client = new HttpClient();
-				// the first commit's admin handler, without a token to log out
+				// the server's own admin handler (HttpAdminServer), without a token to log out
 				Assert.Equal(0, DData.RestoreJson(await client.GetStringAsync(url + "admin/logout")).QueryInt("code", -1));
 				DData data = DData.RestoreJson(await client.GetStringAsync(url + "dispatch/echo/abc?x=1"));
 				Assert.Equal("abc", data.QueryString("rest"));

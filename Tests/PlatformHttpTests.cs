@@ -11,7 +11,7 @@ namespace Tests
 {
 	/// <summary>
 	/// The platform's HTTP services on the shared test server, each request signed as the code checks
-	/// it (the first commit's placeholder secrets): the ProxyServer's /hive/ bonus and dist, a web
+	/// it (the placeholder secrets the code ships with): the ProxyServer's /hive/ bonus and dist, a web
 	/// mall's products and order (/webpay/), which the ChargeServer's store callback (/store/) pays.
 	/// </summary>
 	[Collection("Server")]
