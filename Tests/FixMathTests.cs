@@ -46,7 +46,7 @@ namespace Tests
 		{
 			Assert.Equal(F(2), Fix64.Sqrt(F(4)));
 			Assert.Equal(F(0.5), Fix64.Sqrt(F(0.25)));
-			Assert.Equal(Math.Sqrt(2), (double)Fix64.Sqrt(F(2)).flt_value, 1e-6);
+			Assert.Equal(Math.Sqrt(2), Fix64.Sqrt(F(2)).flt_value, 1e-6);
 			Assert.Throws<ArgumentOutOfRangeException>(() => Fix64.Sqrt(F(-1)));
 		}
 
@@ -69,8 +69,8 @@ namespace Tests
 			Assert.Equal(F(5), Fix3.Distance2(a, b));
 			Assert.Equal(F(5), (b - a).magnitude2);
 			Fix3 n = Fix3.New(3, 0, 4).normalized;
-			Assert.Equal(0.6, (double)n.x.flt_value, 1e-6);
-			Assert.Equal(0.8, (double)n.z.flt_value, 1e-6);
+			Assert.Equal(0.6, n.x.flt_value, 1e-6);
+			Assert.Equal(0.8, n.z.flt_value, 1e-6);
 			Assert.Equal(Fix3.zero, Fix3.zero.normalized);
 		}
 
