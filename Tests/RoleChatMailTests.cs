@@ -158,7 +158,7 @@ namespace Tests
 		{
 			string body = $"{{\"role\":\"{role.ActorId.UID()}\",\"title\":\"T\",\"content\":\"C\",\"dist\":100001,\"attach\":[{{\"t\":\"Gold\",\"num\":{gold}}}]}}";
 			using var http = new HttpClient();
-			HttpResponseMessage answer = http.PostAsync($"http://127.0.0.1:{this.server.HttpPort(20013)}/admin/api/SendMailRoleAttach",
+			HttpResponseMessage answer = http.PostAsync($"http://127.0.0.1:{this.server.MovedPort(20013)}/admin/api/SendMailRoleAttach",
 				new StringContent(body, Encoding.UTF8)).GetAwaiter().GetResult();
 			Assert.Contains("\"code\":0", answer.Content.ReadAsStringAsync().GetAwaiter().GetResult());
 			return role.Push(7).QueryLong("version");

@@ -109,7 +109,7 @@ namespace Tests
 		/// <summary>
 		/// A port of the shipped server rows (its inner, outer, telnet or HTTP port) as this run moved it.
 		/// </summary>
-		public int HttpPort(int basePort) => basePort + this.Offset;
+		public int MovedPort(int basePort) => basePort + this.Offset;
 
 		/// <summary>
 		/// A new account registered at the account server, whose new role is logged into the world.
@@ -187,7 +187,7 @@ namespace Tests
 
 		public string Log => this.Server.Log;
 
-		public int HttpPort(int basePort) => this.Server.HttpPort(basePort);
+		public int MovedPort(int basePort) => this.Server.MovedPort(basePort);
 
 		public TestClient Login() => this.Server.Login();
 
@@ -265,7 +265,7 @@ namespace Tests
 			this.network.MultiPacketHandler = new ProtobufMultiPacket();
 
 			this.Account = account ??= "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
-			Session login = this.network.Connect($"127.0.0.1:{server.HttpPort(20091)}");
+			Session login = this.network.Connect($"127.0.0.1:{server.MovedPort(20091)}");
 			this.Call<A2C_Register>(login, new C2A_Register { Account = account, Password = "pw" });
 			DData user = DData.RestoreJson(this.Call<A2C_Login>(login, new C2A_Login { Account = account, Password = "pw" }).Message).QueryData("user");
 			string gameAccount = account.FormatAccount(GameChannel.None);

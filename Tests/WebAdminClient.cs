@@ -62,7 +62,7 @@ namespace Tests
 				network.MessagePacker = new ProtobufPacker();
 				network.MessageDispatcher = new Ignore();
 				network.MultiPacketHandler = new ProtobufMultiPacket();
-				Session login = network.Connect($"127.0.0.1:{server.HttpPort(20091)}");
+				Session login = network.Connect($"127.0.0.1:{server.MovedPort(20091)}");
 				string account = gameAccount.Substring(0, gameAccount.IndexOf('@'));
 				DData user = DData.RestoreJson(Call<A2C_Login>(login, new C2A_Login { Account = account, Password = "pw" }).Message).QueryData("user");
 				DData extensions = new DData("_device", "d1", "_user", new DData(), "userId", user.QueryString("userId"), "token", user.QueryString("token"));
@@ -86,7 +86,7 @@ namespace Tests
 		/// </summary>
 		public static DData Get(ServerFixture server, int basePort, string path)
 		{
-			return DData.RestoreJson(http.GetStringAsync($"http://127.0.0.1:{server.HttpPort(basePort)}/{path}").GetAwaiter().GetResult());
+			return DData.RestoreJson(http.GetStringAsync($"http://127.0.0.1:{server.MovedPort(basePort)}/{path}").GetAwaiter().GetResult());
 		}
 
 		private class Ignore: IMessageDispatcher
@@ -110,7 +110,7 @@ namespace Tests
 		/// </summary>
 		public static string Post(ServerFixture server, int basePort, string path, HttpContent content, string header, string value)
 		{
-			using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, $"http://127.0.0.1:{server.HttpPort(basePort)}/{path}") { Content = content };
+			using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, $"http://127.0.0.1:{server.MovedPort(basePort)}/{path}") { Content = content };
 			if (header != null)
 			{
 				request.Headers.TryAddWithoutValidation(header, value);
