@@ -173,22 +173,22 @@ namespace Tests
 			{
 				int id = nodes.Keys.First(n => nodes[n].QueryInt("s") != 4 && (open6 || (nodes[n].QueryInt("t") == 4 && nodes[n].QueryInt("s") == 1)
 					|| new[] { 1, -1, 10, -10 }.Any(o => nodes.TryGetValue(n + o, out DData d) && d.QueryInt("s") == 4 && d.QueryInt("t") != 4)));
-				DData a = new DData("id", id.ToString());
-				int t = nodes[id].QueryInt("t");
+				DData args = new DData("id", id.ToString());
+				int kind = nodes[id].QueryInt("t");
 				// A fight known before its click is one of the floor's missing fights (8: one just met).
 				List<DData> answers = new List<DData>();
-				if (t == 0)
+				if (kind == 0)
 				{
-					answers.Add(role.Command(9503, a));
-					t = answers[0].QueryBoolean("b") ? 8 : 0;
-					nodes[id].Set("s", t == 0 ? 4 : 1);
+					answers.Add(role.Command(9503, args));
+					kind = answers[0].QueryBoolean("b") ? 8 : 0;
+					nodes[id].Set("s", kind == 0 ? 4 : 1);
 				}
-				if (t == 2)
+				if (kind == 2)
 				{
 					answers.Add(role.Command(9513, new DData("id", id)));
 					answers.Add(role.Command(9512, new DData("index", 0)));
 				}
-				else if (t == 8)
+				else if (kind == 8)
 				{
 					// A lost fight leaves the node and the hurt foe; it is fought again after a revive.
 					for (int tries = 0; answers.All(r => r.QueryData("_update")?.QueryData("mazenodes")?.QueryData(id.ToString())?.QueryInt("s") != 2); tries++)
@@ -199,34 +199,34 @@ namespace Tests
 							role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1253, "count", 1) }));
 							role.Command(9515);
 						}
-						role.Command(9501, a);
+						role.Command(9501, args);
 						role.Command(9518, new DData("seed", role.Command(9517).QueryLong("seed")));
-						answers.Add(role.Command(9502, a));
+						answers.Add(role.Command(9502, args));
 					}
 					fights++;
 					answers.Add(role.Command(9512, new DData("index", 0)));
 				}
-				else if (t == 3 || t == 4)
+				else if (kind == 3 || kind == 4)
 				{
-					answers.Add(role.Command(t == 3 ? 9504 : 9505, a));
+					answers.Add(role.Command(kind == 3 ? 9504 : 9505, args));
 				}
-				else if (t == 5)
+				else if (kind == 5)
 				{
-					answers.Add(role.Command(9508, a));
+					answers.Add(role.Command(9508, args));
 					answers.Add(role.Command(9509, new DData("id", id, "index", 0)));
 				}
-				else if (t == 6)
+				else if (kind == 6)
 				{
-					answers.Add(role.Command(9506, a));
-					answers.Add(role.Command(9506, a));
+					answers.Add(role.Command(9506, args));
+					answers.Add(role.Command(9506, args));
 				}
 				foreach (DData changed in answers.Select(r => r.QueryData("_update")?.QueryData("mazenodes")).Where(m => m != null))
 				{
 					foreach (KeyValuePair<string, object> kv in changed)
 					{
-						foreach (KeyValuePair<string, object> f in (DData)kv.Value)
+						foreach (KeyValuePair<string, object> field in (DData)kv.Value)
 						{
-							nodes[int.Parse(kv.Key)].Set(f.Key, f.Value);
+							nodes[int.Parse(kv.Key)].Set(field.Key, field.Value);
 						}
 					}
 				}
