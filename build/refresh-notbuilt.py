@@ -2,7 +2,7 @@
 # Recomputes a project's NotBuilt.props: tries every first-commit file of the project, leaves out
 # those that fail to compile, and repeats until the rest builds. Run from the root:
 #   build/refresh-notbuilt.py Model [Hotfix]
-# A file once built is never dropped silently: the script stops and names it instead.
+# A file that was built before and fails now is named at the end.
 import os, re, subprocess, sys
 
 root = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
@@ -40,7 +40,6 @@ def main():
     for proj in sys.argv[1:]:
         before = read(proj)
         keep_out = set()
-        allow_drop = "--allow-drop" in sys.argv
         write(proj, keep_out)
         rounds = 0
         while True:
