@@ -114,7 +114,7 @@ namespace ETHotfix
 					await Api.Rank.TryInsertAsync(rankId, player.Guid, isSingle ? player.TrialTowerInfo.SingleLevel : player.TrialTowerInfo.AllLevel);
 				}
 				player.Role.SetTaskMaxRecord(TaskType.TrialTowerLevel, level);
-				//#39995 处理全服前十
+				// 处理全服前十
 				if (newStorey % 5 == 0 && maxWave != 12)
 				{
 					int count = await Api.Rank.CountAsync(rankId, newStorey);
@@ -152,7 +152,7 @@ namespace ETHotfix
 						}
 					}
 				}
-				//#39995 处理全服前十 end
+				// 处理全服前十 end
 			}
 			else
 			{ 
