@@ -55,5 +55,22 @@ namespace Tests
 			DData verified = await server.VerifyLogin(gameAccount, userId, token);
 			Assert.Equal(Account, verified.QueryData("user").QueryString("account"));
 		}
+
+		[Fact]
+		public async Task TheRootAccountTakesTheSignKeyOfTheSettings()
+		{
+			AccountServerComponent server = Game.Scene.AddSingleton<AccountServerComponent>();
+			string builtIn = App.Options.Settings.SignKey;
+			App.Options.Settings.SignKey = "k" + Guid.NewGuid().ToString("N");
+			try
+			{
+				Assert.False(ErrType.IsSuccess(await server.Login("syroot", builtIn)));
+				Assert.True((await server.Login("syroot", App.Options.Settings.SignKey)).QueryData("user").QueryBoolean("isGm"));
+			}
+			finally
+			{
+				App.Options.Settings.SignKey = builtIn;
+			}
+		}
 	}
 }

@@ -4,7 +4,8 @@ namespace ETModel
 {
     /// <summary>
     /// Cluster settings read from JSON by Options.LoadSettings under the snake_case keys below. A
-    /// missing *_disable key reads as false, which leaves that service enabled.
+    /// missing *_disable key reads as false, which leaves that service enabled; a missing sign_key
+    /// leaves the account server's built-in key, which signs its tokens and is the root account's password.
     /// </summary>
     public class Settings
     {
@@ -40,5 +41,8 @@ namespace ETModel
 
         [JsonPropertyName("google_push")]
         public DData GooglePushData { get; set; }
+
+        [JsonPropertyName("sign_key")]
+        public string SignKey { get; set; } = "YOUR_SIGN_KEY";
     }
 }

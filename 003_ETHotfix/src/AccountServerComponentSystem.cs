@@ -6,12 +6,12 @@ namespace ETHotfix
 {
     public static class AccountServerComponentSystem
     {
-        private const string SIGN_KEY = "YOUR_SIGN_KEY";
+        private static string SIGN_KEY => App.Options.Settings.SignKey;
         private const int TOKEN_TIME = 3 * 24 * 3600;
 
         private const string ROOT = "syroot";
         private const string ROOT_ID = "5B5fUQEd8uw";
-        private const string ROOT_KEY = SIGN_KEY;
+        private static string ROOT_KEY => SIGN_KEY;
 
         private const int APP_ID = 0;
         private const int CHANNEL = 999;
