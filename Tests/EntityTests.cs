@@ -140,6 +140,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ThreadsFetchingAndRecyclingOneTypeAtOnceEachGetAComponent()
+		{
+			ObjectPool pool = new ObjectPool();
+			pool.Recycle(new EntityProbe());
+			System.Threading.Tasks.Parallel.For(0, 4, _ =>
+			{
+				for (int i = 0; i < 100000; i++)
+					pool.Recycle(pool.Fetch<EntityProbe>());
+			});
+		}
+
+		[Fact]
 		public void EventsReachOnlyHandlersOfTheirIdAndExactArgumentTypes()
 		{
 			EntityHourlyProbe.Calls.Clear();

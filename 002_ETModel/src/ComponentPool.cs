@@ -71,17 +71,17 @@ namespace ETModel
         {
             Component component;
             ComponentQueue queue;
-            if (!m_Dictionary.TryGetValue(type, out queue))
+            lock (m_Dictionary)
             {
-                component = (Component)Activator.CreateInstance(type);
-            }
-            else if (queue.Count == 0)
-            {
-                component = (Component)Activator.CreateInstance(type);
-            }
-            else
-            {
-                lock (m_Dictionary)
+                if (!m_Dictionary.TryGetValue(type, out queue))
+                {
+                    component = (Component)Activator.CreateInstance(type);
+                }
+                else if (queue.Count == 0)
+                {
+                    component = (Component)Activator.CreateInstance(type);
+                }
+                else
                 {
                     component = queue.Dequeue();
                 }
