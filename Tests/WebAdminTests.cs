@@ -36,6 +36,13 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ABannedAddressKeepsItsReasonWhenSentToTheOtherServers()
+		{
+			BlackIp ip = BlackIp.FromBytes(BlackIp.ToBytes(new BlackIp { Time = -1, Reason = "spam", Address = System.Net.IPAddress.Parse("10.0.0.5") }));
+			Assert.Equal((-1, "spam", "10.0.0.5"), (ip.Time, ip.Reason, ip.Address.ToString()));
+		}
+
+		[Fact]
 		public void ADistrictMailReachesALoggedInRolesNextMailRefreshAndALaterRoleOnce()
 		{
 			using TestClient role = this.server.Login();

@@ -11,18 +11,20 @@ namespace ETModel
         public IPAddress Address;
 
         /// <summary>
-        /// The read order, Time then Address, must match the write order in Serialize.
+        /// The read order, Time, Address then Reason, must match the write order in Serialize.
         /// </summary>
         public override void Deserialize(BufferReader reader)
         {
             Time = reader.ReadInt32();
             Address = IPAddress.Parse(reader.ReadString());
+            Reason = reader.ReadString();
         }
 
         public override void Serialize(BufferWriter writer)
         {
             writer.WriteInt32(Time);
             writer.WriteString(Address.ToString());
+            writer.WriteString(Reason);
         }
     }
 }
