@@ -51,6 +51,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnOptimizedMapLeavesOutItsNullAndZeroValuesAndKeepsTheRest()
+		{
+			var data = new DData("a", null, "b", 1, "c", new System.Collections.Generic.Dictionary<string, int> { ["x"] = 0, ["y"] = 2 }, "d", "e");
+			var got = Serializer.FastBJson.Deserialize<DData>(Serializer.FastBJson.Serialize(data));
+			Assert.Equal((1, 2, "e"), (got.QueryInt("b"), ((System.Collections.Generic.Dictionary<string, int>)got["c"])["y"], got.QueryString("d")));
+			Assert.False(got.ContainsKey("a") || ((System.Collections.Generic.Dictionary<string, int>)got["c"]).ContainsKey("x"));
+		}
+
+		[Fact]
 		public void SortRandomLeavesATwoItemListInItsOrderAboutHalfTheTime()
 		{
 			// every order of a shuffled list can come up, the one it had included

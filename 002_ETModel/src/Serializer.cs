@@ -2740,6 +2740,13 @@ namespace ETModel
                     return;
                 }
                 int count = value.Count;
+                if (context.SkipDefaultValue)
+                {
+                    foreach (V item in value.Values)
+                    {
+                        if (context.CanSkipValue(item)) --count;
+                    }
+                }
                 context.CheckOverflow(value, count, TypeCode.Unknow);
 
                 writer.WriteVarLenInt32(count);
@@ -2840,6 +2847,13 @@ namespace ETModel
                     return;
                 }
                 int count = value.Count;
+                if (context.SkipDefaultValue)
+                {
+                    foreach (V item in value.Values)
+                    {
+                        if (context.CanSkipValue(item)) --count;
+                    }
+                }
                 context.CheckOverflow(value, count, TypeCode.GenericMap);
 
                 writer.WriteVarLenInt32(count);
@@ -2869,7 +2883,7 @@ namespace ETModel
                     var keyEnum = value.Keys.GetEnumerator() as IEnumerator<K>;
                     var valueEnum = value.Values.GetEnumerator() as IEnumerator<V>;
 
-                    for (int i = 0; i < count; ++i)
+                    for (int i = 0; i < value.Count; ++i)
                     {
                         keyEnum.MoveNext();
                         valueEnum.MoveNext();
