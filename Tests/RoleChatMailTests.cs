@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -107,6 +108,36 @@ namespace Tests
 			DData loaded = friend.Command(FriendLoadChat, new DData(guid, 0)).QueryData(guid);
 			Assert.Equal(1, loaded.QueryInt("version"));
 			Assert.Equal("hi friend", loaded.Query<Chat[]>("list")[0].Message);
+		}
+
+		[Fact]
+		public void AWorldChatBoxRestoredAtAStartTakesTheNextChatAndSavesAgain()
+		{
+			// the game server's chat store as a start of app 1 finds it (database 9 of this test run)
+			Redis.Register("Common", new RedisConfig { Type = "Common", Host = "127.0.0.1", Port = 6379, DbNo = 9, PoolSize = 1 });
+			var stored = new Dictionary<string, string> { { "1:ChatWorld", Chat.ToString(new List<Chat> { new Chat { Channel = ChatChannel.World, Message = "before" } }) } };
+			int appId = App.AppId;
+			App.AppId = 1;
+			try
+			{
+				Wait(Redis.COMMON.SafeSetMultiHashAsync(ETHotfix.ChatComponentSystem.HASH_KEY, stored));
+				var chat = new ChatComponent();
+				Wait(ETHotfix.ChatComponentSystem.Init(chat));
+				ETHotfix.ChatComponentSystem.SendToBox(chat, ChatChannel.World, "ChatWorld", new Chat { Channel = ChatChannel.World, Message = "after" });
+				Assert.Equal(new[] { "before", "after" }, chat.Box["ChatWorld"].History.Select(c => c.Message));
+				Assert.Single(chat.Box);
+				Wait(ETHotfix.ChatComponentSystem.Unload(chat));
+			}
+			finally
+			{
+				App.AppId = appId;
+			}
+		}
+
+		private static void Wait(ETTask task)
+		{
+			TestSetup.RunMainLoop(() => task.IsCompleted);
+			task.GetResult();
 		}
 
 		[Fact]

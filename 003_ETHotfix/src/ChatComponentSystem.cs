@@ -67,10 +67,10 @@ namespace ETHotfix
                 foreach (var kv in data)
                 {
                     if (!RadixHelper.Starts(kv.Key, major)) continue;
-                    var name = kv.Key;
+                    var name = kv.Key.Substring(kv.Key.IndexOf(':') + 1);
                     // Names containing '@' are skipped and never rebuilt into boxes.
                     if (name.Contains('@')) continue;
-                    var channel = RadixHelper.Channel(name);
+                    var channel = RadixHelper.Channel(kv.Key);
                     if (channel < 0) continue;
                     // The shared Buffer is reused as scratch space; ChatBox receives it on each
                     // pass, so it must not be read after the loop moves on.
