@@ -329,7 +329,7 @@ namespace ETHotfix
         public void Confirm(string guid, int id, DData args, string content, params object[] msgArgs) => Confirm(guid.UID(), id, args, content, msgArgs);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void Confirm(long actorId, int id, DData args, string content, params object[] msgArgs) => PostDist(actorId, 7024, MsgArgs.BuildConfirmArgs(actorId, content, msgArgs));
+        public void Confirm(long actorId, int id, DData args, string content, params object[] msgArgs) => PostDist(actorId, 7024, MsgArgs.BuildConfirmArgs(actorId, id, args, content, msgArgs));
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Option(string guid, int id, DData args, string content, params object[] msgArgs) => Option(guid.UID(), id, args, content, msgArgs);
