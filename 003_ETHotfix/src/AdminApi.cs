@@ -895,15 +895,13 @@ namespace ETHotfix
             data.Set("createTime", DateMgr.Local.GetTimeDesc(l.Profile.CreateTime, "yyyy-MM-dd HH:mm:ss.fff"));
             data.Set("level", l.Level);
             data.Set("exp", l.Exp);
-            // Each member writes the same four keys, so only the values set last remain in the
-            // reply.
+            // Each member gets its own entry of the four keys in the "members" list.
+            List<DData> members = new List<DData>();
             foreach (LegionMember member in l.Members.Values)
             {
-                data.Set("member_id", member.Guid);
-                data.Set("member_name", member.Name);
-                data.Set("member_level", member.Level);
-                data.Set("member_post", member.Post);
+                members.Add(new DData() { { "member_id", member.Guid }, { "member_name", member.Name }, { "member_level", member.Level }, { "member_post", member.Post } });
             }
+            data.Set("members", members);
             return AdminResult.Success(data);
         }
         
