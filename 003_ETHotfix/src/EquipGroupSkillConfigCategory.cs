@@ -83,6 +83,7 @@ namespace ETHotfix
 			foreach (var equip in equips)
 			{
 				var itemConfig = ItemConfigCategory.Instance.Get(equip.QueryInt("EquipId"));
+				if (itemConfig == null) continue;
 				if (itemConfig.Quality.IsQualitySmaller(Quality.Gold)) continue;
 				var config =  GetConfig(equip.QueryInt("EquipId"));
 				if (config == null) continue;
