@@ -103,6 +103,7 @@ namespace ETHotfix
                         Groups.Refresh(AttrType.UnitEquip, kv.Key, kv.Value.Item1);
                     }
                 }
+                RefreshEquipBehaveSkill(dddata);
             }
         }
         /// <summary>
