@@ -74,6 +74,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnEquipBoxIsSpentOnlyOnEquipmentOfItsQuality()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1620, "count", 1), new DData("id", 1406, "count", 1) }));
+
+			Assert.Equal("Data_Error", role.Refused(4109, new DData("item", 1406, "equip", 20001)));
+			Assert.Equal("Data_Error", role.Refused(4109, new DData("item", 1620, "equip", 1450)));
+			Assert.Equal("Data_Error", role.Refused(4109, new DData("item", 1620, "equip", 20002)));
+			DData made = role.Command(4109, new DData("item", 1620, "equip", 20001)).QueryData("_update");
+			Assert.Equal(20001, made.QueryData("equips").QueryData(RadixHelper.UID(20001)).QueryInt("ClassId"));
+			Assert.True(made.QueryData("items").ContainsKey(RadixHelper.UID(1620)) && made.QueryData("items")[RadixHelper.UID(1620)] == null, made.ToString());
+			role.AssertNoError();
+		}
+
+		[Fact]
 		public void FiveEmblemsComposeSurelyAndALockedOneIsNotDecomposed()
 		{
 			using TestClient role = this.server.Login();

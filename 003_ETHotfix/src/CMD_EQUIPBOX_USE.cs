@@ -16,7 +16,7 @@ namespace ETHotfix
             }
             ItemConfig boxConfig = ItemConfigCategory.Instance.Get(box);
             ItemConfig equipConfig = ItemConfigCategory.Instance.Get(equip);
-            if(boxConfig.Quality != equipConfig.Quality)
+            if(!boxConfig.ItemType.Is(ItemType.Box) || boxConfig.ChildType != (int)BoxType.CustomEquipBox || equipConfig == null || !equipConfig.ItemType.Is(ItemType.Equip) || boxConfig.Quality != equipConfig.Quality)
             {
                 return ResponseUtil.CommonError("Data_Error");
             }
