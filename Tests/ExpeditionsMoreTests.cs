@@ -117,9 +117,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Home guard's unlock gives its star hero; a fight needs it put up; an assist raises it; a won
-		/// level pays 100 gold and the chapter's three progress rewards (60 diamonds), once; a lost
-		/// fight spends one of the day's five.
+		/// Home guard's unlock gives its star hero; a fight needs it put up, and no end is taken before
+		/// one starts; an assist raises it; a won level pays 100 gold and the chapter's three progress
+		/// rewards (60 diamonds), once; a lost fight spends one of the day's five.
 		/// </summary>
 		[Fact]
 		public void AHomeGuardLevelIsFoughtWithAssistsAndRewarded()
@@ -128,6 +128,7 @@ namespace Tests
 			DData bonus = role.Gm("role_oper", new DData("type", "unlock_system", "id", 117)).QueryData("_bonus");
 			long iid = bonus.Values.Cast<DData>().Single(b => b.QueryInt("ID") == 12301).QueryLong("IID");
 			Assert.Equal("Team_Cant_Empty", role.Refused(8301));
+			Assert.Equal("Battle_NotMatch", role.Refused(8303, new DData("isWin", true)));
 			Assert.Equal(101, role.Command(8300, new DData("iid", iid)).QueryInt("s"));
 
 			role.Command(8301);

@@ -175,6 +175,8 @@ namespace ETHotfix
                 bool isWin = args.QueryBoolean("isWin");
                 BattleType battleType = BattleType.HomeGuard;
                 DData team = player.GetBattleTeam(battleType);
+                if (team == null)
+                    return ResponseUtil.CommonError(ErrCode.Battle_NotMatch);
                 bool isEndless = team.QueryBoolean("isEndless");
                 if (isEndless && isWin)
                 {
