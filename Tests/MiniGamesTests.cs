@@ -6,9 +6,10 @@ namespace Tests
 	/// <summary>
 	/// The dice map and fishing through the client on the shared test server, with the shipped
 	/// rows: the dice board (unlock 119, 20 dice) is a ring of 8 nodes, start 1, a shop on 2, a box
-	/// on 5 and exp nodes else, and a role's first two rolls go 2 nodes each; fishing farm 1 holds
-	/// fish 27001, caught with 1 bait (1282) and sold for fish coin (1280). The default and theme
-	/// play services are configured (Cluster/PlayServiceConfig), so their commands reach them.
+	/// on 5 and exp nodes else, and a role's first two rolls go 2 nodes each; fishing farm 1 (the
+	/// only farm) holds fish 27001, caught with 1 bait (1282) and sold for fish coin (1280). The
+	/// default and theme play services are configured (Cluster/PlayServiceConfig), so their commands
+	/// reach them.
 	/// </summary>
 	[Collection("Server")]
 	public class MiniGamesTests
@@ -40,6 +41,7 @@ namespace Tests
 			Assert.Equal("Data_Error", role.Refused(8403, new DData("index", 0)));
 			Assert.Equal("DiceMap_Shop_Expired", role.Refused(8403, new DData("index", 99)));
 
+			Assert.Equal("Fishing_Farm_Unlock", role.Refused(9055, new DData("id", 2)));
 			DData fish = role.Command(9050);
 			Assert.Equal(27001, fish.QueryInt("id"));
 			Assert.Equal("NotEnough_Bait", role.Refused(9050));

@@ -19,6 +19,11 @@ namespace ETHotfix
                 return ResponseUtil.Success;
             }
             
+            if (FishFarmConfigCategory.Instance.GetFarmLock(farm) || role.FishingInfo.FishingLevel < FishFarmConfigCategory.Instance.GetFarmUnlockLevel(farm))
+            {
+                return ResponseUtil.CommonError("Fishing_Farm_Unlock");
+            }
+            
             //修改玩家农场等级信息
             role.FishingInfo.FishFarm = farm;
             
