@@ -67,9 +67,13 @@ namespace ETHotfix
                                     {
                                         unit.Quality = quality;
                                     }
+                                    if (UnitQualityConfigCategory.Instance.GetExceedMaxQuality(unitId, unit.Quality))
+                                    {
+                                        unit.Quality = UnitQualityConfigCategory.Instance.GetMaxQuality(unitId);
+                                    }
                                 }
 
-                                unit.Level = args.QueryInt("lv");
+                                unit.Level = UnityEngine.Mathf.Clamp(args.QueryInt("lv"), 1, UnitQualityConfigCategory.Instance.GetMaxLevelByQuality(unitId, unit.Quality));
                                 unit.RefreshGrow();
                                 break;
                             }
