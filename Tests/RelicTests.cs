@@ -81,5 +81,18 @@ namespace Tests
 			Assert.Equal(10, role.Command(1777).QueryData("_update").QueryData("profile").QueryInt("gold"));
 			Assert.Equal("RelicNoEnergy", role.Refused(1774, new DData("id", 50003, "times", 1)));
 		}
+
+		[Fact]
+		public void ABoxUsedSeveralTimesSpendsOneEnergyATimeAndNeedsAPositiveCount()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("relic_oper", new DData("type", "setrelicprog", "num", 100));
+			role.Command(1772);
+			DData used = role.Command(1774, new DData("id", 50003, "times", 3)).QueryData("_update");
+			Assert.Equal(7, used.QueryData("relic").QueryData("50003").QueryInt("v"));
+			Assert.Equal(3, used.QueryData("profile").QueryInt("gold"));
+			Assert.Equal("DataError", role.Refused(1774, new DData("id", 50003, "times", 0)));
+			Assert.Equal("RelicNoEnergy", role.Refused(1774, new DData("id", 50003, "times", 8)));
+		}
 	}
 }

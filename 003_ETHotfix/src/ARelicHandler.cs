@@ -54,7 +54,7 @@ namespace ETHotfix
             {
                 return ErrTypes.DataError;
             }
-            if (self.GetEnergy() < config.GetConsume(config.IntArgIndex(arg)) * times)
+            if (self.GetEnergy() < (long)config.GetConsume(config.IntArgIndex(arg)) * times)
             {
                 return ErrTypes.RelicNoEnergy;
             }
@@ -130,10 +130,23 @@ namespace ETHotfix
     {
         public override int Type => RelicConfig.Box;
 
+        protected override string CheckUse(RelicEns self, RelicLevelConfig config, int times, int arg)
+        {
+            if (times <= 0)
+            {
+                return ErrTypes.DataError;
+            }
+            if (self.GetEnergy() < (long)config.GetConsume(0) * times)
+            {
+                return ErrTypes.RelicNoEnergy;
+            }
+            return null;
+        }
+
         public override DData Use(RelicEns self, int times, int arg, int arg1)
         {
             var config = self.GetLevelConfig();
-            CostEnergy(self, config.GetConsume(0));
+            CostEnergy(self, config.GetConsume(0) * times);
             self.OldValue1 = arg;
             self.Domain.GiveBonus(config.GetIntArg(0), times, "至宝使用");
             return null;
@@ -150,7 +163,7 @@ namespace ETHotfix
             {
                 return ErrTypes.DataError;
             }
-            if (times > 1 && self.GetEnergy() < config.GetConsume(0) * times)
+            if (times > 1 && self.GetEnergy() < (long)config.GetConsume(0) * times)
             {
                 return ErrTypes.RelicNoEnergy;
             }
