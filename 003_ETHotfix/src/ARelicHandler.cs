@@ -188,7 +188,7 @@ namespace ETHotfix
             }
             else
             {
-                ResponseUtil.CommonError(ErrTypes.DataError);
+                return ResponseUtil.CommonError(ErrTypes.DataError);
             }
             return null;
         }
