@@ -8,8 +8,8 @@ namespace Tests
 	/// More of a role's units on the shared server: the hero boost gift theme 2101 takes hero 12301
 	/// as its pick, a quick quality raises 12301 (args keyed by the hero's iid alone), and the Archer
 	/// 12005 set to RedPlus by GM rolls back to an Orange copy for 100 dust and 10 diamonds. Then the
-	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap,
-	/// hero pieces all turn into heroes. Last, the commands no other test sends: a head icon,
+	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap
+	/// and pays its tier's 10 hero dust and the items it lists, hero pieces all turn into heroes. Last, the commands no other test sends: a head icon,
 	/// a title, a blessing, a unit's lock, link, awakening and dress and a larger unit bag, kept at the
 	/// next login. Hero comments, through the data platform stand-in (stubs/DataPlatform on da_url,
 	/// which must be running): a comment and a score on the Archer 12005 at RedPlus, shown to another
@@ -87,6 +87,23 @@ namespace Tests
 			// Hero pieces (a Chip of ChildType 1, one a hero at purple) all turn into heroes.
 			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1230101, "count", 2) }));
 			Assert.Equal(2, Units(role.Command(AllUseUnit)).Values.OfType<DData>().Count(u => u.QueryInt("UnitId") == 12301));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AQuickQualityPaysItsHeroDustAndTheItemsItLists()
+		{
+			using TestClient role = this.server.Login();
+			DData got = role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 12301, "count", 1), new DData("id", 1034, "count", 2) }));
+			long lancer = got.QueryData("_bonus").Values.Cast<DData>().First(b => b.QueryInt("ID") == 12301).QueryLong("IID");
+			role.Command(LevelUp, new DData("iid", lancer, "lv", 10));
+			Assert.Equal("NotEnough_HeroDust", role.Refused(QuickQuality, new DData(lancer.ToString(), new DData("0dict", new DData("1034", 2))), false));
+			role.Gm("item_oper", new DData("type", "get", "items", new[] { new DData("id", 1239, "count", 10) }));
+			Assert.Equal("Unit_QualityUp_UnAvailable", role.Refused(QuickQuality, new DData(lancer.ToString(), new DData("0dict", new DData("1034", 3))), false));
+
+			DData items = role.Command(QuickQuality, new DData(lancer.ToString(), new DData("0dict", new DData("1034", 2))), false).QueryData("_update").QueryData("items");
+			Assert.True(items.ContainsKey(RadixHelper.UID(1239)) && items[RadixHelper.UID(1239)] == null, items.ToString());
+			Assert.True(items.ContainsKey(RadixHelper.UID(1034)) && items[RadixHelper.UID(1034)] == null, items.ToString());
 			role.AssertNoError();
 		}
 

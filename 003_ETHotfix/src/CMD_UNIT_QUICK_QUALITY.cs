@@ -20,6 +20,8 @@ namespace ETHotfix
             if (args == null || args.Count <= 0 || args.Count > 15)
                 return ResponseUtil.CommonError(Lang.Data_Error);
             Dictionary<long, bool> check = new Dictionary<long, bool>();
+            Dictionary<int, int> itemUse = new Dictionary<int, int>();
+            int costHeroDust = 0;
             foreach (var kv in args)
             {
                 long iid = long.Parse(kv.Key);
@@ -37,6 +39,7 @@ namespace ETHotfix
                     return ResponseUtil.CommonError(Lang.Data_Error);
                 DData qualityresult = unit.CanQualityUp(kv.Value as DData);
                 if (qualityresult != null) return qualityresult;
+                costHeroDust += config.Cost;
             }
 
             HashSet<long> allMat = new HashSet<long>();
@@ -46,6 +49,25 @@ namespace ETHotfix
                 for (int i = 0; i < matCheck.Count; i++)
                 {
                     List<long> list = matCheck.QueryLongList($"{i}list");
+                    DData data = matCheck.QueryData($"{i}dict");
+                    if (data != null)
+                    {
+                        foreach (var item in data)
+                        {
+                            int itemid = int.Parse(item.Key);
+                            int count = (int)item.Value;
+                            if (count < 0)
+                                return ResponseUtil.CommonError(Lang.Data_Error);
+                            if (itemUse.ContainsKey(itemid))
+                            {
+                                if (itemUse[itemid] > int.MaxValue - count)
+                                    return ResponseUtil.CommonError(Lang.Data_Error);
+                                itemUse[itemid] += count;
+                            }
+                            else
+                                itemUse.Add(itemid, count);
+                        }
+                    }
                     if (list == null) continue;
                     foreach (long hid in list)
                     {
@@ -55,6 +77,17 @@ namespace ETHotfix
                 }
             }
 
+            foreach (var kv in itemUse)
+            {
+                if (player.GetItemNum(kv.Key) < kv.Value)
+                    return ResponseUtil.CommonError(Lang.Unit_QualityUp_UnAvailable);
+            }
+            if (player.GetItemNum(1239) < costHeroDust)
+                return ResponseUtil.CommonError(Lang.NotEnough_HeroDust);
+
+            player.CostItem(1239, costHeroDust, "单位一键升品", true);
+            foreach (var kv in itemUse)
+                player.CostItem(kv.Key, kv.Value, "单位一键升品", true);
             foreach (var kv in args)
             {
                 long iid = long.Parse(kv.Key);
