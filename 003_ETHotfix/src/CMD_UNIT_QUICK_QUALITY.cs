@@ -82,10 +82,10 @@ namespace ETHotfix
                 if (player.GetItemNum(kv.Key) < kv.Value)
                     return ResponseUtil.CommonError(Lang.Unit_QualityUp_UnAvailable);
             }
-            if (player.GetItemNum(1239) < costHeroDust)
+            if (player.GetItemNum(ItemConfig.HeroDust) < costHeroDust)
                 return ResponseUtil.CommonError(Lang.NotEnough_HeroDust);
 
-            player.CostItem(1239, costHeroDust, "单位一键升品", true);
+            player.CostItem(ItemConfig.HeroDust, costHeroDust, "单位一键升品", true);
             foreach (var kv in itemUse)
                 player.CostItem(kv.Key, kv.Value, "单位一键升品", true);
             foreach (var kv in args)
