@@ -9,7 +9,8 @@ namespace Tests
 	/// as its pick, a quick quality raises 12301 (args keyed by the hero's iid alone), and the Archer
 	/// 12005 set to RedPlus by GM rolls back to an Orange copy for 100 dust and 10 diamonds. Then the
 	/// rules under them: a rollback needs RedPlus (Quality.UpRedCan), a quick quality stops at the cap
-	/// and pays its tier's 10 hero dust and the items it lists, hero pieces all turn into heroes. Last, the commands no other test sends: a head icon,
+	/// and pays its tier's 10 hero dust and the items it lists, hero pieces all turn into heroes.
+	/// Last, the commands no other test sends: a head icon,
 	/// a title, a blessing, a unit's lock, link, awakening and dress and a larger unit bag, kept at the
 	/// next login. Hero comments, through the data platform stand-in (stubs/DataPlatform on da_url,
 	/// which must be running): a comment and a score on the Archer 12005 at RedPlus, shown to another
