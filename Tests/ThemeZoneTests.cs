@@ -80,18 +80,20 @@ namespace Tests
 		[Fact]
 		public void TheRallyRushShowsItsSeedsAndTakesABetUntilItsRoundStarts()
 		{
-			using TestClient role = this.server.Login();
+			// On a server of its own, its clock moved to the next day at 10:00: the seeds are drawn as
+			// the day's first rounds settle (none before 00:15), and round 30 starts at 20:50.
+			using TestServer own = new TestServer(2, 11);
+			own.ShiftTo(DateMgr.Game.GetDayStartTime() + 86400 + 10 * 3600);
+			using TestClient role = own.Login();
 			Assert.Equal(30, role.Command(1482, new DData("id", 3303)).QueryIntArray("list").Length);
 			Assert.True(role.Command(1482, new DData("id", 3303, "round", 1)).QueryInt("seed") > 0);
 			Assert.Equal("Rally_Rush_Timeout", role.Refused(1481, new DData("id", 3303, "round", 31, "no", 1)));
-			if (DateMgr.Game.Now - DateMgr.Game.GetDayStartTime() >= 75000 - 10)
-			{
-				Assert.Equal("", role.Refused(1481, new DData("id", 3303, "round", 30, "no", 1)));
-				role.AssertNoError();
-				return;
-			}
 			Assert.Equal(5, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
 			Assert.Equal(6, role.Command(1481, new DData("id", 3303, "round", 30, "no", 1)).QueryData("_update").QueryData("theme").QueryData("3303").QueryInt("p2"));
+			role.Gm("shift_time", new DData("value", 75000 - 10 * 3600));
+			// the rush's timer reaches round 30 at its next tick
+			System.Threading.Thread.Sleep(2000);
+			Assert.Equal("", role.Refused(1481, new DData("id", 3303, "round", 30, "no", 1)));
 			role.AssertNoError();
 		}
 
