@@ -128,5 +128,15 @@ namespace Tests
 			Assert.False(Team(a.Command(3005, new DData("id", 1)), 1).ContainsKey("302"));
 			Assert.Equal("", a.Refused(3005, new DData("id", 1)));
 		}
+
+		[Fact]
+		public void ATeamCreatedWhenNoGuardIsLeftHasNoGuard()
+		{
+			using TestClient a = this.server.Login();
+			long first = a.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("101");
+			a.Gm("role_oper", new DData("type", "unlock_system", "id", 85));
+			a.Command(2031, new DData("toUnit", 11001, "iid", new List<long> { first, Got(a, 12301) }));
+			Assert.False(Team(a.Command(3004, new DData("teamType", 108)), 38).ContainsKey("101"));
+		}
 	}
 }

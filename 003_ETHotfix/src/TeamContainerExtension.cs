@@ -137,7 +137,7 @@ namespace ETHotfix
 
         /// <summary>
         /// Each new team gets the castle in slot 10000, unit class 91011 in slot 301 if there is
-        /// one, and the best guard in slot 101 when auto-fill applies.
+        /// one, and the best guard, if any, in slot 101 when auto-fill applies.
         /// </summary>
         public static TeamEns Create(this TeamContainer self, TeamType teamType)
         {
@@ -155,8 +155,11 @@ namespace ETHotfix
             int index = teamType.GetTeam();
             if (TeamConfig.ShouldAutoFill(index))
             {
-                // GetUnitForEmptyTeam can return null, and then .IID throws here.
-                RoleSystem.BuildTeamSlot(data, 101, self.Domain.GetUnitForEmptyTeam().IID);
+                UnitEns guard = self.Domain.GetUnitForEmptyTeam();
+                if (guard != null)
+                {
+                    RoleSystem.BuildTeamSlot(data, 101, guard.IID);
+                }
             }
             return self.New(index.ToString(), RoleSystem.GenerateTeam(data)) as TeamEns;
         }
@@ -176,7 +179,11 @@ namespace ETHotfix
                         
             if (TeamConfig.ShouldAutoFill(index))
             {
-                RoleSystem.BuildTeamSlot(data, 101, self.Domain.GetUnitForEmptyTeam().IID);
+                UnitEns guard = self.Domain.GetUnitForEmptyTeam();
+                if (guard != null)
+                {
+                    RoleSystem.BuildTeamSlot(data, 101, guard.IID);
+                }
             }
             return self.New(index.ToString(), RoleSystem.GenerateTeam(data)) as TeamEns;
         }
@@ -198,7 +205,11 @@ namespace ETHotfix
 
             if (TeamConfig.ShouldAutoFill(index))
             {
-                RoleSystem.BuildTeamSlot(data, 101, self.Domain.GetUnitForEmptyTeam().IID);
+                UnitEns guard = self.Domain.GetUnitForEmptyTeam();
+                if (guard != null)
+                {
+                    RoleSystem.BuildTeamSlot(data, 101, guard.IID);
+                }
             }
             return self.New(index.ToString(), RoleSystem.GenerateTeam(data)) as TeamEns;
         }
