@@ -41,11 +41,11 @@ namespace ETModel
         public int Balance(int period, int product, int capacity, long now)
         {
             // A Time of 0 means the value was never used. It is filled to capacity and the
-            // capacity is returned, so with no capacity (-1) Value becomes -1.
+            // capacity is returned; with no capacity (0 or less) Value becomes 0 and 0 is returned.
             if (Time == 0) // 首次使用默认满
             {
-                Time = now; Value = capacity;
-                return capacity;
+                Time = now; Value = Math.Max(capacity, 0);
+                return Value;
             }
 
             // 时间有变化则更新资源
