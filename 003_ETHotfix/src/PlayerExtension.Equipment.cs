@@ -184,9 +184,9 @@ namespace ETHotfix
 
             var dic = new Dictionary<int, int>();
             var dicRoll = new Dictionary<int, int>();
-            // Only levels from the current level plus 1 up to level minus 1 are charged; the
-            // target level's own cost is not counted.
-            for (int i = holyItem.Level + 1; i < level; i++)
+            // Every level from the current level plus 1 up to and including the target level is
+            // charged, as a one-level upgrade charges the next level's cost.
+            for (int i = holyItem.Level + 1; i <= level; i++)
             {
                 var result = HolyItemConfigCategory.Instance.GetUpgradeItemAndCountForLevel(unitId, i);
                 for (int j = 0; j < result.items.Length; j++)
