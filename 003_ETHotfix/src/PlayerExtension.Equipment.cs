@@ -193,9 +193,8 @@ namespace ETHotfix
                 {
                     var upgradeItem = result.items[j];
                     var count = result.counts[j];
-                    // Stock is checked against each level's count alone, not against the running
-                    // total in dic.
-                    if (player.Role.GetItemNum(upgradeItem) < count) return (false, ErrorMsg.HolyItem_UpgradeItem_Deficiency);
+                    // Stock is checked against the running total of the levels charged so far.
+                    if (player.Role.GetItemNum(upgradeItem) < count + dic.GetValueOrDefault(upgradeItem)) return (false, ErrorMsg.HolyItem_UpgradeItem_Deficiency);
                     if (dic.ContainsKey(upgradeItem))
                     {
                         dicRoll[upgradeItem] -= count;
