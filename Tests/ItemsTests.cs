@@ -136,6 +136,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void GoldEquipmentBeyondTheFreeBagSpaceGoesToOverflowOnce()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 1450, "count", 498) }));
+
+			DData got = role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 20005, "count", 5) }));
+			Assert.Equal(2, got.QueryData("_update").QueryData("equips").Count);
+			Assert.Equal(3, got.QueryData("_bonus").QueryData("0").QueryInt("Num"));
+		}
+
+		[Fact]
 		public void SoulStonesBeyondWholeSetsStayInTheBag()
 		{
 			using TestClient role = this.server.Login();

@@ -1308,7 +1308,7 @@ namespace ETHotfix
 				{
 					role.AddToOverflowBag(classId, 1, magicType);
 				}
-				amount -= bag;
+				amount = bag;
 			}
 			if (amount > 0)
 			{
