@@ -323,7 +323,7 @@ namespace ETHotfix
                     result = player.GetRecord(RecordType.EmbattleHeroQualityMax).IsQualityGreaterOrEqual(value);
                     break;
                 case UnlockType.HeroStar:
-                    result = player.GetRecord(RecordType.EmbattleHeroQualityMax).IsQualityGreaterOrEqual(value);
+                    result = SingleComponent<CollectionUtil>.Instance.GetHeroQualityStar(player.GetRecord(RecordType.EmbattleHeroQualityMax)) >= value;
                     break;
                 case UnlockType.MaxHeroLevel:
                     result = player.GetRecord(RecordType.MaxLevelHero) >= value;
