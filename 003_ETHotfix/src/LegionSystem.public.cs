@@ -91,7 +91,8 @@ namespace ETHotfix
                 return ResponseUtil.CommonError("Legion_NotJoin");
 
             int id = args.QueryInt("id");
-            if (role.Legion.CheckDamageAchieve(id) || LegionBossDamageAchieveConfigCategory.Instance.MaxId < id)
+            if (role.Legion.CheckDamageAchieve(id) || LegionBossDamageAchieveConfigCategory.Instance.MaxId < id
+                || role.Legion.LegionBossMaxDamage < LegionBossDamageAchieveConfigCategory.Instance.Get(id).Damage)
                 return ResponseUtil.CommonError("");
 
             role.Legion.SetDamageAchieve(id, true);
