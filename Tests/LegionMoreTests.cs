@@ -49,12 +49,12 @@ namespace Tests
 			Assert.Equal(1200, Gold(a.Command(6702, new DData("id", 1))));
 			Assert.Equal("", a.Refused(6702, new DData("id", 1)));
 			Assert.Equal("", a.Refused(6702, new DData("id", 2)));
-			Assert.Equal(1300, Gold(a.Command(3525, new DData("id", 1))));
+			// An aid achievement waits on the aids it names.
 			Assert.Equal("", a.Refused(3525, new DData("id", 1)));
 			// The online reward (unlock 134) pays its row once.
 			Assert.Equal("Unlock_Function", a.Refused(8450));
 			a.Gm("role_oper", new DData("type", "unlock_system", "id", 134));
-			Assert.Equal(1400, Gold(a.Command(8450)));
+			Assert.Equal(1300, Gold(a.Command(8450)));
 			Assert.Null(a.Command(8450).QueryData("_update").QueryData("profile"));
 			// A war achievement waits on the wins it names.
 			Assert.Equal("", a.Refused(3528, new DData("id", 1, "mine", true)));

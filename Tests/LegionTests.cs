@@ -146,6 +146,9 @@ namespace Tests
 			b.Command(3523, new DData("guid", aid));
 			b.Command(3523, new DData("guid", aid));
 			Assert.Equal("", b.Refused(3523, new DData("guid", aid)));
+			// The aid achievement (1 aid) is the helper's.
+			Assert.Equal("", a.Refused(3525, new DData("id", 1)));
+			b.Command(3525, new DData("id", 1));
 			Assert.Equal(100, a.Command(3524, new DData("guid", aid)).QueryData("_bonus").QueryData("g9")?.QueryLong("Num") ?? 0);
 			b.AssertNoError();
 		}

@@ -337,7 +337,7 @@ namespace ETHotfix
             var config = LegionAidAchieveConfigCategory.Instance.Get(id);
             if (config == null)
                 return ResponseUtil.CommonError("");
-            if (role.Legion.CheckAidAchieve(id))
+            if (role.Legion.CheckAidAchieve(id) || role.Legion.WeeklyAidTimes < config.Times)
                 return ResponseUtil.CommonError("");
             role.Legion.SetAidAchieve(id, true);
             
