@@ -118,6 +118,8 @@ namespace Tests
 			// A won fight pays its star's 100 gold, a lost one star 0's 10.
 			Assert.Contains(Gold(fight), new long[] { 1010, 1100 });
 			Assert.Single(a.Command(6906).QueryList<DData>("list"));
+			// The legion's daily gift (1000 diamonds) is not sold to a role holding 900.
+			Assert.Equal("NotEnough_Diamond", a.Refused(3535));
 
 			// The wild roar: a legion active yesterday and a role active enough join, buy an item and use it.
 			ShiftTo(a, ref now, DayOfWeek.Tuesday, DayOfWeek.Thursday, DayOfWeek.Saturday);

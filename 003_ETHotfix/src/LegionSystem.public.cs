@@ -711,6 +711,8 @@ namespace ETHotfix
             var legionCfg = LegionBargainConfigCategory.Instance.Get(legion.BargainInfo.GiftId);
             if (legionCfg == null)
                 return ResponseUtil.CommonError("Data_Error");
+            if (!role.CheckCost(1002, legion.BargainInfo.BuyCost))
+                return ResponseUtil.CommonError("NotEnough_Diamond");
 
             role.Legion.DailyShopBuy = true;
             //扣除钻石
