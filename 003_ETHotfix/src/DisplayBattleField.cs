@@ -36,7 +36,10 @@ namespace ETHotfix
         {
             // The "NoMove" flag in Other can turn off the move-in entry.
             var isMoveEnter = IsMoveEnter && !BattleInfo.Other.QueryBoolean("NoMove");
-            await this.BattleInfo.PreloadBattle(isMoveEnter);
+            if (!await this.BattleInfo.PreloadBattle(isMoveEnter))
+                return;
+
+            RefreshLoadState();
         }
     }
 }
