@@ -48,9 +48,9 @@ namespace ETHotfix
             FillLogDb.Set("star", StarList);
             FillLogDb.Set("day", UnlockDay);
 
-            // Here the chapter is 280000 while FillData sets 290000; the level is encoded as
+            // The chapter is 290000, as FillData sets; the level is encoded as
             // Difficulty * 100 + Level. Example: difficulty 3, level 7 gives 307.
-            this.BattleInfo.Chapter = 280000;
+            this.BattleInfo.Chapter = 290000;
             this.BattleInfo.Level = Difficulty * 100 + Level;
             base.OnEnterBattle();
             BattleTime = 3 * 60;
