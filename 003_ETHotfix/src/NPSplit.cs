@@ -48,15 +48,14 @@ namespace ETHotfix
             //分身AI与原本相同
             SummonData.OwnerRuntimeTree = OwnerRuntimeTree;
             await SummonData.DoArray(skillData.BattleField, releaseID);
+            target.ReleaseCanSelect();
+            target.RefreshCustomeAI(false, 1);
             // Availability is checked again after the awaited summon, because the skill may have
-            // stopped meanwhile.
+            // stopped meanwhile; the holds above are released either way.
             if (UnAvailable)
             {
                 return false;
             }
-
-            target.ReleaseCanSelect();
-            target.RefreshCustomeAI(false, 1);
 
             long curHp = 0;
             if (target.LifeComponent != null)

@@ -24,10 +24,12 @@ namespace ETHotfix
 			releaseData.AddLong("UpdateHp", updateHp);
 
 			await SkillDeployerFactory.CreateImpact("Summon").DoArray(skillData.BattleField, releaseID);
-			if (battleField.UnAvailableSkill(releaseID)) return false;
-
+			// The holds are released even when the skill ended meanwhile, so the target is not
+			// left unselectable on custom AI.
 			target.ReleaseCanSelect();
 			target.RefreshCustomeAI(false);
+			if (battleField.UnAvailableSkill(releaseID)) return false;
+
 			// The split unit is removed only after summoning finishes.
 			target.ForceDead(0L, releaseID);
 			updateHp = releaseData.QueryLong("UpdateHp");
