@@ -333,9 +333,9 @@ namespace ETHotfix
                 BeforePos = m_Pos;
             }
 
-            // Goes through the setter, so depth is applied and BeforePos may be refreshed here as
-            // well.
-            Position = pos;
+            // Depth is applied as the setter does, but BeforePos keeps the position taken above.
+            CheckPosZ(ref pos);
+            m_Pos = pos;
 
             if (action != null)
             {
