@@ -49,7 +49,7 @@ namespace Tests
 			}
 		}
 
-		public TestServer(int mode, int dbNo)
+		public TestServer(int mode, int dbNo, bool restart = false)
 		{
 			string repo = TestSetup.RepoRoot();
 			this.root = Path.Combine(Path.GetTempPath(), "TestServer-" + Guid.NewGuid().ToString("N"));
@@ -69,7 +69,8 @@ namespace Tests
 			File.WriteAllText(Path.Combine(cluster, "RedisConfig.json"),
 				File.ReadAllText(Path.Combine(repo, "Config", "Cluster", "RedisConfig.json")).Replace("\"dbNo\": 0", $"\"dbNo\": {dbNo}"));
 			// A run starts from an empty database, as a new server's does (an earlier run's shifted
-			// clock left its schedules' times there).
+			// clock left its schedules' times there); a restart keeps what the server before it saved.
+			if (!restart)
 			using (Process flush = Process.Start("redis-cli", $"-h 127.0.0.1 -p 6379 -n {dbNo} flushdb"))
 			{
 				flush.WaitForExit();

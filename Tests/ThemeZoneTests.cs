@@ -153,6 +153,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheRushsSharedProgressOutlivesARestart()
+		{
+			// On a server of its own, restarted on its database: the scan that sends the shared
+			// progress saves it, and the restarted server reads it back.
+			using (TestServer own = new TestServer(2, 11))
+			{
+				using TestClient role = own.Login();
+				role.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3352, "count", 10) }));
+				role.Command(1456, new DData("id", 3352, "num", 10));
+				role.Push(6, push => push.QueryData("_update").QueryData("theme")?.QueryData("3352")?.ContainsKey("sv") == true);
+			}
+			using TestServer again = new TestServer(2, 11, true);
+			using TestClient other = again.Login();
+			other.Gm("item_oper", new DData("type", "get", "items", new List<DData> { new DData("id", 3352, "count", 1) }));
+			other.Command(1456, new DData("id", 3352, "num", 1));
+			DData shared = other.Push(6, push => push.QueryData("_update").QueryData("theme")?.QueryData("3352")?.ContainsKey("sv") == true);
+			Assert.Equal(110, shared.QueryData("_update").QueryData("theme").QueryData("3352").QueryInt("sv"));
+			other.AssertNoError();
+		}
+
+		[Fact]
 		public void ThePuzzlePiecesTheHolderWeakeningTheQuickHeroFightTheClaimAllAndTheOneClickBetPay()
 		{
 			using TestClient role = this.server.Login();

@@ -133,8 +133,9 @@ namespace ETModel
         }
 
         /// <summary>
-        /// Records loaded from Redis are not marked dirty. Calling this twice without clearing
-        /// Datas throws on duplicate keys.
+        /// Records loaded from Redis are not marked dirty. A record already made for a theme
+        /// started before the restore (the game's handlers start at awake) takes the stored data
+        /// in place.
         /// </summary>
         public override async ETTask Restore()
         {
@@ -143,6 +144,11 @@ namespace ETModel
             {
                 foreach (var item in datas)
                 {
+                    if (Datas.TryGetValue(RadixHelper.UID(item.Key), out var made))
+                    {
+                        made.Refresh(datas.QueryData(item.Key));
+                        continue;
+                    }
                     var data = Create(item.Key, datas.QueryData(item.Key), false);
                     data.Owner = this;
                     Datas.Add(data.ID, data);

@@ -370,6 +370,10 @@ namespace ETHotfix
 
 		private static async ETTask Restore(this ThemeComponent self)
 		{
+			foreach (var module in self.Modules.Values)
+			{
+				await module.Restore();
+			}
 			await ETModel.MongoHelper.Save(self.Collections);
 			await ETModel.MongoHelper.Save(self.ModuleConfigs);
 		}

@@ -94,6 +94,10 @@ namespace ETHotfix
 
         private static async ETTask Restore(this ZoneThemeComponent self)
         {
+            foreach (var module in self.Modules.Values)
+            {
+                await module.Restore();
+            }
         }
 
         /// <summary>
