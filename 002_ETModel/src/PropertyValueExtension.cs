@@ -10,9 +10,9 @@ namespace ETModel
         /// callOnChange receives the trigger for PropertyChanged; the owner of the getter must call
         /// it whenever the getter's result changes, since nothing is observed automatically.
         /// </summary>
-        static public IValue Create(Func<Fix64> getter, Action<Fix64> setter,out Action callOnChange)
+        static public IValue Create(Func<Fix64> getter, Action<Fix64> setter,out Action callOnChange, Action release = null)
 		{
-			return DerivedValue.Create(getter, setter,out callOnChange);
+			return DerivedValue.Create(getter, setter,out callOnChange, release);
 		}
 
        
@@ -26,12 +26,14 @@ namespace ETModel
         {
             private Func<Fix64> m_Getter;
             private Action<Fix64> m_Setter;
+            private Action m_Release;
 
-            static public DerivedValue Create(Func<Fix64> getter, Action<Fix64> setter, out Action callOnChange)
+            static public DerivedValue Create(Func<Fix64> getter, Action<Fix64> setter, out Action callOnChange, Action release = null)
 			{
 				var ret =  Pool<DerivedValue>.Take(true);
 				ret.m_Getter = getter;
 				ret.m_Setter = setter;
+				ret.m_Release = release;
 				callOnChange = ret.OnChange;
 				return ret;
 
@@ -60,6 +62,8 @@ namespace ETModel
 
             public override void Dispose()
 			{
+                m_Release?.Invoke();
+                m_Release = null;
                 m_Getter = null;
 				m_Setter = null;
                 base.Dispose();

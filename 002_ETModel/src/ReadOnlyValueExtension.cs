@@ -8,9 +8,9 @@ namespace ETModel
 	/// </summary>
 	public static class ReadOnlyValueExtension
 	{
-		static public IReadOnlyValue Create(Func<Fix64> valueGetter,out Action callOnChange)
+		static public IReadOnlyValue Create(Func<Fix64> valueGetter,out Action callOnChange, Action release = null)
 		{
-			return DerivedReadOnlyValue.Create(valueGetter, out callOnChange);
+			return DerivedReadOnlyValue.Create(valueGetter, out callOnChange, release);
 		}
 		/// <summary>
 		/// Drops the trigger, so the resulting value never notifies listeners.
@@ -26,11 +26,13 @@ namespace ETModel
 		internal class DerivedReadOnlyValue: Pool<DerivedReadOnlyValue>, IReadOnlyValue
 		{
 			private Func<Fix64>						m_ValueGetter;
+			private Action							m_Release;
 
-			static public DerivedReadOnlyValue Create(Func<Fix64> valueGetter,out Action callOnChange)
+			static public DerivedReadOnlyValue Create(Func<Fix64> valueGetter,out Action callOnChange, Action release = null)
 			{
 				var ret = Pool<DerivedReadOnlyValue>.Take(true);
 				ret.m_ValueGetter = valueGetter;
+				ret.m_Release = release;
 				callOnChange = ret.OnChange;
 				return ret;
 			}
@@ -52,6 +54,8 @@ namespace ETModel
 
 			public override void Dispose()
 			{
+				m_Release?.Invoke();
+				m_Release = null;
 				PropertyChanged = null;
 				m_ValueGetter = null;
 				base.Dispose();

@@ -23,14 +23,15 @@ namespace ETModel
         }
 
         /// <summary>
-        /// The source keeps the lambda subscribed for the whole life of the source. Disposing the
-        /// derived value does not unsubscribe it, so the source keeps calling into the pooled
-        /// object.
+        /// The source keeps the lambda subscribed until the derived value is disposed, which
+        /// unsubscribes it, so the source never calls into the pooled object after that.
         /// </summary>
         public static IReadOnlyValue Select(this IReadOnlyValue v, Func<Fix64,Fix64> func)
 		{
-            var newPv = ReadOnlyValueExtension.Create(()=>{ return func(v.Value); }, out var callOnChange);
-            v.PropertyChanged += (a, b) => { callOnChange(); };
+            PropertyChangedEventHandler onChange = null;
+            var newPv = ReadOnlyValueExtension.Create(()=>{ return func(v.Value); }, out var callOnChange, () => { v.PropertyChanged -= onChange; });
+            onChange = (a, b) => { callOnChange(); };
+            v.PropertyChanged += onChange;
 			return newPv;
 		}
 
@@ -39,9 +40,11 @@ namespace ETModel
         /// </summary>
         public static IReadOnlyValue Zip(this IReadOnlyValue v, IReadOnlyValue w, Func<Fix64, Fix64, Fix64> func)
         {
-            var newValue = ReadOnlyValueExtension.Create(() => { return func(v.Value, w.Value); }, out var callOnChange);
-            v.PropertyChanged += (a, b) => { callOnChange(); };
-            w.PropertyChanged += (a, b) => { callOnChange(); };
+            PropertyChangedEventHandler onChange = null;
+            var newValue = ReadOnlyValueExtension.Create(() => { return func(v.Value, w.Value); }, out var callOnChange, () => { v.PropertyChanged -= onChange; w.PropertyChanged -= onChange; });
+            onChange = (a, b) => { callOnChange(); };
+            v.PropertyChanged += onChange;
+            w.PropertyChanged += onChange;
             return newValue;
         }
 
@@ -51,8 +54,10 @@ namespace ETModel
         /// </summary>
         public static IValue Select(this IValue v, Func<Fix64, Fix64> get, Action<IValue, Fix64> set)
 		{
-            var newPv = PropertyValueExtension.Create(()=>{ return get(v.Value); },(x)=>{ set(v,x); }, out var callOnChange);
-            v.PropertyChanged += (a,b)=>{callOnChange();};
+            PropertyChangedEventHandler onChange = null;
+            var newPv = PropertyValueExtension.Create(()=>{ return get(v.Value); },(x)=>{ set(v,x); }, out var callOnChange, () => { v.PropertyChanged -= onChange; });
+            onChange = (a,b)=>{callOnChange();};
+            v.PropertyChanged += onChange;
 			return newPv;
 		}
 
