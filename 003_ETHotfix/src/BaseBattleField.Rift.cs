@@ -300,8 +300,9 @@ namespace ETHotfix
                         break;
                     }
                     // Looping kinds replay the whole list after lifeTime; every other kind stops
-                    // after a single pass.
-                    if (IsLoopType(BattleKind))
+                    // after a single pass, and so does a looping pass that waited for nothing (no
+                    // lifeTime and every spawn at time 0), which would otherwise spin.
+                    if (IsLoopType(BattleKind) && (lifeTime > 0 || hasTime > 0))
                     {
                         if (lifeTime > 0)
                         {

@@ -279,7 +279,9 @@ namespace ETHotfix
                             //上面为刷怪逻辑，1次只模拟1次，下面为循环操作
 
                             //判断是否是循环关卡
-                            if (IsOver || !IsLoopType(BattleKind))
+                            // A pass that waited for nothing (no loop gap and every spawn at time
+                            // 0) is not repeated, since it would spin without ever yielding.
+                            if (IsOver || !IsLoopType(BattleKind) || (lastWaveTime <= 0 && lastInterval <= 0))
                             {
                                 break;
                             }

@@ -344,7 +344,9 @@ namespace ETHotfix
                     // the end.
                     CurWave++;
 
-                    if (IsLoopType(BattleKind) && !IsOver)
+                    // A pass that waited for nothing (no loop gap and every spawn at time 0) is not
+                    // repeated, since jumping back would spin without ever yielding.
+                    if (IsLoopType(BattleKind) && !IsOver && (loopTime > 0 || tarTime > 0))
                     {
                         if (loopTime > 0)
                         {
@@ -360,8 +362,8 @@ namespace ETHotfix
                         goto loop;
                     }
                 }
-                // Reached only for non-loop battles; loop battles stay in the loop until cancelled
-                // or over.
+                // Reached for non-loop battles, and for loop battles once over or after a pass with
+                // no wait in it; otherwise loop battles stay in the loop until cancelled.
                 DisposeId();
                 RefreshLoadState();
                 randomTime = null;

@@ -148,8 +148,10 @@ namespace ETHotfix
                         }
                     }
                     // Only loop-type battles run the full spawn list again after m_LoopTime; every
-                    // other kind runs the list once.
-                    if (IsLoopType(BattleKind) && !IsOver) {
+                    // other kind runs the list once. A loop pass that waited for nothing (no loop
+                    // gap and every spawn at time 0) also runs once, since repeating it would spin
+                    // without ever yielding.
+                    if (IsLoopType(BattleKind) && !IsOver && (m_LoopTime > 0 || passTime > 0)) {
                         if (m_LoopTime > 0) {
                             if (!await FrameTimer.WaitAsync(m_LoopTime, LoadToken.Token)) {
                                 return;
@@ -160,9 +162,9 @@ namespace ETHotfix
                         break;
                 }
 
-                // Reached after the list stops for a non-loop kind, or once the battle is over;
-                // otherwise loop kinds leave this method only through a cancelled wait or an
-                // exception.
+                // Reached after the list stops for a non-loop kind, once the battle is over, or
+                // after a single loop pass with no wait in it; otherwise loop kinds leave this
+                // method only through a cancelled wait or an exception.
                 RefreshLoadState();
             }
             catch (Exception _e) {
