@@ -356,9 +356,8 @@ namespace ETHotfix
                         if (item.IsTeam) // 队伍类型
                         {
                             var teamData = TeamConfigCategory.Instance.Get(item.UnitID);
-                            // Assigns rather than adds, so a team entry discards the power summed
-                            // before it.
-                            levelPower = CreateTeamByConfig(teamData, item.Level);
+                            // Adds the team castle's HP to the power summed so far.
+                            levelPower += CreateTeamByConfig(teamData, item.Level);
                         }
                         else
                         {

@@ -336,9 +336,8 @@ namespace ETHotfix
                         //如果配置的id为team，则创建team数据
                         if (item.IsTeam)
                         {
-                            // This assigns rather than adds, so HP summed before a team entry is
-                            // replaced by the team's total.
-                            allHp = CreateTeamByConfig(TeamConfigCategory.Instance.Get(item.UnitID), item.Level);
+                            // The team castle's HP is added to the HP summed so far.
+                            allHp += CreateTeamByConfig(TeamConfigCategory.Instance.Get(item.UnitID), item.Level);
                         }
                         else
                         {

@@ -185,9 +185,8 @@ namespace ETHotfix
             for (int i = 0; i < configs.Count; i++) {
                 TroopsConfig config = configs[i];
                 if (config.IsTeam) {
-                    // Assigns rather than adds, so a team config discards the HP counted from
-                    // earlier configs.
-                    totalHp = CreateTeamByConfig(TeamConfigCategory.Instance.Get(config.UnitID), config.Level);
+                    // The team castle's HP is added to the HP counted from earlier configs.
+                    totalHp += CreateTeamByConfig(TeamConfigCategory.Instance.Get(config.UnitID), config.Level);
                 } else {
                     int length = config.Delay.Length;
                     for (int k = 0; k < config.Num; k++) {
