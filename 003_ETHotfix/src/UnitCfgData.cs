@@ -239,9 +239,10 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// Starts from the given model and replaces it with the first grow entry whose level is at
-        /// or below the given level, in the dictionary's iteration order; returning false stops the
-        /// walk.
+        /// Starts from the given model and walks the grow entries in the order RefreshModels stored
+        /// them (ascending levels): each entry at or below the given level replaces the model, and
+        /// the first entry above it ends the walk (Foreach stops when the callback returns true), so
+        /// the highest level reached wins.
         /// </summary>
         public void RefreshConfigModel(int level, string model)
         {
