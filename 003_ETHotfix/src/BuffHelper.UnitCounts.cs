@@ -91,8 +91,9 @@ namespace ETHotfix
                 {
                     return;
                 }
-                // Only the difference since the last call is added, so LastIntValue must always
-                // mirror the amount already granted.
+                // Only the difference since the last call is added, so LastIntValue mirrors the
+                // charge the stacks have reached. A release through ReleaseBuffCount keeps the
+                // stacks and LastIntValue, so after it only charge from new stacks is granted.
                 buffData.Unit.UnitData.Ability.AddAbility(AbilityTag.ElectricValue, downValue - buffData.LastIntValue);
                 buffData.LastIntValue = downValue;
             }
