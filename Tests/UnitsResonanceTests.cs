@@ -7,9 +7,10 @@ namespace Tests
 {
 	/// <summary>
 	/// Holy resonance and unit pictures on the shared server. Seven heroes' holy items at level 40
-	/// (GM unit_holy_item_lv, the last one raised by 6192) give a shared holy level of 40; the army,
-	/// whose holy item is not unlocked, takes a holy slot once at Red4 (Quality.UnlockColor), comes
-	/// off, its slot's cool-down is bought, and the core rises once. A gained unit's picture opens
+	/// (GM unit_holy_item_lv, the last one raised by 6192) give a shared holy level of 40; a holy id
+	/// owned in no form is refused as not unlocked; the army, whose holy item is not unlocked, takes
+	/// a holy slot once at Red4 (Quality.UnlockColor), comes off, its slot's cool-down is bought, and
+	/// the core rises once. A gained unit's picture opens
 	/// once (6154); GM draw_score/usesoulstone find their tables. Then the rules under them: seven
 	/// items are needed, and the core needs a holy level of 40.
 	/// </summary>
@@ -58,6 +59,7 @@ namespace Tests
 			HolyItems(role, 40, 40, 40, 40, 40, 40, 39);
 			Assert.Equal(40, Resonance(role.Command(HolyUpgrade, new DData("UnitId", 12525))).QueryInt("p6"));
 
+			Assert.Equal("HolyItem_UnLock", role.Refused(HolyTakeOn, new DData("slot", 0, "id", 13324)));
 			role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", Army(role), "quality", 43));
 			Assert.Equal("HolyItem_UnLock", role.Refused(HolyTakeOn, new DData("slot", 0, "id", 91011)));
 			role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", Army(role), "quality", 44));

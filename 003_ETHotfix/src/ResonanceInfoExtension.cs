@@ -648,8 +648,8 @@ namespace ETHotfix {
             }
 
             var holyItem = self.Domain.GetHolyItem(unitID);
-            if (holyItem == null && self.Domain.UnitContainer.GetUnitByClassId(unitID, (int) UnitType.HolyFragment)
-                                        .GetLinkUnitQuality().IsQualitySmaller((int) Quality.UnlockColor)) {
+            if (holyItem == null && (self.Domain.UnitContainer.GetUnitByClassId(unitID, (int) UnitType.HolyFragment)
+                                        ?.GetLinkUnitQuality() ?? 0).IsQualitySmaller((int) Quality.UnlockColor)) {
                 return "HolyItem_UnLock";
             }
 
