@@ -12,12 +12,13 @@ namespace Tests
 	/// a holy slot once at Red4 (Quality.UnlockColor), comes off, its slot's cool-down is bought, and
 	/// the core rises once. A gained unit's picture opens
 	/// once (6154); GM draw_score/usesoulstone find their tables. Then the rules under them: seven
-	/// items are needed, and the core needs a holy level of 40.
+	/// items are needed, and the core needs a holy level of 40. A hero in the first unit slot
+	/// grows when the resonance level is set (GM resonate_lv).
 	/// </summary>
 	[Collection("Server")]
 	public class UnitsResonanceTests
 	{
-		private const int HolyCore = 2108, HolyResetTime = 2109, HolyTakeOn = 2110, HolyTakeOff = 2111, HolyUpgrade = 6192, PictureUp = 6154;
+		private const int UnitTakeOn = 2102, HolyCore = 2108, HolyResetTime = 2109, HolyTakeOn = 2110, HolyTakeOff = 2111, HolyUpgrade = 6192, PictureUp = 6154;
 
 		private static readonly int[] Heroes = { 12301, 12005, 12025, 12026, 12027, 12028, 12525 };
 
@@ -50,6 +51,8 @@ namespace Tests
 
 		private static long Army(TestClient role) => role.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("301");
 
+		private static long Hero(TestClient role) => role.Entry.QueryData("role").QueryData("teams").QueryData("1").QueryData("l").QueryLong("101");
+
 		private static DData Resonance(DData answer) => answer.QueryData("_update").QueryData("resonance");
 
 		[Fact]
@@ -77,6 +80,17 @@ namespace Tests
 			Assert.Equal(1, Resonance(core).QueryInt("p8"));
 			Assert.Equal(900, core.QueryData("_update").QueryData("profile").QueryInt("gold"));
 			Assert.Equal("Unit_Resonate_Max_Level", role.Refused(HolyCore));
+			role.AssertNoError();
+		}
+
+		[Fact]
+		public void AHeroInTheFirstUnitSlotGrowsWithTheResonanceLevel()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 36));
+			role.Command(UnitTakeOn, new DData("slot", 0, "iid", Hero(role)));
+			DData units = role.Gm("unit_oper", new DData("type", "resonate_lv", "lv", 50, "step", 0)).QueryData("_update").QueryData("units");
+			Assert.True(units?.QueryData(RadixHelper.UID(Hero(role))).QueryLong("p") > 1500, $"{units}");
 			role.AssertNoError();
 		}
 

@@ -295,9 +295,9 @@ namespace ETHotfix {
         public static bool TryRefreshResonateUnits(this ResonanceInfo self) {
             var hasRemove = false;
             var count      = self.GetUnitSlotCount();
-            // This loop runs slots 1..count and stops at the first locked slot, so later unlocked
+            // This loop runs slots 0..count-1 and stops at the first locked slot, so later unlocked
             // slots are never reached.
-            for (var index = 1; index <= count; index++) {
+            for (var index = 0; index < count; index++) {
                 if (!self.IsUnitSlotUnlock(index)) {
                     break;
                 }
