@@ -106,6 +106,14 @@ namespace ETHotfix {
                 }
             }
 
+            // A type no qualifying hero carries any more is missing from the data and is cleared too.
+            foreach (var equipType in GlobalConstant.EquipTypes) {
+                if (!dicEquip.ContainsKey(equipType)) {
+                    hasRemove = hasRemove || self.GetEquipValue((int) equipType) != 0;
+                    self.SetEquipInfo((int) equipType, 0);
+                }
+            }
+
             if (hasRemove) {
                 self.TryRefreshResonateEquips();
             }
