@@ -24,7 +24,7 @@ namespace ETModel
 
         public static int GetBitsValue<T>(this T value, int index, int bits) where T : IBinaryInteger<T>
         {
-            return int.CreateTruncating((value >> index) & ((T.One << bits) - T.One));
+            return int.CreateTruncating((value >> index) & FieldMask<T>(bits));
         }
 
         public static int GetBitsValue32(long value, int index, int bits)
@@ -33,11 +33,20 @@ namespace ETModel
         }
 
         /// <summary>
+        /// The low 'bits' bits set; a field as wide as T (FragmentValue32's 32 bits on an int) sets
+        /// them all, where 1 << bits would wrap the shift and give no bits.
+        /// </summary>
+        private static T FieldMask<T>(int bits) where T : IBinaryInteger<T>
+        {
+            return bits <= 0 ? T.Zero : ((T.One << (bits - 1)) << 1) - T.One;
+        }
+
+        /// <summary>
         /// value with the field at index replaced by the low 'bits' bits of field.
         /// </summary>
         public static T SetBitsValue<T>(this T value, int index, int bits, int field) where T : IBinaryInteger<T>
         {
-            T mask = ((T.One << bits) - T.One) << index;
+            T mask = FieldMask<T>(bits) << index;
             return (value & ~mask) | ((T.CreateTruncating(field) << index) & mask);
         }
 
