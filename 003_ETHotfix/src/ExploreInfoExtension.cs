@@ -146,10 +146,11 @@ namespace ETHotfix
                 //此次探索获得
                 long num = info.Rewards.GetAmount(ItemClass.BoardPoints);
                 int max = self.Player.GetMaxRewardBoardPoints();//挂机能领取的最大
-                // Amount by which stored plus claimed board points exceed the idle cap. For
-                // example, holding 900 with 300 pending and a cap of 1000 gives 200, and those 200
-                // are mailed as extra.
-                long total = self.GetItemNum(ItemClass.BoardPoints) + num - max;
+                // The part of the claimed board points that the grant below, capped at the idle
+                // cap, does not give: stored plus claimed above the cap, at most the claimed
+                // amount. For example, holding 900 with 300 pending and a cap of 1000 mails 200
+                // (100 are given); holding 1200 mails all 300.
+                long total = Math.Min(self.GetItemNum(ItemClass.BoardPoints) + num - max, num);
                 if (total > 0)
                 {
                     var mail = Mail.Personal.Create(Mail_BoardPointsFullTitle, Mail_BoardPointsFullContent);
@@ -160,8 +161,8 @@ namespace ETHotfix
                 }
             }
 
-            // The full reward set is still given here. The mail above is sent in addition to it,
-            // not in place of it.
+            // The full reward set is still given here; the board points in it only up to the
+            // idle cap, so the mail above carries the rest.
             GiveBonus(self, info.Rewards, "探索");
             self.AddDailyTaskProg(TaskPoolConfig.DailyExploreBonus, 1);
             self.AddRecord(DataRecordType.ExploreTimes, 1);
