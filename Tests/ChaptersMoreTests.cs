@@ -79,6 +79,25 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Board points (1271) are held up to the board's cap (20000), and other items, the score
+		/// (1) and the ladder gold (1006), in full; an idle claim after eight hours mails no board
+		/// points past the cap then, since none were claimed and none are held past it.
+		/// </summary>
+		[Fact]
+		public void BoardPointsStopAtTheirCapAndAnIdleClaimMailsNoneOver()
+		{
+			using TestServer own = new TestServer(2, 11);
+			using TestClient role = own.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 5));
+			DData items = role.Gm("item_oper", new DData("type", "get", "items", new[] { 1, 1271, 1006 }.Select(id => new DData("id", id, "count", 25000)).ToArray())).QueryData("_update").QueryData("items");
+			Assert.Equal(new[] { 25000, 20000, 25000 }, new[] { 1, 1271, 1006 }.Select(id => items.Values.Cast<DData>().Single(i => i.QueryInt("ClassId") == id).QueryInt("num")));
+			role.Gm("shift_time", new DData("value", 30000));
+			Assert.True(role.Command(6101).QueryData("_update").QueryData("profile").QueryLong("gold") > 0);
+			Assert.Null(role.Command(2202, new DData("version", 0L)).QueryData("data"));
+			role.AssertNoError();
+		}
+
+		/// <summary>
 		/// A book's task pays once; the book is finished only in order and once its tasks are
 		/// paid; a play book pays once its tasks are met.
 		/// </summary>

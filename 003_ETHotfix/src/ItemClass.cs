@@ -5,7 +5,7 @@ namespace ETHotfix
 	/// </summary>
 	public static class ItemClass
 	{
-		public const int BoardPoints = 1;
+		public const int BoardPoints = ItemConfig.RewardBoardPoints;
 		public const int BlueStardust = 2;
 		public const int Gold = ItemConfig.Gold;
 		public const int RoleExp = 3;
