@@ -132,6 +132,25 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A won fight of a role that holds every remain of the first pool (14) still offers its
+		/// remains: the first pick, with none left to draw, is skipped, so at most two are offered.
+		/// </summary>
+		[Fact]
+		public void AFightsRemainsAreOfferedWhenTheFirstPoolIsHeld()
+		{
+			using TestClient role = this.WalkedToAFight(1000, out int fight);
+			foreach (int id in Enumerable.Range(1, 6).Concat(Enumerable.Range(2601, 12)))
+			{
+				role.Gm("role_oper", new DData("type", "mazeitem", "id", id));
+			}
+			role.Command(9501, new DData("id", fight.ToString()));
+			role.Command(9518, new DData("seed", role.Command(9517).QueryLong("seed")));
+			Assert.Equal(2, role.Command(9502, new DData("id", fight.ToString())).QueryData("_update").QueryData("mazenodes").QueryData(fight.ToString()).QueryInt("s"));
+			Assert.Equal("Data_Error", role.Refused(9512, new DData("index", 2)));
+			role.AssertNoError();
+		}
+
+		/// <summary>
 		/// The layout in the commands' node codes: the start 21 is over (kind 1, state 4), six
 		/// boxes (3) wait to be entered (state 1), one hospital (4), pub (5) and shop (6) are not
 		/// reached yet, and the other 26 nodes are plain (0). A floor's reward waits until every

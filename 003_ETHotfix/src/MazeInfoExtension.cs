@@ -979,9 +979,9 @@ namespace ETHotfix
                 int id = random.Select(remainWeights);
                 if (id == -1)
                 {
-                    id = 1;
+                    id = 0;
                 }
-                list.Add(remainIds[id]);
+                if (remainIds.Count > 0) list.Add(remainIds[id]);
                 remainIds.Clear();
                 remainWeights.Clear();
                 //随机到第二个残片
@@ -999,7 +999,7 @@ namespace ETHotfix
                 MazeRemainsConfigCategory.Instance.CopyRemains(weight, Quality.Purple, remainIds);
                 MazeRemainsConfigCategory.Instance.CopyRemains(weight, Quality.Orange, remainIds);
 
-                remainIds.Remove(list[0]);
+                remainIds.RemoveAll(list.Contains);
                 foreach (int item in self.Remains)
                 {
                     remainIds.Remove(item);
@@ -1012,9 +1012,9 @@ namespace ETHotfix
                 id = random.Select(remainWeights);
                 if (id == -1)
                 {
-                    id = 1;
+                    id = 0;
                 }
-                list.Add(remainIds[id]);
+                if (remainIds.Count > 0) list.Add(remainIds[id]);
                 remainIds.Clear();
                 remainWeights.Clear();
 
@@ -1076,14 +1076,13 @@ namespace ETHotfix
                 }
 
 
-                remainIds.Remove(list[0]);
-                remainIds.Remove(list[1]);
+                remainIds.RemoveAll(list.Contains);
                 foreach (int item in self.Remains)
                 {
                     remainIds.Remove(item);
                 }
-                // If nothing is left after the exclusions, the third fragment is skipped and the
-                // list holds two.
+                // If nothing is left after the exclusions, the third fragment is skipped, as the
+                // first and second are, so the list can hold fewer than three.
                 if (remainIds.Count > 0)
                 {
                     foreach (int item in remainIds)
@@ -1093,7 +1092,7 @@ namespace ETHotfix
                     id = random.Select(remainWeights);
                     if (id == -1)
                     {
-                        id = 1;
+                        id = 0;
                     }
                     list.Add(remainIds[id]);
                 }
