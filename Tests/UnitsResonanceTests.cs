@@ -13,12 +13,13 @@ namespace Tests
 	/// the core rises once. A gained unit's picture opens
 	/// once (6154); GM draw_score/usesoulstone find their tables. Then the rules under them: seven
 	/// items are needed, and the core needs a holy level of 40. A hero in the first unit slot
-	/// grows when the resonance level is set (GM resonate_lv).
+	/// grows when the resonance level is set (GM resonate_lv). Seven heroes in the mapped slots
+	/// share the weapon all of them carry, until none carries it.
 	/// </summary>
 	[Collection("Server")]
 	public class UnitsResonanceTests
 	{
-		private const int UnitTakeOn = 2102, HolyCore = 2108, HolyResetTime = 2109, HolyTakeOn = 2110, HolyTakeOff = 2111, HolyUpgrade = 6192, PictureUp = 6154;
+		private const int SlotUnlock = 2101, UnitTakeOn = 2102, UnitTakeOff = 2103, EquipTakeOn = 4202, EquipAllOff = 4206, HolyCore = 2108, HolyResetTime = 2109, HolyTakeOn = 2110, HolyTakeOff = 2111, HolyUpgrade = 6192, PictureUp = 6154;
 
 		private static readonly int[] Heroes = { 12301, 12005, 12025, 12026, 12027, 12028, 12525 };
 
@@ -91,6 +92,40 @@ namespace Tests
 			role.Command(UnitTakeOn, new DData("slot", 0, "iid", Hero(role)));
 			DData units = role.Gm("unit_oper", new DData("type", "resonate_lv", "lv", 50, "step", 0)).QueryData("_update").QueryData("units");
 			Assert.True(units?.QueryData(RadixHelper.UID(Hero(role))).QueryLong("p") > 1500, $"{units}");
+			role.AssertNoError();
+		}
+
+		/// <summary>
+		/// Seven Archers 12005 at quality 53 (star 13), each with a RedSword 20004 (quality 4), go into
+		/// the mapped slots 0-6 (unlocks 36 and 75, slots 2-6 bought for 1000 diamonds each): the
+		/// seventh stores the shared weapon (type 2, key "0f1", quality at bit 21). When all seven take
+		/// their weapons off, the next slot change clears it.
+		/// </summary>
+		[Fact]
+		public void SevenHeroesShareTheirWeaponUntilNoneCarriesIt()
+		{
+			using TestClient role = this.server.Login();
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 36));
+			role.Gm("role_oper", new DData("type", "unlock_system", "id", 75));
+			DData[] items = { new DData("id", 12005, "count", 7), new DData("id", 20004, "count", 7), new DData("id", 1002, "count", 5000) };
+			DData bonus = role.Gm("item_oper", new DData("type", "get", "items", items)).QueryData("_bonus");
+			List<long> archers = bonus.Values.Cast<DData>().Where(b => b.QueryInt("ID") == 12005).Select(b => b.QueryLong("IID")).ToList();
+			DData shared = null;
+			for (int slot = 0; slot < 7; slot++)
+			{
+				if (slot >= 2)
+				{
+					role.Command(SlotUnlock, new DData("slot", slot));
+				}
+				role.Gm("unit_oper", new DData("type", "set_unit_quality", "iid", archers[slot], "quality", 53));
+				role.Command(EquipTakeOn, new DData("uid", archers[slot], "id", 20004));
+				shared = Resonance(role.Command(UnitTakeOn, new DData("slot", slot, "iid", archers[slot])));
+			}
+			Assert.Equal(4 << 21, shared.QueryInt("0f1"));
+
+			archers.ForEach(a => role.Command(EquipAllOff, new DData("uid", a)));
+			DData cleared = Resonance(role.Command(UnitTakeOff, new DData("slot", 0)));
+			Assert.True(cleared.ContainsKey("0f1") && cleared.QueryInt("0f1") == 0, $"{cleared}");
 			role.AssertNoError();
 		}
 
