@@ -3510,7 +3510,7 @@ namespace ETModel
                 writer.WriteVarLenInt32(eleCode);
                 WriteDimension(writer, value);
 
-                if (length > 0 || Provider.IsFormatterType(eleCode))
+                if (length > 0 || Provider.IsFormatterType(eleCode) || type.IsArray)
                 {
                     Provider.WriteArrayValue(context, writer, value, type, eleCode);
                 }
