@@ -60,6 +60,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EmptyJaggedArraysAndEnumValuedMapsRoundTrip()
+		{
+			var data = new DData("a", new int[0][], "b", 5, "l", new System.Collections.Generic.List<int[]>(),
+				"m", new System.Collections.Generic.Dictionary<string, DayOfWeek> { ["x"] = DayOfWeek.Monday });
+			var got = Serializer.FastBJson.Deserialize<DData>(Serializer.FastBJson.Serialize(data));
+			Assert.Empty((int[][])got["a"]);
+			Assert.Equal(5, got.QueryInt("b"));
+			Assert.Empty((System.Collections.ICollection)got["l"]);
+			Assert.Equal((int)DayOfWeek.Monday, ((System.Collections.IDictionary)got["m"])["x"]);
+			Assert.Equal("{\"x\":1}", Serializer.JsonText.Serialize(data["m"]));
+		}
+
+		[Fact]
 		public void SortRandomLeavesATwoItemListInItsOrderAboutHalfTheTime()
 		{
 			// every order of a shuffled list can come up, the one it had included

@@ -1767,17 +1767,17 @@ namespace ETModel
                     }
                     else
                     {
-                        var keyEnum = value.Keys.GetEnumerator() as IEnumerator<K>;
-                        var valueEnum = value.Values.GetEnumerator() as IEnumerator<V>;
+                        var keyEnum = value.Keys.GetEnumerator();
+                        var valueEnum = value.Values.GetEnumerator();
 
                         for (int i = 0; i < count; ++i)
                         {
                             context.AppendIndent();
                             keyEnum.MoveNext();
-                            keyWriter.Write(ref context, keyEnum.Current);
+                            keyWriter.Write(ref context, (K)keyEnum.Current);
                             context.AppendDelimiter(':');
                             valueEnum.MoveNext();
-                            valueWriter.Write(ref context, valueEnum.Current);
+                            valueWriter.Write(ref context, (V)valueEnum.Current);
                             if ((i + 1) < count)
                             {
                                 context.AppendLine(',');
@@ -2880,21 +2880,21 @@ namespace ETModel
                 }
                 else
                 {
-                    var keyEnum = value.Keys.GetEnumerator() as IEnumerator<K>;
-                    var valueEnum = value.Values.GetEnumerator() as IEnumerator<V>;
+                    var keyEnum = value.Keys.GetEnumerator();
+                    var valueEnum = value.Values.GetEnumerator();
 
                     for (int i = 0; i < value.Count; ++i)
                     {
                         keyEnum.MoveNext();
                         valueEnum.MoveNext();
 
-                        if (context.CanSkipValue(valueEnum.Current))
+                        if (context.CanSkipValue((V)valueEnum.Current))
                         {
                             continue;
                         }
 
-                        keyResolver.WriteValue(context, writer, keyEnum.Current);
-                        valueResolver.WriteValue(context, writer, valueEnum.Current);
+                        keyResolver.WriteValue(context, writer, (K)keyEnum.Current);
+                        valueResolver.WriteValue(context, writer, (V)valueEnum.Current);
                     }
                 }
 
