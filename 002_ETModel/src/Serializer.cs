@@ -868,6 +868,9 @@ namespace ETModel
                     var array = new ArrayList(capacity);
 
                     bool restrained = elementType != null;
+                    // 指定了数值元素类型时，数字按该类型取值
+                    Type numberType = elementType != null && !elementType.IsEnum && Type.GetTypeCode(elementType)
+                        is >= System.TypeCode.SByte and <= System.TypeCode.Decimal ? elementType : null;
                     while (true)
                     {
                         JsonToken token = LookAhead();
@@ -883,6 +886,10 @@ namespace ETModel
                         }
 
                         var value = ParseValue(itemCapacity);
+                        if (token == JsonToken.Number && numberType != null)
+                        {
+                            value = Convert.ChangeType(value, numberType, CultureInfo.InvariantCulture);
+                        }
                         array.Add(value);
 
                         if (value == null)
