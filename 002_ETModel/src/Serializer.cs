@@ -2120,6 +2120,12 @@ namespace ETModel
 
                     public void Write(ref WriterContext context, string value)
                     {
+                        if (value == null)
+                        {
+                            context.Append("null");
+                            return;
+                        }
+
                         context.Append('"');
 
                         int seek = 0;
