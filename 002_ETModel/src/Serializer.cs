@@ -1940,13 +1940,15 @@ namespace ETModel
 
                 private class CharWriter : IJsonWriter<char>
                 {
+                    private readonly StringWriter m_StringWriter = new StringWriter();
+
                     [MethodImpl(MethodImplOptions.AggressiveInlining)]
                     public Type GetElementType() => typeof(char);
 
                     [MethodImpl(MethodImplOptions.AggressiveInlining)]
                     public void Write(ref WriterContext context, char value)
                     {
-                        context.Append(value);
+                        m_StringWriter.Write(ref context, value.ToString());
                     }
 
                     [MethodImpl(MethodImplOptions.AggressiveInlining)]
