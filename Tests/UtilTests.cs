@@ -73,6 +73,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void JsonTextWritesCharsDatesAndNullStringsAsItsReaderReadsThem()
+		{
+			Assert.Equal(new[] { 1.0, 2.5 }, Serializer.JsonText.ToArray<double>("[1,2.5]"));
+			Assert.Equal(new[] { 1L, 2L }, Serializer.JsonText.ToArray<long>("[1,2]"));
+			Assert.Equal(new object[] { 1, 2.5 }, Serializer.JsonText.ToArray<object>("[1,2.5]"));
+			var data = new DData("c", '"', "d", new DateTime(2024, 1, 2, 3, 4, 5), "l", new System.Collections.Generic.List<string> { "a", null },
+				"m", new System.Collections.Generic.Dictionary<string, string> { ["k"] = null });
+			var got = Serializer.JsonText.Deserialize<DData>(Serializer.JsonText.Serialize(data));
+			Assert.Equal('"', got.QueryChar("c"));
+			Assert.Equal("2024-01-02T03:04:05", got["d"]);
+			Assert.Equal(new object[] { "a", null }, (object[])got["l"]);
+			Assert.Null(((DData)got["m"])["k"]);
+		}
+
+		[Fact]
 		public void SortRandomLeavesATwoItemListInItsOrderAboutHalfTheTime()
 		{
 			// every order of a shuffled list can come up, the one it had included

@@ -2108,7 +2108,9 @@ namespace ETModel
                     [MethodImpl(MethodImplOptions.AggressiveInlining)]
                     public void Write(ref WriterContext context, DateTime value)
                     {
+                        context.Append('"');
                         context.Append(value.ToString("s", m_Provider));
+                        context.Append('"');
                     }
 
                     [MethodImpl(MethodImplOptions.AggressiveInlining)]
