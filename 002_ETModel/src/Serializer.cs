@@ -868,9 +868,9 @@ namespace ETModel
                     var array = new ArrayList(capacity);
 
                     bool restrained = elementType != null;
-                    // 指定了数值元素类型时，数字按该类型取值
-                    Type numberType = elementType != null && !elementType.IsEnum && Type.GetTypeCode(elementType)
-                        is >= System.TypeCode.SByte and <= System.TypeCode.Decimal ? elementType : null;
+                    // 指定了更宽的数值元素类型时，整数按该类型取值
+                    Type numberType = elementType == typeof(long) || elementType == typeof(float) || elementType == typeof(double)
+                        || elementType == typeof(decimal) ? elementType : null;
                     while (true)
                     {
                         JsonToken token = LookAhead();
@@ -886,7 +886,7 @@ namespace ETModel
                         }
 
                         var value = ParseValue(itemCapacity);
-                        if (token == JsonToken.Number && numberType != null)
+                        if (numberType != null && (value is int || value is long))
                         {
                             value = Convert.ChangeType(value, numberType, CultureInfo.InvariantCulture);
                         }
