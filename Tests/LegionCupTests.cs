@@ -55,10 +55,11 @@ namespace Tests
 
 			// GM legion_oper match lets new legions in; the war fights on Mon, Wed, Fri from 12:00. The
 			// clock first reaches the eve of the war day, so that no earlier war day takes them in and
-			// settles before it.
+			// settles before it; a Monday's eve is in the week before, whose teams the new week drops,
+			// so the war day is a Wednesday or Friday.
 			DateTime now = DateTime.Now;
 			DateTime day = now.Date.AddDays(1);
-			while (day.DayOfWeek != DayOfWeek.Monday && day.DayOfWeek != DayOfWeek.Wednesday && day.DayOfWeek != DayOfWeek.Friday)
+			while (day.DayOfWeek != DayOfWeek.Wednesday && day.DayOfWeek != DayOfWeek.Friday)
 			{
 				day = day.AddDays(1);
 			}
