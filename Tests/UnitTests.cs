@@ -46,7 +46,7 @@ namespace Tests
 		public void AHeroLevelsUpRaisesItsQualityAndAResonanceSlotUnlocks()
 		{
 			using TestClient role = this.server.Login();
-			long iid = GetHero(role, 20, 100);
+			long iid = GetHero(role, 20, 200);
 
 			// Purple caps the level at 10, however many levels are asked for.
 			Assert.Equal(10, Unit(role.Command(LevelUp, new DData("iid", iid, "lv", 30)), iid).QueryInt("lv"));
@@ -58,6 +58,8 @@ namespace Tests
 
 			role.Command(ResonateUnlock, new DData("slot", 2));
 			Assert.Equal("Unit_Resonate_Unlocked", role.Refused(ResonateUnlock, new DData("slot", 1)));
+			// An open slot is not charged for again.
+			Assert.Equal("Unit_Resonate_Unlocked", role.Refused(ResonateUnlock, new DData("slot", 2)));
 			role.AssertNoError();
 		}
 

@@ -591,7 +591,7 @@ namespace ETHotfix {
         }
 
         public static string CheckUnlock(this ResonanceInfo self, int slot) {
-            if (slot < 2) {
+            if (self.IsUnitSlotUnlock(slot)) {
                 return "Unit_Resonate_Unlocked";
             }
             // Slots unlock in order: the one before must already be open.
